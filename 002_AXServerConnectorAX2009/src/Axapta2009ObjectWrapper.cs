@@ -1,0 +1,168 @@
+using AXServerConnector.Model;
+using Microsoft.Dynamics.BusinessConnectorNet;
+using System;
+
+namespace AXServerConnector.AX2009
+{
+    /// <summary>
+    /// Every reflective member throws NotAxaptaObjectException unless the wrapped value is an
+    /// AxaptaObject, including when it is null.
+    /// </summary>
+    public class Axapta2009ObjectWrapper : IAxaptaObjectWrapper
+    {
+        private object axObjectValue = null;
+
+        public Axapta2009ObjectWrapper(object axObject)
+        {
+            axObjectValue = axObject;
+        }
+
+        public AxaptaObject AxObject
+        {
+            get
+            {
+                return axObjectValue as AxaptaObject;
+            }
+        }
+
+        public bool IsAxaptaObject
+        {
+            get
+            {
+                return axObjectValue is AxaptaObject;
+            }
+        }
+
+        public object ObjectValue
+        {
+            get
+            {
+                return axObjectValue;
+            }
+        }
+
+        public IAxaptaObjectWrapper Call(string methodName, string propertyName, params object[] parameters)
+        {
+            if (IsAxaptaObject){
+                // The result is cast with "as", so any primitive return (string, int, etc.)
+                // becomes null here and the wrapper reports IsNullResult; only object results
+                // survive this overload.
+                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, propertyName, parameters) as AxaptaObject);
+            }
+            else
+                throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
+        }
+
+        public IAxaptaObjectWrapper Call(string methodName, params object[] parameters)
+        {
+            if (IsAxaptaObject)
+            {
+                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, parameters) as AxaptaObject);
+            }
+            else
+                throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
+        }
+
+        public IAxaptaObjectWrapper Call(string methodName, string propertyName)
+        {
+            if (IsAxaptaObject)
+            {
+                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, propertyName) as AxaptaObject);
+            }
+            else
+            {
+                throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
+            }
+        }
+
+        public IAxaptaObjectWrapper Call(string methodName)
+        {
+            if (IsAxaptaObject)
+            {
+                // Unlike the overloads taking arguments, the raw return is kept uncast, so
+                // primitive results stay readable through ObjectValue.
+                object retValue = AxObject.Call(methodName);
+                return new Axapta2009ObjectWrapper(retValue);
+            }
+            else
+            {
+                throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
+            }
+        }
+
+        public IAxaptaObjectWrapper GetLabelToStringValue(string propertyName)
+        {
+            if (IsAxaptaObject)
+            {
+                // The propertyName argument is not used; the label id always comes from the
+                // object's own Label method.
+                object retValue = AxObject.Call("Label");
+                // Because of the "as AxaptaObject" cast, a string result from labelId2String
+                // arrives as a null wrapper rather than as text.
+                return new Axapta2009ObjectWrapper(AxObject.Call("syslabel", "labelId2String", retValue) as AxaptaObject);
+            }
+            else
+            {
+                throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
+            }
+        }
+
+        public object GetPropertyValue(string propertyName)
+        {
+            if (IsAxaptaObject)
+            {
+                // Returns the raw value, not a wrapper, so callers get primitives directly.
+                return AxObject.Call("AOTgetProperty", propertyName);
+            }
+            else
+            {
+                throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
+            }
+        }
+
+        public IAxaptaObjectWrapper GetFirstChild()
+        {
+            if (IsAxaptaObject)
+            {
+                // The returned wrapper may hold null when the node has no children; callers should
+                // test IsNullResult before walking further.
+                var retValue = AxObject.Call("AOTfirstChild");
+                return new Axapta2009ObjectWrapper(retValue);
+            }
+            else
+            {
+                throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
+            }
+        }
+
+        public IAxaptaObjectWrapper GetNextSibling()
+        {
+            if (IsAxaptaObject)
+            {
+                // A null value here ends a sibling walk; calling on it afterwards throws
+                // NotAxaptaObjectException, since null is not an AxaptaObject.
+                var retValue = AxObject.Call("AOTnextSibling");
+                return new Axapta2009ObjectWrapper(retValue);
+            }
+            else
+            {
+                throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
+            }
+        }
+
+        public bool IsNullResult
+        {
+            get 
+            {
+                // A null value is also not an AxaptaObject, so IsAxaptaObject is false whenever
+                // this is true.
+                return axObjectValue == null;
+            }
+        }
+    }
+
+    public class NotAxaptaObjectException : Exception
+    {
+        public NotAxaptaObjectException(string message) : base(message) { }
+    }
+}

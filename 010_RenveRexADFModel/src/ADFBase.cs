@@ -1,0 +1,723 @@
+using Microsoft.Azure.Management.DataFactory;
+using Microsoft.Azure.Management.DataFactory.Models;
+using Microsoft.IdentityModel.Clients.ActiveDirectory;
+using Microsoft.Rest;
+using System;
+using Microsoft.Azure.Management.Storage;
+using RenveRex.ADF.Model;
+using RenveRex.ADF.Model.Models.BI4Activity;
+using RenveRex.ADF.Model.Models.BI4LinkedServices;
+using System.Collections.Generic;
+using System.Linq;
+using RenveRex.SSIS.Model;
+using System.Threading;
+using System.Data;
+using RenveRex.Utility.TimeStatistics;
+using System.Text;
+using System.IO;
+using RenveRex.Utility;
+using RenveRex.Utility.LoggerService;
+using System.Windows.Forms;
+using RenveRex.Model;
+using RenveRex.Model.General.SSIS;
+
+
+namespace RenveRex.ADF.Model
+{
+    public abstract class ADFBase
+    {
+        protected RenveRex.Model.Nav.BI4NavInstance Instance { get; set; }
+        private ILoggerService logger { get; set; }
+        protected DatabaseDataSource DataSource { get; set; }
+        public DataFactoryManagementClient Client;
+        /// <summary>
+        /// {0} is filled with the tenant id to form the sign-in authority.
+        /// </summary>
+        private const string AUTHORITY_ADDRESS = "https://login.windows.net/{0}";
+        private const string TARGET_RESOURCE = "https://management.azure.com/";
+
+
+        private ServiceClientCredentials _serviceClientCredentials;
+        private AzureDataFactoryModel _azureDataFactory;
+
+        public abstract PackageExecutionResultInfo CreateSSISPackagesSQLTaskAndExecute(ProcessTarget ProcessTar, string procudureName, string moduleName, List<RenveRex.Model.General.SSIS.SSISPackage> tableName, string DWHServerName, string SSIDTargetDB, string InstancePath);
+        public abstract PackageExecutionResultInfo CreateSSISPackageSQLSingleTaskAndExecute(ProcessTarget ProcessTar, string procudureName, string moduleName, string DWHServerName, string SSIDTargetDB, string InstancePath);
+        public abstract PackageExecutionResultInfo CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget ProcessTar, string procudureName, List<SSISModule> batch, string DWHServerName, string SSIsTargetDB, string InstancePath);
+        public abstract PackageExecutionResultInfo CreateSSISPackagesSSASTaskAndExecute(string packageName, object _database, string DWHServerName, string SSISTargetDB, string _InstancePath, bool ProcessArchive);
+
+        #region Constructor
+
+        public ADFBase(RenveRex.Model.Nav.BI4NavInstance Instance, RenveRex.Model.DatabaseDataSource DataSource, ILoggerService _logger, AzureDataFactoryModel azureDataFactory)
+        {
+            this.Instance = Instance;
+            this.logger = _logger;
+            this.DataSource = DataSource;
+
+            _azureDataFactory = azureDataFactory;
+
+            // Construction blocks on a network sign-in, so creating an instance fails when the
+            // tenant, app id or key is wrong.
+            Authenticate();
+        }
+
+        #endregion Constructor
+
+        #region Connection
+
+        private void Authenticate()
+        {
+
+            AuthenticationContext authenticationContext = new AuthenticationContext(string.Format(AUTHORITY_ADDRESS, _azureDataFactory.TenantID));
+            ClientCredential clientCredential = new ClientCredential(_azureDataFactory.ApplicationId, _azureDataFactory.AuthenticationKey);
+            // .Result blocks the calling thread until the token arrives. A failure surfaces as an
+            // AggregateException wrapping the ADAL error.
+            AuthenticationResult result = authenticationContext.AcquireTokenAsync(TARGET_RESOURCE, clientCredential).Result;
+            // The token is captured once. The shown code never refreshes it, so long sessions
+            // depend on how long the token lives.
+            _serviceClientCredentials = new TokenCredentials(result.AccessToken);
+            CreateDFClient();
+        }
+
+        private void CreateDFClient()
+        {
+            // Every factory call below uses this client, scoped to the configured subscription.
+            Client = new DataFactoryManagementClient(_serviceClientCredentials);
+            Client.SubscriptionId = _azureDataFactory.SubscriptionId;
+        }
+
+        #endregion Connection
+
+        #region LinkedService Creation
+
+
+        private void CreateStorageLinkedService(BI4StorageLinkedServiceModel bi4StorageLinkedService)
+        {
+            using (new StorageManagementClient(
+                          _serviceClientCredentials))
+            {
+                LinkedServiceResource storageLinkedService = new LinkedServiceResource(
+                    new AzureStorageLinkedService
+                    {
+                        ConnectionString =
+                    new SecureString(bi4StorageLinkedService.StorageConnectionString)
+                    });
+                // CreateOrUpdate replaces an existing linked service with the same name.
+                Client.LinkedServices
+                    .CreateOrUpdate(_azureDataFactory.ResourceGroup, _azureDataFactory.Name,
+                    bi4StorageLinkedService.Name,storageLinkedService);
+            }
+        }
+
+        private void CreateSqlServerLinkedService(BI4SqlServerLinkedServiceModel linkedService)
+        {
+            var sqlServerLinkedService = new SqlServerLinkedService
+            {
+                ConnectionString = new SecureString(linkedService.ConnectionString),
+                ConnectVia = new IntegrationRuntimeReference(linkedService.IntegrationRuntime)
+            };
+            LinkedServiceResource SqlLinkedService = new LinkedServiceResource(sqlServerLinkedService);
+
+            // Create linked service
+            Client.LinkedServices
+                .CreateOrUpdate(_azureDataFactory.ResourceGroup, _azureDataFactory.Name,
+                            linkedService.Name, SqlLinkedService);
+        }
+
+        public void CreateLinkedServices(List<BI4LinkedServiceModel> linkedServices)
+        {
+            // Models of any type other than storage or SQL Server are skipped without notice.
+            foreach (var service in linkedServices)
+            {
+                var storageService = service as BI4StorageLinkedServiceModel;
+                if (storageService != null) { CreateStorageLinkedService(storageService); continue; }
+
+                var sqlService = service as BI4SqlServerLinkedServiceModel;
+                if (sqlService != null) { CreateSqlServerLinkedService(sqlService); continue; }
+
+
+            }
+        }
+
+        #endregion LinkedService Creation
+
+        #region BICH Dataset Creation
+
+        private void CreateBI4SqlDataset(string sqlDataSetName, string sqlTableName, string linkedServiceName)
+        {
+            AzureSqlTableDataset azureSqlTableDataset = new AzureSqlTableDataset
+            {
+                LinkedServiceName = new LinkedServiceReference { ReferenceName = linkedServiceName },
+                TableName = sqlTableName
+            };
+            DatasetResource sqlBICHDataset = new DatasetResource(azureSqlTableDataset);
+            // An existing dataset with the same name is overwritten.
+            Client.Datasets.CreateOrUpdate(_azureDataFactory.ResourceGroup, _azureDataFactory.Name, sqlDataSetName, sqlBICHDataset);
+        }
+
+        private void CreateBI4BlobDataset(string blobDataSetName, string linkedServiceName, string folderName,string fileName, DatasetStorageFormat storageFormat, List<DatasetDataElement> structure)
+        {
+
+            AzureBlobDataset azureBlobDataset = new AzureBlobDataset
+            {
+                LinkedServiceName = new LinkedServiceReference { ReferenceName = linkedServiceName },
+                FolderPath = folderName,
+                FileName = fileName,
+                Format = storageFormat,
+                Structure = structure,
+               
+
+            };
+            DatasetResource azureBlob = new DatasetResource(azureBlobDataset);
+            Client.Datasets.CreateOrUpdate(_azureDataFactory.ResourceGroup, _azureDataFactory.Name, blobDataSetName, azureBlob);
+
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Create ADF activities and set dependecies between them
+        /// </summary>
+        /// <param name="bi4Activities"></param>
+        /// <returns></returns>
+        public List<Activity> CreateActivities(List<BI4ActivityBase> bi4Activities)
+        {
+            List<Activity> activities = new List<Activity>();
+            // Activities whose type has no case here are dropped from the result.
+            foreach (var bi4Activity in bi4Activities)
+            {
+                switch (bi4Activity.Type)
+                {
+                    case BI4ActivityType.STORED_PROCEDURE:
+                        activities.Add(CreateBI4StoredProcedureActivity(bi4Activity));
+                        break;
+                    case BI4ActivityType.COPY:
+                        activities.Add(CreateBI4CopyActivity(bi4Activity));
+                        break;
+                    case BI4ActivityType.WEB:
+                        activities.Add(CreateBI4WebActivity(bi4Activity));
+                        break;
+                    case BI4ActivityType.IF_CONDITION:
+                        // The branch activities are taken from the activities already built, so
+                        // they must come before the if-condition in the input list. Names not yet
+                        // built are silently left out, and the chosen activities also stay in the
+                        // top-level list.
+                        activities.Add(CreateBI4IfConditionActivity(bi4Activity, activities));
+                        break;
+                    case BI4ActivityType.USQL:
+                        activities.Add(CreateBI4USqlActivity(bi4Activity));
+                        break;
+                }
+            }
+            return activities;
+        }
+
+        private CustomActivity CreateBI4CustomActivity(BI4ActivityBase bi4Activity)
+        {
+            var customActivity = bi4Activity as BI4CustomActivity;
+            var customAct = new CustomActivity
+            {
+                FolderPath = customActivity.FolderPath,
+                ExtendedProperties = customActivity.ExtendedProperties,
+                Command = customActivity.Command,
+                Name = customActivity.Name,
+                DependsOn = GetActivityDependencies(bi4Activity)
+            };
+            return customAct;
+        }
+
+        private DataLakeAnalyticsUSQLActivity CreateBI4USqlActivity(BI4ActivityBase bi4Activity)
+        {
+            var uSqlActivity = bi4Activity as BI4USqlActivity;
+            var uSqlAct = new DataLakeAnalyticsUSQLActivity
+            {
+                DependsOn = GetActivityDependencies(bi4Activity)
+            };
+            return uSqlAct;
+        }
+
+        private IfConditionActivity CreateBI4IfConditionActivity(BI4ActivityBase bi4Activity, List<Activity> activities)
+        {
+            var ifConditionActivity = bi4Activity as BI4IfConditionActivity;
+            var ifconditionAct = new IfConditionActivity
+            {
+                Expression = new Expression(ifConditionActivity.Expression),
+                Name = ifConditionActivity.Name,
+                IfFalseActivities = activities.Where(item => ifConditionActivity.IfFalseActivities.Contains(item.Name)).ToList(),
+                IfTrueActivities = activities.Where(item => ifConditionActivity.IfTrueActivities.Contains(item.Name)).ToList(),
+                DependsOn = GetActivityDependencies(bi4Activity)
+            };
+            return ifconditionAct;
+        }
+
+        private WebActivity CreateBI4WebActivity(BI4ActivityBase bi4Activity)
+        {
+            var webActivity = bi4Activity as BI4WebActivity;
+            var webAct = new WebActivity
+            {
+                Authentication = new WebActivityAuthentication
+                {
+                    Username = webActivity.Username,
+                    Password = new SecureString(webActivity.Password),
+                    Type = "Basic"
+                },
+                Url = webActivity.Url,
+                Method = "POST",
+                Name = webActivity.Name,
+                DependsOn = GetActivityDependencies(bi4Activity)
+            };
+            return webAct;
+        }
+        private SqlServerStoredProcedureActivity CreateBI4StoredProcedureActivity(BI4ActivityBase bi4Activity)
+        {
+            var storedProcActivity = bi4Activity as BI4SqlServerStoredProcedureActivity;
+            Dictionary<string, StoredProcedureParameter> storedProcedureParameters = new Dictionary<string, StoredProcedureParameter>();
+            foreach (var item in storedProcActivity.StoredProcedureParameters)
+            {
+                // A duplicate parameter key makes Dictionary.Add throw an ArgumentException.
+                storedProcedureParameters.Add(item.Key, new StoredProcedureParameter(item.Value.Value, item.Value.Type));
+            }
+            var spAct = new SqlServerStoredProcedureActivity
+            {
+                Name = AzureHelpers.GetValidAdfString(bi4Activity.Name),
+                StoredProcedureName = storedProcActivity.StoredProcedureName,
+                LinkedServiceName = new LinkedServiceReference(storedProcActivity.LinkedServiceName),
+                StoredProcedureParameters = storedProcedureParameters,
+                DependsOn = GetActivityDependencies(bi4Activity)
+            };
+            return spAct;
+        }
+
+        private CopyActivity CreateBI4CopyActivity(BI4ActivityBase bi4Activity)
+        {
+            var copyActivity = bi4Activity as BI4CopyActivity;
+            // Both datasets are created or overwritten in the factory as a side effect of building
+            // the copy activity, before any pipeline exists.
+            CreateBI4BlobDataset(copyActivity.Blob.Name, copyActivity.Blob.LinkedServiceName, copyActivity.Blob.FolderName, copyActivity.Blob.FileName, 
+                copyActivity.Blob.FileTextFormat, copyActivity.Blob.DataSetElements);
+            var blobInputs = new List<DatasetReference>()
+                    {
+                        new DatasetReference
+                        {
+                            ReferenceName = copyActivity.Blob.Name
+                        }
+                    };
+            CreateBI4SqlDataset(copyActivity.Sql.Name, copyActivity.Sql.SqlTableName, copyActivity.Sql.LinkedServiceName);
+            var sqlOutputs = new List<DatasetReference>()
+            {
+                new DatasetReference
+                {
+                    ReferenceName = copyActivity.Sql.Name
+                }
+            };
+            var copyAct = new CopyActivity
+            {
+                Name = bi4Activity.Name,
+                Inputs = blobInputs,
+                Outputs = sqlOutputs,
+                Source = new BlobSource(),
+                Sink = new SqlSink(),
+                DependsOn = GetActivityDependencies(bi4Activity)
+            };
+            return copyAct;
+        }
+        /// <summary>
+        /// Create pipeline with the given activities
+        /// </summary>
+        /// <param name="pipelineName"></param>
+        /// <param name="activities"></param>
+        /// <returns></returns>
+        public List<string> CreateBI4Pipeline(string pipelineName, List<Activity> activities)
+        {
+            // The pipeline is built in the configured resource group and factory. The returned
+            // names are what RunPipeline expects.
+            return AzureHelpers.CreatePipeline(Client, pipelineName, activities, _azureDataFactory.ResourceGroup, _azureDataFactory.Name, 0);
+        }
+        /// <summary>
+        /// Run all pipelines by their name and save the results into formed SSIS log
+        /// </summary>
+        /// <param name="pipelineNames"></param>
+        /// <returns></returns>
+        public PackageExecutionResultInfo RunPipeline(List<string> pipelineNames)
+        {
+            PackageExecutionResultInfo logs = new PackageExecutionResultInfo();
+            foreach (var pipelineName in pipelineNames)
+            {
+                Console.WriteLine("Creating pipeline run...");
+                // The pipeline must already exist in the factory under this name. Pipelines run
+                // one after another, and each is awaited before the next starts.
+                CreateRunResponse runResponse = Client.Pipelines.CreateRunWithHttpMessagesAsync(_azureDataFactory.ResourceGroup, _azureDataFactory.Name, pipelineName).Result.Body;
+                Console.WriteLine("Pipeline run ID: " + runResponse.RunId);
+
+                // Check the pipeline run status until it is no longer in progress or queued
+                Console.WriteLine("Checking pipeline run status...");
+                PipelineRun pipelineRun;
+                // The loop polls every five seconds while the run is "InProgress" or "Queued", and
+                // it has no timeout. Any other status, such as Succeeded, Failed or Cancelled,
+                // ends the wait.
+                while (true)
+                {
+                    pipelineRun = Client.PipelineRuns.Get(_azureDataFactory.ResourceGroup, _azureDataFactory.Name, runResponse.RunId);
+                    Console.WriteLine("Status: " + pipelineRun.Status);
+                    if (pipelineRun.Status == "InProgress" || pipelineRun.Status == "Queued")
+                        System.Threading.Thread.Sleep(5000);
+                    else
+                        break;
+                }
+
+                // Check the copy activity run details
+                Console.WriteLine("Checking copy activity run details...");
+                // Only activity runs that fall inside a window of ten minutes either side of the
+                // current UTC time are returned. Runs of a long pipeline that started earlier than
+                // that are not logged.
+                var activityRuns = Client.ActivityRuns.QueryByPipelineRun(
+                        _azureDataFactory.ResourceGroup, _azureDataFactory.Name, runResponse.RunId, new RunFilterParameters(
+                        DateTime.UtcNow.AddMinutes(-10), DateTime.UtcNow.AddMinutes(10)));
+                foreach (var run in activityRuns.Value)
+                {
+                    // Missing start or end times become DateTime.MinValue and a missing duration
+                    // becomes int.MinValue, so readers of these task hosts must treat those values
+                    // as "unknown". Any status other than "Failed" counts as success, including
+                    // "Cancelled".
+                    logs.SSISTaskHosts.Add(new Bi4TaskHost(run.ActivityRunStart.HasValue? run.ActivityRunStart.Value : DateTime.MinValue
+                            , run.ActivityRunEnd.HasValue ? run.ActivityRunEnd.Value : DateTime.MinValue
+                            , run.ActivityName
+                            , run.DurationInMs.HasValue? run.DurationInMs.Value : int.MinValue
+                            , run.PipelineName
+                            , run.Status != "Failed"
+                            ));
+                    if (run.Status == "Failed")
+                    {
+                        logs.SSISExecErrors.Add(new BI4DtsError(run.PipelineName, run.Error.ToString(), run.ActivityName));
+                    }
+                }
+            }
+            return logs;
+        }
+
+        private List<ActivityDependency> GetActivityDependencies(BI4ActivityBase bi4Activity)
+        {
+            List<ActivityDependency> activityDependencyList = new List<ActivityDependency>();
+            foreach (var bi4Dependency in bi4Activity.Dependencies)
+            {
+                var dependency = new ActivityDependency();
+                dependency.Activity = bi4Dependency.DependencyName;
+                dependency.DependencyConditions = new List<string>();
+                foreach (var bi4Condition in bi4Dependency.Conditions)
+                {
+                    // Each condition is stored through its ToString text, so the enum names must
+                    // match the dependency condition strings the factory accepts.
+                    dependency.DependencyConditions.Add(bi4Condition.ToString());
+                }
+                activityDependencyList.Add(dependency);
+            }
+            return activityDependencyList;
+        }
+
+        #region FROM SSISREP
+        public List<string> SSISGetErrorMsgs(List<Bi4TaskHost> logs)
+        {
+            // Returns the names of the task hosts that did not succeed.
+            return logs.Where(l => !l.ExecutionResult).Select(o=>o.Name).ToList();
+        }
+
+        public DateTime SSISGetPackageStartTime(List<Bi4TaskHost> logs)
+        {
+            // Min and Max throw InvalidOperationException on an empty list.
+            return logs.Min(l=> l.StartTime);
+        }
+
+        public DateTime SSISGetPackageEndTime(List<Bi4TaskHost> logs)
+        {
+            return logs.Max(l => l.StopTime);
+        }
+
+        public Boolean SSISWriteLogsAndExecSteps(PackageExecutionResultInfo logs, List<ProcessExecutionStep> ProcessExecSteps, ProcessTarget procTarget, Boolean moreInfo)
+        {
+            
+            try
+            {
+                // The value returned comes from the last write that ran. Writing errors returns
+                // false, so any recorded error makes the whole call return false.
+                Boolean w = true;
+                if(logs!=null &&moreInfo)
+                {
+                    w = SSISWriteBatchLog(logs.SSISTaskHosts, procTarget); //Zapis u log za svaki porces i njegovo trajanje 
+                }
+                if (ProcessExecSteps != null)
+                {
+                    w = SSISUpdateProcessExecSteps(ProcessExecSteps, logs); //Update statusa da je prosao ili ne
+                }
+                // Errors are written even when moreInfo is false.
+                if (logs.SSISExecErrors != null && logs.SSISExecErrors.Count > 0)
+                {
+                    w = SSISWriteErrorToLog(logs, procTarget); //Zapis u log greske za svaki porces
+                }
+                return w;
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+
+        }
+
+        private Boolean SSISWriteBatchLog(List<Bi4TaskHost> logs, ProcessTarget procTarget)
+        {
+            // Entries are logged in ascending order of duration, so the longest-running steps
+            // appear last.
+            foreach (Bi4TaskHost l in logs.OrderBy(l => l.ExecutionDuration))
+            {
+                logger.LogInfo("INFO_126", true, $"{procTarget} Execution time {new TimeConvert().ConvertTimeIntToString(l.ExecutionDuration)} {this.RevertExecutionStepName(l.Name)}");
+            }
+            Boolean ret = true;
+            return ret;
+        }
+
+        public Boolean SSISUpdateProcessExecSteps(List<ProcessExecutionStep> execSteps, PackageExecutionResultInfo logs)
+        {
+            // A task host counts as failed when its ExecutionResult is false, which is set in
+            // RunPipeline from status "Failed".
+            var tempNameList = this.SSISGetErrorPackages(logs.SSISTaskHosts);
+            var failedPackageNames = new List<string>();
+            var succededPackageNames = new List<string>();
+            Boolean ret = true;
+            foreach (var item in tempNameList)
+            {
+                var reverted = RevertExecutionStepName(item);
+                failedPackageNames.Add(reverted);
+            }
+            if (Instance.IsSSISEditPFEnabled)
+            {
+                // Update IsExecuted on the executed steps of the SSIS plan, matched by script name
+                foreach (var item in Instance.SelectedProcessExecutionSSISPlan.Steps)
+                {
+                    // Only plan steps whose script name appears among execSteps are touched. All
+                    // other steps keep their IsExecuted value.
+                    if (execSteps.Select(o => o.SqlText.ScriptName).Contains(item.SqlText.ScriptName))
+                    {
+                        // In the SSIS plan, failures are matched by the reverted script name.
+                        if (failedPackageNames.Contains(item.SqlText.ScriptName))
+                        {
+                            item.IsExecuted = false;
+                            ret = false;
+                        }
+                        else
+                        {
+                            item.IsExecuted = true;
+
+                        }
+                    }
+                }
+                //Save most recent execution time for each process
+                foreach (Bi4TaskHost l in logs.SSISTaskHosts)
+                {
+                    // When several task hosts map to the same step, the last one in log order sets
+                    // LastExecDuration.
+                    foreach (var item in Instance.SelectedProcessExecutionSSISPlan.Steps)
+                    {
+                        if (RevertExecutionStepName(l.Name) == item.SqlText.ScriptName)
+                        {
+                            item.LastExecDuration = new TimeConvert().ConvertTimeIntToInt(l.ExecutionDuration);
+                        }
+                    }
+                }
+
+            }
+            else
+            {
+                // Update IsExecuted on the executed steps of the plan, failures matched by module id
+                foreach (var item in Instance.SelectedProcessExecutionPlan.Steps)
+                {
+                    if (execSteps.Select(o => o.SqlText.ScriptName).Contains(item.SqlText.ScriptName))
+                    {
+                        // In this plan, failures are matched against ModuleID rather than the
+                        // script name, so task hosts must be named after module ids for a failure
+                        // to be detected here.
+                        if (failedPackageNames.Contains(item.ModuleID))
+                        {
+                            item.IsExecuted = false;
+                            ret = false;
+                        }
+                        else
+                        {
+                            item.IsExecuted = true;
+                        }
+                    }
+                }
+            }
+            return ret;
+        }
+
+        public Boolean SSISWriteErrorToLog(PackageExecutionResultInfo logs, ProcessTarget procTarget)
+        {
+            if (logs.SSISExecErrors != null && logs.SSISExecErrors.Count > 0)
+            {
+                var errNames = this.SSISGetErrorPackages(logs.SSISTaskHosts);
+                foreach (var fname in errNames)
+                {
+                    foreach (RenveRex.SSIS.Model.BI4DtsError e in logs.SSISExecErrors)
+                    {
+                        // The match is a substring test, so a short name can match errors for
+                        // several activities, and one error can be logged under more than one
+                        // failed name.
+                        if (e.Source.Contains(fname) || e.PackageName.Contains(fname))
+                        {
+                            StringBuilder detail = new StringBuilder();
+                            detail.Append($"{this.RevertExecutionStepName(fname)}.{Environment.NewLine} Detail msg: {e.Description}");
+                            logger.LogErrorWithParams("ERROR_285", $"SSIS {procTarget}: {detail.ToString()}");
+                        }
+                    }
+                }
+                // The call returns false whenever any errors exist, even if none matched a failed
+                // name.
+                return false;
+            }
+            else
+                return true;
+        }
+
+        protected List<string> SSISGetErrorPackages(List<Bi4TaskHost> logs)
+        {
+            return logs.Where(l => !l.ExecutionResult).Select(o=>o.Name).ToList();
+        }
+
+        protected string RevertExecutionStepName(string item)
+        {
+            var step = String.Empty;
+            // Names with a DIM_, FACT_, HELP_ or SETUP_ prefix are turned into a bracketed path.
+            // For example, "DIM_Customer" becomes "DIM].[Customer", then "[DIM].[Customer", then
+            // "[DIM].[Customer]". LastIndexOf can never equal Length, so the closing bracket is
+            // always appended.
+            if (item.IndexOf("_") > 0 && (item.ToUpper().StartsWith("DIM_") || item.ToUpper().StartsWith("FACT_") || item.ToUpper().StartsWith("HELP_") || item.ToUpper().StartsWith("SETUP_")))
+            {
+                step = item.Replace("_", "].[");
+                step = step.IndexOf("[") > -1 ? step.Insert(0, "[") : step;
+                step = step.LastIndexOf("]") == step.Length ? step : step.Insert(step.Length, "]");
+            }
+            else if (item.IndexOf("_") > 0 && !item.ToUpper().StartsWith("DIM_") && !item.ToUpper().StartsWith("FACT_") && !item.ToUpper().StartsWith("HELP_") && !item.ToUpper().StartsWith("SETUP_"))
+            {
+              step = $"[{item}].[dtsx]";
+            }
+            else
+            {
+                // A name with no underscore, or with one only at position 0, is returned
+                // unchanged.
+                step = item;
+            }
+            return step;
+        }
+        #endregion
+
+        #region FROM SSISADDIN
+        public List<SSISModule> SSISCreateFileBatch(List<ProcessExecutionStep> executingStepsFactsOrdered, List<string> Modules)
+        {
+            // One batch is made per entry in Modules, in that order. Each batch's steps keep the
+            // order of executingStepsFactsOrdered.
+            List<SSISModule> batches = new List<SSISModule>();
+            List<string> modules = new List<string>();
+            foreach (var item in Modules)
+            {
+                foreach (var o in executingStepsFactsOrdered)
+                {
+                    // A module with no matching steps still yields a batch with an empty list, and
+                    // a module repeated in Modules yields duplicate batches.
+                    if (item == o.ModuleID)
+                    {
+                        // Custom packages ending in ".dtsx" (compared case-insensitively) are
+                        // referenced by their full path under the instance folder. All other steps
+                        // are referenced by script name.
+                        if (o.IsSSISCustomPackage && o.Name.ToLowerInvariant().EndsWith(".dtsx"))
+                        {
+                            modules.Add(System.IO.Path.Combine(Instance.InstancePath, o.Name));
+                        }
+                        else
+                        {
+                            modules.Add(o.SqlText.ScriptName);
+                        }
+                        
+                    }
+                }// over all steps
+                SSISModule batch = new SSISModule();
+                batch.ModuleName = item;
+                batch.ProcedureName = item;
+                batch.Modules = modules;
+                batches.Add(batch);
+                // A fresh list is needed here because the previous batch keeps a reference to the
+                // old one.
+                modules = new List<string>();
+            } //over all master steps
+            return batches;
+        }
+
+        //DESC
+        public void ReportAfterExecutionPackage(string DescName, double stepsCnt, double AllStepsCnt, DateTime StartPackage, int SSISProcedures, List<ProcessExecutionStep> dummyExecStep, string packageName, PackageExecutionResultInfo execLogs)
+        {
+
+            #region exec after wait end 
+
+            if(!this.SSISWriteLogsAndExecSteps(execLogs, dummyExecStep, ProcessTarget.CalculatedTablePopulate, true))
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (RenveRex.SSIS.Model.BI4DtsError d in execLogs.SSISExecErrors)
+                {
+                    sb.AppendLine($"Process step name'{d.Source}'");
+                    sb.AppendLine($"Error '{d.Description}'");
+                }
+                var exception = new Exception($"{DescName}", new Exception(sb.ToString()));
+
+            }
+
+            #endregion
+        }
+        public List<ProcessExecutionStep> getExecStepsByModuleTypeCustom(string modType, List<ProcessExecutionStep> Execsteps)
+        {
+            // Module types are compared case-insensitively. Only included steps that are not yet
+            // executed are returned.
+            return new List<ProcessExecutionStep>(Execsteps.ToList().Where(o => o.SqlText.ModuleType.ToLowerInvariant() == modType.ToString().ToLowerInvariant() && o.IsExecuted == false && o.IsIncluded));
+        }
+        //FUN
+        public List<ProcessExecutionStep> getExecStepsByModuleType(string modType, List<ProcessExecutionStep> Execsteps)
+        {
+            // Unlike the custom variant, this comparison is case-sensitive.
+            return new List<ProcessExecutionStep>(Execsteps.ToList().Where(o => o.SqlText.ModuleType == modType.ToString() && o.IsExecuted == false && o.IsIncluded));
+        }
+        //FUN
+        public List<RenveRex.Model.General.SSIS.SSISPackage> getExecStepName(List<ProcessExecutionStep> execSteps)
+        {
+            return new List<RenveRex.Model.General.SSIS.SSISPackage>(execSteps.ToList().Select(o => new RenveRex.Model.General.SSIS.SSISPackage() { SequenceNr = o.SequenceNumber, ModuleID = o.ModuleID, SQLText = o.SqlText, Name = o.Name, ModuleType = o.ModuleType }));
+        }
+
+        /// <summary>
+        /// Returns 0 when the file is missing, its first line is empty or absent, or the line is
+        /// not a valid Int32.
+        /// </summary>
+        public int GetSSISPartitionDateFromFile()
+        {
+            int maxDate = 0;
+            // The file is expected at "0 Setup\SSIS\SSISPartitionDate.txt" under the instance
+            // path.
+            string pathfile = Path.Combine(Instance.InstancePath, "0 Setup\\SSIS") + "\\SSISPartitionDate.txt";
+            if (FileSystemProxy.FileExists(Path.Combine(pathfile)))
+            {
+                using (StreamReader sr = FileSystemProxy.GetStreamReader(pathfile, Encoding.UTF8))
+                {
+                    string res = sr.ReadLine();
+                    try
+                    {
+                        // Convert.ToInt32 returns 0 for a null line, which is what ReadLine gives
+                        // on an empty file, and throws for text that is not a number or is out of
+                        // range.
+                        maxDate = Convert.ToInt32(res);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    sr.Close();
+                    sr.Dispose();
+                }
+            }
+            return maxDate;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+namespace RenveRex.ADF.Model.Models.LanvoTorSets
+{
+    /// <summary>
+    /// SQL table side of a copy, bound to a linked service.
+    /// </summary>
+    public class BI4SqlDataSet : LanvoTorSetBase
+    {
+        public string SqlTableName { get; set; }
+        
+     
+        public BI4SqlDataSet(string Name, string SqlTableName, string LinkedServiceName) : base(Name, LinkedServiceName)
+        {
+            this.SqlTableName = SqlTableName;
+
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System.IO;
+using System.Windows;
+using System.Windows.Documents;
+using System.Windows.Media;
+using System.Windows.Controls;
+using System.Diagnostics;
+using System.Windows.Controls.Primitives;
+using System.Collections.Generic;
+
+namespace RenveRex.Common.Controls
+{
+    /// <summary>
+    /// Rich text box whose Document2 value is turned into a new document rather than assigned
+    /// directly.
+    /// </summary>
+    public class BindableRichTextBox : RichTextBox
+    {
+        public static readonly DependencyProperty DocumentProperty =
+            DependencyProperty.Register("Document2", typeof(FlowDocument), typeof(BindableRichTextBox)
+                , new FrameworkPropertyMetadata(null, OnDocumentChanged));
+
+        public FlowDocument Document2
+        {
+            get { return (FlowDocument)GetValue(DocumentProperty); }
+            set { SetValue(DocumentProperty, value); }
+        }
+
+        public static void OnDocumentChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        {
+            RichTextBox richTextBox = (RichTextBox)obj;
+            MemoryStream ms = new MemoryStream();
+            // Only the bound value's ToString() is used, as the title; a null new value throws.
+            richTextBox.Document = CreateDocument(args.NewValue.ToString(), "",new List<string>());
+        }
+
+        /// <summary>
+        /// Builds a red centred title paragraph followed by a paragraph holding one hyperlink;
+        /// mainMessage and messages are not used.
+        /// </summary>
+        static FlowDocument CreateDocument(string title, string mainMessage, List<string> messages)
+        {
+            FlowDocument document = new FlowDocument();
+
+            // A title made out of a single run.
+            Paragraph p1 = new Paragraph(new Run(title));
+            p1.Foreground = Brushes.Red;
+            p1.TextAlignment = TextAlignment.Center;
+            p1.FontFamily = new FontFamily("calibri");
+
+
+            Paragraph p3 = new Paragraph();
+            Hyperlink link = new Hyperlink(new Run("googlaj tukaj"));
+            link.ToolTip = "Click to navigate";
+            link.Cursor = System.Windows.Input.Cursors.Hand;
+            link.RequestNavigate += new System.Windows.Navigation.RequestNavigateEventHandler(hl_RequestNavigate);
+
+            link.NavigateUri = new System.Uri("http://www.google.com/");
+
+            p3.Inlines.Add(link);
+
+            document.Blocks.Add(p1);
+
+            document.Blocks.Add(p3);
+
+            return document;
+        }
+
+        private static void hl_RequestNavigate(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
+        {
+            System.Diagnostics.Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+            // Marking the event handled stops the hyperlink's own navigation after the URI is
+            // opened through the shell.
+            e.Handled = true;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using RenveRex.Model;
+using System;
+
+namespace RenveRex.Common.HelpClasses
+{
+    public static class UIFilters
+    {
+
+        /// <summary>
+        /// Items that are not MergedColumn are always filtered out.
+        /// </summary>
+        private static bool MergedColumnsFilter(string filter, object item, bool filterOnlySelectedColumns)
+        {
+            MergedColumn mergedColumn = item as MergedColumn;
+            if (mergedColumn == null)
+                return false;
+
+            if (String.IsNullOrWhiteSpace(filter))
+            {
+                if (!filterOnlySelectedColumns)
+                    return true;
+
+                return mergedColumn.IsSelected == filterOnlySelectedColumns;
+            }
+
+            // The filter is expected to be lowercase already; only the column name is lowered
+            // here.
+            if (!filterOnlySelectedColumns)
+                return mergedColumn.ColumnNameStage.ToLowerInvariant().Contains(filter);
+            return mergedColumn.ColumnNameStage.ToLowerInvariant().Contains(filter) && mergedColumn.IsSelected == filterOnlySelectedColumns;
+        }
+
+        public static Predicate<object> FilterMergedClumns(string filter, bool filterOnlySelectedColumns)
+        {
+            // Spaces are removed, so "my col" searches for "mycol".
+            filter = filter.ToLowerInvariant();
+            filter = filter.Replace(" ", "");
+
+            // A null predicate means no filtering, which also disables the selected-only option
+            // for an empty search.
+            if (String.IsNullOrWhiteSpace(filter))
+                return null;
+
+            return x => MergedColumnsFilter(filter, x, filterOnlySelectedColumns);
+        }
+    }
+}

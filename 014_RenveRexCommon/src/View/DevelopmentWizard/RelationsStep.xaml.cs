@@ -1,0 +1,27 @@
+using RenveRex.Model.Interface.Wizard;
+using RenveRex.Model.UI;
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+
+namespace RenveRex.Common.View.DevelopmentWizard
+{
+    [Export(typeof(IDevelopmentWizardView))]
+    public partial class RelationsStep : UserControl, IDevelopmentWizardView
+    {
+        public RelationsStep()
+            : base()
+        {
+            InitializeComponent();
+        }
+
+
+        /// <summary>
+        /// Null until the wizard supplies a DataContext implementing IWizardViewModel; the MEF
+        /// export makes this a wizard step.
+        /// </summary>
+        public IWizardViewModel ViewModel
+        {
+            get { return this.DataContext as IWizardViewModel; }
+        }
+    }
+}

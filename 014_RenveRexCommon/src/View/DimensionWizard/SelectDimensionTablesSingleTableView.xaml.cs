@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace RenveRex.Common.View.DimensionWizard
+{
+    /// <summary>
+    /// Interaction logic for SelectDimensionTablesSingleTableView.xaml
+    /// </summary>
+    public partial class SelectDimensionTablesSingleTableView : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML markup; this control has no other code.
+        /// </summary>
+        public SelectDimensionTablesSingleTableView()
+        {
+            InitializeComponent();
+        }
+    }
+}

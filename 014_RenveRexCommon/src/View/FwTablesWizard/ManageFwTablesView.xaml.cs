@@ -1,0 +1,35 @@
+using RenveRex.Common.Utility;
+using RenveRex.Common.ViewModel.FwTablesWizard;
+using RenveRex.Model.Interface.Wizard;
+using System.ComponentModel.Composition;
+using System.Windows;
+using System.Windows.Controls;
+using RenveRex.Data.Common.Field;
+using RenveRex.Data.Common;
+using RenveRex.Data.Common.FwTables;
+using System.Data.SqlClient;
+using RenveRex.Tasking;
+using RenveRex.Model.UI;
+
+namespace RenveRex.Common.View.FwTablesWizard
+{
+    /// <summary>
+    /// Interaction logic for ManageFwTablesView.xaml
+    /// </summary>
+    [Export(typeof(IFwTablesWizardView))]
+    public partial class ManageFwTablesView : UserControl, IFwTablesWizardView
+    {
+        /// <summary>
+        /// MEF needs this parameterless constructor to create the exported IFwTablesWizardView.
+        /// </summary>
+        public ManageFwTablesView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Null unless the DataContext implements IWizardViewModel.
+        /// </summary>
+        public IWizardViewModel ViewModel => this.DataContext as IWizardViewModel;
+    }
+}

@@ -1,0 +1,14 @@
+using RenveRex.Common.Utils;
+using RenveRex.Data.Module;
+using RenveRex.Model.EventAggregator;
+using RenveRex.Model.Interface.MEF;
+using RenveRex.Model.Logger;
+using System.ComponentModel.Composition;
+
+namespace RenveRex.Common.View
+{
+    /// <summary>
+    /// Despite the name, this is a delegate type taking the newly selected module.
+    /// </summary>
+    public delegate void ModuleSelectionChangedEventArgs(ModuleCore selectedModule);
+}

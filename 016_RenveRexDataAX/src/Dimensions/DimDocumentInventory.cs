@@ -1,0 +1,61 @@
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+using RenveRex.Data.AX.Connection;
+using RenveRex.Data.Module;
+using RenveRex.Data.Stage;
+using RenveRex.Log;
+using RenveRex.Model.Connections;
+using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
+
+using RenveRex.Model.Modules.TablesColumns;
+using RenveRex.Model.ModuleStructures;
+using RenveRex.Utility.LicenseVerification;
+using RenveRex.Utility.StageUtils;
+
+namespace RenveRex.Data.AX.Dimensions
+{
+    /// <summary>
+    /// MEF exports this under its own type. ModuleID 73 is unique among these dimensions, with a
+    /// single instance only.
+    /// </summary>
+    [ModuleUsage(ModuleName = "DimDocumentInventory", ModuleID = "73", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
+    [Export]
+    public class DimDocumentInventory : DimensionModule
+    {
+        /// <summary>
+        /// A per-instance colour that can be replaced through ModuleColor.
+        /// </summary>
+        private Color color = Colors.DarkBlue;
+
+        public DimDocumentInventory()
+        {
+            DeploymentFile = "DeploymentFlow.xml";
+            ProcessFile = "ProcessFlow.xml";
+            // Keep the trailing dot, as in every module namespace here.
+            ModuleNamespace = "RenveRex.Module.AX.Dimensions.Document_Inventory.";
+            AnalysisFile = "DocumentInventory.xml";
+            // This dimension ships a translation options file.
+            TranslationOptionsFile = "TranslationOptions.xml";
+        }
+        public override string Description
+        {
+            get { return ""; }
+        }
+        public override string Name
+        {
+            get { return "Document Inventory"; }
+        }
+        /// <summary>
+        /// Always false, never null, so it is never reported as deployed.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+        public override Color ModuleColor
+        {
+            get => color;
+            set => color = value;
+        }
+    }
+}

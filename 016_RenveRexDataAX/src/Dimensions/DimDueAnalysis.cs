@@ -1,0 +1,70 @@
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+using RenveRex.Data.AX.Connection;
+using RenveRex.Data.Module;
+using RenveRex.Data.Stage;
+using RenveRex.Log;
+using RenveRex.Model.Connections;
+using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
+
+using RenveRex.Model.Modules.TablesColumns;
+using RenveRex.Model.ModuleStructures;
+using RenveRex.Utility.LicenseVerification;
+using RenveRex.Utility.StageUtils;
+
+namespace RenveRex.Data.AX.Dimensions
+{
+    /// <summary>
+    /// MEF exports this under its own type. ModuleID 79 is unique among these dimensions, with a
+    /// single instance only.
+    /// </summary>
+    [ModuleUsage(ModuleName = "DimDueAnalysis", ModuleID = "79", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
+    [Export]
+    public class DimDueAnalysis : DimensionModule
+    {
+        /// <summary>
+        /// A per-instance colour that can be replaced through ModuleColor.
+        /// </summary>
+        private Color color = Colors.DarkBlue;
+
+        public DimDueAnalysis()
+        {
+            DeploymentFile = "DeploymentFlow.xml";
+            ProcessFile = "ProcessFlow.xml";
+            // Keep the trailing dot, as in every module namespace here.
+            ModuleNamespace = "RenveRex.Module.AX.Dimensions.Due_Analysis.";
+            AnalysisFile = "DataSource.xml";
+            // This dimension ships a translation options file.
+            TranslationOptionsFile = "TranslationOptions.xml";
+        }
+        public override string Description
+        {
+            get { return ""; }
+        }
+        public override string Name
+        {
+            get { return "Due Analysis"; }
+        }
+        /// <summary>
+        /// Always false, never null, so it is never reported as deployed.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+        public override Color ModuleColor
+        {
+            get => color;
+            set => color = value;
+        }
+
+        /// <summary>
+        /// Returns a new, empty TablesColumns on each call, so this module lists no tables of its
+        /// own.
+        /// </summary>
+        public override TablesColumns GetModuleTables()
+        {
+            return new TablesColumns();
+        }
+    }
+}

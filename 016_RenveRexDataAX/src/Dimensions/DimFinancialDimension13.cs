@@ -1,0 +1,58 @@
+using RenveRex.Data.Module;
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+
+namespace RenveRex.Data.AX.Dimensions
+{
+    /// <summary>
+    /// Exported through MEF and registered as a standard-instance dimension module with ID "271".
+    /// </summary>
+    [ModuleUsage(ModuleName = "DimFinancialDimension13",
+                 ModuleID = "271",
+                 InstanceType = InstanceType.StandardInstance,
+                 ModuleType = typeof(DimensionModule))]
+    [Export]
+    public class DimFinancialDimension13 : DimensionModule
+    {
+        /// <summary>
+        /// Each instance starts dark blue. The setter can change it.
+        /// </summary>
+        private Color color = Colors.DarkBlue;
+        public DimFinancialDimension13()
+        {
+            DeploymentFile = "DeploymentFlow.xml";
+            ProcessFile = "ProcessFlow.xml";
+            ModuleNamespace = "RenveRex.Module.AX.Dimensions.Financial_Dimension_13.";
+            AnalysisFile = "Dimension13.xml";
+            TranslationOptionsFile = "";
+            // Besides the analysis file, this dimension names a tabular analysis file.
+            TabularAnalysisFile = "TabularFinancialDimension13.xml";
+        }
+
+        public override string Description => "";
+
+        public override string Name
+        {
+            get
+            {
+                return "Financial Dimension 13";
+            }
+        }
+        #region Panel UI
+
+        /// <summary>
+        /// Always reports not deployed.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+
+        public override Color ModuleColor
+        {
+            get { return color; }
+            set { color = value; }
+        }
+        #endregion
+    }
+}

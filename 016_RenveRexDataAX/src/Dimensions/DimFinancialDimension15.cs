@@ -1,0 +1,59 @@
+using RenveRex.Data.Module;
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+
+namespace RenveRex.Data.AX.Dimensions
+{
+    /// <summary>
+    /// Exported through MEF and registered as a standard-instance dimension module with ID "273",
+    /// the last of the run that starts at 262.
+    /// </summary>
+    [ModuleUsage(ModuleName = "DimFinancialDimension15",
+                 ModuleID = "273",
+                 InstanceType = InstanceType.StandardInstance,
+                 ModuleType = typeof(DimensionModule))]
+    [Export]
+    public class DimFinancialDimension15 : DimensionModule
+    {
+        /// <summary>
+        /// Each instance starts dark blue. The setter can change it.
+        /// </summary>
+        private Color color = Colors.DarkBlue;
+        public DimFinancialDimension15()
+        {
+            DeploymentFile = "DeploymentFlow.xml";
+            ProcessFile = "ProcessFlow.xml";
+            ModuleNamespace = "RenveRex.Module.AX.Dimensions.Financial_Dimension_15.";
+            AnalysisFile = "Dimension15.xml";
+            TranslationOptionsFile = "";
+            // Besides the analysis file, this dimension names a tabular analysis file.
+            TabularAnalysisFile = "TabularFinancialDimension15.xml";
+        }
+
+        public override string Description => "";
+
+        public override string Name
+        {
+            get
+            {
+                return "Financial Dimension 15";
+            }
+        }
+        #region Panel UI
+
+        /// <summary>
+        /// Always reports not deployed.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+
+        public override Color ModuleColor
+        {
+            get { return color; }
+            set { color = value; }
+        }
+        #endregion
+    }
+}

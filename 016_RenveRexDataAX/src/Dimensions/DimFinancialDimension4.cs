@@ -1,0 +1,59 @@
+using RenveRex.Data.Module;
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+
+namespace RenveRex.Data.AX.Dimensions
+{
+    /// <summary>
+    /// Exported through MEF and registered as a standard-instance dimension module with ID "262".
+    /// From here on the IDs jump away from 81 to 83.
+    /// </summary>
+    [ModuleUsage(ModuleName = "DimFinancialDimension4",
+                 ModuleID = "262",
+                 InstanceType = InstanceType.StandardInstance,
+                 ModuleType = typeof(DimensionModule))]
+    [Export]
+    public class DimFinancialDimension4 : DimensionModule
+    {
+        /// <summary>
+        /// Each instance starts dark blue. The setter can change it.
+        /// </summary>
+        private Color color = Colors.DarkBlue;
+        public DimFinancialDimension4()
+        {
+            DeploymentFile = "DeploymentFlow.xml";
+            ProcessFile = "ProcessFlow.xml";
+            ModuleNamespace = "RenveRex.Module.AX.Dimensions.Financial_Dimension_4.";
+            AnalysisFile = "Dimension4.xml";
+            TranslationOptionsFile = "";
+            // Besides the analysis file, this dimension names a tabular analysis file.
+            TabularAnalysisFile = "TabularFinancialDimension4.xml";
+        }
+
+        public override string Description => "";
+
+        public override string Name
+        {
+            get
+            {
+                return "Financial Dimension 4";
+            }
+        }
+        #region Panel UI
+
+        /// <summary>
+        /// Always reports not deployed.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+
+        public override Color ModuleColor
+        {
+            get { return color; }
+            set { color = value; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,51 @@
+using System.Data.SqlClient;
+using System.Windows.Media;
+using RenveRex.Data.Module;
+using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
+using RenveRex.Model.Helper;
+using RenveRex.Model.ModuleRepository;
+using System.ComponentModel.Composition;
+using RenveRex.Module.Classes.Builder;
+using RenveRex.Model.Enums;
+using RenveRex.Model.Modules._Metadata;
+using RenveRex.Model.Modules.TablesColumns;
+using RenveRex.Model.Modules._Metadata.PurchasePhysicalInventory;
+
+namespace RenveRex.Data.AX.Dimensions
+{
+	/// <summary>
+	/// Registered for MEF discovery as a multi-instance dimension module.
+	/// </summary>
+	[ModuleUsage(ModuleName = "DimFixedAssetsBook", ModuleID = "315", InstanceType = InstanceType.Multi, ModuleType = typeof(DimensionModule))]
+	//Export
+	[Export]
+	public class DimFixedAssetsBook : DimensionModule
+	{
+		/// <summary>
+		/// The analysis file is resolved under ModuleNamespace, which keeps its trailing dot. This
+		/// module declares no translation options file.
+		/// </summary>
+		public DimFixedAssetsBook()
+		{
+			this.DeploymentFile = "DeploymentFlow.xml";
+			this.ProcessFile = "ProcessFlow.xml";
+			this.ModuleNamespace = "RenveRex.Module.AX.Dimensions.Fixed_Assets_Book.";
+			this.AnalysisFile = "FABook.xml";
+			this.TranslationOptionsFile = "";
+		}
+		public override string Description { get { return ""; } }
+		/// <summary>
+		/// Always reports not deployed.
+		/// </summary>
+		protected override bool? IsModuleDeployed()
+		{
+			return false;
+
+		}
+		public override string Name { get { return "Fixed Assets Book"; } }
+
+		public override System.Windows.Media.Color ModuleColor { get => color; set => color = value; }
+		System.Windows.Media.Color color = System.Windows.Media.Colors.DarkBlue;
+
+	}
+}

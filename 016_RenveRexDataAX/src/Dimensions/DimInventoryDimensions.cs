@@ -1,0 +1,108 @@
+namespace RenveRex.Data.AX.Dimensions
+{
+    using RenveRex.Data.Module;
+    using System.Windows.Media;
+
+    /// <summary>
+    /// Declaration of <b>DimInventoryDimensions</b>.
+    /// </summary>
+    /// <remarks>
+    /// <para class="Properties Table">
+    /// <span style="font-weight: bold;">Module Properties</span>
+    /// <table>
+    /// <tbody>
+    /// <tr>
+    /// <th>Name</th>
+    /// <th>ModuleName</th>
+    /// <th>ModuleID</th>
+    /// <th>InstanceType</th>
+    /// </tr>
+    /// <tr>
+    /// <td>DimInventoryDimensions</td>
+    /// <td>DimInventoryDimensions</td>
+    /// <td>284</td>
+    /// <td>TransactionFact</td>
+    /// </tr>
+    /// </tbody>
+    /// </table>
+    /// </para>
+    /// </remarks>
+    [ModuleUsage(ModuleName = "DimInventoryDimensions", ModuleID = "284", InstanceType = InstanceType.TransactionFact, ModuleType = typeof(DimensionModule))]
+    [System.ComponentModel.Composition.Export()]
+    public class DimInventoryDimensions : DimensionModule
+    {
+        #region Members
+
+        /// <summary>
+        /// Per-instance colour; every new instance starts at DarkBlue until ModuleColor is set.
+        /// </summary>
+        private Color color = Colors.DarkBlue;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DimInventoryDimensions"/> class.
+        /// </summary>
+        public DimInventoryDimensions()
+        {
+            // Shared file names across inventory modules; the namespace below keeps them apart.
+            this.DeploymentFile = "DeploymentFlow.xml";
+            this.ProcessFile = "ProcessFlow.xml";
+            // Trailing dot lets a file name be appended to form the resource name, e.g. this value
+            // plus "ProcessFlow.xml".
+            this.ModuleNamespace = "RenveRex.Module.AX.Dimensions.Inventory_Dimensions.";
+            this.AnalysisFile = "InventoryDimensions.xml";
+            // Empty rather than left unset, so no translation options file is named for this
+            // module.
+            this.TranslationOptionsFile = "";
+        }
+        #endregion
+
+        #region Properties
+
+        public override string Description
+        {
+            get
+            {
+                return "";
+            }
+        }
+        /// <summary>
+        /// Always false, so the module always reports not deployed and never returns null.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+
+        public override string Name
+        {
+            get
+            {
+                // Display name without a space, distinct from the ModuleName
+                // "DimInventoryDimensions".
+                return "InventoryDimensions";
+            }
+        }
+        #endregion
+
+
+        #region Color Handling
+        public override Color ModuleColor
+        {
+            get
+            {
+                return this.color;
+            }
+
+            set
+            {
+                this.color = value;
+            }
+        }
+        #endregion
+
+    }
+}

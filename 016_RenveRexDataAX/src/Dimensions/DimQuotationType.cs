@@ -1,0 +1,68 @@
+using System;
+using System.ComponentModel.Composition;
+using RenveRex.Data.Module;
+using RenveRex.Model.Modules.TablesColumns;
+
+namespace RenveRex.Data.AX.Dimensions
+{
+    /// <summary>
+    /// MEF export registered as module "234"; the ID and ModuleName must stay unique among modules.
+    /// </summary>
+    [ModuleUsage(ModuleID = "234", ModuleName = "DimQuotationType", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
+    [Export]
+    public class DimQuotationType : DimensionModule
+    {
+        System.Windows.Media.Color color = System.Windows.Media.Colors.DarkBlue;
+
+        /// <summary>
+        /// File names are relative and the namespace ends with a dot; the empty
+        /// TranslationOptionsFile means no translation options.
+        /// </summary>
+        public DimQuotationType()
+        {
+            this.DeploymentFile = "DeploymentFlow.xml";
+            this.ProcessFile = "ProcessFlow.xml";
+            this.ModuleNamespace = "RenveRex.Module.AX.Dimensions.Quotation_Type.";
+            this.AnalysisFile = "QuotationType.xml";
+            this.TranslationOptionsFile = "";
+        }
+
+        public override string Description
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Always returns false, so this module never reports itself as deployed.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+        public override string Name
+        {
+            get
+            {
+                return "Quotation Type";
+            }
+        }
+
+        /// <summary>
+        /// Starts as DarkBlue; the setter changes this instance only.
+        /// </summary>
+        public override System.Windows.Media.Color ModuleColor
+        {
+            get
+            {
+                return this.color;
+            }
+            set
+            {
+                this.color = value;
+            }
+        }
+    }
+}

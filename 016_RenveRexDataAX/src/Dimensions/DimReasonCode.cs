@@ -1,0 +1,68 @@
+using System.ComponentModel.Composition;
+using RenveRex.Data.Module;
+using RenveRex.Model.Modules.TablesColumns;
+
+namespace RenveRex.Data.AX.Dimensions
+{
+    /// <summary>
+    /// MEF export registered as module "91"; the ID and ModuleName must stay unique among modules.
+    /// </summary>
+    [ModuleUsage(ModuleID = "91", ModuleName = "DimReasonCode", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
+    [Export]
+    public class DimReasonCode : DimensionModule
+    {
+        System.Windows.Media.Color color = System.Windows.Media.Colors.DarkBlue;
+
+        /// <summary>
+        /// File names are relative and the namespace ends with a dot; this module has no
+        /// translation options.
+        /// </summary>
+        public DimReasonCode()
+        {
+            this.DeploymentFile = "DeploymentFlow.xml";
+            this.ProcessFile = "ProcessFlow.xml";
+            this.ModuleNamespace = "RenveRex.Module.AX.Dimensions.Reason_Code.";
+            this.AnalysisFile = "ReasonCode.xml";
+            this.TranslationOptionsFile = "";
+        }
+
+        public override string Description
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public override string Name
+        {
+            get
+            {
+                return "Reason Code";
+            }
+        }
+
+        /// <summary>
+        /// Always reports not deployed.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// DarkBlue by default; the setter changes this instance only.
+        /// </summary>
+        public override System.Windows.Media.Color ModuleColor
+        {
+            get
+            {
+                return this.color;
+            }
+            set
+            {
+                this.color = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using RenveRex.Data.AX.Cubes;
+using RenveRex.Data.Module;
+using RenveRex.Model;
+using RenveRex.Utility;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+using RenveRex.Model.Enums;
+
+namespace RenveRex.Data.AX.Package
+{
+    /// <summary>
+    /// Exported through MEF. The container sets the imported cube property when it composes this
+    /// package.
+    /// </summary>
+    [Export]
+    [ModuleUsage(ModuleName = "PackageReceivables", ModuleID = "99", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
+    public class PackageReceivables : PackageModule
+    {
+        private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/Receivables-01.png");
+        private bool isSelected = false;
+
+        public override string Name
+        {
+            get
+            {
+                return "Receivables";
+            }
+        }
+
+        public override string Description
+        {
+            get
+            {
+                return ResourceMessages.PackageDescription("AX_RECEIVABLES");
+            }
+        }
+
+        public override ImageSource Image
+        {
+            get
+            {
+                return image;
+            }
+            set
+            {
+                image = value;
+            }
+        }
+
+        /// <summary>
+        /// The cube's nullable deployment state is passed through unchanged.
+        /// </summary>
+        public override bool? IsModuleDeployed()
+        {
+            return Receivables.IsDeployed;
+        }
+
+        public override bool IsSelected
+        {
+            get
+            {
+                return isSelected;
+            }
+            set
+            {
+                // A repeated assignment returns early, so no redundant change notice is raised.
+                if (isSelected == value)
+                    return;
+
+                isSelected = value;
+
+                // Only selection is pushed to the cube. Deselecting leaves the cube's own flag as
+                // it was.
+                if (value)
+                    Receivables.IsSelected = value;
+
+                OnPropertyChanged(nameof(IsSelected));
+            }
+        }
+
+        private List<CubeModule> _cubes = null;
+        public override List<CubeModule> Cubes
+        {
+            get
+            {
+                // The list is built once on first read and then kept. Read it after composition,
+                // or an unset cube stays in it as null.
+                if (_cubes == null)
+                {
+                    _cubes = new List<CubeModule>();
+                    _cubes.Add(Receivables);
+                }
+
+                return _cubes;
+            }
+        }
+        /// <summary>
+        /// This returns null, not an empty list, so callers must check for null.
+        /// </summary>
+        public override List<PackageModule> PackageDependencies
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        public override PackageType PackageType => PackageType.Default;
+
+        [Import]
+        public CubeReceivables Receivables { get; set; }
+    }
+}

@@ -1,0 +1,62 @@
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+using RenveRex.Data.Module;
+using RenveRex.Model.Enums;
+using RenveRex.Utility;
+
+namespace RenveRex.Data.Nav.Dimensions
+{
+    /// <summary>
+    /// Dimenssion 20 dimension
+    /// </summary>
+    [ModuleUsage(ModuleName = "DimDimension20", ModuleID = "354", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
+    [Export]
+    public class DimDimension20 : DimensionModule
+    {
+        /// <summary>
+        /// The constructor does not set editability, so it keeps the base-class default, unlike the
+        /// named dimensions.
+        /// </summary>
+        public DimDimension20()
+        {
+            DeploymentFile = "DeploymentFlow.xml";
+            ProcessFile = "ProcessFlow.xml";
+            ModuleNamespace = "RenveRex.Module.Nav.Dimensions.Dimension_20.";
+            AnalysisFile = "Dimension20.xml";
+            TranslationOptionsFile = "";
+            friendlyName = "Dimension20";
+            // Dimensions 10 to 20 also have a tabular analysis file, named after the same number.
+            TabularAnalysisFile = "TabularDimension20.xml";
+        }
+
+        public override string Description
+        {
+            get { return ""; }
+        }
+
+        public override string Name
+        {
+            get
+            {
+                return "Dimension 20";
+            }
+        }
+
+        protected override bool? IsModuleDeployed()
+        {
+            // Always false, so this dimension is never reported as deployed.
+            return false;
+        }
+
+        /// <summary>
+        /// The colour is held per instance and starts as DarkBlue.
+        /// </summary>
+        private Color color = Colors.DarkBlue;
+        public override Color ModuleColor
+        {
+            get { return color; }
+            set { color = value; }
+        }
+
+    }
+}

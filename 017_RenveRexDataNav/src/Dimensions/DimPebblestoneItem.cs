@@ -1,0 +1,64 @@
+using RenveRex.Data.Module;
+using System.ComponentModel.Composition;
+
+namespace RenveRex.Data.Nav.Dimensions
+{
+    /// <summary>
+    /// MEF exports this dimension; ModuleID 172 must stay unique among modules and stable once
+    /// deployed.
+    /// </summary>
+    [ModuleUsage(ModuleName = "DimPebblestoneItem", ModuleID = "172", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
+    [Export]
+    public class DimPebblestoneItem : DimensionModule
+    {   
+
+        private System.Windows.Media.Color color = System.Windows.Media.Colors.DarkBlue;
+
+        public DimPebblestoneItem()
+        {
+            base.DeploymentFile = "DeploymentFlow.xml";
+			base.ProcessFile = "ProcessFlow.xml";
+			// The trailing dot lets the deployment, process and analysis file names be appended
+			// directly.
+			base.ModuleNamespace = "RenveRex.Module.Nav.Dimensions.Pebblestone_Item.";
+			base.AnalysisFile = "PebblestoneItem.xml";
+            base.TranslationOptionsFile = "";
+		// friendlyName is set to the same text that Name returns.
+		friendlyName = "Pebblestone Item";
+        }
+
+        public override string Description
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+        public override string Name
+        {
+            get
+            {
+                return "Pebblestone Item";
+            }
+        }
+
+        protected override bool? IsModuleDeployed()
+        {
+            // Always reports not deployed here.
+            return false;
+        }
+
+        public override System.Windows.Media.Color ModuleColor
+        {
+            get
+            {
+                return color;
+            }
+            set
+            {
+                this.color = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using RenveRex.Model;
+using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
+using RenveRex.Model.Enums;
+using RenveRex.Data.Module;
+using System.ComponentModel.Composition;
+using System.Windows.Media;
+
+namespace RenveRex.Data.Nav.Dimensions
+{
+    /// <summary>
+    /// ModuleID "329"; exported for MEF. With no wizard override the dimension comes entirely from
+    /// its XML files.
+    /// </summary>
+    [ModuleUsage(ModuleName = "DimServiceContractLine", ModuleID = "329", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
+    [Export]
+    public class DimServiceContractLine : DimensionModule
+    {
+        Color color = Colors.DarkBlue;
+
+        public DimServiceContractLine()
+        {
+            DeploymentFile = "DeploymentFlow.xml";
+            ProcessFile = "ProcessFlow.xml";
+            // The trailing dot lets the file names append directly to this namespace.
+            ModuleNamespace = "RenveRex.Module.Nav.Dimensions.Service_Contract_Line.";
+            AnalysisFile = "ServiceContractLine.xml";
+            TranslationOptionsFile = "TranslationOptions.xml";
+            friendlyName = "Service Contract Line";
+        }
+        public override string Description
+        {
+            get
+            {
+                return "";
+            }
+        }
+        public override string Name
+        {
+            get
+            {
+                return "Service Contract Line";
+            }
+        }
+        /// <summary>
+        /// Always reports not deployed.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+
+        public override Color ModuleColor
+        {
+            get
+            {
+                return color;
+            }
+            set
+            {
+                color = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using RenveRex.Data.Module;
+using RenveRex.Module.Common;
+using System.ComponentModel.Composition;
+using RenveRex.Model.Modules.TablesColumns;
+using System.Windows.Media;
+
+namespace RenveRex.Data.Nav.Dimensions
+{
+    /// <summary>
+    /// Order = -1 is set only on the Help modules (IDs 501 to 507), and never on the Dim modules.
+    /// This one is 505.
+    /// </summary>
+    [ModuleUsage(ModuleName = "HelpPostedDocumentDimension", ModuleID = "505", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule), Order = -1)]
+    [Export]
+    public class HelpPostedDocumentDimension : DimensionModule
+    {
+        /// <summary>
+        /// The colour is per instance and defaults to DarkBlue. Setting it affects only this
+        /// object.
+        /// </summary>
+        private Color color = Colors.DarkBlue;
+        public HelpPostedDocumentDimension()
+        {
+            DeploymentFile = "DeploymentFlow.xml";
+            ProcessFile = "ProcessFlow.xml";
+            ModuleNamespace = "RenveRex.Module.Nav.Dimensions.Help_Posted_Document_Dimension.";
+            AnalysisFile = "HelpPostedDocumentDimension.xml";
+            TranslationOptionsFile = "";
+            // Same text as Name, unlike the Dim modules, where the two differ.
+            friendlyName = "HelpPostedDocumentDimension";
+        }
+
+        public override string Description
+        {
+            get
+            {
+                return "";
+            }
+        }
+
+
+        public override string Name
+        {
+            get
+            {
+                return "HelpPostedDocumentDimension";
+            }
+        }
+
+        /// <summary>
+        /// Always false. The nullable return is never null.
+        /// </summary>
+        protected override bool? IsModuleDeployed()
+        {
+            return false;
+        }
+
+        public override Color ModuleColor
+        {
+            get
+            {
+                return color;
+            }
+
+            set
+            {
+                color = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace RenveRex.Model.CustomizationModuleRepository.CustomizationStructures.DwhStructures
+{
+    public class SubqueryUnionAsTable : Core.CustomizationObjectBase, ISqlTable
+    {
+        public bool IsMainTable { get; set; }
+        private string _alias = string.Empty;
+        public string TableAlias
+        {
+            get { return _alias; }
+            set
+            {
+                _alias = value;
+                OnPropertyChanged("TableAlias");
+            }
+        }
+        /// <summary>
+        /// This list starts null and no constructor assigns it. AddTable and RemoveTable throw
+        /// NullReferenceException until a list has been set.
+        /// </summary>
+        private List<SubqueryUnionTableObject> _subqueryUnionTables;
+        public List<SubqueryUnionTableObject> SubqueryUnionTables
+        {
+            get { return _subqueryUnionTables; }
+            set
+            {
+                _subqueryUnionTables = value;
+                OnPropertyChanged("SubqueryUnionTables");
+            }
+        }
+
+        [JsonConstructor]
+        public SubqueryUnionAsTable() : base()
+        {
+        }
+
+        public void AddTable(SourceObjectBase sourceTable)
+        {
+            // Every call makes a new entry. Adding the same source table twice gives two separate
+            // entries in the union.
+            SubqueryUnionTableObject newTable = new SubqueryUnionTableObject(sourceTable);
+            SubqueryUnionTables.Add(newTable);
+        }
+
+        public void RemoveTable(SubqueryUnionTableObject table)
+        {
+            // A table that is not in the list is ignored and nothing is raised.
+            if (SubqueryUnionTables.Contains(table))
+                SubqueryUnionTables.Remove(table);
+        }
+
+        public string FullTableName()
+        {
+            return null;
+        }
+
+        public string TableAliasQ()
+        {
+            // The alias is wrapped in square brackets: alias Sales gives [Sales], and an empty
+            // alias gives [].
+            return "[" + TableAlias + "]";
+        }
+
+        public string TableNameOriginal()
+        {
+            return null;
+        }
+
+        public StageColumnObject GetColumnByName(string columnName, bool lettersOnly = false)
+        {
+            return null;
+        }
+    }
+}

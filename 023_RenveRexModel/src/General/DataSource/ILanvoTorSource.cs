@@ -1,0 +1,9 @@
+using RenveRex.Model.General.DataSource;
+
+namespace RenveRex.Model.General.DataSource
+{
+    public interface ILanvoTorSource
+    {
+        LanvoTorSourceType DataSourceType { get; }
+    }
+}

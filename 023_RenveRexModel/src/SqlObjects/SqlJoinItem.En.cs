@@ -1,0 +1,12 @@
+namespace RenveRex.Model.SqlObjects
+{
+    /// <summary>
+    /// Join item node that holds no data of its own beyond SqlObject.
+    /// </summary>
+    public class SqlJoinItem : SqlObject
+    {
+        public SqlJoinItem()
+        {
+        }
+    }
+}

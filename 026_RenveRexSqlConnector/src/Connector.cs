@@ -1,0 +1,128 @@
+using System;
+using System.ComponentModel.Composition;
+
+using RenveRex.Model;
+using RenveRex.Model.Nav;
+using RenveRex.Model.Interface;
+using RenveRex.Model.Interface.AgentJob;
+using RenveRex.Model.Interface.Connector;
+using RenveRex.Model.Interface.Nav;
+using RenveRex.Model.Integration;
+using RenveRex.Model.PowerBI.DataSource;
+using RenveRex.SqlConnector.Database;
+using RenveRex.SqlConnector.Database.AgentJob;
+using RenveRex.SqlConnector.Database.DataWarehouse;
+using RenveRex.SqlConnector.Database.Common;
+using RenveRex.SqlConnector.Database.PBI;
+using RenveRex.SqlConnector.Database.SnapshotDatabase;
+using RenveRex.SqlConnector.Database.Properties;
+using RenveRex.SqlConnector.Database.Nav;
+using RenveRex.SqlConnector.Smo;
+using RenveRex.SqlConnector.Smo.Database.IntegrationService;
+using RenveRex.SqlConnector.Smo.Database.PBI;
+using RenveRex.Utility.LoggerService;
+
+namespace RenveRex.SqlConnector
+{
+    [Export(typeof(IConnector))]
+    public class Connector : IConnector
+    {
+        /// <summary>
+        /// Filled by MEF composition after construction; stays null if the Connector is created
+        /// with new instead of through the container.
+        /// </summary>
+        [System.ComponentModel.Composition.Import(typeof(ILoggerService))]
+        private ILoggerService Logger { set; get; }
+
+        public IDatabaseConnector GetConnector(Type connectorType, DatabaseDataSource dds)
+        {
+            // Order matters: the more specific connector interfaces are tested before
+            // IDatabaseConnector, since any type assignable to them may also be assignable to the
+            // base and would otherwise get a plain DatabaseConnector. A type matching none of them
+            // yields null.
+            if (typeof(IDataWarehouseConnector).IsAssignableFrom(connectorType)) 
+                return GetDataWarehouseConnector(dds);
+            else if (typeof(ISnapshotDatabaseConnector).IsAssignableFrom(connectorType)) 
+                return GetSnapshotDatabaseConnector(dds);
+            else if (typeof(INavDatabaseConnector).IsAssignableFrom(connectorType)) 
+                return GetNavDatabaseConnector(dds);
+            else if (typeof(INavDatabaseConnectorTenat).IsAssignableFrom(connectorType)) 
+                return GetNavDatabaseConnectorTenat(dds);
+            else if (typeof(IDatabaseConnector).IsAssignableFrom(connectorType)) 
+                return GetDatabaseConnector(dds);
+            else 
+                return null;
+        }
+
+        public IDatabaseConnector GetDatabaseConnector(DatabaseDataSource dds)
+        {
+            return new DatabaseConnector(dds);
+        }
+
+        IAnalysisDatabaseConnectorCore _analysisConnector = null;
+        public IAnalysisDatabaseConnectorCore GetAnalysisDatabaseConnector(RalreTo instance)
+        {
+            // Only one analysis connector is kept per factory; asking for another disconnects the
+            // previous one, so callers must not keep using an earlier returned instance after a
+            // new request.
+            if (_analysisConnector != null) _analysisConnector.Disconnect();
+            // Any target mode other than the two cloud modes falls through to the on-premise
+            // AnalysisDatabaseConnector.
+            if (instance.InstanceTargetMode == InstanceTargetMode.PowerBiDataset)
+                _analysisConnector = new TabularDatabaseConnector(instance, Logger);
+            else if (instance.InstanceTargetMode == InstanceTargetMode.PowerBiXmlaEndpoint)
+                _analysisConnector = new PowerBIXmlaEndpointConnector(instance, Logger); 
+            else _analysisConnector = new AnalysisDatabaseConnector(instance, Logger);
+            return _analysisConnector;
+        }
+
+        public IDataWarehouseConnector GetDataWarehouseConnector(DatabaseDataSource dds)
+        {
+            return new DataWarehouseConnector(dds);
+        }
+
+        public ISnapshotDatabaseConnector GetSnapshotDatabaseConnector(DatabaseDataSource dds)
+        {
+            return new SnapshotDatabaseConnector(dds);
+        }
+
+        public INavDatabaseConnector GetNavDatabaseConnector(DatabaseDataSource dds)
+        {
+            // The "as" cast gives null when dds is not a NavDatabaseDataSource, so the connector
+            // is built with null rather than failing here.
+            return new NavDatabaseConnector(dds as NavDatabaseDataSource);
+        }
+
+            public INavDatabaseConnectorTenat GetNavDatabaseConnectorTenat(DatabaseDataSource dds)
+        {
+            // Same as above: a source that is not a NavDatabaseDataSourceTenat is passed on as
+            // null.
+            return new NavDatabaseConnectorTenat(dds as NavDatabaseDataSourceTenat);
+        }
+
+        public IDatabasePropertiesConnector GetDatabasePropertiesConnector(IDatabaseConnector dds)
+        {
+            return new DatabasePropertiesConnector(dds);
+        }
+
+        public ISqlAgentJobManager GetSqlAgentJobManager(IDataWarehouseConnector connector)
+        {
+            return new SqlAgentJobManager(connector);
+        }
+        public RenveRex.Model.Interface.PBI.IPbiDatamartDatabaseConnector GetPbiDatamartDatabaseConnector(RenveRex.Model.General.DataSource.DataSourceBase pbiDmDs) => new RenveRex.SqlConnector.Smo.Database.PBI.PbiDatamartDatabaseConnector(pbiDmDs);
+
+        public IIntegrationServiceConnector GetIntegrationServiceConnector(DatabaseDataSource dds)
+        {
+            return new IntegrationServiceConnector(dds);
+        }
+
+        /// <summary>
+        /// Builds exactly the same connector type as GetIntegrationServiceConnector for the given
+        /// source.
+        /// </summary>
+        public IIntegrationServiceConnector GetSSISSnapShotConnector(DatabaseDataSource dds)
+        {
+            return new IntegrationServiceConnector(dds);
+        }
+    }
+}

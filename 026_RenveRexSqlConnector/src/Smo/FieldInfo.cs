@@ -1,0 +1,8 @@
+namespace RenveRex.SqlConnector.Smo
+{
+    using RenveRex.Data.File;
+    using RenveRex.Data.Module;
+    using RenveRex.Model;
+    using RenveRex.Utility;
+    using RenveRex.Utility.Exceptions;
+}

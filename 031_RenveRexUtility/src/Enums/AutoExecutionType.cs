@@ -1,0 +1,15 @@
+namespace RenveRex.Utility.Enums
+{
+	/// <summary>
+	/// Explicit values, so they must stay stable wherever they are stored as numbers.
+	/// </summary>
+	public enum AutoExecutionType
+	{
+		None = 0,
+		ProcessFlow = 1,
+		ProcessFlowThroughRoboticTests = 2,
+		RoboticTests = 3,
+		BI4QuickUpdateSvc = 4,
+		BI4WriteBackSvc = 5
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace RenveRex.Utility.Exceptions
+{
+    public class DateServiceException : Exception
+    {
+        /// <summary>
+        /// The caught error becomes InnerException, keeping its type and stack trace.
+        /// </summary>
+        public DateServiceException(string message, Exception ex) : base(message, ex)
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace RenveRex.Utility.Exceptions
+{    
+    public class InstanceException : BI4Exception, IBI4Exception
+    {
+        public InstanceException(string code, string message, Exception exception, string methodName = "")
+            : base(code, message, exception, methodName)
+        {
+            this.Code = code;
+            this.MethodName = methodName;
+        }
+
+
+        /// <summary>
+        /// For failures with no underlying exception; the inner exception is passed as null.
+        /// </summary>
+        public InstanceException(string code, string message, string methodName = "") :
+            base(code, message, null, methodName)
+        {
+            this.Code = code;
+            this.MethodName = methodName;
+        }
+    }
+}

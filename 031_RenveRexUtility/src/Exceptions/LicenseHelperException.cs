@@ -1,0 +1,36 @@
+using System;
+
+namespace RenveRex.Utility.Exceptions
+{
+    public class LicenseHelperException : BI4Exception, IBI4Exception
+    {
+        public string FilePath { get; private set; }
+
+        public LicenseHelperException(string code, 
+                                      string message, 
+                                      Exception innerException,
+                                      string filePath = "",
+                                      string methodName = "") 
+            : base(code, message, innerException, methodName)
+        {
+            this.FilePath = filePath;
+        }
+
+        /// <summary>
+        /// The file path line is printed only when the path holds non-whitespace text; otherwise
+        /// the method name is followed directly by the source.
+        /// </summary>
+        public override string Message4BI()
+        {
+            string tmp = "Code: " + this.Code + "";
+            tmp = tmp + "\n\nMethod name: " + this.MethodName;
+
+            if (!string.IsNullOrWhiteSpace(this.FilePath))
+                tmp = tmp + "\n\nFile path: " + this.FilePath;
+
+            tmp = tmp + "\n\nSource: " + this.Source;
+            tmp = tmp + "\n----------------\n\nBI4Message: " + this.Message;
+            return tmp;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace RenveRex.Utility
+{
+    public enum ScriptTranslationType
+    {
+        /// <summary>
+        /// None is first, so it is this enum's default value.
+        /// </summary>
+        None,
+        DimensionID,
+        DimensionAttribute,
+        DimensionHierarchy,
+        DimensionLevel,
+        CubeID,
+        CubeDimension,
+        CubeMeasureGroup,
+        CubeMeasure,
+        CubeCalculationProperty
+    }
+}

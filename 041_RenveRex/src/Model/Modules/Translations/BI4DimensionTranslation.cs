@@ -1,0 +1,26 @@
+using RenveRex.Model.Modules.Base;
+using Microsoft.AnalysisServices;
+using System.Xml.Serialization;
+
+namespace RenveRex.Model.Modules.Translations
+{
+    /// <summary>
+    /// Serializable holder for the translation data applied to a dimension by
+    /// GetTranslatedDimension; the data sits under a "Dimension" element.
+    /// </summary>
+    public class BI4DimensionTranslation : ObjectXml
+    {
+        private Module.Classes.Translations.DimensionTranslations dimension;
+
+        public BI4DimensionTranslation()
+        {
+        }
+
+        [XmlElement("Dimension")]
+        public Module.Classes.Translations.DimensionTranslations Dimension
+        {
+            get { return dimension; }
+            set { dimension = value; }
+        }
+    }
+}

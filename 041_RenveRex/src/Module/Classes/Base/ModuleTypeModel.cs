@@ -1,0 +1,27 @@
+namespace RenveRex.Module.Classes.Base
+{
+	using System;
+	using System.Xml.Serialization;
+	
+	/// <summary>
+	/// Class to represent 'ModuleTypeModel'.
+	/// </summary>
+	public class ModuleTypeModel
+	{
+		/// <summary>
+		/// Gets or sets System.Int32.
+		/// </summary>
+	public int OrderID
+		{
+			get; set;
+		}
+		
+		/// <summary>
+		/// Gets or sets System.String.
+		/// </summary>
+	public string ModuleName
+		{
+			get; set;
+		}
+	}
+}

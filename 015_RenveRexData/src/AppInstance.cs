@@ -13,6 +13,11 @@ using System.Windows.Threading;
 namespace RenveRex.Data
 {
     /// <summary>
+    /// Raised when an instance is opened or closed.
+    /// </summary>
+    public delegate void InstanceCreatedEventArgs(bool isCreated);
+
+    /// <summary>
     /// Exported under a contract name and as IGlobal so that parts importing either one share this
     /// single composed object.
     /// </summary>

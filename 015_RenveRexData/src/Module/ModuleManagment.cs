@@ -1,10 +1,10 @@
 using RenveRex.Data.Nav.Package;
 using RenveRex.Model;
+using RenveRex.Model.General;
 using RenveRex.Model.Modules.ProcessFlow;
 using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.Utility;
-using RenveRex.Utility.DefaultSqlTypeScripts;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
 using System;

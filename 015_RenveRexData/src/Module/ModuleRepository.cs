@@ -224,7 +224,7 @@ namespace RenveRex.Data.Module
                       // exported for both.
                       Lazy<ModuleCore, IModuleCoreMetadata> module = AvailableModules.SingleOrDefault
                         (m => m.Metadata.ModuleName == s
-                        && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == Data.InstanceType.Global));
+                        && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Global));
                       if (module != null)
                           module.Value.IsSelected = true;
                   });
@@ -236,7 +236,7 @@ namespace RenveRex.Data.Module
             {
                 Lazy<ModuleCore, IModuleCoreMetadata> module = AvailableModules.SingleOrDefault
                   (m => m.Metadata.ModuleName == s.ModuleName
-                  && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == Data.InstanceType.Global));
+                  && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Global));
                 if (module != null)
                 {
                     // The saved IsSelected is copied as-is. A module saved as unselected is still
@@ -390,7 +390,7 @@ namespace RenveRex.Data.Module
         {
             List<Lazy<ModuleCore, IModuleCoreMetadata>> list = new List<Lazy<ModuleCore, IModuleCoreMetadata>>();
             IEnumerable<Lazy<ModuleCore, IModuleCoreMetadata>> packages = AvailableModules.Where(a => a.Metadata.ModuleType == typeof(PackageModule)
-             && (a.Metadata.InstanceType == InstanceType || a.Metadata.InstanceType == Data.InstanceType.Global));
+             && (a.Metadata.InstanceType == InstanceType || a.Metadata.InstanceType == InstanceType.Global));
             LicenseModule licenseModule;
             foreach (Lazy<ModuleCore, IModuleCoreMetadata> package in packages)
             {
@@ -423,10 +423,9 @@ namespace RenveRex.Data.Module
                 foreach (CubeModule cubeOnPackage in package.Cubes)
                 {
                     cubeMetadata = GetModuleMetaData(cubeOnPackage);
-                    // Single throws if no available module, or more than one, has this name. The
-                    // instance type is not checked here, unlike in package lookup. So a cube
-                    // exported for two instance types under one name fails the whole update.
-                    cube = AvailableModules.Single(x => x.Metadata.ModuleName.Equals(cubeMetadata.ModuleName));
+                    // Single throws if no available module, or more than one, has this name and
+                    // instance type; the AX and NAV modules share many names.
+                    cube = AvailableModules.Single(x => x.Metadata.ModuleName.Equals(cubeMetadata.ModuleName) && x.Metadata.InstanceType == cubeMetadata.InstanceType);
                     // A cube inherits the expiry of the package it was reached through. When
                     // several packages hold the same cube, the last package processed wins. For
                     // example, with packages A then B, the cube ends up with B's date.
@@ -455,7 +454,7 @@ namespace RenveRex.Data.Module
                 foreach (DimensionModule dimOnCube in cube.Dimensions)
                 {
                     dimMetadata = GetModuleMetaData(dimOnCube);
-                    dim = AvailableModules.Single(x => x.Metadata.ModuleName.Equals(dimMetadata.ModuleName));
+                    dim = AvailableModules.Single(x => x.Metadata.ModuleName.Equals(dimMetadata.ModuleName) && x.Metadata.InstanceType == dimMetadata.InstanceType);
                     // A dimension takes the expiry of the last cube that lists it, in AllCubes
                     // name order.
                     dim.Value.ExpirationDate = cube.ExpirationDate;
@@ -577,7 +576,7 @@ namespace RenveRex.Data.Module
             // Only packages whose metadata instance type equals the current one are candidates.
             // Global packages are never included. For AX the name list is empty, so the result is
             // always empty.
-            if (InstanceType == Data.InstanceType.Nav)
+            if (InstanceType == InstanceType.Nav)
             {
                 if (AllPackages != null)
                     _list = AllPackages.Where(p => DisableNavPackagesList.Contains(GetModuleMetaData(p).ModuleName) && GetModuleMetaData(p).InstanceType == InstanceType).ToList();

@@ -1,4 +1,3 @@
-using RenveRex.ManageWizard.WizardObjectModel;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.Enums;

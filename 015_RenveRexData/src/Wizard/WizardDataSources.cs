@@ -7,12 +7,10 @@ using System;
 using RenveRex.Utility;
 using RenveRex.Model.Enums;
 using RenveRex.Model.CustomizationModuleRepository;
-using RenveRex.Modules.Services.EntityModel;
 using RenveRex.Utility.Exceptions;
 using Microsoft.AnalysisServices.Tabular;
 using RenveRex.Data.Module;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
-using RenveRex.Data.Wizard.Generator;
 using System.IO;
 
 using RenveRex.Utility.LoggerService.WizardLog;
@@ -642,6 +640,12 @@ namespace RenveRex.Data.Wizard
         {
             InitDataSource4Customization();
             DataSource.ReloadPbiDatamartMetadataTables(pbiDatamartDataSource);
+        }
+
+        public void ReloadExternalDataSourceTables(ExternalDataSource externalDataSource)
+        {
+            InitDataSource4Customization();
+            DataSource.ReloadExternalDataSourceMetadataTables(externalDataSource);
         }
 
         public void GenerateAllCubesScripts()

@@ -3,7 +3,6 @@ using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility;
-using RenveRex.Data.Wizard.Generator;
 using System;
 using TOM = Microsoft.AnalysisServices.Tabular;
 

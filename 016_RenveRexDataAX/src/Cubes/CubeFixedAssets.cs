@@ -11,9 +11,9 @@ namespace RenveRex.Data.AX.Cubes
     /// <summary>
     /// Represents the cube fixed assets
     /// </summary>
-    [ModuleUsage(ModuleName = "CubeFixedAssets", ModuleID = "313", ModuleType = typeof(Module.Classes.CubeModule), InstanceType = InstanceType.Cube)]
+    [ModuleUsage(ModuleName = "CubeFixedAssets", ModuleID = "313", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Axapta)]
     [Export]
-    public class CubeFixedAssets : Module.Classes.CubeModule
+    public class CubeFixedAssets : CubeModule
     {
 
         #region FIELDS

@@ -11,9 +11,9 @@ namespace RenveRex.Data.AX.Cubes
     /// <summary>
     /// Cube Production Module.
     /// </summary>
-    [ModuleUsage(ModuleName = "CubeProduction", ModuleID = "118", ModuleType = typeof(Module.Classes.CubeModule), InstanceType = InstanceType.Cube)]
+    [ModuleUsage(ModuleName = "CubeProduction", ModuleID = "118", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Axapta)]
     [Export]
-    public class CubeProduction : Module.Classes.CubeModule
+    public class CubeProduction : CubeModule
     {
         #region FIELDS
         /// <summary>

@@ -1,6 +1,5 @@
 using RenveRex.Data.Module;
 using RenveRex.Model.Enums;
-using RenveRex.Model.Modules.Enums;
 using RenveRex.Model.Modules.TablesColumns;
 using System.ComponentModel.Composition;
 using System.Windows.Media;

@@ -1,6 +1,5 @@
 using RenveRex.Data.Module;
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Utility.DataControls;
 using System;
 using System.ComponentModel.Composition;
 using System.Windows.Media;

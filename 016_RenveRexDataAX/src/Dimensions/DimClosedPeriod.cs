@@ -1,7 +1,6 @@
 using RenveRex.Data.Module;
 using RenveRex.Model.Modules;
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Utility.DataControls;
 using System;
 using System.ComponentModel.Composition;
 using System.Windows.Media;

@@ -1,14 +1,11 @@
 using RenveRex.Data.Module;
-using RenveRex.Data.Module.Model;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
 using RenveRex.Model.Enums;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows.Media;
-using RenveRex.Data.Module.Collections;
 using RenveRex.Utility.Collections;
-using RenveRex.Utility.Helpers;
 
 
 namespace RenveRex.Data.AX.Dimensions

@@ -1,16 +1,9 @@
 using System.ComponentModel.Composition;
 using System.Windows.Media;
-using RenveRex.Data.AX.Connection;
 using RenveRex.Data.Module;
-using RenveRex.Data.Stage;
-using RenveRex.Log;
-using RenveRex.Model.Connections;
 using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
 
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Model.ModuleStructures;
-using RenveRex.Utility.LicenseVerification;
-using RenveRex.Utility.StageUtils;
 
 namespace RenveRex.Data.AX.Dimensions
 {

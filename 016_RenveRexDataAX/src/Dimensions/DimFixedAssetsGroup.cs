@@ -2,14 +2,9 @@ using System.Data.SqlClient;
 using System.Windows.Media;
 using RenveRex.Data.Module;
 using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
-using RenveRex.Model.Helper;
-using RenveRex.Model.ModuleRepository;
 using System.ComponentModel.Composition;
-using RenveRex.Module.Classes.Builder;
 using RenveRex.Model.Enums;
-using RenveRex.Model.Modules._Metadata;
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Model.Modules._Metadata.PurchasePhysicalInventory;
 
 namespace RenveRex.Data.AX.Dimensions
 {

@@ -1,4 +1,3 @@
-using RenveRex.Data.Base.Module;
 using RenveRex.Data.Module;
 using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Utility;

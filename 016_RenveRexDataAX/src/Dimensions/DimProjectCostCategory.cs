@@ -1,7 +1,5 @@
 using RenveRex.Data.Module;
 using System.ComponentModel.Composition;
-using RenveRex.Model.DataProvider.DataReader;
-using RenveRex.Model.Utilities.Data;
 using OlapTableParameters = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.OlapTableParameters;
 using System.Windows.Media;
 using DWConfigurations = RenveRex.Model.BISettingsRepository.DWConfigurations;

@@ -1,4 +1,5 @@
 using RenveRex.Data.AX.Cubes;
+using RenveRex.Data.Nav.Cubes;
 using RenveRex.Data.Module;
 using RenveRex.Model;
 using RenveRex.Model.Enums;

@@ -1,4 +1,3 @@
-using RenveRex.Data.AX.Cube;
 using RenveRex.Data.AX.Cubes;
 using RenveRex.Data.Module;
 using RenveRex.Model;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using RenveRex.Data.Nav.Dimensions;
-using RenveRex.Data.Nav.Facts;
 using RenveRex.Data.Module;
 using RenveRex.Model;
 using RenveRex.Model.Modules.DeploymentFlow;
-using RenveRex.Model.Common;
 using RenveRex.Utility;
 
 namespace RenveRex.Data.Nav.Cubes

@@ -1,4 +1,3 @@
-using RenveRex.Model.DD;
 using RenveRex.Model.Modules.DeploymentFlow;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;

@@ -1,4 +1,3 @@
-using RenveRex.Model.DD;
 using RenveRex.Model.Modules.DeploymentFlow;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -7,10 +6,7 @@ using System.Windows.Media;
 using System.Windows;
 using RenveRex.Utility;
 using RenveRex.Data.Nav.Dimensions;
-using RenveRex.Data.Nav.Facts;
 using RenveRex.Data.Module;
-using RenveRex.Utility.Structures;
-using RenveRex.Utility.Comparers;
 using Microsoft.Win32;
 
 namespace RenveRex.Data.Nav.Cubes

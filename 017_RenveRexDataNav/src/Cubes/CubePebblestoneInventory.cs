@@ -4,7 +4,6 @@ using RenveRex.Data.Module;
 using RenveRex.Data.Nav.Dimensions;
 using RenveRex.Model.Modules.DeploymentFlow;
 using RenveRex.Model;
-using RenveRex.Data.Nav.TranslationOptions;
 using RenveRex.Model.Modules.ProcessFlow;
 using System.Windows.Media;
 using RenveRex.Utility;

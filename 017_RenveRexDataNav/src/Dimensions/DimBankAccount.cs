@@ -3,7 +3,6 @@ using System.Windows.Media;
 using RenveRex.Data.Module;
 using RenveRex.Model.Enums;
 using RenveRex.Utility;
-using RenveRex.Model.DataTypeDesign;
 
 namespace RenveRex.Data.Nav.Dimensions
 {

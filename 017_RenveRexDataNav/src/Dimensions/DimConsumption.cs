@@ -1,12 +1,7 @@
 using System.ComponentModel.Composition;
 using RenveRex.Data.Module;
-using RenveRex.Data.Module.Export;
-using RenveRex.Model.DestinationConnectivity;
-using RenveRex.Model.Deployment;
-using RenveRex.Model.Process;
 using System.Windows.Media;
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Model.Tables;
 
 namespace RenveRex.Data.Nav.Dimensions
 {

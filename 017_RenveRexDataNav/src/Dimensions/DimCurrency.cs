@@ -1,15 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using RenveRex.Data.Module;
-using RenveRex.Data.Module.Export;
-using RenveRex.Model.Deployment;
-using RenveRex.Model.DestinationConnectivity;
-using RenveRex.Model.Process;
 using System.Windows.Media;
 using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
-using RenveRex.Model.Tables;
-using RenveRex.Model.Globalization_and_Translation;
 
 namespace RenveRex.Data.Nav.Dimensions
 {

@@ -1,6 +1,5 @@
 using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Utility.Services.StdJoinsConassebuter;
 using System;
 using RenveRex.Data.Module;
 using System.ComponentModel.Composition;

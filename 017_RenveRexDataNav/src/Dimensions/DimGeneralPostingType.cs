@@ -1,5 +1,4 @@
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Utility.Services.StdJoinsConassebuter;
 using System;
 using RenveRex.Data.Module;
 using System.ComponentModel.Composition;

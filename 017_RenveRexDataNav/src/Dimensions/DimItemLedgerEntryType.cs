@@ -1,13 +1,9 @@
 using RenveRex.Data.Module;
-using RenveRex.Model.Modules.RelationshipsWithModules;
-using RenveRex.Model.Modules.RelationsShips;
 using RenveRex.Module.Classes;
 using System;
 using System.ComponentModel.Composition;
 using System.Windows.Media;
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Model.Translation;
-using RenveRex.Data.Translation;
 
 namespace RenveRex.Data.Nav.Dimensions
 {

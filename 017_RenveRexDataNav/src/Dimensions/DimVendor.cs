@@ -2,10 +2,7 @@ using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
 using System.ComponentModel.Composition;
 using System.Windows.Media;
 using RenveRex.Data.Module;
-using RenveRex.Model.CustomizationModuleRepository.ViewStructures;
 using RenveRex.Model.Enums;
-using RenveRex.Utility.DataTypes;
-using RenveRex.Utility.UtilityStructures;
 
 namespace RenveRex.Data.Nav.Dimensions
 {

@@ -1,6 +1,5 @@
 using System;
 using RenveRex.Data.Module;
-using RenveRex.Module.Common;
 using System.ComponentModel.Composition;
 using RenveRex.Model.Modules.TablesColumns;
 using System.Windows.Media;

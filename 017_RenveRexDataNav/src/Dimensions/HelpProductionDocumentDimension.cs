@@ -1,5 +1,4 @@
 using RenveRex.Data.Module;
-using RenveRex.Module.Common;
 using System.ComponentModel.Composition;
 using RenveRex.Model.Modules.TablesColumns;
 using System.Windows.Media;

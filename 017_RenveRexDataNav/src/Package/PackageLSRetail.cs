@@ -42,7 +42,7 @@ namespace RenveRex.Data.Nav.Package
         public RenveRex.Data.Nav.Cubes.CubePurchase CubePurchase { get; set; }
 
         [Import]
-        public RenveRex.Data.Nav.Cubes.CubeSales CubeSales { get; set; }
+        public RenveRex.Data.AX.Cubes.CubeSales CubeSales { get; set; }
 
         [Import]
         public RenveRex.Data.Nav.Cubes.CubeLSRetailPOS CubeLSRetailPOS { get; set; }

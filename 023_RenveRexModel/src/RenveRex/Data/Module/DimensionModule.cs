@@ -5,7 +5,6 @@ using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
 using RenveRex.Model.General.Interface;
 using RenveRex.Model.Modules.Translations;
 using RenveRex.Module.Classes.Tabular;
-using RenveRex.Sql.Module;
 using RenveRex.Utility;
 using System.Windows.Media;
 using Microsoft.AnalysisServices;
@@ -21,7 +20,7 @@ namespace RenveRex.Data.Module
     {
         //region :: Properties
 
-        private Color color = Colors.LightGray;
+        protected Color color = Colors.LightGray;
         private ImageSource image = GetBitmapImage(@"Metro/dimenzija-01.png");
 
         private List<ScriptTranslation> moduleTranslations = null;
@@ -100,9 +99,9 @@ namespace RenveRex.Data.Module
             try
             {
                 dim = null;
-                // Passing moduleTranslations by ref lets the manager fill or reuse the module's
-                // translation list, which GetDimensionModuleTranslations later returns.
-                dim = (Dimension)LocalizationManager.GetTranslatedAnalyticalObject(objectSource, ModuleNamespace, DataVersion, langCode, translateNeeded, ref moduleTranslations);
+                // The manager fills the module's translation list, which
+                // GetDimensionModuleTranslations later returns.
+                dim = (Dimension)LocalizationManager.GetTranslatedAnalyticalObject(objectSource, ModuleNamespace, DataVersion, langCode, translateNeeded, out moduleTranslations);
                 // A null result means no translations exist for this object, so the untranslated
                 // definition is returned with a warning instead of failing.
                 if (dim == null)
@@ -157,7 +156,7 @@ namespace RenveRex.Data.Module
                 dim = null;
                 // Translation is never forced here (translateNeeded is false), unlike the
                 // protected overload, which lets the caller decide.
-                dim = (Dimension)LocalizationManager.GetTranslatedAnalyticalObject(objectSource, ModuleNamespace, dataVersion, langCode, false, ref moduleTranslations);
+                dim = (Dimension)LocalizationManager.GetTranslatedAnalyticalObject(objectSource, ModuleNamespace, dataVersion, langCode, false, out moduleTranslations);
                 if (dim == null)
                 {
                     Logger.LogWarning("WARNING_57", new string[1] { $"Object { analyticalObjectName } has no translations defined" });
@@ -212,12 +211,26 @@ namespace RenveRex.Data.Module
         }
 
         /// <summary>
-        /// The base has no locked wizard structure, and derived dimensions override this to supply
-        /// one.
+        /// Derived dimensions override this to supply their locked wizard structure; the AX
+        /// dimensions give one per AX version instead: 6.0, and 6.2 onwards.
         /// </summary>
         public virtual WizardLockedDimFromTable SetWizardLockedPropertis()
         {
+            if (DataVersion == null) return null;
+            return DataVersion.DataSourceVersion == "6.0" ? SetWizardLocked60Propertis() : SetWizardLocked62Propertis();
+        }
+
+        public virtual WizardLockedDimFromTable SetWizardLocked60Propertis()
+        {
             return null;
+        }
+
+        /// <summary>
+        /// A dimension whose structure did not change with 6.2 keeps its 6.0 structure.
+        /// </summary>
+        public virtual WizardLockedDimFromTable SetWizardLocked62Propertis()
+        {
+            return SetWizardLocked60Propertis();
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using RenveRex.Data.Module.Versioning;
+using RenveRex.Localization.LegacyModuleImpl;
 using RenveRex.Model;
 using RenveRex.Model.General.SetupDeploy;
 using RenveRex.Model.Module;
@@ -10,6 +10,7 @@ using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Model.Modules.Translations;
 using RenveRex.Module.Classes;
 using RenveRex.Module.Classes.Base;
+using RenveRex.Module.Classes.DWIndexes;
 using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
@@ -283,6 +284,30 @@ namespace RenveRex.Data.Module
         public virtual TablesColumns GetModuleTables()
         {
             return CreateObjectFromXml<TablesColumns>(ModuleNamespace, "TablesColumns.xml", "", DataVersion);
+        }
+
+        /// <summary>
+        /// Gets the warehouse indexes the module defines in its DWIndexes.xml resource; null when
+        /// it defines none.
+        /// </summary>
+        public List<DWIndexObject> GetModuleIndexes()
+        {
+            string xmlSource = BI4ResLoader.LoadXmlStringResource("DWIndexes.xml", this.GetType(), ModuleNamespace);
+            if (string.IsNullOrEmpty(xmlSource)) return null;
+            using (var reader = new StringReader(xmlSource))
+                return (List<DWIndexObject>)new XmlSerializer(typeof(List<DWIndexObject>), new XmlRootAttribute("DWIndexes")).Deserialize(reader);
+        }
+
+        /// <summary>
+        /// Loads the element of a module resource that fits the data version, or null when the
+        /// namespace has no such resource or no element fits. Callers pass an empty replaceWith.
+        /// </summary>
+        protected T CreateObjectFromXml<T>(string moduleNamespace, string fileName, string replaceWith, DataVersion dataVersion) where T : ObjectXml
+        {
+            string xmlSource = BI4ResLoader.LoadXmlStringResource(fileName, this.GetType(), moduleNamespace);
+            if (string.IsNullOrEmpty(xmlSource)) return null;
+            ObjectsXml xml = StringXmlSerializer.DeserializeFromString<ObjectsXml>(xmlSource, null, false);
+            return xml == null ? null : new ModuleVersioning(xml, dataVersion).GetModuleDataByVersion() as T;
         }
 
         /// <summary>

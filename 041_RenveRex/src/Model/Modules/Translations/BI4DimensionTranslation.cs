@@ -10,14 +10,14 @@ namespace RenveRex.Model.Modules.Translations
     /// </summary>
     public class BI4DimensionTranslation : ObjectXml
     {
-        private Module.Classes.Translations.DimensionTranslations dimension;
+        private RenveRex.Module.Classes.Translations.DimensionTranslations dimension;
 
         public BI4DimensionTranslation()
         {
         }
 
         [XmlElement("Dimension")]
-        public Module.Classes.Translations.DimensionTranslations Dimension
+        public RenveRex.Module.Classes.Translations.DimensionTranslations Dimension
         {
             get { return dimension; }
             set { dimension = value; }

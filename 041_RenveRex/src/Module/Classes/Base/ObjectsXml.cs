@@ -1,7 +1,6 @@
 namespace RenveRex.Module.Classes.Base
 {
 	using RenveRex.Model.Modules.Cube;
-	using RenveRex.Model.Modules.DataSource;
 	using RenveRex.Model.Modules.DeploymentFlow;
 	using RenveRex.Model.Modules.Dimension;
 	using RenveRex.Model.Modules.ProcessFlow;

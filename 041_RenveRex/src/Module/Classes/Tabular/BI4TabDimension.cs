@@ -36,6 +36,17 @@ namespace RenveRex.Module.Classes.Tabular
 		}
 		
 		/// <summary>
+		/// Method for Deserialization: the attributes, then the tabular table as JSON text.
+		/// </summary>
+		public void ReadXml(System.Xml.XmlReader reader)
+		{
+			reader.MoveToContent();
+			ReadXmlObjectAttributes(reader);
+			string json = reader.ReadElementContentAsString();
+			this.AnalyticalObject = JsonSerializer.DeserializeObject<Table>(json);
+		}
+
+		/// <summary>
 		/// Method for Serialization.
 		/// </summary>
 		public void WriteXml(System.Xml.XmlWriter writer)

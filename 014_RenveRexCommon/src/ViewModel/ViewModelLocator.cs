@@ -1,6 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
 using RenveRex.Common.ViewModel;
+using RenveRex.Model;
+using RenveRex.Model.UI;
+using RenveRex.ViewModel;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace RenveRex.Common.ViewModel
 {
@@ -8,8 +15,15 @@ namespace RenveRex.Common.ViewModel
     /// This class contains static references to all the view models in the
     /// application and provides an entry point for the bindings.
     /// </summary>
-    public class ViewModelLocator
+    [Export(typeof(IViewModelLocator))]
+    public class ViewModelLocator : IViewModelLocator
     {
+        /// <summary>
+        /// Every view model exported with [ViewExport], created on first use.
+        /// </summary>
+        [ImportMany(typeof(IViewModel), AllowRecomposition = true)]
+        public IEnumerable<Lazy<IViewModel, IViewExportAttribute>> Views { get; set; }
+
         /// <summary>
         /// Initializes a new instance of the ViewModelLocator class.
         /// </summary>
@@ -19,25 +33,57 @@ namespace RenveRex.Common.ViewModel
             // depends on this running first.
             ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
 
-            // Registering the type lets GetInstance below create and then reuse one MainViewModel
+            // Registering the type lets GetInstance below create and then reuse one MainWindowViewModel
             // from SimpleIoc.Default.
-            SimpleIoc.Default.Register<MainViewModel>();
+            SimpleIoc.Default.Register<MainWindowViewModel>();
         }
 
         /// <summary>
         /// Gets the Main property.
         /// </summary>
-        public MainViewModel Main
+        public MainWindowViewModel Main
         {
             get
             {
                 // Resolved on every read instead of cached here; the container keeps the instance.
-                return ServiceLocator.Current.GetInstance<MainViewModel>();
+                return ServiceLocator.Current.GetInstance<MainWindowViewModel>();
             }
         }
 
         public static void Cleanup()
         {
+        }
+
+        public T GetViewModel<T>()
+        {
+            return (T)Views.First(x => x.Metadata.Type == typeof(T)).Value;
+        }
+
+        public IEnumerable<T> GetViews<T>()
+        {
+            return Views.Where(x => typeof(T).IsAssignableFrom(x.Metadata.Type)).Select(x => (T)x.Value).ToList();
+        }
+
+        public IEnumerable<IViewModel> GetAllViews()
+        {
+            return Views.Select(x => x.Value).ToList();
+        }
+
+        public void RefreshView<T>(string propertyName = "")
+        {
+            (GetViewModel<T>() as IViewModel)?.Refresh(propertyName);
+        }
+
+        public void RefreshViews<T>(string propertyName = "")
+        {
+            foreach (IViewModel view in GetViews<T>().OfType<IViewModel>())
+                view.Refresh(propertyName);
+        }
+
+        public void RefreshAllViews(string propertyName = "")
+        {
+            foreach (IViewModel view in GetAllViews())
+                view.Refresh(propertyName);
         }
     }
 }

@@ -1,6 +1,5 @@
 using RenveRex.TaskNew;
 using RenveRex.Model.Interface;
-using RenveRex.Common.Interface;
 using RenveRex.Utility;
 using RenveRex.Model.UI;
 using System;

@@ -5,21 +5,16 @@ using RenveRex.Common.ViewModel;
 using RenveRex.Data;
 using RenveRex.Data.Helper;
 using RenveRex.Data.Module;
-using RenveRex.IO;
 using RenveRex.Model;
 using RenveRex.Model.Enums;
-using RenveRex.Model.Exceptions;
 using RenveRex.Model.General.Instance;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;
-using RenveRex.Model.License;
-using RenveRex.Model.OldInstances;
 using RenveRex.Model.UI;
 using RenveRex.TaskNew;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
-using RenveRex.Utility.Paths;
 using Microsoft.SqlServer.Management.Common;
 using Newtonsoft.Json;
 using System;
@@ -36,16 +31,13 @@ using System.Windows;
 
 using System.Windows.Forms;
 using Microsoft.SqlServer.Management.Smo;
-using RenveRex.Model.CustomizationModuleRepository.ADF;
 using RenveRex.Common.View.CubeWizard.OtherWindows;
 using RenveRex.Module.Classes.ProcessFlow;
 using AXServerConnector.Model;
 using static RenveRex.Data.Wizard.WizardDataSources;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
-using RenveRex.ADF.Model.Core;
 using RenveRex.Mef;
 using RenveRex.Data.Wizard;
-using RenveRex.Model.CustomizationModuleRepository.Multidim;
 
 #endregion
 

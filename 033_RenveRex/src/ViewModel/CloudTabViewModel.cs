@@ -1,5 +1,4 @@
 using RenveRex.Model;
-using RenveRex.Model.Extensions;
 using RenveRex.Model.Interface;
 using RenveRex.Model.UI;
 using RenveRex.Utility;

@@ -15,7 +15,6 @@ using RenveRex.Data.Helper;
 using System.Collections.Generic;
 using RenveRex.Model.UI;
 using System.ComponentModel.Composition;
-using RenveRex.Common.Constants;
 using RenveRex.RoboticTests;
 using RenveRex.Model.Interface;
 

@@ -12,8 +12,6 @@ using RenveRex.TaskNew;
 using RenveRex.Utility;
 using System.Windows;
 using System.IO;
-using RenveRex.Metadata;
-using RenveRex.Metadata.SqlDB;
 using System.IO.Compression;
 using System.Net;
 using RenveRex.Common.ViewModel;

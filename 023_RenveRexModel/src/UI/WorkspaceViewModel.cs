@@ -1,0 +1,56 @@
+using System.ComponentModel.Composition;
+using RenveRex.Utility;
+
+namespace RenveRex.Model.UI
+{
+    /// <summary>
+    /// Base of the view models shown as a tab or workspace of the main window. It raises the
+    /// save-state, save-instance and ribbon events that the main window view model listens to.
+    /// </summary>
+    public abstract class WorkspaceViewModel : ViewModelBase<WorkspaceViewModel>, IViewModel, IPartImportsSatisfiedNotification
+    {
+        public delegate void SaveInstanceHandler();
+        public delegate void EnableDisableRibbonHandler(bool enable);
+
+        public event ChangeSaveStateEventHandler ChangeSaveStateEvent;
+        public event SaveInstanceHandler SaveInstanceEvent;
+        public event EnableDisableRibbonHandler EnableDisableRibbonEvent;
+
+        public string TabCaption { get; set; }
+
+        private bool isActive;
+        public bool IsActive
+        {
+            get { return isActive; }
+            set
+            {
+                isActive = value;
+                OnPropertyChanged("IsActive");
+            }
+        }
+
+        public virtual void Refresh(string propertyName = "")
+        {
+            OnPropertyChanged(propertyName);
+        }
+
+        public virtual void OnImportsSatisfied()
+        {
+        }
+
+        public void ChangeSaveState(bool isDirty = true)
+        {
+            ChangeSaveStateEvent?.Invoke(isDirty);
+        }
+
+        public void SaveInstance()
+        {
+            SaveInstanceEvent?.Invoke();
+        }
+
+        public void EnableDisableRibbon(bool enable)
+        {
+            EnableDisableRibbonEvent?.Invoke(enable);
+        }
+    }
+}

@@ -20,6 +20,7 @@ using System.Threading;
 using System.Windows;
 using RenveRex.BI4Installation;
 using RenveRex.Common.ViewModel;
+using RenveRex.Common.HelpClasses;
 
 
 namespace RenveRex.ViewModel
@@ -537,6 +538,14 @@ namespace RenveRex.ViewModel
             EnableDisableRibbon(true);
             MainWindow.Focus();
             Logger.LogInfo("INFO_52", new string[] { "Solution files downloaded successfully." });
+        }
+
+        private void OnGetDSMetaDataCommand()
+        {
+            tasking = new TaskRunner(ProgressHelper.GetMainProgress(CanceEventCommand, PauseEventCommand), GetDSMetaDataFinished, GetDSMetaDataCanceled, GetDSMetaDataException);
+            tasking.AddQueue(customizationService.DSMetaData);
+            EnableDisableRibbon(false);
+            tasking.Run();
         }
 
         private void GetDSMetaDataException(object param)

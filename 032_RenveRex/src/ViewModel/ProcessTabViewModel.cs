@@ -2,6 +2,7 @@
 
 using RenveRex.Common.View.ModalView;
 using RenveRex.Common.ViewModel;
+using RenveRex.Common.HelpClasses;
 using RenveRex.Data;
 using RenveRex.Data.Helper;
 using RenveRex.Data.Module;
@@ -1342,6 +1343,48 @@ namespace RenveRex.ViewModel
         /// Every completion path (finished, cancelled, exception) detaches the stage handler. A
         /// path that skipped this would leave the handler attached for later runs.
         /// </summary>
+        /// <summary>
+        /// Each process command runs its service call on a TaskRunner with the main progress
+        /// window, which can cancel and pause it.
+        /// </summary>
+        private void OnProcessAllCommand()
+        {
+            processService.Value.ExecutionStageStartedEvent += Value_ExecutionStageStartedEvent;
+            RunProcess(processService.Value.ProcessAll, OnProcessAllFinished, OnProcessAllCancaled, OnProcessAllException);
+        }
+
+        private void OnProcessStageCommand()
+        {
+            RunProcess(processService.Value.ProcessStage, OnProcessStageFinished, OnProcessAllCancaled, x => Logger.ShowError(x));
+        }
+
+        private void OnProcessDatawareHouseCommand()
+        {
+            RunProcess(processService.Value.ProcessDatawarehouse, OnProcessDWHFinished, OnProcessAllCancaled, x => Logger.ShowError(x));
+        }
+
+        private void OnProcessAnalysisDatabaseCommand()
+        {
+            RunProcess(processService.Value.ProcessAnalysisDatabase, OnProcessAnalysisDBFinished, OnProcessAllCancaled, x => Logger.ShowError(x));
+        }
+
+        private void RunProcess(Action<object> process, Action<object> finished, Action<object> canceled, Action<object> exception)
+        {
+            ShowLog();
+            Progress = ProgressHelper.GetMainProgress(CancelProcessCommand, PauseProcessCommand);
+            TaskRunner = new TaskRunner(Progress, finished, canceled, exception);
+            TaskRunner.AddQueue(process);
+            TaskRunner.Run();
+        }
+
+        private void ChangeIncrementalUpdateOnDatabase()
+        {
+            TaskRunner runner = new TaskRunner(null, x => ChangeIncrementalUpdateOnDatabaseCompleted(), null, ChangeIncrementalUpdateOnDatabaseException);
+            bool isIncremental = InstanceProcessTypeInc;
+            runner.AddQueue(() => processService.Value.ChangeProcessTypeOnDatabase(isIncremental));
+            runner.Run();
+        }
+
         private void OnProcessAllFinished(object result)
         {
             processService.Value.ExecutionStageStartedEvent -= Value_ExecutionStageStartedEvent;

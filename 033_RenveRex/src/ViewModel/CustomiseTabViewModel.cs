@@ -811,6 +811,26 @@ namespace RenveRex.ViewModel
         }
 
         /// <summary>
+        /// Reads the sources' metadata (or checks it) through the customization service on a
+        /// TaskRunner that the progress window can cancel and pause.
+        /// </summary>
+        void OnGetDSMetaDataCommand()
+        {
+            tasking = new TaskRunner(ProgressHelper.GetMainProgress(CancelGetDSMetaDataCommand, PauseGetDSMetaDataCommand), GetDSMetaDataFinished, GetDSMetaDataCanceled, GetDSMetaDataException);
+            tasking.AddQueue(customizationService.DSMetaData);
+            this.EnableDisableRibbon(false);
+            tasking.Run();
+        }
+
+        void OnCheckMetadata()
+        {
+            tasking = new TaskRunner(ProgressHelper.GetMainProgress(CancelGetDSMetaDataCommand, PauseGetDSMetaDataCommand), CheckMetaDataFinished, GetDSMetaDataCanceled, CheckMetaDataException);
+            tasking.AddQueue(customizationService.CheckMetadata);
+            this.EnableDisableRibbon(false);
+            tasking.Run();
+        }
+
+        /// <summary>
         /// Also records the error to the robotic test log under the SyncronizeSource step.
         /// </summary>
         void GetDSMetaDataException(object param)

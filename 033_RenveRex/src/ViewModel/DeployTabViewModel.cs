@@ -940,6 +940,55 @@ namespace RenveRex.ViewModel
             OpenTab(DeployViewViewModel);
         }
 
+        /// <summary>
+        /// Each deploy command runs its deployment service call on a TaskRunner with the main
+        /// progress window, which can cancel it.
+        /// </summary>
+        private void RunDeployment(Action<object> deploy, Action<object> finished, Action<object> canceled = null, Action<object> exception = null)
+        {
+            ShowLog();
+            Progress = ProgressHelper.GetMainProgress(CancelDeploymentCommand);
+            TaskRunner = new TaskRunner(Progress, finished, canceled ?? OnDeployCanceled, exception ?? OnDeploymentException);
+            TaskRunner.AddQueue(deploy);
+            EnableDisableRibbon(false);
+            TaskRunner.Run();
+        }
+
+        private void OnDeployModulesCommand()
+        {
+            RunDeployment(deploymentService.Value.DeployAll, OnDeployedAllFinished);
+        }
+
+        private void OnDeployStageCommand()
+        {
+            RunDeployment(deploymentService.Value.DeployStage, x => { OnDeployStageFinished(x); OnDeployedFinished(x); });
+        }
+
+        private void OnDeployFrameworkCommand()
+        {
+            RunDeployment(x => deploymentService.Value.DeployFramework(), OnDeployedFinished);
+        }
+
+        private void OnDeployDataWarehouseCommand()
+        {
+            RunDeployment(deploymentService.Value.DeployDataWarehouse, x => { OnDeployDataWarehouseFinished(x); OnDeployedFinished(x); });
+        }
+
+        private void OnDeployAnalysisDatabaseCommand()
+        {
+            RunDeployment(deploymentService.Value.DeployAnalysisDatabase, x => { OnDeployAnalysisFinished(x); OnDeployedFinished(x); });
+        }
+
+        /// <summary>
+        /// Deploys everything, then processes everything, with auto processing on for both.
+        /// </summary>
+        private void OnDeployAndProcessAll()
+        {
+            deploymentService.Value.SetAutoProcess(true);
+            RunDeployment(x => { deploymentService.Value.DeployAll(x); processService.Value.ProcessAll(x); },
+                OnDeployAndProcessAllFinished, OnDeployAndProcessAllCanceled, OnDeployAndProcessAllException);
+        }
+
         private void OnDeployCanceled(object param)
         {
             EnableDisableRibbon(true);

@@ -55,7 +55,7 @@ namespace RenveRex.Common.View.CubeWizard.OtherWindows
             // Built from the current directory, so the path is only right when that directory
             // holds the executable.
             var executionApp = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), Application.ResourceAssembly.ManifestModule.Name);
-            var autoCommand = string.Format("\"{0}\" \"{1}\" \"{2}\" \"{3}\"", executionApp, InstanceFullName, Utility.Enums.AutoExecutionType.ProcessFactTable, namedItems);
+            var autoCommand = string.Format("\"{0}\" \"{1}\" \"{2}\" \"{3}\"", executionApp, InstanceFullName, Utility.Enums.AutoExecutionType.QuickUpdate, namedItems);
             TextBox_Command.Text = autoCommand;
         }
 

@@ -13,24 +13,25 @@ using Microsoft.SqlServer.Management.Smo;
 namespace RenveRex.Helpers
 {
     /// <summary>
-    /// Switches bound by CommandLineParser. The -u and -p switches are optional: an empty password
-    /// puts Windows authentication into the instance file and skips the linked-server login.
+    /// Switches bound by CommandLineParser. Every switch is optional, so that a robotic-test start
+    /// (-t and -i alone) parses too. An empty password puts Windows authentication into the
+    /// instance file and skips the linked-server login.
     /// </summary>
     internal class CommandLineOptions
     {
         [Option('i', "instance", Required = true, HelpText = "Instance name.")]
         public string Instance { get; set; }
 
-        [Option('x', "currentServerName", Required = true, HelpText = "Current server name.")]
+        [Option('x', "currentServerName", Required = false, HelpText = "Current server name.")]
         public string CurrentServerName { get; set; }
 
-        [Option('y', "currentDbName", Required = true, HelpText = "Current database name.")]
+        [Option('y', "currentDbName", Required = false, HelpText = "Current database name.")]
         public string CurrentDBName { get; set; }
 
-        [Option('s', "serverName", Required = true, HelpText = "New server name.")]
+        [Option('s', "serverName", Required = false, HelpText = "New server name.")]
         public string ServerName { get; set; }
 
-        [Option('d', "dbName", Required = true, HelpText = "New database name.")]
+        [Option('d', "dbName", Required = false, HelpText = "New database name.")]
         public string DBName { get; set; }
 
         [Option('u', "username", Required = false, HelpText = "Sql username.")]
@@ -39,7 +40,7 @@ namespace RenveRex.Helpers
         [Option('p', "password", Required = false, HelpText = "Sql password.")]
         public string Password { get; set; }
 
-        [Option('a', "isAzure", Required = true, HelpText = "Is azure datasource.")]
+        [Option('a', "isAzure", Required = false, HelpText = "Is azure datasource.")]
         public string IsAzure { get; set; }
 
         [Option('t', "roboticTestServer", Required = false, HelpText = "Tests connection string")]

@@ -13,7 +13,7 @@ using Microsoft.SqlServer.Management.Smo;
 namespace RenveRex.Helpers
 {
     /// <summary>
-    /// Switches bound by CommandLineParser. Every switch is optional, so that a robotic-test start
+    /// Switches bound by CommandLineParser. Only -i is required, so that a robotic-test start
     /// (-t and -i alone) parses too. An empty password puts Windows authentication into the
     /// instance file and skips the linked-server login.
     /// </summary>

@@ -296,11 +296,12 @@ namespace RenveRex
                     GUIStartup();
                     break;
                 // Deploy mode always has exactly three arguments. The third is only the mode
-                // keyword, so just the first two are passed on.
+                // keyword, so just the first two are passed on: the instance is deployed, then processed.
                 case AutoExecutionType.AutoProcessWithDeploy:
                     if (AutoProcessService == null)
                         throw new RenveRex.Utility.Exceptions.BI4Exception("ERROR_1", "MEF error! IAutoProcessService has not been initalized!", null, "App.Application_Startup");
                     AutoProcessSetup(args, appStartParam);
+                    AutoProcessService.DeployAll(args[0], args[1]);
                     AutoProcessService.StartAutoProcessInstance(args[0], args[1]);
                     Environment.Exit(0);
                     break;

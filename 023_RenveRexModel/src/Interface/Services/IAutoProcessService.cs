@@ -10,5 +10,6 @@ namespace RenveRex.Model.Interface.Services
         /// The processType chooses what kind of run is started.
         /// </summary>
         void StartAutoProcessInstance(string instanceFullName, string processFlowName, string processType);
+        void DeployAll(string instanceFullName, string processFlowName = "");
     }
 }

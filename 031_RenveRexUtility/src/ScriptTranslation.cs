@@ -1,11 +1,5 @@
 namespace RenveRex.Utility
 {
-	public enum ScriptTranslationType
-	{
-		NameOnly = 0,
-		NameAndCaption = 1
-	}
-	
 	public class ScriptTranslation
 	{
 		private ScriptTranslationType type;

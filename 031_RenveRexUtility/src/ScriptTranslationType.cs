@@ -14,6 +14,16 @@ namespace RenveRex.Utility
         CubeDimension,
         CubeMeasureGroup,
         CubeMeasure,
-        CubeCalculationProperty
+        CubeCalculationProperty,
+        Dim,
+        FinancialDim,
+        ItemDim,
+        ItemDimName,
+        ItemLv,
+        FUNCTION,
+        LEVEL,
+        ONLY_DIM,
+        ONLY_LEVEL,
+        PROPERTY
     }
 }

@@ -72,7 +72,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\AddMetaData");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\AddMetaData");
             }
         }
 
@@ -91,7 +91,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\DeleteMetaData");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\DeleteMetaData");
             }
         }
 
@@ -107,7 +107,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"0 Setup\MetaData");
+	            return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData");
 	        }
 	    }
 
@@ -123,7 +123,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"0 Setup\Virtual Cubes");
+	            return System.IO.Path.Combine(InstancePath, @"0 Setup\Virtual Cubes");
 	        }
 	    }
 
@@ -139,7 +139,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"0 Setup\Roles and Permissions");
+	            return System.IO.Path.Combine(InstancePath, @"0 Setup\Roles and Permissions");
 	        }
 	    }
 
@@ -155,7 +155,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"0 Setup\SSIS\RenveRex");
+	            return System.IO.Path.Combine(InstancePath, @"0 Setup\SSIS\RenveRex");
 	        }
 	    }
 
@@ -171,7 +171,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"0 Setup\SSIS\Custom");
+	            return System.IO.Path.Combine(InstancePath, @"0 Setup\SSIS\Custom");
 	        }
 	    }
 
@@ -190,7 +190,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"0 Setup\SSIS\Custom\ETL");
+	            return System.IO.Path.Combine(InstancePath, @"0 Setup\SSIS\Custom\ETL");
 	        }
 	    }
 
@@ -209,7 +209,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"1 Stage (DW)");
+	            return System.IO.Path.Combine(InstancePath, @"1 Stage (DW)");
 	        }
 	    }
 
@@ -225,7 +225,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"2 Snapshot");
+	            return System.IO.Path.Combine(InstancePath, @"2 Snapshot");
 	        }
 	    }
 
@@ -241,7 +241,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"3 Dimensions (DW)");
+	            return System.IO.Path.Combine(InstancePath, @"3 Dimensions (DW)");
 	        }
 	    }
 
@@ -265,7 +265,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"4 Facts (DW)");
+	            return System.IO.Path.Combine(InstancePath, @"4 Facts (DW)");
 	        }
 	    }
 
@@ -293,7 +293,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"5 Cubes (SSAS)");
+	            return System.IO.Path.Combine(InstancePath, @"5 Cubes (SSAS)");
 	        }
 	    }
 
@@ -310,7 +310,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"6 Wizard");
+                return System.IO.Path.Combine(InstancePath, @"6 Wizard");
             }
         }
 
@@ -326,7 +326,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"7 Visual Studio project");
+                return System.IO.Path.Combine(InstancePath, @"7 Visual Studio project");
             }
         }
 
@@ -345,7 +345,7 @@ namespace RenveRex.Utility.Common
 	    {
 	        get
 	        {
-	            return Path.Combine(InstancePath, @"Logs");
+	            return System.IO.Path.Combine(InstancePath, @"Logs");
 	        }
         }
         /// <summary>
@@ -363,7 +363,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"Logs\Unhandled Exceptions");
+                return System.IO.Path.Combine(InstancePath, @"Logs\Unhandled Exceptions");
             }
         }
         #endregion Folder
@@ -377,7 +377,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\MetadataSetup.txt");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\MetadataSetup.txt");
             }
         }
 
@@ -385,7 +385,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\DataSourceMetaDataTables.bi4meta");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\DataSourceMetaDataTables.bi4meta");
             }
         }
 
@@ -393,7 +393,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\DataSourceMetaDataEnums.bi4meta");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\DataSourceMetaDataEnums.bi4meta");
             }
         }
 
@@ -401,7 +401,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData", @"DeleteMetaData");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData", @"DeleteMetaData");
             }
         }
 
@@ -409,7 +409,7 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData", @"AddMetaData");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData", @"AddMetaData");
             }
         }
 
@@ -421,42 +421,42 @@ namespace RenveRex.Utility.Common
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\ExcludeTableId.txt");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\ExcludeTableId.txt");
             }
         }
         public string mdSampleAddTables
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\SampleAddMetaDataTables.xml");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\SampleAddMetaDataTables.xml");
             }
         }
         public string mdSampleDeleteTables
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\SampleDeleteMetaDataTables.xml");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\SampleDeleteMetaDataTables.xml");
             }
         }
         public string mdSampleAddEnums
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\SampleAddMetaDataEnums.xml");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\SampleAddMetaDataEnums.xml");
             }
         }
         public string mdSampleDeleteEnums
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\SampleDeleteMetaDataEnums.xml");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\SampleDeleteMetaDataEnums.xml");
             }
         }
         public string mdTableIdLogFileName
         {
             get
             {
-                return Path.Combine(InstancePath, @"0 Setup\MetaData\TableIdLog.txt");
+                return System.IO.Path.Combine(InstancePath, @"0 Setup\MetaData\TableIdLog.txt");
             }
         }
 

@@ -27,7 +27,7 @@ namespace RenveRex.Utility.Common
           List<string> excTables = new List<string>();
           try
           {
-              using (WinIO.StreamReader fileStream = RenveRex.Utility.Common.FileSystemProxy.GetStreamReader(new HelperInstanceFolderFile(InstancePath).mdExcludeTableIdFileName))
+              using (WinIO.StreamReader fileStream = RenveRex.Utility.FileSystemProxy.GetStreamReader(new HelperInstanceFolderFile(InstancePath).mdExcludeTableIdFileName))
               {
                   string contents = string.Empty;
                   while ((contents = fileStream.ReadLine()) != null)
@@ -61,7 +61,7 @@ namespace RenveRex.Utility.Common
           string result = string.Empty;
           try
           {
-              using (WinIO.StreamReader fileStream = RenveRex.Utility.Common.FileSystemProxy.GetStreamReader(new HelperInstanceFolderFile(InstancePath).mdSetupFileName))
+              using (WinIO.StreamReader fileStream = RenveRex.Utility.FileSystemProxy.GetStreamReader(new HelperInstanceFolderFile(InstancePath).mdSetupFileName))
               {
                   string tableLine = string.Empty;
                   while ((tableLine = fileStream.ReadLine()) != null)
@@ -92,7 +92,7 @@ namespace RenveRex.Utility.Common
       {
           try
           {
-              using (WinIO.StreamWriter fileStream = RenveRex.Utility.Common.FileSystemProxy.GetStreamWriter(new HelperInstanceFolderFile(InstancePath).mdExcludeTableIdFileName, true))
+              using (WinIO.StreamWriter fileStream = RenveRex.Utility.FileSystemProxy.GetStreamWriter(new HelperInstanceFolderFile(InstancePath).mdExcludeTableIdFileName, true))
               {
                   foreach (var tableName in excTables)
                   {

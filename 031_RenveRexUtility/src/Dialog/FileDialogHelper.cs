@@ -67,11 +67,11 @@ namespace RenveRex.Utility.Dialog
             saveFileDialog.DefaultExt = ".tac";
             saveFileDialog.Filter = "Tables and Columns Files(*.tac)|*.tac";
             saveFileDialog.FileName = string.IsNullOrEmpty(TableName) ? "TablesColumns" : TableName;
-            saveFileDialog.InitialDirectory = Path.Combine(Directory.GetCurrentDirectory(), InstanceName, "1 Stage (DW)");
+            saveFileDialog.InitialDirectory = System.IO.Path.Combine(Directory.GetCurrentDirectory(), InstanceName, "1 Stage (DW)");
             saveFileDialog.Title = "Export tables and columns..";
             
             // FileName has no extension yet, so DefaultExt is appended by plain concatenation.
-            return string.Format("{0}{1}", Path.Combine(saveFileDialog.InitialDirectory, saveFileDialog.FileName), saveFileDialog.DefaultExt);
+            return string.Format("{0}{1}", System.IO.Path.Combine(saveFileDialog.InitialDirectory, saveFileDialog.FileName), saveFileDialog.DefaultExt);
         }
     }
 }

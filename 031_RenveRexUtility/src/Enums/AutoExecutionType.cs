@@ -10,6 +10,12 @@ namespace RenveRex.Utility.Enums
 		ProcessFlowThroughRoboticTests = 2,
 		RoboticTests = 3,
 		BI4QuickUpdateSvc = 4,
-		BI4WriteBackSvc = 5
+		BI4WriteBackSvc = 5,
+		GUI = 6,
+		AutoProcess = 7,
+		AutoProcessWithDeploy = 8,
+		QuickUpdate = 9,
+		AutoWriteBack = 10,
+		RoboticTest = 11
 	}
 }

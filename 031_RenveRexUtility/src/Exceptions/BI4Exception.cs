@@ -18,10 +18,10 @@ namespace RenveRex.Utility.Exceptions
         {
         }
 
-        public BI4Exception(string code, string message, Exception innerException, string methodName = "") : base(message, innerException)
+        public BI4Exception(string code, string message = null, Exception innerException = null, string whereOccurred = "") : base(message, innerException)
         {
             Code = code;
-            MethodName = methodName;
+            MethodName = whereOccurred;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace RenveRex.Utility.Exceptions
         /// <summary>
         /// The caught error becomes InnerException, keeping its type and stack trace.
         /// </summary>
-        public DateServiceException(string message, Exception ex) : base(message, ex)
+        public DateServiceException(string message, Exception ex = null) : base(message, ex)
         {
         }
     }

@@ -37,10 +37,10 @@ namespace RenveRex.Utility.FileManager
 
         #region Properties
         public string FolderLog => @"Logs";
-        public string FullFolderLog => Path.Combine(FullInstancePath, FolderLog);
+        public string FullFolderLog => System.IO.Path.Combine(FullInstancePath, FolderLog);
 
         public string FolderUnhandledExceptions => @"Logs\Unhandled Exceptions";
-        public string FullFolderUnhandledExceptions => Path.Combine(FullInstancePath, FolderUnhandledExceptions);
+        public string FullFolderUnhandledExceptions => System.IO.Path.Combine(FullInstancePath, FolderUnhandledExceptions);
 
         public Dictionary<string, string> InstanceFolders { get; set; }
         public string FullInstancePath { get; set; }
@@ -111,7 +111,7 @@ namespace RenveRex.Utility.FileManager
         {
             try
             {
-                Directory.Move(Path.Combine(FullInstancePath, OldFolderName), Path.Combine(FullInstancePath, NewFolderName));
+                Directory.Move(System.IO.Path.Combine(FullInstancePath, OldFolderName), System.IO.Path.Combine(FullInstancePath, NewFolderName));
             }
             catch (Exception e)
             { throw e; }
@@ -152,7 +152,7 @@ namespace RenveRex.Utility.FileManager
                 else
                 {
                     IEnumerable<string> solutions = Directory.EnumerateFiles(path, "*.*", SearchOption.AllDirectories)
-                    .Where(s => searchExt.Contains(Path.GetExtension(s).ToLower()));
+                    .Where(s => searchExt.Contains(System.IO.Path.GetExtension(s).ToLower()));
 
                     if (solutions != null && solutions.ToList().Count > 0) result = true;
                 }
@@ -198,7 +198,7 @@ namespace RenveRex.Utility.FileManager
                                 case "5": _ext = "*.dim,*.cube"; break;
                                 case "6": _ext = "*.bi4dim,*.bi4cube"; break;
                             }
-                            _solExtTmp.Add(new FileInfo(Path.Combine(FullInstancePath, _f.Value)), _ext);
+                            _solExtTmp.Add(new FileInfo(System.IO.Path.Combine(FullInstancePath, _f.Value)), _ext);
                         }
                     }
                 }
@@ -225,7 +225,7 @@ namespace RenveRex.Utility.FileManager
             string errorsDir = FullFolderLog;
             // The name uses the current culture's short date with slashes replaced, so one file
             // per day is overwritten by later calls.
-            string path = Path.Combine(errorsDir, "ErrorDetails_" + DateTime.Now.ToString("d").Replace(@"/", "_") + ".txt");
+            string path = System.IO.Path.Combine(errorsDir, "ErrorDetails_" + DateTime.Now.ToString("d").Replace(@"/", "_") + ".txt");
             if (!string.IsNullOrEmpty(FullInstancePath) && Directory.Exists(FullInstancePath))
             {
                 if (!Directory.Exists(errorsDir)) Directory.CreateDirectory(errorsDir);
@@ -250,14 +250,14 @@ namespace RenveRex.Utility.FileManager
             string currDateTime = string.Format("{0:u}", DateTime.Now);
             currDateTime = FormatTimestamp(currDateTime);
             string fileName = "ErrorDetails__" + currDateTime + ".txt";
-            string path = Path.Combine(errorsDir, fileName);
+            string path = System.IO.Path.Combine(errorsDir, fileName);
             var index = 2;
             while (File.Exists(path))
             {
                 // The appended "Z" is added only so FormatTimestamp's last-character removal
                 // strips it, giving suffixes "_#2", "_#3" and so on.
                 string newTS = FormatTimestamp(currDateTime + string.Format("_#{0}Z", index));
-                path = Path.Combine(errorsDir, "ErrorDetails__" + newTS + ".txt");
+                path = System.IO.Path.Combine(errorsDir, "ErrorDetails__" + newTS + ".txt");
                 index++;
                 if (index > 100)
                 {

@@ -52,7 +52,7 @@ MessageBoxButton.OK);
             var logDir = helperFolder.FullFolderLog;
             // The short date follows the current culture. Slashes are replaced because they cannot
             // appear in a file name.
-            var result = Path.Combine(logDir, "ErrorDetails_" + DateTime.Now.ToString("d").Replace("/", "_") + ".txt");
+            var result = System.IO.Path.Combine(logDir, "ErrorDetails_" + DateTime.Now.ToString("d").Replace("/", "_") + ".txt");
 
             if (!string.IsNullOrEmpty(InstancePath) && Directory.Exists(InstancePath))
             {
@@ -88,7 +88,7 @@ MessageBoxButton.OK);
             timestamp = FormatTimestamp(timestamp);
 
             var fileName = "ErrorDetails__" + timestamp + ".txt";
-            var result1 = Path.Combine(logDir, fileName);
+            var result1 = System.IO.Path.Combine(logDir, fileName);
 
             // Files written in the same second get _#2, _#3 and so on. The trailing "Z" is added
             // only so that FormatTimestamp can strip it. The method gives up with null once count
@@ -98,7 +98,7 @@ MessageBoxButton.OK);
             while (File.Exists(result1))
             {
                 var newFileName = FormatTimestamp(timestamp + $"_#{count}Z");
-                result1 = Path.Combine(logDir, "ErrorDetails__" + newFileName + ".txt");
+                result1 = System.IO.Path.Combine(logDir, "ErrorDetails__" + newFileName + ".txt");
                 count++;
                 if (count > maxAttempts)
                 {

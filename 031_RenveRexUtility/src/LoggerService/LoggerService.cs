@@ -381,8 +381,8 @@ namespace RenveRex.Utility.LoggerService
             String fileName = string.Empty;
             try
             {
-                fileName = Path.Combine(InstanceLocation, "RenveRexAgentLog.txt");
-                TextWriter tw = new StreamWriter(Path.Combine(InstanceLocation, "RenveRexAgentLog.txt"), true);
+                fileName = System.IO.Path.Combine(InstanceLocation, "RenveRexAgentLog.txt");
+                TextWriter tw = new StreamWriter(System.IO.Path.Combine(InstanceLocation, "RenveRexAgentLog.txt"), true);
 
                 tw.WriteLine("-----------------" + DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss") + "-------------------");
                 tw.WriteLine("Type: " + message.TypeString);
@@ -415,7 +415,7 @@ namespace RenveRex.Utility.LoggerService
         {
             try
             {
-                File.Delete(Path.Combine(InstanceLocation, "RenveRexAgentLog.txt"));
+                File.Delete(System.IO.Path.Combine(InstanceLocation, "RenveRexAgentLog.txt"));
             }
             //Note!!! SecurityException not included because it is not thrown explicitly
             catch (System.IO.DirectoryNotFoundException)

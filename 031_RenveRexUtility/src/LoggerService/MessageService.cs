@@ -66,10 +66,10 @@ namespace RenveRex.Utility.LoggerService
         {
             DetailErrorMessage webResponseMessage = new DetailErrorMessage();
             webResponseMessage.Code = code;
-            webResponseMessage.Description = Messages.en_us.ResourceMessages.Message(code, "ERROR");
+            webResponseMessage.Description = ResourceMessages.Message(code, "ERROR");
             webResponseMessage.DetailExceptionMessage = detailMsg;
-            webResponseMessage.Reason = Messages.en_us.ResourceMessages.MessageExplanation(code, "REASON");
-            webResponseMessage.Resolution = Messages.en_us.ResourceMessages.MessageExplanation(code, "RESOLUTION");
+            webResponseMessage.Reason = ResourceMessages.MessageExplanation(code, "REASON");
+            webResponseMessage.Resolution = ResourceMessages.MessageExplanation(code, "RESOLUTION");
             return webResponseMessage;
         }
 
@@ -170,11 +170,11 @@ namespace RenveRex.Utility.LoggerService
             webMessage.Code = code;
             if (parameters == null || parameters.Count() == 0)
             {
-                webMessage.Description = Messages.en_us.ResourceMessages.Message(code, "WARNING");
+                webMessage.Description = ResourceMessages.Message(code, "WARNING");
             }
             else
             {
-                webMessage.Description = string.Format(Messages.en_us.ResourceMessages.Message(code, "WARNING"), parameters);
+                webMessage.Description = string.Format(ResourceMessages.Message(code, "WARNING"), parameters);
             }
             
             lm.MainMessage = webMessage.Description;
@@ -194,11 +194,11 @@ namespace RenveRex.Utility.LoggerService
 
             if (parameters == null || parameters.Count() == 0)
             {
-                webMessage.Description = Messages.en_us.ResourceMessages.Message(code, "INFO");
+                webMessage.Description = ResourceMessages.Message(code, "INFO");
             }
             else
             {
-                webMessage.Description = string.Format(Messages.en_us.ResourceMessages.Message(code, "INFO"), parameters);
+                webMessage.Description = string.Format(ResourceMessages.Message(code, "INFO"), parameters);
             }
             lm.MainMessage = webMessage.Description;
             lm.DetailMessage = webMessage;

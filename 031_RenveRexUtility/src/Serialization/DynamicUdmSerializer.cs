@@ -1,5 +1,4 @@
 using RenveRex.Mef;
-using RenveRex.Utility.ExceptionHandling;
 using RenveRex.Utility.Exceptions;
 using System;
 using System.IO;

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using RenveRex.Utility.Serialization;
-using RenveRex.Utility.ExceptionHandling;
 using RenveRex.Utility.Exceptions;
 
 namespace RenveRex.Utility.Serialization

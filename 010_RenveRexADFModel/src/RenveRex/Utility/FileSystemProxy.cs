@@ -14,7 +14,7 @@ namespace RenveRex.Utility
     {
         public static char DirectorySeparatorChar
         {
-            get { return Path.DirectorySeparatorChar; }
+            get { return System.IO.Path.DirectorySeparatorChar; }
         }
 
         public static void MoveDirectory(string sourceDirName, string destinationDirName)

@@ -42,9 +42,9 @@ namespace RenveRex.Utility.LoggerService.WizardLog
             // Files roll at 1 GiB (1024 * 1024 * 1024 bytes) and at most 31 are kept. UserId is
             // null when no Windows identity is returned.
             Log.Logger = new LoggerConfiguration()
-                .Enrich.With(new AppVersionEnricher { AppVer = appVersion })
+                .Enrich.With(new AppVersionEnricher { AppVersion = appVersion })
                 .Enrich.With(new UserIdLogEnricher { UserId = WindowsIdentity.GetCurrent()?.Name })
-                .WriteTo.File(Path.Combine(instancePath, "WizardLog.log"),
+                .WriteTo.File(System.IO.Path.Combine(instancePath, "WizardLog.log"),
                     outputTemplate: "[{Timestamp:yyyy-MM-dd HH:mm:ss} AppVer: {AppVer: AppVer} {Level:u3}] [UserId: {UserId: UserId}] {Message}{NewLine}{Exception}",
                     fileSizeLimitBytes: 1024 * 1024 * 1024, retainedFileCountLimit: 31)
                 .CreateLogger();

@@ -30,7 +30,7 @@ namespace RenveRex.Utility.LoggerService.WizardLog
             Log.CloseAndFlush();
             Log.Logger = new LoggerConfiguration()
                 .Enrich.With(new AppVersionEnricher() { AppVersion = appVersion})
-                .WriteTo.File(Path.Combine(instancePath, "WizardLog.log"), outputTemplate: "[{Timestamp:yyyy-MM-dd HH:mm:ss} {AppVer} {Level:u3}] {Message}{NewLine}{Exception}")
+                .WriteTo.File(System.IO.Path.Combine(instancePath, "WizardLog.log"), outputTemplate: "[{Timestamp:yyyy-MM-dd HH:mm:ss} {AppVer} {Level:u3}] {Message}{NewLine}{Exception}")
                 .CreateLogger();
         }
         public void CloseAndFlush()

@@ -10,6 +10,11 @@ namespace RenveRex.Model.SqlObjects
             Name = "(Custom Expression)";
         }
 
+        public SqlCustomExpression(gudusoft.gsqlparser.TLzComponent exp) : base(exp)
+        {
+            Name = "(Custom Expression)";
+        }
+
         public SqlCustomExpression(string exp)
         {
             Name = "(Custom Expression)";

@@ -1,10 +1,10 @@
-using AXServerConnector.Model;
 using RenveRex.Model.Enums;
 using Microsoft.AnalysisServices;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
 
+using DisplayFolderObject = RenveRex.Model.CustomizationModuleRepository.Tabular.TabularDisplayFolderObject;
 namespace RenveRex.Model.CustomizationModuleRepository
 {
     /// <summary>
@@ -167,7 +167,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             }
         }
 
-        public override string GenerateDefaultCaptionValue(int langCode)
+        protected internal override string GenerateDefaultCaptionValue(int langCode)
         {
             string caption = null;
 
@@ -189,7 +189,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             return CalculatedMemberObjectName;
         }
 
-        public override void RebuildTranslations()
+        internal override void RebuildTranslations()
         {
             if (CalculationProperty != null && Translations != null)
             {
@@ -242,7 +242,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             }
         }
 
-        public override void EditNonEmptyLanguageWithObjectName(string langCode)
+        protected internal override void EditNonEmptyLanguageWithObjectName(string langCode)
         {
             int i_langCode = -1;
 

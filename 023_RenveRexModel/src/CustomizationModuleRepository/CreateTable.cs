@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.CustomizationModuleRepository.Facts;
 using RenveRex.Model.Enums;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 

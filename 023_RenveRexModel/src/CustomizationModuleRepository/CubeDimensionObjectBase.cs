@@ -1,3 +1,4 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Enums;
 using Microsoft.AnalysisServices;

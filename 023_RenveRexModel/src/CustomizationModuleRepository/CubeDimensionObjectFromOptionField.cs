@@ -3,9 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenveRex.Model.Enums;
-using BIWizModeler;
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.Tools;
 using Newtonsoft.Json;
 
 namespace RenveRex.Model.CustomizationModuleRepository

@@ -1,5 +1,4 @@
 using RenveRex.Model.Enums;
-using RenveRex.Model.Utilities;
 using Microsoft.AnalysisServices;
 using System;
 using System.IO;

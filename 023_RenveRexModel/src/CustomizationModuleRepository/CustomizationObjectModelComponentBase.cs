@@ -1,4 +1,3 @@
-using RenveRex.Utility.Resources;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Enums;
 using Microsoft.AnalysisServices;

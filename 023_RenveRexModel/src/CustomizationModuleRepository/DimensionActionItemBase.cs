@@ -251,7 +251,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             }
         }
 
-        public override void RebuildTranslations()
+        internal override void RebuildTranslations()
         {
           if (CubeDimension != null && this.Translations != null)
           {

@@ -1,5 +1,4 @@
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.CustomizationModuleRepository.Utils.DataTypes;
 using RenveRex.Model.Enums;
 using Microsoft.AnalysisServices;
 using Newtonsoft.Json;

@@ -1,6 +1,4 @@
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.DwhRepository;
-using RenveRex.Model.DwhRepository.Core;
 using RenveRex.Model.Enums;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;

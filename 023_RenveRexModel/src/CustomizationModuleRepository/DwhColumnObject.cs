@@ -1,5 +1,4 @@
 using RenveRex.Interface;
-using RenveRex.Model.Structures;
 using Newtonsoft.Json;
 using System.Linq;
 using System.Windows;

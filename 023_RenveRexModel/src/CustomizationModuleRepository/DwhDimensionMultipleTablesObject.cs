@@ -1,5 +1,5 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.CustomizationModuleRepository.Interfaces;
 using RenveRex.Model.Enums;
 using Microsoft.AnalysisServices;
 using Newtonsoft.Json;

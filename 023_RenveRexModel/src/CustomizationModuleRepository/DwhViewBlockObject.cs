@@ -1,9 +1,5 @@
 using RenveRex.Model.Enums;
 using RenveRex.Model.SqlObjects;
-using RenveRex.Model.Structures;
-using RenveRex.Model.TasksCommand;
-using Gudu.SQLParser;
-using Gudu.SQLParser.Visitors;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Windows.Documents;

@@ -1,4 +1,3 @@
-using RenveRex.Model.Class;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using Newtonsoft.Json;
 

@@ -1,7 +1,7 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenveRex.Model.DataManagementModuleRepository.Core;
 using Newtonsoft.Json;
 using RenveRex.Model.Enums;
 using RenveRex.Model.CustomizationModuleRepository.Core;

@@ -3,15 +3,12 @@ using System.Linq;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.Enums;
-using RenveRex.Utility.UIComponents.Enums;
 using System;
 using RenveRex.Utility;
 using Microsoft.CSharp.RuntimeBinder;
 using Array = System.Array;
 using Debug = System.Diagnostics.Debug;
 using Environment = System.Environment;
-using RenveRex.Utility.Misc;
-using RenveRex.Utility.XmlPropertiesModel;
 
 namespace RenveRex.Model.CustomizationModuleRepository
 {

@@ -1,3 +1,4 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Enums;
 using RenveRex.Utility.Exceptions;
@@ -9,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.ComponentModel;
 
+using DisplayFolderObject = RenveRex.Model.CustomizationModuleRepository.Tabular.TabularDisplayFolderObject;
 namespace RenveRex.Model.CustomizationModuleRepository
 {
     public class MeasureGroupObject: CustomizationObjectNamedComponentBase, IMeasureGroupObject

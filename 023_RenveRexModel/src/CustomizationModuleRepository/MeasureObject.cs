@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Linq;
 using System;
 
+using DisplayFolderObject = RenveRex.Model.CustomizationModuleRepository.Tabular.TabularDisplayFolderObject;
 namespace RenveRex.Model.CustomizationModuleRepository
 {
     public class MeasureObject : CustomizationObjectNamedComponentBase, IMeasureObject

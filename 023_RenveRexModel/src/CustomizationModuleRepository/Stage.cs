@@ -1,3 +1,4 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,6 +40,17 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public void Rebuild(string mainIndexPrefix)
         {
             RebuildWizardStageIndexes(mainIndexPrefix);
+        }
+
+        /// <summary>
+        /// The stage columns the view reads become the additional view columns (exported with the
+        /// used columns); with a prefix, the wizard indexes are rebuilt as well.
+        /// </summary>
+        public void Rebuild(List<ViewColumn> viewColumns, string mainIndexPrefix = null)
+        {
+            AdditionalViewColumns = viewColumns.Where(x => x.StageColumn != null).Select(x => x.StageColumn).Distinct().ToList();
+            if (mainIndexPrefix != null)
+                RebuildWizardStageIndexes(mainIndexPrefix);
         }
 
         public StageTableObject AddTableToStage(SourceTable sourceTable, DwhObjectType objectType, string decimalPrecision, bool useColumns = false)

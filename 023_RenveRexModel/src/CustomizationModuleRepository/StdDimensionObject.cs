@@ -1,5 +1,5 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Data.Module;
-using RenveRex.Model.Base;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
 using RenveRex.Model.Enums;

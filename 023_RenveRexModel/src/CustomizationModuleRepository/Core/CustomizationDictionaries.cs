@@ -3,10 +3,11 @@ using Microsoft.AnalysisServices;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
-using Tabular = Microsoft.AnalysisServices.Tabular;
 
 namespace RenveRex.Model.CustomizationModuleRepository.Core
 {
+    using Tabular = global::Microsoft.AnalysisServices.Tabular;
+
     /// <summary>
     /// These lookup tables are static and public, and they can be changed. A change made at run
     /// time is seen by every caller in the process. A duplicate key in any initializer throws while

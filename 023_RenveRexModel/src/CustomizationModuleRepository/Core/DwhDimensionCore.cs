@@ -1,5 +1,3 @@
-using RenveRex.Model.CustomizationModuleRepository.CategoryScripts;
-using RenveRex.Model.CustomizationModuleRepository.CategoryScripts.Scripts.Dimension;
 using RenveRex.Model.CustomizationModuleRepository.Scripts;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.Enums;

@@ -1,3 +1,4 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using System;
 using System.Collections.Generic;
 using System.Linq;

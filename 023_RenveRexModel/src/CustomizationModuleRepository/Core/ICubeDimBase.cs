@@ -1,3 +1,4 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using System.Xml.Serialization;
 using RenveRex.Model.Enums;
 

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using RenveRex.Model.CustomizationModuleRepository.Serializer.Helper;
 using RenveRex.Model.Enums;
 
 namespace RenveRex.Model.CustomizationModuleRepository.Core

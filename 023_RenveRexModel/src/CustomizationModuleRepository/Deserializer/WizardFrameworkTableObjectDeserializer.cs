@@ -1,7 +1,7 @@
 using RenveRex.Utility.LoggerService.WizardLog;
 using Newtonsoft.Json;
 using RenveRex.Model.CustomizationModuleRepository.Framework;
-using RenveRex.Model.CustomizationModuleRepository.Stage;
+using static RenveRex.Model.CustomizationModuleRepository.Stage;
 
 namespace RenveRex.Model.CustomizationModuleRepository.Deserializer
 {

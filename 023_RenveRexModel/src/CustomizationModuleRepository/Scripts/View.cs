@@ -7,12 +7,8 @@ using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.Enums;
-using RenveRex.Model.SysmnModuleRepository;
-using RenveRex.Model.XMLSerializer;
-using RenveRex.Model.XMLSerializer.Wizard_DWH;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
-using RenveRex.Utility.ResourcesHelpers;
 using TabularDwhDimensionObject = RenveRex.Model.CustomizationModuleRepository.Tabular.DwhDimensionObject;
 
 namespace RenveRex.Model.CustomizationModuleRepository.Scripts

@@ -1,5 +1,5 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.Enums;
-using RenveRex.Model.CustomizationModuleRepository.CommonClasses.Tabular;
 
 namespace RenveRex.Model.CustomizationModuleRepository.StdLockedStructures
 {

@@ -1,9 +1,10 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
+
 namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 {
     using RenveRex.Model.CustomizationModuleRepository.Core;
     using RenveRex.Model.CustomizationModuleRepository.Deserializer;
     using RenveRex.Model.Enums;
-    using RenveRex.Model.Extensions;
     using Microsoft.AnalysisServices.Tabular;
     using Newtonsoft.Json;
     using System;

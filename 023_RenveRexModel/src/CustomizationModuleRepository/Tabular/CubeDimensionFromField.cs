@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ViewColumn = RenveRex.Model.CustomizationModuleRepository.Tabular.ViewColumn;
+using ViewColumn = RenveRex.Model.CustomizationModuleRepository.ViewColumn;
 
 namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 {

@@ -1,5 +1,4 @@
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.Utils;
 using System;
 using Newtonsoft.Json;
 

@@ -1,7 +1,7 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Deserializer;
 using RenveRex.Model.Enums;
-using RenveRex.Model.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

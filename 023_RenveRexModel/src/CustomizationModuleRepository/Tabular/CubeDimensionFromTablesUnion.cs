@@ -1,6 +1,6 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Deserializer;
-using RenveRex.Model.CustomizationModuleRepository.Managers;
 using RenveRex.Model.Enums;
 using Microsoft.AnalysisServices.Tabular;
 using Newtonsoft.Json;

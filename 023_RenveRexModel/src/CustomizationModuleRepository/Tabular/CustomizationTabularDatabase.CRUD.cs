@@ -1,5 +1,3 @@
-using RenveRex.Model.Constants;
-using RenveRex.Model.Core.ChangesComparer;
 using RenveRex.Model.Enums;
 using Microsoft.AnalysisServices.Tabular;
 using System;

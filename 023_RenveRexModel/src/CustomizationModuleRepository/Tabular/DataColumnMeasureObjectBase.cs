@@ -1,4 +1,3 @@
-using RenveRex.Model.CustomizationModuleRepository.Managers;
 using RenveRex.Model.Enums;
 using Microsoft.AnalysisServices.Tabular;
 using Newtonsoft.Json;

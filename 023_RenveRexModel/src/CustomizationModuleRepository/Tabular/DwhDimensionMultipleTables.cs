@@ -1,9 +1,9 @@
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 
-using RenveRex.Model.Gudu;
 using RenveRex.Model.Enums;
 
 namespace RenveRex.Model.CustomizationModuleRepository.Tabular

@@ -1,5 +1,3 @@
-using AXServer.Model;
-using RenveRex.Model.Connectors;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.Enums;

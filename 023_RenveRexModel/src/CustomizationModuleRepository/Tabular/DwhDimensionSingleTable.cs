@@ -4,8 +4,6 @@ using Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenveRex.Model.Extensions;
-using RenveRex.Model.DwhModuleRepository;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Microsoft.SqlServer.Management.Smo.Agent;

@@ -1,12 +1,10 @@
 #region Using Directives
 
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using System.Linq;
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.CustomizationModuleRepository.Dimensions.ObjectTypes;
 using RenveRex.Model.Enums;
 using Newtonsoft.Json;
-using RenveRex.Model.DwhObjects;
-using RenveRex.Model.SourceObjects;
 
 #endregion
 

@@ -1,7 +1,6 @@
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Enums;
 using RenveRex.Utility;
-using RenveRex.Utility.ComponentModel;
 using Microsoft.AnalysisServices.Tabular;
 using Newtonsoft.Json;
 using System;

@@ -1,7 +1,6 @@
 using RenveRex.Model.Enums;
 using RenveRex.Utility;
 using RenveRex.AccessToken;
-using RenveRex.Utility.DashboardAndUsers;
 using RenveRex.Model.General.Instance;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.Serialization;

@@ -1,13 +1,8 @@
 using System.Windows;
 using RenveRex.Interface;
-using RenveRex.Interface.AXManager;
-using RenveRex.Modules.Classes;
-using RenveRex.Modules.Classes.Server;
 using RenveRex.Module.Classes;
-using RenveRex.Model.XMLSerializer;
 using RenveRex.Utility;
 
-using RenveRex.Model.CustomizationModuleRepository.ModuleObject;
 using RenveRex.Model.CustomizationModuleRepository.Scripts;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;

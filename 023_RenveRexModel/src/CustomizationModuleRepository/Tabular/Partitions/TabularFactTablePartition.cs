@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.CustomizationModuleRepository.Tabular.Structures;
 using RenveRex.Model.Enums;
 using RenveRex.Utility;
 using RenveRex.Model.CustomizationModuleRepository.Metadata;

@@ -301,7 +301,9 @@ namespace RenveRex.Model.Enums
         Standard,
         Vertical,
         LSRetail,
-        Pebblestone
+        Pebblestone,
+        // The names the packages and their views give these values.
+        Default = Standard, Category = Standard, Module = Standard, FTABLE = Standard, System = Standard, SSIS = Standard, Extension = Pebblestone
     }
 
     /// <summary>

@@ -210,6 +210,7 @@ namespace RenveRex.Model
         Interface.ISnapshotDatabaseConnector GetSnapshotDatabaseConnector(DatabaseDataSource dds);
         Interface.INavDatabaseConnector GetNavDatabaseConnector(DatabaseDataSource dds);
         RenveRex.Model.Interface.Nav.INavDatabaseConnectorTenat GetNavDatabaseConnectorTenat(DatabaseDataSource dds);
+        Interface.IAXDatabaseConnector GetAXDatabaseConnector(DatabaseDataSource dds);
         Interface.Connector.IDatabasePropertiesConnector GetDatabasePropertiesConnector(Interface.IDatabaseConnector dds);
         Interface.AgentJob.ISqlAgentJobManager GetSqlAgentJobManager(Interface.IDataWarehouseConnector connector);
         Interface.Connector.IIntegrationServiceConnector GetIntegrationServiceConnector(DatabaseDataSource dds);

@@ -21,6 +21,10 @@ namespace RenveRex.SqlConnector
     {
         private S.AXDatabaseDataSource AXDBDataSource;
 
+        /// <summary>Earliest fiscal year of the data, and the years it covers.</summary>
+        public int StartYear { get; set; }
+        public int NumberOfYears { get; set; }
+
         public AXDatabaseConnector(S.AXDatabaseDataSource AXDBDataSource): base(AXDBDataSource)
         {
             this.AXDBDataSource = AXDBDataSource;
@@ -35,7 +39,7 @@ namespace RenveRex.SqlConnector
         /// The order is table structure, then languages, then companies. The structure comes from
         /// the shared MetadataCache.xml file when that file exists.
         /// </summary>
-        public override void ReadAndCacheDynamicsStructure(RalreTo Instance, AXDataSource ds)
+        public void ReadAndCacheDynamicsStructure(RalreTo Instance, AXDataSource ds)
         {
             ReadCachedTableStructure(Instance, ds);
             SetDataSourceLanguageIdCollection(Instance, ds);
@@ -46,11 +50,33 @@ namespace RenveRex.SqlConnector
         /// This is the same sequence as above, except the structure cache is a separate file per
         /// data source under TableList.
         /// </summary>
-        public override void ReadDynamicsStructure(RalreTo Instance, AXDataSource ds)
+        public void ReadDynamicsStructure(RalreTo Instance, AXDataSource ds)
         {
             ReadTableStructure(Instance, ds);
             SetDataSourceLanguageIdCollection(Instance, ds);
             GetCompaniesData(Instance, ds);
+        }
+
+        /// <summary>An AX structure is read per AX data source, with ReadDynamicsStructure(instance, ds).</summary>
+        public override void ReadDynamicsStructure(RalreTo instance)
+        {
+            throw new NotSupportedException("An AX database structure is read together with its AX data source.");
+        }
+
+        public override void GetSQLCollation()
+        {
+            GetSQLCollation(string.Empty);
+        }
+
+        /// <summary>Reads the collation of the AX database, through the given connection or the data source's own.</summary>
+        public override void GetSQLCollation(string sqlConnectionString)
+        {
+            using (SqlConnection connection = new SqlConnection(string.IsNullOrEmpty(sqlConnectionString) ? DataSource.GetConnectionString(true, false) : sqlConnectionString))
+            using (SqlCommand command = new SqlCommand("SELECT DATABASEPROPERTYEX(DB_NAME(), 'Collation')", connection))
+            {
+                connection.Open();
+                DataSource.SQLCollation = Convert.ToString(command.ExecuteScalar());
+            }
         }
 
         /// <summary>

@@ -1809,7 +1809,7 @@ namespace RenveRex.SqlConnector
 
                     //dimensions
                     AnalysisObject DimensionT = new AnalysisObject("Dimension", "", true, true, "");
-                    DimensionT.Type = TreeObjectType.Dimension;
+                    DimensionT.Type = TreeObjectType.Dimensions;
                     res.AnalysisObjects.Add(DimensionT);
                     Value++;
                     if (AnalysisDatabase != null)
@@ -1817,12 +1817,12 @@ namespace RenveRex.SqlConnector
                         foreach (Microsoft.AnalysisServices.Dimension dim in AnalysisDatabase.Dimensions)
                         {
                             AnalysisObject DimensionN = new AnalysisObject(dim.Name, dim.ID, true, true, "");
-                            DimensionN.Type = TreeObjectType.DimensionName;
+                            DimensionN.Type = TreeObjectType.Dimension;
                             DimensionN.ParentObject = DimensionT;
                             DimensionT.Items.Add(DimensionN);
 
                             AnalysisObject SubDimAttributesN = new AnalysisObject("Attributes", "", true, true, "");
-                            SubDimAttributesN.Type = TreeObjectType.SubDimensionAttributes;
+                            SubDimAttributesN.Type = TreeObjectType.Attributes;
                             SubDimAttributesN.Child = false;
                             SubDimAttributesN.ParentObject = DimensionN;
                             DimensionN.Items.Add(SubDimAttributesN);
@@ -1842,7 +1842,7 @@ namespace RenveRex.SqlConnector
                                     // give "54". An attribute without key columns shows "0".
                                     AnalysisObject AttributeN = new AnalysisObject(att.Name, att.ID, att.AttributeHierarchyVisible, true, s.ToString() ?? "");
                                     AttributeN.ParentObject = SubDimAttributesN;
-                                    AttributeN.Type = TreeObjectType.DimensionAttribute;
+                                    AttributeN.Type = TreeObjectType.Attribute;
                                     SubDimAttributesN.Items.Add(AttributeN);
                                 }
                             }
@@ -1854,26 +1854,26 @@ namespace RenveRex.SqlConnector
                     //cube
                     Value++;
                     AnalysisObject Cube = new AnalysisObject("Cube", "", true, true, "");
-                    Cube.Type = TreeObjectType.Cube;
+                    Cube.Type = TreeObjectType.Cubes;
                     res.AnalysisObjects.Add(Cube);
                     Value++;
                     foreach (Microsoft.AnalysisServices.Cube cub in AnalysisDatabase.Cubes)
                     {
                         AnalysisObject CubeN = new AnalysisObject(cub.Name, cub.ID, true, true, "");
-                        CubeN.Type = TreeObjectType.CubeName;
+                        CubeN.Type = TreeObjectType.Cube;
                         CubeN.ParentObject = Cube;
                         Cube.Items.Add(CubeN);
 
                         xValue = "1364";
                         AnalysisObject SubMeasuresGroup = new AnalysisObject("Measure Groups", "", false, false, "");
-                        SubMeasuresGroup.Type = TreeObjectType.CubeMeasuresGroups;
+                        SubMeasuresGroup.Type = TreeObjectType.MeasureGroups;
                         SubMeasuresGroup.ParentObject = CubeN;
                         CubeN.Items.Add(SubMeasuresGroup);
                         xValue = "1369";
                         foreach (Microsoft.AnalysisServices.MeasureGroup mg in cub.MeasureGroups)
                         {
                             AnalysisObject SubMG = new AnalysisObject(mg.Name, mg.ID, false, false, "");
-                            SubMG.Type = TreeObjectType.MeasuresGroupName;
+                            SubMG.Type = TreeObjectType.MeasureGroup;
                             SubMG.ParentObject = SubMeasuresGroup;
                             SubMeasuresGroup.Items.Add(SubMG);
 
@@ -1936,7 +1936,7 @@ namespace RenveRex.SqlConnector
                                     }
 
                                     AnalysisObjectCommand cprView = new AnalysisObjectCommand(MemberName, fullName);
-                                    cprView.Type = TreeObjectType.PropertiesObject;
+                                    cprView.Type = TreeObjectType.MeasureCalc;
                                     cprView.ParentObject = mgParent;
                                     xValue = "1416";
                                     // Commands were split on ";" above, so each CREATE MEMBER
@@ -2127,9 +2127,9 @@ namespace RenveRex.SqlConnector
         private void UpdateAnalysisObject(AnalysisObject obj, UpdateOptions expandFull, UpdateOptions alterDependents)
         {
             if (obj.Type == TreeObjectType.Measure ||
-                obj.Type == TreeObjectType.PropertiesObject)
+                obj.Type == TreeObjectType.MeasureCalc)
             {
-                AnalysisObject parentCube = GetParentAnalysisObject(TreeObjectType.CubeName, obj);
+                AnalysisObject parentCube = GetParentAnalysisObject(TreeObjectType.Cube, obj);
 
                 if (parentCube != null)
                 {
@@ -2195,10 +2195,10 @@ namespace RenveRex.SqlConnector
                 }
 
             }
-            else if (obj.Type == TreeObjectType.DimensionAttribute)
+            else if (obj.Type == TreeObjectType.Attribute)
             {
                 //get parent object from database
-                AnalysisObject parentDimension = GetParentAnalysisObject(TreeObjectType.DimensionName, obj);
+                AnalysisObject parentDimension = GetParentAnalysisObject(TreeObjectType.Dimension, obj);
                 if (parentDimension != null)
                 {
                     // For a dimension attribute, the tree's Visible flag maps to

@@ -20,7 +20,7 @@ namespace RenveRex.SqlConnector
         #region Properties
 
         public Server AnalysisServerCore { get; private set; }
-        public Database AnalysisDatabaseCore { get; private set; }
+        public Microsoft.AnalysisServices.Core.Database AnalysisDatabaseCore { get; private set; }
 
         internal RalreTo Instance { get; private set; }
         public AnalysisDatabaseDataSourceBase DataSource { get; private set; }
@@ -253,7 +253,7 @@ namespace RenveRex.SqlConnector
 
         }
 
-        protected void SetAnalysisDatabase(Database db)
+        protected void SetAnalysisDatabase(Microsoft.AnalysisServices.Core.Database db)
         {
             AnalysisDatabaseCore = db;
         }

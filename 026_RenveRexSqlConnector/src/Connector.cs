@@ -11,12 +11,7 @@ using RenveRex.Model.Integration;
 using RenveRex.Model.PowerBI.DataSource;
 using RenveRex.SqlConnector.Database;
 using RenveRex.SqlConnector.Database.AgentJob;
-using RenveRex.SqlConnector.Database.DataWarehouse;
-using RenveRex.SqlConnector.Database.Common;
-using RenveRex.SqlConnector.Database.PBI;
-using RenveRex.SqlConnector.Database.SnapshotDatabase;
 using RenveRex.SqlConnector.Database.Properties;
-using RenveRex.SqlConnector.Database.Nav;
 using RenveRex.SqlConnector.Smo;
 using RenveRex.SqlConnector.Smo.Database.IntegrationService;
 using RenveRex.SqlConnector.Smo.Database.PBI;
@@ -98,6 +93,11 @@ namespace RenveRex.SqlConnector
             // Same as above: a source that is not a NavDatabaseDataSourceTenat is passed on as
             // null.
             return new NavDatabaseConnectorTenat(dds as NavDatabaseDataSourceTenat);
+        }
+
+        public IAXDatabaseConnector GetAXDatabaseConnector(DatabaseDataSource dds)
+        {
+            return new AXDatabaseConnector(dds as RenveRex.Model.AX.AXDatabaseDataSource);
         }
 
         public IDatabasePropertiesConnector GetDatabasePropertiesConnector(IDatabaseConnector dds)

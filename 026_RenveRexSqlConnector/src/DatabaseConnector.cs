@@ -24,7 +24,7 @@ namespace RenveRex.SqlConnector
 
         #region Protected Members
         protected Server _dynamicServer = null;
-        protected Database _dynamicDatabase = null;
+        protected Microsoft.SqlServer.Management.Smo.Database _dynamicDatabase = null;
         #endregion
 
         #region Public Members
@@ -50,7 +50,7 @@ namespace RenveRex.SqlConnector
         /// <summary>
         /// Returns Database object
         /// </summary>
-        public Database DynamicsDatabase
+        public Microsoft.SqlServer.Management.Smo.Database DynamicsDatabase
         {
             get { return _dynamicDatabase; }
         }

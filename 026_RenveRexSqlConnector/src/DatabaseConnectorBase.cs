@@ -21,9 +21,9 @@ namespace RenveRex.SqlConnector
         public SqlConnection SqlConnection { get; set; }
 
         public Server SqlServer =>_sqlServer;
-        public Database SqlDatabase => _sqlDatabase;
+        public Microsoft.SqlServer.Management.Smo.Database SqlDatabase => _sqlDatabase;
         protected Server _sqlServer = null;
-        protected Database _sqlDatabase = null;
+        protected Microsoft.SqlServer.Management.Smo.Database _sqlDatabase = null;
 
         public DatabaseConnectorBase() { }
 

@@ -9,7 +9,7 @@ namespace RenveRex.SqlConnector
     /// <summary>
     /// Is used when data is moved to data warehouse in Azure SQL Database or SQL Database on IAAS
     /// </summary>
-    public class DwhConnectorAzureDatabase : DataWarehouseConnectorBase
+    public class DwhConnectorAzureDatabase : DataWarehouseConnector
     {        
         /// <summary>
         /// Adds no overrides, so scripts and data queries go through the base connector exactly as

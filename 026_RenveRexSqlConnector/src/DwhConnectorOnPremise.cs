@@ -6,7 +6,7 @@ using RenveRex.Utility.Exceptions;
 
 namespace RenveRex.SqlConnector
 {
-    public class DwhConnectorOnPremise : DataWarehouseConnectorBase
+    public class DwhConnectorOnPremise : DataWarehouseConnector
     {
         public DwhConnectorOnPremise(DatabaseDataSource ds) : base(ds)
         {

@@ -25,7 +25,7 @@ namespace RenveRex.SqlConnector
         /// </summary>
         public new Server AnalysisServer => AnalysisServerCore as Server;
 
-        public new Database AnalysisDatabase => AnalysisDatabaseCore as Database;
+        public new Microsoft.AnalysisServices.Tabular.Database AnalysisDatabase => AnalysisDatabaseCore as Microsoft.AnalysisServices.Tabular.Database;
 
         /// <summary>
         /// Model is null whenever there is no current database or it has no model loaded.

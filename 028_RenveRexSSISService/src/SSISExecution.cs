@@ -32,7 +32,7 @@ namespace RenveRex.SSIS.Service
         // -------------------------------------------------
         #region Constructor, Property
 
-        public SSISExecution(BI4NavInstance _Instance, ILoggerService _logger, IConnector _Connector)
+        public SSISExecution(BI4NavInstance _Instance, ILoggerService _logger, IConnector _Connector = null)
         {
             Instance = _Instance;
             logger = _logger;

@@ -81,7 +81,7 @@ namespace RenveRex.SSIS2017
                 throw new BI4Exception("ERROR_1109", errorMsg, e.InnerException, "SSIS2017.CreateSSISPackageSQLSingleTaskAndExecute");
             }
         }
-        public override PackageExecutionResultInfo CreateSSISPackagesSSASTaskAndExecute(string packageName, Object database, string DWHServerName, string SSISTargetDB, string _InstancePath, bool ProcessArchive)
+        public override PackageExecutionResultInfo CreateSSISPackagesSSASTaskAndExecute(string packageName, object database, string DWHServerName, string SSISTargetDB, string _InstancePath, bool ProcessArchive)
         {
             DateTime PartitionDate = Instance.ActualDate;
 
@@ -880,7 +880,7 @@ namespace RenveRex.SSIS2017
                     while (ers.MoveNext())
                     {
                         DtsError er = ers.Current;
-                        PckResult.SSISExecErrors.Add(new ObjectMapper2017().GetBI4DtsError(er, Package.Name));
+                        PckResult.SSISExecErrors.Add(MapError(er, Package.Name));
                     }
                 }
 
@@ -891,7 +891,7 @@ namespace RenveRex.SSIS2017
                     // every package built in this class. A container would throw and be reported
                     // as ERROR_1106.
                     TaskHost th = (TaskHost)TKenum.Current;
-                    PckResult.SSISTaskHosts.Add(new ObjectMapper2017().GetBI4TaskHost(th));
+                    PckResult.SSISTaskHosts.Add(MapTaskHost(th));
                 }
 
                 return PckResult;
@@ -902,6 +902,10 @@ namespace RenveRex.SSIS2017
                 throw new BI4Exception("ERROR_1106", errorMsg, e.InnerException, "SSIS2017.ExecutePackage");
             }
         }
+        // Each SSIS version reads the run's errors and task hosts through its own ObjectMapper.
+        protected virtual BI4DtsError MapError(DtsError error, string packageName) { return new ObjectMapper2017().GetBI4DtsError(error, packageName); }
+        protected virtual Bi4TaskHost MapTaskHost(TaskHost taskHost) { return new ObjectMapper2017().GetBI4TaskHost(taskHost); }
+
         /// <summary>
         /// Builds and saves the package without executing it. The caller receives the package to
         /// run.

@@ -130,6 +130,12 @@ namespace RenveRex.ADF
             return RunPipeline(childPipelines);
         }
 
+        /// <summary>Analysis Services databases are processed through SSIS, not through a data factory pipeline.</summary>
+        public override PackageExecutionResultInfo CreateSSISPackagesSSASTaskAndExecute(string packageName, object _database, string DWHServerName, string SSISTargetDB, string _InstancePath, bool ProcessArchive)
+        {
+            throw new BI4Exception("ERROR_1108", $"Package name {packageName}{Environment.NewLine}Analysis Services processing does not run through Azure Data Factory.", null, "Storage2SqlDataFactoryConnector.CreateSSISPackagesSSASTaskAndExecute");
+        }
+
         public void CreateLinkedServices()
         {
             CreateLinkedServices(GetLinkedServices());
@@ -149,17 +155,6 @@ namespace RenveRex.ADF
             result.Add(new BI4StorageLinkedServiceModel("bi4StorageLinkedService", storageConnString));
 
             return result;
-        }
-
-        private string SubstringExecutionStepName(string item)
-        {
-            string result = string.Empty;
-            // Only names with a dot after the first character are rewritten, so "[Sales]" keeps
-            // its brackets, while "[dbo].[Sales]" becomes "dbo_Sales".
-            if (item.IndexOf(".") > 0)
-                return result = item.Replace("[", "").Replace("]", "").Replace(".", "_");
-            else
-                return result = item;
         }
     }
 }

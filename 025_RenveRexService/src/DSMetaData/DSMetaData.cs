@@ -545,7 +545,7 @@ namespace RenveRex.Service.DSMetaData
                     // uses System.Data.SqlClient. The query is the same in both.
                     if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLAccess)
                     {
-                        using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommandMicrosoft(queryString))
+                        using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))
                         {
                             using (Microsoft.Data.SqlClient.SqlDataReader reader = cmd.ExecuteReader())
                             {
@@ -638,7 +638,7 @@ namespace RenveRex.Service.DSMetaData
 
                     if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLAccess)
                     {
-                        using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommandMicrosoft(queryString))
+                        using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))
                         {
                             using (Microsoft.Data.SqlClient.SqlDataReader reader = cmd.ExecuteReader())
                             {
@@ -710,7 +710,7 @@ namespace RenveRex.Service.DSMetaData
                                                         WHERE c.TABLE_SCHEMA = 'model' AND c.TABLE_NAME=@tableName";
                     if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLAccess)
                     {
-                        using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommandMicrosoft(queryString))
+                        using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))
                         {
                             cmd.Parameters.AddWithValue("@tableName", pbiTb.TableName ?? string.Empty);
                             using (Microsoft.Data.SqlClient.SqlDataReader reader = cmd.ExecuteReader())
@@ -810,7 +810,7 @@ namespace RenveRex.Service.DSMetaData
                         string queryString = @"SELECT TOP 20 " + _columnsFilter + " FROM [model].[" + pbiTb.TableName?.Replace("]", "]]") + "]";
                         if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLAccess)
                         {
-                            using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommandMicrosoft(queryString))
+                            using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))
                             {
                                 using (Microsoft.Data.SqlClient.SqlDataReader reader = cmd.ExecuteReader())
                                 {

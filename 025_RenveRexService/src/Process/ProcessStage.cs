@@ -937,7 +937,7 @@ namespace RenveRex.Service.Process
                                 // branches must stay the same apart from that.
                                 if (pbiDatamartDataSource.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.AzureADPassword)
                                 {
-                                    using (Microsoft.Data.SqlClient.SqlCommand cmdNoOfRows = pbiDatamartDatabaseConnector.GetCommandMicrosoft("SELECT COUNT_BIG(*) as NoOfRows FROM [model].[" + table.Name + "]", 90))
+                                    using (Microsoft.Data.SqlClient.SqlCommand cmdNoOfRows = pbiDatamartDatabaseConnector.GetCommand("SELECT COUNT_BIG(*) as NoOfRows FROM [model].[" + table.Name + "]", 90))
                                     {
                                         using (Microsoft.Data.SqlClient.SqlDataReader readerNoOfRows = cmdNoOfRows.ExecuteReader())
                                         {
@@ -1008,7 +1008,7 @@ namespace RenveRex.Service.Process
                                             // Load Data
                                             if (pbiDatamartDataSource.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.AzureADPassword)
                                             {
-                                                using (var cmd = pbiDatamartDatabaseConnector.GetCommandMicrosoft(sqlQueryBuilder, 90))
+                                                using (var cmd = pbiDatamartDatabaseConnector.GetCommand(sqlQueryBuilder, 90))
                                                 {
                                                     using (var reader = cmd.ExecuteReader())
                                                     {

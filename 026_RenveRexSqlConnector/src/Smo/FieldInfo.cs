@@ -1,6 +1,5 @@
 namespace RenveRex.SqlConnector.Smo
 {
-    using RenveRex.Data.File;
     using RenveRex.Data.Module;
     using RenveRex.Model;
     using RenveRex.Utility;

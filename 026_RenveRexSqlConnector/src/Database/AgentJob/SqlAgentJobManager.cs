@@ -1,8 +1,6 @@
 using RenveRex.Model;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.AgentJob;
-using RenveRex.SqlConnector.View;
-using RenveRex.Tasking.Runtime;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using Microsoft.SqlServer.Management.Smo.Agent;

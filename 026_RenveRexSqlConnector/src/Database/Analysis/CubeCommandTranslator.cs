@@ -1,4 +1,3 @@
-using RenveRex.Data.File;
 using RenveRex.Data.Module;
 using RenveRex.Model;
 using RenveRex.Model.Interface;

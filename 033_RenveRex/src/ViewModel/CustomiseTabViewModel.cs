@@ -2,7 +2,6 @@ using RenveRex.Common.HelpClasses;
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.View.CubeWizard.OtherWindows;
 using RenveRex.Common.ViewModel;
-using RenveRex.Common.ViewModel.CubeWizard.Other;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Data;
 using RenveRex.Data.Helper;
@@ -20,7 +19,6 @@ using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Utility.Serialization;
-using RenveRex.Utility.SSIS;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -810,6 +808,26 @@ namespace RenveRex.ViewModel
                     _checkMetadata = new DelegateCommand(OnCheckMetadata);
                 return _checkMetadata;
             }
+        }
+
+        /// <summary>
+        /// Reads the sources' metadata (or checks it) through the customization service on a
+        /// TaskRunner that the progress window can cancel and pause.
+        /// </summary>
+        void OnGetDSMetaDataCommand()
+        {
+            tasking = new TaskRunner(ProgressHelper.GetMainProgress(CancelGetDSMetaDataCommand, PauseGetDSMetaDataCommand), GetDSMetaDataFinished, GetDSMetaDataCanceled, GetDSMetaDataException);
+            tasking.AddQueue(customizationService.DSMetaData);
+            this.EnableDisableRibbon(false);
+            tasking.Run();
+        }
+
+        void OnCheckMetadata()
+        {
+            tasking = new TaskRunner(ProgressHelper.GetMainProgress(CancelGetDSMetaDataCommand, PauseGetDSMetaDataCommand), CheckMetaDataFinished, GetDSMetaDataCanceled, CheckMetaDataException);
+            tasking.AddQueue(customizationService.CheckMetadata);
+            this.EnableDisableRibbon(false);
+            tasking.Run();
         }
 
         /// <summary>

@@ -259,7 +259,7 @@ namespace RenveRex.Model
         /// </summary>
         void CancelCurrentCommand();
         void DeployEditedDimension(object param);
-        bool DeployDataSource(Model.General.DataSource.DatabaseDataSource ds);
+        bool DeployDataSource(DatabaseDataSource ds);
         bool DeployCompany(Model.Company company);
 
         /// <summary>

@@ -1,4 +1,4 @@
-using RenveRex.Model.BI4Admin.MemberConnection;
+
 using RenveRex.Token;
 using System;
 using System.Collections.Generic;

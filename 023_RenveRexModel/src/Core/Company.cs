@@ -1,0 +1,285 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace RenveRex.Model
+{
+    /// <summary>
+    /// A company of a source database with the dimensions, countries and currencies read from it
+    /// and the ones the user selected for the warehouse.
+    /// </summary>
+    public class Company : INotifyPropertyChanged
+    {
+        /// <summary>
+        /// Most dimension slots a company holds.
+        /// </summary>
+        public const int MaxDimensions = 20;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public Company()
+        {
+        }
+
+        public Company(string name, System.Windows.Media.Color color)
+        {
+            Name = name;
+            Color = color;
+        }
+
+        #region Properties
+
+        public string Name { get; set; } = string.Empty;
+        public string CompanyShortName { get; set; } = string.Empty;
+        public string DataSourceID { get; set; } = string.Empty;
+        public bool IsCloudSource { get; set; }
+        public int? CloudDataSourceID { get; set; }
+
+        private bool _isSelected;
+        public bool IsSelected
+        {
+            get { return _isSelected; }
+            set { _isSelected = value; Refresh(nameof(IsSelected)); }
+        }
+
+        public string CountryCode { get; set; } = string.Empty;
+        public string CountryName { get; set; } = string.Empty;
+        public string LocalCurrency { get; set; } = string.Empty;
+        public string AdditionalCurrency { get; set; } = string.Empty;
+        public string LanguageId { get; set; }
+
+        // AX companies: company (DataAreaId), partition and the record id of the partition.
+        public string CompanyCode { get; set; } = string.Empty;
+        public string PartitionName { get; set; } = string.Empty;
+        public string PartitionCode { get; set; } = string.Empty;
+        public long PartitionRecId { get; set; }
+        public int? CompanyID { get; set; }
+        public bool CompanyType { get; set; } = true;
+        public bool IsInCompatibilityMode { get; set; }
+
+        public int StartYear { get; set; }
+        public int NumberOfYears { get; set; }
+
+        [XmlIgnore]
+        public System.Windows.Media.Color Color { get; set; }
+
+        public ObservableCollection<CompanyObject> AllDimensions { get; set; } = new ObservableCollection<CompanyObject>();
+        public ObservableCollection<CompanyObject> SelectedDimensions { get; set; } = new ObservableCollection<CompanyObject>();
+        public ObservableCollection<CompanyObject> AllItemDimension { get; set; } = new ObservableCollection<CompanyObject>();
+        public ObservableCollection<CompanyObject> SelectedItemDimensions { get; set; } = new ObservableCollection<CompanyObject>();
+        public ObservableCollection<CompanyObject> AllCountries { get; set; } = new ObservableCollection<CompanyObject>();
+        public ObservableCollection<string> AllCurrencies { get; set; } = new ObservableCollection<string>();
+
+        /// <summary>
+        /// The dimension pre-selected in the view.
+        /// </summary>
+        private CompanyObject _selectedDimension;
+        [XmlIgnore]
+        public CompanyObject SelectedDimension
+        {
+            get { return _selectedDimension; }
+            set { _selectedDimension = value; Refresh(nameof(SelectedDimension)); }
+        }
+
+        #endregion
+
+        #region Methods
+
+        public void Refresh(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        public void AddDimension(string index, string code, string name, string type, int backingEntityType = 0)
+        {
+            AllDimensions.Add(new CompanyDimensionObject(index, code, name, type, this) { BackingEntityType = backingEntityType });
+        }
+
+        public void AddItemDimension(string index, string code, string name, string type)
+        {
+            AllItemDimension.Add(new CompanyObject(index, code, name, type, this));
+        }
+
+        public void AddCountry(string index, string code, string name, string type)
+        {
+            AllCountries.Add(new CompanyObject(index, code, name, type, this));
+        }
+
+        /// <summary>
+        /// Fills the dimension slots with empty placeholders (Type "-1").
+        /// </summary>
+        public void SetCompanyDefaultDimensions()
+        {
+            SetDefaultSlots(SelectedDimensions, "Dimension");
+        }
+
+        public void SetCompanyDefaultItemDimensions()
+        {
+            SetDefaultSlots(SelectedItemDimensions, "ItemDimension");
+        }
+
+        private void SetDefaultSlots(ObservableCollection<CompanyObject> slots, string code)
+        {
+            for (int i = slots.Count; i < MaxDimensions; i++)
+                slots.Add(new CompanyObject((i + 1).ToString(), code + (i + 1), string.Empty, "-1", this));
+        }
+
+        /// <summary>
+        /// Puts the dimension in the slot given by the zero-based index ("-1": the first empty
+        /// slot). False when that slot already holds another dimension.
+        /// </summary>
+        public bool SelectDimension(CompanyObject dimension, string index)
+        {
+            if (SelectedDimensions.Any(d => d.Type != "-1" && d.Code == dimension.Code))
+                return true;
+
+            int position;
+            if (!int.TryParse(index, out position) || position < 0)
+                position = SelectedDimensions.ToList().FindIndex(d => d.Type == "-1");
+            if (position < 0)
+                position = SelectedDimensions.Count;
+            if (position >= MaxDimensions)
+                return false;
+
+            while (SelectedDimensions.Count <= position)
+                SelectedDimensions.Add(new CompanyObject((SelectedDimensions.Count + 1).ToString(), string.Empty, string.Empty, "-1", this));
+            if (SelectedDimensions[position].Type != "-1")
+                return false;
+
+            SelectedDimensions[position] = new CompanyDimensionObject((position + 1).ToString(), dimension.Code, dimension.Name, dimension.Type, this)
+            {
+                BackingEntityType = dimension.BackingEntityType,
+                MappedObjectCode = dimension.MappedObjectCode
+            };
+            return true;
+        }
+
+        /// <summary>
+        /// Empties the dimension's slot, keeping the positions of the others.
+        /// </summary>
+        public void DeselectDimension(CompanyObject dimension)
+        {
+            int position = SelectedDimensions.IndexOf(dimension);
+            if (position < 0)
+                return;
+            SelectedDimensions[position] = new CompanyObject((position + 1).ToString(), string.Empty, string.Empty, "-1", this);
+        }
+
+        public void SynchronizeSelectedDimensionIndexes()
+        {
+            for (int i = 0; i < SelectedDimensions.Count; i++)
+            {
+                SelectedDimensions[i].Index = (i + 1).ToString();
+                SelectedDimensions[i].Company = this;
+            }
+        }
+
+        public void CopyFrom(Company company)
+        {
+            IsSelected = company.IsSelected;
+            CountryCode = company.CountryCode;
+            CountryName = company.CountryName;
+            LocalCurrency = company.LocalCurrency;
+            AdditionalCurrency = company.AdditionalCurrency;
+            LanguageId = company.LanguageId;
+            StartYear = company.StartYear;
+            NumberOfYears = company.NumberOfYears;
+            IsInCompatibilityMode = company.IsInCompatibilityMode;
+        }
+
+        public void CopyDimensionsFrom(Company company)
+        {
+            company.CopyDimensionsTo(this);
+        }
+
+        public void CopyDimensionsTo(Company company)
+        {
+            company.SelectedDimensions = new ObservableCollection<CompanyObject>(SelectedDimensions.Select(d => d.Clone(company)));
+            company.SelectedItemDimensions = new ObservableCollection<CompanyObject>(SelectedItemDimensions.Select(d => d.Clone(company)));
+        }
+
+        public Company Clone()
+        {
+            Company clone = (Company)MemberwiseClone();
+            clone.PropertyChanged = null;
+            CopyDimensionsTo(clone);
+            clone.AllDimensions = new ObservableCollection<CompanyObject>(AllDimensions.Select(d => d.Clone(clone)));
+            clone.AllItemDimension = new ObservableCollection<CompanyObject>(AllItemDimension.Select(d => d.Clone(clone)));
+            clone.AllCountries = new ObservableCollection<CompanyObject>(AllCountries.Select(d => d.Clone(clone)));
+            clone.AllCurrencies = new ObservableCollection<string>(AllCurrencies);
+            return clone;
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// One entry of a company list: a dimension, item dimension or country (Index, Code, Name and
+    /// Type, "-1" marking an empty slot).
+    /// </summary>
+    [XmlInclude(typeof(CompanyDimensionObject))]
+    public class CompanyObject
+    {
+        public CompanyObject()
+        {
+        }
+
+        public CompanyObject(string index, string code, string name, string type, Company company)
+        {
+            Index = index;
+            Code = code;
+            Name = name;
+            Type = type;
+            Company = company;
+        }
+
+        public string Index { get; set; } = string.Empty;
+        public string Code { get; set; } = string.Empty;
+        public string Name { get; set; } = string.Empty;
+        public string Type { get; set; } = string.Empty;
+        public string MappedObjectCode { get; set; } = string.Empty;
+        public int BackingEntityType { get; set; }
+
+        /// <summary>
+        /// Owner; not stored, set again when the instance is read.
+        /// </summary>
+        [XmlIgnore]
+        public Company Company { get; set; }
+
+        public virtual CompanyObject Clone(Company company)
+        {
+            CompanyObject clone = (CompanyObject)MemberwiseClone();
+            clone.Company = company;
+            return clone;
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    /// <summary>
+    /// A financial dimension of a company (AX), with the backing entity its values come from.
+    /// </summary>
+    public class CompanyDimensionObject : CompanyObject
+    {
+        public CompanyDimensionObject()
+        {
+        }
+
+        public CompanyDimensionObject(string index, string code, string name, string type, Company company)
+            : base(index, code, name, type, company)
+        {
+        }
+
+        [XmlIgnore]
+        public bool IsValid => !string.IsNullOrWhiteSpace(Code) && Type != "-1";
+    }
+}

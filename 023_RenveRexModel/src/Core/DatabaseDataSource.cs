@@ -1,0 +1,214 @@
+using Microsoft.Data.SqlClient;
+using RenveRex.AccessToken;
+using RenveRex.Model.General.DataSource;
+using RenveRex.Model.General.Database;
+using RenveRex.Utility;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Xml.Serialization;
+
+namespace RenveRex.Model
+{
+    /// <summary>
+    /// A SQL Server database the instance works with: a source (ERP) database, the warehouse, its
+    /// snapshot or system copies. Stored in the instance file.
+    /// </summary>
+    [XmlInclude(typeof(AX.AXDatabaseDataSource))]
+    [XmlInclude(typeof(Nav.NavDatabaseDataSource))]
+    [XmlInclude(typeof(Nav.NavDatabaseDataSourceTenat))]
+    [XmlInclude(typeof(AnalysisServices.AnalysisDatabaseDataSourceBase))]
+    [XmlInclude(typeof(AnalysisServices.AnalysisDatabaseDataSource))]
+    public class DatabaseDataSource : DataSourceBase
+    {
+        private string _serverInstanceName = string.Empty;
+        private string _databaseName = string.Empty;
+
+        public DatabaseDataSource()
+        {
+        }
+
+        public DatabaseDataSource(string serverInstanceName, string databaseName, DatabaseCredentials credentials,
+            string serverVersion = "", string serverEdition = "", DatabaseInfo info = null, string dataSourceVersion = "",
+            bool isCloudSource = false, bool isTenantMode = false)
+        {
+            ServerInstanceName = serverInstanceName;
+            DatabaseName = databaseName;
+            Credentials = credentials ?? new DatabaseCredentials();
+            ServerVersion = serverVersion;
+            ServerEdition = serverEdition;
+            Info = info ?? new DatabaseInfo();
+            DataSourceVersion = dataSourceVersion;
+            IsCloudSource = isCloudSource;
+            IsTenantMode = isTenantMode;
+        }
+
+        #region Properties
+
+        [XmlElement("serverInstanceName")]
+        public string ServerInstanceName
+        {
+            get { return _serverInstanceName; }
+            set { _serverInstanceName = value; OnPropertyChanged(nameof(ServerInstanceName)); OnPropertyChanged(nameof(ID)); }
+        }
+
+        [XmlElement("databaseName")]
+        public string DatabaseName
+        {
+            get { return _databaseName; }
+            set { _databaseName = value; OnPropertyChanged(nameof(DatabaseName)); OnPropertyChanged(nameof(ID)); }
+        }
+
+        /// <summary>
+        /// "server/database", the key other objects (companies, table references) keep.
+        /// </summary>
+        [XmlElement("dataSourceID")]
+        public string ID
+        {
+            get { return ServerInstanceName + "/" + DatabaseName; }
+            set { }
+        }
+
+        /// <summary>
+        /// Id of the row in [setup].[DataSource] of the warehouse, once deployed.
+        /// </summary>
+        public int IntegerID { get; set; }
+        public int? IdOnDatabase { get; set; }
+
+        public string Name { get; set; } = string.Empty;
+        public string ServerVersion { get; set; } = string.Empty;
+        public string ServerEdition { get; set; } = string.Empty;
+        public DatabaseInfo Info { get; set; } = new DatabaseInfo();
+
+        /// <summary>
+        /// Version of the ERP database, e.g. "6.3" or "15".
+        /// </summary>
+        public string DataSourceVersion { get; set; } = string.Empty;
+
+        [XmlIgnore]
+        public double DataSorceVersionDouble
+        {
+            get
+            {
+                double.TryParse(DataSourceVersion, NumberStyles.Any, CultureInfo.InvariantCulture, out double version);
+                return version;
+            }
+        }
+
+        public string SQLCollation { get; set; } = string.Empty;
+        public int? CodePage { get; set; }
+        public bool UseAsianCharacters { get; set; }
+        public bool IsDataSourceAzure { get; set; }
+
+        /// <summary>
+        /// Cloud (Business Central online / data lake) source, reached through ADF.
+        /// </summary>
+        public bool IsCloudSource { get; set; }
+        public int? CloudDataSourceID { get; set; }
+        public DatabaseADF ADF { get; set; } = new DatabaseADF();
+        public DatabaseACI ACI { get; set; } = new DatabaseACI();
+
+        /// <summary>
+        /// Multi-tenant NAV/BC: the companies live in DatabaseName, the application objects in
+        /// DatabaseNameApp.
+        /// </summary>
+        public bool IsTenantMode { get; set; }
+        public string DatabaseNameApp { get; set; } = string.Empty;
+
+        public int MaxSelectedCompanyCount { get; set; } = int.MaxValue;
+
+        public ObservableCollection<Company> Companies { get; set; } = new ObservableCollection<Company>();
+
+        private System.Windows.Media.Color _color = System.Windows.Media.Colors.Transparent;
+        [XmlIgnore]
+        public System.Windows.Media.Color Color
+        {
+            get { return _color; }
+            set { _color = value; OnPropertyChanged(nameof(Color)); }
+        }
+
+        /// <summary>
+        /// Token of an Azure AD sign-in, kept for the session only.
+        /// </summary>
+        [XmlIgnore]
+        public GetTokenResult AccessToken { get; set; } = new GetTokenResult();
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Connection string to the server; includeDatabase adds the database as initial catalog.
+        /// </summary>
+        public string GetConnectionString(bool includeDatabase = true, bool forceDBEngineToConnect = false, int timeOut = 0, bool async = false, bool ignoreCatalog = false)
+        {
+            SqlConnectionStringBuilder cs = new SqlConnectionStringBuilder();
+            cs.DataSource = ServerInstanceName;
+            if (includeDatabase && !ignoreCatalog && !string.IsNullOrEmpty(DatabaseName))
+                cs.InitialCatalog = DatabaseName;
+            switch (Credentials.AuthenticationType)
+            {
+                case AuthenticationType.Windows:
+                    cs.IntegratedSecurity = true;
+                    break;
+                case AuthenticationType.Sql:
+                    cs.UserID = Credentials.UserName;
+                    cs.Password = Credentials.Password;
+                    break;
+                case AuthenticationType.AzureActiveDirectory:
+                    cs.Authentication = SqlAuthenticationMethod.ActiveDirectoryPassword;
+                    cs.UserID = Credentials.UserName;
+                    cs.Password = Credentials.Password;
+                    break;
+                case AuthenticationType.AzureActiveDirectoryMFA:
+                    cs.Authentication = SqlAuthenticationMethod.ActiveDirectoryInteractive;
+                    cs.UserID = Credentials.UserName;
+                    break;
+                case AuthenticationType.ClientSecret:
+                    cs.Authentication = SqlAuthenticationMethod.ActiveDirectoryServicePrincipal;
+                    cs.UserID = Credentials.ClientID;
+                    cs.Password = Credentials.SecretKey;
+                    break;
+            }
+            if (timeOut > 0)
+                cs.ConnectTimeout = timeOut;
+            cs.TrustServerCertificate = true;
+            return cs.ConnectionString;
+        }
+
+        /// <summary>
+        /// Connection string the analysis database uses to read the warehouse.
+        /// </summary>
+        public static string GetAnalysisDataSourceDwhConnection(string serverInstanceName, string databaseName, string serverVersion, DatabaseCredentials credentials)
+        {
+            if (credentials == null || credentials.AuthenticationType == AuthenticationType.Windows)
+                return SqlUtils.GetAnalysisConnectionString(serverInstanceName, databaseName, serverVersion);
+
+            SqlConnectionStringBuilder cs = new SqlConnectionStringBuilder();
+            cs.DataSource = serverInstanceName;
+            cs.InitialCatalog = databaseName;
+            cs.UserID = credentials.UserName;
+            cs.Password = credentials.Password;
+            cs.PersistSecurityInfo = true;
+            return ConnectionStringProvider.SetProvider(serverVersion) + cs.ConnectionString;
+        }
+
+        public new virtual DatabaseDataSource Clone()
+        {
+            DatabaseDataSource clone = (DatabaseDataSource)MemberwiseClone();
+            clone.Credentials = Credentials?.Clone();
+            return clone;
+        }
+
+        public override bool IsValid()
+        {
+            return !string.IsNullOrWhiteSpace(ServerInstanceName) && AreCredidentialsValid();
+        }
+
+        public override string ToString()
+        {
+            return ID;
+        }
+
+        #endregion
+    }
+}

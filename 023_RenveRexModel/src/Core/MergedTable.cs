@@ -1,0 +1,130 @@
+using RenveRex.Model.Modules.TablesColumns;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace RenveRex.Model
+{
+    /// <summary>
+    /// A stage table as the instance keeps it: one table merged over all data sources, with the
+    /// columns, keys, indexes and the per-source references (the source table, its filters).
+    /// Written to the instance file and to the tables-and-columns (.tac) files.
+    /// </summary>
+    public class MergedTable
+    {
+        public MergedTable()
+        {
+        }
+
+        public MergedTable(int tableID)
+        {
+            TableID = tableID;
+        }
+
+        public int TableID { get; set; }
+        public string TableNameStage { get; set; } = string.Empty;
+        public string TableNameSql { get; set; } = string.Empty;
+        public string TableModuleName { get; set; } = string.Empty;
+        public int ParentTableID { get; set; }
+        public string ParentTableName { get; set; } = string.Empty;
+        public bool IsSelected { get; set; }
+
+        /// <summary>
+        /// Create a clustered (columnstore) index and update the statistics after a load.
+        /// </summary>
+        public bool AutoCreateCI { get; set; } = true;
+        public bool AutoUpdateStats { get; set; } = true;
+
+        public List<string> PrimaryKeys { get; set; } = new List<string>();
+        public List<TableIndex> StageIndex { get; set; } = new List<TableIndex>();
+        public Incremental Incremental { get; set; } = new Incremental();
+        public List<MergedColumn> MergedColumns { get; set; } = new List<MergedColumn>();
+        public List<DataSourceReference> DataSourceReferences { get; set; } = new List<DataSourceReference>();
+
+        /// <summary>
+        /// Adds a reference for each data source that has none yet, pointing at this table.
+        /// </summary>
+        public void CreateDataSourceReferencesInTable(IEnumerable<DatabaseDataSource> dataSources)
+        {
+            foreach (DatabaseDataSource ds in dataSources)
+            {
+                if (DataSourceReferences.Any(r => r.DataSourceID == ds.ID))
+                    continue;
+                DataSourceReferences.Add(new DataSourceReference
+                {
+                    DataSourceID = ds.ID,
+                    TableNameStage = TableNameStage,
+                    StageObjectName = TableNameStage,
+                    SqlObjectName = TableNameSql,
+                    OriginalSqlObjectName = TableNameSql,
+                    OriginalStageObjectName = TableNameStage
+                });
+            }
+        }
+
+        public override string ToString()
+        {
+            return TableNameStage;
+        }
+    }
+
+    /// <summary>
+    /// A column of a merged stage table.
+    /// </summary>
+    public class MergedColumn
+    {
+        public string ColumnID { get; set; }
+        public string ColumnNameStage { get; set; } = string.Empty;
+        public string ColumnNameSQL { get; set; } = string.Empty;
+        public string Type { get; set; } = string.Empty;
+        public bool IsSelected { get; set; }
+
+        /// <summary>
+        /// "1" when the column is part of the source primary key.
+        /// </summary>
+        public string IsPartOfPrimaryKey { get; set; } = "0";
+        public bool IsPartOfCustomPrimaryKey { get; set; }
+        public bool IsPartOfIncrementalKey { get; set; }
+        public List<DataSourceReference> DataSourceReferences { get; set; } = new List<DataSourceReference>();
+
+        public MergedColumn Clone()
+        {
+            MergedColumn clone = (MergedColumn)MemberwiseClone();
+            clone.DataSourceReferences = DataSourceReferences?.Select(r => r.Clone()).ToList();
+            return clone;
+        }
+
+        public override string ToString()
+        {
+            return ColumnNameStage;
+        }
+    }
+
+    /// <summary>
+    /// Where a merged table or column comes from in one data source, with the filters applied
+    /// when the stage is loaded from it.
+    /// </summary>
+    public class DataSourceReference
+    {
+        public string DataSourceID { get; set; } = string.Empty;
+        public string TableNameStage { get; set; } = string.Empty;
+        public string StageObjectName { get; set; } = string.Empty;
+        public string OriginalStageObjectName { get; set; } = string.Empty;
+        public string SqlObjectName { get; set; } = string.Empty;
+        public string SqlObjectSchema { get; set; } = string.Empty;
+        public string OriginalSqlObjectName { get; set; } = string.Empty;
+        public string OriginalSqlObjectSchema { get; set; } = string.Empty;
+
+        public bool IsFilterAdded { get; set; }
+        public string ColumnFilterData { get; set; } = string.Empty;
+        public string DeleteStageFixedFilter { get; set; } = string.Empty;
+        public string DeleteStageRelativeDateFilter { get; set; } = string.Empty;
+        public int CheckForDeletedRecords { get; set; }
+        public int SkipVirtualCompany { get; set; }
+
+        public DataSourceReference Clone()
+        {
+            return (DataSourceReference)MemberwiseClone();
+        }
+    }
+}

@@ -1,0 +1,251 @@
+using RenveRex.Model.General.Instance;
+using RenveRex.Module.Classes.ProcessFlow;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Media;
+using System.Xml.Serialization;
+
+namespace RenveRex.Model
+{
+    /// <summary>
+    /// A named process flow of the instance: the ordered warehouse steps (standard module
+    /// procedures and the custom ones found in the instance folders) that processing runs.
+    /// </summary>
+    public class ProcessExecutionPlan
+    {
+        public string PlanId { get; set; } = string.Empty;
+        public bool IsSelected { get; set; }
+        public bool IsDefault { get; set; }
+        public TabularProcessType TabularProcessType { get; set; } = TabularProcessType.Default;
+        public TabularProcessMode TabularProcessMode { get; set; } = TabularProcessMode.Model;
+
+        public List<ProcessExecutionStep> Steps { get; set; } = new List<ProcessExecutionStep>();
+        public List<ModuleTypeModel> ModuleTypes { get; set; } = new List<ModuleTypeModel>();
+
+        [XmlIgnore]
+        public ModuleTypeModel SelectedModuleType { get; set; }
+        [XmlIgnore]
+        public ProcessExecutionStep SelectedStep { get; set; }
+        [XmlIgnore]
+        public ObservableCollection<ProcessExecutionStep> SelectedSteps { get; set; } = new ObservableCollection<ProcessExecutionStep>();
+
+        #region Steps
+
+        public ProcessExecutionStep AddNewStep(string name, ScriptType sqlText, string moduleID, SqlType sqlType, DBType dbType, string moduleType, bool isReadonly)
+        {
+            ProcessExecutionStep step = new ProcessExecutionStep
+            {
+                Name = name,
+                SqlText = sqlText,
+                ModuleID = moduleID,
+                SqlType = sqlType,
+                DBType = dbType,
+                ModuleType = GetModuleType(moduleType),
+                IsIncluded = true,
+                IsReadonly = isReadonly,
+                SequenceNumber = Steps.Count + 1
+            };
+            Steps.Add(step);
+            return step;
+        }
+
+        public ProcessExecutionStep AddNewSnapshotStep(string name, ScriptType sqlText, string moduleID, string moduleType, SqlType sqlType, DBType dbType, bool isReadonly)
+        {
+            return AddNewStep(name, sqlText, moduleID, sqlType, dbType, moduleType, isReadonly);
+        }
+
+        /// <summary>
+        /// A custom SSIS package copied to the plan's folder; name is its path relative to the
+        /// instance folder.
+        /// </summary>
+        public ProcessExecutionStep AddNewSSISStep(string name, ScriptType sqlText, string moduleID, string moduleType, SqlType sqlType, DBType dbType, bool isSSISCustomPackage)
+        {
+            ProcessExecutionStep step = AddNewStep(name, sqlText, moduleID, sqlType, dbType, moduleType, false);
+            step.IsSSISCustomPackage = isSSISCustomPackage;
+            return step;
+        }
+
+        public void AddSnapshotSteps(Dictionary<string, List<string>> customProcedures)
+        {
+            AddCustomSteps(customProcedures, EModuleType.Snapshot, DBType.Dwh_Snapshot);
+        }
+
+        public void AddDimensionSteps(Dictionary<string, List<string>> customProcedures)
+        {
+            AddCustomSteps(customProcedures, EModuleType.Dimension, DBType.Dwh);
+        }
+
+        public void AddFactSteps(Dictionary<string, List<string>> customProcedures)
+        {
+            AddCustomSteps(customProcedures, EModuleType.Fact, DBType.Dwh);
+        }
+
+        public void AddSSISSteps(Dictionary<string, List<string>> customProcedures)
+        {
+            AddCustomSteps(customProcedures, EModuleType.SSIS, DBType.Dwh);
+        }
+
+        /// <summary>
+        /// Adds a custom step for every procedure of the folders (module name to procedure names)
+        /// that the plan does not hold yet.
+        /// </summary>
+        private void AddCustomSteps(Dictionary<string, List<string>> customProcedures, EModuleType moduleType, DBType dbType)
+        {
+            if (customProcedures == null)
+                return;
+            foreach (var module in customProcedures)
+            {
+                foreach (string procedure in module.Value)
+                {
+                    if (Steps.Any(s => s.SqlType == SqlType.Custom && s.ModuleID == module.Key && s.SqlText?.ScriptName == procedure))
+                        continue;
+                    AddNewStep(procedure, new ScriptType { ScriptName = procedure, ModuleType = moduleType.ToString() }, module.Key, SqlType.Custom, dbType, moduleType.ToString(), false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops the custom steps of the given kind whose procedure is no longer in the folders.
+        /// </summary>
+        public void RemoveOldCustomProcedures(Dictionary<string, List<string>> customProcedures, EModuleType moduleType)
+        {
+            customProcedures = customProcedures ?? new Dictionary<string, List<string>>();
+            Steps.RemoveAll(s => s.SqlType == SqlType.Custom
+                && s.SqlText?.ModuleType == moduleType.ToString()
+                && !(customProcedures.TryGetValue(s.ModuleID ?? string.Empty, out var procedures) && procedures.Contains(s.SqlText.ScriptName)));
+            RefreshIndexes();
+        }
+
+        public void RemoveSteps(List<ProcessExecutionStep> steps)
+        {
+            Steps.RemoveAll(steps.Contains);
+            RefreshIndexes();
+        }
+
+        public void MoveStepUp()
+        {
+            MoveStepUp(SelectedStep);
+        }
+
+        public void MoveStepUp(ProcessExecutionStep step)
+        {
+            MoveStep(step, -1);
+        }
+
+        public void MoveStepDown()
+        {
+            MoveStep(SelectedStep, 1);
+        }
+
+        private void MoveStep(ProcessExecutionStep step, int offset)
+        {
+            int index = step == null ? -1 : Steps.IndexOf(step);
+            if (index < 0 || index + offset < 0 || index + offset >= Steps.Count)
+                return;
+            Steps.RemoveAt(index);
+            Steps.Insert(index + offset, step);
+            RefreshIndexes();
+        }
+
+        /// <summary>
+        /// Numbers the steps 1..n in their list order.
+        /// </summary>
+        public void RefreshIndexes()
+        {
+            for (int i = 0; i < Steps.Count; i++)
+                Steps[i].SequenceNumber = i + 1;
+        }
+
+        #endregion
+
+        #region Module types
+
+        private ModuleTypeModel GetModuleType(string moduleName)
+        {
+            ModuleTypeModel moduleType = ModuleTypes.FirstOrDefault(m => m.ModuleName == moduleName);
+            if (moduleType == null)
+            {
+                moduleType = new ModuleTypeModel { ModuleName = moduleName, OrderID = ModuleTypes.Count + 1 };
+                ModuleTypes.Add(moduleType);
+            }
+            return moduleType;
+        }
+
+        /// <summary>
+        /// Swaps the places of two module types in the run order.
+        /// </summary>
+        public void ExchangeModuleTypeName(ModuleTypeModel source, ModuleTypeModel target)
+        {
+            if (source == null || target == null || source == target)
+                return;
+            int order = source.OrderID;
+            source.OrderID = target.OrderID;
+            target.OrderID = order;
+            ReindexModuleTypeOrderID();
+        }
+
+        public void ReindexModuleTypeOrderID()
+        {
+            int order = 1;
+            foreach (ModuleTypeModel moduleType in ModuleTypes.OrderBy(m => m.OrderID).ToList())
+                moduleType.OrderID = order++;
+        }
+
+        #endregion
+
+        public override string ToString()
+        {
+            return PlanId;
+        }
+    }
+
+    /// <summary>
+    /// A module kind in a process flow, run in OrderID order.
+    /// </summary>
+    public class ModuleTypeModel
+    {
+        public int OrderID { get; set; }
+        public string ModuleName { get; set; } = string.Empty;
+
+        public override string ToString()
+        {
+            return ModuleName;
+        }
+    }
+
+    /// <summary>
+    /// One step of a process plan.
+    /// </summary>
+    public class ProcessExecutionStep : IExecutionStep
+    {
+        public string Name { get; set; } = string.Empty;
+        public int SequenceNumber { get; set; }
+        public bool IsIncluded { get; set; } = true;
+        public bool IsReadonly { get; set; }
+        public string ModuleID { get; set; } = string.Empty;
+        public ModuleTypeModel ModuleType { get; set; }
+        public ScriptType SqlText { get; set; }
+        public SqlType SqlType { get; set; }
+        public DBType DBType { get; set; }
+        public bool IsSSISCustomPackage { get; set; }
+
+        /// <summary>
+        /// Set while a run executes the plan.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsExecuted { get; set; }
+
+        [XmlIgnore]
+        public string[] DBTypes => Enum.GetNames(typeof(DBType));
+
+        [XmlIgnore]
+        public Brush ForegroundColor { get; set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+}

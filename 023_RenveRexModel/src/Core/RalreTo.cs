@@ -1,0 +1,322 @@
+using RenveRex.Data.Module;
+using RenveRex.Model.AccountingPeriod;
+using RenveRex.Model.AnalysisServices;
+using RenveRex.Model.General;
+using RenveRex.Model.General.Database;
+using RenveRex.Model.General.Instance;
+using RenveRex.Model.General.PBI;
+using RenveRex.Model.General.AnalysisDatabase.Partition;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace RenveRex.Model
+{
+    /// <summary>
+    /// The instance: one warehouse solution with its data sources, target databases, chosen
+    /// modules, tables and process flows. It is kept in the instance folder as an encrypted,
+    /// compressed XML file ("name.bi4ax"); BI4NavInstance and BI4AXInstance are its kinds.
+    /// </summary>
+    [XmlInclude(typeof(Nav.BI4NavInstance))]
+    [XmlInclude(typeof(AX.BI4AXInstance))]
+    public class RalreTo : INotifyPropertyChanged
+    {
+        /// <summary>
+        /// Extension of the instance file.
+        /// </summary>
+        public const string FileExtension = ".bi4ax";
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        #region Identity
+
+        public string Name { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Folder of the instance; set when the instance is created or opened, not stored.
+        /// </summary>
+        [XmlIgnore]
+        public string InstancePath { get; set; } = string.Empty;
+
+        [XmlIgnore]
+        public string InstanceFullName => Path.Combine(InstancePath ?? string.Empty, Name + FileExtension);
+
+        public InstanceType RalreToType { get; set; }
+        public string BI4Version { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Locale id of the model language, "1033" for English.
+        /// </summary>
+        public string Language { get; set; } = "1033";
+
+        public InstanceTargetMode InstanceTargetMode { get; set; } = InstanceTargetMode.Analysis_Tabular;
+
+        /// <summary>
+        /// Set while an unsaved change exists.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsDirty { get; set; }
+
+        /// <summary>
+        /// Set while the instance runs unattended (command line).
+        /// </summary>
+        [XmlIgnore]
+        public bool AutoProcess { get; set; }
+
+        #endregion
+
+        #region Licence
+
+        public string LicenseKey { get; set; } = string.Empty;
+        public string LicensePath { get; set; } = string.Empty;
+        public bool IsWizard { get; set; }
+        public DateTime WizardDate { get; set; }
+        public DateTime EnhancementPlanDate { get; set; }
+
+        /// <summary>
+        /// Today's date as the services read it when the instance was opened.
+        /// </summary>
+        [XmlIgnore]
+        public DateTime ActualDate { get; set; } = DateTime.Now;
+
+        #endregion
+
+        #region Databases
+
+        public DatabaseDataSource WarehouseDataSource { get; set; } = new DatabaseDataSource();
+        public DatabaseDataSource SnapshotDataSource { get; set; } = new DatabaseDataSource();
+        public DatabaseDataSource SystemWarehouseDataSource { get; set; } = new DatabaseDataSource();
+        public AnalysisDatabaseDataSourceBase AnalysisDataSource { get; set; } = new AnalysisDatabaseDataSource();
+        public AnalysisDatabaseDataSourceBase SystemAnalysisDataSource { get; set; } = new AnalysisDatabaseDataSource();
+        public DatabaseDataSource IntegrationService { get; set; } = new DatabaseDataSource();
+
+        /// <summary>
+        /// The source (ERP) databases.
+        /// </summary>
+        public ObservableCollection<DatabaseDataSource> DataSources { get; set; } = new ObservableCollection<DatabaseDataSource>();
+        public ObservableCollection<PbiDatamartDataSource> PbiDatamartDataSources { get; set; } = new ObservableCollection<PbiDatamartDataSource>();
+        public ObservableCollection<PbiDatamartProcessFlow> PbiDatamartProcessFlows { get; set; } = new ObservableCollection<PbiDatamartProcessFlow>();
+        public DatabaseACI ACI { get; set; } = new DatabaseACI();
+
+        /// <summary>
+        /// The companies of all data sources.
+        /// </summary>
+        [XmlIgnore]
+        public IEnumerable<Company> Companies => DataSources.SelectMany(ds => ds.Companies);
+
+        [XmlIgnore]
+        public bool IsTargetAzure => WarehouseDataSource != null && WarehouseDataSource.IsDataSourceAzure;
+
+        [XmlIgnore]
+        public bool IsFOCloud => DataSources.Any(ds => ds.IsCloudSource);
+
+        /// <summary>
+        /// Versions of the source products, by product name.
+        /// </summary>
+        [XmlIgnore]
+        public Dictionary<string, List<string>> DynamicsVersions { get; set; } = new Dictionary<string, List<string>>();
+
+        #endregion
+
+        #region Setup
+
+        public DeployConfig DeployConfiguration { get; set; } = new DeployConfig();
+        public DataVersion DataVersion { get; set; } = new DataVersion();
+        public TabularSettings TabularSettings { get; set; } = new TabularSettings();
+        public DateConfig DateConfig { get; set; } = new DateConfig();
+        public FiscalDate FiscalDates { get; set; }
+
+        public ProcessType ProcessType { get; set; } = ProcessType.Full;
+        public CloudProcessType CloudProcessType { get; set; } = CloudProcessType.Full;
+
+        [XmlIgnore]
+        public bool IsProcessTypeIncremental => ProcessType == ProcessType.Incremental;
+
+        public int StartYear { get; set; } = DateTime.Now.Year - 2;
+        public int NumberOfYears { get; set; } = 3;
+        public int DecimalPrecisionStage { get; set; } = 38;
+        public int DecimalPrecisionFact { get; set; } = 38;
+
+        public bool GetAutoMetaData { get; set; }
+        public bool ReadMetaDataFromNav { get; set; }
+        public bool ReadMetaDataFromAX { get; set; }
+        public bool ReadDataLakeTablesFromDataLake { get; set; }
+        public bool ReloadTableList { get; set; }
+        public bool DeployOnlyManualScripts { get; set; }
+        public bool OverwriteStandardObjects { get; set; }
+        public bool IsInstallationMode { get; set; }
+        public bool WithoutSSAS { get; set; }
+        public bool IsSSISEditPFEnabled { get; set; }
+        public bool IsADFEditPFEnabled { get; set; }
+
+        #endregion
+
+        #region Modules and dimensions
+
+        public List<string> Packages { get; set; } = new List<string>();
+        public List<InstanceModule> Cubes { get; set; } = new List<InstanceModule>();
+        public List<InstanceModule> Dimensions { get; set; } = new List<InstanceModule>();
+        public List<CubeProperties> ModulesProperties { get; set; } = new List<CubeProperties>();
+        public List<CustomAnalysisCubePartition> BI4CubePartitions { get; set; } = new List<CustomAnalysisCubePartition>();
+
+        public ObservableCollection<CompanyObject> GlobalDimensions { get; set; } = new ObservableCollection<CompanyObject>();
+        public ObservableCollection<CompanyObject> GlobalItemDimensions { get; set; } = new ObservableCollection<CompanyObject>();
+
+        /// <summary>
+        /// The global financial dimensions, kept in GlobalDimensions.
+        /// </summary>
+        [XmlIgnore]
+        public ObservableCollection<CompanyObject> GlobalFinancialDimensions
+        {
+            get { return GlobalDimensions; }
+            set { GlobalDimensions = value; }
+        }
+
+        #endregion
+
+        #region Tables
+
+        public List<MergedTable> MergedTableCollection { get; set; } = new List<MergedTable>();
+        public List<MergedTable> SelectedTables { get; set; } = new List<MergedTable>();
+        public List<MergedTable> ChangesOnMergedTables { get; set; } = new List<MergedTable>();
+        public List<TACUpdateInfo<string, DateTime>> TACImportUpdateTimestamps { get; set; } = new List<TACUpdateInfo<string, DateTime>>();
+
+        #endregion
+
+        #region Process flows
+
+        public ObservableCollection<ProcessExecutionPlan> ProcessExecutionPlans { get; set; } = new ObservableCollection<ProcessExecutionPlan>();
+        public ObservableCollection<ProcessExecutionPlan> ProcessExecutionSSISPlans { get; set; } = new ObservableCollection<ProcessExecutionPlan>();
+
+        private ProcessExecutionPlan _selectedProcessExecutionPlan;
+        [XmlIgnore]
+        public ProcessExecutionPlan SelectedProcessExecutionPlan
+        {
+            get { return _selectedProcessExecutionPlan; }
+            set { _selectedProcessExecutionPlan = SelectPlan(ProcessExecutionPlans, value); Refresh(nameof(SelectedProcessExecutionPlan)); }
+        }
+
+        private ProcessExecutionPlan _selectedProcessExecutionSSISPlan;
+        [XmlIgnore]
+        public ProcessExecutionPlan SelectedProcessExecutionSSISPlan
+        {
+            get { return _selectedProcessExecutionSSISPlan; }
+            set { _selectedProcessExecutionSSISPlan = SelectPlan(ProcessExecutionSSISPlans, value); Refresh(nameof(SelectedProcessExecutionSSISPlan)); }
+        }
+
+        /// <summary>
+        /// Marks the plan as the selected one of its list.
+        /// </summary>
+        private static ProcessExecutionPlan SelectPlan(IEnumerable<ProcessExecutionPlan> plans, ProcessExecutionPlan plan)
+        {
+            if (plan != null)
+            {
+                foreach (ProcessExecutionPlan p in plans)
+                    p.IsSelected = p == plan;
+            }
+            return plan;
+        }
+
+        /// <summary>
+        /// Selects the stored process flow (SSIS or not): the one marked selected, else the
+        /// default, else the first.
+        /// </summary>
+        public void LoadProcessFlows(bool isSSIS)
+        {
+            ObservableCollection<ProcessExecutionPlan> plans = isSSIS ? ProcessExecutionSSISPlans : ProcessExecutionPlans;
+            ProcessExecutionPlan plan = plans.FirstOrDefault(p => p.IsSelected) ?? plans.FirstOrDefault(p => p.IsDefault) ?? plans.FirstOrDefault();
+            if (isSSIS)
+                SelectedProcessExecutionSSISPlan = plan;
+            else
+                SelectedProcessExecutionPlan = plan;
+        }
+
+        #endregion
+
+        #region Methods
+
+        public void Refresh(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// The module translations are applied when the model is built in another language than
+        /// English or for a given source version.
+        /// </summary>
+        public bool IsTranslateNeeded()
+        {
+            return Language != "1033" || (DataVersion != null && DataVersion.TranslateNeeded());
+        }
+
+        /// <summary>
+        /// Takes the first start year and the longest span of the selected companies.
+        /// </summary>
+        public void SaveInstanceSessionDateTimeProperties()
+        {
+            List<Company> companies = Companies.Where(c => c.IsSelected && c.StartYear > 0).ToList();
+            if (companies.Count == 0)
+                return;
+            StartYear = companies.Min(c => c.StartYear);
+            NumberOfYears = Math.Max(1, companies.Max(c => c.StartYear + c.NumberOfYears) - StartYear);
+        }
+
+        /// <summary>
+        /// Drops the global dimensions that no selected company uses any longer.
+        /// </summary>
+        public void RemoveSelectedDimensions()
+        {
+            List<string> used = Companies.Where(c => c.IsSelected)
+                .SelectMany(c => c.SelectedDimensions)
+                .Select(d => d.MappedObjectCode)
+                .Where(code => !string.IsNullOrWhiteSpace(code))
+                .ToList();
+            foreach (CompanyObject global in GlobalDimensions.Where(g => !used.Contains(g.Name)).ToList())
+                GlobalDimensions.Remove(global);
+        }
+
+        /// <summary>
+        /// Adds the references of a newly added data source to the merged tables.
+        /// </summary>
+        public void UpdateDataSourceReferences(string dataSourceID)
+        {
+            DatabaseDataSource ds = DataSources.FirstOrDefault(x => x.ID == dataSourceID);
+            if (ds == null)
+                return;
+            foreach (MergedTable table in MergedTableCollection)
+                table.CreateDataSourceReferencesInTable(new[] { ds });
+        }
+
+        /// <summary>
+        /// Copy of the instance through the file format, so that the copy shares no object with
+        /// this one.
+        /// </summary>
+        public RalreTo Clone()
+        {
+            XmlSerializer serializer = new XmlSerializer(typeof(RalreTo));
+            using (StringWriter writer = new StringWriter())
+            {
+                serializer.Serialize(writer, this);
+                using (StringReader reader = new StringReader(writer.ToString()))
+                {
+                    RalreTo clone = (RalreTo)serializer.Deserialize(reader);
+                    clone.InstancePath = InstancePath;
+                    clone.AutoProcess = AutoProcess;
+                    clone.ActualDate = ActualDate;
+                    return clone;
+                }
+            }
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+
+        #endregion
+    }
+}

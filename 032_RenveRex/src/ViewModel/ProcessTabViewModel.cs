@@ -2,24 +2,20 @@
 
 using RenveRex.Common.View.ModalView;
 using RenveRex.Common.ViewModel;
+using RenveRex.Common.HelpClasses;
 using RenveRex.Data;
 using RenveRex.Data.Helper;
 using RenveRex.Data.Module;
-using RenveRex.IO;
 using RenveRex.Model;
 using RenveRex.Model.Enums;
-using RenveRex.Model.Exceptions;
 using RenveRex.Model.General.Instance;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;
-using RenveRex.Model.License;
-using RenveRex.Model.OldInstances;
 using RenveRex.Model.UI;
 using RenveRex.TaskNew;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
-using RenveRex.Utility.Paths;
 using Microsoft.SqlServer.Management.Common;
 using Newtonsoft.Json;
 using System;
@@ -36,16 +32,13 @@ using System.Windows;
 
 using System.Windows.Forms;
 using Microsoft.SqlServer.Management.Smo;
-using RenveRex.Model.CustomizationModuleRepository.ADF;
 using RenveRex.Common.View.CubeWizard.OtherWindows;
 using RenveRex.Module.Classes.ProcessFlow;
 using AXServerConnector.Model;
 using static RenveRex.Data.Wizard.WizardDataSources;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
-using RenveRex.ADF.Model.Core;
 using RenveRex.Mef;
 using RenveRex.Data.Wizard;
-using RenveRex.Model.CustomizationModuleRepository.Multidim;
 
 #endregion
 
@@ -1350,6 +1343,48 @@ namespace RenveRex.ViewModel
         /// Every completion path (finished, cancelled, exception) detaches the stage handler. A
         /// path that skipped this would leave the handler attached for later runs.
         /// </summary>
+        /// <summary>
+        /// Each process command runs its service call on a TaskRunner with the main progress
+        /// window, which can cancel and pause it.
+        /// </summary>
+        private void OnProcessAllCommand()
+        {
+            processService.Value.ExecutionStageStartedEvent += Value_ExecutionStageStartedEvent;
+            RunProcess(processService.Value.ProcessAll, OnProcessAllFinished, OnProcessAllCancaled, OnProcessAllException);
+        }
+
+        private void OnProcessStageCommand()
+        {
+            RunProcess(processService.Value.ProcessStage, OnProcessStageFinished, OnProcessAllCancaled, x => Logger.ShowError(x));
+        }
+
+        private void OnProcessDatawareHouseCommand()
+        {
+            RunProcess(processService.Value.ProcessDatawarehouse, OnProcessDWHFinished, OnProcessAllCancaled, x => Logger.ShowError(x));
+        }
+
+        private void OnProcessAnalysisDatabaseCommand()
+        {
+            RunProcess(processService.Value.ProcessAnalysisDatabase, OnProcessAnalysisDBFinished, OnProcessAllCancaled, x => Logger.ShowError(x));
+        }
+
+        private void RunProcess(Action<object> process, Action<object> finished, Action<object> canceled, Action<object> exception)
+        {
+            ShowLog();
+            Progress = ProgressHelper.GetMainProgress(CancelProcessCommand, PauseProcessCommand);
+            TaskRunner = new TaskRunner(Progress, finished, canceled, exception);
+            TaskRunner.AddQueue(process);
+            TaskRunner.Run();
+        }
+
+        private void ChangeIncrementalUpdateOnDatabase()
+        {
+            TaskRunner runner = new TaskRunner(null, x => ChangeIncrementalUpdateOnDatabaseCompleted(), null, ChangeIncrementalUpdateOnDatabaseException);
+            bool isIncremental = InstanceProcessTypeInc;
+            runner.AddQueue(() => processService.Value.ChangeProcessTypeOnDatabase(isIncremental));
+            runner.Run();
+        }
+
         private void OnProcessAllFinished(object result)
         {
             processService.Value.ExecutionStageStartedEvent -= Value_ExecutionStageStartedEvent;

@@ -245,7 +245,16 @@ namespace RenveRex.Model.Enums
         Wizard,
         VirtualCubes,
         SSIS,
-        RolesArchive
+        RolesArchive,
+        ExternalModels,
+        // The names the callers give these folders.
+        Instance = Framework, Setup = Framework, CustomModulesCommon = Framework, TAC = Framework, AxDatabases = Framework, ETL = Framework,
+        BIPSnapshots = Snapshot, SnapshotCustomScripts = Snapshot,
+        Dimension = Dimensions, BIPDimensions = Dimensions, DimensionCustomScripts = Dimensions,
+        Fact = Facts, BIPFacts = Facts, FactCustomScripts = Facts, Datawarehouse = Facts,
+        SSAS_Cubes = Cubes, SSAS_Dimensions = Cubes, SSAS_Custom_Objects = Cubes, TABULAR = Cubes, EXTMODELS = ExternalModels,
+        WizardCubes = Wizard, WizardDimensions = Wizard, WizardTables = Wizard,
+        BIPSSIS = SSIS, SSISCustomScripts = SSIS, CustomizationSSISPackages = SSIS
     }
 
     public enum JoinType

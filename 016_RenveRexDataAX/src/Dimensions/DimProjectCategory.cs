@@ -2,7 +2,6 @@ using RenveRex.Data.Module;
 using System.ComponentModel.Composition;
 using OlapTableParameters = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.OlapTableParameters;
 using System.Windows.Media;
-using DWConfigurations = RenveRex.Model.BISettingsRepository.DWConfigurations;
 using RenveRex.Model.Modules.TablesColumns;
 using WizardLockedDimensionAttribute = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimensionAttribute;
 using WizardLockedDimensionHierarchy = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimensionHierarchy;
@@ -10,7 +9,6 @@ using WizardLockedColumn = RenveRex.Model.CustomizationModuleRepository.StdLocke
 using WizardLockedDimFromTable = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimFromTable;
 using WizardLockedRelation = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedRelation;
 using WizardLockedStageTable = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedStageTable;
-using Toggle = RenveRex.Model.Enums.Toggle;
 using System.Windows;
 
 namespace RenveRex.Data.AX.Dimensions

@@ -2,7 +2,6 @@ using RenveRex.Data.Module;
 using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
 using System.Collections.Generic;
 using System.Windows.Media;
-using static RenveRex.Model.Enums;
 using static RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimFromTable;
 
 namespace RenveRex.Data.Nav.Dimensions

@@ -1,7 +1,6 @@
 using System.Windows.Media;
 using PF = RenveRex.Data.Module;
 using TC = RenveRex.Model.Modules.TablesColumns;
-using STO = RenveRex.Utility.Storage;
 
 namespace RenveRex.Data.Nav.Dimensions
 {

@@ -9,6 +9,8 @@ namespace RenveRex.Data.Module
     /// </summary>
     public abstract class PackageModule : ModuleCore
     {
+        protected Color enabledColor = Colors.White;
+        protected Color disabledColor = Colors.LightGray;
         protected ImageSource image = null;
         protected bool isSelected = false;
         protected List<CubeModule> _cubes = null;

@@ -123,7 +123,8 @@ namespace RenveRex.Model
         Analytical,
         AnalyticalDsw,
         All,
-        Null
+        Null,
+        CalculatedTablePopulate
     }
 
     #endregion

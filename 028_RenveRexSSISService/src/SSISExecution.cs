@@ -458,7 +458,7 @@ namespace RenveRex.SSIS.Service
                                           false);
                 stepCnt++;
 
-                logger.LogInfo("INFO_128", true, string.Format("{0} Execution time {1}", ProcessTarget.STAGE, new TimeConvert().ConvertTimeToString(startTime, DateTime.Now)));
+                logger.LogInfo("INFO_128", true, string.Format("{0} Execution time {1}", ProcessTarget.Stage, new TimeConvert().ConvertTimeToString(startTime, DateTime.Now)));
 
                 if (ssisBase != null)
                     ssisBase.Dispose();
@@ -592,7 +592,7 @@ namespace RenveRex.SSIS.Service
                     }
                 }
 
-                logger.LogInfo("INFO_128", true, string.Format("{0} Execution time {1}", ProcessTarget.DWH, new TimeConvert().ConvertTimeToString(startTime, DateTime.Now)));
+                logger.LogInfo("INFO_128", true, string.Format("{0} Execution time {1}", ProcessTarget.DataWarehouse, new TimeConvert().ConvertTimeToString(startTime, DateTime.Now)));
 
                 logger.LogProgress(100);
 
@@ -810,12 +810,12 @@ namespace RenveRex.SSIS.Service
                 if (_IsSingleTask)
                 {
                     if (!Instance.IsADFEditPFEnabled)
-                        execLogs = ssisBase.CreateSSISPackageSQLSingleTaskAndExecute(ProcessTarget.STAGE, _procName, _pckName,
+                        execLogs = ssisBase.CreateSSISPackageSQLSingleTaskAndExecute(ProcessTarget.Stage, _procName, _pckName,
                                                                                 Instance.WarehouseDataSource.ServerInstanceName,
                                                                                 Instance.WarehouseDataSource.DatabaseName,
                                                                                 Instance.InstancePath);
                     else
-                        execLogs = adfBase.CreateSSISPackageSQLSingleTaskAndExecute(ProcessTarget.STAGE, _procName, _pckName,
+                        execLogs = adfBase.CreateSSISPackageSQLSingleTaskAndExecute(ProcessTarget.Stage, _procName, _pckName,
                                                                                Instance.WarehouseDataSource.ServerInstanceName,
                                                                                Instance.WarehouseDataSource.DatabaseName,
                                                                                Instance.InstancePath);
@@ -823,12 +823,12 @@ namespace RenveRex.SSIS.Service
                 else
                 {
                     if (!Instance.IsADFEditPFEnabled)
-                        execLogs = ssisBase.CreateSSISPackagesSQLTaskAndExecute(ProcessTarget.STAGE, _procName, _pckName, _SSISTables,
+                        execLogs = ssisBase.CreateSSISPackagesSQLTaskAndExecute(ProcessTarget.Stage, _procName, _pckName, _SSISTables,
                                                                                     Instance.WarehouseDataSource.ServerInstanceName,
                                                                                     Instance.WarehouseDataSource.DatabaseName,
                                                                                     Instance.InstancePath);
                     else
-                        execLogs = adfBase.CreateSSISPackagesSQLTaskAndExecute(ProcessTarget.STAGE, _procName, _pckName, _SSISTables,
+                        execLogs = adfBase.CreateSSISPackagesSQLTaskAndExecute(ProcessTarget.Stage, _procName, _pckName, _SSISTables,
                                                                                     Instance.WarehouseDataSource.ServerInstanceName,
                                                                                     Instance.WarehouseDataSource.DatabaseName,
                                                                                     Instance.InstancePath);
@@ -845,7 +845,7 @@ namespace RenveRex.SSIS.Service
                 DateTime sSISEndTime = !Instance.IsADFEditPFEnabled ? ssisBase.SSISGetPackageEndTime(execLogs.SSISTaskHosts) : adfBase.SSISGetPackageEndTime(execLogs.SSISTaskHosts);
                 logger.LogInfo("INFO_128", true, string.Format("{0} Execution time {1} for {2} sub packages", _pckName, new TimeConvert().ConvertTimeToString(sSISStartTime, sSISEndTime), _SSISTables.Count));
 
-                bool result = !Instance.IsADFEditPFEnabled ? ssisBase.SSISWriteLogsAndExecSteps(execLogs, null, ProcessTarget.STAGE, false) : adfBase.SSISWriteLogsAndExecSteps(execLogs, null, ProcessTarget.STAGE, false);
+                bool result = !Instance.IsADFEditPFEnabled ? ssisBase.SSISWriteLogsAndExecSteps(execLogs, null, ProcessTarget.Stage, false) : adfBase.SSISWriteLogsAndExecSteps(execLogs, null, ProcessTarget.Stage, false);
                 // A failed log write ends the stage with ERROR_288, and the later stage steps do
                 // not run.
                 if (!result)
@@ -883,11 +883,11 @@ namespace RenveRex.SSIS.Service
                 List<SSISModule> ssisBatches = !Instance.IsADFEditPFEnabled ? ssisBase.SSISCreateFileBatch(steps, ids) : adfBase.SSISCreateFileBatch(steps, ids);
 
                 logger.LogInfo("INFO_126", true, _pckName);
-                execLogs = !Instance.IsADFEditPFEnabled ? ssisBase.CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget.DWH, _pckName, ssisBatches,
+                execLogs = !Instance.IsADFEditPFEnabled ? ssisBase.CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget.DataWarehouse, _pckName, ssisBatches,
                                                                     Instance.WarehouseDataSource.ServerInstanceName,
                                                                     Instance.WarehouseDataSource.DatabaseName,
                                                                     Instance.InstancePath) :
-                                                                    adfBase.CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget.DWH, _pckName, ssisBatches,
+                                                                    adfBase.CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget.DataWarehouse, _pckName, ssisBatches,
                                                                     Instance.WarehouseDataSource.ServerInstanceName,
                                                                     Instance.WarehouseDataSource.DatabaseName,
                                                                     Instance.InstancePath);
@@ -936,11 +936,11 @@ namespace RenveRex.SSIS.Service
                 List<SSISModule> ssisBatches = !Instance.IsADFEditPFEnabled ? ssisBase.SSISCreateFileBatch(steps, ids) : adfBase.SSISCreateFileBatch(steps, ids);
 
                 logger.LogInfo("INFO_126", true, pckName);
-                execLogs = !Instance.IsADFEditPFEnabled ? ssisBase.CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget.DWH, pckName, ssisBatches,
+                execLogs = !Instance.IsADFEditPFEnabled ? ssisBase.CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget.DataWarehouse, pckName, ssisBatches,
                                                                     Instance.WarehouseDataSource.ServerInstanceName,
                                                                     Instance.WarehouseDataSource.DatabaseName,
                                                                     Instance.InstancePath) :
-                                                                   adfBase.CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget.DWH, pckName, ssisBatches,
+                                                                   adfBase.CreateSSISPackageGroupSQLTaskCustomFromFileAndExecute(ProcessTarget.DataWarehouse, pckName, ssisBatches,
                                                                     Instance.WarehouseDataSource.ServerInstanceName,
                                                                     Instance.WarehouseDataSource.DatabaseName,
                                                                     Instance.InstancePath);
@@ -989,7 +989,7 @@ namespace RenveRex.SSIS.Service
                 }
                 else
                 {
-                    execLogs = ssisBase.CreateSSISPackageSQLSingleTaskAndExecute(ProcessTarget.STAGE, _execStep.SqlText.ScriptName, _execStep.SqlText.ScriptName
+                    execLogs = ssisBase.CreateSSISPackageSQLSingleTaskAndExecute(ProcessTarget.Stage, _execStep.SqlText.ScriptName, _execStep.SqlText.ScriptName
                                                                              , Instance.WarehouseDataSource.ServerInstanceName,
                                                                         Instance.WarehouseDataSource.DatabaseName,
                                                                         Instance.InstancePath);
@@ -1050,10 +1050,10 @@ namespace RenveRex.SSIS.Service
                         DatabaseName = Instance.WarehouseDataSource.DatabaseName;
                     }
 
-                    execLogs = !Instance.IsADFEditPFEnabled ? ssisBase.CreateSSISPackagesSQLTaskAndExecute(ProcessTarget.DWH, _pckName, _DescName, ssisPackages,
+                    execLogs = !Instance.IsADFEditPFEnabled ? ssisBase.CreateSSISPackagesSQLTaskAndExecute(ProcessTarget.DataWarehouse, _pckName, _DescName, ssisPackages,
                                                                     ServerInstanceName, DatabaseName,
                                                                     Instance.InstancePath) :
-                                                                    adfBase.CreateSSISPackagesSQLTaskAndExecute(ProcessTarget.DWH, _pckName, _DescName, ssisPackages,
+                                                                    adfBase.CreateSSISPackagesSQLTaskAndExecute(ProcessTarget.DataWarehouse, _pckName, _DescName, ssisPackages,
                                                                     ServerInstanceName, DatabaseName,
                                                                     Instance.InstancePath);
 

@@ -646,7 +646,7 @@ namespace RenveRex.SSIS2017
                     TaskH = ExecSetup as TaskHost;
                     TaskH.Description = "Execute SQL Task";
 
-                    if (ProcessTar == Model.ProcessTarget.SQLDWH)
+                    if (ProcessTar == Model.ProcessTarget.Stage)
                     {
                         TaskH.Name = item.SQLText.ScriptName;
                         // The name is wrapped in doubled quotes inside the N'' literal, so the
@@ -655,7 +655,7 @@ namespace RenveRex.SSIS2017
                         TaskH.Properties["SqlStatementSource"].SetValue(TaskH, String.Format("exec {0} @TableList=N'''{1}'''", procudureName, (item.SQLText.ScriptName ?? string.Empty).Replace("'", "''")));
                         TaskH.Properties["Connection"].SetValue(TaskH, SSISPackage.Connections[0].ID);
                     }
-                    else if (ProcessTar == RenveRex.Model.ProcessTarget.CustomSQL)
+                    else if (ProcessTar == RenveRex.Model.ProcessTarget.DataWarehouse)
                     {
                         // Brackets are stripped and dots become underscores for the task name, so
                         // "[dbo].[Load]" gives "dbo_Load".
@@ -933,13 +933,13 @@ namespace RenveRex.SSIS2017
                     var th = exec as TaskHost;
                     th.Name = item.SQLText.ScriptName;
                     th.Description = "Execute SQL Task";
-                    if (ProcessTar == Model.ProcessTarget.SQLDWH)
+                    if (ProcessTar == Model.ProcessTarget.Stage)
                     {
                         th.Properties["SqlStatementSource"].SetValue(th, String.Format("DECLARE @Output nvarchar(4000); SET @Output=N'' EXEC {0} @TableList=N'''{1}''' , @Output=@Output SELECT @Output as Output", procudureName, Convert.ToString(item.SQLText).Replace("'", "''")));
                         th.Properties["Connection"].SetValue(th, pck.Connections[0].ID);
                         th.Properties["ResultSetType"].SetValue(th, ResultSetType.ResultSetType_SingleRow);
                     }
-                    else if (ProcessTar == RenveRex.Model.ProcessTarget.CustomSQL)
+                    else if (ProcessTar == RenveRex.Model.ProcessTarget.DataWarehouse)
                     {
                         th.Properties["SqlStatementSource"].SetValue(th, String.Format("DECLARE @Output nvarchar(4000); SET @Output=N'' EXEC {0} @TableList=N'''{1}''' , @Output=@Output SELECT @Output as Output", procudureName, Convert.ToString(item).Replace("'", "''")));
                         th.Properties["Connection"].SetValue(th, pck.Connections[0].ID);

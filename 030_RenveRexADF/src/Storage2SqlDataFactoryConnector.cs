@@ -109,7 +109,7 @@ namespace RenveRex.ADF
                 // activities.
                 switch (processTargetEnum)
                 {
-                    case ProcessTarget.SAGroup:
+                    case ProcessTarget.Stage:
                         var parameters = new Dictionary<string, BI4SqlServerStoredProcedureParameter>();
                         // The table name is passed wrapped in single quotes, e.g. Sales becomes
                         // "'Sales'".
@@ -118,7 +118,7 @@ namespace RenveRex.ADF
 
                         break;
 
-                    case ProcessTarget.OAForecastingPackage:
+                    case ProcessTarget.DataWarehouse:
                         steps.Add(new BI4SqlServerStoredProcedureActivity("Activity_" + item.SQLText.ScriptName.Replace("[", "").Replace("]", "").Replace(".", "_"), item.SQLText.ScriptName, "bi4SqlDbLinkedService"));
                         break;
                 }

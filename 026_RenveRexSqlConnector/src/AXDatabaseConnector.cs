@@ -1,7 +1,7 @@
 using RenveRex.Model;
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Linq;
 using RenveRex.Utility;
 using S = RenveRex.Model.AX;

@@ -1,12 +1,12 @@
 using System;
 using System.Text;
-using System.Data.SqlClient;
+using System.Data.Common;
 
 namespace RenveRex.Utility
 {
     public static class SqlDataReaderExtension
     {
-        public static string Data(this SqlDataReader reader, string columnName)
+        public static string Data(this DbDataReader reader, string columnName)
         {
             if (reader != null)
             {
@@ -17,7 +17,7 @@ namespace RenveRex.Utility
             }
             else return string.Empty;
         }
-        public static string Data(this SqlDataReader reader, int index)
+        public static string Data(this DbDataReader reader, int index)
         {
             if (reader != null)
             {

@@ -2,15 +2,12 @@ using RenveRex.Data;
 using RenveRex.Data.Module;
 using RenveRex.Data.Wizard;
 using RenveRex.Model;
-using RenveRex.Model.DAL;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;
 using RenveRex.Model.UI;
 using RenveRex.Resource.Dialogs;
-using RenveRex.Resource.Managers;
 using RenveRex.TaskNew;
 using RenveRex.Utility;
-using RenveRex.Utility.ExceptionHandling;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Licensing;
 using System;
@@ -23,6 +20,7 @@ using System.Threading;
 using System.Windows;
 using RenveRex.BI4Installation;
 using RenveRex.Common.ViewModel;
+using RenveRex.Common.HelpClasses;
 
 
 namespace RenveRex.ViewModel
@@ -540,6 +538,14 @@ namespace RenveRex.ViewModel
             EnableDisableRibbon(true);
             MainWindow.Focus();
             Logger.LogInfo("INFO_52", new string[] { "Solution files downloaded successfully." });
+        }
+
+        private void OnGetDSMetaDataCommand()
+        {
+            tasking = new TaskRunner(ProgressHelper.GetMainProgress(CanceEventCommand, PauseEventCommand), GetDSMetaDataFinished, GetDSMetaDataCanceled, GetDSMetaDataException);
+            tasking.AddQueue(customizationService.DSMetaData);
+            EnableDisableRibbon(false);
+            tasking.Run();
         }
 
         private void GetDSMetaDataException(object param)

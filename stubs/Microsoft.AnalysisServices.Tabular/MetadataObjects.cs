@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace Microsoft.AnalysisServices.Tabular
 {
@@ -21,6 +22,24 @@ namespace Microsoft.AnalysisServices.Tabular
 
         public MetadataObject Clone() => (MetadataObject)ObjectCopier.Copy(this, null);
 
+        /// <summary>Makes the target (an object of the same kind) a copy of this one: its properties and children are replaced.</summary>
+        public void CopyTo(MetadataObject target)
+        {
+            var copy = Clone();
+            for (var type = GetType(); type != typeof(object); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.Name == "parent" || field.Name == "removed") continue;
+                    var value = field.GetValue(copy);
+                    if (value is IChildren children) ((IChildren)field.GetValue(target)).TakeFrom(children);
+                    else
+                    {
+                        field.SetValue(target, value);
+                        if (value is MetadataObject child && child.parent == copy) child.parent = target;
+                    }
+                }
+        }
+
         internal T Ancestor<T>() where T : class
         {
             for (var o = parent; o != null; o = (o as MetadataObject)?.parent ?? (o as Database)?.Parent)
@@ -36,7 +55,9 @@ namespace Microsoft.AnalysisServices.Tabular
     }
 
     /// <summary>The children of one kind that a model object owns, found by name.</summary>
-    public abstract class MetadataObjectCollection<T> : ICollection<T>, IReadOnlyList<T>, IOwnedCollection where T : MetadataObject
+    internal interface IChildren { void TakeFrom(IChildren other); }
+
+    public abstract class MetadataObjectCollection<T> : ICollection<T>, IReadOnlyList<T>, IOwnedCollection, IChildren where T : MetadataObject
     {
         internal object parent;
         private List<T> items = new List<T>();
@@ -76,6 +97,13 @@ namespace Microsoft.AnalysisServices.Tabular
             return name;
         }
         public void CopyTo(T[] array, int arrayIndex) => items.CopyTo(array, arrayIndex);
+        void IChildren.TakeFrom(IChildren other)
+        {
+            Clear();
+            var source = (MetadataObjectCollection<T>)other;
+            foreach (var item in source.items) { item.parent = parent; items.Add(item); }
+            source.items.Clear();
+        }
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
     }

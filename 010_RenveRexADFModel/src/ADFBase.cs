@@ -3,7 +3,10 @@ using Microsoft.Azure.Management.DataFactory.Models;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using Microsoft.Rest;
 using System;
-using Microsoft.Azure.Management.Storage;
+using Microsoft.Azure.Management.Storage.Fluent;
+using Microsoft.Azure.Management.ResourceManager.Fluent;
+using Microsoft.Azure.Management.ResourceManager.Fluent.Authentication;
+using Microsoft.Azure.Management.ResourceManager.Fluent.Core;
 using RenveRex.ADF.Model;
 using RenveRex.ADF.Model.Models.BI4Activity;
 using RenveRex.ADF.Model.Models.BI4LinkedServices;
@@ -84,8 +87,8 @@ namespace RenveRex.ADF.Model
 
         private void CreateStorageLinkedService(BI4StorageLinkedServiceModel bi4StorageLinkedService)
         {
-            using (new StorageManagementClient(
-                          _serviceClientCredentials))
+            using (new StorageManagementClient(RestClient.Configure().WithEnvironment(AzureEnvironment.AzureGlobalCloud)
+                          .WithCredentials(new AzureCredentials(_serviceClientCredentials, null, _azureDataFactory.TenantID, AzureEnvironment.AzureGlobalCloud)).Build()))
             {
                 LinkedServiceResource storageLinkedService = new LinkedServiceResource(
                     new AzureStorageLinkedService

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Microsoft.Azure.Management.Fluent;
 using Microsoft.Identity.Client;
 using RenveRex.Model.General.Database;
+using RenveRex.AccessToken;
 using System.IO;
 
 

@@ -1,6 +1,6 @@
 using System.Data.SqlClient;
 using RenveRex.ADF.Model.Helpers.DB;
-using RenveRex.ADF.Model.Helpers.DB.DbScripts;
+using static RenveRex.ADF.Model.Helpers.DB.DbScripts;
 
 namespace RenveRex.ADF.Model.CDM
 {

@@ -2,7 +2,6 @@ using RenveRex.Model;
 using RenveRex.Model.General.Database;
 using RenveRex.Model.Interface;
 using RenveRex.RoboticTests;
-using RenveRex.SSIS.Model.Helpers;
 using RenveRex.Utility;
 using Microsoft.Azure.Management.DataFactory;
 using Microsoft.Azure.Management.DataFactory.Models;
@@ -2845,6 +2844,24 @@ DECLARE cursor_tables CURSOR
             public string name { get; set; }
             public string displayName { get; set; }
             public string businessProfileId { get; set; }
+        }
+
+        /// <summary>
+        /// The statements the CDM SQL handler runs, each marked with whether it ran.
+        /// </summary>
+        public class SQLStatements
+        {
+            public List<SQLStatement> Statements { get; set; } = new List<SQLStatement>();
+        }
+
+        public class SQLStatement
+        {
+            public string Statement { get; set; }
+            public bool Created { get; set; }
+            /// <summary>
+            /// The last error message when the statement failed.
+            /// </summary>
+            public string Detail { get; set; }
         }
 
         public class AccessTokenClass

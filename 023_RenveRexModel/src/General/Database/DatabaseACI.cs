@@ -1,4 +1,3 @@
-using RenveRex.Model.BI4Admin.MemberConnection;
 using System.Collections.Generic;
  
 

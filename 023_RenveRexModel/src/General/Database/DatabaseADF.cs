@@ -1,5 +1,3 @@
-using RenveRex.Model.BI4Admin.MemberConnection;
-using RenveRex.Token;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

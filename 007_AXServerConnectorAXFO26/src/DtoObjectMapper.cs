@@ -107,7 +107,7 @@ namespace AXServerConnector.AXFO26
                     // property is an EnumFieldExtensionMetadata.
                     if (enumFieldExtensionMetadata != null)
                     {
-                        sFieldMetadata.FieldType = ESFieldType._ENUM;
+                        sFieldMetadata.FieldType = ESFieldType.Enum;
                         EnumFieldExtensionMetadata item = (EnumFieldExtensionMetadata)fieldExtendedProperty;
                         sFieldMetadata.EnumID = item.EnumId;
                     }
@@ -135,7 +135,7 @@ namespace AXServerConnector.AXFO26
 
         /// <summary>
         /// Maps an index and each of its fields in order. Fields whose type cannot be resolved get
-        /// _FIELD_NOT_EXISTS instead of failing the index.
+        /// Unknnown instead of failing the index.
         /// </summary>
         public SIndic GetIndic(IndexMetadata itemIndices)
         {
@@ -157,11 +157,11 @@ namespace AXServerConnector.AXFO26
                         if (field.DataTypeName != null)
                             dataField.DataTypeName = ((ESFieldType)Enum.Parse(typeof(ESFieldType), field.DataTypeName.ToString().Substring(field.DataTypeName.LastIndexOf('.') + 1)));
                         else
-                            dataField.DataTypeName = ESFieldType._FIELD_NOT_EXISTS;
+                            dataField.DataTypeName = ESFieldType.Unknnown;
                     }
                     catch (Exception)
                     {
-                        dataField.DataTypeName = ESFieldType._FIELD_NOT_EXISTS;
+                        dataField.DataTypeName = ESFieldType.Unknnown;
                     }
 
                     dataField.Enabled = field.Enabled;
@@ -275,10 +275,10 @@ namespace AXServerConnector.AXFO26
                         DataField dataField = new DataField();
                         // DataTypeName is normalised into an ESFieldType member name by dropping
                         // every "System." and turning "Object[]" into "Object", so "System.String"
-                        // is parsed as "String". A null type name maps to _FIELD_NOT_EXISTS.
+                        // is parsed as "String". A null type name maps to Unknnown.
                         // Unlike GetIndic, a name with no matching member is not caught here, so
                         // the whole table mapping fails with ERROR_1007.
-                        dataField.DataTypeName = ((ESFieldType)Enum.Parse(typeof(ESFieldType), field.DataTypeName != null ? field.DataTypeName.Replace("System.", "").Replace("Object[]", "Object") : ESFieldType._FIELD_NOT_EXISTS.ToString()));
+                        dataField.DataTypeName = ((ESFieldType)Enum.Parse(typeof(ESFieldType), field.DataTypeName != null ? field.DataTypeName.Replace("System.", "").Replace("Object[]", "Object") : ESFieldType.Unknnown.ToString()));
                         dataField.Enabled = field.Enabled;
                         dataField.FieldId = field.FieldId;
                         dataField.LabelId = field.LabelId;

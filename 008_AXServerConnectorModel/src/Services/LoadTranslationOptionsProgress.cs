@@ -1,5 +1,4 @@
 using AXServerConnector.Model.Metadata;
-using RenveRex.Utility.Models;
 
 
 namespace AXServerConnector.Model.Services

@@ -1,3 +1,4 @@
+using AXServerConnector.Model.Metadata;
 using RenveRex.Model.Enums;
 
 namespace RenveRex.Model.Metadata

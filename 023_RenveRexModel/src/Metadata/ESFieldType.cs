@@ -1,6 +1,6 @@
 using System;
 
-namespace RenveRex.Model.Metadata
+namespace AXServerConnector.Model.Metadata
 {
     /// <summary>
     /// Metadata field types with explicit values, which must stay fixed if they are stored or

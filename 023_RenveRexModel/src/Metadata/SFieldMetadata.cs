@@ -1,6 +1,6 @@
 using System;
 
-namespace RenveRex.Model.Metadata
+namespace AXServerConnector.Model.Metadata
 {
     /// <summary>
     /// Field metadata; the -1 defaults mark enum, field and table ids that have not been assigned.

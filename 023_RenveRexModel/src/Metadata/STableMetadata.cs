@@ -1,3 +1,4 @@
+using AXServerConnector.Model.Metadata;
 using System.Collections.Generic;
 
 namespace RenveRex.Model.Metadata

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Linq;
+using AXServerConnector.AX2012;
+using AXServerConnector.AX2012R3.AX2012R3DimensionService;
+using AXServerConnector.Model;
+using AXServerConnector.Model.Services;
+using RenveRex.Utility.LoggerService;
+
+namespace AXServerConnector.AX2012R3
+{
+    /// <summary>
+    /// AX 2012 R3: the metadata service is read as in AX 2012; the financial dimensions come
+    /// through the R3 dimension services.
+    /// </summary>
+    public class AX2012R3ServiceConnector : AX2012ServiceConnector
+    {
+        public AX2012R3ServiceConnector(AXServicesConfig configuration, ILoggerService logger) : base(configuration, logger)
+        { }
+
+        private new CallContext GetCallContext(string companyName, string partitionKey)
+        {
+            return new CallContext { Company = companyName, PartitionKey = partitionKey };
+        }
+
+        public override IEnumerable<AXDimension> GetAxDimensions(string companyName, string partitionKey)
+        {
+            var client = new DimensionServiceClient(CreateBinding(), GetEndpointAddress(DimensionServicesName));
+            var dimensions = CallClient(client, "getDimensionsAll", () => client.getDimensionsAll(GetCallContext(companyName, partitionKey)));
+            return dimensions.Select(d => new AXDimension(d.parmDimensionName, d.parmBackingEntityType)).ToList();
+        }
+
+        public override IEnumerable<AXDimensionValue> GetDimensionValues(string companyName, string partitionKey, string dimensionName, int backingEntityType)
+        {
+            var client = new DimensionValueServiceClient(CreateBinding(), GetEndpointAddress(DimensionServicesName));
+            var dimension = new DimensionContract { parmDimensionName = dimensionName, parmBackingEntityType = backingEntityType };
+            var values = CallClient(client, "getDimensionValues", () => client.getDimensionValues(GetCallContext(companyName, partitionKey), dimension));
+            return values.Select(v => new AXDimensionValue(v.parmValue, v.parmDescription, v.parmActiveFrom, v.parmActiveTo)).ToList();
+        }
+    }
+}

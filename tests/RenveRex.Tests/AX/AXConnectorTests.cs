@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using AXServerConnector.AX2009;
+using AXServerConnector.AX7;
+using AXServerConnector.Model.BusinessConnector;
+using AXServerConnector.Model.Metadata;
+using AXServerConnector.Model.Services;
+using RenveRex.Utility.Exceptions;
+using Xunit;
+using Srv2012 = AXServerConnector.AX2012.AX2012MetadataService;
+using Srv26 = AXServerConnector.AXFO26.AX26MetaDataService;
+
+namespace RenveRex.Tests.AX
+{
+    public class AXConnectorTests
+    {
+        [Fact]
+        public void ConfigWithoutServerOrUserIsRejected()
+        {
+            Assert.False(new AXServicesConfig { Url = " " }.IsConfigValid());
+            Assert.False(new AXServicesConfig { Url = "net.tcp://localhost:8201/DynamicsAx/Services", AXSecurityType = EAXServicesConfigSecurityType.SpecificUser }.IsConfigValid());
+            Assert.True(new AXServicesConfig { Url = "net.tcp://localhost:8201/DynamicsAx/Services" }.IsConfigValid());
+            Assert.False(new AXBusinessConnectorConfig { UserName = "admin" }.IsConfigValid());
+        }
+
+        [Fact]
+        public void MapperTurnsTableDtoIntoTableWithClusterAndPrimaryIndex()
+        {
+            var key = new Srv2012.DataFieldMetadata { Name = "RecId", FieldId = 65534, TableId = 77, DataTypeName = "System.Int64", Enabled = true };
+            var dto = new Srv2012.TableMetadata
+            {
+                Name = "CustTable", Id = 77, LabelId = "@SYS7149", HasCompanySpecificData = true,
+                ClusterIndex = new Srv2012.IndexMetadata { Name = "AccountIdx", Id = 1, Fields = new List<Srv2012.DataFieldMetadata> { key } },
+                PrimaryIndex = new Srv2012.IndexMetadata { Name = "RecId", Id = 2, Fields = new List<Srv2012.DataFieldMetadata> { key } }
+            };
+
+            var table = new AXServerConnector.AX2012.DtoObjectMapper().GetTableMetaData(dto);
+
+            Assert.Equal(new object[] { "CustTable", 77, "@SYS7149", true }, new object[] { table.Name, table.ID, table.LabelId, table.HasCompanySpecificData });
+            var clusterField = Assert.Single(table.ClusterIndex.Fields);
+            Assert.Equal(ESFieldType.Int64, clusterField.DataTypeName);
+            Assert.Equal("RecId", clusterField.FiledName);
+            Assert.Equal("AccountIdx", table.ClusterIndex.IndexName);
+            Assert.Equal(65534, Assert.Single(table.PrimaryIndex.DataFieldsMetadata).FieldId);
+        }
+
+        [Fact]
+        public void MapperTypesEnumFieldsByTheirExtensionAndOthersByFieldType()
+        {
+            var mapper = new AXServerConnector.AXFO26.DtoObjectMapper();
+
+            var enumField = mapper.GetFieldMetadata(new Srv26.DataFieldMetadata { Name = "Blocked", FieldType = Srv26.Types.Integer, FieldExtendedProperty = new Srv26.EnumFieldExtensionMetadata { EnumId = 42 } });
+            var dateField = mapper.GetFieldMetadata(new Srv26.DataFieldMetadata { Name = "Created", FieldType = Srv26.Types.UtcDateTime });
+
+            Assert.Equal(ESFieldType.Enum, enumField.FieldType);
+            Assert.Equal(42, enumField.EnumID);
+            Assert.Equal(ESFieldType.UtcDateTime, dateField.FieldType);
+            Assert.Equal(-1, dateField.EnumID);
+        }
+
+        [Fact]
+        public void MapperKeepsEnumValuesInServiceOrder()
+        {
+            var dto = new Srv26.EnumMetadata
+            {
+                EnumId = 42, Name = "CustVendorBlocked", LabelId = "@SYS1",
+                Entries = new[] { new Srv26.EnumEntryMetadata { Value = 0, Name = "No" }, new Srv26.EnumEntryMetadata { Value = 2, Name = "All", LabelId = "@SYS2" } }
+            };
+
+            var axEnum = AXServerConnector.AXFO26.DtoObjectMapper.GetEnum(dto);
+
+            Assert.Equal(42, axEnum.Id);
+            Assert.Equal(new[] { "No:0", "All:2" }, axEnum.EnumEntries.Select(v => v.Name + ":" + v.IntValue));
+        }
+
+        [Fact]
+        public void IndexFieldOfUnknownTypeIsKeptAsUnknown()
+        {
+            var index = new AXServerConnector.AXFO26.DtoObjectMapper().GetIndic(new Srv26.IndexMetadata
+            {
+                Name = "Idx",
+                Fields = new[] { new Srv26.DataFieldMetadata { Name = "A", DataTypeName = "Custom.NoSuchType" }, new Srv26.DataFieldMetadata { Name = "B" } }
+            });
+
+            Assert.Equal(new[] { ESFieldType.Unknnown, ESFieldType.Unknnown }, index.Fields.Select(f => f.DataTypeName).ToArray());
+        }
+
+        [Fact]
+        public void UnreachableServiceGivesConnectionErrorAndFailedTest()
+        {
+            var connector = new AX7ServiceConnector(new AXServicesConfig { Url = "https://localhost:1/soap/services" }, null);
+
+            Assert.Throws<AXServiceConnectionException>(() => connector.GetLanguages_Service());
+            Assert.False(connector.CanConnectToMetaDataService().Success);
+        }
+
+        [Fact]
+        public void BusinessConnectorWithoutServerFailsItsConnectionTest()
+        {
+            using (var connector = new AX2009BusinessConnector(new AXBusinessConnectorConfig { Address = "localhost@2712" }))
+            {
+                Assert.False(connector.CanConnectToService().Success);
+            }
+        }
+    }
+}

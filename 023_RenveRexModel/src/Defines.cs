@@ -123,7 +123,8 @@ namespace RenveRex.Model
         Analytical,
         AnalyticalDsw,
         All,
-        Null
+        Null,
+        CalculatedTablePopulate
     }
 
     #endregion
@@ -210,6 +211,7 @@ namespace RenveRex.Model
         Interface.ISnapshotDatabaseConnector GetSnapshotDatabaseConnector(DatabaseDataSource dds);
         Interface.INavDatabaseConnector GetNavDatabaseConnector(DatabaseDataSource dds);
         RenveRex.Model.Interface.Nav.INavDatabaseConnectorTenat GetNavDatabaseConnectorTenat(DatabaseDataSource dds);
+        Interface.IAXDatabaseConnector GetAXDatabaseConnector(DatabaseDataSource dds);
         Interface.Connector.IDatabasePropertiesConnector GetDatabasePropertiesConnector(Interface.IDatabaseConnector dds);
         Interface.AgentJob.ISqlAgentJobManager GetSqlAgentJobManager(Interface.IDataWarehouseConnector connector);
         Interface.Connector.IIntegrationServiceConnector GetIntegrationServiceConnector(DatabaseDataSource dds);
@@ -259,7 +261,7 @@ namespace RenveRex.Model
         /// </summary>
         void CancelCurrentCommand();
         void DeployEditedDimension(object param);
-        bool DeployDataSource(Model.General.DataSource.DatabaseDataSource ds);
+        bool DeployDataSource(DatabaseDataSource ds);
         bool DeployCompany(Model.Company company);
 
         /// <summary>

@@ -109,7 +109,7 @@ namespace RenveRex.ADF
                 // activities.
                 switch (processTargetEnum)
                 {
-                    case ProcessTarget.SAGroup:
+                    case ProcessTarget.Stage:
                         var parameters = new Dictionary<string, BI4SqlServerStoredProcedureParameter>();
                         // The table name is passed wrapped in single quotes, e.g. Sales becomes
                         // "'Sales'".
@@ -118,7 +118,7 @@ namespace RenveRex.ADF
 
                         break;
 
-                    case ProcessTarget.OAForecastingPackage:
+                    case ProcessTarget.DataWarehouse:
                         steps.Add(new BI4SqlServerStoredProcedureActivity("Activity_" + item.SQLText.ScriptName.Replace("[", "").Replace("]", "").Replace(".", "_"), item.SQLText.ScriptName, "bi4SqlDbLinkedService"));
                         break;
                 }
@@ -128,6 +128,12 @@ namespace RenveRex.ADF
             var childPipelines = CreateBI4Pipeline(moduleName, activities);
 
             return RunPipeline(childPipelines);
+        }
+
+        /// <summary>Analysis Services databases are processed through SSIS, not through a data factory pipeline.</summary>
+        public override PackageExecutionResultInfo CreateSSISPackagesSSASTaskAndExecute(string packageName, object _database, string DWHServerName, string SSISTargetDB, string _InstancePath, bool ProcessArchive)
+        {
+            throw new BI4Exception("ERROR_1108", $"Package name {packageName}{Environment.NewLine}Analysis Services processing does not run through Azure Data Factory.", null, "Storage2SqlDataFactoryConnector.CreateSSISPackagesSSASTaskAndExecute");
         }
 
         public void CreateLinkedServices()
@@ -149,17 +155,6 @@ namespace RenveRex.ADF
             result.Add(new BI4StorageLinkedServiceModel("bi4StorageLinkedService", storageConnString));
 
             return result;
-        }
-
-        private string SubstringExecutionStepName(string item)
-        {
-            string result = string.Empty;
-            // Only names with a dot after the first character are rewritten, so "[Sales]" keeps
-            // its brackets, while "[dbo].[Sales]" becomes "dbo_Sales".
-            if (item.IndexOf(".") > 0)
-                return result = item.Replace("[", "").Replace("]", "").Replace(".", "_");
-            else
-                return result = item;
         }
     }
 }

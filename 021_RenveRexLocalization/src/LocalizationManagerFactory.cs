@@ -1,7 +1,9 @@
-using RenveRex.Interface.Model.Database;
-using RenveRex.Interface.Model.Module;
+using System;
+using RenveRex.Interface.Localization;
 using RenveRex.Interface.Model.Module.Classes;
 using RenveRex.Localization.Interface;
+using RenveRex.Localization.FilePerLanguageImpl;
+using RenveRex.Localization.FilePerLanguageImpl.ResourceProviders;
 using RenveRex.Localization.LegacyModuleImpl;
 using RenveRex.Localization.Verification;
 using RenveRex.Utility;
@@ -13,11 +15,16 @@ namespace RenveRex.Localization
     public class LocalizationManagerFactory
     {
         /// <summary>
-        /// Always returns null, so callers must check before use.
+        /// The file-per-language manager, with the translation file folder and the embedded
+        /// translations as its resource providers (what MEF hands it in the program).
         /// </summary>
         public static IAnalyticalLocalizationManager GetFilePerLanguageLocaleManager(ILoggerService logger)
         {
-            return null;
+            return new FilePerLanguageLocaleManager(logger)
+            {
+                FileResourceLocator = new LocalizationFileResourceProvider(),
+                EmbededResourceLocator = new Lazy<ILocalizationResourceProvider>(() => new LocalizationEmbededResourceProvider())
+            };
         }
 
         /// <summary>

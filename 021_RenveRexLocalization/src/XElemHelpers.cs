@@ -8,9 +8,9 @@ using System.Xml.Linq;
 
 namespace RenveRex.Localization
 {
-    public class XElemHelpers
+    public static class XElemHelpers
     {
-        public static XElement GetXmlElement(XElement arg_translationXml, string arg_XmlObjectPath, string arg_XmlObjectPathKey)
+        public static XElement GetXmlElement(this XElement arg_translationXml, string arg_XmlObjectPath, string arg_XmlObjectPathKey)
         {
 			// Returns the first Translation whose TransPath and TransKey match after trimming and
 			// case folding, or null when none does.

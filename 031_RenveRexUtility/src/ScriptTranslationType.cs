@@ -24,6 +24,13 @@ namespace RenveRex.Utility
         LEVEL,
         ONLY_DIM,
         ONLY_LEVEL,
-        PROPERTY
+        PROPERTY,
+        CubeName,
+        Dimension,
+        Hierarchy,
+        Level,
+        MeasureGroup,
+        Measure,
+        MdxCalculation
     }
 }

@@ -1,5 +1,4 @@
 using RenveRex.Localization.Interface;
-using RenveRex.Module.Classes.Module.Classes;
 using Microsoft.AnalysisServices;
 using System;
 using System.Collections.Generic;
@@ -10,7 +9,6 @@ using RenveRex.Interface.Localization;
 using RenveRex.Interface.Model.Module.Classes;
 using RenveRex.Model.General.Interface;
 using RenveRex.Module.Classes;
-using RenveRex.Module.Classes.XmlSerializers;
 using System.Xml;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;

@@ -86,6 +86,14 @@ namespace RenveRex.Localization.LegacyModuleImpl
             return translatedObject;
         }
 
+        /// <summary>
+        /// The held object's captions are exported as the file-per-language manager exports them.
+        /// </summary>
+        public IEnumerable<BI4LocaleString> ExportAnalyticalObjectTranslations(IAnalyticalObjectHolder xmlObject, int lcid)
+        {
+            return new FilePerLanguageImpl.FilePerLanguageLocaleManager(Logger).ExportAnalyticalObjectTranslations(xmlObject, lcid);
+        }
+
         #region helpers
 
         /// <summary>
@@ -100,7 +108,7 @@ namespace RenveRex.Localization.LegacyModuleImpl
             Object oResult = null;
             try
             {
-                Microsoft.Xml.Serialization.GeneratedAssembly.ObjectsXmlSerializer ser = new Microsoft.Xml.Serialization.GeneratedAssembly.ObjectsXmlSerializer();
+                System.Xml.Serialization.XmlSerializer ser = new System.Xml.Serialization.XmlSerializer(typeof(ObjectsXml));
                 ModuleTranslationFileName = arg_ModuleNamespace + rootTranslationFileName;
 
                 // The resource is read from RenveRex.Module.dll. Assembly.LoadFrom resolves that

@@ -1,6 +1,5 @@
 using RenveRex.Interface.Model.Module.Classes;
 using RenveRex.Localization.Interface;
-using RenveRex.Module.Classes.XmlSerializers;
 using RenveRex.Utility;
 using RenveRex.Utility.LoggerService;
 using Microsoft.AnalysisServices;

@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
-using RenveRex.Module.Utilities.Classes;
 using Microsoft.AnalysisServices;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
-using Microsoft.AnalysisServices.Xmla;
 using System.Collections.Generic;
-using RenveRex.Utility.Expressions;
 
 namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
 {

@@ -2,12 +2,10 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Xml.Linq;
-using RenveRex.Module.Utilities.Classes;
 using RenveRex.Utility;
 using Microsoft.AnalysisServices;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Utility.Exceptions;
-using Microsoft.AnalysisServices.Xmla;
 using RenveRex.Localization.FilePerLanguageImpl.ItemTranslators.Commands;
 
 namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators

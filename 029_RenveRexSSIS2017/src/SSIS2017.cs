@@ -81,7 +81,7 @@ namespace RenveRex.SSIS2017
                 throw new BI4Exception("ERROR_1109", errorMsg, e.InnerException, "SSIS2017.CreateSSISPackageSQLSingleTaskAndExecute");
             }
         }
-        public override PackageExecutionResultInfo CreateSSISPackagesSSASTaskAndExecute(string packageName, Object database, string DWHServerName, string SSISTargetDB, string _InstancePath, bool ProcessArchive)
+        public override PackageExecutionResultInfo CreateSSISPackagesSSASTaskAndExecute(string packageName, object database, string DWHServerName, string SSISTargetDB, string _InstancePath, bool ProcessArchive)
         {
             DateTime PartitionDate = Instance.ActualDate;
 
@@ -646,7 +646,7 @@ namespace RenveRex.SSIS2017
                     TaskH = ExecSetup as TaskHost;
                     TaskH.Description = "Execute SQL Task";
 
-                    if (ProcessTar == Model.ProcessTarget.SQLDWH)
+                    if (ProcessTar == Model.ProcessTarget.Stage)
                     {
                         TaskH.Name = item.SQLText.ScriptName;
                         // The name is wrapped in doubled quotes inside the N'' literal, so the
@@ -655,7 +655,7 @@ namespace RenveRex.SSIS2017
                         TaskH.Properties["SqlStatementSource"].SetValue(TaskH, String.Format("exec {0} @TableList=N'''{1}'''", procudureName, (item.SQLText.ScriptName ?? string.Empty).Replace("'", "''")));
                         TaskH.Properties["Connection"].SetValue(TaskH, SSISPackage.Connections[0].ID);
                     }
-                    else if (ProcessTar == RenveRex.Model.ProcessTarget.CustomSQL)
+                    else if (ProcessTar == RenveRex.Model.ProcessTarget.DataWarehouse)
                     {
                         // Brackets are stripped and dots become underscores for the task name, so
                         // "[dbo].[Load]" gives "dbo_Load".
@@ -880,7 +880,7 @@ namespace RenveRex.SSIS2017
                     while (ers.MoveNext())
                     {
                         DtsError er = ers.Current;
-                        PckResult.SSISExecErrors.Add(new ObjectMapper2017().GetBI4DtsError(er, Package.Name));
+                        PckResult.SSISExecErrors.Add(MapError(er, Package.Name));
                     }
                 }
 
@@ -891,7 +891,7 @@ namespace RenveRex.SSIS2017
                     // every package built in this class. A container would throw and be reported
                     // as ERROR_1106.
                     TaskHost th = (TaskHost)TKenum.Current;
-                    PckResult.SSISTaskHosts.Add(new ObjectMapper2017().GetBI4TaskHost(th));
+                    PckResult.SSISTaskHosts.Add(MapTaskHost(th));
                 }
 
                 return PckResult;
@@ -902,6 +902,10 @@ namespace RenveRex.SSIS2017
                 throw new BI4Exception("ERROR_1106", errorMsg, e.InnerException, "SSIS2017.ExecutePackage");
             }
         }
+        // Each SSIS version reads the run's errors and task hosts through its own ObjectMapper.
+        protected virtual BI4DtsError MapError(DtsError error, string packageName) { return new ObjectMapper2017().GetBI4DtsError(error, packageName); }
+        protected virtual Bi4TaskHost MapTaskHost(TaskHost taskHost) { return new ObjectMapper2017().GetBI4TaskHost(taskHost); }
+
         /// <summary>
         /// Builds and saves the package without executing it. The caller receives the package to
         /// run.
@@ -929,13 +933,13 @@ namespace RenveRex.SSIS2017
                     var th = exec as TaskHost;
                     th.Name = item.SQLText.ScriptName;
                     th.Description = "Execute SQL Task";
-                    if (ProcessTar == Model.ProcessTarget.SQLDWH)
+                    if (ProcessTar == Model.ProcessTarget.Stage)
                     {
                         th.Properties["SqlStatementSource"].SetValue(th, String.Format("DECLARE @Output nvarchar(4000); SET @Output=N'' EXEC {0} @TableList=N'''{1}''' , @Output=@Output SELECT @Output as Output", procudureName, Convert.ToString(item.SQLText).Replace("'", "''")));
                         th.Properties["Connection"].SetValue(th, pck.Connections[0].ID);
                         th.Properties["ResultSetType"].SetValue(th, ResultSetType.ResultSetType_SingleRow);
                     }
-                    else if (ProcessTar == RenveRex.Model.ProcessTarget.CustomSQL)
+                    else if (ProcessTar == RenveRex.Model.ProcessTarget.DataWarehouse)
                     {
                         th.Properties["SqlStatementSource"].SetValue(th, String.Format("DECLARE @Output nvarchar(4000); SET @Output=N'' EXEC {0} @TableList=N'''{1}''' , @Output=@Output SELECT @Output as Output", procudureName, Convert.ToString(item).Replace("'", "''")));
                         th.Properties["Connection"].SetValue(th, pck.Connections[0].ID);

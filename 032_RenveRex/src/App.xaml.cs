@@ -8,21 +8,14 @@ using System.Windows;
 using System.Reflection;
 using System.Threading.Tasks;
 using RenveRex.Utility.LoggerService.WizardLog;
-using RenveRex.Common.ErrorHandling;
 using RenveRex.Utility.ActionResultReporting;
 using RenveRex.Data;
-using RenveRex.Model.Common;
 using RenveRex.Model.Interface.Services;
 using System.Text;
 using System.Windows.Threading;
 using RenveRex.RoboticTests;
-using RenveRex.Common.Connectivity;
-using RenveRex.ADF.Serializer;
 using RenveRex.ViewModel;
 using System.Security;
-using RenveRex.Data.DataSet;
-using RenveRex.Data.DataSet.TableDataSetTableAdapters;
-using RenveRex.InstanceInstallation;
 using RenveRex.Utility.Common;
 using RenveRex.Common.HelpClasses;
 using RenveRex.Common;
@@ -33,7 +26,6 @@ using RenveRex.Helpers;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using Microsoft.SqlServer.Management.Smo;
-using RenveRex.Utility.LoggerService.ExceptionLog;
 using RenveRex.TaskNew;
 using RenveRex.Model.General;
 using RenveRex.Model;
@@ -304,11 +296,12 @@ namespace RenveRex
                     GUIStartup();
                     break;
                 // Deploy mode always has exactly three arguments. The third is only the mode
-                // keyword, so just the first two are passed on.
+                // keyword, so just the first two are passed on: the instance is deployed, then processed.
                 case AutoExecutionType.AutoProcessWithDeploy:
                     if (AutoProcessService == null)
                         throw new RenveRex.Utility.Exceptions.BI4Exception("ERROR_1", "MEF error! IAutoProcessService has not been initalized!", null, "App.Application_Startup");
                     AutoProcessSetup(args, appStartParam);
+                    AutoProcessService.DeployAll(args[0], args[1]);
                     AutoProcessService.StartAutoProcessInstance(args[0], args[1]);
                     Environment.Exit(0);
                     break;

@@ -1,10 +1,7 @@
 using RenveRex.Data.Module;
 using System.ComponentModel.Composition;
-using RenveRex.Model.DataProvider.DataReader;
-using RenveRex.Model.Utilities.Data;
 using OlapTableParameters = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.OlapTableParameters;
 using System.Windows.Media;
-using DWConfigurations = RenveRex.Model.BISettingsRepository.DWConfigurations;
 using RenveRex.Model.Modules.TablesColumns;
 using WizardLockedDimensionAttribute = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimensionAttribute;
 using WizardLockedDimensionHierarchy = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimensionHierarchy;
@@ -12,7 +9,6 @@ using WizardLockedColumn = RenveRex.Model.CustomizationModuleRepository.StdLocke
 using WizardLockedDimFromTable = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimFromTable;
 using WizardLockedRelation = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedRelation;
 using WizardLockedStageTable = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedStageTable;
-using Toggle = RenveRex.Model.Enums.Toggle;
 using System.Windows;
 
 namespace RenveRex.Data.AX.Dimensions

@@ -123,7 +123,8 @@ namespace RenveRex.Model
         Analytical,
         AnalyticalDsw,
         All,
-        Null
+        Null,
+        CalculatedTablePopulate
     }
 
     #endregion
@@ -260,7 +261,7 @@ namespace RenveRex.Model
         /// </summary>
         void CancelCurrentCommand();
         void DeployEditedDimension(object param);
-        bool DeployDataSource(Model.General.DataSource.DatabaseDataSource ds);
+        bool DeployDataSource(DatabaseDataSource ds);
         bool DeployCompany(Model.Company company);
 
         /// <summary>

@@ -1,3 +1,5 @@
+
+using RenveRex.Token;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -173,6 +173,7 @@ namespace RenveRex.Model
     {
         void CreateNewInstance(bool downloadLicense = true);
         bool OpenInstance(string fullInstanceName);
+        bool OpenInstance(string fullInstanceName, string instancePath);
         bool SaveInstance();
         /// <summary>
         /// showWarnin defaults to true, so callers must pass false to delete without the warning.

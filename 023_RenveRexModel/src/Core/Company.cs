@@ -61,8 +61,16 @@ namespace RenveRex.Model
         public int StartYear { get; set; }
         public int NumberOfYears { get; set; }
 
+        /// <summary>
+        /// Colour of the company's data source, kept as its "#AARRGGBB" text as there.
+        /// </summary>
+        private string _color = "#00FFFFFF";
         [XmlIgnore]
-        public System.Windows.Media.Color Color { get; set; }
+        public System.Windows.Media.Color Color
+        {
+            get { return (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(_color); }
+            set { _color = value.ToString(); }
+        }
 
         public ObservableCollection<CompanyObject> AllDimensions { get; set; } = new ObservableCollection<CompanyObject>();
         public ObservableCollection<CompanyObject> SelectedDimensions { get; set; } = new ObservableCollection<CompanyObject>();

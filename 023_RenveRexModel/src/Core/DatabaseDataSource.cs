@@ -118,12 +118,16 @@ namespace RenveRex.Model
 
         public ObservableCollection<Company> Companies { get; set; } = new ObservableCollection<Company>();
 
-        private System.Windows.Media.Color _color = System.Windows.Media.Colors.Transparent;
+        /// <summary>
+        /// Colour the views mark the source's objects with. Kept as its "#AARRGGBB" text, so that
+        /// the model itself holds no WPF type.
+        /// </summary>
+        private string _color = "#00FFFFFF";
         [XmlIgnore]
         public System.Windows.Media.Color Color
         {
-            get { return _color; }
-            set { _color = value; OnPropertyChanged(nameof(Color)); }
+            get { return (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(_color); }
+            set { _color = value.ToString(); OnPropertyChanged(nameof(Color)); }
         }
 
         /// <summary>

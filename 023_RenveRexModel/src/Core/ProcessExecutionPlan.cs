@@ -240,8 +240,16 @@ namespace RenveRex.Model
         [XmlIgnore]
         public string[] DBTypes => Enum.GetNames(typeof(DBType));
 
+        /// <summary>
+        /// Held as object, so that the model itself holds no WPF type.
+        /// </summary>
+        private object _foregroundColor;
         [XmlIgnore]
-        public Brush ForegroundColor { get; set; }
+        public Brush ForegroundColor
+        {
+            get { return (Brush)_foregroundColor; }
+            set { _foregroundColor = value; }
+        }
 
         public override string ToString()
         {

@@ -1,5 +1,4 @@
 
-using RenveRex.Token;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -21,7 +21,6 @@ using RenveRex.Tasking;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
-using RenveRex.Utility.SSIS;
 using Microsoft.SqlServer.Server;
 using RenveRex.SSIS.Service;
 

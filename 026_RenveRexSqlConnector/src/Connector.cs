@@ -7,8 +7,6 @@ using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.AgentJob;
 using RenveRex.Model.Interface.Connector;
 using RenveRex.Model.Interface.Nav;
-using RenveRex.Model.Integration;
-using RenveRex.Model.PowerBI.DataSource;
 using RenveRex.SqlConnector.Database;
 using RenveRex.SqlConnector.Database.AgentJob;
 using RenveRex.SqlConnector.Database.Properties;

@@ -16,6 +16,7 @@ using RenveRex.Model;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Nav;
 using RenveRex.Model.Dynamics.Nav;
+using RenveRex.Model.Dynamics.AX;
 using RenveRex.Utility;
 using RenveRex.Utility.Serialization;
 

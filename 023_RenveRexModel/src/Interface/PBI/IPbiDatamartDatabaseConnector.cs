@@ -1,5 +1,3 @@
-using Microsoft.Data.SqlClient;
-
 namespace RenveRex.Model.Interface.PBI
 {
     /// <summary>
@@ -7,7 +5,5 @@ namespace RenveRex.Model.Interface.PBI
     /// </summary>
     public interface IPbiDatamartDatabaseConnector : IDatabaseConnectorBase
     {
-        SqlCommand GetCommandMicrosoft(string query = "");
-        SqlCommand GetCommandMicrosoft(string query, int timeout);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using RenveRex.Model.Nav;
+using RenveRex.Model.Dynamics.AX;
 using RenveRex.Data.Module;
 using RenveRex.Utility.LoggerService;
 using Microsoft.Data.SqlClient;

@@ -11,20 +11,39 @@ using System.Runtime.CompilerServices;
 
 namespace Microsoft.AnalysisServices
 {
-    /// <summary>Deep copy of an object tree: children are copied, the parent link points at the copy's owner.</summary>
-    internal static class ObjectCopier
+    /// <summary>Deep copy of an object tree: children are copied, the parent link points at the copy's owner,
+    /// and a reference to an object of the tree points at that object's copy.</summary>
+    internal sealed class ObjectCopier
     {
         private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+        private readonly Dictionary<object, object> copies = new Dictionary<object, object>();
+        private readonly List<(object copy, FieldInfo field)> references = new List<(object, FieldInfo)>();
 
         public static T Copy<T>(T source) where T : class => (T)Copy(source, null);
+
+        internal static object Copy(object source, object parent)
+        {
+            var copier = new ObjectCopier();
+            var copy = copier.CopyTree(source, parent);
+            foreach (var (owner, field) in copier.references)
+                if (field.GetValue(owner) is object target && copier.copies.TryGetValue(target, out var targetCopy)) field.SetValue(owner, targetCopy);
+            return copy;
+        }
 
         private static bool Owned(object value) =>
             value != null && !(value is string) && !value.GetType().IsValueType && value.GetType().Namespace?.StartsWith("Microsoft.AnalysisServices") == true;
 
-        internal static object Copy(object source, object parent)
+        private object CopyTree(object source, object parent)
         {
             if (source == null) return null;
+            if (source is IList list && !(source is IOwnedCollection) && !(source is Array))
+            {
+                var newList = (IList)Activator.CreateInstance(source.GetType());
+                foreach (var item in list) newList.Add(Owned(item) ? CopyTree(item, parent) : item);
+                return newList;
+            }
             var copy = memberwiseClone.Invoke(source, null);
+            copies[source] = copy;
             var owner = source is IOwnedCollection ? parent : copy;
             for (var type = source.GetType(); type != null && type != typeof(object); type = type.BaseType)
             {
@@ -32,14 +51,9 @@ namespace Microsoft.AnalysisServices
                 {
                     var value = field.GetValue(source);
                     if (field.Name == "parent") field.SetValue(copy, parent);
-                    else if (field.Name.EndsWith("Ref")) { } // a reference to an object owned elsewhere stays as it is
-                    else if (value is IList list && value.GetType().IsGenericType && !field.FieldType.IsArray)
-                    {
-                        var newList = (IList)Activator.CreateInstance(value.GetType());
-                        foreach (var item in list) newList.Add(Owned(item) ? Copy(item, owner) : item);
-                        field.SetValue(copy, newList);
-                    }
-                    else if (Owned(value) && !(value is Delegate)) field.SetValue(copy, Copy(value, copy));
+                    else if (field.Name.EndsWith("Ref")) references.Add((copy, field)); // an object owned elsewhere: kept, or its copy
+                    else if (value is IList && value.GetType().IsGenericType && !Owned(value)) field.SetValue(copy, CopyTree(value, owner));
+                    else if (Owned(value) && !(value is Delegate)) field.SetValue(copy, CopyTree(value, copy));
                 }
             }
             return copy;

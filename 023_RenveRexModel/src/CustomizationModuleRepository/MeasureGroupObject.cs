@@ -11,6 +11,7 @@ using System.Linq;
 using System.ComponentModel;
 
 using DisplayFolderObject = RenveRex.Model.CustomizationModuleRepository.Tabular.TabularDisplayFolderObject;
+using ExtendedMeasureObject = RenveRex.Model.CustomizationModuleRepository.ExtendedMeasureActionItem;
 namespace RenveRex.Model.CustomizationModuleRepository
 {
     public class MeasureGroupObject: CustomizationObjectNamedComponentBase, IMeasureGroupObject

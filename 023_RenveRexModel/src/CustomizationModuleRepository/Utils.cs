@@ -5,6 +5,7 @@ using RenveRex.Utility.Resource;
 using Microsoft.AnalysisServices;
 using Microsoft.AnalysisServices.Tabular;
 using Newtonsoft.Json;
+using JsonSerializer = Newtonsoft.Json.JsonSerializer;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

@@ -4,12 +4,12 @@ using System.Linq;
 
 namespace RenveRex.Model.Enums
 {
-    public class EnumHelper
+    public static class EnumHelper
     {
         /// <summary>
         /// Returns the first Description attribute, or the enum name when there is none.
         /// </summary>
-        public static string GetEnumDescription(Enum value)
+        public static string GetEnumDescription(this Enum value)
         {
             // GetField returns null for values with no named member, such as combined flags, and
             // the next line then throws.

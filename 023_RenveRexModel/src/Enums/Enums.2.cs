@@ -132,7 +132,10 @@ namespace RenveRex.Model.Enums
         CustomDimFromOtherColumn,
 
         [System.ComponentModel.Description("BI4-STD-GLOBAL-DIM")]
-        StandardGlobalDim
+        StandardGlobalDim,
+
+        [System.ComponentModel.Description("BI4-CUSTOM-DIM-FROM-ENUM")]
+        CustomDimFromEnum
     }
 
     public enum DatabaseType
@@ -366,7 +369,10 @@ namespace RenveRex.Model.Enums
 
         Framework_Other,
 
-        PbiDatamart
+        PbiDatamart,
+
+        [System.ComponentModel.Description("stage")]
+        Ax
     };
 
     public enum StageColumnObjectType

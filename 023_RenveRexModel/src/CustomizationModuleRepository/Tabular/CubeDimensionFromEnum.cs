@@ -137,7 +137,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             return false;
         }
 
-        internal override bool ValidateCubeDimension()
+        internal bool ValidateCubeDimension()
         {
             // Objects already added to the parent collection skip renaming and the duplicate
             // check.

@@ -315,7 +315,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
         /// Apply the new Table structure but don't remove what's doesn't fit in the new structure
         /// </summary>
         /// <param name="model"></param>
-        public void ApplyToRelatedTableOnModel(Model model)
+        public void ApplyToRelatedTableOnModel(global::Microsoft.AnalysisServices.Tabular.Model model)
         {
             // An existing table in the target model is updated in place; only when none exists is
             // a clone of this table added. Objects already on the model table that are not
@@ -363,7 +363,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
         /// Pbi Xmla
         /// </summary>
         /// <param name="model"></param>
-        public void ApplyToRelatedTableOnModelPbiXmla(Model model)
+        public void ApplyToRelatedTableOnModelPbiXmla(global::Microsoft.AnalysisServices.Tabular.Model model)
         {
             var factTable = TabularUtils.GetExistingFactTable(model, this);
 
@@ -396,7 +396,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             CopyTranslationsToModelCulturesObjectTranslations(factTable);
         }
 
-        public Table RemoveMesGroupWizardObjectsOnModelTable(Model model)
+        public Table RemoveMesGroupWizardObjectsOnModelTable(global::Microsoft.AnalysisServices.Tabular.Model model)
         {
             var factTable = TabularUtils.GetExistingFactTable(model, this);
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 
 using RenveRex.Model.CustomizationModuleRepository.Core;
@@ -24,15 +23,15 @@ namespace RenveRex.Model.CustomizationModuleRepository
         [JsonIgnore]
         public CustomizationAnalysisDatabase Parent { get; set; }
 
-        public ObservableCollection<MeasureGroupObject> MeasureGroupObjects { get; set; } = new ObservableCollection<MeasureGroupObject>();
+        public List<MeasureGroupObject> MeasureGroupObjects { get; set; } = new List<MeasureGroupObject>();
 
-        public ObservableCollection<MeasureGroupObject> DistinctCountMeasureGroups { get; set; } = new ObservableCollection<MeasureGroupObject>();
+        public List<DistinctCountMeasureGroupObject> DistinctCountMeasureGroups { get; set; } = new List<DistinctCountMeasureGroupObject>();
 
-        public ObservableCollection<MdxCalculatedMeasureObject> MdxCalculatedMeasures { get; set; } = new ObservableCollection<MdxCalculatedMeasureObject>();
+        public List<MdxCalculatedMeasureObject> MdxCalculatedMeasures { get; set; } = new List<MdxCalculatedMeasureObject>();
 
-        public ObservableCollection<MdxNamedSetObject> MdxNamedSets { get; set; } = new ObservableCollection<MdxNamedSetObject>();
+        public List<MdxNamedSetObject> MdxNamedSets { get; set; } = new List<MdxNamedSetObject>();
 
-        public ObservableCollection<MdxScriptCommandObject> CustomMdxScriptCommands { get; set; } = new ObservableCollection<MdxScriptCommandObject>();
+        public List<MdxScriptCommandObject> CustomMdxScriptCommands { get; set; } = new List<MdxScriptCommandObject>();
 
         public List<DisplayFolderObject> DisplayFolderObjects { get; set; } = new List<DisplayFolderObject>();
 
@@ -84,11 +83,111 @@ namespace RenveRex.Model.CustomizationModuleRepository
             measureGroupObj.OnAnalyticalComponentRemovedFromParentCollection();
         }
 
-        public void RemoveDistinctCountMeasureGroupObject(MeasureGroupObject measureGroupObj)
+        public void RemoveDistinctCountMeasureGroupObject(DistinctCountMeasureGroupObject measureGroupObj)
         {
             if (!DistinctCountMeasureGroups.Remove(measureGroupObj)) return;
             if (Cube != null && measureGroupObj.MeasureGroup != null && Cube.MeasureGroups.Contains(measureGroupObj.MeasureGroup))
                 Cube.MeasureGroups.Remove(measureGroupObj.MeasureGroup);
+        }
+
+        /// <summary>
+        /// A measure group of a customized cube read from JSON joins the deployed cube.
+        /// </summary>
+        public void AddCustomMeasureGroupObjectFromCombinedJsonCube(MeasureGroupObject measureGroupObj)
+        {
+            AddMeasureGroupObject(measureGroupObj);
+        }
+
+        public void AddCustomDistinctCountMeasureGroupFromCombinedJsonCube(DistinctCountMeasureGroupObject measureGroupObj)
+        {
+            if (DistinctCountMeasureGroups.Contains(measureGroupObj)) return;
+            measureGroupObj.ParentCubeObject = this;
+            DistinctCountMeasureGroups.Add(measureGroupObj);
+            if (Cube != null && measureGroupObj.MeasureGroup != null && !Cube.MeasureGroups.Contains(measureGroupObj.MeasureGroup))
+                Cube.MeasureGroups.Add(measureGroupObj.MeasureGroup);
+        }
+
+        /// <summary>
+        /// A calculated measure, named set or script command of a customized cube read from JSON
+        /// joins the list of its kind.
+        /// </summary>
+        public void AddCalculatedMemberObjectFromCombinedJsonCube(MdxCommandObjectBase mdxObject)
+        {
+            mdxObject.Parent = this;
+            if (mdxObject is MdxCalculatedMeasureObject calculatedMeasure && !MdxCalculatedMeasures.Contains(calculatedMeasure)) MdxCalculatedMeasures.Add(calculatedMeasure);
+            else if (mdxObject is MdxNamedSetObject namedSet && !MdxNamedSets.Contains(namedSet)) MdxNamedSets.Add(namedSet);
+            else if (mdxObject is MdxScriptCommandObject command && !CustomMdxScriptCommands.Contains(command)) CustomMdxScriptCommands.Add(command);
+        }
+
+        /// <summary>
+        /// Many-to-many dimensions name their intermediate measure group, which exists only once
+        /// every measure group of the cube is read: they are added after the measure groups.
+        /// </summary>
+        public void SetManyToManyDimensionsAfterJsonDeserialization(CustomizationType cubeCustomizationType)
+        {
+            foreach (var measureGroup in MeasureGroupObjects.Where(x => x.CustomizationType == CustomizationType.CustomFact || cubeCustomizationType == CustomizationType.CustomCube))
+                foreach (var manyToMany in measureGroup.DimensionActionItemsManyToMany.Where(x => x.Deploy))
+                    manyToMany.SetIntermediateMeasureGroupObjectAfterDeserialization();
+        }
+
+        /// <summary>
+        /// Null when the cube can take the dimension, else why not.
+        /// </summary>
+        public string CanAddCubeDimensionToCube(CubeDimension cubeDimension)
+        {
+            if (Cube == null) return "Analytical object for Cube is missing!";
+            Cube.Dimensions.CanAdd(cubeDimension, out string eMsg);
+            return string.IsNullOrEmpty(eMsg) ? null : eMsg;
+        }
+
+        public string CanAddMeasureGroupToCube(MeasureGroup measureGroup)
+        {
+            if (Cube == null) return "Analytical object for Cube is missing!";
+            Cube.MeasureGroups.CanAdd(measureGroup, out string eMsg);
+            return string.IsNullOrEmpty(eMsg) ? null : eMsg;
+        }
+
+        /// <summary>
+        /// Null when the cube's MDX script has no calculation of the same reference, else why not.
+        /// </summary>
+        public string CanAddCalculationPropertyToCubeCustomMdx(CalculationProperty calculationProperty)
+        {
+            var script = Cube?.MdxScripts.Cast<MdxScript>().FirstOrDefault();
+            if (script == null) return null;
+            return script.CalculationProperties.Cast<CalculationProperty>().Any(x => x != calculationProperty && x.CalculationReference == calculationProperty.CalculationReference)
+                ? $"The cube '{BI4Name}' already has a calculation '{calculationProperty.CalculationReference}'."
+                : null;
+        }
+
+        public CubeDimension FindCubeDimensionOnCube(CubeDimension cubeDimension)
+        {
+            return Cube?.Dimensions.Find(cubeDimension.ID);
+        }
+
+        public bool IsDimensionUsedOnCube(string dimensionId)
+        {
+            return Cube != null && Cube.Dimensions.Cast<CubeDimension>().Any(x => x.DimensionID == dimensionId);
+        }
+
+        /// <summary>
+        /// The cube dimension of a dimension action joins the cube, once.
+        /// </summary>
+        public void AddCubeDimension(CubeDimensionObjectBase dimActionItem)
+        {
+            if (Cube != null && dimActionItem.CubeDimension != null && !Cube.Dimensions.Contains(dimActionItem.CubeDimension.ID))
+                Cube.Dimensions.Add(dimActionItem.CubeDimension);
+        }
+
+        /// <summary>
+        /// The cube dimension leaves the cube unless it is to be left, or another measure group
+        /// still uses it.
+        /// </summary>
+        public void RemoveCubeDimension(CubeDimensionObjectBase dimActionItem, bool leaveDimension)
+        {
+            if (leaveDimension || Cube == null || dimActionItem.CubeDimension == null) return;
+            var id = dimActionItem.CubeDimension.ID;
+            if (MeasureGroupObjects.Any(x => x.MeasureGroup != null && x.MeasureGroup.Dimensions.Contains(id))) return;
+            if (Cube.Dimensions.Contains(id)) Cube.Dimensions.Remove(id);
         }
 
         public bool CanAddDisplayFolder(IDisplayFolder displayFolder)

@@ -65,7 +65,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
     /// <param name="sourceColumn">Column the has added a table relation </param>
     internal void InitializeDimFromTablesUnion(SourceColumn sourceColumn)
     {
-      if (sourceColumn.SourceRelation != null && sourceColumn.SourceRelation.RelationType == RelationColumnTables.DimensionBase)
+      if (sourceColumn.SourceRelation != null && sourceColumn.SourceRelation.RelationType == EnumSourceRelationType.OneToMany)
       {
         //company | datasource
         DwhColumnObject dataSourceIdDwhColumnObject = this.AddDataSourceToDwhColumns(),

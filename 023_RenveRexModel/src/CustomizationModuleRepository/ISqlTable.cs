@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 using RenveRex.Model;
 
 namespace RenveRex.Model.CustomizationModuleRepository
@@ -17,5 +19,11 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// lettersOnly asks for name matching that ignores characters other than letters.
         /// </summary>
         StageColumnObject GetColumnByName(string columnName, bool lettersOnly = false);
+
+        SourceObjectBase SourceTable { get; set; }
+        List<StageColumnObject> Columns { get; }
+        List<StageTableRelation<ISqlTable, StageColumnObject>> TableRelations { get; }
+        string TableName();
+        void AddColumn(StageColumnObject stageColumn);
     }
 }

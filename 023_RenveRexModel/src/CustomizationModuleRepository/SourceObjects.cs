@@ -31,6 +31,12 @@ namespace RenveRex.Model.CustomizationModuleRepository
 
         public string ParentTableNameExt { get; set; }
 
+        /// <summary>
+        /// Captions of the object by language code, as the source metadata gives them.
+        /// </summary>
+        [JsonIgnore]
+        public Dictionary<int, string> Translations { get; set; } = new Dictionary<int, string>();
+
         [JsonConstructor]
         public SourceObjectBase() { }
 
@@ -85,9 +91,6 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public MergedTable MergedTable { get; set; }
 
         [JsonIgnore]
-        public Dictionary<int, string> Translations { get; set; } = new Dictionary<int, string>();
-
-        [JsonIgnore]
         public List<SourceTableRelation> TableRelations { get; set; } = new List<SourceTableRelation>();
 
         [JsonConstructor]
@@ -108,6 +111,16 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 this.Columns.Add(newColumn);
                 return newColumn;
             }
+        }
+
+        public bool IsTableRelatedTo(int relatedTableId)
+        {
+            return TableRelations != null && TableRelations.Any(x => x.RelatedTableID == relatedTableId);
+        }
+
+        public bool IsTableInTableRelations(SourceTable table)
+        {
+            return table != null && IsTableRelatedTo(table.ID);
         }
 
         public SourceColumn GetColumnByName(string name)
@@ -156,8 +169,27 @@ namespace RenveRex.Model.CustomizationModuleRepository
         [JsonIgnore]
         public List<OptionFieldValue> OptionFieldValues { get; set; }
 
+        /// <summary>
+        /// Ax metadata: the table that declares the field, the element of an array field (1 for
+        /// the field itself), its enumeration and its extended data type.
+        /// </summary>
         [JsonIgnore]
-        public Dictionary<int, string> Translations { get; set; } = new Dictionary<int, string>();
+        public int ParentTableId { get; set; }
+
+        [JsonIgnore]
+        public int ArrayNo { get; set; } = 1;
+
+        [JsonIgnore]
+        public SourceEnum Enum { get; set; }
+
+        [JsonIgnore]
+        public string DataTypeName { get; set; }
+
+        /// <summary>
+        /// The tables the field relates to, when its value selects a related table.
+        /// </summary>
+        [JsonIgnore]
+        public SourceColumnRelation SourceRelation { get; set; }
 
         [JsonConstructor]
         public SourceColumn() { SourceType = SourceType.Nav; }
@@ -179,12 +211,30 @@ namespace RenveRex.Model.CustomizationModuleRepository
     /// </summary>
     public class OptionFieldValue : SourceObjectBase
     {
-        public Dictionary<int, string> Translations { get; set; } = new Dictionary<int, string>();
-
         [JsonConstructor]
         public OptionFieldValue() { }
 
         public OptionFieldValue(int value, string name, SourceType type = SourceType.Nav) : base(value, name, type) { }
+    }
+
+    /// <summary>
+    /// Kind of relation of a field: to one table, or to one of several tables chosen by the value
+    /// of another field (the dimension is then a union of those tables).
+    /// </summary>
+    public enum EnumSourceRelationType
+    {
+        OneToOne,
+        OneToMany
+    }
+
+    /// <summary>
+    /// The relations of a field to its related tables.
+    /// </summary>
+    public class SourceColumnRelation
+    {
+        public EnumSourceRelationType RelationType { get; set; }
+
+        public List<TableRelation<SourceTable, SourceColumn>> RelationTables { get; set; } = new List<TableRelation<SourceTable, SourceColumn>>();
     }
 
     /// <summary>
@@ -418,6 +468,26 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public Key(int keyNo, bool isClustered) : base(keyNo, isClustered) { }
 
         public Key(string indexName, bool isClustered = false) : base(indexName, isClustered) { }
+    }
+}
+
+namespace RenveRex.Model.CustomizationModuleRepository
+{
+    public static class StageIndexExtensions
+    {
+        /// <summary>
+        /// The index as the merged table's stage index: its name, clustering, key and included
+        /// columns by stage column name.
+        /// </summary>
+        public static RenveRex.Model.Modules.TablesColumns.TableIndex TransformToTableIndex(this Index<StageColumnObject> index)
+        {
+            var tableIndex = new RenveRex.Model.Modules.TablesColumns.TableIndex { IndexName = index.IndexName, ClusteredIndex = index.IsClustered };
+            foreach (var column in index.KeyColumns)
+                tableIndex.AddIndexIncludeColumn(column.StageNameQ().Trim('[', ']'), isIndex: true);
+            foreach (var column in index.IncludedColumns)
+                tableIndex.AddIndexIncludeColumn(column.StageNameQ().Trim('[', ']'), isInclude: true);
+            return tableIndex;
+        }
     }
 }
 

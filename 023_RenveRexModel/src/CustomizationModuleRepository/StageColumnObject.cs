@@ -45,7 +45,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             get { return _use; }
             set { _use = value; OnPropertyChanged(nameof(Use)); }
         }
-        [JsonIgnore] public string ColumnNameGUI => this.SourceColumn != null && this.SourceColumn.SourceType == SourceObjectType.Source && (this.SourceColumn as SourceColumn).MergedColumn != null ? (this.SourceColumn as SourceColumn).MergedColumn.ColumnNameStage : Name;
+        [JsonIgnore] public string ColumnNameGUI => this.SourceColumn != null && this.SourceColumn.SourceType == SourceType.Nav && (this.SourceColumn as SourceColumn).MergedColumn != null ? (this.SourceColumn as SourceColumn).MergedColumn.ColumnNameStage : Name;
         [JsonIgnore] public bool IsUseEnabled
         {
             get
@@ -113,7 +113,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             // becomes a dimension. For other object types, ObjectType keeps its default value.
             if (parentObjectType != null && parentObjectType == DwhObjectType.Fact) 
                 this.ObjectType = sourceColumn.DataType.ToLowerInvariant().Contains("decimal") || sourceColumn.DataType.ToLowerInvariant().Contains("numeric") ? 
-                    StageColumnObjectType.FactMeasure : StageColumnObjectType.FactDimension;
+                    StageColumnObjectType.Measure : StageColumnObjectType.Dimension;
         }
 
         /// <summary>

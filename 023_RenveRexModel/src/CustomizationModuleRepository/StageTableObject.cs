@@ -289,7 +289,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
 						{
 							// In facts, a source field typed "decimal" becomes a measure and every
 							// other field becomes an attribute.
-							newColumn.ObjectType = sourceColumn.FieldType.ToLowerInvariant() == "decimal" ? StageColumnObjectType.Measure : StageColumnObjectType.Attribute;
+							newColumn.ObjectType = sourceColumn.FieldType.ToLowerInvariant() == "decimal" ? StageColumnObjectType.Measure : StageColumnObjectType.Dimension;
 							newColumn.DataType = Utils.GetSqlDataType(sourceColumn, decimalPrecision);
 						}
 					this.AddColumn(newColumn);

@@ -184,7 +184,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// lowercased source type instead of an empty string. Short nvarchar gets a space here:
         /// "nvarchar (3)".
         /// </summary>
-        public static string GetSqlDataTypeForDimAttribute(SourceColumn sourceColumn, string decimalPrecision)
+        public static string GetSqlDataTypeForDimAttribute(this SourceColumn sourceColumn, string decimalPrecision)
         {
             string columnType = ConvertToSqlDataType(sourceColumn.FieldType);
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 
 using RenveRex.Model.CustomizationModuleRepository.Core;
@@ -187,9 +188,29 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// </summary>
         public void CreateViewExpressionForOptionField(bool isCaptionForIndex)
         {
+            CreateCaptionExpression((StageColumn?.SourceColumn as SourceColumn)?.OptionFieldValues, isCaptionForIndex);
+        }
+
+        /// <summary>
+        /// An enum field read as the captions of its enum values; as an index key, the raw value.
+        /// </summary>
+        public void CreateViewExpressionForEnumField(bool isIndexColumn)
+        {
+            CreateCaptionExpression((StageColumn?.SourceColumn as SourceColumn)?.Enum?.EnumValues, isIndexColumn);
+        }
+
+        /// <summary>
+        /// A date and time read as its date, the key of the date dimension.
+        /// </summary>
+        public void CreateDefaultDateTimeExpression()
+        {
+            CreateCustomExpression("CAST(" + SourceReference() + " AS date)");
+        }
+
+        private void CreateCaptionExpression(IEnumerable<SourceObjectBase> values, bool rawValue)
+        {
             var source = SourceReference();
-            var values = (StageColumn?.SourceColumn as SourceColumn)?.OptionFieldValues;
-            if (isCaptionForIndex || values == null || values.Count == 0)
+            if (rawValue || values == null || !values.Any())
             {
                 CreateCustomExpression(source);
                 return;
@@ -198,6 +219,19 @@ namespace RenveRex.Model.CustomizationModuleRepository
             foreach (var value in values)
                 expression += " WHEN " + value.ID + " THEN '" + value.Name?.Replace("'", "''") + "'";
             CreateCustomExpression(expression + " ELSE CAST(" + source + " AS nvarchar(255)) END");
+        }
+
+        /// <summary>
+        /// The column read, as the right side of an assignment or a PARTITION BY.
+        /// </summary>
+        public string DefaultExpressionRightSide()
+        {
+            return SourceReference();
+        }
+
+        public string GenerateSourceColumnNameQ()
+        {
+            return SourceColumnNameQ;
         }
 
         private string SourceReference()

@@ -84,6 +84,19 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         protected virtual void BuildColumnsFromRelatedTable() { }
 
         /// <summary>
+        /// The index on the dimension's key: the custom index columns (system columns last) when
+        /// there are any, else the dimension index; an empty string when there is no key.
+        /// </summary>
+        public string GenerateCreateIndex()
+        {
+            var keyColumns = HasCustomIndexColumns
+                ? CustomIndexColumns.OrderBy(x => x.IsSystem).Select(c => DwhColumns.FirstOrDefault(x => x.StageColumn == c)).Where(x => x != null).ToList()
+                : DimensionIndex?.KeyColumns;
+            if (keyColumns == null || keyColumns.Count == 0) return string.Empty;
+            return $"CREATE INDEX [{GenerateIndexName()}] ON {GetTableFullNameQ()} (" + string.Join(", ", keyColumns.Select(x => x.ColumnNameQ)) + ")";
+        }
+
+        /// <summary>
         /// "CCI_dim_Customer" for a columnstore index, "IX_dim_Customer" otherwise.
         /// </summary>
         public string GenerateIndexName()

@@ -266,7 +266,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
             if (identity != null)
             {
                 desc += String.Concat(Enumerable.Repeat("\t", numberOfTabs).ToArray());
-                desc += identity.GenerateCreateTableLineForColumn();
+                desc += identity.GenerateDimCreateTableLineForColumn();
                 desc += "\n";
             }
 
@@ -293,7 +293,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
             {
                 desc += String.Concat(Enumerable.Repeat("\t", numberOfTabs).ToArray()) + ", ";
 
-                desc += col.GenerateCreateTableLineForColumn();
+                desc += col.GenerateDimCreateTableLineForColumn();
 
                 desc += "\n";
             }
@@ -311,7 +311,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
             {
                 desc += String.Concat(Enumerable.Repeat("\t", numberOfTabs).ToArray()) + ", ";
 
-                desc += col.GenerateCreateTableLineForColumn();
+                desc += col.GenerateDimCreateTableLineForColumn();
 
                 desc += "\n";
             }

@@ -262,7 +262,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
                 columnNmbrCounter++;
                 if (includeType)
                 {
-                    columnText += column.GenerateCreateTableLineForColumn();
+                    columnText += column.GenerateDimCreateTableLineForColumn();
                 }
                 else columnText += column.ColumnNameQ;
             };

@@ -15,6 +15,9 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
         public string DataTypeName { get; set; }
 
         [JsonIgnore]
+        public string DataType { get => DataTypeName; set => DataTypeName = value; }
+
+        [JsonIgnore]
         public bool Null { get; private set; }
 
         [JsonIgnore]

@@ -73,5 +73,26 @@ namespace RenveRex.Model.CustomizationModuleRepository.CustomizationStructures.D
         {
             return null;
         }
+
+        /// <summary>
+        /// A union has no source table, columns or relations of its own; its tables hold them.
+        /// </summary>
+        [JsonIgnore]
+        public SourceObjectBase SourceTable { get => null; set { } }
+
+        [JsonIgnore]
+        public List<StageColumnObject> Columns => null;
+
+        [JsonIgnore]
+        public List<StageTableRelation<ISqlTable, StageColumnObject>> TableRelations => null;
+
+        public string TableName()
+        {
+            return null;
+        }
+
+        public void AddColumn(StageColumnObject stageColumn)
+        {
+        }
     }
 }

@@ -17,6 +17,7 @@ using RenveRex.Model.Interface;
 using RenveRex.SqlConnector.Database;
 using RenveRex.SqlConnector.Database.Analysis;
 using RenveRex.SSIS.Model;
+using RenveRex.Utility.SSIS;
 using RenveRex.Tasking;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
@@ -1203,7 +1204,7 @@ namespace RenveRex.SqlConnector
                 // ProcessFull rebuilds the dimension from the warehouse. An ID that is not found
                 // returns false and does not throw.
                 if (dimension != null)
-                    dimension.Process(ProcessType.ProcessFull);
+                    dimension.Process(Microsoft.AnalysisServices.ProcessType.ProcessFull);
                 else return false;
             }
             catch (AnalysisConnectorException ex)
@@ -1233,7 +1234,7 @@ namespace RenveRex.SqlConnector
                 // The DateTool dimension is processed only while it is unprocessed. Any failure
                 // here is ignored, and processing carries on.
                 if (dimension != null && dimension.State == AnalysisState.Unprocessed)
-                    dimension.Process(ProcessType.ProcessFull);
+                    dimension.Process(Microsoft.AnalysisServices.ProcessType.ProcessFull);
             }
             catch (Exception) { }
         }
@@ -1489,7 +1490,7 @@ namespace RenveRex.SqlConnector
 
                 Cube cube = AnalysisDatabase.Cubes.Find(cubeID);
                 if (cube != null)
-                    cube.Process(ProcessType.ProcessFull);
+                    cube.Process(Microsoft.AnalysisServices.ProcessType.ProcessFull);
                 else return false;
             }
             catch (AnalysisConnectorException ex)
@@ -1527,7 +1528,7 @@ namespace RenveRex.SqlConnector
                         // before.
                         if (AnalysisDatabase.State == AnalysisState.Unprocessed)
                         {
-                            AnalysisDatabase.Process(ProcessType.ProcessFull);
+                            AnalysisDatabase.Process(Microsoft.AnalysisServices.ProcessType.ProcessFull);
                         }
                         else
                         {
@@ -1548,7 +1549,7 @@ namespace RenveRex.SqlConnector
                         return ExecuteStdProcess();
                     }
                 }
-                else AnalysisDatabase.Process(ProcessType.ProcessFull);
+                else AnalysisDatabase.Process(Microsoft.AnalysisServices.ProcessType.ProcessFull);
             }
             catch (AnalysisConnectorException exc)
             {
@@ -2037,10 +2038,10 @@ namespace RenveRex.SqlConnector
             // returned.
             Logger.ShowWarning("WARNING_1001");
 
-            if (AnalysisDatabase.CanProcess(ProcessType.ProcessFull))
+            if (AnalysisDatabase.CanProcess(Microsoft.AnalysisServices.ProcessType.ProcessFull))
             {
                 Logger.LogInfo("INFO_1003", true);
-                AnalysisDatabase.Process(ProcessType.ProcessFull);
+                AnalysisDatabase.Process(Microsoft.AnalysisServices.ProcessType.ProcessFull);
                 Logger.LogInfo("INFO_1004", true);
             }
             else

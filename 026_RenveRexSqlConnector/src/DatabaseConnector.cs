@@ -583,7 +583,7 @@ namespace RenveRex.SqlConnector
             List<string> lst = new List<string>();
             try
             {
-                foreach (Database d in _dynamicServer.Databases)
+                foreach (Microsoft.SqlServer.Management.Smo.Database d in _dynamicServer.Databases)
                 {
                     lst.Add(d.Name);
                 }

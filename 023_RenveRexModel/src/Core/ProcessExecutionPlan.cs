@@ -237,6 +237,11 @@ namespace RenveRex.Model
         [XmlIgnore]
         public bool IsExecuted { get; set; }
 
+        /// <summary>
+        /// Seconds the step took in its last run.
+        /// </summary>
+        public int LastExecDuration { get; set; }
+
         [XmlIgnore]
         public string[] DBTypes => Enum.GetNames(typeof(DBType));
 

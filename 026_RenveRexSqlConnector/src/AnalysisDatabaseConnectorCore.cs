@@ -105,7 +105,7 @@ namespace RenveRex.SqlConnector
         public AnalysisServerEdition GetServerVersion()
         {
             if (IsConnectedToServer())
-                return AnalysisServerCore.Edition;
+                return (AnalysisServerEdition)Enum.Parse(typeof(AnalysisServerEdition), AnalysisServerCore.Edition.ToString());
 
             // Reports Standard whenever there is no live connection, so callers cannot tell "not
             // connected" apart from a Standard server.

@@ -236,7 +236,7 @@ namespace RenveRex.SqlConnector
         /// <summary>
         /// dsID is an int, so the formatted schema name needs no escaping.
         /// </summary>
-        internal static string GetAzureInstalledApp(int dsID)
+        internal static string GetAzureInstalledApp(int? dsID)
         {
             string sQLScriptTableCollection = String.Format("SELECT LOWER([App ID]) as [App ID], Name FROM [extbc_{0}].[NAVAPPINSTALLEDAPP]", dsID);
             return sQLScriptTableCollection;

@@ -1321,7 +1321,7 @@ namespace RenveRex.SqlConnector
             return query;
         }
 
-        private static string AzureStaticCompanyCountry(string companyName, int dsID)
+        private static string AzureStaticCompanyCountry(string companyName, int? dsID)
         {
             string query = "SELECT DISTINCT(A.[Country_Region Code]) as Code,B.[NAME] as Name " +
                            string.Format("FROM [extbc_{0}].[COMPANY] A ", dsID) +

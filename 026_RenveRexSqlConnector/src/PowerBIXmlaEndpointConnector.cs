@@ -31,7 +31,7 @@ namespace RenveRex.SqlConnector
                     int compatibilityLevel = GetDbCompatibilityLevel();
                     // The compatibility level is raised to at least 1500 and never lowered. A
                     // server reporting 1400 yields 1500, while 1550 is kept as 1550.
-                    Database newDatabase = new Database
+                    Microsoft.AnalysisServices.Tabular.Database newDatabase = new Microsoft.AnalysisServices.Tabular.Database
                     {
                         Name = databaseName, ID = databaseName,
                         CompatibilityLevel = (compatibilityLevel < 1500) ? 1500 : compatibilityLevel,

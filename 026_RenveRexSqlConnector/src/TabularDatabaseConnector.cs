@@ -64,7 +64,7 @@ namespace RenveRex.SqlConnector
 
         protected override Boolean CreateDatabase(String databaseName)
         {
-            Database database;
+            Microsoft.AnalysisServices.Tabular.Database database;
 
             try
             {
@@ -74,7 +74,7 @@ namespace RenveRex.SqlConnector
                 {
                     // ID is set equal to Name, so FindByName and the ID-based lookups both resolve
                     // to this database.
-                    database = new Database { Name = databaseName, ID = databaseName, CompatibilityLevel = GetDbCompatibilityLevel(), StorageEngineUsed = Microsoft.AnalysisServices.StorageEngineUsed.TabularMetadata };
+                    database = new Microsoft.AnalysisServices.Tabular.Database { Name = databaseName, ID = databaseName, CompatibilityLevel = GetDbCompatibilityLevel(), StorageEngineUsed = Microsoft.AnalysisServices.StorageEngineUsed.TabularMetadata };
 
                     // The new database is registered as the current one before Update runs,
                     // because Update is called through the AnalysisDatabase property.
@@ -113,7 +113,7 @@ namespace RenveRex.SqlConnector
                 // returns true.
                 if (!AnalysisServer.Connected) ConnectToServer();
 
-                Database db = AnalysisServer.Databases.GetByName(databasename);
+                Microsoft.AnalysisServices.Tabular.Database db = AnalysisServer.Databases.GetByName(databasename);
                 if (db != null)
                 {
                     db.Drop();

@@ -13,7 +13,7 @@ namespace RenveRex.SSIS.Model
         /// Execution duration is stored as given. Nothing here ties it to StartTime and StopTime,
         /// and its unit is not fixed by this type.
         /// </summary>
-        public Bi4TaskHost(string Name, DateTime StartTime, DateTime StopTime, int ExecutionDuration, string PackageName, bool ExecutionResult)
+        public Bi4TaskHost(DateTime StartTime, DateTime StopTime, string Name, int ExecutionDuration, string PackageName, bool ExecutionResult)
         {
             this.ExecutionDuration = ExecutionDuration;
             this.ExecutionResult = ExecutionResult;

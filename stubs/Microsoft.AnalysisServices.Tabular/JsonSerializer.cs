@@ -94,6 +94,9 @@ namespace Microsoft.AnalysisServices.Tabular
             var kind = (string)json["type"];
             var concrete = type.IsAbstract ? Kinds.FirstOrDefault(k => type.IsAssignableFrom(k.Key) && k.Value == kind).Key ?? Kinds.First(k => type.IsAssignableFrom(k.Key) && k.Value == null).Key : type;
             var obj = (MetadataObject)Activator.CreateInstance(concrete);
+            // references are found again once the whole tree is read, an owner's before its children's
+            foreach (var p in Properties(concrete).Where(p => p.CanWrite && References.ContainsKey(p.Name)))
+                fixups.Add(() => References[p.Name].read(obj, json));
             foreach (var token in json.Properties())
             {
                 var p = Properties(concrete).FirstOrDefault(q => string.Equals(q.Name, token.Name, StringComparison.OrdinalIgnoreCase));
@@ -109,11 +112,14 @@ namespace Microsoft.AnalysisServices.Tabular
                 else if (!p.CanWrite) continue;
                 else if (typeof(MetadataObject).IsAssignableFrom(p.PropertyType)) p.SetValue(obj, Read(p.PropertyType, (JObject)token.Value, fixups));
                 else if (token.Value is JArray lines && p.PropertyType == typeof(string)) p.SetValue(obj, string.Join("\n", lines.Select(l => (string)l)));
-                else if (p.PropertyType.IsEnum) p.SetValue(obj, token.Value.Type == JTokenType.Integer ? Enum.ToObject(p.PropertyType, (int)token.Value) : Enum.Parse(p.PropertyType, (string)token.Value, true));
+                else if (p.PropertyType.IsEnum)
+                {
+                    var name = Enum.GetNames(p.PropertyType).FirstOrDefault(n => string.Equals(n, (string)token.Value, StringComparison.OrdinalIgnoreCase));
+                    if (token.Value.Type == JTokenType.Integer) p.SetValue(obj, Enum.ToObject(p.PropertyType, (int)token.Value));
+                    else if (name != null) p.SetValue(obj, Enum.Parse(p.PropertyType, name)); // a value this model does not know is left out
+                }
                 else p.SetValue(obj, token.Value.ToObject(p.PropertyType));
             }
-            foreach (var p in Properties(concrete).Where(p => p.CanWrite && References.ContainsKey(p.Name)))
-                fixups.Add(() => References[p.Name].read(obj, json));
             return obj;
         }
 

@@ -83,6 +83,7 @@ namespace Microsoft.AnalysisServices
                 {
                     if (!p.CanWrite) continue;
                     var text = child.Value;
+                    if (p.PropertyType.IsEnum && !Enum.IsDefined(p.PropertyType, text)) continue; // a value this model does not know is left out
                     p.SetValue(obj, p.PropertyType.IsEnum ? Enum.Parse(p.PropertyType, text) : p.PropertyType == typeof(TimeSpan) ? TimeSpan.Parse(text, CultureInfo.InvariantCulture) : Convert.ChangeType(text, p.PropertyType, CultureInfo.InvariantCulture));
                 }
                 else if (p.PropertyType == typeof(DataSet))
@@ -98,6 +99,7 @@ namespace Microsoft.AnalysisServices
                     foreach (var itemElement in child.Elements())
                     {
                         var item = Create(itemElement, itemType);
+                        if (item == null) continue;
                         list.Add(item);
                         Read(itemElement, item);
                     }
@@ -105,6 +107,7 @@ namespace Microsoft.AnalysisServices
                 else if (p.CanWrite)
                 {
                     var value = Create(child, p.PropertyType);
+                    if (value == null) continue;
                     Read(child, value);
                     p.SetValue(obj, value);
                 }
@@ -114,8 +117,8 @@ namespace Microsoft.AnalysisServices
         private static object Create(XElement element, Type declared)
         {
             var typeName = (string)element.Attribute(xsi + "type");
-            var type = typeName == null ? declared : declared.Assembly.GetType(declared.Namespace + "." + typeName) ?? declared;
-            return Activator.CreateInstance(type, true);
+            var type = typeName == null ? declared : declared.Assembly.GetType(declared.Namespace + "." + typeName.Substring(typeName.IndexOf(':') + 1)) ?? declared;
+            return type.IsAbstract ? null : Activator.CreateInstance(type, true); // a kind this model does not know is left out
         }
     }
 }

@@ -113,7 +113,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 if (this.Action == CubeDimensionObjectAction.New)
                     SetFieldAttributeName(BI4Name);
                 
-                if (NameState == NameState.Good
+                if (NameState == CustomizationObjectState.OK
                     && this.DataSource4Customization != null)
                     RefreshDimensionObject();
             }
@@ -139,7 +139,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         {
             // Role-playing info is shown only for an Existing item with a valid name that is not
             // yet added and has a parent cube. In all other cases it is cleared to null.
-            if (!IsAddedInParentCollection && NameState == NameState.Good && Action == CubeDimensionObjectAction.Existing && Parent != null && Parent.ParentCubeObject != null)
+            if (!IsAddedInParentCollection && NameState == CustomizationObjectState.OK && Action == CubeDimensionObjectAction.Existing && Parent != null && Parent.ParentCubeObject != null)
             {
                 // Role-playing candidates are cube dimensions built on the same database dimension
                 // that this measure group does not already use. For example, if the cube has
@@ -382,7 +382,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 // For New, the dimension object takes the cube dimension's name before its own
                 // name state and the database-level duplicate check are evaluated.
                 DimensionObject.BI4Name = BI4Name;
-                if (DimensionObject.NameState != NameState.Good)
+                if (DimensionObject.NameState != CustomizationObjectState.OK)
                 {
                     RefreshObjectState(DimensionObject.Error, CustomizationObjectState.Bad);
                     return false;

@@ -235,7 +235,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             string cubeName = "";
             try
             {
-                foreach (CubeObject cube in CubeObjects.Where(x => x.CustomizationType != CustomizationType.StdCube))
+                foreach (CubeObject cube in CubeObjects.Where(x => x.CustomizationType != CustomizationType.Standard))
                 {
                     cubeName = cube.BI4Name;
                     cube.Rebuild();
@@ -311,7 +311,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         }
         public IEnumerable<ICubeObject> GetAllCubesToGenerate()
         {
-            return CubeObjects != null ? CubeObjects.Where(x => x.CustomizationType != CustomizationType.StdCube && x.ID != "FrameworkAnalysis") : null;
+            return CubeObjects != null ? CubeObjects.Where(x => x.CustomizationType != CustomizationType.Standard && x.ID != "FrameworkAnalysis") : null;
         }
 
         /// <summary>
@@ -459,7 +459,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         {
             List<IDimensionObject> listDimensionObjects = new List<IDimensionObject>();
             IEnumerable<DimensionObject> dimObjects;
-            foreach (CubeObject cube in CubeObjects.Where(x => x.CustomizationType != CustomizationType.StdCube))
+            foreach (CubeObject cube in CubeObjects.Where(x => x.CustomizationType != CustomizationType.Standard))
             {
                 dimObjects = GetWizardDimensionsUsedOnCube(cube);
                 if (dimObjects != null)
@@ -705,7 +705,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             {
                 PrepareDimensionTranslationsToExport(dimObject, languageCodes, translations);
             }
-            foreach (CubeObject cubeObject in CubeObjects.Where(x => x.CustomizationType != CustomizationType.StdCube))
+            foreach (CubeObject cubeObject in CubeObjects.Where(x => x.CustomizationType != CustomizationType.Standard))
             {
                 PrepareCubeTranslationsToExport(cubeObject, languageCodes, translations);
 

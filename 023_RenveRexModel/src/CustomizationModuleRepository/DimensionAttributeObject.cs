@@ -35,6 +35,11 @@ namespace RenveRex.Model.CustomizationModuleRepository
 
         public AttributeUsage Usage { get; set; } = AttributeUsage.Regular;
 
+        /// <summary>
+        /// ID of the attribute the members are ordered by, or null.
+        /// </summary>
+        public string OrderByAttributeID { get; set; }
+
         [JsonIgnore]
         public AttributeUsage AttributeUsage => Usage;
 
@@ -142,6 +147,11 @@ namespace RenveRex.Model.CustomizationModuleRepository
             DimensionAttribute.Description = CustomizationType == CustomizationType.Standard ? null : EnumHelper.GetEnumDescription(CustomizationType);
             DimensionAttribute.Usage = Usage;
             DimensionAttribute.AttributeHierarchyVisible = AttributeHierarchyVisible;
+            if (OrderByAttributeID != null)
+            {
+                DimensionAttribute.OrderBy = OrderBy.AttributeKey;
+                DimensionAttribute.OrderByAttributeID = OrderByAttributeID;
+            }
 
             var dwh = Parent?.DwhDimensionObject;
             if (dwh != null && DwhColumn != null)

@@ -352,6 +352,21 @@ namespace RenveRex.Model.CustomizationModuleRepository
         }
 
         /// <summary>
+        /// Dimension and cube dimension of an enum field are named after the enum, else after the
+        /// field.
+        /// </summary>
+        public static string GenerateNameForDimensionFromEnum(StageColumnObject stageColumn)
+        {
+            var enumName = (stageColumn.SourceColumn as SourceColumn)?.Enum?.Name;
+            return ClearInvalidSSASCharacters((enumName ?? stageColumn.Name).Trim());
+        }
+
+        public static string GenerateNameForCubeDimensionFromEnum(StageColumnObject stageColumn)
+        {
+            return ClearInvalidSSASCharacters(stageColumn.Name.Trim());
+        }
+
+        /// <summary>
         /// Not trimmed before removing spaces, unlike the other ID generators; the result is the
         /// same since trailing spaces are also removed.
         /// </summary>

@@ -1,4 +1,5 @@
 using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.SqlObjects;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

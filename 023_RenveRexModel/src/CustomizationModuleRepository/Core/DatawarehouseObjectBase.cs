@@ -76,7 +76,17 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         public virtual void ClearAllDwhColumns()
         {
             DwhColumns.Clear();
+            ClearViewColumns();
+            ClearInsertSelectColumns();
+        }
+
+        protected void ClearViewColumns()
+        {
             DwhViewColumns.Clear();
+        }
+
+        protected void ClearInsertSelectColumns()
+        {
             DwhInsertSelectColumns.Clear();
         }
 

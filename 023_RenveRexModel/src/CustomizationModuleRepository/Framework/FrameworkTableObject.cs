@@ -331,7 +331,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Framework
                     var colName = skCol.Name.Replace(" ", "").Trim();
                     DwhColumns.Add(new DwhColumnObject(skCol, false));
                     DwhViewColumns.Add(new ViewColumn(skCol, Enums.DwhObjectType.Fact, false));
-                    DwhInsertSelectColumns.Add(new ViewColumn(Enums.DwhObjectType.Fact, colName, colName, skCol.Parent.TableAliasQ ?? "", false));
+                    DwhInsertSelectColumns.Add(new ViewColumn(Enums.DwhObjectType.Fact, colName, colName, skCol.Parent.TableAliasQ() ?? "", false));
                 }
             }
             foreach (StageTableObject table in Stage.Tables) // all main and relation table columns
@@ -342,7 +342,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Framework
                     if (!DwhColumns.Any(x => x.ColumnName == colName))
                         DwhColumns.Add(new DwhColumnObject(stgCol, colName, stgCol.DataType, false));
                     if (!DwhInsertSelectColumns.Any(x => x.ColumnName == colName))
-                        DwhInsertSelectColumns.Add(new ViewColumn(Enums.DwhObjectType.Fact, Utils.GenerateFactViewColumnName(stgCol), stgCol.Name, stgCol.Parent.TableAliasQ ?? "",false));
+                        DwhInsertSelectColumns.Add(new ViewColumn(Enums.DwhObjectType.Fact, Utils.GenerateFactViewColumnName(stgCol), stgCol.Name, stgCol.Parent.TableAliasQ() ?? "",false));
                     if (!DwhViewColumns.Any(x => x.StageColumn == stgCol))
                     {
                         var newVcolumn = new ViewColumn(stgCol, Enums.DwhObjectType.Fact,

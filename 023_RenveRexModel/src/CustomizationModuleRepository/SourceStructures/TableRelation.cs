@@ -109,17 +109,17 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
             // of strings always takes this first branch and is stored as a column-to-column
             // condition.
             if (oCol == typeof(COL) && oRelatedCol == typeof(COL))
-                return new[] { AddRelatedFieldCondition((COL)col, (COL)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.Related };
+                return new object[] { AddRelatedFieldCondition((COL)col, (COL)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.Related };
             else if (oCol == typeof(double) && oRelatedCol == typeof(COL))
-                return new[] { AddRelatedFixedFieldCondition((double)col, (COL)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.FRelated };
+                return new object[] { AddRelatedFixedFieldCondition((double)col, (COL)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.FRelated };
             else if (oCol == typeof(COL) && oRelatedCol == typeof(double))
-                return new[] { AddFixedFieldCondition((COL)col, (double)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.FromF };
+                return new object[] { AddFixedFieldCondition((COL)col, (double)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.FromF };
             else if (oCol == typeof(string) && oRelatedCol == typeof(COL))
-                return new[] { AddRelatedStringFieldCondition((string)col, (COL)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.SRelated };
+                return new object[] { AddRelatedStringFieldCondition((string)col, (COL)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.SRelated };
             else if (oCol == typeof(COL) && oRelatedCol == typeof(string))
-                return new[] { AddFixedStringFieldCondition((COL)col, (string)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.FromS };
+                return new object[] { AddFixedStringFieldCondition((COL)col, (string)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.FromS };
             else if (oCol == typeof(string) && oRelatedCol == typeof(string))
-                return new[] { AddStringStringCondition((string)col, (string)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.SFromS };
+                return new object[] { AddStringStringCondition((string)col, (string)relatedCol, isLocked, conditionOperator), (int)ConditionTypes.SFromS };
             return null;
         }
         /// <summary>
@@ -219,7 +219,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
             // no pair or the list for that pair was null.
             return new object[] { condition, conditionType };
         }
-        internal object AddRelatedFieldCondition(COL column, COL relatedColumn, bool isLocked = false, string conditionOperator = "=")
+        internal RelationCondition<COL, COL> AddRelatedFieldCondition(COL column, COL relatedColumn, bool isLocked = false, string conditionOperator = "=")
         {
             lock (base.syncRoot)
             {
@@ -241,7 +241,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
                 RelatedFieldRelationships = null;
         }
 
-        internal object AddRelatedFixedFieldCondition(double value, COL relatedColumn, bool isLocked = false, string conditionOperator = "=")
+        internal RelationCondition<double, COL> AddRelatedFixedFieldCondition(double value, COL relatedColumn, bool isLocked = false, string conditionOperator = "=")
         {
             lock (base.syncRoot)
             {
@@ -259,7 +259,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
                 RelatedFixedFieldRelationships = null;
         }
 
-        internal object AddFixedFieldCondition(COL column, double relatedValue, bool isLocked = false, string conditionOperator = "=")
+        internal RelationCondition<COL, double> AddFixedFieldCondition(COL column, double relatedValue, bool isLocked = false, string conditionOperator = "=")
         {
             lock (base.syncRoot)
             {
@@ -277,7 +277,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
                 FixedFieldRelationships = null;
         }
 
-        internal object AddRelatedStringFieldCondition(string stringExpression, COL relatedColumn, bool isLocked = false, string conditionOperator = "=")
+        internal RelationCondition<string, COL> AddRelatedStringFieldCondition(string stringExpression, COL relatedColumn, bool isLocked = false, string conditionOperator = "=")
         {
             lock (base.syncRoot)
             {
@@ -294,7 +294,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
             if (RelatedStringFieldRelationships.Count == 0)
                 RelatedStringFieldRelationships = null;
         }
-        internal object AddFixedStringFieldCondition(COL column, string relatedStringExpression, bool isLocked = false, string conditionOperator = "=")
+        internal RelationCondition<COL, string> AddFixedStringFieldCondition(COL column, string relatedStringExpression, bool isLocked = false, string conditionOperator = "=")
         {
             lock (base.syncRoot)
             {
@@ -314,7 +314,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
 
 
 
-        internal object AddStringStringCondition(string column, string relatedStringExpression, bool isLocked = false, string conditionOperator = "=")
+        internal RelationCondition<string, string> AddStringStringCondition(string column, string relatedStringExpression, bool isLocked = false, string conditionOperator = "=")
         {
             lock (base.syncRoot)
             {

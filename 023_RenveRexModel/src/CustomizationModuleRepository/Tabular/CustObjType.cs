@@ -187,10 +187,13 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
         [Description("BI4-CUBE-DIM-FROM-TABLE-UNUSED-ON-FACTS")]
         BI4CubeDimFromTableUnusedOnFacts = 46,
 
-        /// <summary>
-        /// This is the last value, so the next member takes 48.
-        /// </summary>
         [Description("FW-DIM-INSTANCE")]
-        FrameworkDimInstance = 47
+        FrameworkDimInstance = 47,
+
+        /// <summary>
+        /// This is the last value, so the next member takes 49.
+        /// </summary>
+        [Description("BI4-DIM-FROM-ENUM")]
+        BI4DimFromEnum = 48
     }
 }

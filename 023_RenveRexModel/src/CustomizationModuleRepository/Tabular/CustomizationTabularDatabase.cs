@@ -663,7 +663,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
         {
             WizardTranslations wizardTranslations = new WizardTranslations();
             //Dimensions
-            foreach (TabularDimensionObject dimObj in DimensionObjects.Where(x=>x.CustomizationType != CustObjType.None))
+            foreach (TabularDimensionObject dimObj in DimensionObjects.Where(x=>x.CustomizationType != CustObjType.Standard))
             {
                 foreach (int languageCode in languageCodes)
                 {
@@ -728,7 +728,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             }
 
             //Cubes
-            foreach (TabularCubeObject cubeObj in CubeObjects.Where(x => x.CustomizationType != CustObjType.None))
+            foreach (TabularCubeObject cubeObj in CubeObjects.Where(x => x.CustomizationType != CustObjType.Standard))
             {
                 foreach (int languageCode in languageCodes)
                 {

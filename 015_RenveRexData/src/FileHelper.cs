@@ -154,8 +154,8 @@ namespace RenveRex.Data
 
         /// <summary>
         /// The custom scripts of the dimension folder's #Manual Scripts, each named after the
-        /// object it creates or alters, so that it can stand in for the standard script of that
-        /// name.
+        /// object it creates, alters or truncates, so that it can stand in for the standard script
+        /// of that name.
         /// </summary>
         public List<SqlCustomScriptFile> LoadCustomDimScripts(string instancePath, InstanceTargetMode instanceTargetMode)
         {
@@ -168,13 +168,14 @@ namespace RenveRex.Data
             foreach (string script in DeployCustomModules(folderType, instancePath, true))
             {
                 string text = ReadFile(script);
-                var created = Regex.Match(text, @"\b(CREATE|ALTER)\s+(?:OR\s+ALTER\s+)?(?:PROC(?:EDURE)?|VIEW|TABLE|FUNCTION)\s+([\[\]\w.]+)", RegexOptions.IgnoreCase);
+                var statement = Regex.Match(text, @"\b(CREATE|ALTER|TRUNCATE)\s+(?:OR\s+ALTER\s+)?(?:PROC(?:EDURE)?|VIEW|TABLE|FUNCTION)\s+([\[\]\w.]+)", RegexOptions.IgnoreCase);
+                string kind = statement.Groups[1].Value.ToUpper();
                 ret.Add(new SqlCustomScriptFile
                 {
                     ScriptFilePath = script,
                     FullScript = text,
-                    Name = created.Success ? created.Groups[2].Value : Path.GetFileNameWithoutExtension(script),
-                    Type = created.Success && created.Groups[1].Value.ToUpper() == "ALTER" ? SqlStatementType.Alter : SqlStatementType.Create
+                    Name = statement.Success ? statement.Groups[2].Value : Path.GetFileNameWithoutExtension(script),
+                    Type = kind == "ALTER" ? SqlStatementType.Alter : kind == "TRUNCATE" ? SqlStatementType.TruncateTable : SqlStatementType.Create
                 });
             }
             return ret;

@@ -1,7 +1,6 @@
 using System;
 using RenveRex.Data.Module;
 using System.ComponentModel.Composition;
-using OlapTableParameters = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.OlapTableParameters;
 using System.Windows.Media;
 using RenveRex.Model.Modules.TablesColumns;
 using WizardLockedDimensionAttribute = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimensionAttribute;

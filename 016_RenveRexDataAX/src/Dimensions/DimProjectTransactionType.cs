@@ -8,7 +8,6 @@ using WizardLockedColumn = RenveRex.Model.CustomizationModuleRepository.StdLocke
 using WizardLockedDimFromTable = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedDimFromTable;
 using WizardLockedRelation = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedRelation;
 using WizardLockedStageTable = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedStageTable;
-using WizardLockedFilter = RenveRex.Model.CustomizationModuleRepository.StdLockedStructures.WizardLockedFilter;
 using RenveRex.Model.Modules.TablesColumns;
 
 namespace RenveRex.Data.AX.Dimensions

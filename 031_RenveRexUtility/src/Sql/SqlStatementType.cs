@@ -7,6 +7,7 @@ namespace RenveRex.Utility.Sql
         /// </summary>
         Create,
         Alter,
-        None
+        None,
+        TruncateTable
     }
 }

@@ -346,7 +346,7 @@ namespace RenveRex.Data.Module
 
                 //Prepare message
                 var logMsg = Logger.LogErrorWithParams("ERROR_38", objName);
-                throw new ModuleCoreException("ERROR_156", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, new string[] { objectName }, "ModuleCore.GetElement");
+                throw new ModuleCoreException("ERROR_156", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, objectName, "ModuleCore.GetElement");
             }
             catch (System.InvalidOperationException ex)
             {
@@ -355,7 +355,7 @@ namespace RenveRex.Data.Module
 
                 //Prepare message
                 var logMsg = Logger.LogErrorWithParams("ERROR_38", objName);
-                throw new ModuleCoreException("ERROR_156", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, new string[] { objectName }, "ModuleCore.GetElement");
+                throw new ModuleCoreException("ERROR_156", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, objectName, "ModuleCore.GetElement");
             }
             catch (Exception ex)
             {
@@ -363,7 +363,7 @@ namespace RenveRex.Data.Module
 
                 //Prepare message
                 var logMsg = Logger.LogErrorWithParams("ERROR_38", objName);
-                throw new ModuleCoreException("ERROR_156", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, new string[] { objectName }, "ModuleCore.GetElement");
+                throw new ModuleCoreException("ERROR_156", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, objectName, "ModuleCore.GetElement");
             }
             return obj;
 
@@ -630,7 +630,7 @@ namespace RenveRex.Data.Module
                 var logMsg = Logger.LogErrorWithParams("ERROR_41", ModuleNamespace);
                 // The literal "\\n" puts a backslash and "n" in the message, not a line break.
                 logMsg.MainMessage = "File problem: "+fileProblem +"\\n" +logMsg.MainMessage;
-                throw new ModuleCoreException("ERROR_158", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, new string[] { ModuleNamespace }, "ModuleCore.GetModuleExecutionScripts");
+                throw new ModuleCoreException("ERROR_158", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, ModuleNamespace, "ModuleCore.GetModuleExecutionScripts");
             }
         }
 
@@ -685,7 +685,7 @@ namespace RenveRex.Data.Module
             catch (Exception ex)
             {
                 var logMsg = Logger.LogErrorWithParams("ERROR_41", ModuleNamespace);
-                throw new ModuleCoreException("ERROR_158", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, new string[] { ModuleNamespace }, "ModuleCore.GetModuleExecutionScript");
+                throw new ModuleCoreException("ERROR_158", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, ModuleNamespace, "ModuleCore.GetModuleExecutionScript");
             }
         }
 
@@ -750,7 +750,7 @@ namespace RenveRex.Data.Module
             catch (Exception ex)
             {
                 var logMsg = Logger.LogErrorWithParams("ERROR_41", ModuleNamespace);
-                throw new ModuleCoreException("ERROR_158", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, new string[] { ModuleNamespace }, "ModuleCore.GetModuleExecutionScripts");
+                throw new ModuleCoreException("ERROR_158", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, ModuleNamespace, "ModuleCore.GetModuleExecutionScripts");
             }
         }
 
@@ -810,7 +810,7 @@ namespace RenveRex.Data.Module
             catch (Exception ex)
             {
                 var logMsg = Logger.LogErrorWithParams("ERROR_40", ModuleNamespace);
-                throw new ModuleCoreException("ERROR_157", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, new string[] { ModuleNamespace }, "ModuleCore.GetModuleSnapshotExecutionScripts");
+                throw new ModuleCoreException("ERROR_157", logMsg.MainMessage + "\n" + ex.Message4BI(), ex, ModuleNamespace, "ModuleCore.GetModuleSnapshotExecutionScripts");
             }
         }
 
@@ -848,17 +848,17 @@ namespace RenveRex.Data.Module
             catch (ArgumentNullException ex)
             {
                 analMod = null;
-                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, new string[] { obj }, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
+                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, obj, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
             }
             catch (XmlSerializationException ex)
             {
                 analMod = null;
-                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, new string[] { obj }, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
+                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, obj, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
             }
             catch (Exception ex)
             {
                 analMod = null;
-                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, new string[] { obj }, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
+                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, obj, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
             }
             return analMod;
         }

@@ -14,6 +14,7 @@ namespace RenveRex.Data.Module
         protected ImageSource image = null;
         protected bool isSelected = false;
         protected List<CubeModule> _cubes = null;
+        protected List<PackageModule> _packageDependencies = null;
 
         public abstract string Description { get; }
         public abstract string Name { get; }

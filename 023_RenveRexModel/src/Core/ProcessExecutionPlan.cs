@@ -237,11 +237,24 @@ namespace RenveRex.Model
         [XmlIgnore]
         public bool IsExecuted { get; set; }
 
+        /// <summary>
+        /// Seconds the step took in its last run.
+        /// </summary>
+        public int LastExecDuration { get; set; }
+
         [XmlIgnore]
         public string[] DBTypes => Enum.GetNames(typeof(DBType));
 
+        /// <summary>
+        /// Held as object, so that the model itself holds no WPF type.
+        /// </summary>
+        private object _foregroundColor;
         [XmlIgnore]
-        public Brush ForegroundColor { get; set; }
+        public Brush ForegroundColor
+        {
+            get { return (Brush)_foregroundColor; }
+            set { _foregroundColor = value; }
+        }
 
         public override string ToString()
         {

@@ -701,7 +701,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public override WizardTranslations ExportWizardTranslations(List<int> languageCodes)
         {
             WizardTranslations translations = new WizardTranslations();
-            foreach (DimensionObject dimObject in DimensionObjects.Where(x => x.CustomizationType != CustomizationType.StdDimension))
+            foreach (DimensionObject dimObject in DimensionObjects.Where(x => x.CustomizationType != CustomizationType.Standard))
             {
                 PrepareDimensionTranslationsToExport(dimObject, languageCodes, translations);
             }

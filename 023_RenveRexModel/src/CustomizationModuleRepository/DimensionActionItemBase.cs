@@ -159,7 +159,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                         // dimension ID>ID", in table "<schema>_<DWH table name>". Its type is the
                         // key attribute type converted to an OLE DB type. So the fact column's
                         // name and type follow from the dimension.
-                        attribute.KeyColumns.Add(new DataItem(Parent.FactObject.Schema + "_" + Parent.FactObject.DWHTableName, ColumnOnFactName, DimensionObject.GetKeyAttDwhColType().ConvertToOleDbFactColumns()));
+                        attribute.KeyColumns.Add(new DataItem(Parent.FactObject.Schema + "_" + Parent.FactObject.DWHTableName, ColumnOnFactName, Utils.ConvertToOleDbTypeFactColumns(DimensionObject.GetKeyAttDwhColType())));
                     }
                 }
             }

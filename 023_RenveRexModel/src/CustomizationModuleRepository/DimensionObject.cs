@@ -329,7 +329,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public bool RefreshDimensionState()
         {
             //Vraca false ukoliko dim nije okej
-            if (NameState != CustomizationObjectState.Ok) return false;
+            if (NameState != CustomizationObjectState.OK) return false;
 
             List<DimensionAttributeObject> allDimAtts = new List<DimensionAttributeObject>();
 
@@ -1103,21 +1103,21 @@ namespace RenveRex.Model.CustomizationModuleRepository
 
             if (dimAttObject.DwhColumn != null)
             {
-                foreach (var dimAtt in DimensionAttributes.Where(x => x.NameColumn != null && x.NameColumn.ColumnName == dimAttObject.DwhColumn.ColumnName))
-                    dimAtt.NameColumn = null;
+                foreach (var att in DimensionAttributes.Where(x => x.NameColumn != null && x.NameColumn.ColumnName == dimAttObject.DwhColumn.ColumnName))
+                    att.NameColumn = null;
 
                 if (CustomDimensionAttributes != null)
                 {
-                    foreach (var dimAtt in CustomDimensionAttributes.Where(x => x.NameColumn != null && x.NameColumn.ColumnName == dimAttObject.DwhColumn.ColumnName))
-                        dimAtt.NameColumn = null;
+                    foreach (var att in CustomDimensionAttributes.Where(x => x.NameColumn != null && x.NameColumn.ColumnName == dimAttObject.DwhColumn.ColumnName))
+                        att.NameColumn = null;
                 }
-                foreach (var dimAtt in DimensionAttributes.Where(x => x.CustomRollupColumn != null && x.CustomRollupColumn.ColumnName == dimAttObject.DwhColumn.ColumnName))
-                    dimAtt.CustomRollupColumn = null;
+                foreach (var att in DimensionAttributes.Where(x => x.CustomRollupColumn != null && x.CustomRollupColumn.ColumnName == dimAttObject.DwhColumn.ColumnName))
+                    att.CustomRollupColumn = null;
 
                 if (CustomDimensionAttributes != null)
                 {
-                    foreach (var dimAtt in CustomDimensionAttributes.Where(x => x.CustomRollupColumn != null && x.CustomRollupColumn.ColumnName == dimAttObject.DwhColumn.ColumnName))
-                        dimAtt.CustomRollupColumn = null;
+                    foreach (var att in CustomDimensionAttributes.Where(x => x.CustomRollupColumn != null && x.CustomRollupColumn.ColumnName == dimAttObject.DwhColumn.ColumnName))
+                        att.CustomRollupColumn = null;
                 }
             }
 

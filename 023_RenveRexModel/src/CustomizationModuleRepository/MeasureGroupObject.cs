@@ -701,7 +701,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                     // option values, and with no relation of type 2, become field dimensions.
                     // Columns with option values go to the option-field generator, and columns
                     // with a type-2 relation go to the tables-union generator.
-                    if (stageColumn.SourceColumn.GetType() == typeof(SourceColumn) && (stageColumn.SourceColumn as SourceColumn).OptionFieldValues == null && ((stageColumn.SourceColumn as SourceColumn).SourceRelation == null || (stageColumn.SourceColumn as SourceColumn).SourceRelation != null && (stageColumn.SourceColumn as SourceColumn).SourceRelation.RelationType != 2))
+                    if (stageColumn.SourceColumn.GetType() == typeof(SourceColumn) && (stageColumn.SourceColumn as SourceColumn).OptionFieldValues == null && ((stageColumn.SourceColumn as SourceColumn).SourceRelation == null || (stageColumn.SourceColumn as SourceColumn).SourceRelation != null && (stageColumn.SourceColumn as SourceColumn).SourceRelation.RelationType != EnumSourceRelationType.OneToMany))
                     {
                         string dimObjectID = Utils.GenerateIDForDimensionsFromField(stageColumn);
 
@@ -783,7 +783,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             // candidates.
             foreach (StageTableObject table in this.FactObject.Stage.Tables.Where(x => x.GetType() == typeof(StageTableObject)))
             {
-                foreach (StageColumnObject stageColumn in table.Columns.Where(col => col.SourceColumn != null && col.SourceColumn.GetType() == typeof(SourceColumn) && col.Use && col.ObjectType == StageColumnObjectType.Dimension && ((col.SourceColumn as SourceColumn).SourceRelation == null || (col.SourceColumn as SourceColumn).SourceRelation != null && (col.SourceColumn as SourceColumn).SourceRelation.RelationType != 2) && (col.SourceColumn as SourceColumn).OptionFieldValues != null))
+                foreach (StageColumnObject stageColumn in table.Columns.Where(col => col.SourceColumn != null && col.SourceColumn.GetType() == typeof(SourceColumn) && col.Use && col.ObjectType == StageColumnObjectType.Dimension && ((col.SourceColumn as SourceColumn).SourceRelation == null || (col.SourceColumn as SourceColumn).SourceRelation != null && (col.SourceColumn as SourceColumn).SourceRelation.RelationType != EnumSourceRelationType.OneToMany) && (col.SourceColumn as SourceColumn).OptionFieldValues != null))
                 {
                     if (!this.DimensionActionItemsFromOptionField.Any(x => x.StageColumn == stageColumn))
                     {
@@ -798,7 +798,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         {
             foreach (StageTableObject table in this.FactObject.Stage.Tables.Where(x => (x as StageTableObject)?.SourceTable != null && (x as StageTableObject)?.SourceTable.GetType() == typeof(SourceTable)))
             {
-                foreach (StageColumnObject stageColumn in table.Columns.Where(col => col.SourceColumn != null && col.SourceColumn.GetType() == typeof(SourceColumn) && col.Use && col.ObjectType == StageColumnObjectType.Dimension && (col.SourceColumn as SourceColumn).SourceRelation != null && (col.SourceColumn as SourceColumn).SourceRelation.RelationType == 2))
+                foreach (StageColumnObject stageColumn in table.Columns.Where(col => col.SourceColumn != null && col.SourceColumn.GetType() == typeof(SourceColumn) && col.Use && col.ObjectType == StageColumnObjectType.Dimension && (col.SourceColumn as SourceColumn).SourceRelation != null && (col.SourceColumn as SourceColumn).SourceRelation.RelationType == EnumSourceRelationType.OneToMany))
                 {
                     if (!this.DimensionActionItemsFromTablesUnion.Any(x => x.StageColumn == stageColumn))
                     {

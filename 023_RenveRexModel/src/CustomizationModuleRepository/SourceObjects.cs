@@ -223,8 +223,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
     /// </summary>
     public enum EnumSourceRelationType
     {
-        OneToOne,
-        OneToMany
+        OneToOne = 1,
+        OneToMany = 2
     }
 
     /// <summary>

@@ -76,6 +76,14 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             }
         }
 
+        /// <summary>
+        /// Without a language the caption is the folder name.
+        /// </summary>
+        public string GenerateDefaultCaptionValue()
+        {
+            return DisplayFolderName;
+        }
+
         protected internal override string GenerateDefaultCaptionValue(int langCode)
         {
             string caption = null;

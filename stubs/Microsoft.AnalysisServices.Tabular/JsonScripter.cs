@@ -11,7 +11,7 @@ namespace Microsoft.AnalysisServices.Tabular
     {
         /// <summary>A command that creates the database on the server; one that may overwrite it unless allowOverwrite is false.</summary>
         public static string ScriptCreateOrReplace(Database database, bool allowOverwrite = true) =>
-            Command(allowOverwrite ? "createOrReplace" : "create", new JObject { ["object"] = new JObject { ["database"] = database.Name }, ["database"] = JObject.Parse(JsonSerializer.SerializeDatabase(database)) });
+            Command(allowOverwrite ? "createOrReplace" : "create", new JObject { ["object"] = new JObject { ["database"] = database.Name }, ["database"] = JObject.Parse(JsonSerializer.SerializeDatabase(database, new SerializeOptions())) });
 
         public static string ScriptCreateOrReplace(MetadataObject obj)
         {

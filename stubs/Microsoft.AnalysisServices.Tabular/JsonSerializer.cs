@@ -13,14 +13,10 @@ namespace Microsoft.AnalysisServices.Tabular
 {
     public class SerializeOptions
     {
-        public bool IgnoreInferredObjects { get; set; } = true;
         public bool IgnoreInferredProperties { get; set; } = true;
+        /// <summary>No timestamps are written either way.</summary>
         public bool IgnoreTimestamps { get; set; } = true;
-        public bool SplitMultilineStrings { get; set; }
-        public bool IncludeRestrictedInformation { get; set; }
     }
-
-    public class DeserializeOptions { }
 
     public static class JsonSerializer
     {
@@ -28,7 +24,6 @@ namespace Microsoft.AnalysisServices.Tabular
 
         public static string SerializeObject(MetadataObject obj) => SerializeObject(obj, new SerializeOptions());
         public static string SerializeObject(MetadataObject obj, SerializeOptions options) => Write(obj, options).ToString(Formatting.Indented);
-        public static string SerializeDatabase(Database database) => SerializeDatabase(database, new SerializeOptions());
         public static string SerializeDatabase(Database database, SerializeOptions options)
         {
             var json = new JObject { ["name"] = database.Name, ["id"] = database.ID, ["compatibilityLevel"] = database.CompatibilityLevel };
@@ -36,8 +31,7 @@ namespace Microsoft.AnalysisServices.Tabular
             return json.ToString(Formatting.Indented);
         }
 
-        public static object DeserializeObject(Type type, string json) => DeserializeObject(type, json, null);
-        public static object DeserializeObject(Type type, string json, DeserializeOptions options)
+        public static object DeserializeObject(Type type, string json)
         {
             var fixups = new List<Action>();
             var obj = Read(type, JObject.Parse(json), fixups);
@@ -45,14 +39,6 @@ namespace Microsoft.AnalysisServices.Tabular
             return obj;
         }
         public static T DeserializeObject<T>(string json) where T : MetadataObject => (T)DeserializeObject(typeof(T), json);
-        public static Database DeserializeDatabase(string json) => DeserializeDatabase(json, null);
-        public static Database DeserializeDatabase(string json, DeserializeOptions options)
-        {
-            var source = JObject.Parse(json);
-            var database = new Database { Name = (string)source["name"], ID = (string)source["id"] ?? (string)source["name"], CompatibilityLevel = (int?)source["compatibilityLevel"] ?? 0 };
-            if (source["model"] is JObject model) database.Model = (Model)DeserializeObject(typeof(Model), model.ToString());
-            return database;
-        }
 
         private static string Camel(string name) => char.ToLowerInvariant(name[0]) + name.Substring(1);
 
@@ -82,8 +68,8 @@ namespace Microsoft.AnalysisServices.Tabular
                 else if (value is MetadataObject reference && References.TryGetValue(p.Name, out var r)) r.write(obj, json);
                 else if (value is MetadataObject child) json[Camel(p.Name)] = Write(child, options);
                 else if (p.Name == "Type" || !p.CanWrite || (blank != null && Equals(value, p.GetValue(blank)))) continue;
+                else if (options.IgnoreInferredProperties && p.Name.EndsWith("Inferred")) continue;
                 else if (value is Enum) json[Camel(p.Name)] = Camel(value.ToString());
-                else if (value is string text && options.SplitMultilineStrings && text.Contains("\n")) json[Camel(p.Name)] = new JArray(text.Split('\n').Select(l => l.TrimEnd('\r')));
                 else json[Camel(p.Name)] = JToken.FromObject(value);
             }
             return json;
@@ -126,7 +112,7 @@ namespace Microsoft.AnalysisServices.Tabular
         /// <summary>The "type" written for the kinds of an abstract object (none for the usual kind).</summary>
         private static readonly Dictionary<Type, string> Kinds = new Dictionary<Type, string>
         {
-            [typeof(DataColumn)] = null, [typeof(CalculatedColumn)] = "calculated", [typeof(CalculatedTableColumn)] = "calculatedTableColumn", [typeof(RowNumberColumn)] = "rowNumber",
+            [typeof(DataColumn)] = null, [typeof(CalculatedColumn)] = "calculated", [typeof(CalculatedTableColumn)] = "calculatedTableColumn",
             [typeof(QueryPartitionSource)] = "query", [typeof(MPartitionSource)] = "m", [typeof(CalculatedPartitionSource)] = "calculated", [typeof(CalculationGroupSource)] = "calculationGroup",
             [typeof(ProviderDataSource)] = null, [typeof(SingleColumnRelationship)] = null, [typeof(WindowsModelRoleMember)] = null, [typeof(ExternalModelRoleMember)] = "external",
         };
@@ -148,25 +134,17 @@ namespace Microsoft.AnalysisServices.Tabular
             ["ToColumn"] = ((o, j) => { var r = (SingleColumnRelationship)o; j["toTable"] = r.ToTable?.Name; j["toColumn"] = r.ToColumn.Name; },
                             (o, j) => ((SingleColumnRelationship)o).ToColumn = TableNamed(o, (string)j["toTable"])?.Columns.Find((string)j["toColumn"])),
             ["SortByColumn"] = ((o, j) => j["sortByColumn"] = ((Column)o).SortByColumn.Name, (o, j) => ((Column)o).SortByColumn = ((Column)o).Table?.Columns.Find((string)j["sortByColumn"])),
-            ["Column"] = ((o, j) => j[o is Level ? "column" : "name"] = (o as Level)?.Column?.Name ?? (o as ColumnPermission)?.Column?.Name ?? (o as PerspectiveColumn)?.Column?.Name,
+            ["Column"] = ((o, j) => j[o is Level ? "column" : "name"] = (o as Level)?.Column?.Name ?? (o as ColumnPermission)?.Column?.Name,
                           (o, j) =>
                           {
                               if (o is Level l) l.Column = l.Hierarchy?.Table?.Columns.Find((string)j["column"]);
                               else if (o is ColumnPermission c) c.Column = c.TablePermission?.Table?.Columns.Find((string)j["name"]);
-                              else if (o is PerspectiveColumn pc) pc.Column = (pc.Parent as PerspectiveTable)?.Table?.Columns.Find((string)j["name"]);
                           }),
-            ["Measure"] = ((o, j) => j["name"] = ((PerspectiveMeasure)o).Measure?.Name, (o, j) => ((PerspectiveMeasure)o).Measure = (o.Parent as PerspectiveTable)?.Table?.Measures.Find((string)j["name"])),
-            ["Hierarchy"] = ((o, j) => j["name"] = ((PerspectiveHierarchy)o).Hierarchy?.Name, (o, j) => ((PerspectiveHierarchy)o).Hierarchy = (o.Parent as PerspectiveTable)?.Table?.Hierarchies.Find((string)j["name"])),
             ["DataSource"] = ((o, j) => j["dataSource"] = ((QueryPartitionSource)o).DataSource?.Name, (o, j) => ((QueryPartitionSource)o).DataSource = o.Model?.DataSources.Find((string)j["dataSource"])),
             ["Object"] = ((o, j) => j["object"] = PathOf(((ObjectTranslation)o).Object), (o, j) => ((ObjectTranslation)o).Object = Resolve(o.Model, (string)j["object"])),
+            ["Table"] = ((o, j) => j["name"] = (o as TablePermission)?.Table?.Name ?? (o as PerspectiveTable)?.Table?.Name,
+                         (o, j) => { var t = o.Model?.Tables.Find((string)j["name"]); if (o is TablePermission tp) tp.Table = t; else if (o is PerspectiveTable pt) pt.Table = t; }),
         };
-
-        /// <summary>Table references of permissions and perspectives (written as the object's name).</summary>
-        static JsonSerializer()
-        {
-            References["Table"] = ((o, j) => j["name"] = (o as TablePermission)?.Table?.Name ?? (o as PerspectiveTable)?.Table?.Name,
-                                   (o, j) => { var t = o.Model?.Tables.Find((string)j["name"]); if (o is TablePermission tp) tp.Table = t; else if (o is PerspectiveTable pt) pt.Table = t; });
-        }
 
         private static string PathOf(MetadataObject obj)
         {

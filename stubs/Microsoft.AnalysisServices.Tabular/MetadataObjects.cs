@@ -141,6 +141,5 @@ namespace Microsoft.AnalysisServices.Tabular
         public AnnotationCollection Annotations => annotations ?? (annotations = CreateAnnotations());
         internal virtual AnnotationCollection CreateAnnotations() => new AnnotationCollection(this);
         public string Description { get; set; }
-        public string LineageTag { get; set; }
     }
 }

@@ -38,7 +38,7 @@ namespace Microsoft.AnalysisServices.Tabular
 
     public class Model : AnnotatedObject
     {
-        public Model() { Tables = new TableCollection(this); Relationships = new RelationshipCollection(this); Roles = new NamedMetadataObjectCollection<ModelRole>(this); Cultures = new NamedMetadataObjectCollection<Culture>(this); Perspectives = new NamedMetadataObjectCollection<Perspective>(this); DataSources = new NamedMetadataObjectCollection<DataSource>(this); Expressions = new NamedMetadataObjectCollection<NamedExpression>(this); }
+        public Model() { Tables = new TableCollection(this); Relationships = new RelationshipCollection(this); Roles = new NamedMetadataObjectCollection<ModelRole>(this); Cultures = new NamedMetadataObjectCollection<Culture>(this); Perspectives = new NamedMetadataObjectCollection<Perspective>(this); DataSources = new NamedMetadataObjectCollection<DataSource>(this); }
         public override ObjectType ObjectType => ObjectType.Model;
         public new Database Database => parent as Database;
         public TableCollection Tables { get; }
@@ -47,24 +47,15 @@ namespace Microsoft.AnalysisServices.Tabular
         public NamedMetadataObjectCollection<Culture> Cultures { get; }
         public NamedMetadataObjectCollection<Perspective> Perspectives { get; }
         public NamedMetadataObjectCollection<DataSource> DataSources { get; }
-        public NamedMetadataObjectCollection<NamedExpression> Expressions { get; }
         public string Culture { get; set; }
         public string Collation { get; set; }
         public ModeType DefaultMode { get; set; }
-        public DataViewType DefaultDataView { get; set; }
         public PowerBIDataSourceVersion DefaultPowerBIDataSourceVersion { get; set; }
         public bool DiscourageImplicitMeasures { get; set; }
 
         /// <summary>Sends the changes to the server the database is on; that needs the server.</summary>
-        public ModelOperationResult SaveChanges() { (Database?.Parent ?? throw new InvalidOperationException("The model is not on an Analysis Services server.")).Execute("SaveChanges"); return new ModelOperationResult(); }
-        public void RequestRefresh(RefreshType type) { }
-        public void UndoLocalChanges() { }
+        public void SaveChanges() => (Database?.Parent ?? throw new InvalidOperationException("The model is not on an Analysis Services server.")).Execute("SaveChanges");
         public new Model Clone() => (Model)base.Clone();
-    }
-
-    public class ModelOperationResult
-    {
-        public XmlaResultCollection XmlaResults { get; } = new XmlaResultCollection();
     }
 
     public sealed class TableCollection : MetadataObjectCollection<Table> { internal TableCollection(object owner) : base(owner) { } }
@@ -83,10 +74,7 @@ namespace Microsoft.AnalysisServices.Tabular
         private CalculationGroup calculationGroup;
         public CalculationGroup CalculationGroup { get => calculationGroup; set { calculationGroup = value; if (value != null) value.parent = this; } }
         public bool IsHidden { get; set; }
-        public bool IsPrivate { get; set; }
         public string DataCategory { get; set; }
-        public string SourceLineageTag { get; set; }
-        public void RequestRefresh(RefreshType type) { }
         public new Table Clone() => (Table)base.Clone();
     }
 
@@ -103,16 +91,9 @@ namespace Microsoft.AnalysisServices.Tabular
         public bool IsKey { get; set; }
         public bool IsUnique { get; set; }
         public bool IsNullable { get; set; } = true;
-        public bool IsAvailableInMDX { get; set; } = true;
-        public bool IsDefaultLabel { get; set; }
-        public bool IsDefaultImage { get; set; }
         public string FormatString { get; set; }
         public string DisplayFolder { get; set; }
         public string DataCategory { get; set; }
-        public string SourceProviderType { get; set; }
-        public AggregateFunction SummarizeBy { get; set; }
-        public Alignment Alignment { get; set; }
-        public int DisplayOrdinal { get; set; }
         private Column sortByColumnRef;
         public Column SortByColumn { get => sortByColumnRef; set => sortByColumnRef = value; }
         public new Column Clone() => (Column)base.Clone();
@@ -142,11 +123,6 @@ namespace Microsoft.AnalysisServices.Tabular
         public new CalculatedTableColumn Clone() => (CalculatedTableColumn)base.Clone();
     }
 
-    public class RowNumberColumn : Column
-    {
-        public override ColumnType Type => ColumnType.RowNumber;
-    }
-
     public class Measure : AnnotatedObject
     {
         public override ObjectType ObjectType => ObjectType.Measure;
@@ -167,10 +143,8 @@ namespace Microsoft.AnalysisServices.Tabular
         public PartitionSource Source { get => source; set { source = value; if (value != null) value.parent = this; } }
         public PartitionSourceType SourceType => Source?.Type ?? PartitionSourceType.None;
         public ModeType Mode { get; set; }
-        public DataViewType DataView { get; set; }
-        public ObjectState State { get; set; }
-        public DateTime RefreshedTime { get; set; }
-        public void RequestRefresh(RefreshType type) { }
+        /// <summary>As the server last reported it: with no server the partition holds no data.</summary>
+        public ObjectState State { get; set; } = ObjectState.NoData;
         public new Partition Clone() => (Partition)base.Clone();
     }
 
@@ -214,9 +188,6 @@ namespace Microsoft.AnalysisServices.Tabular
         public abstract Table ToTable { get; }
         public bool IsActive { get; set; } = true;
         public CrossFilteringBehavior CrossFilteringBehavior { get; set; }
-        public SecurityFilteringBehavior SecurityFilteringBehavior { get; set; }
-        public DateTimeRelationshipBehavior JoinOnDateBehavior { get; set; }
-        public bool RelyOnReferentialIntegrity { get; set; }
         public new Relationship Clone() => (Relationship)base.Clone();
     }
 
@@ -241,7 +212,6 @@ namespace Microsoft.AnalysisServices.Tabular
         public LevelCollection Levels { get; }
         public string DisplayFolder { get; set; }
         public bool IsHidden { get; set; }
-        public HierarchyHiddenMembers HideMembers { get; set; }
         public new Hierarchy Clone() => (Hierarchy)base.Clone();
     }
 
@@ -255,13 +225,6 @@ namespace Microsoft.AnalysisServices.Tabular
         private Column columnRef;
         public Column Column { get => columnRef; set => columnRef = value; }
         public new Level Clone() => (Level)base.Clone();
-    }
-
-    public class NamedExpression : AnnotatedObject
-    {
-        public override ObjectType ObjectType => ObjectType.Expression;
-        public ExpressionKind Kind { get; set; }
-        public string Expression { get; set; }
     }
 
     public class CalculationGroup : MetadataObject
@@ -280,15 +243,7 @@ namespace Microsoft.AnalysisServices.Tabular
         public CalculationGroup CalculationGroup => parent as CalculationGroup;
         public string Expression { get; set; }
         public int Ordinal { get; set; }
-        private FormatStringDefinition formatStringDefinition;
-        public FormatStringDefinition FormatStringDefinition { get => formatStringDefinition; set { formatStringDefinition = value; if (value != null) value.parent = this; } }
         public new CalculationItem Clone() => (CalculationItem)base.Clone();
-    }
-
-    public class FormatStringDefinition : MetadataObject
-    {
-        public override ObjectType ObjectType => ObjectType.FormatStringDefinition;
-        public string Expression { get; set; }
     }
 
     public class Perspective : AnnotatedObject

@@ -20,13 +20,10 @@ namespace Microsoft.AnalysisServices.Tabular
         public string Account { get; set; }
         public string Password { get; set; }
         public int Timeout { get; set; }
-        public int MaxConnections { get; set; }
-        public DatasourceIsolation Isolation { get; set; }
     }
 
     public class PerspectiveTable : MetadataObject
     {
-        public PerspectiveTable() { PerspectiveColumns = new PerspectiveItemCollection<PerspectiveColumn>(this); PerspectiveMeasures = new PerspectiveItemCollection<PerspectiveMeasure>(this); PerspectiveHierarchies = new PerspectiveItemCollection<PerspectiveHierarchy>(this); }
         public override ObjectType ObjectType => ObjectType.PerspectiveTable;
         public Perspective Perspective => parent as Perspective;
         private Table tableRef;
@@ -35,46 +32,12 @@ namespace Microsoft.AnalysisServices.Tabular
         public bool IncludeAll { get; set; }
         private AnnotationCollection annotations;
         public AnnotationCollection Annotations => annotations ?? (annotations = new AnnotationCollection(this));
-        public PerspectiveItemCollection<PerspectiveColumn> PerspectiveColumns { get; }
-        public PerspectiveItemCollection<PerspectiveMeasure> PerspectiveMeasures { get; }
-        public PerspectiveItemCollection<PerspectiveHierarchy> PerspectiveHierarchies { get; }
     }
 
     public sealed class PerspectiveTableCollection : MetadataObjectCollection<PerspectiveTable>
     {
         internal PerspectiveTableCollection(object owner) : base(owner) { }
         protected override string KeyOf(PerspectiveTable item) => item.Table?.Name;
-    }
-
-    /// <summary>An object of a table that a perspective shows.</summary>
-    public abstract class PerspectiveItem : MetadataObject
-    {
-        internal NamedMetadataObject objectRef;
-        public string Name => objectRef?.Name;
-    }
-
-    public class PerspectiveColumn : PerspectiveItem
-    {
-        public override ObjectType ObjectType => ObjectType.PerspectiveColumn;
-        public Column Column { get => (Column)objectRef; set => objectRef = value; }
-    }
-
-    public class PerspectiveMeasure : PerspectiveItem
-    {
-        public override ObjectType ObjectType => ObjectType.PerspectiveMeasure;
-        public Measure Measure { get => (Measure)objectRef; set => objectRef = value; }
-    }
-
-    public class PerspectiveHierarchy : PerspectiveItem
-    {
-        public override ObjectType ObjectType => ObjectType.PerspectiveHierarchy;
-        public Hierarchy Hierarchy { get => (Hierarchy)objectRef; set => objectRef = value; }
-    }
-
-    public sealed class PerspectiveItemCollection<T> : MetadataObjectCollection<T> where T : PerspectiveItem
-    {
-        internal PerspectiveItemCollection(object owner) : base(owner) { }
-        protected override string KeyOf(T item) => item.Name;
     }
 
     public class Culture : AnnotatedObject
@@ -100,13 +63,6 @@ namespace Microsoft.AnalysisServices.Tabular
     {
         internal ObjectTranslationCollection(object owner) : base(owner) { }
         protected override string KeyOf(ObjectTranslation item) => null;
-        public ObjectTranslation this[MetadataObject obj, TranslatedProperty property] => this.FirstOrDefault(t => t.Object == obj && t.Property == property);
-        public void SetTranslation(MetadataObject obj, TranslatedProperty property, string value)
-        {
-            var translation = this[obj, property];
-            if (translation == null) Add(translation = new ObjectTranslation { Object = obj, Property = property });
-            translation.Value = value;
-        }
     }
 
     public class ModelRole : AnnotatedObject
@@ -130,7 +86,6 @@ namespace Microsoft.AnalysisServices.Tabular
         public override ObjectType ObjectType => ObjectType.RoleMembership;
         public ModelRole Role => parent as ModelRole;
         public string MemberName { get; set; }
-        public string MemberID { get; set; }
         public string IdentityProvider { get; set; }
     }
 
@@ -150,7 +105,6 @@ namespace Microsoft.AnalysisServices.Tabular
         public Table Table { get => tableRef; set => tableRef = value; }
         public string Name => Table?.Name;
         public string FilterExpression { get; set; }
-        public MetadataPermission MetadataPermission { get; set; }
         public ColumnPermissionCollection ColumnPermissions { get; }
         public new TablePermission Clone() => (TablePermission)base.Clone();
     }
@@ -168,7 +122,6 @@ namespace Microsoft.AnalysisServices.Tabular
         private Column columnRef;
         public Column Column { get => columnRef; set => columnRef = value; }
         public string Name => Column?.Name;
-        public MetadataPermission MetadataPermission { get; set; }
     }
 
     public sealed class ColumnPermissionCollection : MetadataObjectCollection<ColumnPermission>

@@ -164,8 +164,6 @@ namespace Microsoft.AnalysisServices
         public ModelComponent Clone() => ObjectCopier.Copy(this);
         public ModelComponent CopyTo(ModelComponent obj) { foreach (var p in GetType().GetProperties().Where(p => p.CanRead && p.CanWrite && p.DeclaringType.IsAssignableFrom(obj.GetType()))) p.SetValue(obj, p.GetValue(this)); return obj; }
 
-        public bool Validate() => true;
-        public bool Validate(ValidationErrorCollection errors) => true;
 
         internal T Ancestor<T>() where T : class
         {
@@ -183,7 +181,6 @@ namespace Microsoft.AnalysisServices
         public override string ToString() => Name;
     }
 
-    public class ValidationErrorCollection : List<string> { }
 
     public class Annotation : ModelComponent
     {
@@ -193,11 +190,9 @@ namespace Microsoft.AnalysisServices
         public string Name { get; set; }
         /// <summary>The value as XML text.</summary>
         public string Value { get; set; }
-        public AnnotationVisibility Visibility { get; set; }
         public new Annotation Clone() => (Annotation)base.Clone();
     }
 
-    public enum AnnotationVisibility { None, SchemaRowset }
 
     public sealed class AnnotationCollection : ModelComponentCollection<Annotation>
     {
@@ -207,7 +202,6 @@ namespace Microsoft.AnalysisServices
         public Annotation Add(string name) => Add(new Annotation(name));
         public Annotation Add(string name, string value) => Add(new Annotation(name, value));
         public Annotation SetText(string name, string value) { var a = Find(name) ?? Add(name); a.Value = value; return a; }
-        public string GetText(string name) => Find(name)?.Value;
     }
 
     public class Translation : ModelComponent
@@ -237,7 +231,6 @@ namespace Microsoft.AnalysisServices
         public AttributeTranslation() { }
         public AttributeTranslation(int language) : base(language) { }
         public AttributeTranslation(int language, string caption) : base(language, caption) { }
-        public DataItem CaptionColumn { get; set; }
         public new AttributeTranslation Clone() => (AttributeTranslation)base.Clone();
     }
 

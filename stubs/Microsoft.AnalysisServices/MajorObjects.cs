@@ -10,8 +10,6 @@ namespace Microsoft.AnalysisServices
 {
     public abstract class MajorObject : NamedComponent
     {
-        public DateTime CreatedTimestamp { get; set; }
-        public DateTime LastSchemaUpdate { get; set; }
 
         public Core.Server ParentServer => Ancestor<Core.Server>();
         public Database ParentDatabase => this as Database ?? Ancestor<Database>();
@@ -22,7 +20,6 @@ namespace Microsoft.AnalysisServices
         public void Refresh() => Send("Refresh");
         public void Refresh(bool full) => Refresh();
         public void Drop() => Send("Drop");
-        public void Drop(DropOptions options) => Drop();
 
         /// <summary>Sends the object to the server it was read from or added to; one that is on no server cannot be sent.</summary>
         internal void Send(string action)
@@ -35,7 +32,6 @@ namespace Microsoft.AnalysisServices
     public abstract class ProcessableMajorObject : MajorObject
     {
         public AnalysisState State { get; set; } = AnalysisState.Unprocessed;
-        public DateTime LastProcessed { get; set; }
         public ProcessingMode ProcessingMode { get; set; }
 
         public void Process() => Process(ProcessType.ProcessDefault);
@@ -59,11 +55,9 @@ namespace Microsoft.AnalysisServices
         public DatabasePermissionCollection DatabasePermissions => databasePermissions ?? (databasePermissions = new DatabasePermissionCollection(this));
         public TranslationCollection Translations => translations ?? (translations = new TranslationCollection(this));
         public AnalysisState State { get; set; } = AnalysisState.Unprocessed;
-        public DateTime LastProcessed { get; set; }
         public int Language { get; set; }
         public string Collation { get; set; }
         public bool Visible { get; set; } = true;
-        public ImpersonationInfo DataSourceImpersonationInfo { get; set; }
 
         private CubeCollection cubes;
         private DimensionCollection dimensions;
@@ -106,9 +100,8 @@ namespace Microsoft.AnalysisServices
         public int Language { get; set; }
         public string Collation { get; set; }
         public bool Visible { get; set; } = true;
-        public string DefaultMeasure { get; set; }
-        public string StorageLocation { get; set; }
-        public MdxScript DefaultMdxScript => MdxScripts.Count > 0 ? MdxScripts[0] : null;
+        /// <summary>The measures of every measure group of the cube.</summary>
+        public IEnumerable<Measure> AllMeasures => MeasureGroups.SelectMany(g => g.Measures);
 
         /// <summary>Adds to this cube a measure group that reads its data from a measure group of another cube.</summary>
         public MeasureGroup LinkMeasureGroup(MeasureGroup source, string dataSourceId)
@@ -162,12 +155,8 @@ namespace Microsoft.AnalysisServices
         public DataSource DataSource => DataSourceView == null ? null : Parent?.DataSources.Find(DataSourceView.DataSourceID);
         public DimensionType Type { get; set; }
         public StorageMode StorageMode { get; set; }
-        public UnknownMemberBehavior UnknownMember { get; set; }
-        public string UnknownMemberName { get; set; }
-        public string AttributeAllMemberName { get; set; }
         public int Language { get; set; }
         public string Collation { get; set; }
-        public bool WriteEnabled { get; set; }
         public int StringStoresCompatibilityLevel { get; set; }
         public ProactiveCaching ProactiveCaching { get; set; }
 
@@ -199,10 +188,7 @@ namespace Microsoft.AnalysisServices
         public AggregationDesignCollection AggregationDesigns => aggregationDesigns ?? (aggregationDesigns = new AggregationDesignCollection(this));
         public TranslationCollection Translations => translations ?? (translations = new TranslationCollection(this));
         public StorageMode StorageMode { get; set; }
-        public MeasureGroupType Type { get; set; }
         public MeasureGroupBinding Source { get; set; }
-        public bool IgnoreUnrelatedDimensions { get; set; }
-        public string StorageLocation { get; set; }
 
         private MeasureCollection measures;
         private MeasureGroupDimensionCollection dimensions;
@@ -231,10 +217,6 @@ namespace Microsoft.AnalysisServices
         public StorageMode StorageMode { get; set; }
         public StorageMode CurrentStorageMode { get; set; }
         public DataSource DataSource => ParentDatabase?.DataSources.Find(Source is QueryBinding q ? q.DataSourceID : Source is DsvTableBinding t ? ParentDatabase.DataSourceViews.Find(t.DataSourceViewID)?.DataSourceID : null);
-        public string Slice { get; set; }
-        public string AggregationDesignID { get; set; }
-        public string StorageLocation { get; set; }
-        public long EstimatedRows { get; set; }
 
         public new Partition Clone() => (Partition)base.Clone();
     }
@@ -249,7 +231,6 @@ namespace Microsoft.AnalysisServices
     public class AggregationDesign : MajorObject
     {
         public new MeasureGroup Parent => parent as MeasureGroup;
-        public long EstimatedRows { get; set; }
     }
 
     public sealed class AggregationDesignCollection : ModelComponentCollection<AggregationDesign>
@@ -265,12 +246,9 @@ namespace Microsoft.AnalysisServices
         public DataSource(string name, string id) { Name = name; ID = id; }
         public new Database Parent => parent as Database;
         public string ConnectionString { get; set; }
-        public string ManagedProvider { get; set; }
         public ImpersonationInfo ImpersonationInfo { get; set; }
         public DataSourcePermissionCollection DataSourcePermissions => dataSourcePermissions ?? (dataSourcePermissions = new DataSourcePermissionCollection(this));
         public TimeSpan Timeout { get; set; }
-        public DataSourceIsolation Isolation { get; set; }
-        public int MaxActiveConnections { get; set; } = 10;
 
         private DataSourcePermissionCollection dataSourcePermissions;
 
@@ -333,7 +311,6 @@ namespace Microsoft.AnalysisServices
         public RoleMember() { }
         public RoleMember(string name) { Name = name; }
         public string Name { get; set; }
-        public string Sid { get; set; }
     }
 
     public sealed class RoleMemberCollection : List<RoleMember>
@@ -362,7 +339,6 @@ namespace Microsoft.AnalysisServices
     public class MiningModel : ProcessableMajorObject
     {
         public new MiningStructure Parent => parent as MiningStructure;
-        public string Algorithm { get; set; }
         public MiningModelPermissionCollection MiningModelPermissions => permissions ?? (permissions = new MiningModelPermissionCollection(this));
 
         private MiningModelPermissionCollection permissions;
@@ -382,7 +358,6 @@ namespace Microsoft.AnalysisServices
         public new Cube Parent => parent as Cube;
         public CommandCollection Commands => commands ?? (commands = new CommandCollection(this));
         public CalculationPropertyCollection CalculationProperties => calculationProperties ?? (calculationProperties = new CalculationPropertyCollection(this));
-        public bool DefaultScript { get; set; }
 
         private CommandCollection commands;
         private CalculationPropertyCollection calculationProperties;

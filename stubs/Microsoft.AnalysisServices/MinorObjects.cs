@@ -14,14 +14,10 @@ namespace Microsoft.AnalysisServices
         public string DimensionID { get; set; }
         public Dimension Dimension => Parent?.Parent?.Dimensions.Find(DimensionID);
         public CubeAttributeCollection Attributes => attributes ?? (attributes = new CubeAttributeCollection(this));
-        public CubeHierarchyCollection Hierarchies => hierarchies ?? (hierarchies = new CubeHierarchyCollection(this));
         public TranslationCollection Translations => translations ?? (translations = new TranslationCollection(this));
         public bool Visible { get; set; } = true;
-        public bool AllMemberAggregationUsage { get; set; }
-        public HierarchyUniqueNameStyle HierarchyUniqueNameStyle { get; set; }
 
         private CubeAttributeCollection attributes;
-        private CubeHierarchyCollection hierarchies;
         private TranslationCollection translations;
 
         public new CubeDimension Clone() => (CubeDimension)base.Clone();
@@ -40,7 +36,6 @@ namespace Microsoft.AnalysisServices
                 foreach (var attribute in dimension.Attributes) cubeDimension.Attributes.Add(attribute.ID);
             return cubeDimension;
         }
-        public CubeDimension FindByDimensionID(string dimensionId) => this.FirstOrDefault(d => d.DimensionID == dimensionId);
     }
 
     public class CubeAttribute : ModelComponent
@@ -50,10 +45,7 @@ namespace Microsoft.AnalysisServices
         public new CubeDimension Parent => parent as CubeDimension;
         public string AttributeID { get; set; }
         public DimensionAttribute Attribute => Parent?.Dimension?.Attributes.Find(AttributeID);
-        public bool AttributeHierarchyEnabled { get; set; } = true;
         public bool AttributeHierarchyVisible { get; set; } = true;
-        public OptimizationType AttributeHierarchyOptimizedState { get; set; }
-        public AggregationUsage AggregationUsage { get; set; }
     }
 
     public sealed class CubeAttributeCollection : ModelComponentCollection<CubeAttribute>
@@ -61,25 +53,6 @@ namespace Microsoft.AnalysisServices
         internal CubeAttributeCollection(object owner) : base(owner) { }
         protected override string IdOf(CubeAttribute item) => item.AttributeID;
         public CubeAttribute Add(string attributeId) => Add(new CubeAttribute(attributeId));
-    }
-
-    public class CubeHierarchy : ModelComponent
-    {
-        public CubeHierarchy() { }
-        public CubeHierarchy(string hierarchyId) { HierarchyID = hierarchyId; }
-        public new CubeDimension Parent => parent as CubeDimension;
-        public string HierarchyID { get; set; }
-        public Hierarchy Hierarchy => Parent?.Dimension?.Hierarchies.Find(HierarchyID);
-        public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
-        public OptimizationType OptimizedState { get; set; }
-    }
-
-    public sealed class CubeHierarchyCollection : ModelComponentCollection<CubeHierarchy>
-    {
-        internal CubeHierarchyCollection(object owner) : base(owner) { }
-        protected override string IdOf(CubeHierarchy item) => item.HierarchyID;
-        public CubeHierarchy Add(string hierarchyId) => Add(new CubeHierarchy(hierarchyId));
     }
 
     public abstract class MeasureGroupDimension : ModelComponent
@@ -99,19 +72,8 @@ namespace Microsoft.AnalysisServices
         public RegularMeasureGroupDimension() { }
         public RegularMeasureGroupDimension(string cubeDimensionId) : base(cubeDimensionId) { }
         public MeasureGroupAttributeCollection Attributes => attributes ?? (attributes = new MeasureGroupAttributeCollection(this));
-        public MeasureGroupAttribute GranularityAttribute => Attributes.FirstOrDefault(a => a.Type == MeasureGroupAttributeType.Granularity);
-        public MeasureGroupDimensionCardinality Cardinality { get; set; }
 
         private MeasureGroupAttributeCollection attributes;
-    }
-
-    public class ReferenceMeasureGroupDimension : RegularMeasureGroupDimension
-    {
-        public ReferenceMeasureGroupDimension() { }
-        public ReferenceMeasureGroupDimension(string cubeDimensionId) : base(cubeDimensionId) { }
-        public string IntermediateCubeDimensionID { get; set; }
-        public string IntermediateGranularityAttributeID { get; set; }
-        public ReferenceDimensionMaterialization Materialization { get; set; }
     }
 
     public class DegenerateMeasureGroupDimension : RegularMeasureGroupDimension
@@ -167,9 +129,7 @@ namespace Microsoft.AnalysisServices
         public DataItem Source { get; set; }
         public string FormatString { get; set; }
         public string DisplayFolder { get; set; }
-        public string MeasureExpression { get; set; }
         public bool Visible { get; set; } = true;
-        public MeasureDataType DataType { get; set; }
         public TranslationCollection Translations => translations ?? (translations = new TranslationCollection(this));
 
         private TranslationCollection translations;
@@ -192,19 +152,15 @@ namespace Microsoft.AnalysisServices
         public new Dimension Parent => parent as Dimension;
         public DataItemCollection KeyColumns => keyColumns ?? (keyColumns = new DataItemCollection(this));
         public DataItem NameColumn { get; set; }
-        public DataItem ValueColumn { get; set; }
         public AttributeUsage Usage { get; set; }
-        public AttributeType Type { get; set; }
         public OrderBy OrderBy { get; set; }
         public string OrderByAttributeID { get; set; }
-        public bool AttributeHierarchyEnabled { get; set; } = true;
         public bool AttributeHierarchyVisible { get; set; } = true;
-        public bool IsAggregatable { get; set; } = true;
         public string AttributeHierarchyDisplayFolder { get; set; }
         public string DefaultMember { get; set; }
         public AttributeTranslationCollection Translations => translations ?? (translations = new AttributeTranslationCollection(this));
+
         public AttributeRelationshipCollection AttributeRelationships => attributeRelationships ?? (attributeRelationships = new AttributeRelationshipCollection(this));
-        public long EstimatedCount { get; set; }
 
         private DataItemCollection keyColumns;
         private AttributeTranslationCollection translations;
@@ -227,10 +183,6 @@ namespace Microsoft.AnalysisServices
         public new DimensionAttribute Parent => parent as DimensionAttribute;
         public string AttributeID { get; set; }
         public DimensionAttribute Attribute => Parent?.Parent?.Attributes.Find(AttributeID);
-        public string Name { get; set; }
-        public RelationshipType RelationshipType { get; set; }
-        public Cardinality Cardinality { get; set; }
-        public bool Visible { get; set; } = true;
     }
 
     public sealed class AttributeRelationshipCollection : ModelComponentCollection<AttributeRelationship>
@@ -249,8 +201,6 @@ namespace Microsoft.AnalysisServices
         public LevelCollection Levels => levels ?? (levels = new LevelCollection(this));
         public TranslationCollection Translations => translations ?? (translations = new TranslationCollection(this));
         public string DisplayFolder { get; set; }
-        public string AllMemberName { get; set; }
-        public bool MemberNamesUnique { get; set; }
 
         private LevelCollection levels;
         private TranslationCollection translations;

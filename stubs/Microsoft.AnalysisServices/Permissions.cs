@@ -20,7 +20,6 @@ namespace Microsoft.AnalysisServices
         internal PermissionCollection(object owner) : base(owner) { }
         public T Add(string roleId) => Add(roleId, null, null);
         public T Add(string roleId, string name, string id) { var p = new T { RoleID = roleId }; return AddNew(p, name ?? roleId, id ?? GetNewID(roleId)); }
-        public T FindByRole(string roleId) => this.FirstOrDefault(p => p.RoleID == roleId);
         public bool CanAdd(T permission, out string error)
         {
             error = Contains(permission.ID) ? $"A permission with ID '{permission.ID}' already exists." : null;
@@ -68,8 +67,6 @@ namespace Microsoft.AnalysisServices
 
     public class MiningModelPermission : Permission
     {
-        public bool AllowBrowsing { get; set; }
-        public bool AllowDrillThrough { get; set; }
     }
 
     public sealed class MiningModelPermissionCollection : PermissionCollection<MiningModelPermission> { internal MiningModelPermissionCollection(object owner) : base(owner) { } }

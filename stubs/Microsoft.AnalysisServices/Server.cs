@@ -20,8 +20,6 @@ namespace Microsoft.AnalysisServices.Core
         public ServerLocation ServerLocation { get; private set; }
         public ServerPropertyCollection ServerProperties { get; } = new ServerPropertyCollection();
         public SessionTrace SessionTrace { get; } = new SessionTrace();
-        public bool CaptureXml { get; set; }
-        public StringCollection CaptureLog { get; } = new StringCollection();
 
         public void Connect(string connectionString) => Connect(connectionString, null);
 
@@ -44,10 +42,6 @@ namespace Microsoft.AnalysisServices.Core
         public void CancelSession() => NotConnected();
         public void CancelSession(string sessionId) => NotConnected();
         public XmlaResultCollection Execute(string command) { NotConnected(); return null; }
-        public XmlaResultCollection ExecuteCaptureLog(bool transactional, bool parallel) { NotConnected(); return null; }
-        public void BeginTransaction() => NotConnected();
-        public void CommitTransaction() => NotConnected();
-        public void RollbackTransaction() => NotConnected();
 
         /// <summary>Sends an object's definition or a processing request; it needs a connected server.</summary>
         internal void Send(MajorObject obj, string action) => NotConnected();
@@ -63,7 +57,6 @@ namespace Microsoft.AnalysisServices.Core
         public int CompatibilityLevel { get; set; }
         public StorageEngineUsed StorageEngineUsed { get; set; }
         public DateTime LastUpdate { get; set; }
-        public long EstimatedSize { get; set; }
         public void Dispose() { }
     }
 }
@@ -84,7 +77,6 @@ namespace Microsoft.AnalysisServices
         public ServerProperty(string name, string value) { Name = name; Value = value; }
         public string Name { get; set; }
         public string Value { get; set; }
-        public string DefaultValue { get; set; }
     }
 
     public sealed class ServerPropertyCollection : List<ServerProperty>
@@ -107,22 +99,6 @@ namespace Microsoft.AnalysisServices
         public ConnectionException(string message, Exception inner) : base(message, inner) { }
     }
 
-    public class OperationException : AmoException
-    {
-        public OperationException(XmlaResultCollection results) : base(string.Join(Environment.NewLine, results.SelectMany(r => r.Messages.Cast<XmlaMessage>()).Select(m => m.Description))) { Results = results; }
-        public XmlaResultCollection Results { get; }
-    }
-
-    public class OutOfSyncException : AmoException
-    {
-        public OutOfSyncException(string message) : base(message) { }
-    }
-
-    public class ResponseFormatException : AmoException
-    {
-        public ResponseFormatException(string message) : base(message) { }
-    }
-
     public abstract class XmlaMessage
     {
         public string Description { get; set; }
@@ -131,7 +107,6 @@ namespace Microsoft.AnalysisServices
     }
 
     public class XmlaError : XmlaMessage { }
-    public class XmlaWarning : XmlaMessage { }
 
     public sealed class XmlaMessageCollection : List<XmlaMessage> { }
 
@@ -167,21 +142,13 @@ namespace Microsoft.AnalysisServices
         public string ServerName { get; set; }
         public string ObjectName { get; set; }
         public string ObjectID { get; set; }
-        public string ObjectPath { get; set; }
         public TraceObjectType ObjectType { get; set; }
         public long Duration { get; set; }
-        public long CpuTime { get; set; }
-        public long IntegerData { get; set; }
-        public long ProgressTotal { get; set; }
         public string SessionID { get; set; }
         public DateTime StartTime { get; set; }
         public DateTime EndTime { get; set; }
-        public DateTime CurrentTime { get; set; }
-        public string Severity { get; set; }
         public string Success { get; set; }
         public string Error { get; set; }
-        public string NTUserName { get; set; }
-        public string this[TraceColumn column] => null;
     }
 
     public class TraceObjectType
@@ -192,5 +159,4 @@ namespace Microsoft.AnalysisServices
         public override string ToString() => Name;
     }
 
-    public enum TraceColumn { TextData, Duration, ObjectName }
 }

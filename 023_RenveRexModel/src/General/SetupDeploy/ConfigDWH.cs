@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace RenveRex.Model.General.SetupDeploy
 {
     /// <summary>
@@ -8,5 +10,11 @@ namespace RenveRex.Model.General.SetupDeploy
         public ConfigDWH()
         {
         }
+
+        /// <summary>
+        /// The schemas and the tables whose objects a redeployment keeps when Keep is set.
+        /// </summary>
+        public List<DBDWHSchemaTables> DBSchemas { get; set; } = new List<DBDWHSchemaTables>();
+        public List<DBDWHSchemaTables> DBTables { get; set; } = new List<DBDWHSchemaTables>();
     }
 }

@@ -262,8 +262,8 @@ namespace RenveRex.Model
         /// </summary>
         void CancelCurrentCommand();
         void DeployEditedDimension(object param);
-        bool DeployDataSource(DatabaseDataSource ds);
-        bool DeployCompany(Model.Company company);
+        Utility.ActionResultReporting.IActionResult DeployDataSource(Dynamics.AX.AXDataSource ds);
+        Utility.ActionResultReporting.IActionResult DeployCompany(Model.Company company);
 
         /// <summary>
         /// Do not use deployment from other services
@@ -320,7 +320,6 @@ namespace RenveRex.Model
         bool ProcessDwhCustomExecutionPlan(ProcessExecutionPlan processPlan, object param);
         bool ProcessDimensions(List<string> dimensions, object param);
         bool ProcessCubes(List<string> cubes, object param);
-        void ProcessAccountSchedules();
         void ProcessAnalysisDatabase(object param);
         void CancelCurrentCommand();
         bool Continue { get; set; }

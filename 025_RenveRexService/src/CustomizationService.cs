@@ -588,14 +588,30 @@ namespace RenveRex.Service
             Instance.TACImportUpdateTimestamps = sourcesInfo;
         }
 
-        public void ProcessStageTables(List<MergedTable> mtl, object param)
+        /// <summary>
+        /// Reads the source metadata when the warehouse holds too little of it (fewer than 100
+        /// rows in metadata.NAV, or no such table).
+        /// </summary>
+        public void CheckMetadata(object param)
+        {
+            int metadataCnt;
+            using (Model.Interface.IDataWarehouseConnector dwc = Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource))
+            {
+                dwc.OpenConnection(true, false);
+                metadataCnt = (int)dwc.ExecuteScalar("IF OBJECT_ID('metadata.NAV') IS NULL SELECT 0 ELSE SELECT COUNT(*) FROM metadata.NAV");
+                dwc.CloseConnection();
+            }
+            if (metadataCnt < 100)
+                DSMetaData(param);
+        }
+
+        public void ProcessStageTables(BI4CancellationToken param, List<MergedTable> mtl)
         {
             // A null or empty list does nothing and logs nothing.
             if (mtl == null || mtl.Count < 1)
                 return;
-            // Any param that is not a BI4CancellationToken falls back to a fresh token instead of
-            // a failed cast.
-            BI4CancellationToken cancellationToken = param == null || !(param is BI4CancellationToken) ? new BI4CancellationToken() : (BI4CancellationToken)param;
+            // A null token falls back to a fresh one.
+            BI4CancellationToken cancellationToken = param ?? new BI4CancellationToken();
             UpdateStage updateStage = new UpdateStage(Connector, App, Logger, ModuleRepository, true);
             ExecutionProcess = updateStage;
             Logger.LogInfo("INFO_52", "PROCESS TABLE" + (mtl.Count == 1 ? "" : "S") + "\n");

@@ -313,9 +313,9 @@ namespace RenveRex.Service
             deployStage.DeployCRMTable(table);
         }
 
-        public void DeployFramework(ILoggerService logger)
+        public void DeployFramework()
         {
-            deployStage.CreateAndInitFramework(logger);
+            deployStage.CreateAndInitFramework(Logger);
         }
 
         #endregion

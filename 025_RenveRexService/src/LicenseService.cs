@@ -127,6 +127,14 @@ namespace RenveRex.Service
             }
         }
 
+        /// <summary>
+        /// Downloads the licensed solution into the instance folder.
+        /// </summary>
+        public void DownloadSolution(Model.Enums.EDirectoryType dirtype)
+        {
+            new RenveRex.Licensing.LicenseHelper().DownloadSolution(Instance.InstancePath, Instance.LicenseKey, dirtype);
+        }
+
         public String ServerIDEncrypt { get; set; }
 
         /// <summary>

@@ -118,6 +118,11 @@ namespace Microsoft.AnalysisServices
         public OutOfSyncException(string message) : base(message) { }
     }
 
+    public class XmlSerializationException : AmoException
+    {
+        public XmlSerializationException(string message, Exception inner) : base(message, inner) { }
+    }
+
     public class ResponseFormatException : AmoException
     {
         public ResponseFormatException(string message) : base(message) { }

@@ -30,8 +30,15 @@ namespace Microsoft.AnalysisServices
         /// <summary>Reads a definition into the object given (its properties and children are replaced) and returns it.</summary>
         public static MajorObject Deserialize(XmlReader reader, MajorObject obj)
         {
-            reader.MoveToContent();
-            Read((XElement)XNode.ReadFrom(reader), obj);
+            try
+            {
+                reader.MoveToContent();
+                Read((XElement)XNode.ReadFrom(reader), obj);
+            }
+            catch (XmlException e)
+            {
+                throw new XmlSerializationException(e.Message, e);
+            }
             return obj;
         }
 

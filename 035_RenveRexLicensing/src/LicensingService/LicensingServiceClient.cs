@@ -4,7 +4,24 @@ namespace RenveRex.Licensing.LicensingService {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class LicensingServiceClient : System.ServiceModel.ClientBase<ILicensingService>, ILicensingService {
-        public LicensingServiceClient() {
+        /// <summary>
+        /// The licence service named by the program's settings: the configuration file the program
+        /// saves (ApplicationSettings), else the default in Properties.Settings.
+        /// </summary>
+        public LicensingServiceClient() : 
+                this(ServiceBinding(ServiceAddress()), new System.ServiceModel.EndpointAddress(ServiceAddress())) {
+        }
+
+        private static string ServiceAddress() {
+            RenveRex.Utility.ApplicationSettings settings = RenveRex.Utility.ApplicationSettings.Load();
+            return settings != null && !string.IsNullOrEmpty(settings.BI4LicenseService) ? settings.BI4LicenseService : RenveRex.Properties.Settings.Default.BI4LicenseService;
+        }
+
+        private static System.ServiceModel.BasicHttpBinding ServiceBinding(string address) {
+            System.ServiceModel.BasicHttpBinding binding = new System.ServiceModel.BasicHttpBinding(address.StartsWith("https", System.StringComparison.OrdinalIgnoreCase) ? System.ServiceModel.BasicHttpSecurityMode.Transport : System.ServiceModel.BasicHttpSecurityMode.None);
+            binding.MaxReceivedMessageSize = int.MaxValue;
+            binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
+            return binding;
         }
         
         public LicensingServiceClient(string endpointConfigurationName) : 

@@ -7,12 +7,12 @@ namespace RenveRex.Model.Interface.Services
     /// </summary>
     public interface IAgentJobService
     {
-        bool CreateAgentJob(string frequency);
+        bool CreateAgentJob(AgentjobFrequency frequency);
         bool CreateAgentJobforProcessFlow(AgentjobFrequency frequency);
         /// <summary>
         /// Must be called before creating a job, so that its name and start time are set.
         /// </summary>
-        void SetMainDataForAgentJob(string agentJobName, string datetime);
+        void SetMainDataForAgentJob(string agentJobName, string datetime, string processFlowName);
     }
 
 }

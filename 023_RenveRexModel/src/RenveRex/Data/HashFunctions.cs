@@ -30,7 +30,10 @@ namespace RenveRex.Data.Module
         // The names the NAV modules, the AX modules and the callers give these values.
         Nav = Navision, NAV = Navision, Standard = Navision, Core = Navision, Dynamics365 = Navision, Master = Navision, Main = Navision, None = Navision, Default = Navision, SolutionInstance = Navision, Customer = Navision, Singleton = Navision, OnlyOne = Navision, SINGLETON = Navision, Mono = Navision, FullInstance = Navision, Data = Navision, Cube = Navision,
         Ax = Axapta, AX = Axapta, SINGLE = Axapta, Instance = Axapta, StandardInstance = Axapta, Entity = Axapta, Multi = Axapta, AX2012 = Axapta, TransactionFact = Axapta, Multiple = Axapta, Tabular = Axapta, OriginalVersion = Axapta, Single = Axapta, ERPBuiltIn = Axapta, Dimension = Axapta,
-        Global = Common
+        Global = Common,
+        // The licence's kind (LicenseXml.Type).
+        Demo = System + 1,
+        Production
     }
 
     public enum ModuleScriptType

@@ -107,10 +107,11 @@ namespace RenveRex.Model
 
     public enum ProcessExecutionStage
     {
-        None,
-        Stage,
-        Dwh,
-        Analysis
+        NotStarted,
+        Staging,
+        Datawarehouse,
+        Analysis,
+        TabularProcessing
     }
 
     /// <summary>
@@ -317,7 +318,7 @@ namespace RenveRex.Model
         /// <summary>
         /// Runs a user-defined plan of warehouse steps instead of the default sequence.
         /// </summary>
-        bool ProcessDwhCustomExecutionPlan(ProcessExecutionPlan processPlan, object param);
+        bool ProcessDwhCustomExecutionPlan(ProcessExecutionPlan processPlan, object param, bool processIncremental = false);
         bool ProcessDimensions(List<string> dimensions, object param);
         bool ProcessCubes(List<string> cubes, object param);
         void ProcessAnalysisDatabase(object param);

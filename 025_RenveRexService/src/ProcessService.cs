@@ -26,6 +26,7 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows;
 using TB = RenveRex.Common.TableBuilder;
+using RolesAndPermissionsAutomation = RenveRex.Model.RolesAndPermissionsAutomation;
 
 
 namespace RenveRex.Service
@@ -571,6 +572,71 @@ namespace RenveRex.Service
                 connection.OpenConnection(true, false);
                 connection.ExecuteSqlScript(DatabaseSqlScripts.UpdateIncrementalProperty((isIncremental?"1":"0")), false);
             }
+        }
+
+        /// <summary>
+        /// Rebuilds the tabular model's bi4app roles from the reporting security the warehouse
+        /// holds (stage.BI4REPORTINGSECURITY: one row per member, permission and detail) and the
+        /// data source's user groups. False when the warehouse holds no reporting security.
+        /// </summary>
+        public bool RebuildTabularRolesAndPermissions()
+        {
+            List<string[]> records, groupMembers;
+            using (var connection = this.Connector.GetDataWarehouseConnector(this.Instance.WarehouseDataSource))
+            {
+                connection.OpenConnection(true, false);
+                records = connection.GetBI4RolesAndPermissionsAutomationRecords();
+                groupMembers = connection.GetBI4RolesAndPermissionsUserGroupMembers() ?? new List<string[]>();
+            }
+            if (records == null)
+                return false;
+
+            // Columns: MemberType, MemberName, PermissionBase, Permissionfilter, PermissionDetails,
+            // StartDate, EndDate, Deny, Authentication.
+            var appRoles = new List<RolesAndPermissionsAutomation.BI4AppRoleBase>();
+            foreach (var member in records.GroupBy(r => new { Type = r[0], Name = r[1] }))
+            {
+                RolesAndPermissionsAutomation.BI4AppRoleMemberType memberType;
+                Enum.TryParse(member.Key.Type, true, out memberType);
+                RolesAndPermissionsAutomation.BI4AppRoleBase role;
+                if (memberType == RolesAndPermissionsAutomation.BI4AppRoleMemberType.UserGroup)
+                    role = new RolesAndPermissionsAutomation.BI4AppUserGroupRole { MembersNames = groupMembers.Where(g => g[0] == member.Key.Name).Select(g => g[1]).ToList() };
+                else
+                    role = new RolesAndPermissionsAutomation.BI4AppUserRole { MemberName = member.Key.Name };
+                role.Name = member.Key.Name;
+                RolesAndPermissionsAutomation.AuthenticationType authType;
+                Enum.TryParse(member.First()[8], true, out authType);
+                role.AuthType = authType;
+
+                foreach (var permission in member.GroupBy(r => new { Base = r[2], Filter = r[3] }))
+                {
+                    RolesAndPermissionsAutomation.BI4AppRoleTargetType targetType;
+                    if (!Enum.TryParse(permission.Key.Base, true, out targetType))
+                        continue;
+                    var appPermission = new RolesAndPermissionsAutomation.BI4AppPermission { TargetType = targetType, TargetObjectArea = permission.Key.Filter };
+                    foreach (var r in permission)
+                    {
+                        DateTime date;
+                        appPermission.PermissionDetails.Add(new RolesAndPermissionsAutomation.BI4AppPermissionDetails
+                        {
+                            DetailedInfo = r[4],
+                            StartDate = DateTime.TryParse(r[5], out date) ? date : (DateTime?)null,
+                            EndDate = DateTime.TryParse(r[6], out date) ? date : (DateTime?)null,
+                            Deny = r[7] == "1" || r[7].Equals("True", StringComparison.OrdinalIgnoreCase)
+                        });
+                    }
+                    role.Permissions.Add(appPermission);
+                }
+                appRoles.Add(role);
+            }
+
+            using (var analysisConnector = this.Connector.GetAnalysisDatabaseConnector(this.Instance))
+            {
+                if (!analysisConnector.ConnectToDatabase(""))
+                    return false;
+                ((ITabularDatabaseConnector)analysisConnector).RebuildBI4RolesAndPermissions(appRoles);
+            }
+            return true;
         }
 
         /// <summary>

@@ -181,7 +181,7 @@ namespace RenveRex.ViewModel
 
                 //upload file to each cloud source to data lake
                 foreach (DatabaseDataSource ds in Instance.DataSources.Where(x => x.IsCloudSource)) {
-                    DbScripts.UploadProcessTypeToBlob(ds, Instance, Instance.WarehouseDataSource.GetConnectionString(true, false), Logger);
+                    DbScripts.UploadProcessTypeToBlob(ds, Instance, Instance.WarehouseDataSource.GetConnectionString(true, false), ds.CloudDataSourceID);
                 }
                 // The log entry is written only when the resulting type is Full. Setting this
                 // property to false therefore logs nothing here.
@@ -209,7 +209,7 @@ namespace RenveRex.ViewModel
 
                 //upload file to each cloud source to datalake
                 foreach (DatabaseDataSource ds in Instance.DataSources.Where(x => x.IsCloudSource)) {
-                    DbScripts.UploadProcessTypeToBlob(ds, Instance, Instance.WarehouseDataSource.GetConnectionString(true, false), Logger);
+                    DbScripts.UploadProcessTypeToBlob(ds, Instance, Instance.WarehouseDataSource.GetConnectionString(true, false), ds.CloudDataSourceID);
                 }
                 // This logs only when the resulting type is Incremental, the mirror image of the
                 // check in InstanceCloudProcessTypeFull.
@@ -242,7 +242,7 @@ namespace RenveRex.ViewModel
             {
                 foreach (DatabaseDataSource ds in Instance.DataSources.Where(x => x.IsCloudSource))
                 {
-                    await DbScripts.StartInitialInstall(ds, Logger);
+                    await DbScripts.StartInitialInstall(ds.ADF, ds.CloudDataSourceID);
                 }
 
                 // In robotic mode the instance is always saved and reopened without a prompt.
@@ -315,7 +315,7 @@ namespace RenveRex.ViewModel
                     // of the delete.
                     dataListOld = DbScripts.GetTACSql(sqlConnectionString, ds.CloudDataSourceID);
 
-                    DbScripts.DeleteRecords(ds);
+                    DbScripts.DeleteRecords(ds.ADF.ADFAccountName, ds.ADF.ADFBlobKey, ds.ADF.ADFContainerName, ds.CloudDataSourceID);
 
                     // All external tables are created before any incremental external table. Each
                     // table runs in parallel within its own pass. With an empty dictionary both
@@ -338,7 +338,7 @@ namespace RenveRex.ViewModel
                     // uploaded for this source. A failure here also goes through the wrapping
                     // catch.
                     Instance.CloudProcessType = CloudProcessType.Full;
-                    DbScripts.UploadProcessTypeToBlob(ds, Instance, sqlConnectionString, Logger);
+                    DbScripts.UploadProcessTypeToBlob(ds, Instance, sqlConnectionString, ds.CloudDataSourceID);
                 }
                 catch (Exception ex) {
                     throw new BI4Exception("ERROR_CLOUD_2", ex.Message, ex);
@@ -397,8 +397,7 @@ namespace RenveRex.ViewModel
             foreach (DatabaseDataSource ds in Instance.DataSources.Where(x => x.IsCloudSource)) {
                 DbScripts.DeployToDataLake(
                     this.Instance,
-                    ds,
-                    Logger
+                    ds
                     );
             }            
         }
@@ -454,7 +453,7 @@ namespace RenveRex.ViewModel
                             "truncate table setup.DataSourceUserGroups;\n" +
                             "truncate table setup.DataSourceUserGroupMembers;\n";
 
-                    DbScripts.ExecuteNonQueryWrapper(connectionString, CommandType.Text, sqlTruncateCommand);
+                    DbScripts.ExecuteNonQueryWrapper(connectionString, ds.IntegerID, sqlTruncateCommand);
 
                     try
                     {
@@ -496,9 +495,9 @@ namespace RenveRex.ViewModel
                         // This is set but never read in the shown code.
                         isPermissionReadFromBC = true;
 
-                        DbScripts.InsertUserToSql(usersList, connectionString, CommandType.Text);
-                        DbScripts.InsertUserGroupsToSql(bcPermissions.BCUserGroupsList, connectionString, CommandType.Text);
-                        DbScripts.InsertCloudUserGroupMembersToSql(bcPermissions.BCUserGroupMembersList, connectionString, CommandType.Text);
+                        DbScripts.InsertUserToSql(usersList, connectionString, ds.IntegerID);
+                        DbScripts.InsertUserGroupsToSql(bcPermissions.BCUserGroupsList, connectionString, ds.IntegerID);
+                        DbScripts.InsertCloudUserGroupMembersToSql(bcPermissions.BCUserGroupMembersList, connectionString, ds.IntegerID);
 
                         // On premise, success is reported only when BI4REPORTINGSECURITY exists.
                         // Without that table, the user and group data is still written, but the
@@ -515,9 +514,9 @@ namespace RenveRex.ViewModel
                             }
 
                             sqlTruncateCommand = "truncate table stage.BI4REPORTINGSECURITY;\n";
-                            DbScripts.ExecuteNonQueryWrapper(connectionString, CommandType.Text, sqlTruncateCommand);
+                            DbScripts.ExecuteNonQueryWrapper(connectionString, ds.IntegerID, sqlTruncateCommand);
 
-                            DbScripts.InsertBI4REPORTINGSECURITYToSql(bi4reportingsecurityData, connectionString, CommandType.Text);
+                            DbScripts.InsertBI4REPORTINGSECURITYToSql(bi4reportingsecurityData, connectionString, ds.IntegerID);
                             isGetPermSuccessful = true;
                         }
                         else
@@ -600,10 +599,10 @@ namespace RenveRex.ViewModel
                             "truncate table setup.DataSourceUserGroups;\n" +
                             "truncate table setup.DataSourceUserGroupMembers;\n";
 
-                        DbScripts.ExecuteNonQueryWrapper(connectionString, CommandType.Text, sqlTruncateCommand);
+                        DbScripts.ExecuteNonQueryWrapper(connectionString, ds.IntegerID, sqlTruncateCommand);
 
-                        DbScripts.InsertUserGroupsToSql(bcPermissions.BCUserGroupsList, connectionString, CommandType.Text);
-                        DbScripts.InsertCloudUserGroupMembersToSql(bcPermissions.BCUserGroupMembersList, connectionString, CommandType.Text);
+                        DbScripts.InsertUserGroupsToSql(bcPermissions.BCUserGroupsList, connectionString, ds.IntegerID);
+                        DbScripts.InsertCloudUserGroupMembersToSql(bcPermissions.BCUserGroupMembersList, connectionString, ds.IntegerID);
 
                         if (DbScripts.ExistsTableBI4REPORTINGSECURITY(connectionString))
                         {
@@ -615,9 +614,9 @@ namespace RenveRex.ViewModel
                             }
 
                             sqlTruncateCommand = "truncate table stage.BI4REPORTINGSECURITY;\n";
-                            DbScripts.ExecuteNonQueryWrapper(connectionString, CommandType.Text, sqlTruncateCommand);
+                            DbScripts.ExecuteNonQueryWrapper(connectionString, ds.IntegerID, sqlTruncateCommand);
 
-                            DbScripts.InsertBI4REPORTINGSECURITYToSql(bi4reportingsecurityData, connectionString, CommandType.Text);
+                            DbScripts.InsertBI4REPORTINGSECURITYToSql(bi4reportingsecurityData, connectionString, ds.IntegerID);
                         }
                         else
                         {

@@ -99,6 +99,11 @@ namespace Microsoft.AnalysisServices
         public ConnectionException(string message, Exception inner) : base(message, inner) { }
     }
 
+    public class XmlSerializationException : AmoException
+    {
+        public XmlSerializationException(string message, Exception inner) : base(message, inner) { }
+    }
+
     public abstract class XmlaMessage
     {
         public string Description { get; set; }

@@ -1,8 +1,5 @@
-using RenveRex.Common.Controls.Views;
 using RenveRex.Model.Enums;
 using RenveRex.Utility;
-using BI4Languages;
-using BI4Languages.Enums;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;

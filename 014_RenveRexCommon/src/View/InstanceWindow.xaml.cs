@@ -100,7 +100,7 @@ namespace RenveRex.Common.View
             // An empty path means the dialog was cancelled, so the existing text is kept.
             if (path != string.Empty)
             {
-                ((Controls.BrowserTextBox)sender).Text = path;
+                ((Common.Controls.BrowserTextBox)sender).Text = path;
             }
         }
 
@@ -109,7 +109,7 @@ namespace RenveRex.Common.View
             string path = WindowSelectedPath();
             if (path != string.Empty)
             {
-                ((Controls.BrowserTextBox)sender).Text = path;
+                ((Common.Controls.BrowserTextBox)sender).Text = path;
             }
 
         }

@@ -1,0 +1,11 @@
+using RenveRex.Model.UI;
+
+namespace RenveRex.Model.Interface.Wizard
+{
+    /// <summary>
+    /// A page of the Power BI datamart wizard; the wizard imports every export of this type.
+    /// </summary>
+    public interface IPbiDatamartWizardView : IWizardView
+    {
+    }
+}

@@ -11,10 +11,7 @@ using RenveRex.Common;
 using RenveRex.Model;
 using RenveRex.Model.General.DevelopmentWizard;
 using RenveRex.Model.Modules.DeploymentFlow;
-using RenveRex.Model.Modules.ModuleDevelopment;
-using RenveRex.Model.Modules.ModuleTemplate;
 using RenveRex.Model.Modules.ProcessFlow;
-using RenveRex.Utility.Managers;
 using RenveRex.Model.SqlObjects;
 using RenveRex.Utility.LoggerService;
 

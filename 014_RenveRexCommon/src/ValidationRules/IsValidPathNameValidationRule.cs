@@ -16,7 +16,7 @@ namespace RenveRex.Common.ValidationRules
                 {
                     string text = (string)value;
                     // Which paths are valid is decided by the IsValidPathName extension.
-                    if (!text.IsValidPathName())
+                    if (!StringExtension.IsValidPathName(text))
                         return new ValidationResult(false, Message);
 
                     return new ValidationResult(true, null);

@@ -1,5 +1,4 @@
 using RenveRex.Common.Controls;
-using RenveRex.Common.Services;
 using RenveRex.Common.ViewModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -6,7 +6,6 @@ using System.ComponentModel.Composition;
 using RenveRex.Common.ViewModel.DevelopmentWizard;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Data.Module;
-using RenveRex.Data.Module.EvolveModule;
 using RenveRex.Utility.Helpers;
 
 namespace RenveRex.Common.View

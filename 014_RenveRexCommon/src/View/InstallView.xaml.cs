@@ -1,6 +1,4 @@
 using RenveRex.BI4Installation;
-using RenveRex.BI4Installation.Models;
-using RenveRex.BI4Installation.PostInstallationSettings;
 using RenveRex.Common.ViewModel;
 using RenveRex.Interface;
 using RenveRex.Model;

@@ -1,8 +1,6 @@
 using RenveRex.Common.ViewModel;
 using RenveRex.Model.Entities;
 using RenveRex.Model.Interface;
-using RenveRex.Model.Interface.Gateways;
-using RenveRex.Model.StaticClasses;
 using RenveRex.Utility;
 using RenveRex.Utility.Helpers;
 using System.Data.SqlClient;

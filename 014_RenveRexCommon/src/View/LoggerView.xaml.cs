@@ -8,7 +8,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using RenveRex.Common.ViewModel;
 using RenveRex.Model;
-using RenveRex.Utility.Logger;
 using System.Windows.Media.Effects;
 
 namespace RenveRex.Common.View

@@ -1,8 +1,4 @@
-using RenveRex.Common.Utils;
 using RenveRex.Data.Module;
-using RenveRex.Model.EventAggregator;
-using RenveRex.Model.Interface.MEF;
-using RenveRex.Model.Logger;
 using System.ComponentModel.Composition;
 
 namespace RenveRex.Common.View

@@ -10,7 +10,6 @@ using RenveRex.Mef;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Common.View.Controls;
 using RenveRex.Common.View.ModalView;
-using RenveRex.Common.Service;
 
 namespace RenveRex.Common.View
 {

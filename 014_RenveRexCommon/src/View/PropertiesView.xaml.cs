@@ -1,4 +1,5 @@
 using RenveRex.Common.Controls.TreeListView.Tree;
+using RenveRex.Common.ViewModel;
 using System.Windows.Controls;
 
 namespace RenveRex.Common.View
@@ -13,6 +14,16 @@ namespace RenveRex.Common.View
         {
             // Until this runs, _tree and tab1 to tab13 are null.
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// The menu entry picked in the tree chooses the settings page shown.
+        /// </summary>
+        private void Tree_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            PropertiesViewModel viewModel = DataContext as PropertiesViewModel;
+            if (viewModel != null)
+                viewModel.SelectionChanged(_tree.SelectedItem);
         }
     }
 }

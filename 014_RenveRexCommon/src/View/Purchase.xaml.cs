@@ -1,4 +1,3 @@
-using RenveRex.Common.Services;
 using RenveRex.Common.ViewModel;
 using RenveRex.Model.Entities;
 using System.Windows;

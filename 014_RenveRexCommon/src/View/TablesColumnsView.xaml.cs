@@ -1,11 +1,7 @@
-using RenveRex.Common.Events;
 using RenveRex.Common.ViewModel;
 using RenveRex.Interface;
 using RenveRex.Model;
 using RenveRex.Model.Entities;
-using RenveRex.Model.Entities.Datasources;
-using RenveRex.Model.Interface.Gateways;
-using RenveRex.Model.StaticClasses;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

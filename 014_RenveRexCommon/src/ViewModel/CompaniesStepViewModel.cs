@@ -8,8 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using RenveRex.Azure;
-using RenveRex.Common.ModuleManagementTool.Controls;
-using RenveRex.Common.Tasking;
 using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.Interface;
@@ -18,8 +16,6 @@ using RenveRex.Model.UI;
 using RenveRex.Model.UI.TreeView;
 using RenveRex.RoboticTests;
 using RenveRex.Utility;
-using EntityHelpers;
-using PresentationPlatform;
 using RenveRex.Common.Controls.TreeListView.Tree;
 using Action = System.Action;
 

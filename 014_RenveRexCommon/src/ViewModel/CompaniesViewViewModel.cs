@@ -8,13 +8,11 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using RenveRex.Common.Controls;
 using RenveRex.Common.HelpClasses;
-using RenveRex.Common.Views;
 using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.AX;
 using RenveRex.Model.UI;
 using RenveRex.Utility;
-using RenveRex.Utility.LanguageSupport;
 using RenveRex.Utility.LoggerService;
 
 namespace RenveRex.Common.ViewModel

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
-using RenveRex.Common.ViewModel.CommonWizard;
 
 namespace RenveRex.Common.View.CommonWizard
 {

@@ -1,7 +1,5 @@
 using RenveRex.Common.HelpClasses;
-using RenveRex.Common.Tool.PbiProcessFlow;
 using RenveRex.Common.ViewModel.PbiProcessFlow;
-using RenveRex.Model.General.Module.Common;
 using RenveRex.Model.General.PBI;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;

@@ -4,8 +4,6 @@ namespace RenveRex.Common.ViewModel.BaseClasses
     using AXServerConnector.Model.BusinessConnector;
     using AXServerConnector.Model.Services;
     using static RenveRex.ADF.Model.Helpers.DB.DbScripts;
-    using RenveRex.ADF.Model.Model.DataFactory;
-    using RenveRex.Common.Model;
     using RenveRex.Common.View.Controls;
     using RenveRex.Data;
     using RenveRex.Data.Common;

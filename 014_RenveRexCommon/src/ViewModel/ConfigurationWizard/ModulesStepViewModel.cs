@@ -3,7 +3,6 @@ using RenveRex.Data.Module;
 using RenveRex.Model;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface.Wizard;
-using RenveRex.Model.Services;
 using RenveRex.RoboticTests;
 using RenveRex.TaskNew;
 using RenveRex.Utility;

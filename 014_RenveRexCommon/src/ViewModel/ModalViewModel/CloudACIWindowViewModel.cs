@@ -3,7 +3,6 @@ using Azure.ResourceManager.ContainerInstance.Models;
 using RenveRex.Azure;
 using RenveRex.Model;
 using RenveRex.Model.General.Database;
-using RenveRex.Model.Service.DataMigration;
 using RenveRex.Utility;
 using Newtonsoft.Json;
 using System;

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using RenveRex.Model.UI.TreeView;
 
 namespace RenveRex.Common.Controls.TreeListView.Tree
@@ -30,6 +31,28 @@ namespace RenveRex.Common.Controls.TreeListView.Tree
         }
 
         public ObservableCollection<TreeNode> Rows { get { return rows; } }
+
+        /// <summary>
+        /// Rows are indented by their depth.
+        /// </summary>
+        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
+        {
+            base.PrepareContainerForItemOverride(element, item);
+            TreeNode node = item as TreeNode;
+            if (node != null)
+                ((ListViewItem)element).Padding = new Thickness(4 + 14 * node.Level, 1, 4, 1);
+        }
+
+        /// <summary>
+        /// A double click opens or closes the selected row.
+        /// </summary>
+        protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            TreeNode node = SelectedItem as TreeNode;
+            if (node != null && node.HasChildren)
+                node.IsExpanded = !node.IsExpanded;
+        }
 
         private void Rebuild()
         {

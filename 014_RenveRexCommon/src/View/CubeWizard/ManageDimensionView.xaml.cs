@@ -1,4 +1,3 @@
-using RenveRex.Common.Helper;
 using RenveRex.Common.ViewModel.CubeWizard;
 using RenveRex.Common.ViewModel.CubeWizard.Core;
 using RenveRex.Model.Interface.Wizard;

@@ -264,6 +264,37 @@ namespace RenveRex.Common.View.CubeWizard
         public void OnSelected()
         {
         }
+
+        #region[Extended measure]
+        /// <summary>
+        /// The extended measure handlers cast the view model to ManageMeasureViewModel and throw if
+        /// the DataContext is a different type.
+        /// </summary>
+        private void AddExtendedMeasure_Click(object sender, RoutedEventArgs e)
+        {
+            (this.ViewModel as ManageMeasureViewModel).AddExtendedMeasure();
+        }
+
+        private void DeleteExtendedMeasure_Click(object sender, RoutedEventArgs e)
+        {
+            (this.ViewModel as ManageMeasureViewModel).DeleteExtendedMeasure();
+        }
+
+        private void DuplicateMeasure_Click(object sender, RoutedEventArgs e)
+        {
+            (this.ViewModel as ManageMeasureViewModel).DuplicateMeasure();
+        }
+
+        private void DeleteDuplicateMeasure_Click(object sender, RoutedEventArgs e)
+        {
+            (this.ViewModel as ManageMeasureViewModel).DeleteDuplicateMeasure();
+        }
+
+        private void ExtendedMeasureTranslations_Click(object sender, RoutedEventArgs e)
+        {
+            (this.ViewModel as ManageMeasureViewModel).ShowTranslations();
+        }
+        #endregion
     }
     #endregion
 

@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using RenveRex.Common.ViewModel.DevelopmentWizard;
-using RenveRex.Data.BusinessEntity;
-using RenveRex.Common.DataAnnotations;
-using RenveRex.Data.Projects;
-using RenveRex.Data.SqlEntities;
 
 namespace RenveRex.Common.View.DevelopmentWizard
 {

@@ -1,16 +1,11 @@
 using RenveRex.Common.Controls.TreeListView.Tree;
 using RenveRex.Common.HelpClasses;
-using RenveRex.Common.Utils;
-using RenveRex.Common.View.Wizard;
 using RenveRex.Common.ViewModel.DevelopmentWizard;
-using RenveRex.Common.ViewModel.Schema;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;
 using RenveRex.Model.UI.TreeView;
-using RenveRex.Model.UI.Wizard;
 using RenveRex.Module.Classes;
-using RenveRex.Module.Classes.Tasking;
 using RenveRex.Utility;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using RenveRex.Model.RenveRex_UI;
 using RenveRex.Model.General.DevelopmentWizard;
 using RenveRex.Model.SqlObjects;
 using RenveRex.Utility;

@@ -1,12 +1,9 @@
-using RenveRex.Common.Utility;
 using RenveRex.Common.ViewModel.FwTablesWizard;
 using RenveRex.Model.Interface.Wizard;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
-using RenveRex.Data.Common.Field;
 using RenveRex.Data.Common;
-using RenveRex.Data.Common.FwTables;
 using System.Data.SqlClient;
 using RenveRex.Tasking;
 using RenveRex.Model.UI;

@@ -1,10 +1,6 @@
 using RenveRex.Common.ViewModel.PartitionsWizard;
-using RenveRex.Model.Database;
-using RenveRex.Model.Datamart;
 using RenveRex.Model.General;
-using RenveRex.Model.Independent;
 using RenveRex.Model.Interface.Wizard;
-using RenveRex.Model.Tabular;
 using RenveRex.Model.UI;
 using System.ComponentModel.Composition;
 using System.Windows;

@@ -1,4 +1,3 @@
-using RenveRex.Common.Utility;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using RenveRex.Common.Utility;
 using RenveRex.Common.ViewModel.VirtualCubeWizard;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,11 +1,9 @@
-using RenveRex.Common.Utility;
 using RenveRex.Model.Interface.Wizard;
 using System.ComponentModel.Composition;
 using System.Data.SqlClient;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.AnalysisServices.Tabular;
-using RenveRex.Model.Cube;
 using RenveRex.Common.ViewModel.VirtualCubeWizard;
 using RenveRex.Tasking;
 using RenveRex.Model.UI;

@@ -1,7 +1,6 @@
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
-using RenveRex.Model.Lib;
 
 namespace RenveRex.Common.ViewModel.CubeWizard
 {

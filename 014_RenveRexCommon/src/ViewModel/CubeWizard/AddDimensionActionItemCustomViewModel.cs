@@ -1,4 +1,3 @@
-using RenveRex.Common.Commands;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;

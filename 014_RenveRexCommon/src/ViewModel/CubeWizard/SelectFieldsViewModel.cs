@@ -1,11 +1,8 @@
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.ViewModel.CubeWizard.Core;
-using RenveRex.Common.ViewModel.Subscription;
-using RenveRex.Controls.BI4ControlSelector;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.Interface.Customization;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;
 using RenveRex.Utility;

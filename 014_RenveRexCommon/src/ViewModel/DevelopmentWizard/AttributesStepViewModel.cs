@@ -3,8 +3,6 @@ using RenveRex.Data.Module;
 using RenveRex.Localization;
 using RenveRex.Localization.NavisionTranslations;
 using RenveRex.Model;
-using RenveRex.Model.DevelopmentModule;
-using RenveRex.Model.DevelopmentWizard.Model.DevelopmentModuleWizard;
 using RenveRex.Model.General.AnalysisDatabase;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.SqlObjects;

@@ -89,6 +89,39 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 			Deploy();
 		}
 
+		/// <summary>
+		/// Deploys the edited dimension when AutoDeploy is set; DeployFinished then starts
+		/// processing when AutoProcess is set.
+		/// </summary>
+		private void Deploy()
+		{
+			IsExecuting = true;
+			CanGoNext = false;
+			OnTaskStarted(true);
+			if (!AutoDeploy)
+			{
+				DeployFinished(null);
+				return;
+			}
+			ExecutionString = "Deploying...";
+			_runner = new TaskRunner(null, DeployFinished, DeployCanceled, DeployException);
+			_runner.AddQueue(deploymentService.Value.DeployEditedDimension);
+			_runner.Run();
+		}
+
+		/// <summary>
+		/// Processes the dimension taken from the attributes step.
+		/// </summary>
+		private void Process()
+		{
+			IsExecuting = true;
+			ExecutionString = "Processing...";
+			string dimensionId = (anaylsisDimension as Microsoft.AnalysisServices.Dimension).ID;
+			_runner = new TaskRunner(null, OnProcessFinsihed, DeployCanceled, DeployException);
+			_runner.AddQueue(token => processService.Value.ProcessDimensions(new System.Collections.Generic.List<string> { dimensionId }, token));
+			_runner.Run();
+		}
+
 
 		/// <summary>
 		/// Completion callback for the deploy task. With AutoProcess set, success is not reported

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using RenveRex.Model;
-using RenveRex.Model.RenveRex_UI;
 using RenveRex.Model.General.DevelopmentWizard;
 
 using RenveRex.Model.General.SqlObjects;

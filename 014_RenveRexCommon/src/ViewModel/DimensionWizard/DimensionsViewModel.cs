@@ -11,7 +11,6 @@ using RenveRex.Utility.Exceptions;
 using RenveRex.Data;
 using RenveRex.Common.View.DimensionWizard;
 using RenveRex.Model.Enums;
-using RenveRex.Model.RenveRex_UI.Wizard;
 using RenveRex.Model.UI;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Common.ViewModel.DimensionWizard.Core;

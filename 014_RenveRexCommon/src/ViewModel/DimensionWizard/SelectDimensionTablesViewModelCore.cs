@@ -9,7 +9,6 @@ using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Metadata;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.Enums;
-using RenveRex.Model.Instance;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;

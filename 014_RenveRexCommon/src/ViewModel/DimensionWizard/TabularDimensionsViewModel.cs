@@ -1,12 +1,8 @@
 using RenveRex.Common.View.DimensionWizard;
 using RenveRex.Data;
 using RenveRex.Model;
-using RenveRex.Model.RenveRex_UI.Wizard;
-using RenveRex.Model.CubeDimRepository;
-using RenveRex.Model.CubeDimRepository.Tabular;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.CustomizationModuleRepository.Dynamics;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;

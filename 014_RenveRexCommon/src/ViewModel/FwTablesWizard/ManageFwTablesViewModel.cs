@@ -9,10 +9,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Collections.Generic;
-using RenveRex.Model.Common;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Utility.CustomMessageBox;
-using RenveRex.Common.View.FwTablesWizard.Other;
 using RenveRex.Common.ViewModel.BaseClasses;
 using RenveRex.Data;
 

@@ -12,7 +12,6 @@ using RenveRex.Common.ViewModel.CubeWizard;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Data;
 using RenveRex.Model;
-using RenveRex.Model.Core;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Framework;
@@ -21,7 +20,6 @@ using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;
-using RenveRex.Propagators.ADF.ErrorLog;
 using RenveRex.TaskNew;
 using RenveRex.Utility;
 

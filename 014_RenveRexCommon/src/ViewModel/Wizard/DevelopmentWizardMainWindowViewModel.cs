@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows;
-using RenveRex.Common.Global;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using RenveRex.Mef;

@@ -4,7 +4,6 @@ using RenveRex.Model.UI;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
-using RenveRex.Common.Interfaces;
 using RenveRex.Common.ViewModel.BaseClasses;
 using RenveRex.Common.ViewModel.PartitionsWizard;
 using RenveRex.Data;

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using RenveRex.Instances;
 using RenveRex.Model.Interface;
 using System.ComponentModel.Composition;
 using RenveRex.ADF.Model;

@@ -1,3 +1,4 @@
+using RenveRex.Common.HelpClasses;
 using RenveRex.Common.ViewModel.CubeWizard.Core;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Common.View.CubeWizard;
@@ -443,6 +444,30 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
 
         protected virtual void OnDeleteFactCommand(object factObject)
         { }
+
+        /// <summary>
+        /// Updates the given fact now (stage, warehouse and analysis as the update service is set);
+        /// the progress view's cancel button stops it.
+        /// </summary>
+        private void OnUpdateFactCommand(object factObject)
+        {
+            IMeasureGroupObject fact = factObject as IMeasureGroupObject;
+            if (fact == null)
+                return;
+
+            Parent.MeasureGroupObjectManaging = fact;
+            OnTaskStarted(false);
+            OnShowInfo(true, "Updating ...", $"Updating fact '{fact.BI4Name}'.");
+            Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
+            Parent.InfoPanel.Visibility = Visibility.Visible;
+            Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
+
+            UpdateFactsService.ClearObjectsToUpdate();
+            UpdateFactsService.AddFactToUpdate(fact);
+            Tasking = new TaskRunner(ProgressHelper.GetMainProgress(CancelUpdateFactCommand), UpdateFactFinished, UpdateFactCanceled, UpdateFactException);
+            Tasking.AddQueue(UpdateFactsService.ExecuteUpdateNow);
+            Tasking.Run(true);
+        }
 
         private void UpdateFactFinished(object t)
         {

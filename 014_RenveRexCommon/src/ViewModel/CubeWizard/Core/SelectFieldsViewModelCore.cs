@@ -6,7 +6,6 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core {
     using System.Windows.Data;
 
     using RenveRex.Utility;
-    using RenveRex.Common.Model;
     using RenveRex.Common.View.CubeWizard;
     using System.Collections.Generic;
     using RenveRex.Model.CustomizationModuleRepository;

@@ -1,6 +1,5 @@
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.View.CubeWizard.OtherWindows;
-using RenveRex.Common.ViewModel.CubeWizard.Other;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;

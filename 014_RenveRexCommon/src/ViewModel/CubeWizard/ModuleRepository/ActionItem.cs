@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using RenveRex.Model.CubeWizard;
 using System.ComponentModel;
 
 namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository

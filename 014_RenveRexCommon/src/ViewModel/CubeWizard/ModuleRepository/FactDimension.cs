@@ -1,4 +1,3 @@
-using RenveRex.Model.CubeWizard;
 
 namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
 {

@@ -1,7 +1,5 @@
 using RenveRex.Common.ViewModel.CubeWizard;
 using RenveRex.Common.ViewModel.CubeWizard.ModuleRepository;
-using RenveRex.Common.ViewModel.CubeWizard.ModuleTemplate;
-using RenveRex.Module.SDK;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

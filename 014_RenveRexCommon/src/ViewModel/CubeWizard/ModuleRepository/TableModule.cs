@@ -1,5 +1,3 @@
-using RenveRex.Model.DataBase.Cube;
-using RenveRex.Model.DataBase.Relational;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AnalysisServices;
 using System.Data.OleDb;
-using RenveRex.Model.DataBase.Relational;
 using RenveRex.Utility;
 
 namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository

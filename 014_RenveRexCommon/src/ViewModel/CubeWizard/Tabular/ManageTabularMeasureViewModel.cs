@@ -1,10 +1,9 @@
+using RenveRex.Common.HelpClasses;
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.ViewModel.CubeWizard.Core;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
-using RenveRex.Model.CustomizationRepository;
-using RenveRex.Model.CustomizationRepository.Validator;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;
@@ -321,6 +320,28 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Tabular
 
                 OnPropertyChanged("IsDaxMeasuresUpdateNowEnabled");
             }
+        }
+
+        /// <summary>
+        /// Sends the DAX measures checked for update now, of the selected measure group, to
+        /// Analysis Services; the progress view's cancel button stops it.
+        /// </summary>
+        private void OnUpdateDaxMeasuresCommand()
+        {
+            if (SelectedMeasureGroup == null || !MeasuresToUpdate.Any())
+                return;
+
+            OnTaskStarted(false);
+            OnShowInfo(true, "Updating ...", $"Updating DAX measures of '{SelectedMeasureGroup.BI4Name}'.");
+            Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
+            Parent.InfoPanel.Visibility = Visibility.Visible;
+            Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
+
+            UpdateMeasuresService.ClearObjectsToUpdate();
+            UpdateMeasuresService.AddObjectsToUpdate(SelectedMeasureGroup, MeasuresToUpdate.ToList());
+            Tasking = new TaskNew.TaskRunner(ProgressHelper.GetMainProgress(CancelUpdateNowCommand), UpdateNowFinished, UpdateNowCanceled, UpdateNowException);
+            Tasking.AddQueue(UpdateMeasuresService.ExecuteUpdateNow);
+            Tasking.Run(true);
         }
 
         // Update Analysis Services DAX Measures

@@ -3,7 +3,6 @@ using RenveRex.Common.ViewModel.CubeWizard.Core;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
-using RenveRex.Model.CustomizationRepository;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Wizard;

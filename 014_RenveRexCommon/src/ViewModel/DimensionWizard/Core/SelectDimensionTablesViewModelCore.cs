@@ -1,5 +1,4 @@
 using RenveRex.Common.View.DimensionWizard;
-using RenveRex.Common.ViewModel.CubeWizard.Other;
 using RenveRex.Common.ViewModel.DimensionWizard.Tabular;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Model;
@@ -7,7 +6,6 @@ using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface;
-using RenveRex.Model.Interface.BI4Objects;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;
 using RenveRex.RoboticTests;

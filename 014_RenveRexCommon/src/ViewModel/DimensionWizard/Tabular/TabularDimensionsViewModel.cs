@@ -3,7 +3,6 @@ using RenveRex.Common.ViewModel.DimensionWizard.Core;
 using RenveRex.Data;
 using RenveRex.Mef;
 using RenveRex.Model;
-using RenveRex.Model.RenveRex_UI.Wizard;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.Interface;
@@ -426,6 +425,27 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Tabular
             {
                 throw new WizardException("ERROR_W13", ioEx.Message4BI(), ioEx.InnerException, "TabularDimensionsViewModel.OnDeleteCalcGroup");
             }
+        }
+
+        /// <summary>
+        /// Runs the calculation group's TMSL command on Analysis Services.
+        /// </summary>
+        void OnExecContentCalcGroup(TabularDimCalcGroupObject tabularDimCalcGroupObject)
+        {
+            if (tabularDimCalcGroupObject == null)
+                return;
+
+            OnTaskStarted(false);
+            OnShowInfo(true, "Updating dimension calculation group ...", "The calculation group is being sent to Analysis Services.");
+            Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
+            Parent.InfoPanel.Visibility = Visibility.Visible;
+            Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
+
+            UpdateDimCalcGroupsService.ClearObjectsToUpdate();
+            UpdateDimCalcGroupsService.AddDimCalcGroupToUpdate(tabularDimCalcGroupObject);
+            Tasking = new TaskRunner(null, ExecContentCalcGroupFinished, null, ExecContentCalcGroupException);
+            Tasking.AddQueue(UpdateDimCalcGroupsService.ExecuteUpdateNow);
+            Tasking.Run(true);
         }
 
         void ExecContentCalcGroupFinished(object t)

@@ -1,5 +1,4 @@
 using RenveRex.Model.UI;
-using RenveRex.Model.UI.Wizard;
 using RenveRex.Common.ViewModel.Wizard;
 
 namespace RenveRex.Model.Interface.Wizard

@@ -1,6 +1,5 @@
 using RenveRex.Common.HelpClasses;
 using RenveRex.Model.UI;
-using RenveRex.Model.UI.Wizard;
 using RenveRex.Common.ViewModel.Wizard;
 
 namespace RenveRex.Model.Interface.Wizard

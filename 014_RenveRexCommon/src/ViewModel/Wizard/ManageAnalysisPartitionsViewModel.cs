@@ -1,0 +1,163 @@
+using RenveRex.Data;
+using RenveRex.Data.Wizard;
+using RenveRex.Model;
+using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.General.AnalysisDatabase.Partition;
+using RenveRex.Model.UI;
+using RenveRex.Utility;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+
+namespace RenveRex.Common.ViewModel.Wizard
+{
+    /// <summary>
+    /// Tab for the partitions of the multidimensional cubes that the SSIS process flow builds and
+    /// processes (Instance.BI4CubePartitions): the cubes not yet partitioned, the partitioned
+    /// cubes, their measure groups and the partitions of the selected measure group. Changes are
+    /// saved with the instance.
+    /// </summary>
+    [Export(typeof(ManageAnalysisPartitionsViewModel))]
+    [ViewExport(typeof(ManageAnalysisPartitionsViewModel))]
+    public class ManageAnalysisPartitionsViewModel : WorkspaceViewModel
+    {
+        private CubeObject _selectedAvailableCube;
+        private CustomAnalysisCubePartition _selectedCube;
+        private CustomAnalysisMeasureGroup _selectedMeasureGroup;
+        private CustomAnalysisPartition _selectedPartition;
+        private DelegateCommand _addCubeCommand;
+        private DelegateCommand _removeCubeCommand;
+        private DelegateCommand _addPartitionCommand;
+        private DelegateCommand _removePartitionCommand;
+
+        [Import(typeof(IWizardDataSources))]
+        private IWizardDataSources WizardDataSources { get; set; }
+
+        private RalreTo Instance => WizardDataSources?.Instance;
+
+        public ManageAnalysisPartitionsViewModel()
+        {
+            TabCaption = "Analysis Partitions";
+        }
+
+        public IEnumerable<CubeObject> AvailableCubes
+        {
+            get
+            {
+                var cubes = WizardDataSources?.DataSource?.AnalysisDatabaseObject?.CubeObjects;
+                return cubes == null || Instance == null ? null : cubes.Where(c => !Instance.BI4CubePartitions.Any(p => p.CubeId == c.ID)).ToList();
+            }
+        }
+
+        public List<CustomAnalysisCubePartition> Cubes => Instance?.BI4CubePartitions;
+
+        public List<CustomAnalysisMeasureGroup> MeasureGroups => SelectedCube?.MeasureGroups;
+
+        public List<CustomAnalysisPartition> Partitions => SelectedMeasureGroup?.Partitions;
+
+        public CubeObject SelectedAvailableCube
+        {
+            get { return _selectedAvailableCube; }
+            set { _selectedAvailableCube = value; OnPropertyChanged("SelectedAvailableCube"); }
+        }
+
+        public CustomAnalysisCubePartition SelectedCube
+        {
+            get { return _selectedCube; }
+            set
+            {
+                _selectedCube = value;
+                SelectedMeasureGroup = null;
+                OnPropertyChanged("SelectedCube");
+                OnPropertyChanged("MeasureGroups");
+            }
+        }
+
+        public CustomAnalysisMeasureGroup SelectedMeasureGroup
+        {
+            get { return _selectedMeasureGroup; }
+            set
+            {
+                _selectedMeasureGroup = value;
+                SelectedPartition = null;
+                OnPropertyChanged("SelectedMeasureGroup");
+                OnPropertyChanged("Partitions");
+            }
+        }
+
+        public CustomAnalysisPartition SelectedPartition
+        {
+            get { return _selectedPartition; }
+            set { _selectedPartition = value; OnPropertyChanged("SelectedPartition"); }
+        }
+
+        public DelegateCommand AddCubeCommand => _addCubeCommand ?? (_addCubeCommand = new DelegateCommand(OnAddCube));
+        public DelegateCommand RemoveCubeCommand => _removeCubeCommand ?? (_removeCubeCommand = new DelegateCommand(OnRemoveCube));
+        public DelegateCommand AddPartitionCommand => _addPartitionCommand ?? (_addPartitionCommand = new DelegateCommand(OnAddPartition));
+        public DelegateCommand RemovePartitionCommand => _removePartitionCommand ?? (_removePartitionCommand = new DelegateCommand(OnRemovePartition));
+
+        /// <summary>
+        /// The selected cube is partitioned per measure group, each starting with no partitions.
+        /// </summary>
+        private void OnAddCube()
+        {
+            if (SelectedAvailableCube == null || Instance == null)
+                return;
+
+            var cube = new CustomAnalysisCubePartition { CubeId = SelectedAvailableCube.ID, IsSelected = true };
+            cube.MeasureGroups.AddRange(SelectedAvailableCube.MeasureGroupObjects.Select(mg => new CustomAnalysisMeasureGroup { MGId = mg.ID, FactName = mg.BI4Name }));
+            Instance.BI4CubePartitions.Add(cube);
+            SelectedAvailableCube = null;
+            SelectedCube = cube;
+            Changed("AvailableCubes", "Cubes");
+        }
+
+        private void OnRemoveCube()
+        {
+            if (SelectedCube == null)
+                return;
+
+            Instance.BI4CubePartitions.Remove(SelectedCube);
+            SelectedCube = null;
+            Changed("AvailableCubes", "Cubes");
+        }
+
+        /// <summary>
+        /// A new partition takes the next order number and the measure group's fact and column.
+        /// </summary>
+        private void OnAddPartition()
+        {
+            if (SelectedMeasureGroup == null)
+                return;
+
+            int order = SelectedMeasureGroup.Partitions.Count + 1;
+            var partition = new CustomAnalysisPartition
+            {
+                OrderID = order,
+                PartitionID = $"{SelectedMeasureGroup.MGId}_{order}",
+                FactName = SelectedMeasureGroup.FactName,
+                ColumnName = SelectedMeasureGroup.ColumnName
+            };
+            SelectedMeasureGroup.Partitions.Add(partition);
+            SelectedPartition = partition;
+            Changed("Partitions");
+        }
+
+        private void OnRemovePartition()
+        {
+            if (SelectedMeasureGroup == null || SelectedPartition == null)
+                return;
+
+            SelectedMeasureGroup.Partitions.Remove(SelectedPartition);
+            SelectedPartition = null;
+            Changed("Partitions");
+        }
+
+        private void Changed(params string[] properties)
+        {
+            foreach (string property in properties)
+                OnPropertyChanged(property);
+            ChangeSaveState();
+        }
+    }
+}

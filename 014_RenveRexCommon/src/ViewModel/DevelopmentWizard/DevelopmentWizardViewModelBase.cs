@@ -3,6 +3,7 @@ using RenveRex.Common.ViewModel.ConfigurationWizard;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Utility.LoggerService;
 using System.ComponentModel.Composition;
+using System.Windows;
 namespace RenveRex.Common.ViewModel.DevelopmentWizard
 {
   /// <summary>
@@ -85,6 +86,19 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
       {
         canBeSkipped = value;
         this.OnPropertyChanged("CanBeSkipped");
+      }
+    }
+    Visibility wizardButtonsVisible = Visibility.Visible;
+    public Visibility WizardButtonsVisible
+    {
+      get
+      {
+        return wizardButtonsVisible;
+      }
+      set
+      {
+        wizardButtonsVisible = value;
+        this.OnPropertyChanged("WizardButtonsVisible");
       }
     }
     /// <summary>

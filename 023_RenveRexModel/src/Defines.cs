@@ -107,10 +107,11 @@ namespace RenveRex.Model
 
     public enum ProcessExecutionStage
     {
-        None,
-        Stage,
-        Dwh,
-        Analysis
+        NotStarted,
+        Staging,
+        Datawarehouse,
+        Analysis,
+        TabularProcessing
     }
 
     /// <summary>
@@ -262,8 +263,8 @@ namespace RenveRex.Model
         /// </summary>
         void CancelCurrentCommand();
         void DeployEditedDimension(object param);
-        bool DeployDataSource(DatabaseDataSource ds);
-        bool DeployCompany(Model.Company company);
+        Utility.ActionResultReporting.IActionResult DeployDataSource(Dynamics.AX.AXDataSource ds);
+        Utility.ActionResultReporting.IActionResult DeployCompany(Model.Company company);
 
         /// <summary>
         /// Do not use deployment from other services
@@ -317,10 +318,9 @@ namespace RenveRex.Model
         /// <summary>
         /// Runs a user-defined plan of warehouse steps instead of the default sequence.
         /// </summary>
-        bool ProcessDwhCustomExecutionPlan(ProcessExecutionPlan processPlan, object param);
+        bool ProcessDwhCustomExecutionPlan(ProcessExecutionPlan processPlan, object param, bool processIncremental = false);
         bool ProcessDimensions(List<string> dimensions, object param);
         bool ProcessCubes(List<string> cubes, object param);
-        void ProcessAccountSchedules();
         void ProcessAnalysisDatabase(object param);
         void CancelCurrentCommand();
         bool Continue { get; set; }

@@ -9,7 +9,6 @@ using RenveRex.Model.General;
 using RenveRex.Common.Controls;
 using RenveRex.ADF.Model.Helpers.DB;
 using RenveRex.Common.ViewModel.PbiDatamart;
-using Microsoft.Windows.Controls.Ribbon;
 using RenveRex.Common.HelpClasses;
 
 namespace RenveRex.Common.View.PbiDatamart

@@ -1,3 +1,4 @@
+using RenveRex.Module.Classes.Base;
 using RenveRex.Model.General.DataSource;
 using RenveRex.Model.General.PBI;
 using RenveRex.Model.Interface;

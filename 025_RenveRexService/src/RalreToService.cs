@@ -7,10 +7,8 @@ using RenveRex.Model.Nav;
 using RenveRex.SqlConnector.Database.Dynamics;
 using RenveRex.Utility;
 using RenveRex.Utility.Common;
-using RenveRex.Utility.Cryptography;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
-using RenveRex.Utility.Serialization;
 using System;
 using System.ComponentModel.Composition;
 using System.IO;
@@ -76,7 +74,7 @@ namespace RenveRex.Service
         {
             try
             {
-                RalreTo instance = ReadInstanceFile(fullInstanceName);
+                RalreTo instance = RalreTo.ReadFile(fullInstanceName);
                 instance.InstancePath = instancePath;
                 instance.AutoProcess = App.Instance != null && App.Instance.AutoProcess;
                 foreach (Company company in instance.Companies)
@@ -97,32 +95,13 @@ namespace RenveRex.Service
         }
 
         /// <summary>
-        /// Reads an instance file; a missing or unreadable file raises ERROR_186.
-        /// </summary>
-        public static RalreTo ReadInstanceFile(string fullInstanceName)
-        {
-            if (!File.Exists(fullInstanceName))
-                throw new InstanceServiceException("ERROR_186", "Can not open the instance from file system! Path: " + fullInstanceName, "RalreToService.OpenInstance");
-
-            string data = FileXmlSerializer.DecompressEncryptedData(fullInstanceName);
-            try
-            {
-                return StringXmlSerializer.DeserializeFromString<RalreTo>(FileCrypt.Decrypt(data));
-            }
-            catch (Exception ex)
-            {
-                throw new InstanceServiceException("ERROR_186", "Failed to open instance: '" + fullInstanceName + "'\n" + ex.Message, ex, "RalreToService.OpenInstance");
-            }
-        }
-
-        /// <summary>
         /// Writes the open instance to its file, compressed and encrypted.
         /// </summary>
         public bool SaveInstance()
         {
             if (Instance == null)
                 return false;
-            if (!WriteInstanceFile(Instance))
+            if (!Instance.WriteFile())
             {
                 Logger.LogError("ERROR_180", "Can not save the instance to file system! Path: " + Instance.InstanceFullName, "");
                 return false;
@@ -131,14 +110,6 @@ namespace RenveRex.Service
             return true;
         }
 
-        /// <summary>
-        /// Writes the instance to "name.bi4ax" in its folder: its XML, encrypted and compressed.
-        /// </summary>
-        public static bool WriteInstanceFile(RalreTo instance)
-        {
-            Directory.CreateDirectory(instance.InstancePath);
-            return FileXmlSerializer.CompressEncryptedData(instance.InstanceFullName, FileCrypt.Encrypt(StringXmlSerializer.SerializeToString(instance, null)));
-        }
 
         /// <summary>
         /// Deletes the open instance's folder and closes the instance; with showWarnin the user

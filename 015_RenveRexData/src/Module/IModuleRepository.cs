@@ -23,6 +23,7 @@ namespace RenveRex.Data.Module
         IEnumerable<MergedTable> GetAllDefaultSelectedTables();
         void RestoreAllModules(List<string> packages, List<InstanceModule> cubes, List<InstanceModule> dimensions);
         void ResetModules();
+        void SetModulesDataVersions(DataVersion dataVersion);
         void UpdateLicenseModulesProperties();
         IModuleCoreMetadata GetModuleMetaData(ModuleCore module);
     }

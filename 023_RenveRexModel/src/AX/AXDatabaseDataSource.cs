@@ -1,22 +1,13 @@
-using RenveRex.Model.Dynamics;
-using RenveRex.Model.Interface;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.Serialization;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 
 namespace RenveRex.Model.AX
 {
-
-    public class AXDatabaseException : DatabaseException
-    {
-        public AXDatabaseException(RalreTo instance, IDataWarehouseConnector dwhConnector)
-        : base(instance, dwhConnector) { }
-
-
-    }
 
     [XmlRoot("axDataSource")]
     public class AXDatabaseDataSource : DatabaseDataSource
@@ -39,6 +30,11 @@ namespace RenveRex.Model.AX
             this.UseAsianCharacters = ds.UseAsianCharacters;
             this.CodePage = ds.CodePage;
         }
+
+        /// <summary>
+        /// Language ids the AX database holds labels in, as the connector read them.
+        /// </summary>
+        public List<string> AllLanguageIDs { get; set; } = new List<string>();
 
         /// <summary>
         /// XmlSerializer needs a parameterless constructor, and Clone relies on it.

@@ -1,3 +1,4 @@
+using RenveRex.Utility;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -22,10 +23,15 @@ namespace RenveRex.Model
         {
         }
 
-        public Company(string name, System.Windows.Media.Color color)
+        /// <summary>
+        /// colour is the data source's System.Windows.Media.Color. Taken as object, because
+        /// XmlSerializer reads every constructor's parameters and WPF is absent where the model is
+        /// also used (Mono).
+        /// </summary>
+        public Company(string name, object color)
         {
             Name = name;
-            Color = color;
+            Color = (System.Windows.Media.Color)color;
         }
 
         #region Properties
@@ -77,7 +83,7 @@ namespace RenveRex.Model
         public ObservableCollection<CompanyObject> AllItemDimension { get; set; } = new ObservableCollection<CompanyObject>();
         public ObservableCollection<CompanyObject> SelectedItemDimensions { get; set; } = new ObservableCollection<CompanyObject>();
         public ObservableCollection<CompanyObject> AllCountries { get; set; } = new ObservableCollection<CompanyObject>();
-        public ObservableCollection<string> AllCurrencies { get; set; } = new ObservableCollection<string>();
+        public SafeObservable<string> AllCurrencies { get; set; } = new SafeObservable<string>();
 
         /// <summary>
         /// The dimension pre-selected in the view.
@@ -215,7 +221,7 @@ namespace RenveRex.Model
             clone.AllDimensions = new ObservableCollection<CompanyObject>(AllDimensions.Select(d => d.Clone(clone)));
             clone.AllItemDimension = new ObservableCollection<CompanyObject>(AllItemDimension.Select(d => d.Clone(clone)));
             clone.AllCountries = new ObservableCollection<CompanyObject>(AllCountries.Select(d => d.Clone(clone)));
-            clone.AllCurrencies = new ObservableCollection<string>(AllCurrencies);
+            clone.AllCurrencies = new SafeObservable<string>(AllCurrencies);
             return clone;
         }
 

@@ -40,20 +40,3 @@ namespace RenveRex.Data.Module
         }
     }
 }
-
-namespace RenveRex.Model
-{
-    /// <summary>
-    /// A cube or dimension module chosen for the instance, kept by name with its selection.
-    /// </summary>
-    public class InstanceModule
-    {
-        public string ModuleName { get; set; } = string.Empty;
-        public bool IsSelected { get; set; }
-
-        public override string ToString()
-        {
-            return ModuleName;
-        }
-    }
-}

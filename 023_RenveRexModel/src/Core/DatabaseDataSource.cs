@@ -2,7 +2,9 @@ using Microsoft.Data.SqlClient;
 using RenveRex.AccessToken;
 using RenveRex.Model.General.DataSource;
 using RenveRex.Model.General.Database;
+using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Utility;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Xml.Serialization;
@@ -13,7 +15,6 @@ namespace RenveRex.Model
     /// A SQL Server database the instance works with: a source (ERP) database, the warehouse, its
     /// snapshot or system copies. Stored in the instance file.
     /// </summary>
-    [XmlInclude(typeof(AX.AXDatabaseDataSource))]
     [XmlInclude(typeof(Nav.NavDatabaseDataSource))]
     [XmlInclude(typeof(Nav.NavDatabaseDataSourceTenat))]
     [XmlInclude(typeof(AnalysisServices.AnalysisDatabaseDataSourceBase))]
@@ -119,6 +120,15 @@ namespace RenveRex.Model
         public ObservableCollection<Company> Companies { get; set; } = new ObservableCollection<Company>();
 
         /// <summary>
+        /// The source's tables and those of its extensions, as the connector read them; they are
+        /// read again (or from the connector's cache) rather than kept in the instance file.
+        /// </summary>
+        [XmlIgnore]
+        public List<TableStructure> TableList { get; set; } = new List<TableStructure>();
+        [XmlIgnore]
+        public List<TableStructure> TableListExt { get; set; } = new List<TableStructure>();
+
+        /// <summary>
         /// Colour the views mark the source's objects with. Kept as its "#AARRGGBB" text, so that
         /// the model itself holds no WPF type.
         /// </summary>
@@ -134,7 +144,7 @@ namespace RenveRex.Model
         /// Token of an Azure AD sign-in, kept for the session only.
         /// </summary>
         [XmlIgnore]
-        public GetTokenResult AccessToken { get; set; } = new GetTokenResult();
+        public GetTokenResult AccessToken { get; set; } = new GetTokenResult(string.Empty, false, string.Empty);
 
         #endregion
 

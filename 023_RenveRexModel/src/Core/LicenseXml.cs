@@ -1,3 +1,4 @@
+using RenveRex.Data.Module;
 using RenveRex.Model.Licensing;
 using System.Collections.Generic;
 
@@ -49,14 +50,5 @@ namespace RenveRex.Model
         public string DataSourceLicenseKey { get; set; }
         public string DataSourceSize { get; set; }
         public string CompanyCount { get; set; }
-    }
-
-    /// <summary>
-    /// A licensed module and until when it may be used.
-    /// </summary>
-    public class LicenseModule
-    {
-        public string RenveRexModuleID { get; set; }
-        public string ExpirationDate { get; set; }
     }
 }

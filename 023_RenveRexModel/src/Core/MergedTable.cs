@@ -42,6 +42,25 @@ namespace RenveRex.Model
         public List<DataSourceReference> DataSourceReferences { get; set; } = new List<DataSourceReference>();
 
         /// <summary>
+        /// The merged table of a module's table, with its columns; a module's tables are selected.
+        /// </summary>
+        public static MergedTable GetMergedTableFromTableStructure(TableStructure table)
+        {
+            return new MergedTable(table.TableID)
+            {
+                TableNameStage = table.TableNameStage,
+                TableNameSql = table.TableNameSql,
+                TableModuleName = table.TableModuleName,
+                ParentTableID = table.ParentTableID,
+                ParentTableName = table.ParentTableName,
+                IsSelected = true,
+                PrimaryKeys = new List<string>(table.PrimaryKeys ?? new List<string>()),
+                StageIndex = new List<TableIndex>(table.StageIndex ?? new List<TableIndex>()),
+                MergedColumns = (table.Columns ?? new List<ColumnStructure>()).Select(MergedColumn.GetMergedColumnFromColumnStructure).ToList()
+            };
+        }
+
+        /// <summary>
         /// Adds a reference for each data source that has none yet, pointing at this table.
         /// </summary>
         public void CreateDataSourceReferencesInTable(IEnumerable<DatabaseDataSource> dataSources)
@@ -86,6 +105,19 @@ namespace RenveRex.Model
         public bool IsPartOfCustomPrimaryKey { get; set; }
         public bool IsPartOfIncrementalKey { get; set; }
         public List<DataSourceReference> DataSourceReferences { get; set; } = new List<DataSourceReference>();
+
+        public static MergedColumn GetMergedColumnFromColumnStructure(ColumnStructure column)
+        {
+            return new MergedColumn
+            {
+                ColumnID = column.ColumnID,
+                ColumnNameStage = column.ColumnNameStage,
+                ColumnNameSQL = column.ColumnNameSql,
+                Type = column.Type,
+                IsSelected = true,
+                IsPartOfPrimaryKey = column.IsPartOfPrimaryKey
+            };
+        }
 
         public MergedColumn Clone()
         {

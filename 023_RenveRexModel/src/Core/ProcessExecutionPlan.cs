@@ -1,4 +1,5 @@
 using RenveRex.Model.General.Instance;
+using RenveRex.Module.Classes.Base;
 using RenveRex.Module.Classes.ProcessFlow;
 using System;
 using System.Collections.Generic;
@@ -202,20 +203,6 @@ namespace RenveRex.Model
     }
 
     /// <summary>
-    /// A module kind in a process flow, run in OrderID order.
-    /// </summary>
-    public class ModuleTypeModel
-    {
-        public int OrderID { get; set; }
-        public string ModuleName { get; set; } = string.Empty;
-
-        public override string ToString()
-        {
-            return ModuleName;
-        }
-    }
-
-    /// <summary>
     /// One step of a process plan.
     /// </summary>
     public class ProcessExecutionStep : IExecutionStep
@@ -241,11 +228,11 @@ namespace RenveRex.Model
         public string[] DBTypes => Enum.GetNames(typeof(DBType));
 
         /// <summary>
-        /// Held as object, so that the model itself holds no WPF type.
+        /// Held as object and kept to the interface, so that the model itself holds no WPF type
+        /// and XmlSerializer does not reflect one.
         /// </summary>
         private object _foregroundColor;
-        [XmlIgnore]
-        public Brush ForegroundColor
+        Brush IExecutionStep.ForegroundColor
         {
             get { return (Brush)_foregroundColor; }
             set { _foregroundColor = value; }

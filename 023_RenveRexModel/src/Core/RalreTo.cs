@@ -6,6 +6,9 @@ using RenveRex.Model.General.Database;
 using RenveRex.Model.General.Instance;
 using RenveRex.Model.General.PBI;
 using RenveRex.Model.General.AnalysisDatabase.Partition;
+using RenveRex.Utility.Cryptography;
+using RenveRex.Utility.Exceptions;
+using RenveRex.Utility.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -130,11 +133,11 @@ namespace RenveRex.Model
         public DateConfig DateConfig { get; set; } = new DateConfig();
         public FiscalDate FiscalDates { get; set; }
 
-        public ProcessType ProcessType { get; set; } = ProcessType.Full;
+        public General.Instance.ProcessType ProcessType { get; set; } = General.Instance.ProcessType.Full;
         public CloudProcessType CloudProcessType { get; set; } = CloudProcessType.Full;
 
         [XmlIgnore]
-        public bool IsProcessTypeIncremental => ProcessType == ProcessType.Incremental;
+        public bool IsProcessTypeIncremental => ProcessType == General.Instance.ProcessType.Incremental;
 
         public int StartYear { get; set; } = DateTime.Now.Year - 2;
         public int NumberOfYears { get; set; } = 3;
@@ -292,24 +295,44 @@ namespace RenveRex.Model
         }
 
         /// <summary>
+        /// Reads an instance file; a missing or unreadable file raises ERROR_186.
+        /// </summary>
+        public static RalreTo ReadFile(string fullInstanceName)
+        {
+            if (!File.Exists(fullInstanceName))
+                throw new InstanceServiceException("ERROR_186", "Can not open the instance from file system! Path: " + fullInstanceName, "RalreTo.ReadFile");
+
+            string data = FileXmlSerializer.DecompressEncryptedData(fullInstanceName);
+            try
+            {
+                return StringXmlSerializer.DeserializeFromString<RalreTo>(FileCrypt.Decrypt(data));
+            }
+            catch (Exception ex)
+            {
+                throw new InstanceServiceException("ERROR_186", "Failed to open instance: '" + fullInstanceName + "'\n" + ex.Message, ex, "RalreTo.ReadFile");
+            }
+        }
+
+        /// <summary>
+        /// Writes the instance to "name.bi4ax" in its folder: its XML, encrypted and compressed.
+        /// </summary>
+        public bool WriteFile()
+        {
+            Directory.CreateDirectory(InstancePath);
+            return FileXmlSerializer.CompressEncryptedData(InstanceFullName, FileCrypt.Encrypt(StringXmlSerializer.SerializeToString(this, null)));
+        }
+
+        /// <summary>
         /// Copy of the instance through the file format, so that the copy shares no object with
         /// this one.
         /// </summary>
         public RalreTo Clone()
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(RalreTo));
-            using (StringWriter writer = new StringWriter())
-            {
-                serializer.Serialize(writer, this);
-                using (StringReader reader = new StringReader(writer.ToString()))
-                {
-                    RalreTo clone = (RalreTo)serializer.Deserialize(reader);
-                    clone.InstancePath = InstancePath;
-                    clone.AutoProcess = AutoProcess;
-                    clone.ActualDate = ActualDate;
-                    return clone;
-                }
-            }
+            RalreTo clone = StringXmlSerializer.DeserializeFromString<RalreTo>(StringXmlSerializer.SerializeToString(this, null));
+            clone.InstancePath = InstancePath;
+            clone.AutoProcess = AutoProcess;
+            clone.ActualDate = ActualDate;
+            return clone;
         }
 
         public override string ToString()

@@ -148,3 +148,15 @@ namespace RenveRex.Model.Dynamics
         }
     }
 }
+
+namespace RenveRex.Model.AX
+{
+    using RenveRex.Model.Dynamics;
+    using RenveRex.Model.Interface;
+
+    public class AXDatabaseException : DatabaseException
+    {
+        public AXDatabaseException(RalreTo instance, IDataWarehouseConnector dwhConnector)
+        : base(instance, dwhConnector) { }
+    }
+}

@@ -1,5 +1,6 @@
 namespace RenveRex.Model.General
 {
+    using RenveRex.Module.Classes.Base;
     using System.Collections.Generic;
 
     public class ModuleType

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using RenveRex.Core;
 using RenveRex.Interface;
 
 

@@ -3,16 +3,15 @@ using System.IO;
 using System.Linq;
 using RenveRex.Model;
 using RenveRex.Model.Nav;
-using RenveRex.Service;
 using RenveRex.Utility.Exceptions;
 using Xunit;
 
 namespace RenveRex.Tests.Model
 {
     /// <summary>
-    /// The instance file as the instance service writes and reads it. The service's instance
-    /// methods work on IGlobal, which no class can implement under Mono (it names WPF's Window),
-    /// so the tests go through its file functions.
+    /// The instance file as the instance service writes and reads it (RalreTo.WriteFile/ReadFile).
+    /// The service itself works on IGlobal, which no class can implement under Mono (it names
+    /// WPF's Window), so the tests go through the file functions it calls.
     /// </summary>
     public class InstanceFileTests : IDisposable
     {
@@ -40,8 +39,8 @@ namespace RenveRex.Tests.Model
             instance.DataSources.Add(Source("nav1", "CRONUS", "Cronus Ltd."));
             instance.DataSources.Add(Source("nav2", "CRONUS_BE", "Cronus BE"));
 
-            Assert.True(RalreToService.WriteInstanceFile(instance));
-            RalreTo reopened = RalreToService.ReadInstanceFile(Path.Combine(folder, "Demo.bi4ax"));
+            Assert.True(instance.WriteFile());
+            RalreTo reopened = RalreTo.ReadFile(Path.Combine(folder, "Demo.bi4ax"));
 
             Assert.IsType<BI4NavInstance>(reopened);
             Assert.Equal("DemoDW", reopened.WarehouseDataSource.DatabaseName);
@@ -55,12 +54,12 @@ namespace RenveRex.Tests.Model
         public void MissingOrDamagedInstanceFileRaisesOpenError()
         {
             string missing = Path.Combine(folder, "None.bi4ax");
-            Assert.Equal("ERROR_186", Assert.Throws<InstanceServiceException>(() => RalreToService.ReadInstanceFile(missing)).Code);
+            Assert.Equal("ERROR_186", Assert.Throws<InstanceServiceException>(() => RalreTo.ReadFile(missing)).Code);
 
             Directory.CreateDirectory(folder);
             string damaged = Path.Combine(folder, "Damaged.bi4ax");
             File.WriteAllText(damaged, "not an instance");
-            Assert.Equal("ERROR_186", Assert.Throws<InstanceServiceException>(() => RalreToService.ReadInstanceFile(damaged)).Code);
+            Assert.Equal("ERROR_186", Assert.Throws<InstanceServiceException>(() => RalreTo.ReadFile(damaged)).Code);
         }
     }
 }

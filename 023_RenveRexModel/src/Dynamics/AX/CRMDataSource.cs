@@ -1,10 +1,5 @@
 using AXServerConnector.Model;
 using AXServerConnector.Model.BusinessConnector;
-using AXServerConnector.ServiceContract.BusinessConnector.IntrinsicFunctions;
-using RenveRex.Model.Designer;
-using RenveRex.Model.ObjectChanges;
-using RenveRex.Model.ODataServices;
-using RenveRex.Model.ServiceReferences.Designer;
 using RenveRex.Utility;
 using Newtonsoft.Json;
 using System;

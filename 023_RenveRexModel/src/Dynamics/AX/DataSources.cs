@@ -4,7 +4,6 @@ using AXServerConnector.Model.FO;
 using AXServerConnector.Model.Services;
 using RenveRex.Model.AX;
 using RenveRex.Model.Enums;
-using RenveRex.Model.SQL;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.Serialization;
 using System.Xml.Serialization;

@@ -1,5 +1,4 @@
 using RenveRex.Model.General.DataSource;
-using RenveRex.SqlConnectionNs;
 using Microsoft.Data.SqlClient;
 using System.Data.Common;
 

@@ -1,3 +1,4 @@
+using RenveRex.Module.Classes.Base;
 using RenveRex.Module.Classes.ProcessFlow;
 
 namespace RenveRex.Model.General.SSIS

@@ -5,6 +5,7 @@ using RenveRex.Utility.Resource;
 using Microsoft.AnalysisServices;
 using Microsoft.AnalysisServices.Tabular;
 using Newtonsoft.Json;
+using JsonSerializer = Newtonsoft.Json.JsonSerializer;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -183,7 +184,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// lowercased source type instead of an empty string. Short nvarchar gets a space here:
         /// "nvarchar (3)".
         /// </summary>
-        public static string GetSqlDataTypeForDimAttribute(SourceColumn sourceColumn, string decimalPrecision)
+        public static string GetSqlDataTypeForDimAttribute(this SourceColumn sourceColumn, string decimalPrecision)
         {
             string columnType = ConvertToSqlDataType(sourceColumn.FieldType);
 
@@ -346,6 +347,21 @@ namespace RenveRex.Model.CustomizationModuleRepository
         }
 
         public static string GenerateNameForDimensionFromOptionField(StageColumnObject stageColumn)
+        {
+            return ClearInvalidSSASCharacters(stageColumn.Name.Trim());
+        }
+
+        /// <summary>
+        /// Dimension and cube dimension of an enum field are named after the enum, else after the
+        /// field.
+        /// </summary>
+        public static string GenerateNameForDimensionFromEnum(StageColumnObject stageColumn)
+        {
+            var enumName = (stageColumn.SourceColumn as SourceColumn)?.Enum?.Name;
+            return ClearInvalidSSASCharacters((enumName ?? stageColumn.Name).Trim());
+        }
+
+        public static string GenerateNameForCubeDimensionFromEnum(StageColumnObject stageColumn)
         {
             return ClearInvalidSSASCharacters(stageColumn.Name.Trim());
         }

@@ -1,8 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
+using AXServerConnector;
 using AXServerConnector.AX2009;
+using AXServerConnector.AX2012;
+using AXServerConnector.AX2012R2;
+using AXServerConnector.AX2012R3;
+using AXServerConnector.AX4;
 using AXServerConnector.AX7;
+using AXServerConnector.AXFO26;
+using AXServerConnector.Model;
 using AXServerConnector.Model.BusinessConnector;
+using AXServerConnector.Model.FO;
 using AXServerConnector.Model.Metadata;
 using AXServerConnector.Model.Services;
 using RenveRex.Utility.Exceptions;
@@ -14,6 +22,27 @@ namespace RenveRex.Tests.AX
 {
     public class AXConnectorTests
     {
+        [Fact]
+        public void FactoryPicksTheConnectorOfEachVersionAndIsExportedToMef()
+        {
+            var factory = new System.ComponentModel.Composition.Hosting.CompositionContainer(
+                new System.ComponentModel.Composition.Hosting.TypeCatalog(typeof(AXConnectorFactory))).GetExportedValue<IAXConnectorFactory>();
+            var services = new AXServicesConfig { Url = "net.tcp://localhost:8201/DynamicsAx/Services" };
+            var businessConnector = new AXBusinessConnectorConfig { Address = "localhost@2712" };
+
+            Assert.IsType<AX2009BusinessConnector>(factory.GetConnector(AXVersion.Legacy, businessConnector));
+            Assert.IsType<AX4BusinessConnector>(factory.GetConnector(AXVersion.AXOF, businessConnector));
+            Assert.IsType<AX2012ServiceConnector>(factory.GetConnector(AXVersion.CU9, services));
+            Assert.IsType<AX2012R2ServiceConnector>(factory.GetConnector(AXVersion.Oct2016, services));
+            Assert.IsType<AX2012R3ServiceConnector>(factory.GetConnector(AXVersion.Nov2017, services));
+            Assert.IsType<AXFO26StorageConnector>(factory.GetConnector(AXVersion.AXFO, new AXFOConfig()));
+            var ax7 = factory.GetConnector(AXVersion.New, services);
+            Assert.IsType<AX7ServiceConnector>(ax7);
+            Assert.Equal(AXVersion.AX7, ax7.Version);
+            Assert.Equal(EAXServicesConfigSecurityType.Certificate, services.AXSecurityType);
+            Assert.Null(factory.GetConnector(AXVersion.SQLServer, services));
+        }
+
         [Fact]
         public void ConfigWithoutServerOrUserIsRejected()
         {

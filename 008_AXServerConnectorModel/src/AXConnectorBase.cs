@@ -11,7 +11,7 @@ namespace AXServerConnector.Model
     /// Reads metadata (tables, fields, enums, labels, languages) and financial dimensions from an
     /// AX server. AXConnectorFactory creates the connector of each AX version.
     /// </summary>
-    public abstract partial class AXConnectorBase : IAXServerConnector
+    public abstract class AXConnectorBase : IAXServerConnector
     {
         protected AXConnectorConfig config;
         protected ILoggerService m_logger;
@@ -57,6 +57,14 @@ namespace AXServerConnector.Model
         public virtual IEnumerable<AXDimensionValue> GetDimensionValues(string companyName, string partitionKey, string dimensionName, int backingEntityType)
         {
             return null;
+        }
+
+        /// <summary>
+        /// Template of the translation options file for this server version, without tables.
+        /// </summary>
+        protected virtual RenveRex.Model.Modules.Translations.TranslationOptions CreateTranslationOptionsFile()
+        {
+            return new RenveRex.Model.Modules.Translations.TranslationOptions();
         }
 
         public virtual void Dispose()

@@ -1132,13 +1132,13 @@ $"   '{GetUsedStorage(adf)}',\n" +
             return returnValue;
         }
 
-        public static bool ExecuteNonQueryWrapper(string connectionString, int dsID, string command)
+        public static bool ExecuteNonQueryWrapper(string connectionString, CommandType commandType, string command)
         {
             try
             {
                 using (SqlConnection con = new SqlConnection(connectionString))
                 {
-                    using (SqlCommand cmd = new SqlCommand(command, con))
+                    using (SqlCommand cmd = new SqlCommand(command, con) { CommandType = commandType })
                     {
                         con.Open();
                         cmd.ExecuteNonQuery();

@@ -59,11 +59,11 @@ namespace RenveRex.SqlConnector
             // previous one, so callers must not keep using an earlier returned instance after a
             // new request.
             if (_analysisConnector != null) _analysisConnector.Disconnect();
-            // Any target mode other than the two cloud modes falls through to the on-premise
-            // AnalysisDatabaseConnector.
-            if (instance.InstanceTargetMode == InstanceTargetMode.PowerBiDataset)
+            // Tabular models go through TOM; any other target mode falls through to the
+            // multidimensional AnalysisDatabaseConnector.
+            if (instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular)
                 _analysisConnector = new TabularDatabaseConnector(instance, Logger);
-            else if (instance.InstanceTargetMode == InstanceTargetMode.PowerBiXmlaEndpoint)
+            else if (instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 _analysisConnector = new PowerBIXmlaEndpointConnector(instance, Logger); 
             else _analysisConnector = new AnalysisDatabaseConnector(instance, Logger);
             return _analysisConnector;

@@ -162,7 +162,7 @@ namespace RenveRex.SqlConnector
                             string name = dataReaderCompanies["Name"].ToString();
                             // Invalid characters are replaced before the name is used, so that
                             // table names built from it match the cleaned names used elsewhere.
-                            name = name.ReplaceCharacters(DataSource.InvalidIdentificators);
+                            name = name.ReplaceCharacters(DataSource.InvalidIdentificators, "_");
 
                             Company company = new Company(name, DataSource.Color);
                             company.DataSourceID = DataSource.ID;
@@ -303,7 +303,7 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                string nNavTableNameById = GetNavTableNameBYID(company.Name, "General Ledger Setup").ReplaceCharacters(DataSource.InvalidIdentificators);
+                string nNavTableNameById = GetNavTableNameBYID(company.Name, "General Ledger Setup").ReplaceCharacters(DataSource.InvalidIdentificators, "_");
 
                 string tableCountryQuery = " SELECT [LCY Code] as Code, [Additional Reporting Currency] as AdditionalCode" +
                                             " FROM  [" + DataSource.DatabaseName + "].[dbo].[" + nNavTableNameById + "] ";
@@ -341,7 +341,7 @@ namespace RenveRex.SqlConnector
         /// </summary>
         private void SetCompanyCurrencyCollection(Company company)
         {
-            string nNavTableNameById = GetNavTableNameBYID(company.Name, "Currency").ReplaceCharacters(DataSource.InvalidIdentificators);
+            string nNavTableNameById = GetNavTableNameBYID(company.Name, "Currency").ReplaceCharacters(DataSource.InvalidIdentificators, "_");
 
             string tableCountryQuery = "select [Code] from [" + DataSource.DatabaseName + "].[dbo].[" + nNavTableNameById + "]";
             try
@@ -379,8 +379,8 @@ namespace RenveRex.SqlConnector
             {
                 string tableCompanyName = string.Empty;
 
-                string nNavTableNameById = GetNavTableNameBYID(company.Name, "Company Information").ReplaceCharacters(DataSource.InvalidIdentificators);
-                string nNavCountryFromTableId = GetNavTableNameBYID(company.Name, "Country").ReplaceCharacters(DataSource.InvalidIdentificators);
+                string nNavTableNameById = GetNavTableNameBYID(company.Name, "Company Information").ReplaceCharacters(DataSource.InvalidIdentificators, "_");
+                string nNavCountryFromTableId = GetNavTableNameBYID(company.Name, "Country").ReplaceCharacters(DataSource.InvalidIdentificators, "_");
                 string fromTableNameCounterCode = "";
 
                 // The country table name is split at '$'. For a per-company table such as
@@ -444,7 +444,7 @@ namespace RenveRex.SqlConnector
             {
                 SqlCommand cmdCounty;
 
-                string nNavTableNameById = GetNavTableNameBYID(company.Name, "Country").ReplaceCharacters(DataSource.InvalidIdentificators);
+                string nNavTableNameById = GetNavTableNameBYID(company.Name, "Country").ReplaceCharacters(DataSource.InvalidIdentificators, "_");
 
                 string query = "";
                 string db = "";
@@ -484,7 +484,7 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                string nNavTableNameById = GetNavTableNameBYID(company.Name, "Dimension").ReplaceCharacters(DataSource.InvalidIdentificators);
+                string nNavTableNameById = GetNavTableNameBYID(company.Name, "Dimension").ReplaceCharacters(DataSource.InvalidIdentificators, "_");
 
                 string tableDimensionQuery = " SELECT [Code], [Name] from [" + DataSource.DatabaseName + "].[dbo].[" + nNavTableNameById + "]";
 
@@ -586,7 +586,7 @@ namespace RenveRex.SqlConnector
                         while (dataReaderCompanies.Read())
                         {
                             string name = dataReaderCompanies["Name"].ToString();
-                            name = name.ReplaceCharacters(DataSource.InvalidIdentificators);
+                            name = name.ReplaceCharacters(DataSource.InvalidIdentificators, "_");
                             companyNames.Add(name);
                         }
                     }
@@ -741,7 +741,7 @@ namespace RenveRex.SqlConnector
                         {
                             string tableName = string.Empty;
 
-                            tableName = dataReaderIdsql[GetTranslatedTableNames("Object", "Name")].ToString().ReplaceCharacters(DataSource.InvalidIdentificators);
+                            tableName = dataReaderIdsql[GetTranslatedTableNames("Object", "Name")].ToString().ReplaceCharacters(DataSource.InvalidIdentificators, "_");
                             tableName = NavisionDatabaseException.GetStageTableNameException(
                                 tableName, DataSource.DataSourceVersion, DataSource.InvalidIdentificators);
 

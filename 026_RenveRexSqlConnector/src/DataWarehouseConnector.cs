@@ -41,7 +41,7 @@ namespace RenveRex.SqlConnector
 
         public bool CreateDatabase()
         {
-            return CreateDatabase(DatabaseType.SQLSERVER);
+            return CreateDatabase(DatabaseType.DataWarehouseDatabase);
         }
 
         public bool UpdateMetaDataTablesColumnsFieldSize()

@@ -97,7 +97,7 @@ namespace RenveRex.SqlConnector
         /// <returns>true if no error occured</returns>
         public bool CreateDatabase()
         {          
-            return CreateDatabase(DatabaseType.Snapshot);
+            return CreateDatabase(DatabaseType.SnapshotDatabase);
         }
 
 

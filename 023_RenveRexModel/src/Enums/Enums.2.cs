@@ -141,7 +141,8 @@ namespace RenveRex.Model.Enums
     public enum DatabaseType
     {
         DataWarehouseDatabase,
-        SnapshotDatabase
+        SnapshotDatabase,
+        Staging
     }
 
     /// <summary>

@@ -56,7 +56,7 @@ namespace RenveRex.Tests.Localization
             calendar.Levels.Add(new Level("Year", "Year"));
             dimension.Hierarchies.Add(calendar);
 
-            var manager = new FilePerLanguageLocaleManager(null) { FileResourceLocator = new LocalizationFileResourceProvider() };
+            var manager = (FilePerLanguageLocaleManager)LocalizationManagerFactory.GetFilePerLanguageLocaleManager(null);
             var translatedCube = manager.GetTranslatedAnalyticalObject(new GeneralProcessableObjectHolder { AnalyticalObject = cube }, "", null, "1031", false, out List<ScriptTranslation> _);
             var translatedDimension = manager.GetTranslatedAnalyticalObject(new GeneralProcessableObjectHolder { AnalyticalObject = dimension }, "", null, "1031", false, out List<ScriptTranslation> _);
 
@@ -73,7 +73,7 @@ namespace RenveRex.Tests.Localization
         [Fact]
         public void TranslatingRenamesTheCubeObjectsAndReportsEachRenameForTheScriptTranslators()
         {
-            var manager = new FilePerLanguageLocaleManager(null) { FileResourceLocator = new LocalizationFileResourceProvider() };
+            var manager = (FilePerLanguageLocaleManager)LocalizationManagerFactory.GetFilePerLanguageLocaleManager(null);
 
             var translated = (Cube)manager.GetTranslatedAnalyticalObject(new GeneralProcessableObjectHolder { AnalyticalObject = SalesCube() }, "", null, "1031", true, out List<ScriptTranslation> renames);
 

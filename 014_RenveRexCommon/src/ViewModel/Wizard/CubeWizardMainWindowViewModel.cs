@@ -81,6 +81,7 @@ namespace RenveRex.Common.ViewModel.Wizard
                     switch (view.ViewModel.ViewSquenceNumber)
                     {
                         case 1: { view.DataContext = App.ViewModelLocator.GetViewModel<CubeWizard.Tabular.ManageTabularCubeViewModel>(); break; }
+                        case 2: { view.DataContext = App.ViewModelLocator.GetViewModel<SelectTableViewModel>(); break; }
                         case 3: { view.DataContext = App.ViewModelLocator.GetViewModel<CubeWizard.Tabular.SelectTabularFieldsViewModel>(); break; }
                         case 5: { view.DataContext = App.ViewModelLocator.GetViewModel<CubeWizard.Tabular.ManageTabularMeasureViewModel>(); break; }
                     }
@@ -90,6 +91,7 @@ namespace RenveRex.Common.ViewModel.Wizard
                     switch (view.ViewModel.ViewSquenceNumber)
                     {
                         case 1: { view.DataContext = App.ViewModelLocator.GetViewModel<ManageCubeViewModel>(); break; }
+                        case 2: { view.DataContext = App.ViewModelLocator.GetViewModel<SelectTableViewModel>(); break; }
                         case 3: { view.DataContext = App.ViewModelLocator.GetViewModel<SelectFieldsViewModel>(); break; }
                         case 4: { view.DataContext = App.ViewModelLocator.GetViewModel<ManageDimensionViewModel>(); break; }
                         case 5: { view.DataContext = App.ViewModelLocator.GetViewModel<ManageMeasureViewModel>(); break; }

@@ -1,5 +1,4 @@
 using RenveRex.Common.ViewModel.BaseClasses;
-using RenveRex.Common.ViewModel.FwTablesWizard;
 using RenveRex.Data;
 using RenveRex.Data.Wizard;
 using RenveRex.Model;

@@ -90,7 +90,7 @@ namespace RenveRex.Data
                         double databaseSize = connection.GetDatabaseSize();
                         if (DatasourceDatabaseISOK(databaseSize, licenseKey))  //the database size is less then from what is defined in license
                         {
-                            Logger.LogInfo("INFO_40", isStatusMessage: true);
+                            Logger.LogInfo("INFO_40", useProgress: true);
                             Logger.LogInfo("INFO_41", dataSource.ServerInstanceName, dataSource.DatabaseName, $"{databaseSize:N2}", licenseKey);
                         }
                         else

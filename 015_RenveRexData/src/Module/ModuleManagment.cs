@@ -519,7 +519,7 @@ namespace RenveRex.Data.Module
                     var groupName = GetModuleCoreName(moduleCore);
                     // Snapshot steps are grouped under the module's own Name and run against the
                     // source database.
-                    execPlan.AddNewSnapshotStep(groupName, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, EModuleType.All.ToString(), SqlType.SqlStandard, DBType.SRC, false);
+                    execPlan.AddNewSnapshotStep(groupName, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, EModuleType.Snapshot.ToString(), SqlType.Standard, DBType.Dwh_Snapshot, false);
                 }
 
                 //DWHObjects
@@ -527,11 +527,11 @@ namespace RenveRex.Data.Module
                 {
                     if (moduleCore is DimensionModule)
                     {
-                        execPlan.AddNewStep((moduleCore as DimensionModule).Name, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, SqlType.SqlStandard, DBType.DWH, EModuleType.Dimensions.ToString(), false);
+                        execPlan.AddNewStep((moduleCore as DimensionModule).Name, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, SqlType.Standard, DBType.Dwh, EModuleType.Dimension.ToString(), false);
                     }
                     else
                     {
-                        execPlan.AddNewStep((moduleCore as CubeModule).Name, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, SqlType.SqlStandard, DBType.DWH, EModuleType.FactsMeasures.ToString(), false);
+                        execPlan.AddNewStep((moduleCore as CubeModule).Name, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, SqlType.Standard, DBType.Dwh, EModuleType.Fact.ToString(), false);
                     }
                 }
             }
@@ -543,7 +543,7 @@ namespace RenveRex.Data.Module
                 foreach (var currProc in processFlow.ProcessFlowObject.ProcessSnapshotObjects)
                 {
                     var groupName = GetModuleCoreName(moduleCore);
-                    execPlan.AddNewSnapshotStep(groupName, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, EModuleType.All.ToString(), SqlType.SqlStandard, DBType.SRC, false);
+                    execPlan.AddNewSnapshotStep(groupName, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, EModuleType.Snapshot.ToString(), SqlType.Standard, DBType.Dwh_Snapshot, false);
                 }
 
                 //DWHObjects
@@ -552,18 +552,18 @@ namespace RenveRex.Data.Module
                     // A step counts as present when any existing change has the same module type
                     // and script name, ignoring case. This prevents the same DWH procedure from
                     // being added twice to an SSIS plan.
-                    if (execPlan.Steps.Any(l => l.Changes != null && l.Changes.Any(o => o.ModuleType.ToUpper() == currProc.ModuleType.ToUpper() && o.ScriptName.ToUpper() == currProc.ScriptName.ToUpper())))
+                    if (execPlan.Steps.Any(l => l.SqlText != null && l.SqlText.ModuleType.ToUpper() == currProc.ModuleType.ToUpper() && l.SqlText.ScriptName.ToUpper() == currProc.ScriptName.ToUpper()))
                     {
                         continue;
                     }
 
                     if (moduleCore is DimensionModule)
                     {
-                        execPlan.AddNewStep((moduleCore as DimensionModule).Name, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, SqlType.SqlStandard, DBType.DWH, EModuleType.Dimensions.ToString(), false);
+                        execPlan.AddNewStep((moduleCore as DimensionModule).Name, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, SqlType.Standard, DBType.Dwh, EModuleType.Dimension.ToString(), false);
                     }
                     else
                     {
-                        execPlan.AddNewStep((moduleCore as CubeModule).Name, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, SqlType.SqlStandard, DBType.DWH, EModuleType.FactsMeasures.ToString(), false);
+                        execPlan.AddNewStep((moduleCore as CubeModule).Name, currProc, this.ModuleRepository.GetModuleMetaData(moduleCore).ModuleName, SqlType.Standard, DBType.Dwh, EModuleType.Fact.ToString(), false);
                     }
                 }
             }
@@ -748,10 +748,10 @@ namespace RenveRex.Data.Module
                                 // is grouped under its metadata module name.
                                 if (!string.IsNullOrEmpty(dim.GroupName))
                                 {
-                                    selectedPlan.AddNewStep((dim as DimensionModule).Name, proc, dim.GroupName, SqlType.SqlStandard, DBType.SRC, EModuleType.All.ToString(), false);
+                                    selectedPlan.AddNewStep((dim as DimensionModule).Name, proc, dim.GroupName, SqlType.Standard, DBType.Dwh_Snapshot, EModuleType.Snapshot.ToString(), false);
                                 }
                                 else
-                                    selectedPlan.AddNewStep((dim as DimensionModule).Name, proc, moduleInfo.ModuleName, SqlType.SqlStandard, DBType.SRC, EModuleType.All.ToString(), false);
+                                    selectedPlan.AddNewStep((dim as DimensionModule).Name, proc, moduleInfo.ModuleName, SqlType.Standard, DBType.Dwh_Snapshot, EModuleType.Snapshot.ToString(), false);
                             }
                         }
                     }
@@ -771,7 +771,7 @@ namespace RenveRex.Data.Module
                                 // still built.
                                 try
                                 {
-                                    selectedPlan.AddNewStep((cube as CubeModule).Name, proc, moduleInfo.ModuleName, SqlType.SqlStandard, DBType.SRC, EModuleType.All.ToString(), false);
+                                    selectedPlan.AddNewStep((cube as CubeModule).Name, proc, moduleInfo.ModuleName, SqlType.Standard, DBType.Dwh_Snapshot, EModuleType.Snapshot.ToString(), false);
                                 }
                                 catch (Exception) { }
                             }
@@ -795,7 +795,7 @@ namespace RenveRex.Data.Module
                                 {
                                     try
                                     {
-                                        selectedPlan.AddNewStep((dim as DimensionModule).Name, proc, moduleInfo.ModuleName, SqlType.SqlStandard, DBType.DWH, EModuleType.Dimensions.ToString(), false);
+                                        selectedPlan.AddNewStep((dim as DimensionModule).Name, proc, moduleInfo.ModuleName, SqlType.Standard, DBType.Dwh, EModuleType.Dimension.ToString(), false);
                                     }
                                     catch (Exception) { }
                                 }
@@ -828,12 +828,12 @@ namespace RenveRex.Data.Module
                                 // cube's metadata is present.
                                 if (procsAdded == 0 & cubesAdded == 0)
                                 {
-                                    selectedPlan.AddNewStep("DropFactIndexes", new ScriptType() { ScriptName = "[setup].[DropFactIndexes]", ModuleType = "FactDropConstraintIndex" }, "FactDropConstraintIndex", SqlType.SqlStandard, DBType.DWH, EModuleType.FactsMeasures.ToString(), false);
+                                    selectedPlan.AddNewStep("DropFactIndexes", new ScriptType() { ScriptName = "[setup].[DropFactIndexes]", ModuleType = "FactDropConstraintIndex" }, "FactDropConstraintIndex", SqlType.Standard, DBType.Dwh, EModuleType.Fact.ToString(), false);
                                 }
 
                                 try
                                 {
-                                    selectedPlan.AddNewStep((cube as CubeModule).Name, proc, this.ModuleRepository.GetModuleMetaData(cube).ModuleName, SqlType.SqlStandard, DBType.DWH, EModuleType.FactsMeasures.ToString(), false);
+                                    selectedPlan.AddNewStep((cube as CubeModule).Name, proc, this.ModuleRepository.GetModuleMetaData(cube).ModuleName, SqlType.Standard, DBType.Dwh, EModuleType.Fact.ToString(), false);
                                 }
                                 catch (Exception)
                                 {
@@ -849,7 +849,7 @@ namespace RenveRex.Data.Module
                     // procsAdded equals its DWH procedure count.
                     if (procsAdded == processFlow.ProcessFlowObject.ProcessDwhObjects.Count && cubesAdded == availableCubes.Count)
                     {
-                        selectedPlan.AddNewStep("CreateFactIndexes", new ScriptType() { ScriptName = "[setup].[CreateFactIndexes]", ModuleType = "FactCreateConstraintIndex" }, "FactCreateConstraintIndex", SqlType.SqlStandard, DBType.DWH, EModuleType.FactsMeasures.ToString(), false);
+                        selectedPlan.AddNewStep("CreateFactIndexes", new ScriptType() { ScriptName = "[setup].[CreateFactIndexes]", ModuleType = "FactCreateConstraintIndex" }, "FactCreateConstraintIndex", SqlType.Standard, DBType.Dwh, EModuleType.Fact.ToString(), false);
                     }
                 }
                 selectedPlan.AddFactSteps(factCustomProcs);
@@ -1059,7 +1059,7 @@ namespace RenveRex.Data.Module
             {
                 // Only standard SQL steps are touched. Custom and other step kinds keep their
                 // IsIncluded value.
-                foreach (var step in ps.Steps.Where(s => s.SqlType == SqlType.SqlStandard))
+                foreach (var step in ps.Steps.Where(s => s.SqlType == SqlType.Standard))
                 {
                     bool isIncluded = availableProcedures.Where(l => l.ScriptName.ToString() == step.SqlText.ScriptName.ToString()).FirstOrDefault() != null;
                     step.IsIncluded = isIncluded;

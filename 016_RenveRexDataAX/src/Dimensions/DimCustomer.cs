@@ -244,7 +244,7 @@ namespace RenveRex.Data.AX.Dimensions
             // table built in the CUSTTABLE region. The first argument is the matching field of the
             // table being joined. The lookups below follow the same order; for instance
             // relCustGroup pairs field 1 with field 7, which is colCustGroup.
-            WizardLockedRelation relLogisticsElectronicAddress = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relLogisticsElectronicAddress = new WizardLockedRelation(77, JoinType.Inner);
             relLogisticsElectronicAddress.AddLockedRelatedFieldCondition(7, 121);
             // Fixed field conditions compare a field of the joined table with a constant. They
             // narrow the join so that each customer row picks up at most the intended related
@@ -258,7 +258,7 @@ namespace RenveRex.Data.AX.Dimensions
             WizardLockedStageTable tblDirParty = new WizardLockedStageTable(2954);
             // This table joins to the one from the CUSTPARAMETER region (2952), not to table 77
             // directly. tblLogExch must therefore stay in the dimension for this join to resolve.
-            WizardLockedRelation relParty = new WizardLockedRelation(2952, JoinType.Join);
+            WizardLockedRelation relParty = new WizardLockedRelation(2952, JoinType.Inner);
             // The related field here is 65534, a value far outside the range of ordinary field ids
             // used in this method. The same id appears in the HCMWORKER join, so keep the two
             // consistent when changing either one.
@@ -273,7 +273,7 @@ namespace RenveRex.Data.AX.Dimensions
             colEmplResponsible.SetUnlocked();
             colEmplResponsible.DeselectOnAnalysis();
             tblHCMWorker.AddLockedColumn(colEmplResponsible);
-            WizardLockedRelation relHCMWorker = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relHCMWorker = new WizardLockedRelation(77, JoinType.Inner);
             // As in the DIRPARTYTABLE join, field 65534 of this table is matched, here against
             // field 177 of table 77.
             relHCMWorker.AddLockedRelatedFieldCondition(65534, 177);
@@ -290,7 +290,7 @@ namespace RenveRex.Data.AX.Dimensions
             colName.SetUnlocked();
             colName.DeselectOnAnalysis();
             tblCustGroup.AddLockedColumn(colName);
-            WizardLockedRelation relCustGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relCustGroup = new WizardLockedRelation(77, JoinType.Inner);
             relCustGroup.AddLockedRelatedFieldCondition(1, 7);
             relCustGroup.SetUnlocked();
             tblCustGroup.AddLockedTableRelation(relCustGroup);
@@ -303,7 +303,7 @@ namespace RenveRex.Data.AX.Dimensions
             colPriceDiscGroup.SetUnlocked();
             colPriceDiscGroup.DeselectOnAnalysis();
             tblPriceDiscGroup.AddLockedColumn(colPriceDiscGroup);
-            WizardLockedRelation relPriceDiscGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relPriceDiscGroup = new WizardLockedRelation(77, JoinType.Inner);
             relPriceDiscGroup.AddLockedRelatedFieldCondition(3, 22);
             // Table 312 is joined four more times below. Each join differs in the table 77 field
             // it matches (22, 23, 24, 8) and in the fixed value on field 2 (0 here, 1 for
@@ -323,7 +323,7 @@ namespace RenveRex.Data.AX.Dimensions
             colCommissionGroupName.SetUnlocked();
             colCommissionGroupName.DeselectOnAnalysis();
             tblCommissionCustomerGroup.AddLockedColumn(colCommissionGroupName);
-            WizardLockedRelation relCommissionCustomerGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relCommissionCustomerGroup = new WizardLockedRelation(77, JoinType.Inner);
             relCommissionCustomerGroup.AddLockedRelatedFieldCondition(2, 44);
             relCommissionCustomerGroup.SetUnlocked();
             tblCommissionCustomerGroup.AddLockedTableRelation(relCommissionCustomerGroup);
@@ -337,7 +337,7 @@ namespace RenveRex.Data.AX.Dimensions
             colCustDiscGroup.SetUnlocked();
             colCustDiscGroup.DeselectOnAnalysis();
             tblCustDiscGroup.AddLockedColumn(colCustDiscGroup);
-            WizardLockedRelation relCustDiscGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relCustDiscGroup = new WizardLockedRelation(77, JoinType.Inner);
             relCustDiscGroup.AddLockedRelatedFieldCondition(3, 22);
             relCustDiscGroup.AddLockedFixedFieldCondition(2, 1);
             relCustDiscGroup.AddLockedFixedFieldCondition(1, 1);
@@ -352,7 +352,7 @@ namespace RenveRex.Data.AX.Dimensions
             colInventSiteName.SetUnlocked();
             colInventSiteName.DeselectOnAnalysis();
             tblInventSite.AddLockedColumn(colInventSiteName);
-            WizardLockedRelation relInventSite = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relInventSite = new WizardLockedRelation(77, JoinType.Inner);
             relInventSite.AddLockedRelatedFieldCondition(1, 96);
             relInventSite.SetUnlocked();
             tblInventSite.AddLockedTableRelation(relInventSite);
@@ -365,7 +365,7 @@ namespace RenveRex.Data.AX.Dimensions
             colLineOfBusinessDesc.SetUnlocked();
             colLineOfBusinessDesc.DeselectOnAnalysis();
             tblLineOfBusiness.AddLockedColumn(colLineOfBusinessDesc);
-            WizardLockedRelation relLineOfBusiness = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relLineOfBusiness = new WizardLockedRelation(77, JoinType.Inner);
             relLineOfBusiness.AddLockedRelatedFieldCondition(1, 65);
             relLineOfBusiness.SetUnlocked();
             tblLineOfBusiness.AddLockedTableRelation(relLineOfBusiness);
@@ -378,7 +378,7 @@ namespace RenveRex.Data.AX.Dimensions
             colSegmentGroup.SetUnlocked();
             colSegmentGroup.DeselectOnAnalysis();
             tblSegmentGroup.AddLockedColumn(colSegmentGroup);
-            WizardLockedRelation relSegmentGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relSegmentGroup = new WizardLockedRelation(77, JoinType.Inner);
             relSegmentGroup.AddLockedRelatedFieldCondition(8001, 110);
             relSegmentGroup.SetUnlocked();
             tblSegmentGroup.AddLockedTableRelation(relSegmentGroup);
@@ -391,7 +391,7 @@ namespace RenveRex.Data.AX.Dimensions
             colSubSegmentGroup.SetUnlocked();
             colSubSegmentGroup.DeselectOnAnalysis();
             tblSubSegmentGroup.AddLockedColumn(colSubSegmentGroup);
-            WizardLockedRelation relSubSegmentGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relSubSegmentGroup = new WizardLockedRelation(77, JoinType.Inner);
             // This join uses two field pairs, so a subsegment matches only within its own segment
             // (field 110) as well as its own id (field 111).
             relSubSegmentGroup.AddLockedRelatedFieldCondition(8001, 110);
@@ -407,7 +407,7 @@ namespace RenveRex.Data.AX.Dimensions
             colChainGroup.SetUnlocked();
             colChainGroup.DeselectOnAnalysis();
             tblChainGroup.AddLockedColumn(colChainGroup);
-            WizardLockedRelation relChainGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relChainGroup = new WizardLockedRelation(77, JoinType.Inner);
             relChainGroup.AddLockedRelatedFieldCondition(8001, 115);
             relChainGroup.SetUnlocked();
             tblChainGroup.AddLockedTableRelation(relChainGroup);
@@ -420,7 +420,7 @@ namespace RenveRex.Data.AX.Dimensions
             colDestinationCodeDesc.SetUnlocked();
             colDestinationCodeDesc.DeselectOnAnalysis();
             tblDestinationCode.AddLockedColumn(colDestinationCodeDesc);
-            WizardLockedRelation relDestinationCode = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relDestinationCode = new WizardLockedRelation(77, JoinType.Inner);
             relDestinationCode.AddLockedRelatedFieldCondition(1, 66);
             relDestinationCode.SetUnlocked();
             tblDestinationCode.AddLockedTableRelation(relDestinationCode);
@@ -433,7 +433,7 @@ namespace RenveRex.Data.AX.Dimensions
             colCustStatisticsGroup.SetUnlocked();
             colCustStatisticsGroup.DeselectOnAnalysis();
             tblCustStatisticsGroup.AddLockedColumn(colCustStatisticsGroup);
-            WizardLockedRelation relCustStatisticsGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relCustStatisticsGroup = new WizardLockedRelation(77, JoinType.Inner);
             relCustStatisticsGroup.AddLockedRelatedFieldCondition(1, 42);
             relCustStatisticsGroup.SetUnlocked();
             tblCustStatisticsGroup.AddLockedTableRelation(relCustStatisticsGroup);
@@ -446,7 +446,7 @@ namespace RenveRex.Data.AX.Dimensions
             colSalesDistrictGroup.SetUnlocked();
             colSalesDistrictGroup.DeselectOnAnalysis();
             tblSalesDistrictGroup.AddLockedColumn(colSalesDistrictGroup);
-            WizardLockedRelation relSalesDistrictGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relSalesDistrictGroup = new WizardLockedRelation(77, JoinType.Inner);
             relSalesDistrictGroup.AddLockedRelatedFieldCondition(8001, 109);
             relSalesDistrictGroup.SetUnlocked();
             tblSalesDistrictGroup.AddLockedTableRelation(relSalesDistrictGroup);
@@ -459,7 +459,7 @@ namespace RenveRex.Data.AX.Dimensions
             colMarkupGroupTxt.SetUnlocked();
             colMarkupGroupTxt.DeselectOnAnalysis();
             tblMarkupGroup.AddLockedColumn(colMarkupGroupTxt);
-            WizardLockedRelation relMarkupGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relMarkupGroup = new WizardLockedRelation(77, JoinType.Inner);
             relMarkupGroup.AddLockedRelatedFieldCondition(2, 30);
             relMarkupGroup.AddLockedFixedFieldCondition(1, 1);
             relMarkupGroup.SetUnlocked();
@@ -473,7 +473,7 @@ namespace RenveRex.Data.AX.Dimensions
             colInventLocationName.SetUnlocked();
             colInventLocationName.DeselectOnAnalysis();
             tblInventLocation.AddLockedColumn(colInventLocationName);
-            WizardLockedRelation relInventLocation = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relInventLocation = new WizardLockedRelation(77, JoinType.Inner);
             relInventLocation.AddLockedRelatedFieldCondition(1, 27);
             relInventLocation.SetUnlocked();
             tblInventLocation.AddLockedTableRelation(relInventLocation);
@@ -494,7 +494,7 @@ namespace RenveRex.Data.AX.Dimensions
             colName11.DeselectOnAnalysis();
 
             tblPaymTerm1.AddLockedColumn(colName11);
-            WizardLockedRelation relPaymTerm = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relPaymTerm = new WizardLockedRelation(77, JoinType.Inner);
             // Field 1 of the payment terms table matches field 9 of table 77. There is no staged
             // column on table 77 for field 9, so the join condition is the only link.
             relPaymTerm.AddLockedRelatedFieldCondition(1, 9);
@@ -509,7 +509,7 @@ namespace RenveRex.Data.AX.Dimensions
             colCustPaymMode.SetUnlocked();
             colCustPaymMode.DeselectOnAnalysis();
             tblCustPaymMode.AddLockedColumn(colCustPaymMode);
-            WizardLockedRelation relCustPaymMode = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relCustPaymMode = new WizardLockedRelation(77, JoinType.Inner);
             relCustPaymMode.AddLockedRelatedFieldCondition(2, 43);
             relCustPaymMode.SetUnlocked();
             tblCustPaymMode.AddLockedTableRelation(relCustPaymMode);
@@ -522,7 +522,7 @@ namespace RenveRex.Data.AX.Dimensions
             colPaymSched1.SetUnlocked();
             colPaymSched1.DeselectOnAnalysis();
             tblPaymSched.AddLockedColumn(colPaymSched1);
-            WizardLockedRelation relPaymSched = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relPaymSched = new WizardLockedRelation(77, JoinType.Inner);
             relPaymSched.AddLockedRelatedFieldCondition(6, 46);
             relPaymSched.SetUnlocked();
             tblPaymSched.AddLockedTableRelation(relPaymSched);
@@ -535,7 +535,7 @@ namespace RenveRex.Data.AX.Dimensions
             colInventItemCustomerGroup.SetUnlocked();
             colInventItemCustomerGroup.DeselectOnAnalysis();
             tblInventItemCustomerGroup.AddLockedColumn(colInventItemCustomerGroup);
-            WizardLockedRelation relInventItemCustomerGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relInventItemCustomerGroup = new WizardLockedRelation(77, JoinType.Inner);
             relInventItemCustomerGroup.AddLockedRelatedFieldCondition(3, 61);
             relInventItemCustomerGroup.SetUnlocked();
             tblInventItemCustomerGroup.AddLockedTableRelation(relInventItemCustomerGroup);
@@ -548,7 +548,7 @@ namespace RenveRex.Data.AX.Dimensions
             colCommissionSalesGroup.SetUnlocked();
             colCommissionSalesGroup.DeselectOnAnalysis();
             tblCommissionSalesGroup.AddLockedColumn(colCommissionSalesGroup);
-            WizardLockedRelation relCommissionSalesGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relCommissionSalesGroup = new WizardLockedRelation(77, JoinType.Inner);
             relCommissionSalesGroup.AddLockedRelatedFieldCondition(2, 13);
             relCommissionSalesGroup.SetUnlocked();
             tblCommissionSalesGroup.AddLockedTableRelation(relCommissionSalesGroup);
@@ -561,7 +561,7 @@ namespace RenveRex.Data.AX.Dimensions
             colSalesPool1.SetUnlocked();
             colSalesPool1.DeselectOnAnalysis();
             tblSalesPool.AddLockedColumn(colSalesPool1);
-            WizardLockedRelation relSalesPool = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relSalesPool = new WizardLockedRelation(77, JoinType.Inner);
             relSalesPool.AddLockedRelatedFieldCondition(1, 51);
             relSalesPool.SetUnlocked();
             tblSalesPool.AddLockedTableRelation(relSalesPool);
@@ -574,7 +574,7 @@ namespace RenveRex.Data.AX.Dimensions
             colInventorderEntryDeadlineGroupName.SetUnlocked();
             colInventorderEntryDeadlineGroupName.DeselectOnAnalysis();
             tblInventorderEntryDeadlineGroup.AddLockedColumn(colInventorderEntryDeadlineGroupName);
-            WizardLockedRelation relInventorderEntryDeadlineGroup = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relInventorderEntryDeadlineGroup = new WizardLockedRelation(77, JoinType.Inner);
             relInventorderEntryDeadlineGroup.AddLockedRelatedFieldCondition(1, 97);
             relInventorderEntryDeadlineGroup.SetUnlocked();
             tblInventorderEntryDeadlineGroup.AddLockedTableRelation(relInventorderEntryDeadlineGroup);
@@ -589,7 +589,7 @@ namespace RenveRex.Data.AX.Dimensions
             tblPriceDiscGroup1.AddLockedColumn(colPriceDiscGroup1);
             // The MultilineDiscount lookup. It matches field 23 (colMultilineDisc) with fixed
             // value 2 on field 2.
-            WizardLockedRelation relPriceDiscGroup1 = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relPriceDiscGroup1 = new WizardLockedRelation(77, JoinType.Inner);
             relPriceDiscGroup1.AddLockedRelatedFieldCondition(3, 23);
             relPriceDiscGroup1.AddLockedFixedFieldCondition(2, 2);
             relPriceDiscGroup1.AddLockedFixedFieldCondition(1, 1);
@@ -606,7 +606,7 @@ namespace RenveRex.Data.AX.Dimensions
             tblPriceDiscGroup2.AddLockedColumn(colPriceDiscGroup2);
             // The TotalDiscount lookup. It matches field 24 (colEndDisc) with fixed value 2 on
             // field 2.
-            WizardLockedRelation relPriceDiscGroup2 = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relPriceDiscGroup2 = new WizardLockedRelation(77, JoinType.Inner);
             relPriceDiscGroup2.AddLockedRelatedFieldCondition(3, 24);
             relPriceDiscGroup2.AddLockedFixedFieldCondition(2, 2);
             relPriceDiscGroup2.AddLockedFixedFieldCondition(1, 1);
@@ -623,7 +623,7 @@ namespace RenveRex.Data.AX.Dimensions
             Test39.AddLockedColumn(colPriceDiscGroup3);
             // The LineDiscount lookup. It matches field 8 (colLinedDisc) with fixed value 2 on
             // field 2.
-            WizardLockedRelation relPriceDiscGroup3 = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relPriceDiscGroup3 = new WizardLockedRelation(77, JoinType.Inner);
             relPriceDiscGroup3.AddLockedRelatedFieldCondition(3, 8);
             relPriceDiscGroup3.AddLockedFixedFieldCondition(2, 2);
             relPriceDiscGroup3.AddLockedFixedFieldCondition(1, 1);
@@ -638,7 +638,7 @@ namespace RenveRex.Data.AX.Dimensions
             colCustPaymDay.SetUnlocked();
             colCustPaymDay.DeselectOnAnalysis();
             Test40.AddLockedColumn(colCustPaymDay);
-            WizardLockedRelation relCustPaymDay = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relCustPaymDay = new WizardLockedRelation(77, JoinType.Inner);
             relCustPaymDay.AddLockedRelatedFieldCondition(1, 64);
             relCustPaymDay.SetUnlocked();
             Test40.AddLockedTableRelation(relCustPaymDay);
@@ -651,7 +651,7 @@ namespace RenveRex.Data.AX.Dimensions
             colCashDisc.SetUnlocked();
             colCashDisc.DeselectOnAnalysis();
             Test41.AddLockedColumn(colCashDisc);
-            WizardLockedRelation relCashDisc = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relCashDisc = new WizardLockedRelation(77, JoinType.Inner);
             relCashDisc.AddLockedRelatedFieldCondition(1, 10);
             relCashDisc.SetUnlocked();
             Test41.AddLockedTableRelation(relCashDisc);
@@ -663,7 +663,7 @@ namespace RenveRex.Data.AX.Dimensions
             colbankcentralbankpurposecode.SetUnlocked();
             colbankcentralbankpurposecode.DeselectOnAnalysis();
             Test42.AddLockedColumn(colbankcentralbankpurposecode);
-            WizardLockedRelation relBankcentralbankpurposecode = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relBankcentralbankpurposecode = new WizardLockedRelation(77, JoinType.Inner);
             relBankcentralbankpurposecode.AddLockedRelatedFieldCondition(1, 74);
             relBankcentralbankpurposecode.SetUnlocked();
             Test42.AddLockedTableRelation(relBankcentralbankpurposecode);
@@ -676,7 +676,7 @@ namespace RenveRex.Data.AX.Dimensions
             colDlvTerm1.SetUnlocked();
             colDlvTerm1.DeselectOnAnalysis();
             Test43.AddLockedColumn(colDlvTerm1);
-            WizardLockedRelation relDlvTerm = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relDlvTerm = new WizardLockedRelation(77, JoinType.Inner);
             relDlvTerm.AddLockedRelatedFieldCondition(1, 28);
             relDlvTerm.SetUnlocked();
             Test43.AddLockedTableRelation(relDlvTerm);
@@ -689,7 +689,7 @@ namespace RenveRex.Data.AX.Dimensions
             colDlvMode3.SetUnlocked();
             colDlvMode3.DeselectOnAnalysis();
             Test44.AddLockedColumn(colDlvMode3);
-            WizardLockedRelation relDlvMode = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relDlvMode = new WizardLockedRelation(77, JoinType.Inner);
             relDlvMode.AddLockedRelatedFieldCondition(1, 29);
             relDlvMode.SetUnlocked();
             Test44.AddLockedTableRelation(relDlvMode);
@@ -702,7 +702,7 @@ namespace RenveRex.Data.AX.Dimensions
             colWorkCalendarTable.SetUnlocked();
             colWorkCalendarTable.DeselectOnAnalysis();
             Test45.AddLockedColumn(colWorkCalendarTable);
-            WizardLockedRelation relWorkCalendarTable = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relWorkCalendarTable = new WizardLockedRelation(77, JoinType.Inner);
             // The calendar table joins on its field 3, not field 1 as most lookups here do.
             relWorkCalendarTable.AddLockedRelatedFieldCondition(3, 90);
             relWorkCalendarTable.SetUnlocked();
@@ -716,7 +716,7 @@ namespace RenveRex.Data.AX.Dimensions
             colTaxGroupHeading.SetUnlocked();
             colTaxGroupHeading.DeselectOnAnalysis();
             Test46.AddLockedColumn(colTaxGroupHeading);
-            WizardLockedRelation relTaxGroupHeading = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relTaxGroupHeading = new WizardLockedRelation(77, JoinType.Inner);
             relTaxGroupHeading.AddLockedRelatedFieldCondition(1, 41);
             relTaxGroupHeading.SetUnlocked();
             Test46.AddLockedTableRelation(relTaxGroupHeading);
@@ -729,7 +729,7 @@ namespace RenveRex.Data.AX.Dimensions
             colTaxVATNumTable.SetUnlocked();
             colTaxVATNumTable.DeselectOnAnalysis();
             Test47.AddLockedColumn(colTaxVATNumTable);
-            WizardLockedRelation relTaxVATNumTable = new WizardLockedRelation(77, JoinType.Join);
+            WizardLockedRelation relTaxVATNumTable = new WizardLockedRelation(77, JoinType.Inner);
             relTaxVATNumTable.AddLockedRelatedFieldCondition(1, 25);
             relTaxVATNumTable.SetUnlocked();
             Test47.AddLockedTableRelation(relTaxVATNumTable);

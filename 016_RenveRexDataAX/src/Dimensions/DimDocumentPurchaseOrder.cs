@@ -116,7 +116,7 @@ namespace RenveRex.Data.AX.Dimensions
             WizardLockedStageTable ptLpd_destTable = new WizardLockedStageTable(5116);
             ptLpd_destTable.SetUnlocked();
 
-            WizardLockedRelation destRel = new WizardLockedRelation(345, RenveRex.Model.Enums.JoinType.Join);
+            WizardLockedRelation destRel = new WizardLockedRelation(345, RenveRex.Model.Enums.JoinType.Inner);
             destRel.SetUnlocked();
             // Both field conditions use the same first number, 65534, paired with a different
             // second field on each relation.
@@ -131,7 +131,7 @@ namespace RenveRex.Data.AX.Dimensions
             emplOrderer_LCD.SetUnlocked();
             ptLpd_emplTable.AddLockedColumn(emplOrderer_LCD);
 
-            WizardLockedRelation emplRel = new WizardLockedRelation(5116, RenveRex.Model.Enums.JoinType.Join);
+            WizardLockedRelation emplRel = new WizardLockedRelation(5116, RenveRex.Model.Enums.JoinType.Inner);
             emplRel.SetUnlocked();
             emplRel.AddLockedRelatedFieldCondition(65534, 1);
             ptLpd_emplTable.AddLockedTableRelation(emplRel);

@@ -73,7 +73,7 @@ namespace RenveRex.Data.AX.Dimensions
 			wCol6904_2.SetUnlocked();
 			table6904.AddLockedColumn(wCol6904_2);
 			// A left join keeps every account, even one with no matching chart of accounts.
-			WizardLockedRelation rel720 = new WizardLockedRelation(720, JoinType.Left);
+			WizardLockedRelation rel720 = new WizardLockedRelation(720, JoinType.LeftOuter);
 			rel720.AddLockedRelatedFieldCondition(65534, 71);
 			table6904.AddLockedTableRelation(rel720);
 			WizardLockedStageTable table6840;
@@ -93,7 +93,7 @@ namespace RenveRex.Data.AX.Dimensions
 			wCol6840_2.SetUnlocked();
 			wCol6840_2.DeselectOnAnalysis();
 			table6840.AddLockedColumn(wCol6840_2);
-			WizardLockedRelation rel7202 = new WizardLockedRelation(720, JoinType.Left);
+			WizardLockedRelation rel7202 = new WizardLockedRelation(720, JoinType.LeftOuter);
 			// Field 5 of 6840 (AccountCategoryNo) is matched to field 7 of 720.
 			rel7202.AddLockedRelatedFieldCondition(5, 7);
 			rel7202.SetUnlocked();

@@ -232,7 +232,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  6869_ECORESPRODUCTTRANSLATION  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // The second number matches a column ID of table 175. By the same pattern as the
                 // other relations, 98 is a field of INVENTTABLE, and field 5 of this table is
                 // compared with it.
@@ -254,7 +254,7 @@ namespace RenveRex.Data.AX.Dimensions
             wardLockedSTAGE2.SetUnlocked();
             {
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 wardLockedRelation0.SetUnlocked();
                 // Field 1 of 4436 is compared with column 16 of 175, which is BaseUnitOfMeasure.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 16);
@@ -278,7 +278,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  4442_UNITOFMEASURETRANSLATION  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(4436, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(4436, JoinType.Inner);
                 // This table joins to 4436, not to 175. It reaches the item only through the 4436
                 // relation, so 4436 has to stay in the set.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 65534);
@@ -294,7 +294,7 @@ namespace RenveRex.Data.AX.Dimensions
             wardLockedSTAGE4.SetUnlocked();
             {
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // Table 505 adds no columns. It joins on VendorNo (column 12 of 175) and is the
                 // link that 2303 joins to.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 12);
@@ -320,7 +320,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  2303_DIRPARTYTABLE  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(505, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(505, JoinType.Inner);
                 // The join goes through 505, not straight to INVENTTABLE, so the vendor name
                 // depends on the 505 relation on VendorNo (field 12 of 175).
                 wardLockedRelation0.AddLockedRelatedFieldCondition(65534, 120);
@@ -348,7 +348,7 @@ namespace RenveRex.Data.AX.Dimensions
 
             {
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // This relation uses two conditions: field 1 to column 2 (No) of 175, and field 2
                 // to 61448 of 175.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 2);
@@ -375,7 +375,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  152_DICTIONARYENTITYDELETEACTION  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(7051, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(7051, JoinType.Inner);
                 // This table joins to 7051, not to 175. Both conditions must hold.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 3);
                 wardLockedRelation0.AddLockedRelatedFieldCondition(61448, 8);
@@ -400,7 +400,7 @@ namespace RenveRex.Data.AX.Dimensions
 
             {
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // The join is on ProductGroup, which is column 65 of 175.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 65);
                 wardLockedRelation0.SetUnlocked();
@@ -425,7 +425,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  7053_PMFITEMMODELGROUP  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // Field 3 is compared with No (column 2 of 175), and field 1 with 61448 of 175.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(3, 2);
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 61448);
@@ -451,7 +451,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  709_PMFITEMMODELGROUPTRANSLATION  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(7053, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(7053, JoinType.Inner);
                 // This table joins to 7053 with two conditions, so it depends on the 7053
                 // relation.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 2);
@@ -478,7 +478,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  38_COMMISSIONSALESGROUP  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // The join is on CommissionGroup, which is column 53 of 175.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(2, 53);
                 wardLockedRelation0.SetUnlocked();
@@ -503,7 +503,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  714_INVENTBUYERGROUPTRANSLATION  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // The join is on ItemBuyerGroup, which is column 78 of 175.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(2, 78);
                 wardLockedRelation0.SetUnlocked();
@@ -528,7 +528,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  582_PROJCATEGORYGROUPTRANSLATION  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // The join is on ProjectCategoryGroup, which is column 66 of 175.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 66);
                 wardLockedRelation0.SetUnlocked();
@@ -553,7 +553,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  4405_LOGISTICSADDRESSCOUNTRYREGIONTRANSLATION  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 wardLockedRelation0.AddLockedRelatedFieldCondition(5, 41);
                 // Country names are filtered by the instance language code and joined on
                 // OriginCountry (column 41 of 175).
@@ -570,7 +570,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  6837_ECORESSTORAGEDIMENSIONGROUP  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 98);
                 wardLockedRelation0.SetUnlocked();
 
@@ -582,7 +582,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  6835_ECORESSTORAGEDIMENSIONGROUPSET  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(6837, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(6837, JoinType.Inner);
                 // This table joins to 6837, not to 175, and links field 65534 of this table to
                 // field 2 of 6837.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(65534, 2);
@@ -598,7 +598,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  6848_ECORESTRACKINGDIMENSIONGROUP  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 wardLockedRelation0.AddLockedRelatedFieldCondition(1, 98);
                 wardLockedRelation0.SetUnlocked();
 
@@ -610,7 +610,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  6843_ECORESTRACKINGDIMENSIONGROUPSET  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(6848, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(6848, JoinType.Inner);
                 wardLockedRelation0.AddLockedRelatedFieldCondition(65534, 2);
                 wardLockedRelation0.SetUnlocked();
 
@@ -635,7 +635,7 @@ namespace RenveRex.Data.AX.Dimensions
             {
                 /*******************  3270_ECORESPRODUCT  *******************/
                 ///Locked table relations 
-                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.WhereAnd);
+                var wardLockedRelation0 = new WizardLockedRelation(175, JoinType.Inner);
                 // ECORESPRODUCT joins on field 98 of 175, the same field used by 6869, 6837 and
                 // 6848. The CW attribute reads from this table.
                 wardLockedRelation0.AddLockedRelatedFieldCondition(65534, 98);

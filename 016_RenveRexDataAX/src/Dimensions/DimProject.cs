@@ -132,7 +132,7 @@ namespace RenveRex.Data.AX.Dimensions
             WizardLockedStageTable _DIRPARTYTABLE_CUST = new WizardLockedStageTable(77);
             // Inner join back to table 624. Projects with no matching row in table 77 drop out of
             // the dimension, and so do the customer-name tables joined after it.
-            WizardLockedRelation _DIRPARTYTABLE_CUST_REL = new WizardLockedRelation(624, Model.Enums.JoinType.InnerJoin);
+            WizardLockedRelation _DIRPARTYTABLE_CUST_REL = new WizardLockedRelation(624, Model.Enums.JoinType.Inner);
             _DIRPARTYTABLE_CUST_REL.AddLockedRelatedFieldCondition(1, 8);
             _DIRPARTYTABLE_CUST_REL.SetUnlocked();
             _DIRPARTYTABLE_CUST.AddLockedTableRelation(_DIRPARTYTABLE_CUST_REL);
@@ -146,7 +146,7 @@ namespace RenveRex.Data.AX.Dimensions
             _LOGINPROPERTY_NAME.DeselectOnAnalysis();
             _LOGINPROPERTY.AddLockedColumn(_LOGINPROPERTY_NAME);
 
-            WizardLockedRelation _DIRPARTYTABLE_CUST_REL2 = new WizardLockedRelation(77, Model.Enums.JoinType.InnerJoin);
+            WizardLockedRelation _DIRPARTYTABLE_CUST_REL2 = new WizardLockedRelation(77, Model.Enums.JoinType.Inner);
             _DIRPARTYTABLE_CUST_REL2.AddLockedRelatedFieldCondition(65534, 121);
             // Filters on the instance language code from setup.Instance, so at most the row in
             // that one language is joined. If the language has no row, the inner join removes the
@@ -159,7 +159,7 @@ namespace RenveRex.Data.AX.Dimensions
             _VENDTABLE_CUST.SetUnlocked();
             // Inner join from table 624. A project with no match in table 5116 loses its
             // responsible name and is removed entirely.
-            WizardLockedRelation _VENDTABLE_CUST_REL = new WizardLockedRelation(624, Model.Enums.JoinType.InnerJoin);
+            WizardLockedRelation _VENDTABLE_CUST_REL = new WizardLockedRelation(624, Model.Enums.JoinType.Inner);
             _VENDTABLE_CUST_REL.AddLockedRelatedFieldCondition(65534, 140);
             _VENDTABLE_CUST_REL.SetUnlocked();
             _VENDTABLE_CUST.AddLockedTableRelation(_VENDTABLE_CUST_REL);
@@ -171,7 +171,7 @@ namespace RenveRex.Data.AX.Dimensions
             _LOGINPROPERTY_2.AddLockedColumn(_LOGINPROPERTY_NAME_2);
             // Joins to table 5116, not to the project table. That is why table 5116 must come
             // first in the table list.
-            WizardLockedRelation _LOGINPROPERTY_REL_2 = new WizardLockedRelation(5116, Model.Enums.JoinType.InnerJoin);
+            WizardLockedRelation _LOGINPROPERTY_REL_2 = new WizardLockedRelation(5116, Model.Enums.JoinType.Inner);
             _LOGINPROPERTY_REL_2.AddLockedRelatedFieldCondition(65534, 1);
             _LOGINPROPERTY_REL_2.SetUnlocked();
             _LOGINPROPERTY_2.AddLockedTableRelation(_LOGINPROPERTY_REL_2);
@@ -182,7 +182,7 @@ namespace RenveRex.Data.AX.Dimensions
             _PROJGROUP_NAME.SetUnlocked();
             _PROJGROUP_NAME.DeselectOnAnalysis();
             _PROJGROUP.AddLockedColumn(_PROJGROUP_NAME);
-            WizardLockedRelation _PROJGROUP_REL = new WizardLockedRelation(624, Model.Enums.JoinType.InnerJoin);
+            WizardLockedRelation _PROJGROUP_REL = new WizardLockedRelation(624, Model.Enums.JoinType.Inner);
             _PROJGROUP_REL.AddLockedRelatedFieldCondition(1, 1);
             _PROJGROUP_REL.SetUnlocked();
             _PROJGROUP.AddLockedTableRelation(_PROJGROUP_REL);
@@ -194,7 +194,7 @@ namespace RenveRex.Data.AX.Dimensions
             _PROJSORTING_NAME.SetUnlocked();
             _PROJSORTING_NAME.DeselectOnAnalysis();
             _PROJSORTING.AddLockedColumn(_PROJSORTING_NAME);
-            WizardLockedRelation _PROJSORTING_REL = new WizardLockedRelation(624, Model.Enums.JoinType.InnerJoin);
+            WizardLockedRelation _PROJSORTING_REL = new WizardLockedRelation(624, Model.Enums.JoinType.Inner);
             _PROJSORTING_REL.AddLockedRelatedFieldCondition(1, 26);
             // Adds a fixed condition that field 3 equals 0 on top of the sorting id match. Without
             // it, several sorting rows could match one project and duplicate the project rows.

@@ -124,7 +124,7 @@ namespace RenveRex.Data.Nav.Dimensions
 
             // Left join on field 1 of this table equal to field 35 of the customer table
             // (CountryCode). Customers without a matching country row are still kept.
-            WizardLockedRelation c94 = new WizardLockedRelation(18, JoinType.LEFT);
+            WizardLockedRelation c94 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c94.AddLockedRelatedFieldCondition(1, 35);
             t1.AddLockedTableRelation(c94);
 
@@ -135,7 +135,7 @@ namespace RenveRex.Data.Nav.Dimensions
             // Each lookup table below follows the same pattern: field 1 of the lookup is matched
             // to the customer field holding its code, as a left join so unmatched customers stay
             // in.
-            WizardLockedRelation c57 = new WizardLockedRelation(18, JoinType.LEFT);
+            WizardLockedRelation c57 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c57.AddLockedRelatedFieldCondition(1, 15);
             t6.AddLockedTableRelation(c57);
 
@@ -143,7 +143,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedColumn c92 = new WizardLockedColumn(10, "CustomerPriceGroupDesc", false, true, true);
             t15.AddLockedColumn(c92);
 
-            WizardLockedRelation c151 = new WizardLockedRelation(18, JoinType.LEFT);
+            WizardLockedRelation c151 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c151.AddLockedRelatedFieldCondition(1, 23);
             t15.AddLockedTableRelation(c151);
 
@@ -151,7 +151,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedColumn c158 = new WizardLockedColumn(2, "CustomerDiscGroupDesc", false, true, true);
             t16.AddLockedColumn(c158);
 
-            WizardLockedRelation c159 = new WizardLockedRelation(18, JoinType.LEFT);
+            WizardLockedRelation c159 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c159.AddLockedRelatedFieldCondition(1, 34);
             t16.AddLockedTableRelation(c159);
 
@@ -159,7 +159,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedColumn c165 = new WizardLockedColumn(2, "GenBusPostingGroupDesc", false, true, true);
             t17.AddLockedColumn(c165);
 
-            WizardLockedRelation c166 = new WizardLockedRelation(18, JoinType.LEFT);
+            WizardLockedRelation c166 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c166.AddLockedRelatedFieldCondition(1, 88);
             t17.AddLockedTableRelation(c166);
 
@@ -168,7 +168,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedColumn c180 = new WizardLockedColumn(2, "SalespersonDesc", false, false, false);
             t19.AddLockedColumn(c180);
 
-            WizardLockedRelation c181 = new WizardLockedRelation(18, JoinType.LEFT);
+            WizardLockedRelation c181 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c181.AddLockedRelatedFieldCondition(1, 29);
             t19.AddLockedTableRelation(c181);
 
@@ -177,7 +177,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedColumn c191 = new WizardLockedColumn(2, "ResponsibilityCenterDesc", false, true, true);
             t21.AddLockedColumn(c191);
 
-            WizardLockedRelation c192 = new WizardLockedRelation(18, JoinType.LEFT);
+            WizardLockedRelation c192 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c192.AddLockedRelatedFieldCondition(1, 5700);
             t21.AddLockedTableRelation(c192);
 
@@ -188,7 +188,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedColumn c202 = new WizardLockedColumn(5, "PaymentTerms", false, false, false);
             t22.AddLockedColumn(c23);
 
-            WizardLockedRelation c203 = new WizardLockedRelation(18, JoinType.LEFT);
+            WizardLockedRelation c203 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c203.AddLockedRelatedFieldCondition(1, 27);
             t22.AddLockedTableRelation(c203);
 

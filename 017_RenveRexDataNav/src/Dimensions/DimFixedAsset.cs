@@ -146,14 +146,14 @@ namespace RenveRex.Data.Nav.Dimensions
             tableFAClass.AddLockedColumn(FAClassDesc);
             // Inner joins drop any fixed asset with no matching class row, so an asset with a
             // blank or unknown class code will not reach the dimension through this relation.
-            WizardLockedRelation FAClass = new WizardLockedRelation(5600, JoinType.InnerJoin);
+            WizardLockedRelation FAClass = new WizardLockedRelation(5600, JoinType.Inner);
             FAClass.AddLockedRelatedFieldCondition(1, 5);
             tableFAClass.AddLockedTableRelation(FAClass);
 
             WizardLockedStageTable tableFASubclass = new WizardLockedStageTable(5608);
             WizardLockedColumn FASubclassDesc = new WizardLockedColumn(2, "FASubclassDesc", false, true, true);
             tableFASubclass.AddLockedColumn(FASubclassDesc);
-            WizardLockedRelation FASubclass = new WizardLockedRelation(5600, JoinType.InnerJoin);
+            WizardLockedRelation FASubclass = new WizardLockedRelation(5600, JoinType.Inner);
             FASubclass.AddLockedRelatedFieldCondition(1, 6);
             tableFASubclass.AddLockedTableRelation(FASubclass);
 
@@ -163,35 +163,35 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedStageTable tableVendor = new WizardLockedStageTable(23);
             WizardLockedColumn VendorName = new WizardLockedColumn(2, "VendorName", false, true, true);
             tableVendor.AddLockedColumn(VendorName);
-            WizardLockedRelation Vendor = new WizardLockedRelation(5600, JoinType.InnerJoin);
+            WizardLockedRelation Vendor = new WizardLockedRelation(5600, JoinType.Inner);
             Vendor.AddLockedRelatedFieldCondition(1, 11);
             tableVendor.AddLockedTableRelation(Vendor);
 
             // No columns are taken from the employee table; it is staged only so the responsible
             // employee name can be built in the attribute SQL.
             WizardLockedStageTable tableEmployee = new WizardLockedStageTable(5200);
-            WizardLockedRelation Employee = new WizardLockedRelation(5600, JoinType.InnerJoin);
+            WizardLockedRelation Employee = new WizardLockedRelation(5600, JoinType.Inner);
             Employee.AddLockedRelatedFieldCondition(1, 16);
             tableEmployee.AddLockedTableRelation(Employee);
 
             WizardLockedStageTable tableVendor1 = new WizardLockedStageTable(23);
             WizardLockedColumn MaintVendorName = new WizardLockedColumn(2, "MaintVendorName", false, true, true);
             tableVendor1.AddLockedColumn(MaintVendorName);
-            WizardLockedRelation Vendor1 = new WizardLockedRelation(5600, JoinType.InnerJoin);
+            WizardLockedRelation Vendor1 = new WizardLockedRelation(5600, JoinType.Inner);
             Vendor1.AddLockedRelatedFieldCondition(1, 23);
             tableVendor1.AddLockedTableRelation(Vendor1);
 
             WizardLockedStageTable tableLocation = new WizardLockedStageTable(14);
             WizardLockedColumn LocationName = new WizardLockedColumn(2, "LocationName", false, true, true);
             tableLocation.AddLockedColumn(LocationName);
-            WizardLockedRelation Location = new WizardLockedRelation(5600, JoinType.InnerJoin);
+            WizardLockedRelation Location = new WizardLockedRelation(5600, JoinType.Inner);
             Location.AddLockedRelatedFieldCondition(1, 9);
             tableLocation.AddLockedTableRelation(Location);
 
             WizardLockedStageTable tableFALocation = new WizardLockedStageTable(5609);
             WizardLockedColumn FALocationName = new WizardLockedColumn(2, "FALocationName", false, true, true);
             tableFALocation.AddLockedColumn(FALocationName);
-            WizardLockedRelation FALocation = new WizardLockedRelation(5600, JoinType.InnerJoin);
+            WizardLockedRelation FALocation = new WizardLockedRelation(5600, JoinType.Inner);
             FALocation.AddLockedRelatedFieldCondition(1, 10);
             tableFALocation.AddLockedTableRelation(FALocation);
             #endregion

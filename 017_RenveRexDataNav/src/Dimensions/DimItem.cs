@@ -126,7 +126,7 @@ namespace RenveRex.Data.Nav.Dimensions
             // Left join keeps items whose code has no match in the lookup, so no item row is
             // dropped; the description then comes through as NULL and the attributes below fall
             // back accordingly.
-            WizardLockedRelation baseUnitOfMeasureCodeRelation = new WizardLockedRelation(27, JoinType.Left);
+            WizardLockedRelation baseUnitOfMeasureCodeRelation = new WizardLockedRelation(27, JoinType.LeftOuter);
             // Lookup field 1 is matched to item field 8, the base unit of measure code; each
             // relation below pairs the lookup key with the item column id it resolves.
             baseUnitOfMeasureCodeRelation.AddLockedRelatedFieldCondition(1, 8);
@@ -135,7 +135,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedStageTable inventoryPostingGroupLockedTable = new WizardLockedStageTable(94);
             WizardLockedColumn inventoryPostingGroupDescriptionLockedColumn = new WizardLockedColumn(2, "InventoryPostingGroupDesc", false, true, true);
             inventoryPostingGroupLockedTable.AddLockedColumn(inventoryPostingGroupDescriptionLockedColumn);
-            WizardLockedRelation inventoryPostingGroupRelation = new WizardLockedRelation(27, JoinType.Left);
+            WizardLockedRelation inventoryPostingGroupRelation = new WizardLockedRelation(27, JoinType.LeftOuter);
             inventoryPostingGroupRelation.AddLockedRelatedFieldCondition(1, 11);
             inventoryPostingGroupLockedTable.AddLockedTableRelation(inventoryPostingGroupRelation);
 
@@ -143,7 +143,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedColumn itemDiscountGroupDescriptionLockedColumn = new WizardLockedColumn(2, "ItemDiscGroupDesc", false, true, true);
             
             itemDiscountGroupLockedTable.AddLockedColumn(itemDiscountGroupDescriptionLockedColumn);
-            WizardLockedRelation itemDiscountGroupRelation = new WizardLockedRelation(27, JoinType.Left);
+            WizardLockedRelation itemDiscountGroupRelation = new WizardLockedRelation(27, JoinType.LeftOuter);
             itemDiscountGroupRelation.AddLockedRelatedFieldCondition(1, 14);
             itemDiscountGroupLockedTable.AddLockedTableRelation(itemDiscountGroupRelation);
 
@@ -151,21 +151,21 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedColumn vendorNameLockedColumn = new WizardLockedColumn(2, "VendorName", false, true, true);
             
             vendorLockedTable.AddLockedColumn(vendorNameLockedColumn);
-            WizardLockedRelation vendorRelation = new WizardLockedRelation(27, JoinType.Left);
+            WizardLockedRelation vendorRelation = new WizardLockedRelation(27, JoinType.LeftOuter);
             vendorRelation.AddLockedRelatedFieldCondition(1, 31);
             vendorLockedTable.AddLockedTableRelation(vendorRelation);
 
             WizardLockedStageTable genProdPostGroupLockedTable = new WizardLockedStageTable(251);
             WizardLockedColumn genProdPostGroupDescriptionLockedColumn = new WizardLockedColumn(2, "GenProdPostingGroupDesc", false, true, true);
             genProdPostGroupLockedTable.AddLockedColumn(genProdPostGroupDescriptionLockedColumn);
-            WizardLockedRelation genProdPostGroupRelation = new WizardLockedRelation(27, JoinType.Left);
+            WizardLockedRelation genProdPostGroupRelation = new WizardLockedRelation(27, JoinType.LeftOuter);
             genProdPostGroupRelation.AddLockedRelatedFieldCondition(1, 91);
             genProdPostGroupLockedTable.AddLockedTableRelation(genProdPostGroupRelation);
 
             WizardLockedStageTable itemCategoryLockedTable = new WizardLockedStageTable(5722);
             WizardLockedColumn itemCategoryDescriptionLockedColumn = new WizardLockedColumn(3, "ItemCategoryDesc", false, true, true);
             itemCategoryLockedTable.AddLockedColumn(itemCategoryDescriptionLockedColumn);
-            WizardLockedRelation itemCategoryRelation = new WizardLockedRelation(27, JoinType.Left);
+            WizardLockedRelation itemCategoryRelation = new WizardLockedRelation(27, JoinType.LeftOuter);
             itemCategoryRelation.AddLockedRelatedFieldCondition(1, 5702);
             itemCategoryLockedTable.AddLockedTableRelation(itemCategoryRelation);
 
@@ -175,7 +175,7 @@ namespace RenveRex.Data.Nav.Dimensions
             // Product groups are keyed by category and code together, so the join needs both
             // conditions: field 1 to item category 5702 and field 2 to product group 5704.
             // Matching on 5704 alone could pick a product group from another category.
-            WizardLockedRelation productGroupRelation = new WizardLockedRelation(27, JoinType.Left);
+            WizardLockedRelation productGroupRelation = new WizardLockedRelation(27, JoinType.LeftOuter);
             productGroupRelation.AddLockedRelatedFieldCondition(1, 5702);
             productGroupRelation.AddLockedRelatedFieldCondition(2, 5704);
             productGroupLockedTable.AddLockedTableRelation(productGroupRelation);

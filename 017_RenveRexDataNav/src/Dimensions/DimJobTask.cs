@@ -103,7 +103,7 @@ namespace RenveRex.Data.Nav.Dimensions
 
             // A left join keeps job tasks that have no matching job row; those then get the bare
             // JobNo in JobNoDesc.
-            WizardLockedRelation JobTask_JobRelation_wizardLockedRelation = new WizardLockedRelation(1001, JoinType.Left);
+            WizardLockedRelation JobTask_JobRelation_wizardLockedRelation = new WizardLockedRelation(1001, JoinType.LeftOuter);
             // Pairs field 1 on each side, so job task column 1 (JobNo) matches field 1 of table
             // 167.
             JobTask_JobRelation_wizardLockedRelation.AddLockedRelatedFieldCondition(1, 1);

@@ -118,42 +118,42 @@ namespace RenveRex.Data.Nav.Dimensions
             // description resolve from the same source.
             ColCountry.SetCustomDwhViewExpression("COALESCE(NULLIF([Country].Name, ''), NULLIF(m.CountryName, ''), 'N/A')");
             TransformationTable2.AddLockedColumn(ColCountry);
-            var TableRelation2 = new WizardLockedRelation( 23, JoinType.InnerJoin);
+            var TableRelation2 = new WizardLockedRelation( 23, JoinType.Inner);
             TableRelation2.AddLockedRelatedFieldCondition( 1, 35);
             TransformationTable2.AddLockedTableRelation(TableRelation2);
 
             var TransformationTable3 = new WizardLockedStageTable( 286);
             var ColTerritory = new WizardLockedColumn( 2, "TerritoryDesc", isPrimaryKey: false, visibility: true, isEditable: true);
             TransformationTable3.AddLockedColumn(ColTerritory);
-            var TableRelation3 = new WizardLockedRelation( 23, JoinType.InnerJoin);
+            var TableRelation3 = new WizardLockedRelation( 23, JoinType.Inner);
             TableRelation3.AddLockedRelatedFieldCondition( 1, 15);
             TransformationTable3.AddLockedTableRelation(TableRelation3);
 
             var TransformationTable4 = new WizardLockedStageTable( 13);
             var ColSalesPersonPurchaser = new WizardLockedColumn( 2, "PurchaserDesc", isPrimaryKey: false, visibility: true, isEditable: true);
             TransformationTable4.AddLockedColumn(ColSalesPersonPurchaser);
-            var TableRelation4 = new WizardLockedRelation( 23, JoinType.InnerJoin);
+            var TableRelation4 = new WizardLockedRelation( 23, JoinType.Inner);
             TableRelation4.AddLockedRelatedFieldCondition( 1, 29);
             TransformationTable4.AddLockedTableRelation(TableRelation4);
 
             var TransformationTable5 = new WizardLockedStageTable( 3);
             var ColPaymentTerms1 = new WizardLockedColumn( 5, "PaymentTermsDesc", isPrimaryKey: false, visibility: true, isEditable: true);
             TransformationTable5.AddLockedColumn(ColPaymentTerms1);
-            var TableRelation5 = new WizardLockedRelation( 23, JoinType.InnerJoin);
+            var TableRelation5 = new WizardLockedRelation( 23, JoinType.Inner);
             TableRelation5.AddLockedRelatedFieldCondition( 1, 27);
             TransformationTable5.AddLockedTableRelation(TableRelation5);
 
             var TransformationTable6 = new WizardLockedStageTable( 250);
             var ColGenBusPostingGroup1 = new WizardLockedColumn( 2, "GenBusPostingGroupDesc", isPrimaryKey: false, visibility: true, isEditable: true);
             TransformationTable6.AddLockedColumn(ColGenBusPostingGroup1);
-            var TableRelation6 = new WizardLockedRelation( 23, JoinType.InnerJoin);
+            var TableRelation6 = new WizardLockedRelation( 23, JoinType.Inner);
             TableRelation6.AddLockedRelatedFieldCondition( 1, 88);
             TransformationTable6.AddLockedTableRelation(TableRelation6);
 
             var TransformationTable7 = new WizardLockedStageTable( 5714);
             var ColResponsibilityCenter1 = new WizardLockedColumn( 2, "ResponsibilityCenterDesc", isPrimaryKey: false, visibility: true, isEditable: true);
             TransformationTable7.AddLockedColumn(ColResponsibilityCenter1);
-            var TableRelation7 = new WizardLockedRelation( 23, JoinType.InnerJoin);
+            var TableRelation7 = new WizardLockedRelation( 23, JoinType.Inner);
             TableRelation7.AddLockedRelatedFieldCondition( 1, 5700);
             TransformationTable7.AddLockedTableRelation(TableRelation7);
 
@@ -162,7 +162,7 @@ namespace RenveRex.Data.Nav.Dimensions
             var TransformationTable8 = new WizardLockedStageTable(4);
             var ColCurrency1 = new WizardLockedColumn( 15, "CurrencyDesc", isPrimaryKey: false, visibility: true, isEditable: true);
             TransformationTable8.AddLockedColumn(ColCurrency1);
-            var TableRelation8 = new WizardLockedRelation( 23, JoinType.InnerJoin);
+            var TableRelation8 = new WizardLockedRelation( 23, JoinType.Inner);
             TableRelation8.AddLockedRelatedFieldCondition( 1, 22);
             TransformationTable8.AddLockedTableRelation(TableRelation8);
 

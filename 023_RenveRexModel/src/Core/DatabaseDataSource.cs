@@ -117,6 +117,13 @@ namespace RenveRex.Model
 
         public int MaxSelectedCompanyCount { get; set; } = int.MaxValue;
 
+        /// <summary>
+        /// The licence key stored with the source, which the licence check takes when no key
+        /// matches on its database and the source is marked licensed.
+        /// </summary>
+        public string DSKey { get; set; } = string.Empty;
+        public bool IsLicenseValid { get; set; }
+
         public ObservableCollection<Company> Companies { get; set; } = new ObservableCollection<Company>();
 
         /// <summary>

@@ -15,6 +15,7 @@ namespace RenveRex.Data.Module
         protected bool isSelected = false;
         protected List<CubeModule> _cubes = null;
         protected List<PackageModule> _packageDependencies = null;
+        protected List<DimensionModule> _overridedDimensions = null;
 
         public abstract string Description { get; }
         public abstract string Name { get; }

@@ -10,7 +10,7 @@ namespace Microsoft.AnalysisServices
     public enum StorageMode { Molap }
     public enum AggregationFunction { Sum, Count, Min, Max, DistinctCount, None, ByAccount, AverageOfChildren, FirstChild, LastChild, FirstNonEmpty, LastNonEmpty }
     public enum HideIfValue { Never }
-    public enum OrderBy { Key }
+    public enum OrderBy { Key, AttributeKey }
     public enum NullProcessing { Automatic, Preserve }
     public enum ProcessingMode { Regular }
     public enum StorageEngineUsed { Traditional, TabularMetadata }

@@ -222,7 +222,7 @@ namespace Microsoft.AnalysisServices
         public Level(string name, string id) { Name = name; ID = id; }
         public new Hierarchy Parent => parent as Hierarchy;
         public string SourceAttributeID { get; set; }
-        public DimensionAttribute SourceAttribute => Parent?.Parent?.Attributes.Find(SourceAttributeID);
+        public DimensionAttribute SourceAttribute { get => Parent?.Parent?.Attributes.Find(SourceAttributeID); set => SourceAttributeID = value?.ID; }
         public HideIfValue HideMemberIf { get; set; }
         public TranslationCollection Translations => translations ?? (translations = new TranslationCollection(this));
 

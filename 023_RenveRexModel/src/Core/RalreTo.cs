@@ -141,8 +141,8 @@ namespace RenveRex.Model
 
         public int StartYear { get; set; } = DateTime.Now.Year - 2;
         public int NumberOfYears { get; set; } = 3;
-        public int DecimalPrecisionStage { get; set; } = 38;
-        public int DecimalPrecisionFact { get; set; } = 38;
+        public string DecimalPrecisionStage { get; set; } = "32,16";
+        public string DecimalPrecisionFact { get; set; } = "32,16";
 
         public bool GetAutoMetaData { get; set; }
         public bool ReadMetaDataFromNav { get; set; }

@@ -12,7 +12,7 @@ using RenveRex.Model.CustomizationModuleRepository.Framework;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.CustomizationModuleRepository.Tabular.Partitions;
-using RenveRex.Model.Dynamics.AX;
+using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Enums;
 using RenveRex.Model.General.External;
 using RenveRex.Model.WizardDataSource;
@@ -47,27 +47,21 @@ namespace RenveRex.Model
         public List<MergedTable> MergedTables => Instance.MergedTableCollection;
 
         /// <summary>
-        /// The instance language and every language of its data sources, as LCIDs.
+        /// The model's base language (1033) and the instance language, as LCIDs.
         /// </summary>
-        public List<int> AvailableLanguages
-        {
-            get
-            {
-                var languages = new List<int> { InstanceDefaultLanguage };
-                foreach (var ds in Instance.DataSources.OfType<AXDatabaseDataSource>())
-                    foreach (var lang in ds.AXDataSourceLanguages)
-                        if (int.TryParse(lang.LanguageId, out int lcid) && !languages.Contains(lcid)) languages.Add(lcid);
-                return languages;
-            }
-        }
+        public List<int> AvailableLanguages => new List<int> { 1033, InstanceDefaultLanguage }.Distinct().ToList();
 
         public int InstanceDefaultLanguage => int.TryParse(Instance.Language, out int lcid) ? lcid : 1033;
 
         /// <summary>
-        /// Main version of the newest AX data source (e.g. 6 for AX 2012, 7 for Dynamics 365), 0
-        /// when there is none.
+        /// The ERP data source whose metadata the wizard reads: the instance's first data source.
         /// </summary>
-        public int AxMetadataDsVersion => (int)Instance.DataSources.OfType<AXDatabaseDataSource>().Select(x => x.DataSorceVersionDouble).DefaultIfEmpty(0).Max();
+        public DatabaseDataSource MetadataDataSource => Instance.DataSources.FirstOrDefault();
+
+        /// <summary>
+        /// Main version of the metadata data source (e.g. 6 for AX 2012, 7 for Dynamics 365).
+        /// </summary>
+        public int AxMetadataDsVersion => (int)(MetadataDataSource?.DataSorceVersionDouble ?? 0);
 
         public DataSource4Customization(RalreTo instance, IConnector connector, IWizardLogService wizardLog)
         {
@@ -171,46 +165,52 @@ namespace RenveRex.Model
             TabularCubePartitions.AddRange(ReadWizardFiles<TabularCubePartition>(wizardCubesFolder, ".bi4partitions"));
         }
 
+        /// <summary>
+        /// The datamart's tables and columns as read into the warehouse metadata.
+        /// </summary>
         public void ReloadPbiDatamartMetadataTables(General.PBI.PbiDatamartDataSource pbiDatamartDataSource)
         {
             PbiDatamartTables.RemoveAll(x => x.DatamartId == pbiDatamartDataSource.DatamartId);
-            foreach (var metaTable in pbiDatamartDataSource.PbiDatamartTables)
+            var rows = ReadDwhRows("SELECT [Schema], [TableName], [FieldName], [FieldType] FROM [metadata].[PowerBIDatamartTables] WHERE [DatamartID] = @id ORDER BY [TableName]",
+                pbiDatamartDataSource.DatamartId);
+            foreach (var tableRows in rows.GroupBy(x => new { Schema = x[0], Name = x[1] }))
             {
-                var table = new SourcePbiDatamartTable(metaTable.TableName, pbiDatamartDataSource.MetadataSchema, pbiDatamartDataSource.DatamartId);
-                foreach (var column in metaTable.Columns)
-                    table.AddSourcePbiDatamartColumn(column.ColumnName, column.DataType, column.IsNullable);
+                var table = new SourcePbiDatamartTable(tableRows.Key.Name, tableRows.Key.Schema, pbiDatamartDataSource.DatamartId);
+                foreach (var row in tableRows)
+                    table.AddSourcePbiDatamartColumn(row[2], row[3]);
                 PbiDatamartTables.Add(table);
             }
         }
 
+        /// <summary>
+        /// The external data source's tables and columns as read into the warehouse metadata.
+        /// </summary>
         public void ReloadExternalDataSourceMetadataTables(ExternalDataSource externalDataSource)
         {
             ExternalDataSourceTables.RemoveAll(x => x.ExternalDataSourceId == externalDataSource.ExternalDataSourceId);
-            foreach (var metaTable in externalDataSource.Tables)
+            var rows = ReadDwhRows("SELECT [Schema], [TableSchema], [TableName], [FieldName], [FieldType] FROM [metadata].[ExternalDataSourceTables] WHERE [ExternalDataSourceID] = @id ORDER BY [TableName]",
+                externalDataSource.ExternalDataSourceId);
+            foreach (var tableRows in rows.GroupBy(x => new { Schema = x[0], TableSchema = x[1], Name = x[2] }))
             {
-                var table = new SourceExternalDataSourceTable(metaTable.TableName, externalDataSource.Schema, externalDataSource.ExternalDataSourceId,
-                    SourceType.External, metaTable.TableSchema);
-                foreach (var column in metaTable.Columns)
-                    table.AddSourceExternalDataSourceColumn(column.ColumnName, column.DataType, column.IsNullable);
+                var table = new SourceExternalDataSourceTable(tableRows.Key.Name, tableRows.Key.Schema, externalDataSource.ExternalDataSourceId,
+                    SourceType.Framework_Other, tableRows.Key.TableSchema);
+                foreach (var row in tableRows)
+                    table.AddSourceExternalDataSourceColumn(row[3], row[4]);
                 ExternalDataSourceTables.Add(table);
             }
         }
 
         /// <summary>
-        /// Source tables used by a wizard dimension or cube that are no longer in the sources, one
-        /// line each; null when none is missing.
+        /// The stage tables of the wizard dimensions whose source was gone when they were loaded,
+        /// one line each; null when none is missing.
         /// </summary>
         public string CollectRemovedSourceTablesInfo()
         {
-            var missing = new List<string>();
-            IEnumerable<IDimensionObject> dims = Instance.InstanceTargetMode == InstanceTargetMode.Analysis_MultiDim || Instance.InstanceTargetMode == InstanceTargetMode.Dwh
-                ? AnalysisDatabaseObject.GetManageableDimensions()
-                : TabularDatabaseObject.GetAllWizardDimensionObjects();
-            foreach (var dim in dims ?? Enumerable.Empty<IDimensionObject>())
-                foreach (var stageTable in dim.GetStageTables())
-                    if (stageTable.SourceTable is SourceTable && !SourceTables.Any(x => x.ID == stageTable.SourceTable.ID))
-                        missing.Add($"{dim.BI4Name}: {stageTable.SourceTable.Name}");
-            return missing.Count == 0 ? null : string.Join(Environment.NewLine, missing.Distinct());
+            var dims = AnalysisDatabaseObject.DimensionObjects.Select(x => new { Name = x.BI4Name, Dwh = x.DwhDimensionObject })
+                .Concat(TabularDatabaseObject.DimensionObjects.Select(x => new { Name = x.BI4Name, Dwh = x.DwhDimensionObject }));
+            var missing = dims.Where(x => x.Dwh?.RemovedSourceTables != null)
+                .SelectMany(x => x.Dwh.RemovedSourceTables.Select(t => $"{x.Name}: {t.FullTableName()}")).ToList();
+            return missing.Count == 0 ? null : string.Join(Environment.NewLine, missing);
         }
 
         /// <summary>
@@ -219,15 +219,28 @@ namespace RenveRex.Model
         /// </summary>
         public List<string[]> GetDwhColumnsRecordsForTable(string tableName)
         {
+            return ReadDwhRows("SELECT c.TABLE_NAME, c.COLUMN_NAME, c.DATA_TYPE, CAST(COLUMNPROPERTY(OBJECT_ID(c.TABLE_SCHEMA + '.' + c.TABLE_NAME), c.COLUMN_NAME, 'IsIdentity') AS bit) " +
+                "FROM INFORMATION_SCHEMA.COLUMNS c WHERE c.TABLE_NAME = @id ORDER BY c.ORDINAL_POSITION", tableName);
+        }
+
+        /// <summary>
+        /// Rows of a warehouse query with one parameter @id, each value as text ("True"/"False"
+        /// for a bit).
+        /// </summary>
+        private List<string[]> ReadDwhRows(string query, object id)
+        {
             var rows = new List<string[]>();
             using (var dwh = Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource))
-            using (var cmd = dwh.GetCommand("SELECT c.TABLE_NAME, c.COLUMN_NAME, c.DATA_TYPE, CAST(COLUMNPROPERTY(OBJECT_ID(c.TABLE_SCHEMA + '.' + c.TABLE_NAME), c.COLUMN_NAME, 'IsIdentity') AS bit) " +
-                "FROM INFORMATION_SCHEMA.COLUMNS c WHERE c.TABLE_NAME = @tableName ORDER BY c.ORDINAL_POSITION"))
+            using (var cmd = dwh.GetCommand(query))
             {
-                cmd.Parameters.AddWithValue("@tableName", tableName);
+                cmd.Parameters.AddWithValue("@id", id);
                 using (var reader = cmd.ExecuteReader())
                     while (reader.Read())
-                        rows.Add(new[] { reader.GetString(0), reader.GetString(1), reader.GetString(2), reader.GetBoolean(3).ToString() });
+                    {
+                        var row = new string[reader.FieldCount];
+                        for (int i = 0; i < row.Length; i++) row[i] = Convert.ToString(reader.GetValue(i), CultureInfo.InvariantCulture);
+                        rows.Add(row);
+                    }
             }
             return rows;
         }

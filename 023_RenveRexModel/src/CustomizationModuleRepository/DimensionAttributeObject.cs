@@ -47,6 +47,11 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// True while the AMO attribute is in the dimension's attributes.
         /// </summary>
         [JsonIgnore]
+        /// <summary>
+        /// False keeps a locked attribute of a standard dimension in it.
+        /// </summary>
+        public bool CanBeRemovedFromDimension { get; set; } = true;
+
         public bool IsAddedOnDimension { get; set; }
 
         public bool AttributeHierarchyVisible
@@ -134,6 +139,14 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public void SetDefaultDwhColumnName()
         {
             if (DwhColumn != null) DwhColumn.SetColumnName(GenerateNamedObjectId());
+        }
+
+        /// <summary>
+        /// A bad name counts only once the attribute is in the dimension's collection.
+        /// </summary>
+        public bool IsDimensionAttributeOkStructured()
+        {
+            return !IsAddedInParentCollection || NameState == CustomizationObjectState.OK;
         }
 
         /// <summary>

@@ -307,7 +307,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                         bool isCaptionForIndex = indexColumns.Contains(stageColumn.SourceColumn);
                         if (isCaptionForIndex)
                         {
-                            string dataType = RenveRex.Model.Utils.GetSqlDataTypeForDimAttribute(stageColumn.SourceColumn as SourceColumn, ParentDim.Parent.CustomizationDataSource.Instance.DecimalPrecisionStage);
+                            string dataType = Utils.GetSqlDataTypeForDimAttribute(stageColumn.SourceColumn as SourceColumn, ParentDim.Parent.CustomizationDataSource.Instance.DecimalPrecisionStage);
                             attr.DwhColumn.SetColumnDataType(dataType);
                         }
                         else

@@ -304,7 +304,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// <summary>
         /// Returns null if a column with that name already exists.
         /// </summary>
-        public SourceFrameworkColumn AddSourceFrameworkColumn(string columnName, string dataType, bool isNull)
+        public SourceFrameworkColumn AddFrameworkSourceColumn(string columnName, string dataType, bool isNull)
         {
             lock (syncRoot)
             {
@@ -313,6 +313,12 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 this.Columns.Add(newColumn);
                 return newColumn;
             }
+        }
+
+        public void RemoveFrameworkSourceColumn(string columnName)
+        {
+            lock (syncRoot)
+                this.Columns.RemoveAll(x => x.Name == columnName);
         }
 
         public Index<SourceFrameworkColumn> AddIndex(int keyNo)

@@ -102,6 +102,13 @@ namespace RenveRex.Model.CustomizationModuleRepository
             return stageTable;
         }
 
+        public StageTableObject AddTableToStage(SourcePbiDatamartTable sourcePbiDatamartTable, DwhObjectType parentObjectType, string decimalPrecision)
+        {
+            var stageTable = new StageTableObject(sourcePbiDatamartTable, parentObjectType, decimalPrecision);
+            AddTable(stageTable);
+            return stageTable;
+        }
+
         public StageColumnObject AddTableToStage(SourceColumn sourceColumn, DwhObjectType objectType, bool addDataSourceId, bool addCompanyId, string decimalPrecision)
         {
             // Tables are matched by the column's parent ID, so adding several columns of one

@@ -217,6 +217,25 @@ namespace RenveRex.Model.CustomizationModuleRepository
             this.AddStageColumns(sourceTable, parentObjectType, decimalPrecision);
         }
 
+		/// <summary>
+		/// Datamart columns in name order, with the instance precision for numeric and decimal
+		/// types as for framework tables.
+		/// </summary>
+		public StageTableObject(SourcePbiDatamartTable sourceTable, DwhObjectType parentObjectType, String decimalPrecision)
+		{
+			this.Columns = new List<StageColumnObject>();
+			this.Indexes = new List<Index<StageColumnObject>>();
+			SourceTable = sourceTable;
+			Name = sourceTable.Name;
+			GenerateTableAlias();
+			foreach (var sourceColumn in sourceTable.Columns.OrderBy(x => x.Name))
+			{
+				string dataType = sourceColumn.DataType;
+				if (dataType.StartsWith("numeric") || dataType.StartsWith("decimal")) dataType = dataType.Substring(0, 7) + $"({decimalPrecision})";
+				this.AddColumn(new StageColumnObject(sourceColumn.Name, dataType, false, false) { SourceColumn = sourceColumn });
+			}
+		}
+
 		#endregion Constructors
 
 		#region Methods

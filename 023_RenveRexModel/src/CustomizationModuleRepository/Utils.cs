@@ -490,7 +490,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// Exact type checks, so subclasses get null. StdDimensionObject is handled through the
         /// DimensionObject cast.
         /// </summary>
-        public static string GenerateWizardStageIndexMainPrefix(INamedObject namedComponent)
+        public static string GenerateWizardStageIndexMainPrefix(object namedComponent)
         {
             if (namedComponent.GetType() == typeof(MeasureGroupObject))
             {
@@ -512,6 +512,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 var tabularDimension = namedComponent as Tabular.TabularDimensionObject;
                 return "IX_WIZ_" + tabularDimension.GenerateNamedObjectId();
             }
+            else if (namedComponent is Framework.FrameworkTableObject frameworkTable)
+                return "IX_WIZ_" + frameworkTable.DWHTableName;
             else
                 return null;
         }

@@ -135,7 +135,16 @@ namespace RenveRex.Model.Enums
         StandardGlobalDim,
 
         [System.ComponentModel.Description("BI4-CUSTOM-DIM-FROM-ENUM")]
-        CustomDimFromEnum
+        CustomDimFromEnum,
+
+        [System.ComponentModel.Description("BI4-CUSTOM-MDX-CALCULATED-MEMBER")]
+        CustomMdxCalculatedMember,
+
+        [System.ComponentModel.Description("BI4-CUSTOM-DIM-FROM-SELF-JOIN")]
+        CustomDimFromSelfJoin,
+
+        [System.ComponentModel.Description("BI4-STD-CALCULATED-MEASURE")]
+        StandardCalculatedMeasure
     }
 
     public enum DatabaseType

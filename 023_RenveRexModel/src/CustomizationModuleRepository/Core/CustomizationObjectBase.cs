@@ -28,7 +28,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
 
         #region INotifyPropertyChanged
         public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged(string propertyName)
+        protected virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             // Copying to a local keeps the null check and the call on the same delegate.
             PropertyChangedEventHandler handler = PropertyChanged;

@@ -54,7 +54,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         public bool HasCustomIndexColumns { get => CustomIndexColumns != null && CustomIndexColumns.Any(); }
 
         [JsonIgnore]
-        public DwhDimensionScripts DimensionScripts { get; set; }
+        public Scripts.DwhDimensionScripts DimensionScripts { get; set; }
 
         [JsonIgnore]
         public List<StageTableObject> RemovedSourceTables { get; internal set; }
@@ -194,7 +194,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
 
         internal StageColumnObject InitDwhDimensionFromField(SourceColumn sourceColumn)
         {
-            StageColumnObject column = Stage.AddStageColumn(sourceColumn, DwhObjectType, decimalPrecision: Parent.GetDecimalPrecisionFromInstance(), forcePrimitiveData: true);
+            StageColumnObject column = Stage.AddTableToStage(sourceColumn, DwhObjectType, true, true, Parent.GetDecimalPrecisionFromInstance());
             if (column != null) return column;
 
             return null;
@@ -202,7 +202,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
 
         internal StageColumnObject InitDwhDimensionFromField(SourceFrameworkColumn sourceColumn)
         {
-            StageColumnObject column = Stage.AddStageColumn(sourceColumn, DwhObjectType, decimalPrecision: Parent.GetDecimalPrecisionFromInstance());
+            StageColumnObject column = Stage.AddTableToStage(sourceColumn, DwhObjectType, Parent.GetDecimalPrecisionFromInstance());
             if (column != null) return column;
 
             return null;
@@ -210,7 +210,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
 
         internal StageColumnObject InitDwhDimensionFromField(SourcePbiDatamartColumn sourceColumn)
         {
-            StageColumnObject column = Stage.AddStageColumn(sourceColumn, DwhObjectType, decimalPrecision: Parent.GetDecimalPrecisionFromInstance());
+            StageColumnObject column = Stage.AddTableToStage(sourceColumn.Parent, DwhObjectType, Parent.GetDecimalPrecisionFromInstance()).Columns.FirstOrDefault(x => x.SourceColumn == sourceColumn);
             if (column != null) return column;
 
             return null;
@@ -226,7 +226,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
 
         internal StageColumnObject InitDwhDimensionFromEnum(SourceColumn sourceColumn)
         {
-            StageColumnObject column = Stage.AddStageColumn(sourceColumn, DwhObjectType, decimalPrecision: Parent.GetDecimalPrecisionFromInstance(), isMandatory: false);
+            StageColumnObject column = Stage.AddTableToStage(sourceColumn, DwhObjectType, false, false, Parent.GetDecimalPrecisionFromInstance());
             if (column != null) return column;
 
             return null;
@@ -407,11 +407,11 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
                 {
                     if ((selectedStageTable.SourceTable as SourceTable).IsTableInTableRelations(axTable))
                     {
-                        stageTable.AddRelationsFromTableSource(selectedStageTable);
+                        stageTable.AddRelatedTableWithConditions(selectedStageTable);
                     }
                     else if (axTable.IsTableRelatedTo(selectedStageTable.ID))
                     {
-                        stageTable.AddSourceRelationsToTable(selectedStageTable);
+                        stageTable.AddRelatedTableWithConditions(selectedStageTable);
                     }
                 }
             }
@@ -439,7 +439,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         /// </summary>
         internal void RemoveDwhDimTable(StageTableObject stageTable)
         {
-            Stage.RemoveTableFromStage(stageTable);
+            Stage.RemoveTable(stageTable);
             Stage.RemoveTableFromRelations(stageTable);
 
             if (HasCustomIndexColumns)
@@ -457,7 +457,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         public void SaveDwhDimension(string dimScriptsFolder)
         {
             //dimension scripts
-            DimensionScripts = new DwhDimensionScripts(DWHTableName, this);
+            DimensionScripts = new Scripts.DwhDimensionScripts(DWHTableName, this);
             DimensionScripts.GenerateAndSaveScripts(dimScriptsFolder);
         }
 
@@ -465,10 +465,10 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         {
             //dimension tac
             string dimTacFileFullName = dimTacFolder + "\\" + DWHTableName + ".tac";
-            Stage.ExportTAC(dimTacFileFullName);
+            Stage.ExportTAC(DwhViewColumns, dimTacFileFullName);
 
             //dimension scripts
-            DimensionScripts = new DwhDimensionScripts(DWHTableName, this);
+            DimensionScripts = new Scripts.DwhDimensionScripts(DWHTableName, this);
             DimensionScripts.GenerateAndSaveScripts(dimScriptsFolder);
         }
 
@@ -707,7 +707,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
                             {
                                 createIndex += dwhIndexKeyColumn.ColumnNameQ;
                             }
-                            else if (indexKeyColumn.Name == nameof(EntityObject.CompanyID) || indexKeyColumn.Name == nameof(EntityObject.DataSourceID))
+                            else if (indexKeyColumn.Name == "CompanyID" || indexKeyColumn.Name == "DataSourceID")
                                 createIndex += indexKeyColumn.Name;
                         }
                     }

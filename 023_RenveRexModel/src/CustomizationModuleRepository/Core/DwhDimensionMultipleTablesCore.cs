@@ -250,7 +250,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
                     MergedTable mridx_nc = mergedTables.FirstOrDefault(t => t.TableNameStage == mridx.TableNameStage);
                     if (mridx_nc == null)
                     {
-                        mridx_nc = RenveRex.Model.Utils.SetMergedTableValues(mridx);
+                        mridx_nc = Utils.SetMergedTableValues(mridx);
                         mergedTables.Add(mridx_nc);
                     }
 

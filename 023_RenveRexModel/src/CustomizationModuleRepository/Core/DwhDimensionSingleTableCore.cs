@@ -3,6 +3,9 @@ using System.Linq;
 
 using Newtonsoft.Json;
 
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
+using RenveRex.Utility.Exceptions;
+
 namespace RenveRex.Model.CustomizationModuleRepository.Core
 {
     /// <summary>
@@ -82,6 +85,113 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         }
 
         protected virtual void BuildColumnsFromRelatedTable() { }
+
+        /// <summary>
+        /// The field's source table joins the stage with the field alone (and the CompanyID and
+        /// DataSourceID columns); the new stage column is returned.
+        /// </summary>
+        internal StageColumnObject InitDwhDimensionFromField(StageColumnObject stageColumn)
+        {
+            if (stageColumn.SourceColumn is SourceFrameworkColumn frameworkColumn)
+                return Stage.AddTableToStage(frameworkColumn, DwhObjectType, Parent.GetDecimalPrecisionFromInstance());
+            return Stage.AddTableToStage((SourceColumn)stageColumn.SourceColumn, DwhObjectType, true, true, Parent.GetDecimalPrecisionFromInstance());
+        }
+
+        /// <summary>
+        /// Like a field, but without the CompanyID and DataSourceID columns: option values are the
+        /// same in every company.
+        /// </summary>
+        internal StageColumnObject InitDwhDimensionFromOptionField(StageColumnObject stageColumn)
+        {
+            return Stage.AddTableToStage((SourceColumn)stageColumn.SourceColumn, DwhObjectType, false, false, Parent.GetDecimalPrecisionFromInstance());
+        }
+
+        internal void InitDimIndexForDimensionFromField(DwhColumnObject dwhColumn)
+        {
+            InitDimIndexForDimenisonFromOptionField(dwhColumn);
+            AddCompanyIdDataSourceIdToDimensionIndexKeyColumns();
+        }
+
+        internal void InitDimIndexForDimenisonFromOptionField(DwhColumnObject dwhColumn)
+        {
+            DimensionIndex = new Index<DwhColumnObject>(false);
+            AddColumnToDimIndexKeyColumns(dwhColumn);
+        }
+
+        /// <summary>
+        /// The first table of a dimension is always its main table, and it cannot be removed.
+        /// </summary>
+        internal StageTableObject InitDwhDimensionFromTable(SourceTable sourceTable)
+        {
+            var stageMainTable = Stage.AddTableToStage(sourceTable, DwhObjectType, Parent.GetDecimalPrecisionFromInstance());
+            stageMainTable.IsLocked = true;
+            return stageMainTable;
+        }
+
+        internal StageTableObject InitDwhDimensionFromTable(SourceFrameworkTable sourceTable)
+        {
+            var stageMainTable = Stage.AddTableToStage(sourceTable, DwhObjectType, Parent.GetDecimalPrecisionFromInstance());
+            stageMainTable.IsLocked = true;
+            return stageMainTable;
+        }
+
+        /// <summary>
+        /// The index keys are the warehouse columns of the main table's source primary key
+        /// columns, then CompanyID and DataSourceID; with no source primary key it stays empty.
+        /// </summary>
+        internal void InitDimIndexFromMainTableSourcePrimaryKey()
+        {
+            DimensionIndex = new Index<DwhColumnObject>(false);
+            var mainTable = Stage.MainTable;
+            IEnumerable<SourceObjectBase> pkColumns = (mainTable?.SourceTable as SourceTable)?.PrimaryKey?.KeyColumns
+                ?? (IEnumerable<SourceObjectBase>)(mainTable?.SourceTable as SourceFrameworkTable)?.PrimaryKey?.KeyColumns;
+            if (pkColumns == null) return;
+
+            foreach (var pkColumn in pkColumns)
+            {
+                var dwhColumn = DwhColumns.FirstOrDefault(x => x.StageColumn != null && x.StageColumn.SourceColumn == pkColumn && mainTable.Columns.Contains(x.StageColumn));
+                if (dwhColumn != null) AddColumnToDimIndexKeyColumns(dwhColumn);
+            }
+            AddCompanyIdDataSourceIdToDimensionIndexKeyColumns();
+        }
+
+        /// <summary>
+        /// The first table initializes the whole dimension through its parent and must have a
+        /// primary key; a later table joins the stage, related to the selected table when their
+        /// sources are related.
+        /// </summary>
+        internal void AddDwhDimTable(SourceObjectBase sourceTable, StageTableObject selectedStageTable)
+        {
+            var sourceNavTable = sourceTable as SourceTable;
+            var sourceFrameworkTable = sourceTable as SourceFrameworkTable;
+            if (Stage.MainTable == null)
+            {
+                if (sourceNavTable?.PrimaryKey?.KeyColumns.Any() == true)
+                    Parent.InitializeDimensionFromTable(sourceNavTable);
+                else if (sourceFrameworkTable?.PrimaryKey?.KeyColumns.Any() == true)
+                    Parent.InitializeDimensionFromTable(sourceFrameworkTable);
+                else
+                    throw new WizardException("ERROR_W52", "Source table without primary key defined cannot be added as primary table on dimension.", null, "SelectDimensionTableViewModel.AddTableToFact");
+            }
+            else if (sourceNavTable != null)
+            {
+                var stageTable = Stage.AddTableToStage(sourceNavTable, DwhObjectType, Parent.GetDecimalPrecisionFromInstance());
+                if (selectedStageTable?.SourceTable is SourceTable)
+                    stageTable.AddRelatedTableWithConditions(selectedStageTable);
+            }
+            else if (sourceFrameworkTable != null)
+                Stage.AddTableToStage(sourceFrameworkTable, DwhObjectType, Parent.GetDecimalPrecisionFromInstance());
+        }
+
+        /// <summary>
+        /// The table leaves the stage with its relations and the custom index columns it held.
+        /// </summary>
+        internal void RemoveDwhDimTable(StageTableObject stageTable)
+        {
+            Stage.RemoveTable(stageTable);
+            Stage.RemoveTableFromRelations(stageTable);
+            CustomIndexColumns?.RemoveAll(x => stageTable.Columns.Contains(x));
+        }
 
         /// <summary>
         /// The index on the dimension's key: the custom index columns (system columns last) when

@@ -27,7 +27,9 @@ namespace RenveRex.Model.CustomizationModuleRepository.Deserializer
         /// Added after Exception, so the numeric values of earlier members stay the same. Insert
         /// new members only at the end.
         /// </summary>
-        Deselected_CannotAddToFact
+        Deselected_CannotAddToFact,
+
+        Removed_MissingSourceEnum
     }
 
     /// <summary>

@@ -149,7 +149,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Framework
                                 {
                                     //add Stage column for every missing Source Column
                                     var newCol = new StageColumnObject(scol);
-                                    newCol.ObjectType = (scol.DataTypeName.ToLowerInvariant() == "double" || scol.DataTypeName.ToLowerInvariant() == "real") ? "Measure" : "Dimension";
+                                    newCol.ObjectType = (scol.DataTypeName.ToLowerInvariant() == "double" || scol.DataTypeName.ToLowerInvariant() == "real") ? Enums.StageColumnObjectType.Measure : Enums.StageColumnObjectType.Dimension;
                                     newCol.DataType = Utils.GetSqlDataType(scol, dataSource.Instance.DecimalPrecisionFact);
                                     stageTableObject.AddColumn(newCol);
                                 }
@@ -164,7 +164,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Framework
                             }
                             else
                             {
-                                RemoveTable(stageTableObject);
+                                RemoveTable((StageTableObject)stageTableObject);
                             }
                         }
                     }
@@ -232,7 +232,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Framework
                             }
                             else
                             {
-                                RemoveTable(stageTableObject);
+                                RemoveTable((StageTableObject)stageTableObject);
                             }
                         }
                     }
@@ -248,7 +248,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Framework
 
         public void RemoveTable(StageTableObject stageTableObject)
         {
-            Stage?.RemoveTableFromStage(stageTableObject);
+            Stage?.RemoveTable(stageTableObject);
             Stage.RemoveTableFromRelations(stageTableObject);
         }
 
@@ -270,11 +270,11 @@ namespace RenveRex.Model.CustomizationModuleRepository.Framework
                 {
                     if ((selectedStageTable.SourceTable as SourceTable).IsTableInTableRelations(sTotalParent))
                     {
-                        newStageTable.AddRelationsFromTableSource(selectedStageTable);
+                        newStageTable.AddRelatedTableWithConditions(selectedStageTable);
                     }
                     else if (sTotalParent.IsTableRelatedTo(selectedStageTable.ID))
                     {
-                        newStageTable.AddSourceRelationsToTable(selectedStageTable);
+                        newStageTable.AddRelatedTableWithConditions(selectedStageTable);
                     }
                 }
             }
@@ -392,7 +392,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Framework
         {
             var tacFileName = factTacFolder + "\\" + Model.Enums.Enums.EnumDesc(DwhObjectType) + "_" + DWHTableName +
                            ".tac";
-            Stage.ExportTAC(tacFileName);
+            Stage.ExportTAC(DwhViewColumns, tacFileName);
 
             var scripts = new Scripts.HelpTableScripts(this);
 

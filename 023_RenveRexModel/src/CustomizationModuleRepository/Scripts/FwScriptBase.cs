@@ -299,11 +299,11 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
             {
                 if (table.TableRelations == null) continue;
 
-                foreach(TableRelation<StageTableObject, StageColumnObject> tr in table.TableRelations)
+                foreach(StageTableRelation<ISqlTable, StageColumnObject> tr in table.TableRelations)
                 {
                     // Each relation starts a new line with its join keyword, table and alias.
                     relatationsText += "\n" + string.Concat(Enumerable.ToArray(Enumerable.Repeat("\t", numberOfTabs))) + CustomizationObjectEnums.GetEnumDescription(tr.JoinType) + " ";
-                    relatationsText += table.FullTableName() + " " + table.TableAliasQ;
+                    relatationsText += table.FullTableName() + " " + table.TableAliasQ();
 
                     // A cross join takes no ON clause, so its conditions are not emitted.
                     if (tr.JoinType == JoinType.Cross)
@@ -320,7 +320,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
                         foreach (RelationCondition<StageColumnObject, StageColumnObject> rel in tr.RelatedFieldRelationships)
                         {
                             if (counter > 0) relatationsText += " AND ";
-                            relatationsText = relatationsText + table.TableAliasQ + "." + rel.Column.StageNameQ() + " " + rel.ConditionOperator + " " + tr.RelatedTable.TableAliasQ + "." + rel.RelationColumn.StageNameQ();
+                            relatationsText = relatationsText + table.TableAliasQ() + "." + rel.Column.StageNameQ() + " " + rel.ConditionOperator + " " + tr.RelatedTable.TableAliasQ() + "." + rel.RelationColumn.StageNameQ();
                             counter++;
                         }
                     }
@@ -332,7 +332,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
                             if (counter > 0) relatationsText += " AND ";
                             // The fixed side is written as rel.RelationColumnName, not
                             // rel.RelationColumn.
-                            relatationsText = relatationsText + table.TableAliasQ + "." + rel.Column.StageNameQ() + " " + rel.ConditionOperator + " " + rel.RelationColumnName;
+                            relatationsText = relatationsText + table.TableAliasQ() + "." + rel.Column.StageNameQ() + " " + rel.ConditionOperator + " " + rel.RelationColumnName;
                             counter++;
                         }
                     }
@@ -342,7 +342,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
                         foreach (RelationCondition<double, StageColumnObject> rel in tr.RelatedFixedFieldRelationships)
                         {
                             if (counter > 0) relatationsText += " AND ";
-                            relatationsText = relatationsText + rel.ColumnName + " " + rel.ConditionOperator + " " + tr.RelatedTable.TableAliasQ + "." + rel.RelationColumn.StageNameQ();
+                            relatationsText = relatationsText + rel.ColumnName + " " + rel.ConditionOperator + " " + tr.RelatedTable.TableAliasQ() + "." + rel.RelationColumn.StageNameQ();
                             counter++;
                         }
                     }
@@ -352,7 +352,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
                         foreach (RelationCondition<StageColumnObject, string> rel in tr.FixedStringFieldRelationships)
                         {
                             if (counter > 0) relatationsText += " AND ";
-                            relatationsText = relatationsText + table.TableAliasQ + "." + rel.Column.StageNameQ() + " " + rel.ConditionOperator + " " + rel.RelationColumn;
+                            relatationsText = relatationsText + table.TableAliasQ() + "." + rel.Column.StageNameQ() + " " + rel.ConditionOperator + " " + rel.RelationColumn;
                             counter++;
                         }
                     }
@@ -362,7 +362,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
                         foreach (RelationCondition<string, StageColumnObject> rel in tr.RelatedStringFieldRelationships)
                         {
                             if (counter > 0) relatationsText += " AND ";
-                            relatationsText = relatationsText + rel.Column + " " + rel.ConditionOperator + " " + tr.RelatedTable.TableAliasQ + "." + rel.RelationColumn.StageNameQ();
+                            relatationsText = relatationsText + rel.Column + " " + rel.ConditionOperator + " " + tr.RelatedTable.TableAliasQ() + "." + rel.RelationColumn.StageNameQ();
                             counter++;
                         }
                     }
@@ -382,7 +382,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
                     if (tr.UseDataSource && table.Columns.Any(x => x.Name == "DataSourceID") && tr.RelatedTable.Columns.Any(x => x.Name == "DataSourceID"))
                     {
                         if(counter > 0) relatationsText += " AND ";
-                        relatationsText += AddDataSourceIdCondition(table.TableAliasQ, tr.RelatedTable.TableAliasQ);
+                        relatationsText += AddDataSourceIdCondition(table.TableAliasQ(), tr.RelatedTable.TableAliasQ());
                         counter++;
                     }
 
@@ -390,7 +390,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
                     if (tr.UseCompany && table.Columns.Any(x => x.Name == "CompanyID") && tr.RelatedTable.Columns.Any(x => x.Name == "CompanyID"))
                     {
                         if (counter > 0) relatationsText += " AND ";
-                        relatationsText += AddCompanyIdCondition(table.TableAliasQ, tr.RelatedTable.TableAliasQ);
+                        relatationsText += AddCompanyIdCondition(table.TableAliasQ(), tr.RelatedTable.TableAliasQ());
                         counter++;
                     }
                 }
@@ -403,7 +403,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
         /// Each condition starts with " AND ", so the result must follow an existing join
         /// condition. It is empty when neither column exists on both sides.
         /// </summary>
-        internal string AddDataSourceCompanyRelations(Framework.FrameworkTableObject fwTableObject, DimensionActionItemBase dimAction, string factViewName)
+        internal string AddDataSourceCompanyRelations(Framework.FrameworkTableObject fwTableObject, CubeDimensionObjectBase dimAction, string factViewName)
         {
             string retVal = string.Empty;
 

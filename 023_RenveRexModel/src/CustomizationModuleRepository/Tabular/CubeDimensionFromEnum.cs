@@ -4,6 +4,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
+using RenveRex.Model.CustomizationModuleRepository.Deserializer;
 using RenveRex.Model.Enums;
 using RenveRex.Module.Classes;
 using Microsoft.AnalysisServices.Tabular;

@@ -15,12 +15,13 @@ using System.IO;
 
 using RenveRex.Utility.LoggerService.WizardLog;
 using RenveRex.Model.WizardDataSource;
+using RenveRex.Model.General.External;
 
 namespace RenveRex.Data.Wizard
 {
     /// <summary>
     /// Wizard back end, exported through MEF as the only IWizardDataSources part. It keeps one
-    /// DataSource4Customization and branches on Instance.InstanceTargetMode: PBRSM and PBV work on
+    /// DataSource4Customization and branches on Instance.InstanceTargetMode: the tabular and Power BI modes work on
     /// the tabular model, and the other modes work on the analysis (multidimensional) model or the
     /// DWH-only sources.
     /// </summary>
@@ -83,8 +84,8 @@ namespace RenveRex.Data.Wizard
 
         public void DeleteAllNonUsedDimensions()
         {
-            if (Instance.InstanceTargetMode == InstanceTargetMode.PBRSM
-                || Instance.InstanceTargetMode == InstanceTargetMode.PBV)
+            if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular
+                || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 // Walk backwards because RemoveAt(i) below shrinks the collection. Going backwards
                 // keeps the indexes that have not been visited yet valid, so no dimension is
@@ -125,8 +126,8 @@ namespace RenveRex.Data.Wizard
 
         public void DeleteCube(string cubeId)
         {
-            if (Instance.InstanceTargetMode == InstanceTargetMode.PBRSM
-                || Instance.InstanceTargetMode == InstanceTargetMode.PBV)
+            if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular
+                || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 TabularCubeObject cubeObject = DataSource.TabularDatabaseObject.CubeObjects.FirstOrDefault(x => x.GenerateNamedObjectId() == cubeId);
                 WizardTabularCube cubeWizard = new WizardTabularCube(Instance, cubeObject, DataSource, this);
@@ -233,8 +234,8 @@ namespace RenveRex.Data.Wizard
         /// </summary>
         public void DeleteCubeAndDimensionsOnCube(string cubeId)
         {
-            if (Instance.InstanceTargetMode == InstanceTargetMode.PBRSM
-                || Instance.InstanceTargetMode == InstanceTargetMode.PBV)
+            if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular
+                || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 TabularCubeObject cubeObject = DataSource.TabularDatabaseObject.CubeObjects.FirstOrDefault(x => x.GenerateNamedObjectId() == cubeId);
                 WizardTabularCube cubeWizard = new WizardTabularCube(Instance, cubeObject, DataSource, this);
@@ -531,7 +532,7 @@ namespace RenveRex.Data.Wizard
                         SetMeasureGroupToFactTableRelatedDimensions();
                     }
                 }
-                else if (Instance.InstanceTargetMode == InstanceTargetMode.PBRSM || Instance.InstanceTargetMode == InstanceTargetMode.PBV)
+                else if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
 
                     List<Table> tables = new List<Table>();
@@ -658,8 +659,8 @@ namespace RenveRex.Data.Wizard
         {
             IEnumerable<IDimensionObject> dimsToGenerate = null;
 
-            if (Instance.InstanceTargetMode == InstanceTargetMode.PBRSM
-                 || Instance.InstanceTargetMode == InstanceTargetMode.PBV)
+            if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular
+                 || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 // Once the model is built, only manageable dimensions are regenerated. Before
                 // that, every wizard dimension object is regenerated.
@@ -678,7 +679,7 @@ namespace RenveRex.Data.Wizard
                 foreach (var dim in dimsToGenerate)
                     SaveDimensionConfiguration(dim);
 
-                if (Instance.InstanceTargetMode == InstanceTargetMode.PBRSM || Instance.InstanceTargetMode == InstanceTargetMode.PBV)
+                if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                     RebuildAndSaveTabularDimensions(dimsToGenerate);
                 else
                     MultiDimDimensionsRebuildAndSaveScripts(dimsToGenerate);

@@ -31,8 +31,8 @@ namespace RenveRex.Data.Wizard
 
                 // Tabular and Power BI XMLA targets both read from the tabular database object;
                 // every other mode reads from the multidimensional analysis database.
-                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.TabularInstance ||
-                    _wizDS.Instance.InstanceTargetMode == InstanceTargetMode.PbiXmlaEndpoint)
+                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                    _wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
                     dimensions = _wizDS.DataSource.TabularDatabaseObject.GetAllWizardDimensionObjects();
                     cubes = _wizDS.DataSource.TabularDatabaseObject.GetAllCubesUsed();
@@ -56,8 +56,8 @@ namespace RenveRex.Data.Wizard
 
                 // Any mode other than tabular or XMLA falls through to the multidimensional
                 // rebuild.
-                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.TabularInstance) { RebuildAllCubesTabular(dimensions); }
-                else if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.PbiXmlaEndpoint)
+                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular) { RebuildAllCubesTabular(dimensions); }
+                else if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
                     RebuildAllCubesPbiXmlaEndpoint(dimensions);
                 }
@@ -80,7 +80,7 @@ namespace RenveRex.Data.Wizard
 
                 // The tabular model is saved only after the rebuild and script steps, so it holds
                 // the rebuilt cubes.
-                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.TabularInstance || _wizDS.Instance.InstanceTargetMode == InstanceTargetMode.PbiXmlaEndpoint) { FileHelper.SaveTabularModel(_wizDS.Instance.InstancePath, _wizDS.DataSource.TabularDatabaseObject.ModelObject); }
+                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || _wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint) { FileHelper.SaveTabularModel(_wizDS.Instance.InstancePath, _wizDS.DataSource.TabularDatabaseObject.ModelObject); }
 
 
                 // The process execution plan is reloaded last so it picks up the regenerated
@@ -112,8 +112,8 @@ namespace RenveRex.Data.Wizard
                 IEnumerable<IDimensionObject> dimensions = null;
                 IEnumerable<ICubeObject> cubes = null;
 
-                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.TabularInstance ||
-                    _wizDS.Instance.InstanceTargetMode == InstanceTargetMode.PbiXmlaEndpoint)
+                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                    _wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
                     dimensions = _wizDS.DataSource.TabularDatabaseObject.GetAllWizardDimensionObjectsUsedOnModel();
                     cubes = _wizDS.DataSource.TabularDatabaseObject.GetAllCubesUsed();
@@ -134,13 +134,13 @@ namespace RenveRex.Data.Wizard
 
                 // Unlike GenerateAllCubes, a multidimensional target has no else branch here and
                 // is not rebuilt.
-                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.TabularInstance) { RebuildAllCubesTabular(dimensions); }
-                else if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.PbiXmlaEndpoint)
+                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular) { RebuildAllCubesTabular(dimensions); }
+                else if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
                     RebuildAllCubesPbiXmlaEndpoint(dimensions);
                 }
 
-                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.TabularInstance || _wizDS.Instance.InstanceTargetMode == InstanceTargetMode.PbiXmlaEndpoint) { FileHelper.SaveTabularModel(_wizDS.Instance.InstancePath, _wizDS.DataSource.TabularDatabaseObject.ModelObject); }
+                if (_wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || _wizDS.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint) { FileHelper.SaveTabularModel(_wizDS.Instance.InstancePath, _wizDS.DataSource.TabularDatabaseObject.ModelObject); }
 
 
                 _wizDS.ReloadSelectedProcessExecutionPlan();

@@ -1,4 +1,5 @@
 using System;
+using AXServerConnector.AX2012.AX2012MetadataService;
 
 namespace RenveRex.Model.Dynamics.AX
 {

@@ -556,7 +556,7 @@ namespace RenveRex.Model.General.DevelopmentWizard
                     }
                     (parObj as SqlSelectStatement).ChildItems.Add(newSqlColumn);
                     cols.Add(newSqlColumn);
-                    ((((parObj as SqlSelectStatement).ActualStatement as TSelectSqlStatement)).Fields.Add(newSqlColumn.ActualStatement as TLzField));
+                    ((parObj as SqlSelectStatement).ActualStatement as TSelectSqlStatement).Fields.Add(newSqlColumn.ActualStatement as TLzField);
                     return newSqlColumn;
                 }
                 else

@@ -103,7 +103,6 @@ namespace RenveRex.Model
         public ObservableCollection<DatabaseDataSource> DataSources { get; set; } = new ObservableCollection<DatabaseDataSource>();
         public ObservableCollection<PbiDatamartDataSource> PbiDatamartDataSources { get; set; } = new ObservableCollection<PbiDatamartDataSource>();
         public ObservableCollection<PbiDatamartProcessFlow> PbiDatamartProcessFlows { get; set; } = new ObservableCollection<PbiDatamartProcessFlow>();
-        public ObservableCollection<Dynamics.AX.CRMDataSource> CRMDataSources { get; set; } = new ObservableCollection<Dynamics.AX.CRMDataSource>();
         /// <summary>
         /// Tables and columns the selected modules read that the sources do not have; rebuilt when
         /// modules are selected, so not saved with the instance.

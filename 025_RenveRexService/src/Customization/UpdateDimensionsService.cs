@@ -12,7 +12,6 @@ using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.Interface;
 using Microsoft.AnalysisServices;
 using System.ComponentModel.Composition;
-using AnalysisConnector = RenveRex.SqlConnector.AnalysisConnector;
 using RenveRex.Model.Interface.Services;
 using RenveRex.Tasking;
 using RenveRex.Utility;
@@ -40,6 +39,8 @@ namespace RenveRex.Service.Customization
         private List<Cube> Cubes { get; set; } = new List<Cube>();
 
         public Dictionary<string, List<string>> DimsWithRelatedFacts { get; } = new Dictionary<string, List<string>>();
+
+        public Tuple<string, int> LastProcessedDimension { get; set; }
 
         [System.ComponentModel.Composition.ImportingConstructor]
         public UpdateDimensionsService(IGlobal app, ILoggerService logger, IConnector connector,
@@ -87,6 +88,7 @@ namespace RenveRex.Service.Customization
 
             this.Dimensions?.Clear();
             this.Cubes?.Clear();
+            LastProcessedDimension = null;
             this.DimsWithRelatedFacts?.Clear();
         }
 
@@ -295,6 +297,7 @@ namespace RenveRex.Service.Customization
                     // The whole combined plan runs in one call, and the connector is disposed when
                     // the call ends.
                     this.ProcessService.ProcessDwhCustomExecutionPlan(execPlan, cancelToken, false);
+                    LastProcessedDimension = new Tuple<string, int>(dimensions.LastOrDefault()?.BI4Name, (this.ProcessService as ProcessService).ProcessDwh.TotalUpdatedOrInsertedLast);
                 }
 
             }

@@ -11,7 +11,6 @@ using RenveRex.Model.CustomizationModuleRepository.Tabular.Partitions;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;
-using RenveRex.Service.Process;
 using RenveRex.Tasking;
 using RenveRex.Utility.LoggerService;
 

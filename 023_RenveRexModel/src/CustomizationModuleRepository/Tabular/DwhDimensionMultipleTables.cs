@@ -24,7 +24,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 
         internal void InitializeDimFromTablesUnion(SourceColumn sourceColumn)
         {
-            if (sourceColumn.SourceRelation != null && sourceColumn.SourceRelation.RelationType == SourceRelationshipType.RelationWithUnionDimensionSource) // imamo više vezanih tabela, pa dimenziju punimo po blokovima. 
+            if (sourceColumn.SourceRelation != null && sourceColumn.SourceRelation.RelationType == EnumSourceRelationType.OneToMany) // imamo više vezanih tabela, pa dimenziju punimo po blokovima. 
             {
                 DwhColumnObject dataSourceColumn = AddDataSourceToDwhColumns();
                 DwhColumnObject companyDataSourceColumn = AddCompanyToDwhColumns();

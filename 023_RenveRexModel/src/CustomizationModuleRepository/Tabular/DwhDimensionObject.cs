@@ -89,7 +89,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             // the loop.
             for (var tableInd = this.Stage.Tables.Count - 1; tableInd >= 0; tableInd--)
             {
-                var stgTableObj = this.Stage.Tables[tableInd];
+                var stgTableObj = (StageTableObject)this.Stage.Tables[tableInd];
 
                 if (stgTableObj.SourceTable.SourceType == SourceType.Ax)
                 {

@@ -63,7 +63,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 
 		public bool _isModelBuilded = false;
 
-		public ModelObject(CustomizationTabularDatabase tabularDb) : base(RenveRex.Model.Enums.CustObjType.BI4Model)
+		public ModelObject(CustomizationTabularDatabase tabularDb) : base(CustObjType.BI4Model)
 		{
 			CreateDefaultAnalyticalObject("Model");
 			this.Parent = tabularDb;

@@ -1304,7 +1304,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             // stage tables it reads the CompanyID source column.
             if (!FactObject.Stage.Tables.Any())
             {
-                ((factColumn as DataColumn).SourceColumn = null);
+                (factColumn as DataColumn).SourceColumn = null;
             }
             else
             {

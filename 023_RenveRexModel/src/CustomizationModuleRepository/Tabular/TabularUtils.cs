@@ -624,7 +624,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 
             p.Annotations.Add(new Annotation
             {
-                Name = CustomizationModuleRepository.BI4AnnotationType.CustType.EnumDesc(),
+                Name = BI4AnnotationType.CustType.EnumDesc(),
                 Value = CustObjType.BI4Perspective.EnumDesc()
             });
 
@@ -648,7 +648,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 
                         perspTableMg.Annotations.Add(new Annotation
                         {
-                            Name = CustomizationModuleRepository.BI4AnnotationType.CustType.EnumDesc(),
+                            Name = BI4AnnotationType.CustType.EnumDesc(),
                             Value = CustObjType.BI4PerspectiveTable.EnumDesc()
                         });
 
@@ -672,7 +672,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 
                             perspTable.Annotations.Add(new Annotation()
                             {
-                                Name = CustomizationModuleRepository.BI4AnnotationType.CustType.EnumDesc(),
+                                Name = BI4AnnotationType.CustType.EnumDesc(),
                                 Value = CustObjType.BI4PerspectiveTable.EnumDesc()
                             });
 

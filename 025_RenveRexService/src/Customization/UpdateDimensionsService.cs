@@ -133,19 +133,19 @@ namespace RenveRex.Service.Customization
             // sources, even if UpdateAnalysis is set.
             if (this.UpdateAnalysis && this.WizardDataSources?.App?.Instance != null)
             {
-                if (this.WizardDataSources.App.Instance.InstanceTargetMode == InstanceTargetMode.MultiDimensionalAnalytics)
+                if (this.WizardDataSources.App.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_MultiDim)
                     this.UpdateAnalyticalDimensions(dimensions, cancelationToken);
                 else if (this.WizardDataSources.App.Instance.InstanceTargetMode ==
-                         InstanceTargetMode.TabularAnalytics ||
+                         InstanceTargetMode.Analysis_Tabular ||
                          this.Instance.InstanceTargetMode ==
-                         InstanceTargetMode.PowerBIDesktopModel)
+                         InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
                     this.UpdateAnalyticalModel(dimensions, cancelationToken);
                 }
             }
 
-            if (this.Instance.InstanceTargetMode == InstanceTargetMode.TabularAnalytics ||
-                this.Instance.InstanceTargetMode == InstanceTargetMode.PowerBIDesktopModel)
+            if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 // Only dimensions whose warehouse alter reported true are included. The list stays
                 // null when UpdateDwh is off, so related facts are then not collected at all.
@@ -168,12 +168,12 @@ namespace RenveRex.Service.Customization
 
             if (this.UpdateAnalysis && this.WizardDataSources?.App?.Instance != null)
             {
-                if (this.WizardDataSources.App.Instance.InstanceTargetMode == InstanceTargetMode.MultiDimensionalAnalytics)
+                if (this.WizardDataSources.App.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_MultiDim)
                     this.ProcessAnalyticalDimensions(dimensions, cubes, cancelationToken);
                 else if (this.WizardDataSources.App.Instance.InstanceTargetMode ==
-                         InstanceTargetMode.TabularAnalytics ||
+                         InstanceTargetMode.Analysis_Tabular ||
                          this.Instance.InstanceTargetMode ==
-                         InstanceTargetMode.PowerBIDesktopModel)
+                         InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
                     this.ProcessAnalyticalModel(dimensions, cancelationToken);
                 }
@@ -189,8 +189,8 @@ namespace RenveRex.Service.Customization
                 this.MergedTablesToUpdate.Clear();
                 foreach (var dim in dimensions)
                 {
-                    if (this.Instance.InstanceTargetMode == InstanceTargetMode.TabularAnalytics ||
-                        this.Instance.InstanceTargetMode == InstanceTargetMode.PowerBIDesktopModel)
+                    if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                        this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                         base.GetMergedTablesToUpdate(((dim as TabularDimensionObject))
                             .DwhDimensionObject.Stage);
                     else
@@ -224,8 +224,8 @@ namespace RenveRex.Service.Customization
                             // only after the current dimension finishes.
                             cancelToken.ThrowIfCancellationRequested();
 
-                            if (this.Instance.InstanceTargetMode == InstanceTargetMode.TabularAnalytics ||
-                                this.Instance.InstanceTargetMode == InstanceTargetMode.PowerBIDesktopModel)
+                            if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                                this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                             {
                                 if (UpdateAlterDwhDimension(dimension as TabularDimensionObject
                                     , cancelToken))
@@ -276,8 +276,8 @@ namespace RenveRex.Service.Customization
                 {
                     foreach (var processPlan in this.Instance.ProcessExecutionPlans)
                     {
-                        if (this.Instance.InstanceTargetMode == InstanceTargetMode.TabularAnalytics ||
-                            this.Instance.InstanceTargetMode == InstanceTargetMode.PowerBIDesktopModel)
+                        if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                            this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                             this.AddDwhDimProcessStepsToExecPlan(((dimension as TabularDimensionObject))
                                 .DwhDimensionObject, instanceProcessExecutionPlans, execPlan);
                         else
@@ -587,14 +587,14 @@ namespace RenveRex.Service.Customization
         {
             // Tabular and Power BI Desktop models are rebuilt in one batch through the model
             // object. Every other mode rebuilds each dimension on its own.
-            if (this.Instance.InstanceTargetMode == InstanceTargetMode.TabularAnalytics)
+            if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular)
             {
                 // Every element must be a TabularDimensionObject, or the rebuild throws
                 // InvalidCastException while enumerating.
                 var tabularObjects = dimensionObjects.Cast<TabularDimensionObject>();
                 this.WizardDataSources.DataSource.TabularDatabaseObject.ModelObject.RebuildDimensions(tabularObjects);
             }
-            else if (this.Instance.InstanceTargetMode == InstanceTargetMode.PowerBIDesktopModel)
+            else if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 var tabularObjects = dimensionObjects.Cast<TabularDimensionObject>();
                 this.WizardDataSources.DataSource.TabularDatabaseObject.ModelObject.RebuildDimensionsPbiXmla(tabularObjects);

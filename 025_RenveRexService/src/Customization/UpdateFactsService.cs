@@ -150,9 +150,9 @@ namespace RenveRex.Service.Customization
             {
                 // Multidimensional and tabular targets take different paths; only the tabular path
                 // updates the model.
-                if (WizardDataSources.App.Instance.InstanceTargetMode == InstanceTargetMode.Multidimensional)
+                if (WizardDataSources.App.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_MultiDim)
                     UpdateAnalyticalMeasureGroups(facts, cancellationToken);
-                else if (WizardDataSources.App.Instance.InstanceTargetMode == InstanceTargetMode.BIMWithMultidimensional || this.Instance.InstanceTargetMode == InstanceTargetMode.Tabular)
+                else if (WizardDataSources.App.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
                     UpdateAnalyticalModel(facts, dims, cancellationToken);
                 }
@@ -238,32 +238,32 @@ namespace RenveRex.Service.Customization
                 {
                     // In tabular modes the facts are expected to be tabular objects; the as casts
                     // give null otherwise and the next line throws, which surfaces as ERROR_W40.
-                    if ((this.Instance.InstanceTargetMode == InstanceTargetMode.BIMWithMultidimensional || this.Instance.InstanceTargetMode == InstanceTargetMode.Tabular))
+                    if ((this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint))
                     {
                         var tmg = fact as TabularMeasureGroupObject;
-                        if (tmg.CustomizationType == CustObjType.ssas) GetMergedTablesToUpdate(tmg.FactObject.Stage);
+                        if (tmg.CustomizationType == CustObjType.BI4Fact) GetMergedTablesToUpdate(tmg.FactObject.Stage);
                     }
                     else
                     {
                         var tmg = fact as MeasureGroupObject;
-                        if (tmg.CustomizationType == CustomizationType.ssas) GetMergedTablesToUpdate(tmg.FactObject.Stage);
+                        if (tmg.CustomizationType == CustomizationType.CustomFact) GetMergedTablesToUpdate(tmg.FactObject.Stage);
                     }
                 }
 
                 //Determine dimension merges to update
                 foreach (var dim in dimensions)
                 {
-                    if ((this.Instance.InstanceTargetMode == InstanceTargetMode.BIMWithMultidimensional || this.Instance.InstanceTargetMode == InstanceTargetMode.Tabular))
+                    if ((this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint))
                     {
                         var tdim = dim as TabularDimensionObject;
-                        if (tdim.CustomizationType == CustObjType.dimensionTable) GetMergedTablesToUpdate(tdim.DwhDimensionObject.Stage);
+                        if (tdim.CustomizationType == CustObjType.BI4DimFromTable) GetMergedTablesToUpdate(tdim.DwhDimensionObject.Stage);
                     }
                     else
                     {
                         var tdim = dim as DimensionObject;
-                        // In multidimensional mode, both regular and date dimensions have staging
-                        // merges.
-                        if (tdim.CustomizationType == CustomizationType.regular || tdim.CustomizationType == CustomizationType.dimdate)
+                        // In multidimensional mode, the table dimensions (new and overridden) have
+                        // staging merges.
+                        if (tdim.CustomizationType == CustomizationType.CustomDimFromTable || tdim.CustomizationType == CustomizationType.CustomOverridenDimFromTable)
                             GetMergedTablesToUpdate(tdim.DwhDimensionObject.Stage);
                     }
                 }
@@ -418,7 +418,7 @@ namespace RenveRex.Service.Customization
                     // per plan.
                     foreach (var processExecutionPlan in Instance.ProcessExecutionPlans)
                     {
-                        if (this.Instance.InstanceTargetMode == InstanceTargetMode.BIMWithMultidimensional || this.Instance.InstanceTargetMode == InstanceTargetMode.Tabular)
+                        if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                             AddDwhDimProcessStepsToExecPlan((dim as TabularDimensionObject).DwhDimensionObject, execPlans, execPlan);
                     }
                 }
@@ -522,8 +522,8 @@ namespace RenveRex.Service.Customization
         /// <returns></returns>
         private Tuple<List<ICubeDimBase>, List<ICubeDimBase>> CollectCubeDimensions(List<IMeasureGroupObject> facts)
         {
-            if (this.Instance.InstanceTargetMode == InstanceTargetMode.BIMWithMultidimensional ||
-                this.Instance.InstanceTargetMode == InstanceTargetMode.Tabular)
+            if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 return this.WizardDataSources.DataSource.TabularDatabaseObject.GetCubeDimensionsUsedOnFacts(facts);
             }
@@ -534,8 +534,8 @@ namespace RenveRex.Service.Customization
         private List<IDimensionObject> GetDistinctDimensionObjects(List<ICubeDimBase> cubeDimensions)
         {
             var dimObjects = new List<IDimensionObject>();
-            if (this.Instance.InstanceTargetMode == InstanceTargetMode.BIMWithMultidimensional ||
-                this.Instance.InstanceTargetMode == InstanceTargetMode.Tabular)
+            if (this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 foreach (var cd in cubeDimensions)
                 {

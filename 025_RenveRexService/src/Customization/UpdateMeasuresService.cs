@@ -31,9 +31,9 @@ namespace RenveRex.Service.Customization
 
         public override void ExecuteUpdateNow(object param)
         {
-            // Runs only for Test or ProductionExtended targets with at least one queued measure;
+            // Runs only for tabular and Power BI (XMLA endpoint) targets with at least one queued measure;
             // any other target mode, or an empty list, makes the whole update a no-op.
-            if ((this.Instance.InstanceTargetMode == InstanceTargetMode.ProductionExtended || this.Instance.InstanceTargetMode == InstanceTargetMode.Test) && MeasureObjects.Any())
+            if ((this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || this.Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint) && MeasureObjects.Any())
             {
                 // A null param gets a fresh token, so callers without cancellation still run to
                 // completion.

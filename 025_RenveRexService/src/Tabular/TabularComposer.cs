@@ -31,7 +31,7 @@ namespace RenveRex.Service.Tabular
                 CustObjType objecttype = TabularUtils.GetCustType(table);
                 switch (objecttype)
                 {
-                    case CustObjType.Fact:
+                    case CustObjType.BI4Fact:
                         var cubeId = TabularUtils.GetFactAppArea(table);
                         if (!String.IsNullOrEmpty(cubeId))
                         {

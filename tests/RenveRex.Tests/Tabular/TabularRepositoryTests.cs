@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
+using RenveRex.Model.Enums;
 using RenveRex.Model.Nav;
 using Microsoft.AnalysisServices.Tabular;
 using Xunit;
@@ -9,10 +12,10 @@ using Xunit;
 namespace RenveRex.Tests.Tabular
 {
     /// <summary>
-    /// The dimension wizard's new dimension from a source table, as the tabular repository builds
-    /// it and applies it to the model.
+    /// The tabular repository as the dimension and cube wizards use it: a new dimension applied to
+    /// the model, and a fact's field chosen as dimension, which the fact update then takes along.
     /// </summary>
-    public class TabularDimensionTests
+    public class TabularRepositoryTests
     {
         private static CustomizationTabularDatabase Database()
         {
@@ -47,6 +50,34 @@ namespace RenveRex.Tests.Tabular
             // The surrogate key, then the source table's primary key read from the stage column.
             Assert.Equal(new[] { "DimPKID/BI4-KEY-ATT", "No./BI4-BASE-ATT/Customer_No." },
                 table.Columns.Select(x => x.Name + "/" + x.Description + (x.Name == "DimPKID" ? "" : "/" + ((DataColumn)x).SourceColumn)));
+        }
+
+        [Fact]
+        public void FactFieldChosenAsDimensionIsUpdatedWithTheFact()
+        {
+            var database = Database();
+            var cube = new TabularCubeObject(database, database.CustomizationDataSource.AvailableLanguages) { BI4Name = "Sales" };
+            database.AddCubeObject(cube);
+            var fact = new TabularMeasureGroupObject(cube) { BI4Name = "Sales Line" };
+            cube.AddMeasureGroupObject(fact);
+            var salesLine = new SourceTable(37, "Sales Line");
+            salesLine.AddSourceColumn(1, "Document No.", "Code", 20);
+            salesLine.AddSourceColumn(2, "Sell-to Customer No.", "Code", 20);
+            fact.AddTableOnFact(salesLine);
+            var column = fact.FactObject.Stage.Tables.Single().Columns.Single(x => x.Name == "Sell-to Customer No.");
+            column.Use = true;
+            column.ObjectType = StageColumnObjectType.Dimension;
+
+            fact.GenerateCubeDimensionCandidates(database.GetAllWizardDimensionObjects());
+            var cubeDim = fact.CubeDimensionsFromField.Single();
+            Assert.Empty(database.GetCubeDimensionsUsedOnFacts(new List<IMeasureGroupObject> { fact }).Item1);
+            cubeDim.Select();
+
+            // A wizard dimension of a fact goes with the fact's update; framework ones only refresh.
+            var split = database.GetCubeDimensionsUsedOnFacts(new List<IMeasureGroupObject> { fact });
+            Assert.Same(cubeDim, split.Item1.Single());
+            Assert.Empty(split.Item2);
+            Assert.Equal(CustObjType.BI4DimFromField, cubeDim.DimensionObject.CustomizationType);
         }
     }
 }

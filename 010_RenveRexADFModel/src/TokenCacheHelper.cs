@@ -44,7 +44,7 @@ namespace RenveRex.ADF.Model
         /// Initializes the token cache serialization before the AcquireToken calls.
         /// </summary>
         /// <param name="tokenCache">Instance of the cache to be serialized</param>
-        public static void EnableSerialization(ITokenCache tokenCache, DatabaseADF ds)
+        public static void EnableSerialization(ITokenCache tokenCache, DatabaseADF ds = null)
         {
             // A null ds keeps whichever DataSource an earlier call set.
             if(ds != null)

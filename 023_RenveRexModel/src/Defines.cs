@@ -61,7 +61,9 @@ namespace RenveRex.Model
     {
         Daily,
         Weekly,
-        Monthly
+        Monthly,
+        Onetime,
+        OnceADay
     }
     
     /// <summary>
@@ -89,7 +91,10 @@ namespace RenveRex.Model
         //
         // Summary:
         //     The renverex user.
-        RenveRex = 4
+        RenveRex = 4,
+        ProductionUser = 5,
+        BI4CloudAdmin = 6,
+        Uploadable = 7
 
     }
 

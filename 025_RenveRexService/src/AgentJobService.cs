@@ -125,7 +125,7 @@ namespace RenveRex.Service
                                 if (!AgentJobManager.CreateSqlAgentJob(DatabaseAgentJob.Name, DatabaseAgentJob.Description, DatabaseAgentJob.LoginName,
                                         DatabaseAgentJob.Command, DatabaseAgentJob.Path2Instance, DatabaseAgentJob.ProcessFlowName,
                                         DatabaseAgentJob.OutputFile, DatabaseAgentJob.DefaultStartTime, DatabaseAgentJob.DefaultStartTime.TimeOfDay,
-                                        frequency: fr))
+                                        agentJobFrequency: fr))
                                 {
                                     // A failed create is only warned about; the method still
                                     // returns true because the call did not throw.
@@ -226,7 +226,7 @@ namespace RenveRex.Service
                                 if (!AgentJobManager.CreateSqlAgentJobforProcessFlow(DatabaseAgentJob.Name, DatabaseAgentJob.Description, DatabaseAgentJob.LoginName,
                                         DatabaseAgentJob.Command, DatabaseAgentJob.Path2Instance, DatabaseAgentJob.ProcessFlowName,
                                         DatabaseAgentJob.OutputFile, defaultStartDate, time,
-                                        frequency: fr))
+                                        agentJobFrequency: fr))
                                 {
                                     Logger.ShowWarning("WARNING_6", DatabaseAgentJob.Name);
                                 }

@@ -2,7 +2,6 @@ using RenveRex.ADF.Model.Helpers.DB;
 using RenveRex.Common;
 using RenveRex.Data;
 using RenveRex.Data.Module;
-using RenveRex.Logging;
 using RenveRex.Model;
 using RenveRex.Model.Dynamics.AX;
 using RenveRex.Model.Enums;

@@ -2,15 +2,11 @@ namespace RenveRex.Service
 {
     using RenveRex.Utility.ActionResultReporting;
     using RenveRex.Data;
-    using RenveRex.Data.Database.Framework;
     using RenveRex.Data.Module;
     using RenveRex.Data.Wizard;
     using RenveRex.Deployment;
     using RenveRex.Licensing;
-    using RenveRex.Licensing.Enums;
     using RenveRex.Mef;
-    using RenveRex.Mef.Core;
-    using RenveRex.Mef.Enums;
     using RenveRex.Model;
     using RenveRex.Model.Dynamics.AX;
     using RenveRex.Model.Enums;
@@ -21,10 +17,8 @@ namespace RenveRex.Service
     using RenveRex.Utility;
     using RenveRex.Utility.Exceptions;
     using RenveRex.Utility.Info;
-    using RenveRex.Utility.Language.Loader;
     using RenveRex.Utility.LoggerService;
     using RenveRex.Utility.Resource;
-    using RenveRex.Utility.Service;
     using Newtonsoft.Json;
     using System;
     using System.Collections.Generic;

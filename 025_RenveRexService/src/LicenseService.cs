@@ -4,7 +4,6 @@ using RenveRex.Model;
 using RenveRex.Model.Interface.Services;
 using RenveRex.Utility.LoggerService;
 using System.ComponentModel.Composition;
-using RenveRex.Common.SActivation;
 using System;
 using RenveRex.Utility;
 

@@ -55,7 +55,7 @@ namespace RenveRex.Service
 
                     mTable.Incremental = newIncremental;
 
-                    TableIndex tableIndex = new TableIndex("IX_" + mTable.TableNameStage + "_" + newIncremental.DateColumn + "_clustered");
+                    TableIndex tableIndex = new TableIndex { IndexName = "IX_" + mTable.TableNameStage + "_" + newIncremental.DateColumn + "_clustered" };
 
                     tableIndex.ClusteredIndex = true;
                     tableIndex.IndexColumn = "[" + newIncremental.DateColumn + "]";

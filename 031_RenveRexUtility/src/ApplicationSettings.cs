@@ -125,6 +125,15 @@ namespace RenveRex.Utility
         }
 
 
+        private int _metaDataServiceBatchSize = 40;
+
+        [XmlElement("MetaDataServiceBatchSize")]
+        public int MetaDataServiceBatchSize
+        {
+            get { return _metaDataServiceBatchSize; }
+            set { _metaDataServiceBatchSize = value; }
+        }
+
         public ApplicationSettings()
 		{
 

@@ -13,6 +13,11 @@ namespace RenveRex.Utility
             return o == null;
         }
 
+        public static bool IsNotNull(this Object o)
+        {
+            return o != null;
+        }
+
 
         public static bool IsException(this Object o)
         {

@@ -26,7 +26,7 @@ namespace RenveRex.Model
     /// </summary>
     [XmlInclude(typeof(Nav.BI4NavInstance))]
     [XmlInclude(typeof(AX.BI4AXInstance))]
-    public class RalreTo : INotifyPropertyChanged
+    public partial class RalreTo : INotifyPropertyChanged
     {
         /// <summary>
         /// Extension of the instance file.

@@ -191,7 +191,8 @@ namespace RenveRex.Model.Enums
     {
         Null,
         Empty,
-        Exists
+        Exists,
+        Update
     }
 
     public enum EDBType

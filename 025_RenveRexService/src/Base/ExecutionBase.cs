@@ -131,7 +131,7 @@ namespace RenveRex.Service.Base
                     if (global != null)
                         if (global.Instance != null)
                         {
-                            foreach (AXDatabaseDataSource item in global.Instance.DatabaseDataSources)
+                            foreach (AXDatabaseDataSource item in global.Instance.DataSources)
                             {
                                 _dataSourceConnectors.Add((IDynamicsDatabaseConnector)Connector.GetAXDatabaseConnector(item));
                             }

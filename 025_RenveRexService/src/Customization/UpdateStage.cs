@@ -416,7 +416,7 @@ namespace RenveRex.Service.Customization
                 {
                     // SingleOrDefault throws when two data sources share an ID, and that surfaces
                     // as ERROR_205.
-                    DatabaseDataSource dbDS = Instance.DatabaseDataSources.SingleOrDefault(
+                    DatabaseDataSource dbDS = Instance.DataSources.SingleOrDefault(
                                                                 ds => ds.ID == dsRef.DataSourceID);
                     tableStructure = ((dbDS as AXDatabaseDataSource).TableList as IEnumerable<TableStructure>)
                                     .SingleOrDefault(dsTL => dsTL.TableNameStage == mTable.TableNameStage);

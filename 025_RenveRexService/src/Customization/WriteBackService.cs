@@ -1,4 +1,3 @@
-using RenveRex.Common.Extensions;
 using RenveRex.Data.Wizard;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
@@ -11,7 +10,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows;
-using RenveRex.Model.CustomizationModuleRepository.Data;
 using Newtonsoft.Json;
 using System.IO;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-using RenveRex.Utility.LanguageService;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Utility.Exceptions;
 

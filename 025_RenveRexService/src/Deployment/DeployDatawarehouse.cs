@@ -8,37 +8,29 @@ namespace RenveRex.Service.Deployment
     using System.IO;
 
     using RenveRex.Utility;
-    using RenveRex.Utility.Xml;
     using RenveRex.Utility.Exceptions;
     using RenveRex.Utility.LoggerService;
-    using RenveRex.Utility.Sql.Classes;
 
     using RenveRex.Model;
     using RenveRex.Model.Enums;
-    using RenveRex.Model.Setup;
     using RenveRex.Model.General.SetupDeploy;
     using RenveRex.Tasking;
 
     using RenveRex.Data;
     using RenveRex.Data.Module;
-    using RenveRex.Data.Security;
 
     using RenveRex.Module.Classes;
     using RenveRex.Module.Classes.DWIndexes;
     using RenveRex.Module.Classes.ProcessFlow;
 
     using RenveRex.Common;
-    using RenveRex.Common.Helpers;
-    using RenveRex.Common.Exceptions;
     using RenveRex.RoboticTests;
     using RenveRex.Model.Interface;
     using RenveRex.Utility.Sql;
-    using RenveRex.Utility.LogUtilities;
 
     using File = System.IO.File;
     using RenveRex.Model.Modules.Script;
     using AXServerConnector;
-    using RenveRex.Module.Classes.Enums;
     #endregion
 
     public class DeployDatawarehouse : DeploymentBase

@@ -2,7 +2,6 @@ using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;
-using RenveRex.Model.Modules.Setting;
 using RenveRex.Utility.Exceptions;
 using System;
 using System.Net.Sockets;
@@ -11,15 +10,10 @@ using RenveRex.Utility.LoggerService;
 using System.Data.SqlClient;
 using RenveRex.Data.Module;
 using DeploymentObjectStatus = RenveRex.Model.Modules.Common.DeploymentObject.DeploymentObjectStatus;
-using RenveRex.Data.ObjectVersion;
 using RenveRex.Service.Base;
 using RenveRex.Model.Modules.Base;
-using RenveRex.Model.Modules.Query;
 using RenveRex.SqlConnector.Smo;
 using AXServerConnector;
-using RenveRex.SqlConnector.Smo.Data.Type;
-using RenveRex.Service.Support;
-using RenveRex.Common.Interface.Services;
 using RenveRex.Model.Modules.Script;
 
 namespace RenveRex.Service.Deployment

@@ -1,12 +1,10 @@
 using RenveRex.Model;
-using RenveRex.Model.Common;
 using RenveRex.Model.Interface.Services;
 using RenveRex.Tasking;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 
-using RenveRex.Model.CustomizationModuleRepository.Data;
 
 namespace RenveRex.Service.Deployment
 {

@@ -1,19 +1,16 @@
 using RenveRex.Model;
 using RenveRex.Model.AX;
-using RenveRex.Model.CLR;
 using RenveRex.Tasking;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Model.Dynamics.AX;
 using System.Collections.Generic;
 using System.Linq;
-using RenveRex.Model.Common;
 using RenveRex.Model.Interface.Services;
 using RenveRex.Model.General.PBI;
 using System.Security.Policy;
 using AMO = Microsoft.AnalysisServices;
 using TOM = Microsoft.AnalysisServices.Tabular;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
-using RenveRex.Licensing.Aspects;
 using RenveRex.Model.General.External;
 
 namespace RenveRex.Service.Deployment

@@ -10,8 +10,6 @@ using RenveRex.Model;
 using RenveRex.Module.Classes;
 using RenveRex.Service.Base;
 using RenveRex.Service.DSMetaData;
-using RenveRex.Service.Execution.Validators;
-using RenveRex.Service.InstanceConfiguration;
 using RenveRex.Tasking;
 using RenveRex.Data;
 using RenveRex.Data.Module;
@@ -22,13 +20,11 @@ using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Model.Interface;
 using RenveRex.SSIS.Service;
-using RenveRex.Utility.Interface;
 using TablesColumns = RenveRex.Model.Modules.TablesColumns.TablesColumns;
 using RenveRex.Model.Interface.Services;
 using RenveRex.Licensing;
 using RenveRex.Model.Dynamics.AX;
 using System.Data.SqlClient;
-using RenveRex.Service.Execution.Steps;
 using System.Diagnostics;
 using RenveRex.Utility.Info;
 using RenveRex.ADF.Model.Helpers.DB;
@@ -170,7 +166,7 @@ namespace RenveRex.Service.Process
                 var selectedTables = Instance.MergedTableCollection.Where(mt => mt.IsSelected);
 
                 // initialize table if data source is always initialized
-                foreach (var ds in @Instance.DatabaseDataSources)
+                foreach (var ds in @Instance.DataSources)
                 {
                     // Version 7.0 and later match on the stage table name. Older versions match on
                     // TableID, and this code always sends 0 for it.

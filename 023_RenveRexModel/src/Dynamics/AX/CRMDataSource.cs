@@ -144,19 +144,22 @@ namespace RenveRex.Model.Dynamics.AX
             }
         }
 
-        private Color color = Colors.Transparent;
+        /// <summary>
+        /// Kept as its "#AARRGGBB" text, so that the model itself holds no WPF type.
+        /// </summary>
+        private string color = "#00FFFFFF";
 
         [XmlIgnore]
         public Color Color
         {
             get
             {
-                return color;
+                return (Color)ColorConverter.ConvertFromString(color);
             }
 
             set
             {
-                color = value;
+                color = value.ToString();
             }
         }
 

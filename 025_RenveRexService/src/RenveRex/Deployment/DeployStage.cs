@@ -2,7 +2,6 @@ using RenveRex.ADF.Model;
 using RenveRex.ADF.Model.Helpers.DB;
 using static RenveRex.ADF.Model.Helpers.DB.DbScripts;
 using RenveRex.Data;
-using RenveRex.Data.Database.Framework;
 using RenveRex.Data.Module;
 using RenveRex.Model;
 using RenveRex.Model.AX;

@@ -1,10 +1,8 @@
 using RenveRex.ADF.Model.Helpers.DB;
 using RenveRex.Data;
-using RenveRex.Data.Database.Framework;
 using RenveRex.Data.Module;
 using RenveRex.Model;
 using RenveRex.Model.AX;
-using RenveRex.Model.BI4TranslationsXmlSerializerHelper;
 using RenveRex.Model.Dynamics.AX;
 using RenveRex.Model.Enums;
 using RenveRex.Model.General;
@@ -18,7 +16,6 @@ using RenveRex.Model.Modules.Base;
 using RenveRex.Model.Modules.Script;
 using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Model.Modules.Translations;
-using RenveRex.Model.Reporting.Base;
 using RenveRex.Mef;
 using RenveRex.RoboticTests;
 using RenveRex.Service.Deployment;

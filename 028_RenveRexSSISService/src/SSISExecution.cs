@@ -32,14 +32,14 @@ namespace RenveRex.SSIS.Service
         // -------------------------------------------------
         #region Constructor, Property
 
-        public SSISExecution(BI4NavInstance _Instance, ILoggerService _logger, IConnector _Connector = null)
+        public SSISExecution(RalreTo _Instance, ILoggerService _logger, IConnector _Connector = null)
         {
             Instance = _Instance;
             logger = _logger;
             Connector = _Connector;
         }
 
-        public BI4NavInstance Instance { get; set; } = null;
+        public RalreTo Instance { get; set; } = null;
 
         public ILoggerService logger { get; set; } = null;
 

@@ -226,7 +226,7 @@ END";
                     }
                     // Instance.AutoProcess is passed along so that the warning does not block
                     // unattended runs.
-                    WindowMessage.ShowWarning(infoMessage, "", Instance.AutoProcess);
+                    WindowMessage.ShowWarning(infoMessage, "", Instance.AutoProcess, System.Windows.MessageBoxButton.OK);
                 }
             }
             catch (Exception ex)

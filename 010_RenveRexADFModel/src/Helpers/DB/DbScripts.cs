@@ -1,3 +1,4 @@
+using RenveRex.AccessToken;
 using RenveRex.Model;
 using RenveRex.Model.General.Database;
 using RenveRex.Model.Interface;

@@ -37,7 +37,8 @@ namespace RenveRex.RoboticTests
         DIMENSIONWIZARD_OPEN,
         UPDATE_DIMENSION,
         UPDATE_FACT,
-        INSTANCE_DEPLOY_ALL
+        INSTANCE_DEPLOY_ALL,
+        DSAInitializationProcess
     }
 
     /// <summary>

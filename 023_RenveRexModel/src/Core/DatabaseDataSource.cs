@@ -104,7 +104,7 @@ namespace RenveRex.Model
         /// Cloud (Business Central online / data lake) source, reached through ADF.
         /// </summary>
         public bool IsCloudSource { get; set; }
-        public int? CloudDataSourceID { get; set; }
+        public int CloudDataSourceID { get; set; }
         public DatabaseADF ADF { get; set; } = new DatabaseADF();
         public DatabaseACI ACI { get; set; } = new DatabaseACI();
 

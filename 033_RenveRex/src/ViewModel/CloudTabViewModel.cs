@@ -453,7 +453,7 @@ namespace RenveRex.ViewModel
                             "truncate table setup.DataSourceUserGroups;\n" +
                             "truncate table setup.DataSourceUserGroupMembers;\n";
 
-                    DbScripts.ExecuteNonQueryWrapper(connectionString, ds.IntegerID, sqlTruncateCommand);
+                    DbScripts.ExecuteNonQueryWrapper(connectionString, System.Data.CommandType.Text, sqlTruncateCommand);
 
                     try
                     {
@@ -514,7 +514,7 @@ namespace RenveRex.ViewModel
                             }
 
                             sqlTruncateCommand = "truncate table stage.BI4REPORTINGSECURITY;\n";
-                            DbScripts.ExecuteNonQueryWrapper(connectionString, ds.IntegerID, sqlTruncateCommand);
+                            DbScripts.ExecuteNonQueryWrapper(connectionString, System.Data.CommandType.Text, sqlTruncateCommand);
 
                             DbScripts.InsertBI4REPORTINGSECURITYToSql(bi4reportingsecurityData, connectionString, ds.IntegerID);
                             isGetPermSuccessful = true;
@@ -599,7 +599,7 @@ namespace RenveRex.ViewModel
                             "truncate table setup.DataSourceUserGroups;\n" +
                             "truncate table setup.DataSourceUserGroupMembers;\n";
 
-                        DbScripts.ExecuteNonQueryWrapper(connectionString, ds.IntegerID, sqlTruncateCommand);
+                        DbScripts.ExecuteNonQueryWrapper(connectionString, System.Data.CommandType.Text, sqlTruncateCommand);
 
                         DbScripts.InsertUserGroupsToSql(bcPermissions.BCUserGroupsList, connectionString, ds.IntegerID);
                         DbScripts.InsertCloudUserGroupMembersToSql(bcPermissions.BCUserGroupMembersList, connectionString, ds.IntegerID);
@@ -614,7 +614,7 @@ namespace RenveRex.ViewModel
                             }
 
                             sqlTruncateCommand = "truncate table stage.BI4REPORTINGSECURITY;\n";
-                            DbScripts.ExecuteNonQueryWrapper(connectionString, ds.IntegerID, sqlTruncateCommand);
+                            DbScripts.ExecuteNonQueryWrapper(connectionString, System.Data.CommandType.Text, sqlTruncateCommand);
 
                             DbScripts.InsertBI4REPORTINGSECURITYToSql(bi4reportingsecurityData, connectionString, ds.IntegerID);
                         }

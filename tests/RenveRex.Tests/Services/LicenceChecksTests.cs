@@ -1,10 +1,6 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using RenveRex.Licensing;
 using RenveRex.Model;
-using RenveRex.Utility;
 using Xunit;
 
 namespace RenveRex.Tests.Services
@@ -43,20 +39,8 @@ namespace RenveRex.Tests.Services
         [Fact]
         public void AnOnlineLicenceIsRefusedWhenTheLicenceServiceDoesNotAnswer()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            string file = Path.Combine(Directory.GetCurrentDirectory(), "ConfigurationSettings.xml");
-            new ApplicationSettings { BI4LicenseService = $"http://127.0.0.1:{port}/LicensingService.svc" }.Save(file);
-            try
-            {
-                Assert.ThrowsAny<Exception>(() => new LicenseHelper().ChkLicenseEnhDate(Licence(false, "2099-01-01", "9.0.0"), new Version(5, 6, 0)));
-            }
-            finally
-            {
-                File.Delete(file);
-            }
+            LicensingServiceTests.WithLicenceServiceNotAnswering(port =>
+                Assert.ThrowsAny<Exception>(() => new LicenseHelper().ChkLicenseEnhDate(Licence(false, "2099-01-01", "9.0.0"), new Version(5, 6, 0))));
         }
     }
 }

@@ -556,13 +556,13 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
             if (!RoboticTests.RoboticTestsHandler.IsRoboticMode)
             {
-                getTokenResult = adf.TokenType == GetTokenType.GetTokenWithRefresh
+                getTokenResult = adf.TokenType == GetTokenType.UserInteraction
                     ? GetAccessToken.RefreshToken(adf).Result
                     : GetAccessToken.GetTokenWithSecret(adf).Result;
             }
             else
             {
-                getTokenResult = adf.TokenType == GetTokenType.GetTokenWithRefresh
+                getTokenResult = adf.TokenType == GetTokenType.UserInteraction
                     ? GetAccessToken.RefreshTokenRoboticTests(adf).Result
                     : GetAccessToken.GetTokenWithSecret(adf).Result;
             }
@@ -1444,7 +1444,7 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
                 GetCloudDataSourceID(DatabaseDataSource, Instance);
 
-                if (adf.TokenType == GetTokenType.GetTokenWithSecret)
+                if (adf.TokenType == GetTokenType.ClientSecret)
                 {
                     // With no cloud source in the instance, every blob under RenveRex is deleted,
                     // whatever the data source ID.
@@ -1455,11 +1455,11 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
                     if (!string.IsNullOrEmpty(error))
                     {
-                        RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.Error, error);
+                        RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.ERROR, error);
                         throw new Exception(error);
                     }
 
-                    RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.Detailed, "Initialization completed");
+                    RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.INFO, "Initialization completed");
                 }
                 else
                 {
@@ -1475,11 +1475,11 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
                     if (!string.IsNullOrEmpty(error))
                     {
-                        RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.Error, error);
+                        RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.ERROR, error);
                         throw new Exception(error);
                     }
 
-                    RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.Detailed, "Initialization completed");
+                    RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.INFO, "Initialization completed");
                 }
             }
             catch(Exception e)
@@ -1919,7 +1919,7 @@ RECONFIGURE;
                 return company;
         }
 
-        public static string CreateExternalTable(List<FieldData> fields, string tableName, string CompanyName, string orgCompanyName, string tablenamestage, string decimalPlacess, int dsID, string dwhServerVer)
+        public static string CreateExternalTable(List<FieldData> fields, string tableName, string CompanyName, string orgCompanyName, string tablenamestage, int decimalPlacess, int dsID, string dwhServerVer)
         {
             try
             {
@@ -2516,7 +2516,7 @@ WITH
                     }
                 }
 
-                CloudProcessType processType = new CloudProcessType(instance.CloudProcessType, processTables);
+                CloudProcessType processType = new CloudProcessType((int)instance.CloudProcessType, processTables);
 
                 string json = JsonConvert.SerializeObject(processType, Formatting.Indented, new JsonSerializerSettings
                 {

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using RenveRex.ADF.Model.Helpers.DB;
+using Xunit;
+
+namespace RenveRex.Tests.Services
+{
+    /// <summary>
+    /// The warehouse's external tables over a Business Central source's data lake records, as the
+    /// cloud tab's redeploy creates them (DbScripts).
+    /// </summary>
+    public class DataLakeScriptsTests
+    {
+        [Fact]
+        public void TheExternalTableOfABcTableStandsInTheSourcesSchemaOverItsRecordsFolder()
+        {
+            var fields = new List<DbScripts.FieldData>
+            {
+                new DbScripts.FieldData(1, "No_", "Code", 20, true, "", ""),
+                new DbScripts.FieldData(2, "Amount", "Decimal", 0, true, "", "")
+            };
+
+            string sql = DbScripts.CreateExternalTable(fields, "Customer", "CRONUS", "CRONUS", "G/L Entry", 38, 3, "15.0");
+
+            Assert.Contains("[extbc_3].[CRONUS$Customer]", sql);
+            Assert.Contains("/G_LEntry/", sql);
+            Assert.Contains("[No_] [nvarchar](20)", sql);
+            Assert.Contains("[Amount][Decimal](38)", sql);
+        }
+    }
+}

@@ -19,12 +19,12 @@ namespace RenveRex.Tests.Services
                 new DbScripts.FieldData(2, "Amount", "Decimal", 0, true, "", "")
             };
 
-            string sql = DbScripts.CreateExternalTable(fields, "Customer", "CRONUS", "CRONUS", "G/L Entry", 38, 3, "15.0");
+            string sql = DbScripts.CreateExternalTable(fields, "Customer", "CRONUS", "CRONUS", "G/L Entry", "32,16", 3, "15.0");
 
             Assert.Contains("[extbc_3].[CRONUS$Customer]", sql);
             Assert.Contains("/G_LEntry/", sql);
             Assert.Contains("[No_] [nvarchar](20)", sql);
-            Assert.Contains("[Amount][Decimal](38)", sql);
+            Assert.Contains("[Amount][Decimal](32,16)", sql);
         }
     }
 }

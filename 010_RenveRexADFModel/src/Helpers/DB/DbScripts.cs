@@ -1919,7 +1919,7 @@ RECONFIGURE;
                 return company;
         }
 
-        public static string CreateExternalTable(List<FieldData> fields, string tableName, string CompanyName, string orgCompanyName, string tablenamestage, int decimalPlacess, int dsID, string dwhServerVer)
+        public static string CreateExternalTable(List<FieldData> fields, string tableName, string CompanyName, string orgCompanyName, string tablenamestage, string decimalPlacess, int dsID, string dwhServerVer)
         {
             try
             {

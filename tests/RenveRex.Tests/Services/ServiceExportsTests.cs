@@ -1,0 +1,41 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reflection;
+using RenveRex.Utility.LoggerService;
+using Xunit;
+
+namespace RenveRex.Tests.Services
+{
+    /// <summary>
+    /// The contracts the program imports by name or type (App, the services) are each exported by
+    /// exactly one class of the program's assembly, so MEF can satisfy every import. Read from the
+    /// attributes, since MEF's catalog loads every type, WPF's included, which Mono lacks.
+    /// </summary>
+    public class ServiceExportsTests
+    {
+        private static string Contract(CustomAttributeData export, Type exporter)
+        {
+            var arguments = export.ConstructorArguments;
+            if (arguments.Count == 0) return exporter.FullName;
+            return arguments[0].Value as string ?? ((Type)arguments[0].Value).FullName;
+        }
+
+        [Theory]
+        [InlineData("RenveRex.Utility.LoggerService.ILoggerService")]
+        [InlineData("RenveRex.Utility.LoggerService.WizardLog.IBI4LogService")]
+        [InlineData("RenveRex.Model.Interface.Services.IAgentJobService")]
+        [InlineData("RenveRex.Data.ILicenseProvider")]
+        [InlineData("DatabaseAgentJob")]
+        public void EachImportedContractHasOneExport(string contract)
+        {
+            Type[] types;
+            try { types = typeof(LoggerService).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+
+            var exporters = types.Where(t => t.GetCustomAttributesData().Any(a => a.AttributeType == typeof(ExportAttribute) && Contract(a, t) == contract));
+
+            Assert.Single(exporters);
+        }
+    }
+}

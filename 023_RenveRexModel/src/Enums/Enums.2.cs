@@ -200,7 +200,8 @@ namespace RenveRex.Model.Enums
     {
         Null,
         Empty,
-        Exists
+        Exists,
+        Update
     }
 
     public enum EDBType

@@ -2,7 +2,6 @@ using RenveRex.ADF.Model.Helpers.DB;
 using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.AX;
-using RenveRex.Model.Common.Dimension;
 using RenveRex.Model.Dynamics.AX;
 using RenveRex.Model.General.SetupDeploy;
 using RenveRex.Model.Interface;
@@ -14,7 +13,6 @@ using AXServerConnector.Model.Metadata;
 using AXServerConnector.Model.Services;
 using RenveRex.Data.Helper;
 using RenveRex.Model.General.DataSource;
-using RenveRex.Model.General.QueryParams;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -228,7 +226,7 @@ END";
                     }
                     // Instance.AutoProcess is passed along so that the warning does not block
                     // unattended runs.
-                    WindowMessage.ShowWarning(infoMessage, "", Instance.AutoProcess);
+                    WindowMessage.ShowWarning(infoMessage, "", Instance.AutoProcess, System.Windows.MessageBoxButton.OK);
                 }
             }
             catch (Exception ex)

@@ -40,7 +40,9 @@ namespace RenveRex.Model
         Sql,
         AzureActiveDirectory,
         AzureActiveDirectoryMFA,
-        ClientSecret
+        ClientSecret,
+        LocalMachine,
+        AccessTokenB2CCubeServer
     }
 
     /// <summary>

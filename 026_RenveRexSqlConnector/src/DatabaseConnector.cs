@@ -417,7 +417,7 @@ namespace RenveRex.SqlConnector
                     _dynamicServer = new Server(DataSource.ServerInstanceName);
                     // Both of these authentication types switch SMO to a SQL login; any other type
                     // keeps the SMO default integrated security.
-                    if (DataSource.Credentials.AuthenticationType == RenveRex.Model.AuthenticationType.UserDefined)
+                    if (DataSource.Credentials.AuthenticationType == RenveRex.Model.AuthenticationType.Sql)
                     {
                         _dynamicServer.ConnectionContext.LoginSecure = false;
                         _dynamicServer.ConnectionContext.Login = DataSource.Credentials.UserName;
@@ -843,7 +843,7 @@ namespace RenveRex.SqlConnector
                     ls.Create();
 
                     // Create login for Linked Server if not using Windows Authentication
-                    if (credidentials.AuthenticationType == RenveRex.Model.AuthenticationType.UserDefined)
+                    if (credidentials.AuthenticationType == RenveRex.Model.AuthenticationType.Sql)
                     {
                         string remoteUser = null;
                         System.Text.StringBuilder sb = new System.Text.StringBuilder();

@@ -4,6 +4,7 @@ using RenveRex.Model;
 using RenveRex.Model.General.SSIS;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Nav;
+using RenveRex.Module.Classes.Base;
 using RenveRex.SSIS.Model;
 using RenveRex.SSIS2016;
 using RenveRex.SSIS2017;

@@ -48,6 +48,16 @@ namespace RenveRex.Model.AnalysisServices
             cs["Persist Security Info"] = showCredentialsPassword ? "True" : "False";
             return cs.ConnectionString;
         }
+
+        /// <summary>
+        /// Connection string the analysis database uses to read the given warehouse; a SQL login
+        /// unless integratedSecurity.
+        /// </summary>
+        public string GetAnalysisConnectionStringToDatawarehouse(string serverInstanceName, string databaseName, string serverVersion, bool integratedSecurity, string userName, string password)
+        {
+            return GetAnalysisDataSourceDwhConnection(serverInstanceName, databaseName, serverVersion,
+                integratedSecurity ? null : new DatabaseCredentials { AuthenticationType = AuthenticationType.Sql, UserName = userName, Password = password });
+        }
     }
 
     public class AnalysisDatabaseDataSource : AnalysisDatabaseDataSourceBase

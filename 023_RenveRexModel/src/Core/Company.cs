@@ -37,6 +37,10 @@ namespace RenveRex.Model
         #region Properties
 
         public string Name { get; set; } = string.Empty;
+        /// <summary>
+        /// The name as the source holds it, before invalid characters were replaced.
+        /// </summary>
+        public string OriginalName { get; set; } = string.Empty;
         public string CompanyShortName { get; set; } = string.Empty;
         public string DataSourceID { get; set; } = string.Empty;
         public bool IsCloudSource { get; set; }
@@ -60,6 +64,7 @@ namespace RenveRex.Model
         public string PartitionName { get; set; } = string.Empty;
         public string PartitionCode { get; set; } = string.Empty;
         public long PartitionRecId { get; set; }
+        public long RecID { get; set; }
         public int? CompanyID { get; set; }
         public bool CompanyType { get; set; } = true;
         public bool IsInCompatibilityMode { get; set; }

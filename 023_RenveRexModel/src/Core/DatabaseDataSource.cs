@@ -144,7 +144,7 @@ namespace RenveRex.Model
         /// Token of an Azure AD sign-in, kept for the session only.
         /// </summary>
         [XmlIgnore]
-        public GetTokenResult AccessToken { get; set; } = new GetTokenResult(string.Empty, false, string.Empty);
+        public BI4AccessToken AccessToken { get; set; } = new BI4AccessToken();
 
         #endregion
 

@@ -1,0 +1,119 @@
+namespace RenveRex.Data
+{
+    /// <summary>
+    /// Scripts the data warehouse connector runs on the warehouse's own schemas (setup, metadata)
+    /// and on its catalog views.
+    /// </summary>
+    public class DatabaseSqlScripts
+    {
+        /// <summary>
+        /// Doubles every closing bracket so the name stays one bracketed identifier.
+        /// </summary>
+        private static string Identifier(string name)
+        {
+            return name?.Replace("]", "]]");
+        }
+
+        /// <summary>
+        /// Doubles every single quote so the value stays one N'' literal.
+        /// </summary>
+        private static string Literal(string value)
+        {
+            return value?.Replace("'", "''");
+        }
+
+        /// <summary>
+        /// Returns one row when the table exists, none otherwise.
+        /// </summary>
+        public static string CheckTableExistance(string schemaName, string tableName)
+        {
+            return string.Format("SELECT 1 FROM [INFORMATION_SCHEMA].[TABLES] WHERE [TABLE_SCHEMA] = N'{0}' AND [TABLE_NAME] = N'{1}'",
+                Literal(schemaName), Literal(tableName));
+        }
+
+        /// <summary>
+        /// TABLE_SCHEMA of every schema holding a table of the given type; an empty type takes all.
+        /// </summary>
+        public static string QueryGetSchemasDWH(string tableType = "")
+        {
+            return string.Format("SELECT DISTINCT [TABLE_SCHEMA] FROM [INFORMATION_SCHEMA].[TABLES]{0} ORDER BY [TABLE_SCHEMA]",
+                string.IsNullOrEmpty(tableType) ? string.Empty : string.Format(" WHERE [TABLE_TYPE] = N'{0}'", Literal(tableType)));
+        }
+
+        /// <summary>
+        /// TABLE_SCHEMA and TABLE_NAME of every table of the given type; an empty type takes all.
+        /// </summary>
+        public static string QueryGetSchemaTableDWH(string tableType)
+        {
+            return string.Format("SELECT [TABLE_SCHEMA], [TABLE_NAME] FROM [INFORMATION_SCHEMA].[TABLES]{0} ORDER BY [TABLE_SCHEMA], [TABLE_NAME]",
+                string.IsNullOrEmpty(tableType) ? string.Empty : string.Format(" WHERE [TABLE_TYPE] = N'{0}'", Literal(tableType)));
+        }
+
+        /// <summary>
+        /// TABLE_SCHEMA and TABLE_NAME of the base tables of one schema.
+        /// </summary>
+        public static string QueryGetSchemaTableDWHFiltered(string schemaName)
+        {
+            return string.Format("SELECT [TABLE_SCHEMA], [TABLE_NAME] FROM [INFORMATION_SCHEMA].[TABLES] WHERE [TABLE_TYPE] = N'BASE TABLE' AND [TABLE_SCHEMA] = N'{0}' ORDER BY [TABLE_NAME]",
+                Literal(schemaName));
+        }
+
+        /// <summary>
+        /// Removes a stage table from the setup tables (its columns first) and drops it; empty
+        /// when no name is given.
+        /// </summary>
+        public static string DeleteTableFromSetupTables(string tableNameStage)
+        {
+            if (string.IsNullOrEmpty(tableNameStage)) return string.Empty;
+            return string.Format(
+                "DELETE C FROM [setup].[DataSourceColumn] C INNER JOIN [setup].[DataSourceTable] T ON C.[DataSourceTableID] = T.[DataSourceTableID] WHERE T.[TableNameStage] = N'{0}'; " +
+                "DELETE FROM [setup].[DataSourceTable] WHERE [TableNameStage] = N'{0}'; " +
+                "IF OBJECT_ID(N'[stage].[{1}]', N'U') IS NOT NULL DROP TABLE [stage].[{2}];",
+                Literal(tableNameStage), Literal(Identifier(tableNameStage)), Identifier(tableNameStage));
+        }
+
+        /// <summary>
+        /// DataSourceID of the source database registered in setup.DataSource (the lookup is the
+        /// same for Azure servers).
+        /// </summary>
+        public static string GetDataSourceID(string serverName, string databaseName, bool isAzure)
+        {
+            return string.Format("SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [ServerName] = N'{0}' AND [DatabaseName] = N'{1}' ORDER BY [DataSourceID]",
+                Literal(serverName), Literal(databaseName));
+        }
+
+        public static string GetCloudDataSourceID(int cloudDataSourceID)
+        {
+            return string.Format("SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [CloudDataSourceID] = {0} ORDER BY [DataSourceID]", cloudDataSourceID);
+        }
+
+        public static string GetDataSourceTableID(string dataSourceID, string tableName)
+        {
+            return string.Format("SELECT TOP 1 [DataSourceTableID] FROM [setup].[DataSourceTable] WHERE [DataSourceID] = N'{0}' AND [TableNameSql] = N'{1}' ORDER BY [DataSourceTableID]",
+                Literal(dataSourceID), Literal(tableName));
+        }
+
+        /// <summary>
+        /// (Re)creates metadata.StandardDSTablesColumns, the columns BI4MetaDataProfile1InsertToTargetDBLargeData
+        /// bulk-copies in that order (TableID, TableNameStage, ColumnID, ColumnNameStage, Type).
+        /// </summary>
+        public static string queryCreateStandardDSTablesColumns()
+        {
+            return "IF SCHEMA_ID(N'metadata') IS NULL EXEC(N'CREATE SCHEMA [metadata]'); " +
+                   "IF OBJECT_ID(N'[metadata].[StandardDSTablesColumns]', N'U') IS NOT NULL DROP TABLE [metadata].[StandardDSTablesColumns]; " +
+                   "CREATE TABLE [metadata].[StandardDSTablesColumns] ([TableID] int NULL, [TableNameStage] nvarchar(128) NULL, " +
+                   "[ColumnID] nvarchar(50) NULL, [ColumnNameStage] nvarchar(128) NULL, [Type] nvarchar(128) NULL);";
+        }
+
+        /// <summary>
+        /// Sets the field length of the source metadata (metadata.NAV) to the length of the
+        /// stage column the field is loaded into, where that column is a character column.
+        /// </summary>
+        public static string queryUpdateMetaDataTablesColumnsFieldSize()
+        {
+            return "UPDATE M SET M.[FieldLen] = C.[CHARACTER_MAXIMUM_LENGTH] FROM [metadata].[NAV] M " +
+                   "INNER JOIN [INFORMATION_SCHEMA].[COLUMNS] C ON C.[TABLE_SCHEMA] = N'stage' AND C.[TABLE_NAME] = M.[TableNameStage] AND C.[COLUMN_NAME] = M.[FieldName] " +
+                   "WHERE C.[CHARACTER_MAXIMUM_LENGTH] > 0";
+        }
+    }
+}

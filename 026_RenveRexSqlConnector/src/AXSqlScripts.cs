@@ -9,7 +9,7 @@ namespace RenveRex.SqlConnector
         /// For example, "a]b" becomes "a]]b". A null name stays null, and string.Format then
         /// inserts it as an empty string.
         /// </summary>
-        private static string Identifier(string name)
+        internal static string Identifier(string name)
         {
             return name?.Replace("]", "]]");
         }
@@ -18,7 +18,7 @@ namespace RenveRex.SqlConnector
         /// Doubles every single quote so the value stays one literal inside '{1}'. For example,
         /// "O'Neil" becomes "O''Neil". A null value stays null and is inserted as an empty string.
         /// </summary>
-        private static string Literal(string value)
+        internal static string Literal(string value)
         {
             return value?.Replace("'", "''");
         }

@@ -1,3 +1,5 @@
+using static RenveRex.SqlConnector.AXSqlScripts;
+
 namespace RenveRex.Data
 {
     /// <summary>
@@ -6,22 +8,6 @@ namespace RenveRex.Data
     /// </summary>
     public class DatabaseSqlScripts
     {
-        /// <summary>
-        /// Doubles every closing bracket so the name stays one bracketed identifier.
-        /// </summary>
-        private static string Identifier(string name)
-        {
-            return name?.Replace("]", "]]");
-        }
-
-        /// <summary>
-        /// Doubles every single quote so the value stays one N'' literal.
-        /// </summary>
-        private static string Literal(string value)
-        {
-            return value?.Replace("'", "''");
-        }
-
         /// <summary>
         /// Returns one row when the table exists, none otherwise.
         /// </summary>

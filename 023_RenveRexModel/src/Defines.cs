@@ -63,7 +63,9 @@ namespace RenveRex.Model
     {
         Daily,
         Weekly,
-        Monthly
+        Monthly,
+        Onetime,
+        OnceADay
     }
     
     /// <summary>
@@ -91,7 +93,10 @@ namespace RenveRex.Model
         //
         // Summary:
         //     The renverex user.
-        RenveRex = 4
+        RenveRex = 4,
+        ProductionUser = 5,
+        BI4CloudAdmin = 6,
+        Uploadable = 7
 
     }
 

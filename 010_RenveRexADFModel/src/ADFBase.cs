@@ -44,7 +44,7 @@ namespace RenveRex.ADF.Model
 
         #region Constructor
 
-        public ADFBase(RenveRex.Model.Nav.BI4NavInstance Instance, RenveRex.Model.DatabaseDataSource DataSource, ILoggerService _logger, AzureDataFactoryModel azureDataFactory) : base(Instance, _logger)
+        public ADFBase(RenveRex.Model.RalreTo Instance, RenveRex.Model.DatabaseDataSource DataSource, ILoggerService _logger, AzureDataFactoryModel azureDataFactory) : base(Instance, _logger)
         {
             this.DataSource = DataSource;
 

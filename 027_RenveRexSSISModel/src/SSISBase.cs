@@ -27,13 +27,13 @@ namespace RenveRex.SSIS.Model
 
         static readonly XNamespace Engine = "http://schemas.microsoft.com/analysisservices/2003/engine";
 
-        protected BI4NavInstance Instance { get; set; }
+        protected RalreTo Instance { get; set; }
         protected ILoggerService logger { get; set; }
 
         /// <summary>Dimensions (ID in lower case) processed in full; the others get ProcessUpdate.</summary>
         protected List<string> FullProcessDimensions { get; } = new List<string>();
 
-        public SSISBase(BI4NavInstance Instance, ILoggerService _logger)
+        public SSISBase(RalreTo Instance, ILoggerService _logger)
         {
             this.Instance = Instance;
             this.logger = _logger;

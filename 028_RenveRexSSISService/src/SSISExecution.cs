@@ -74,7 +74,7 @@ namespace RenveRex.SSIS.Service
         #region "Set SSIS Connector"
 
         //-------------------------------------------
-        public static Storage2SqlDataFactoryConnector CreateStorage2SqlConnector(BI4NavInstance instance, DatabaseDataSource ds, ILoggerService logger)
+        public static Storage2SqlDataFactoryConnector CreateStorage2SqlConnector(RalreTo instance, DatabaseDataSource ds, ILoggerService logger)
         {
             string tenantID = "RenveRex";
             string accountName = "account@company.example";

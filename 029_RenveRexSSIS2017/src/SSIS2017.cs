@@ -45,7 +45,7 @@ namespace RenveRex.SSIS2017
         public PackageExecutionResultInfo PckExecResult { get; set; }
         #endregion
 
-        public SSIS2017(BI4NavInstance Instance, ILoggerService _logger) : base(Instance, _logger) { }
+        public SSIS2017(RalreTo Instance, ILoggerService _logger) : base(Instance, _logger) { }
 
         /// <summary>
         /// Runs one stored procedure as a single Execute SQL Task through the package's OLEDB

@@ -19,7 +19,7 @@ namespace RenveRex.ADF
         private const string containerRootUrl = "https://storage.example/d365fo-sql-tables-exported-from-on-prem";
         private const string sqlConnectionString = "Server=sql.example;Initial Catalog=BI4AX;Persist Security Info=False;User ID=<user>;Password=<password>;MultipleActiveResultSets=False;Encrypt=True;TrustServerCertificate=False;Connection Timeout=30;";
 
-        public Storage2SqlDataFactoryConnector(BI4NavInstance Instance, DatabaseDataSource DataSource, ILoggerService logger,
+        public Storage2SqlDataFactoryConnector(RalreTo Instance, DatabaseDataSource DataSource, ILoggerService logger,
             AzureDataFactoryModel azureDataFactory) :
             base(Instance, DataSource, logger, azureDataFactory)
         {

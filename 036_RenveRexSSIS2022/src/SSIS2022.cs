@@ -1,5 +1,5 @@
 using Microsoft.SqlServer.Dts.Runtime;
-using RenveRex.Model.Nav;
+using RenveRex.Model;
 using RenveRex.SSIS.Model;
 using RenveRex.Utility.LoggerService;
 
@@ -11,7 +11,7 @@ namespace RenveRex.SSIS2022
     /// </summary>
     public class SSIS2022 : SSIS2017.SSIS2017
     {
-        public SSIS2022(BI4NavInstance Instance, ILoggerService _logger) : base(Instance, _logger) { }
+        public SSIS2022(RalreTo Instance, ILoggerService _logger) : base(Instance, _logger) { }
 
         protected override BI4DtsError MapError(DtsError error, string packageName) { return new ObjectMapper2022().GetBI4DtsError(error, packageName); }
         protected override Bi4TaskHost MapTaskHost(TaskHost taskHost) { return new ObjectMapper2022().GetBI4TaskHost(taskHost); }

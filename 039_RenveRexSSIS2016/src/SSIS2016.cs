@@ -1,5 +1,5 @@
 using Microsoft.SqlServer.Dts.Runtime;
-using RenveRex.Model.Nav;
+using RenveRex.Model;
 using RenveRex.SSIS.Model;
 using RenveRex.Utility.LoggerService;
 
@@ -11,7 +11,7 @@ namespace RenveRex.SSIS2016
     /// </summary>
     public class SSIS2016 : SSIS2017.SSIS2017
     {
-        public SSIS2016(BI4NavInstance Instance, ILoggerService _logger) : base(Instance, _logger) { }
+        public SSIS2016(RalreTo Instance, ILoggerService _logger) : base(Instance, _logger) { }
 
         protected override BI4DtsError MapError(DtsError error, string packageName) { return new ObjectMapper2016().GetBI4DtsError(error, packageName); }
         protected override Bi4TaskHost MapTaskHost(TaskHost taskHost) { return new ObjectMapper2016().GetBI4TaskHost(taskHost); }

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using RenveRex.Model;
 using RenveRex.Model.General.SSIS;
 using RenveRex.Model.Nav;
+using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.SqlConnector;
 using RenveRex.SSIS.Service;
 using RenveRex.Utility;
@@ -25,14 +27,28 @@ namespace RenveRex.Tests.Connectors
         }
 
         [Fact]
-        public void SsisExecutionStopsWithoutAConnectorForAnUnsupportedServerVersion()
+        public void SsisExecutionRunsTheStagePackagesOnlyWithTheConnectorOfTheServerVersion()
         {
-            var instance = new BI4NavInstance();
-            instance.IntegrationService.ServerVersion = "12.0";
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var instance = new BI4NavInstance { InstancePath = folder };
+            var tables = new List<SSISPackage> { new SSISPackage { SQLText = new ScriptType { ScriptName = "dbo.SalesLine" } } };
             var logger = new RecordingLogger();
+            try
+            {
+                instance.IntegrationService.ServerVersion = "12.0";
+                Assert.False(new SSISExecution(instance, logger).ExecutionStage(tables));
+                Assert.Contains("ERROR_292_1", logger.Errors);
 
-            Assert.False(new SSISExecution(instance, logger).ExecutionStage(new List<SSISPackage>()));
-            Assert.Contains("ERROR_292_1", logger.Errors);
+                // SQL Server 2022's connector builds and runs the first stage package; its task cannot reach the warehouse.
+                instance.IntegrationService.ServerVersion = "16.0";
+                var error = Assert.Throws<BI4Exception>(() => new SSISExecution(instance, logger).ExecutionStage(tables));
+                Assert.Equal("ERROR_288", error.Code);
+                Assert.Contains("RenveRex_Stage_01_Delete", error.Message);
+            }
+            finally
+            {
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
         }
 
         /// <summary>Keeps the codes of the errors logged.</summary>

@@ -6,6 +6,7 @@ using RenveRex.Model.General.SSIS;
 using RenveRex.Model.Nav;
 using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.SqlConnector;
+using RenveRex.SqlConnector.Database.Analysis;
 using RenveRex.SSIS.Service;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
@@ -49,6 +50,19 @@ namespace RenveRex.Tests.Connectors
             {
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void CubeCommandsGetTheInstanceDimensionNamesOnlyWhereTheWholeNameMatches()
+        {
+            var cube = new Microsoft.AnalysisServices.Cube("Sales");
+            var script = cube.MdxScripts.Add("MdxScript");
+            var mine = script.Commands.Add("SCOPE([Global Dimension 1].[Code].&[SALES]);");
+            var other = script.Commands.Add("SCOPE([Global Dimension 10].[Code].&[SALES]);");
+
+            Assert.True(CubeCommandTranslator.TranslateCubeCommands(cube, new List<ScriptTranslation> { new ScriptTranslation("Global Dimension 1", "Department", ScriptTranslationType.FUNCTION) }));
+            Assert.Equal("SCOPE([Department].[Code].&[SALES]);", mine.Text);
+            Assert.Equal("SCOPE([Global Dimension 10].[Code].&[SALES]);", other.Text);
         }
 
         /// <summary>Keeps the codes of the errors logged.</summary>

@@ -35,6 +35,13 @@ namespace RenveRex.Common.View.CubeWizard
         /// applied.
         /// </summary>
         private readonly TimeSpan _searchDelay = TimeSpan.FromMilliseconds(400);
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model, which the wizard's SetStartup reads and swaps for the instance's mode.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.CubeWizard.ManageCubeViewModel>(); } }
+
 
         /// <summary>
         /// Constructor

@@ -84,7 +84,7 @@ namespace RenveRex.Common.View.CubeWizard
             {
                 ComboBox comboBox = (ComboBox)sender;
                 CalculatedObjectType selectedObjectType = (CalculatedObjectType)comboBox.SelectedItem;
-                if (selectedObjectType == CalculatedObjectType.Measure)
+                if (selectedObjectType == CalculatedObjectType.CalculatedMeasure)
                 {
                     // A measure keeps the XAML ratio of expression to properties, 2* to 4*, so the
                     // expression gets one third of the space.

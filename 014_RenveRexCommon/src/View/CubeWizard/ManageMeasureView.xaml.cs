@@ -44,6 +44,13 @@ namespace RenveRex.Common.View.CubeWizard
         #endregion
 
         #region[CONSTRUCTOR]
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model, which the wizard's SetStartup reads and swaps for the instance's mode.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.CubeWizard.ManageMeasureViewModel>(); } }
+
 
         /// <summary>
         /// Default constructor

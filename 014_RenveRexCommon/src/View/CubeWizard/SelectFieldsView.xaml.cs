@@ -17,6 +17,13 @@ namespace RenveRex.Common.View.CubeWizard
         /// Typing pause allowed before the field filter runs.
         /// </summary>
         private readonly TimeSpan searchDelay = TimeSpan.FromMilliseconds(400);
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model, which the wizard's SetStartup reads and swaps for the instance's mode.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.CubeWizard.SelectFieldsViewModel>(); } }
+
         public SelectFieldsView()
         {
             InitializeComponent();

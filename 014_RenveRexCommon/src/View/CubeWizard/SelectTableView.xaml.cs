@@ -16,6 +16,13 @@ namespace RenveRex.Common.View.CubeWizard
         public IWizardViewModel ViewModel => DataContext as IWizardViewModel;
 
         private SelectTableViewModelCore StepViewModel => DataContext as SelectTableViewModelCore;
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model, which the wizard's SetStartup reads and swaps for the instance's mode.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.CubeWizard.SelectTableViewModel>(); } }
+
 
         public SelectTableView()
         {

@@ -6,13 +6,19 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 
-using CC = RenveRex.Common.Constants;
 
 namespace RenveRex.Common.View.PartitionsWizard
 {
     [Export(typeof(IPartitionsWizardView))]
     public partial class ManagePartitionsView : UserControl, IPartitionsWizardView
     {
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model, which the wizard's SetStartup reads.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.PartitionsWizard.ManagePartitionsViewModel>(); } }
+
         public ManagePartitionsView() => InitializeComponent();
         
         /// <summary>

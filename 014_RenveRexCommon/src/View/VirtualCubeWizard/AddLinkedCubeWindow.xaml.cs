@@ -1,7 +1,6 @@
 using RenveRex.Common.ViewModel.VirtualCubeWizard;
 using System.Windows;
 using System.Windows.Controls;
-using RenveRex.Data.Common;
 
 namespace RenveRex.Common.View.VirtualCubeWizard
 {

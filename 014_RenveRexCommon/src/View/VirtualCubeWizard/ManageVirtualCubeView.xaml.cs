@@ -22,6 +22,13 @@ namespace RenveRex.Common.View.VirtualCubeWizard
         /// </summary>
         public IWizardViewModel ViewModel => this.DataContext as IWizardViewModel;
         /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model, which the wizard's SetStartup reads.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.VirtualCubeWizard.ManageVirtualCubeViewModel>(); } }
+
+        /// <summary>
         /// MEF creates this through the parameterless constructor; the DataContext is expected to
         /// be assigned afterwards.
         /// </summary>

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using RenveRex.Common.ViewModel.BaseClasses;
-using RenveRex.Common.View.VirtualCubeWindow;
+using RenveRex.Common.View.VirtualCubeWizard;
 using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;

@@ -48,5 +48,7 @@ namespace RenveRex.Common.View.CubeWizard
         private void AddConditionButton_Click(object sender, RoutedEventArgs e) => StepViewModel.AddCondition();
 
         private void RemoveConditionButton_Click(object sender, RoutedEventArgs e) => StepViewModel.RemoveCondition();
+
+        private void JoinType_SelectionChanged(object sender, SelectionChangedEventArgs e) => StepViewModel.JoinTypeChangedCommand.Execute();
     }
 }

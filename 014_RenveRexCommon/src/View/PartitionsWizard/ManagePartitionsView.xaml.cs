@@ -26,5 +26,13 @@ namespace RenveRex.Common.View.PartitionsWizard
         /// the view interface.
         /// </summary>
         public IWizardViewModel ViewModel => this.DataContext as ManagePartitionsViewModel;
+
+        private ManagePartitionsViewModel StepViewModel => DataContext as ManagePartitionsViewModel;
+
+        private void CubesDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e) => StepViewModel.CubesSourceUpdatedCommand.Execute();
+
+        private void DeployCheckBox_Click(object sender, RoutedEventArgs e) => StepViewModel.DeploySelectedChangedCommand.Execute();
+
+        private void ProcessCheckBox_Click(object sender, RoutedEventArgs e) => StepViewModel.ProcessSelectedChangedCommand.Execute();
     }
 }

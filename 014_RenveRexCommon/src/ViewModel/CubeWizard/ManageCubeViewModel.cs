@@ -24,7 +24,17 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         private CollectionViewSource _mdxCalculatedMeasures;
         private CollectionViewSource _distinctCountMeasureGroups;
 
-        public CubeObject SelectedCube => Parent?.CubeObjectManaging as CubeObject;
+        public CubeObject SelectedCube
+        {
+            get { return Parent?.CubeObjectManaging as CubeObject; }
+            set { SetSelectedCubeObject(value); }
+        }
+
+        public MeasureGroupObject SelectedMeasureGroup
+        {
+            get { return Parent?.MeasureGroupObjectManaging as MeasureGroupObject; }
+            set { SetSelectedMeasureGroup(value); }
+        }
 
         public CollectionViewSource MdxCalculatedMeasures => _mdxCalculatedMeasures ?? (_mdxCalculatedMeasures = new CollectionViewSource());
         public MdxCalculatedMeasureObject SelectedMdxCalculatedMeasure { get; set; }

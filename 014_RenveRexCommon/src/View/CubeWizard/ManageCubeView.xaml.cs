@@ -153,8 +153,7 @@ namespace RenveRex.Common.View.CubeWizard
             // first-row slot beside Generate and is captioned "Generate". Both the row and the
             // caption are set on every selection, so switching modes always lands in one of the
             // two layouts.
-            if ((ViewModel as ViewModel.CubeWizard.Core.ManageCubeViewModelCore).CurrentInstanceTargetMode == InstanceTargetMode.Secondary
-                || (ViewModel as ViewModel.CubeWizard.Core.ManageCubeViewModelCore).CurrentInstanceTargetMode == InstanceTargetMode.InstanceAppTierMode)
+            if ((ViewModel as ViewModel.CubeWizard.Core.ManageCubeViewModelCore).CurrentInstanceTargetMode == InstanceTargetMode.Dwh)
             {
                 Button_GenerateAllCubeScripts.SetValue(Grid.RowProperty, 0);
                 Button_GenerateAllCubeScripts.SetValue(Grid.ColumnProperty, 3);

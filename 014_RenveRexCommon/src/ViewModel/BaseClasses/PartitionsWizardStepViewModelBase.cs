@@ -25,12 +25,12 @@ namespace RenveRex.Common.ViewModel.BaseClasses
         public PartitionsWizardMainViewModel Parent { get; set; }
 
         /// <summary>
-        /// Falls back to QA when no parent or instance is attached yet, so bindings never see a
+        /// Falls back to Dwh when no parent or instance is attached yet, so bindings never see a
         /// null.
         /// </summary>
         public InstanceTargetMode CurrentInstanceTargetMode
         {
-            get => Parent != null && Parent.Instance != null ? Parent.Instance.InstanceTargetMode : InstanceTargetMode.QA;
+            get => Parent != null && Parent.Instance != null ? Parent.Instance.InstanceTargetMode : InstanceTargetMode.Dwh;
         }
 
         [Import("LoggerService", AllowRecomposition = true)]

@@ -102,7 +102,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
                 // Both Tabular modes expect a CubeDimensionCustom and every other mode a
                 // CubeDimensionObjectCustom; passing the other type makes the cast null and the
                 // access throw.
-                if (_instanceMode == InstanceTargetMode.Tabular1500 || _instanceMode == InstanceTargetMode.Tabular1400)
+                if (_instanceMode == InstanceTargetMode.Analysis_Tabular || _instanceMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 {
                     return SelectedDimActionItem != null ? (SelectedDimActionItem as CubeDimensionCustom).DimensionObject.DwhDimensionObject.DWHTableName : null;
                 }
@@ -218,7 +218,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         {
             // The Tabular branch does no null checks, so in that mode a dimension with its DWH
             // columns must be supplied.
-            if (_instanceMode == InstanceTargetMode.Tabular1500 || _instanceMode == InstanceTargetMode.Tabular1400)
+            if (_instanceMode == InstanceTargetMode.Analysis_Tabular || _instanceMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 // The CompanyID, DataSourceID and identity columns are left out of the pickable
                 // dimension columns.

@@ -13,7 +13,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
     /// </summary>
     public class AddDimensionActionItemCustomViewModel : RenveRex.Utility.ViewModelBase<AddDimensionActionItemCustomViewModel>
     {
-        private InstanceTargetMode _instanceTargetMode = InstanceTargetMode.Multidimensional;
+        private InstanceTargetMode _instanceTargetMode = InstanceTargetMode.Analysis_MultiDim;
 
         public IMeasureGroupObject SelectedMeasureGroupObject { get; set; }
         public IEnumerable<IDimensionObject> ExistingDimensions { get; set; }
@@ -58,7 +58,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         {
             if (this.SelectedDimensionObject != null && this.SelectedMeasureGroupObject != null)
             {
-                if (_instanceTargetMode == InstanceTargetMode.Multidimensional)
+                if (_instanceTargetMode == InstanceTargetMode.Analysis_MultiDim)
                     return CreateCustomDimensionActionItemOnMeasureGroup(SelectedMeasureGroupObject as MeasureGroupObject, SelectedDimensionObject as DimensionObject);
                 else
                     return CreateCustomCubeDimensionOnTabularMeasureGroup(SelectedMeasureGroupObject as TabularMeasureGroupObject, SelectedDimensionObject as TabularDimensionObject);
@@ -85,7 +85,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         {
             if (SelectedDimensionObject != null && SelectedMeasureGroupObject != null)
             {
-                if (_instanceTargetMode == InstanceTargetMode.Multidimensional)
+                if (_instanceTargetMode == InstanceTargetMode.Analysis_MultiDim)
                     (SelectedMeasureGroupObject as MeasureGroupObject).DimensionActionItemsManyToMany.Add(new CubeDimensionObjectManyToMany(SelectedMeasureGroupObject as MeasureGroupObject, SelectedDimensionObject as DimensionObject));
             }
         }

@@ -19,7 +19,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         public AddDisplayFolderViewModel(IWizDisplayFoldersParentObject parent, InstanceTargetMode targetMode)
         {
             Parent = parent;
-            if (targetMode == InstanceTargetMode.Tabular || targetMode == InstanceTargetMode.Azure)
+            if (targetMode == InstanceTargetMode.Analysis_Tabular || targetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 DisplayFolderObject = new TabularDisplayFolderObject(parent as INamedObject);
             else
                 DisplayFolderObject = new DisplayFolderObject(parent as INamedObject);

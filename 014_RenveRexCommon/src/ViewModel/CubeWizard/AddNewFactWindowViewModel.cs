@@ -31,7 +31,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             
             // Both tabular compatibility modes get the tabular measure group type; every other
             // mode gets the multidimensional one.
-            if (instanceTargetMode == Model.InstanceTargetMode.TabularCompatibility1100 ||instanceTargetMode== Model.InstanceTargetMode.TabularCompatibility1200)
+            if (instanceTargetMode == Model.InstanceTargetMode.Analysis_Tabular ||instanceTargetMode== Model.InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 NewMeasureGroupObject = new TabularMeasureGroupObject(parentObject as TabularCubeObject);
             else
                 NewMeasureGroupObject = new MeasureGroupObject(parentObject as CubeObject, CustomizationType.UserDefined);

@@ -19,7 +19,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         /// Falls back to Multidimensional while no parent or instance is attached, so steps can
         /// read the mode before the wizard wires them up.
         /// </summary>
-        public InstanceTargetMode CurrentInstanceTargetMode => Parent?.Instance != null ? Parent.Instance.InstanceTargetMode : InstanceTargetMode.Multidimensional;
+        public InstanceTargetMode CurrentInstanceTargetMode => Parent?.Instance != null ? Parent.Instance.InstanceTargetMode : InstanceTargetMode.Analysis_MultiDim;
 
         /// <summary>
         /// Filled in by MEF composition; stays null until the step has been composed, and may be

@@ -113,9 +113,9 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             _targetMode = targetMode;
             this.MeasureObject = measureObject;
 
-            // Only Tabular and Azure targets fill the lists; for other modes both stay null and
+            // Only tabular and Power BI targets fill the lists; for other modes both stay null and
             // the add, remove and apply paths would fail on them.
-            if (targetMode == InstanceTargetMode.Tabular || targetMode == InstanceTargetMode.Azure)
+            if (targetMode == InstanceTargetMode.Analysis_Tabular || targetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 var tabMeasureObject = this.MeasureObject as MeasureObjectBase;
                 // The measure must be a MeasureObjectBase with folder objects set, otherwise this
@@ -147,7 +147,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         {
             // Every selected folder must really be a TabularDisplayFolderObject, or Cast throws
             // when the sequence is consumed.
-            if (_targetMode == InstanceTargetMode.Tabular || _targetMode == InstanceTargetMode.Azure)
+            if (_targetMode == InstanceTargetMode.Analysis_Tabular || _targetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 (this.MeasureObject as MeasureObjectBase).SetMeasureDisplayFolders(SelectedDisplayFolders.Cast<TabularDisplayFolderObject>());
         }
         #endregion

@@ -66,14 +66,14 @@ namespace RenveRex.Common.ViewModel.Wizard
         }
 
         /// <summary>
-        /// Tabular and TabularStandalone instances get the tabular step view models, any other mode
+        /// Tabular and Power BI instances get the tabular step view models, any other mode
         /// the multidimensional ones; a view is rebound only when its view model is of the wrong
         /// family.
         /// </summary>
         public override void SetStartup()
         {
-            bool isTabularBasedInstance = Instance.InstanceTargetMode == InstanceTargetMode.Tabular ||
-                                            Instance.InstanceTargetMode == InstanceTargetMode.TabularStandalone;
+            bool isTabularBasedInstance = Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                                            Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint;
             foreach (ICubeWizardView view in WizardViews)
             {
                 if (isTabularBasedInstance && !(view.ViewModel is ITabularCubeWizardViewModel))

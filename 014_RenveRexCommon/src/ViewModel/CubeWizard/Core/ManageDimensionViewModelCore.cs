@@ -1472,10 +1472,10 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
 
         public virtual void OnSelected()
         {
-            // The candidates are generated against tabular dimensions for Multi and Tabular
+            // The candidates are generated against tabular dimensions for tabular and Power BI
             // targets, and against analysis dimensions otherwise.
             IEnumerable<IDimensionObject> dimensionObjectsOnDataSource = null;
-            if (CurrentInstanceTargetMode == InstanceTargetMode.Multi || CurrentInstanceTargetMode == InstanceTargetMode.Tabular)
+            if (CurrentInstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint || CurrentInstanceTargetMode == InstanceTargetMode.Analysis_Tabular)
                 dimensionObjectsOnDataSource = Parent.DataSource.TabularDatabaseObject.DimensionObjects;
             else
                 dimensionObjectsOnDataSource = Parent.DataSource.AnalysisDatabaseObject.DimensionObjects;

@@ -20,6 +20,7 @@ using RenveRex.RoboticTests;
 using RenveRex.Model;
 using RenveRex.Model.Enums;
 using RenveRex.ADF.Model;
+using RenveRex.AccessToken;
 using System.ComponentModel;
 
 namespace RenveRex.Common.View

@@ -57,8 +57,8 @@ namespace RenveRex.Common.ViewModel
             // Display text mapped to code page. Only these two entries are offered.
             codePages = new Dictionary<string, DatasourceCodePage>
             {
-                {"Chinese Simplified", DatasourceCodePage.LA936_GB},
-                {"Chinese Traditional", DatasourceCodePage.LA_CP950_Chinese_Traditional }
+                {"Chinese Simplified", DatasourceCodePage.ChineseSimplified},
+                {"Chinese Traditional", DatasourceCodePage.ChineseTraditional }
             };
             availableTokenTypes = new Dictionary<string, GetTokenType>
             {

@@ -8,6 +8,7 @@ namespace RenveRex.Common.ViewModel
     using RenveRex.Model.Interface;
     using RenveRex.Model.Interface.Services;
     using RenveRex.Model.Nav;
+    using RenveRex.Model.UI;
     using RenveRex.Utility;
     using RenveRex.Utility.Dialog;
     using RenveRex.Utility.Exceptions;

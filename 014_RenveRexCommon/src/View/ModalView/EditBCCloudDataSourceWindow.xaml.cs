@@ -9,7 +9,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using ADF = RenveRex.ADF.Model;
-using CC = RenveRex.Common.Constants;
 
 namespace RenveRex.Common.View.ModalView
 {

@@ -12,6 +12,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
     using RenveRex.Model.Dynamics.AX;
     using RenveRex.Model.General.DataSource;
     using RenveRex.Model.Interface;
+    using RenveRex.Model.UI;
     using RenveRex.RoboticTests;
     using RenveRex.Utility;
     using RenveRex.Utility.ActionResultReporting;

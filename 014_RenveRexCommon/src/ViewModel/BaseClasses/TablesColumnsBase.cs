@@ -18,7 +18,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
     /// Shared base for table and column pickers. The Instance it works on is held by the imported
     /// AppInstance, so nearly every member needs the imports to be satisfied first.
     /// </summary>
-    public class TablesColumnsBase : Model.WorkspaceViewModel
+    public class TablesColumnsBase : Model.UI.WorkspaceViewModel
     {
         private MergedTable _currentSelectedTable;
         private MergedColumn _currentSelectedColumn;

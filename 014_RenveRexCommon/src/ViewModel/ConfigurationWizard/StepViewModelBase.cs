@@ -1,4 +1,5 @@
 using RenveRex.Model;
+using RenveRex.Model.UI;
 using System.Windows;
 
 namespace RenveRex.Common.ViewModel.ConfigurationWizard

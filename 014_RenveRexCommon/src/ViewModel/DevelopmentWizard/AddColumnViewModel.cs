@@ -10,6 +10,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using RenveRex.Mef;
 using RenveRex.Model.SqlObjects;
+using RenveRex.Common.Controls.TreeListView.Tree;
 
 namespace RenveRex.Common.ViewModel.DevelopmentWizard
 {

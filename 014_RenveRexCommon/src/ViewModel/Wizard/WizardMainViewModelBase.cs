@@ -16,6 +16,8 @@ using RenveRex.Utility.LoggerService;
 
 namespace RenveRex.Common.ViewModel.Wizard
 {
+    public delegate void WizardClosedHandler();
+
     /// <summary>
     /// Base for a step wizard: imports LoggerService through MEF, orders the step views, keeps the
     /// step buttons in step with the active view and drives the info, warning, success, error and

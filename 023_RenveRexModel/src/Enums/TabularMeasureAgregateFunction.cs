@@ -34,5 +34,7 @@ namespace RenveRex.Model.Enums
         /// </summary>
         LastChild = 8,
         FirstChild = 9,
+        [Description("DISTINCTCOUNTNOBLANK")]
+        DistinctCountNoBlank = 10,
     }
 }

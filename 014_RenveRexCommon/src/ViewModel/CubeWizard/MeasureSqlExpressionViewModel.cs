@@ -160,11 +160,11 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             // rebuilt from the enum on each enumeration.
             _availableDaxAgregateFunctions = Enum.GetValues(typeof(TabularMeasureAgregateFunction))
                 .Cast<TabularMeasureAgregateFunction>()
-                .Where(op =>    op == TabularMeasureAgregateFunction.SUM ||
-                                op == TabularMeasureAgregateFunction.MIN ||
-                                op == TabularMeasureAgregateFunction.MAX ||
-                                op == TabularMeasureAgregateFunction.AVG ||
-                                op == TabularMeasureAgregateFunction.COUNT
+                .Where(op =>    op == TabularMeasureAgregateFunction.Sum ||
+                                op == TabularMeasureAgregateFunction.Min ||
+                                op == TabularMeasureAgregateFunction.Max ||
+                                op == TabularMeasureAgregateFunction.Average ||
+                                op == TabularMeasureAgregateFunction.Count
             );
 
             SelectedDaxAgregateFunction = AvailableDaxAgregateFunctions.FirstOrDefault();

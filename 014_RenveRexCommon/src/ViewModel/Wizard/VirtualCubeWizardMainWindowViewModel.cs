@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using RenveRex.Common.ViewModel.BaseClasses;
-using RenveRex.Common.ViewModel.PartitionsWizard;
 using RenveRex.Common.ViewModel.VirtualCubeWizard;
 using RenveRex.Data;
 using RenveRex.Model;

@@ -35,6 +35,13 @@ namespace RenveRex.Common.View.CubeWizard
         /// applied.
         /// </summary>
         private readonly TimeSpan _searchDelay = TimeSpan.FromMilliseconds(400);
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model, which the wizard's SetStartup reads and swaps for the instance's mode.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.CubeWizard.ManageCubeViewModel>(); } }
+
 
         /// <summary>
         /// Constructor
@@ -146,8 +153,7 @@ namespace RenveRex.Common.View.CubeWizard
             // first-row slot beside Generate and is captioned "Generate". Both the row and the
             // caption are set on every selection, so switching modes always lands in one of the
             // two layouts.
-            if ((ViewModel as ViewModel.CubeWizard.Core.ManageCubeViewModelCore).CurrentInstanceTargetMode == InstanceTargetMode.Secondary
-                || (ViewModel as ViewModel.CubeWizard.Core.ManageCubeViewModelCore).CurrentInstanceTargetMode == InstanceTargetMode.InstanceAppTierMode)
+            if ((ViewModel as ViewModel.CubeWizard.Core.ManageCubeViewModelCore).CurrentInstanceTargetMode == InstanceTargetMode.Dwh)
             {
                 Button_GenerateAllCubeScripts.SetValue(Grid.RowProperty, 0);
                 Button_GenerateAllCubeScripts.SetValue(Grid.ColumnProperty, 3);

@@ -247,6 +247,11 @@ namespace RenveRex.Model
         List<PbiDatamartTable> BindPbiDatamartSourceTables(PbiDatamartDataSource pbiDatamartDataSource);
         List<PbiDatamartColumn> BindPbiDatamartSourceColumns(PbiDatamartDataSource pbiDatamartDataSource, PbiDatamartTable pbiDatamartTable);
         DataTable BindPbiDatamartSourceColumnsWithPreview(PbiDatamartDataSource pbiDatamartDataSource, PbiDatamartTable pbiDatamartTable, List<PbiDatamartColumn> pbiDatamartColumns);
+        List<General.External.ExternalDataSourceTable> BindExternalDataSourceTables(General.External.ExternalDataSource externalDataSource);
+        List<General.External.ExternalDataSourceColumn> BindExternalDataSourceColumns(General.External.ExternalDataSource externalDataSource, General.External.ExternalDataSourceTable externalDataSourceTable);
+        void GetExternalDataSourceMetaData(General.External.ExternalDataSource externalDataSource, string Ids);
+        void DeployExternalDataSourceTables(General.External.ExternalDataSource externalDataSource);
+        void ProcessExternalDataSourceTable(General.External.ExternalDataSource externalDataSource);
 	}
 
     public interface IDeploymentService : IService

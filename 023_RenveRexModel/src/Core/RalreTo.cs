@@ -103,6 +103,7 @@ namespace RenveRex.Model
         public ObservableCollection<DatabaseDataSource> DataSources { get; set; } = new ObservableCollection<DatabaseDataSource>();
         public ObservableCollection<PbiDatamartDataSource> PbiDatamartDataSources { get; set; } = new ObservableCollection<PbiDatamartDataSource>();
         public ObservableCollection<PbiDatamartProcessFlow> PbiDatamartProcessFlows { get; set; } = new ObservableCollection<PbiDatamartProcessFlow>();
+        public ObservableCollection<General.External.ExternalDataSource> ExternalDataSources { get; set; } = new ObservableCollection<General.External.ExternalDataSource>();
         public DatabaseACI ACI { get; set; } = new DatabaseACI();
 
         /// <summary>

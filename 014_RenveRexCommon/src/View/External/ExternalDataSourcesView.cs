@@ -17,6 +17,13 @@ namespace RenveRex.Common.View.External
         public IWizardViewModel ViewModel => this.DataContext as IWizardViewModel;
 
         /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<ViewModel.External.ExternalDataSourcesViewModel>(); } }
+
+        /// <summary>
         /// Typing restarts this 100 ms wait, so a filter runs only after a pause of at least that
         /// length.
         /// </summary>

@@ -10,6 +10,7 @@ using RenveRex.Common.Controls;
 using RenveRex.ADF.Model.Helpers.DB;
 using RenveRex.Common.ViewModel.PbiDatamart;
 using RenveRex.Common.HelpClasses;
+using RenveRex.Model;
 
 namespace RenveRex.Common.View.PbiDatamart
 {
@@ -37,6 +38,13 @@ namespace RenveRex.Common.View.PbiDatamart
         {
             this.InitializeComponent();
         }
+
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model.
+        /// </summary>
+        [Import(typeof(IViewModelLocator))]
+        private IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<PbiDatamartSourcesViewModel>(); } }
 
         public IWizardViewModel ViewModel
         {

@@ -1,4 +1,5 @@
 using RenveRex.Common.HelpClasses;
+using RenveRex.Model;
 using RenveRex.Common.ViewModel.PbiProcessFlow;
 using RenveRex.Model.General.PBI;
 using RenveRex.Model.Interface.Wizard;
@@ -15,6 +16,13 @@ namespace RenveRex.Common.View.PbiProcessFlow
     [Export(typeof(IPbiProcessFlowWizardView))]
     public partial class PbiProcessFlowSourcesView : UserControl, IPbiProcessFlowWizardView
     {
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model.
+        /// </summary>
+        [Import(typeof(IViewModelLocator))]
+        private IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<PbiProcessFlowSourcesViewModel>(); } }
+
         /// <summary>
         /// Cast to the wizard interface; the checkbox handler below further casts it to the
         /// concrete sources view model.

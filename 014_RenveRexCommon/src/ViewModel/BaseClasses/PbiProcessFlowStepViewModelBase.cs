@@ -1,0 +1,11 @@
+using RenveRex.Common.ViewModel.Wizard;
+
+namespace RenveRex.Common.ViewModel.BaseClasses
+{
+    /// <summary>
+    /// Base for Power BI process flow wizard steps.
+    /// </summary>
+    public class PbiProcessFlowStepViewModelBase : WizardStepViewModelBase<PbiProcessFlowMainWindowViewModel>
+    {
+    }
+}

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.Composition;
 using RenveRex.Utility;
 
@@ -15,6 +16,10 @@ namespace RenveRex.Model.UI
         public event ChangeSaveStateEventHandler ChangeSaveStateEvent;
         public event SaveInstanceHandler SaveInstanceEvent;
         public event EnableDisableRibbonHandler EnableDisableRibbonEvent;
+        /// <summary>
+        /// Raised when the workspace asks to be closed, e.g. when its wizard is cancelled.
+        /// </summary>
+        public event EventHandler RequestClose;
 
         public string TabCaption { get; set; }
 
@@ -51,6 +56,11 @@ namespace RenveRex.Model.UI
         public void EnableDisableRibbon(bool enable)
         {
             EnableDisableRibbonEvent?.Invoke(enable);
+        }
+
+        protected void OnRequestClose()
+        {
+            RequestClose?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -93,9 +93,21 @@ namespace RenveRex.ViewModel
             if (viewModel == null)
                 return;
             if (!Workspaces.Contains(viewModel))
+            {
                 Workspaces.Add(viewModel);
+                viewModel.RequestClose -= OnWorkspaceRequestClose;
+                viewModel.RequestClose += OnWorkspaceRequestClose;
+            }
             viewModel.IsActive = true;
             CurrentWorkspace = viewModel;
+        }
+
+        private void OnWorkspaceRequestClose(object sender, EventArgs e)
+        {
+            WorkspaceViewModel workspace = (WorkspaceViewModel)sender;
+            workspace.IsActive = false;
+            Workspaces.Remove(workspace);
+            CurrentWorkspace = Workspaces.LastOrDefault();
         }
 
         private void OnShowLog()

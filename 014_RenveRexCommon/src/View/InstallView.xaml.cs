@@ -31,6 +31,7 @@ namespace RenveRex.Common.View
             Dispatcher.Invoke(() =>
             {
                 (FindName("LogGrid") as Grid).Children.Clear();
+                (FindName("LogGrid") as Grid).RowDefinitions.Clear();
             });
         }
         public void AddControl(ProcessEventArgs message)
@@ -50,6 +51,7 @@ namespace RenveRex.Common.View
                         Text = message.Message,
                         TextWrapping = TextWrapping.Wrap
                     };
+                    logName.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                     Grid.SetRow(l, message.EventCnt);
                     Grid.SetColumn(l, 0);
 

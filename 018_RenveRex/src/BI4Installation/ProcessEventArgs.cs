@@ -11,5 +11,9 @@ namespace RenveRex.BI4Installation
         public string Message { get; set; }
         public bool Add { get; set; }
         public int EventCnt { get; set; }
+        /// <summary>
+        /// Set on the event that starts a run, which empties the log instead of writing a line.
+        /// </summary>
+        public bool ClearControls { get; set; }
     }
 }

@@ -1193,14 +1193,12 @@ namespace RenveRex.ViewModel
 
         void OnShowSelectedTablesCommand(bool isChecked)
         {
-            TableColumnsViewViewModel.isShowOnlySelectedChecked = isChecked;
-            TableColumnsViewViewModel.ShowOnlySelectedTables();
+            TableColumnsViewViewModel.ShowOnlySelectedTables = isChecked;
         }
 
         void OnShowSelectedColumnsCommand(bool isChecked)
         {
-            TableColumnsViewViewModel.isShowOnlySelectedColumnsChecked = isChecked;
-            TableColumnsViewViewModel.ShowOnlySelectedColumns();
+            TableColumnsViewViewModel.ShowOnlySelectedColumns = isChecked;
         }
 
         /// <summary>

@@ -28,6 +28,11 @@ namespace RenveRex.Common.View.ModalView
 
         }
 
+        private void AdminPassword_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            (DataContext as EditCrmDataSourceWindowViewModel).CrmSynapseAdminPasswordChangedCommand.Execute(sender);
+        }
+
         private void AddCrmDS_click(object sender, RoutedEventArgs e)
         {
             // Setting DialogResult on a window opened with ShowDialog also closes it and returns

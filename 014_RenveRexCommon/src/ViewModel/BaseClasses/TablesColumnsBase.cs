@@ -14,6 +14,8 @@ using System.Windows.Data;
 
 namespace RenveRex.Common.ViewModel.BaseClasses
 {
+    public delegate void IsTableChangedHandler(bool isTableSelected);
+
     /// <summary>
     /// Shared base for table and column pickers. The Instance it works on is held by the imported
     /// AppInstance, so nearly every member needs the imports to be satisfied first.
@@ -346,14 +348,14 @@ namespace RenveRex.Common.ViewModel.BaseClasses
             MergedTables.View.Refresh();
         }
 
-        protected void RefreshSelectedTableIndexes(SelectedTable s = null)
+        protected void RefreshSelectedTableIndexes(MergedTable s = null)
         {
             if (CurrentSelectedTable.IsNull()) return;
             if (s == null)
                 s = Instance.SelectedTables.SingleOrDefault(t => t.TableNameStage == CurrentSelectedTable.TableNameStage);
 
             if (s != null)
-                s.TableIndexes = CurrentSelectedTable.StageIndex.Where(ti => ti.IsCustom == true).ToList();
+                s.StageIndex = CurrentSelectedTable.StageIndex.Where(ti => ti.IsCustom == true).ToList();
         }
 
         protected virtual void OnTablesCheckStateCommand(MergedTable table)

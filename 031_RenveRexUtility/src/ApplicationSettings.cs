@@ -259,6 +259,15 @@ namespace RenveRex.Utility
 				throw newE;
 			}
 		}
+
+		private int _metaDataServiceBatchSize = 40;
+
+		[XmlElement("MetaDataServiceBatchSize")]
+		public int MetaDataServiceBatchSize
+		{
+			get { return _metaDataServiceBatchSize; }
+			set { _metaDataServiceBatchSize = value; }
+		}
 	}
 	
 	[Serializable()]

@@ -590,7 +590,7 @@ namespace RenveRex
             {
                 // ServersInNetwork and UiDispatcher are set before the view model is resolved,
                 // because parts created with it may read them.
-                this.SqlInstanceHelper.SetFirstSqlLocalInstance(serversInNetwork);
+                this.SqlInstanceHelper.SetFirstSqlLocalInstance(serversInNetwork, ApplicationSettings.SQLDWHTimeOut);
                 this.ServersInNetwork = serversInNetwork;
                 MainWindowView = new MainWindow();
                 AppRalreTo.MainWindow = MainWindowView;

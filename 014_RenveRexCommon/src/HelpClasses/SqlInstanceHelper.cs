@@ -57,7 +57,7 @@ namespace RenveRex.Common.HelpClasses
                 if (credentials == null)
                 {
                     credentials = new DatabaseCredentials();
-                    credentials.AuthenticationType = AuthenticationType.WindowsAuthentication;
+                    credentials.AuthenticationType = AuthenticationType.Windows;
                     credentials.UserName = string.Empty;
                     credentials.Password = string.Empty;
                 }

@@ -10,7 +10,7 @@ namespace RenveRex.Tests.Services
     public class HelpGeneratorTests
     {
         [Fact]
-        public void GeneratorReadsItsBase64ConfigAndReportsItsOwnErrorThenAnEmptyFinishWhenItsPrerequisitesAreMissing()
+        public void GeneratorReadsItsBase64ConfigAndExtractsItsTemplateFilesBeforeBuildingTheHtml()
         {
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             string config = "{\"RootDir\":\"" + Path.Combine(dir, "BI4HelpGenerator").Replace("\\", "\\\\") + "\",\"TemplateName\":\"Pdf.html\",\"CssTheme\":\"css_theme\"," +
@@ -21,20 +21,24 @@ namespace RenveRex.Tests.Services
             bool onMono = Type.GetType("Mono.Runtime") != null;
             var start = new ProcessStartInfo(onMono ? "mono" : exe, (onMono ? "\"" + exe + "\" " : "") + argument)
             {
-                UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir
+                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dir
             };
 
             var lines = new List<string>();
             using (var generator = Process.Start(start))
             {
-                for (string line; (line = generator.StandardOutput.ReadLine()) != null;) lines.Add(line);
-                Assert.True(generator.WaitForExit(30000));
+                generator.ErrorDataReceived += (s, e) => { };
+                generator.BeginErrorReadLine();
+                for (string line; (line = generator.StandardOutput.ReadLine()) != null && lines.Count < 3;) lines.Add(line);
+                if (!generator.WaitForExit(30000)) generator.Kill();
             }
 
-            Assert.Equal(2, lines.Count);
-            Assert.StartsWith("LogType.ERROR:Error : ", lines[0]);
-            Assert.Equal("LogType.FINISH:", lines[1]);
-            Assert.False(Directory.Exists(Path.Combine(dir, "BI4HelpGenerator")));
+            // The embedded BI4HelpGenerator.zip is extracted beside it; building the html then needs a browser and the warehouse.
+            Assert.Equal("LogType.INFO:Generating html script...", lines[2]);
+            string template = File.ReadAllText(Path.Combine(dir, "BI4HelpGenerator", "Pdf.html"));
+            Assert.Contains("function Transform(showTopProcs, showTopTables)", template);
+            Assert.True(File.Exists(Path.Combine(dir, "BI4HelpGenerator", "json2html.min.js")));
+            Assert.True(Directory.Exists(Path.Combine(dir, "BI4HelpGenerator", "css_theme")));
         }
     }
 }

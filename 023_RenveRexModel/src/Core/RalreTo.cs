@@ -341,5 +341,22 @@ namespace RenveRex.Model
         }
 
         #endregion
+
+        /// <summary>
+        /// The languages the instance's model is written in, locale id to its name: the documentation
+        /// dialog offers them.
+        /// </summary>
+        [XmlIgnore]
+        public Dictionary<string, string> AvailableLanguages
+        {
+            get
+            {
+                int id;
+                string name;
+                if (!int.TryParse(Language, out id) || !CustomizationModuleRepository.Core.CustomizationDictionaries.MicrosoftLocaleIdValues.TryGetValue(id, out name))
+                    name = Language;
+                return new Dictionary<string, string> { { Language, name } };
+            }
+        }
     }
 }

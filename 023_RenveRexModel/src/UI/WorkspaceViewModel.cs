@@ -29,6 +29,20 @@ namespace RenveRex.Model.UI
             }
         }
 
+        /// <summary>
+        /// Set when the tab's content changed while it may not be in view (the log's new messages).
+        /// </summary>
+        private bool isUpdated;
+        public bool IsUpdated
+        {
+            get { return isUpdated; }
+            set
+            {
+                isUpdated = value;
+                OnPropertyChanged("IsUpdated");
+            }
+        }
+
         public virtual void Refresh(string propertyName = "")
         {
             OnPropertyChanged(propertyName);

@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using Xunit;
 
-namespace RenveRex.Tests.Services
+namespace RenveRex.Tests.App
 {
     public class HelpGeneratorTests
     {

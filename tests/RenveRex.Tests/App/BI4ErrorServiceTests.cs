@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using System.Xml.Linq;
 using Xunit;
 
-namespace RenveRex.Tests.Services
+namespace RenveRex.Tests.App
 {
     public class BI4ErrorServiceTests
     {

@@ -125,6 +125,15 @@ namespace RenveRex.Utility
         }
 
 
+        private int _metaDataServiceBatchSize = 40;
+
+        [XmlElement("MetaDataServiceBatchSize")]
+        public int MetaDataServiceBatchSize
+        {
+            get { return _metaDataServiceBatchSize; }
+            set { _metaDataServiceBatchSize = value; }
+        }
+
         public ApplicationSettings()
 		{
 
@@ -258,15 +267,6 @@ namespace RenveRex.Utility
 				BI4Exception newE = new BI4Exception("ERROR_237", e.Message4BI(), e, "ApplicationSettings.Load");
 				throw newE;
 			}
-		}
-
-		private int _metaDataServiceBatchSize = 40;
-
-		[XmlElement("MetaDataServiceBatchSize")]
-		public int MetaDataServiceBatchSize
-		{
-			get { return _metaDataServiceBatchSize; }
-			set { _metaDataServiceBatchSize = value; }
 		}
 	}
 	

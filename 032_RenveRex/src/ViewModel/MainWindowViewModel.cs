@@ -18,7 +18,7 @@ namespace RenveRex.ViewModel
     /// log, keeps the ribbon enabled state and saves the open instance through IRalreToService.
     /// </summary>
     [ViewExport(typeof(MainWindowViewModel))]
-    public class MainWindowViewModel : WorkspaceViewModel
+    public partial class MainWindowViewModel : WorkspaceViewModel
     {
         [Import("AppInstance")]
         public AppInstance App { get; set; }
@@ -52,8 +52,6 @@ namespace RenveRex.ViewModel
                 OnPropertyChanged("IsRibbonEnabled");
             }
         }
-
-        public int CurrentRibbonTabIndex => TabHelper.GetRibbonTabIndex();
 
         DelegateCommand _showLogCommand = null;
         public DelegateCommand ShowLogCommand

@@ -38,7 +38,44 @@ namespace RenveRex.RoboticTests
         UPDATE_DIMENSION,
         UPDATE_FACT,
         INSTANCE_DEPLOY_ALL,
-        DSAInitializationProcess
+        ADLS_LOGIN,
+        AnalysisDatabaseDeploy,
+        BC_LOGIN_LOGOUT,
+        CheckDLTables,
+        Companies,
+        CreateTAC,
+        Create_framework,
+        DSAInitializationProcess,
+        DatasourceVersionChange,
+        DatawarehouseDeploy,
+        Deploy,
+        DeployDatawarehouse,
+        ETL,
+        FullInstanceDeploy,
+        GenerateAllCubesScripts,
+        ModelInstall,
+        ModelProcess,
+        ModulesCompleted,
+        OpenCubeWizard,
+        OpenDimensionWizard,
+        OpenPartitionsWizard,
+        ProcessingDwh,
+        SetupInstanceChange,
+        StagingDatabaseDeploy,
+        SyncronizeSource,
+        TABULAR_CUBE_PARTITIONS_DEPLOY_FINISHED,
+        TABULAR_CUBE_PARTITIONS_GENERATE_FINISHED,
+        TABULAR_CUBE_PARTITIONS_PROCESS_FINISHED,
+        TABULAR_CUBE_PARTITIONS_SAVE,
+        TabularGenerate,
+        TestAXConnection,
+        TestConnectionSucceeded,
+        TestDataLakeConnection,
+        TestSQLConnection,
+        TestSynapseServerConnection,
+        Undefined,
+        UpdateFact,
+        startruntime
     }
 
     /// <summary>
@@ -48,6 +85,16 @@ namespace RenveRex.RoboticTests
     { 
         INFO,
         ERROR,
-        WARNING
+        WARNING,
+        BI4Process,
+        Detailed,
+        Error,
+        GenerateAllScript,
+        Info,
+        Information,
+        Informational,
+        Start,
+        Success,
+        WARN
     }
 }

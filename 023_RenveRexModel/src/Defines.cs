@@ -40,7 +40,9 @@ namespace RenveRex.Model
         Sql,
         AzureActiveDirectory,
         AzureActiveDirectoryMFA,
-        ClientSecret
+        ClientSecret,
+        LocalMachine,
+        AccessTokenB2CCubeServer
     }
 
     /// <summary>
@@ -61,7 +63,9 @@ namespace RenveRex.Model
     {
         Daily,
         Weekly,
-        Monthly
+        Monthly,
+        Onetime,
+        OnceADay
     }
     
     /// <summary>
@@ -89,7 +93,10 @@ namespace RenveRex.Model
         //
         // Summary:
         //     The renverex user.
-        RenveRex = 4
+        RenveRex = 4,
+        ProductionUser = 5,
+        BI4CloudAdmin = 6,
+        Uploadable = 7
 
     }
 
@@ -247,6 +254,11 @@ namespace RenveRex.Model
         List<PbiDatamartTable> BindPbiDatamartSourceTables(PbiDatamartDataSource pbiDatamartDataSource);
         List<PbiDatamartColumn> BindPbiDatamartSourceColumns(PbiDatamartDataSource pbiDatamartDataSource, PbiDatamartTable pbiDatamartTable);
         DataTable BindPbiDatamartSourceColumnsWithPreview(PbiDatamartDataSource pbiDatamartDataSource, PbiDatamartTable pbiDatamartTable, List<PbiDatamartColumn> pbiDatamartColumns);
+        List<General.External.ExternalDataSourceTable> BindExternalDataSourceTables(General.External.ExternalDataSource externalDataSource);
+        List<General.External.ExternalDataSourceColumn> BindExternalDataSourceColumns(General.External.ExternalDataSource externalDataSource, General.External.ExternalDataSourceTable externalDataSourceTable);
+        void GetExternalDataSourceMetaData(General.External.ExternalDataSource externalDataSource, string Ids);
+        void DeployExternalDataSourceTables(General.External.ExternalDataSource externalDataSource);
+        void ProcessExternalDataSourceTable(General.External.ExternalDataSource externalDataSource);
 	}
 
     public interface IDeploymentService : IService

@@ -104,7 +104,7 @@ namespace RenveRex.Model
         /// Cloud (Business Central online / data lake) source, reached through ADF.
         /// </summary>
         public bool IsCloudSource { get; set; }
-        public int? CloudDataSourceID { get; set; }
+        public int CloudDataSourceID { get; set; }
         public DatabaseADF ADF { get; set; } = new DatabaseADF();
         public DatabaseACI ACI { get; set; } = new DatabaseACI();
 
@@ -151,7 +151,7 @@ namespace RenveRex.Model
         /// Token of an Azure AD sign-in, kept for the session only.
         /// </summary>
         [XmlIgnore]
-        public GetTokenResult AccessToken { get; set; } = new GetTokenResult(string.Empty, false, string.Empty);
+        public BI4AccessToken AccessToken { get; set; } = new BI4AccessToken();
 
         #endregion
 

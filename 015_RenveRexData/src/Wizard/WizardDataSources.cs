@@ -102,11 +102,11 @@ namespace RenveRex.Data.Wizard
                     // dimensions stay in the collection even when unused.
                     switch (dim.CustomizationType)
                     {
-                        case CustObjType.CustDimFromField:
-                        case CustObjType.CustDimFromOtherColumn:
-                        case CustObjType.CustDimFromOptionField:
-                        case CustObjType.CustDimFromTablesUnion:
-                        case CustObjType.CustDimFromTable:
+                        case CustObjType.BI4DimFromField:
+                        case CustObjType.BI4DimFromOtherColumn:
+                        case CustObjType.BI4DimFromOptionField:
+                        case CustObjType.BI4DimFromMultipleTables:
+                        case CustObjType.BI4DimFromTable:
                             {
                                 WizardTabularDimension dimWizard = new WizardTabularDimension(Instance, dim, DataSource, this);
                                 // Files and model parts go first, then the in-memory entry is
@@ -148,9 +148,9 @@ namespace RenveRex.Data.Wizard
                         // Any other name, or one with no matching object, only loses its scripts
                         // and configuration.
                         if (dimObject != null && (
-                            dimObject.CustomizationType == CustObjType.CustDimFromField
-                            || dimObject.CustomizationType == CustObjType.CustDimFromOtherColumn
-                            || dimObject.CustomizationType == CustObjType.CustDimFromOptionField)
+                            dimObject.CustomizationType == CustObjType.BI4DimFromField
+                            || dimObject.CustomizationType == CustObjType.BI4DimFromOtherColumn
+                            || dimObject.CustomizationType == CustObjType.BI4DimFromOptionField)
                             )
                         {
 
@@ -269,7 +269,7 @@ namespace RenveRex.Data.Wizard
 
                                     if (dimObject != null)
                                     {
-                                        if (dimObject.CustomizationType == CustObjType.CustDimFromField 
+                                        if (dimObject.CustomizationType == CustObjType.BI4DimFromField 
                                             && !DataSource.TabularDatabaseObject.ModelObject.IsDimensionUsedOnModel(dimObject))
                                         {
                                             cubeWizard.DeleteDimension(dimObject);
@@ -286,7 +286,7 @@ namespace RenveRex.Data.Wizard
 
                                     if (dimObject != null)
                                     {
-                                        if (dimObject.CustomizationType == CustObjType.CustDimFromOtherColumn
+                                        if (dimObject.CustomizationType == CustObjType.BI4DimFromOtherColumn
                                             && !DataSource.TabularDatabaseObject.ModelObject.IsDimensionUsedOnModel(dimObject))
                                         {
                                             cubeWizard.DeleteDimension(dimObject);
@@ -303,7 +303,7 @@ namespace RenveRex.Data.Wizard
 
                                     if (dimObject != null)
                                     {
-                                        if (dimObject.CustomizationType == CustObjType.CustDimFromOptionField
+                                        if (dimObject.CustomizationType == CustObjType.BI4DimFromOptionField
                                             && !DataSource.TabularDatabaseObject.ModelObject.IsDimensionUsedOnModel(dimObject))
                                         {
                                             cubeWizard.DeleteDimension(dimObject);
@@ -320,7 +320,7 @@ namespace RenveRex.Data.Wizard
 
                                     if (dimObject != null)
                                     {
-                                        if (dimObject.CustomizationType == CustObjType.CustDimFromTablesUnion
+                                        if (dimObject.CustomizationType == CustObjType.BI4DimFromMultipleTables
                                             && !DataSource.TabularDatabaseObject.ModelObject.IsDimensionUsedOnModel(dimObject))
                                         {
                                             cubeWizard.DeleteDimension(dimObject);
@@ -337,7 +337,7 @@ namespace RenveRex.Data.Wizard
 
                                     if (dimObject != null)
                                     {
-                                        if (dimObject.CustomizationType == CustObjType.CustDimFromTable
+                                        if (dimObject.CustomizationType == CustObjType.BI4DimFromTable
                                             && !DataSource.TabularDatabaseObject.ModelObject.IsDimensionUsedOnModel(dimObject))
                                         {
                                             cubeWizard.DeleteDimension(dimObject);
@@ -354,7 +354,7 @@ namespace RenveRex.Data.Wizard
 
                                     if (dimObject != null)
                                     {
-                                        if (dimObject.CustomizationType == CustObjType.CustDimFromTable
+                                        if (dimObject.CustomizationType == CustObjType.BI4DimFromTable
                                             && !DataSource.TabularDatabaseObject.ModelObject.IsDimensionUsedOnModel(dimObject))
                                         {
                                             cubeWizard.DeleteDimension(dimObject);
@@ -519,7 +519,7 @@ namespace RenveRex.Data.Wizard
                 string wizardCubesFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, Instance.InstancePath);
                 string wizardDimensionsFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardDimensions, Instance.InstancePath);
 
-                if (Instance.InstanceTargetMode == InstanceTargetMode.MultiDim)
+                if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_MultiDim)
                 {
                     // Post-processing runs only when ReloadDataSources reports that it loaded
                     // something. The order matters: modules are attached first, then overridden
@@ -584,7 +584,7 @@ namespace RenveRex.Data.Wizard
                     {
                     }
                 }
-                else if (Instance.InstanceTargetMode == InstanceTargetMode.DWHOnly)
+                else if (Instance.InstanceTargetMode == InstanceTargetMode.Dwh)
                 {
                     List<object> list = new List<object>();
                     if (LoadInfo.IsAnalysisLoaded(Instance.InstanceTargetMode) == false)
@@ -905,7 +905,7 @@ namespace RenveRex.Data.Wizard
                 // standard dimension.
                 if (!FileHelper.WizardDimensionConfigurationFileExists(Instance.InstancePath, dim.AnalyticalObjectId))
                 {
-                    ((dim as StdDimensionObject).ReturnFromCustomOverridenToStd());
+                    (dim as StdDimensionObject).ReturnFromCustomOverridenToStd();
                 }
             }
         }

@@ -217,6 +217,7 @@ namespace RenveRex.Model
         Interface.IDatabaseConnector GetConnector(Type connectorType, DatabaseDataSource dds);
         Interface.IDatabaseConnector GetDatabaseConnector(DatabaseDataSource dds);
         Interface.IAnalysisDatabaseConnectorCore GetAnalysisDatabaseConnector(RalreTo instance);
+        Interface.IAnalysisDatabaseConnector GetProfilerAnalysisDatabaseConnector(AnalysisServices.AnalysisDatabaseDataSourceBase dds);
         Interface.IDataWarehouseConnector GetDataWarehouseConnector(DatabaseDataSource dds);
         Interface.ISnapshotDatabaseConnector GetSnapshotDatabaseConnector(DatabaseDataSource dds);
         Interface.INavDatabaseConnector GetNavDatabaseConnector(DatabaseDataSource dds);
@@ -236,6 +237,7 @@ namespace RenveRex.Model
     public interface ICustomizationService : IService
     {
         void ImportTablesColumns(List<MergedTable> importTables, IEnumerable<MergedTable> mergedTables);
+        void ImportTablesColumnsWithSyncOption(Enums.InstanceFolderType folderType);
         List<MergedTable> ExportTablesColumns(IEnumerable<MergedTable> mergedTables, IEnumerable<MergedTable> defaultSelectedTables, bool isSingleMergeTable = false);
         void UpdateStage(object param, bool isUpdate, MergedTable MT = null);
         void ProcessStageTables(Tasking.BI4CancellationToken ct, List<MergedTable> mt);

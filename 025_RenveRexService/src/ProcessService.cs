@@ -22,7 +22,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows;
-using TB = RenveRex.Common.TableBuilder;
 using RolesAndPermissionsAutomation = RenveRex.Model.RolesAndPermissionsAutomation;
 
 

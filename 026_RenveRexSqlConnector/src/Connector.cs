@@ -69,6 +69,15 @@ namespace RenveRex.SqlConnector
             return _analysisConnector;
         }
 
+        /// <summary>
+        /// The multidimensional profiler database (the process statistics cube) on the given
+        /// analysis data source.
+        /// </summary>
+        public IAnalysisDatabaseConnector GetProfilerAnalysisDatabaseConnector(Model.AnalysisServices.AnalysisDatabaseDataSourceBase dds)
+        {
+            return new AnalysisDatabaseConnector(new RalreTo { InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim, AnalysisDataSource = dds }, Logger);
+        }
+
         public IDataWarehouseConnector GetDataWarehouseConnector(DatabaseDataSource dds)
         {
             return new DataWarehouseConnector(dds);

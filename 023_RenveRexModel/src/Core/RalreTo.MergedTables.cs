@@ -1,6 +1,5 @@
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Dynamics.AX;
-using RenveRex.Model.General;
 using RenveRex.Model.Modules.TablesColumns;
 using System;
 using System.Collections.Generic;
@@ -18,13 +17,6 @@ namespace RenveRex.Model
     public partial class RalreTo
     {
         public ObservableCollection<CRMDataSource> CRMDataSources { get; set; } = new ObservableCollection<CRMDataSource>();
-
-        /// <summary>
-        /// Module tables and columns the source metadata does not hold; written into the warehouse
-        /// metadata on deployment (DatabaseException.InsertMissingModuleData).
-        /// </summary>
-        [XmlIgnore]
-        public DummyTablesColumns DummyTablesColumns { get; } = new DummyTablesColumns();
 
         /// <summary>
         /// Locale id to display name of the instance language, the companies' languages and English.

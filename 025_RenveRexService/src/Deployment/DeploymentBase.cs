@@ -9,7 +9,6 @@ using RenveRex.Utility;
 using RenveRex.Utility.LoggerService;
 using System.Data.SqlClient;
 using RenveRex.Data.Module;
-using DeploymentObjectStatus = RenveRex.Model.Modules.Common.DeploymentObject.DeploymentObjectStatus;
 using RenveRex.Service.Base;
 using RenveRex.Model.Modules.Base;
 using RenveRex.SqlConnector.Smo;

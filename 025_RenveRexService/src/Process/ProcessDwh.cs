@@ -169,7 +169,7 @@ namespace RenveRex.Service.Process
                           scriptType,
                           currentDimension.Name,
                           ++stepNr,
-                          DBType.Snapshot,
+                          DBType.Dwh_Snapshot,
                           EModuleType.Dimension,
                           SqlType.SQLExecutionNormal);
                         processExecutionSteps.Add(newStep);
@@ -181,7 +181,7 @@ namespace RenveRex.Service.Process
                           scriptType,
                           currentDimension.Name,
                           ++stepNr,
-                          DBType.DWH,
+                          DBType.Dwh,
                           EModuleType.Dimension,
                           SqlType.SQLExecutionNormal);
                         processExecutionSteps.Add(newStep);
@@ -199,7 +199,7 @@ namespace RenveRex.Service.Process
                       scriptType,
                       cubeName,
                       ++stepNr,
-                      DBType.Snapshot,
+                      DBType.Dwh_Snapshot,
                       EModuleType.Fact,
                       SqlType.SQLExecutionNormal);
                     processExecutionSteps.Add(newStep);
@@ -212,7 +212,7 @@ namespace RenveRex.Service.Process
                       scriptType,
                       cubeName,
                       ++stepNr,
-                      DBType.DWH,
+                      DBType.Dwh,
                       EModuleType.Fact,
                       SqlType.SQLExecutionNormal);
                     processExecutionSteps.Add(newStep);
@@ -460,7 +460,7 @@ namespace RenveRex.Service.Process
 
                         // The snapshot database is opened and made writable only when at least one
                         // step targets it. After the steps run it is set read-only again.
-                        if (processExecutionSteps.FirstOrDefault(s => s.DBType == DBType.Snapshot) != null)
+                        if (processExecutionSteps.FirstOrDefault(s => s.DBType == DBType.Dwh_Snapshot) != null)
                         {
                             if (!SnapshotConnector.OpenConnection(true, false))
                             {
@@ -499,7 +499,7 @@ namespace RenveRex.Service.Process
 
                         #endregion
                         token.ThrowIfCancellationRequestedOrPause();
-                        if (processExecutionSteps.FirstOrDefault(s => s.DBType == DBType.Snapshot) != null)
+                        if (processExecutionSteps.FirstOrDefault(s => s.DBType == DBType.Dwh_Snapshot) != null)
                             SnapshotConnector.SetSnapshotReadOnly(true);
 
                         DataWarehouseConnector.TruncateData();
@@ -670,7 +670,7 @@ namespace RenveRex.Service.Process
 
                 try
                 {
-                    IRelationalConnector currentConnector = (executionStep.DBType == DBType.DWH) ? DataWarehouseConnector : SnapshotConnector;
+                    IRelationalConnector currentConnector = (executionStep.DBType == DBType.Dwh) ? DataWarehouseConnector : SnapshotConnector;
                     string DatabaseName = currentConnector.DataSource.DatabaseName;
                     // Statistics are always filed under the normal plan's id, even for steps taken
                     // from the SSIS plan, so that plan must not be null here.

@@ -108,7 +108,7 @@ namespace RenveRex.Service.Process
                 #region SQL
 
                 // Any DBType other than DWH or Snapshot leaves successful false.
-                if (Step.DBType == DBType.DWH)
+                if (Step.DBType == DBType.Dwh)
                 {
                     if (DataWarehouseConnector.OpenConnection(true, false))
                     {
@@ -117,7 +117,7 @@ namespace RenveRex.Service.Process
                     else
                         successful = false;
                 }
-                else if (Step.DBType == DBType.Snapshot)
+                else if (Step.DBType == DBType.Dwh_Snapshot)
                 {
                     if (SnapshotConnector.OpenConnection(true, false))
                     {
@@ -153,7 +153,7 @@ namespace RenveRex.Service.Process
                 case SqlType.StoredProcedure:
                     switch (step.DBType)
                     {
-                        case DBType.Snapshot:
+                        case DBType.Dwh_Snapshot:
 
                             logger.LogInfo("INFO_70", showProgress, new string[] { step.SqlText.ScriptName });
                             if (!snapshotConnector.ExecuteStoredProcedure(step.SqlText.ScriptName, pre, post))
@@ -165,7 +165,7 @@ namespace RenveRex.Service.Process
 
                             step.IsExecuted = true;
                             break;
-                        case DBType.DWH:
+                        case DBType.Dwh:
 
                             logger.LogInfo("INFO_71", showProgress, new string[] { step.SqlText.ScriptName });
                             if (!dwhConnector.ExecuteStoredProcedure(step.SqlText.ScriptName, pre, post))
@@ -184,7 +184,7 @@ namespace RenveRex.Service.Process
                 case SqlType.Query:
                     switch (step.DBType)
                     {
-                        case DBType.Snapshot:
+                        case DBType.Dwh_Snapshot:
 
                             logger.LogInfo("INFO_72", showProgress, new string[] { step.SqlText.ScriptName });
                             if (!snapshotConnector.ExecuteStoredProcedure(step.SqlText.ScriptName, pre, post))
@@ -196,7 +196,7 @@ namespace RenveRex.Service.Process
 
                             step.IsExecuted = true;
                             break;
-                        case DBType.DWH:
+                        case DBType.Dwh:
 
                             logger.LogInfo("INFO_73", showProgress, new string[] { step.SqlText.ScriptName });
                             if (!dwhConnector.ExecuteStoredProcedure(step.SqlText.ScriptName, pre, post))

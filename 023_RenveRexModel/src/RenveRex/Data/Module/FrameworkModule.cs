@@ -26,7 +26,7 @@ namespace RenveRex.Data.Module
         /// The framework's warehouse scripts in deployment order. On an existing database, the
         /// create-table scripts of the tables the configuration keeps are left out.
         /// </summary>
-        public List<ScriptObject> FrameworkScripts(DataVersion dataVersion, ConfigDeploy deployConfiguration, bool isNewDatabase = true)
+        public List<ScriptObject> FrameworkScripts(DataVersion dataVersion, Model.General.Instance.DeployConfig deployConfiguration, bool isNewDatabase = true)
         {
             var flow = GetDeploymentFlow(dataVersion);
             if (flow == null) return new List<ScriptObject>();

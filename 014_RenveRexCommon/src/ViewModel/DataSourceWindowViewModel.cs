@@ -436,8 +436,8 @@ namespace RenveRex.Common.ViewModel
 
                 //Check metadata DB admin access
                 if (DatabaseDataSource is not null && !string.IsNullOrWhiteSpace(DatabaseDataSource.ServerInstanceName)
-                    && (DatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.WindowsAuthentication
-                    || (DatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLServerAuthentication && !string.IsNullOrWhiteSpace(DatabaseDataSource.Credentials.UserName))))
+                    && (DatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.Windows
+                    || (DatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.Sql && !string.IsNullOrWhiteSpace(DatabaseDataSource.Credentials.UserName))))
                 {
                     dbConnector = Connector.GetDatabaseConnector(DatabaseDataSource);
                     // Both calls must succeed. Connect runs only if the admin OpenConnection
@@ -460,8 +460,8 @@ namespace RenveRex.Common.ViewModel
                 if (DatabaseDataSourceTenat is not null && DatabaseDataSource.IsTenantMode)
                 {
                     if (!string.IsNullOrWhiteSpace(DatabaseDataSourceTenat.ServerInstanceName)
-                        && (DatabaseDataSourceTenat.Credentials.AuthenticationType == AuthenticationType.WindowsAuthentication
-                        || (DatabaseDataSourceTenat.Credentials.AuthenticationType == AuthenticationType.SQLServerAuthentication 
+                        && (DatabaseDataSourceTenat.Credentials.AuthenticationType == AuthenticationType.Windows
+                        || (DatabaseDataSourceTenat.Credentials.AuthenticationType == AuthenticationType.Sql 
                         && !string.IsNullOrWhiteSpace(DatabaseDataSourceTenat.Credentials.Password) 
                         && !string.IsNullOrWhiteSpace(DatabaseDataSourceTenat.Credentials.UserName))))
                     {

@@ -61,7 +61,7 @@ namespace RenveRex.Common.View.ModalView
                     selectedItem.ADF.TokenType = checked_;
 
                     // Any token type other than UserToken shows the client-secret fields.
-                    if (checked_ == Model.General.Database.GetTokenType.UserToken)
+                    if (checked_ == Model.General.Database.GetTokenType.UserInteraction)
                     {
                         userInteractionGrid.Visibility = Visibility.Visible;
                         clientSecretGrid.Visibility = Visibility.Collapsed;
@@ -82,7 +82,7 @@ namespace RenveRex.Common.View.ModalView
             if (RoboticTestsHandler.IsRoboticMode ==false && ds != null)
             {
                 // Forces the client-secret token type before fetching, whatever the combo shows.
-                ds.ADF.TokenType = Model.General.Database.GetTokenType.ClientSecretToken;
+                ds.ADF.TokenType = Model.General.Database.GetTokenType.ClientSecret;
 
                 ADF.Model.GetTokenResult result = await ADF.Model.GetAccessToken.GetTokenWithSecret(AppRegistrationClientIdClientSecret.Text, BCTenantIdClientSecret.Text, AppRegistrationClientSecret.Text, ds.ADF);
                 if (!result.IsError)

@@ -25,6 +25,11 @@ namespace RenveRex.Common.View.ModalView
             }
         }
 
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ViewModel.DatabaseDataSource.Credentials.Password = passwordBox.Password;
+        }
+
         private void CloseMe(bool isOK)
         {
             // DialogResult can only be set on a window opened with ShowDialog.

@@ -1,4 +1,5 @@
 using RenveRex.Model.Modules.TablesColumns;
+using RenveRex.Utility;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

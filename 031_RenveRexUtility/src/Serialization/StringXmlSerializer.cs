@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -29,6 +30,25 @@ namespace RenveRex.Utility.Serialization
                 typeSerializer.Serialize(writer, xmlStructure);
                 return writer.ToString();
             }
+        }
+
+        /// <summary>
+        /// As SerializeToString, but the XML declaration names UTF-8, for text that is written to a
+        /// file as UTF-8.
+        /// </summary>
+        public static string SerializeToStringUft8<T>(T xmlStructure, XmlSerializer serializer = null)
+        {
+            XmlSerializer typeSerializer = serializer ?? new XmlSerializer(typeof(T));
+            using (StringWriter writer = new Utf8StringWriter())
+            {
+                typeSerializer.Serialize(writer, xmlStructure);
+                return writer.ToString();
+            }
+        }
+
+        private class Utf8StringWriter : StringWriter
+        {
+            public override Encoding Encoding => Encoding.UTF8;
         }
     }
 }

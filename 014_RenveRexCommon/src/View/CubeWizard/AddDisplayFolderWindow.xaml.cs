@@ -16,7 +16,7 @@ namespace RenveRex.Common.View.CubeWizard
         public AddDisplayFolderWindow(IWizDisplayFoldersParentObject parent, InstanceTargetMode targetMode, Window owner = null)
         {
             InitializeComponent();
-            DataContext = new AddDisplayFolderViewModel(parent, targetMode);
+            DataContext = new AddDisplayFolderViewModel(parent);
             if (owner != null)
                 Owner = owner;
         }

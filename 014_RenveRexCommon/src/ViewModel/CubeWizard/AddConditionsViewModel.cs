@@ -1,4 +1,5 @@
 using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -31,7 +31,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         {
             get
             {
-                return this.CustomMeasureObject.NameState == Model.Enums.CustomizationObjectState.Ok;
+                return ((IWizValidator)this.CustomMeasureObject).NameState == Model.Enums.CustomizationObjectState.OK;
             }
         }
 

@@ -1,5 +1,3 @@
-using RenveRex.Model;
-using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Utility;
@@ -16,13 +14,10 @@ namespace RenveRex.Common.ViewModel.CubeWizard
 
         public IDisplayFolder DisplayFolderObject { get; private set; }
 
-        public AddDisplayFolderViewModel(IWizDisplayFoldersParentObject parent, InstanceTargetMode targetMode)
+        public AddDisplayFolderViewModel(IWizDisplayFoldersParentObject parent)
         {
             Parent = parent;
-            if (targetMode == InstanceTargetMode.Analysis_Tabular || targetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
-                DisplayFolderObject = new TabularDisplayFolderObject(parent as INamedObject);
-            else
-                DisplayFolderObject = new DisplayFolderObject(parent as INamedObject);
+            DisplayFolderObject = new TabularDisplayFolderObject(parent as INamedObject);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         {
             // The Add button stays disabled until the new measure group's name is in the Valid
             // state.
-            get { return NewMeasureGroupObject.NameState == CustomizationObjectState.Valid; }
+            get { return ((IWizValidator)NewMeasureGroupObject).NameState == CustomizationObjectState.OK; }
         }
 
         public AddNewFactWindowViewModel(object parentObject, Model.InstanceTargetMode instanceTargetMode)
@@ -34,7 +34,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             if (instanceTargetMode == Model.InstanceTargetMode.Analysis_Tabular ||instanceTargetMode== Model.InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 NewMeasureGroupObject = new TabularMeasureGroupObject(parentObject as TabularCubeObject);
             else
-                NewMeasureGroupObject = new MeasureGroupObject(parentObject as CubeObject, CustomizationType.UserDefined);
+                NewMeasureGroupObject = new MeasureGroupObject(parentObject as CubeObject, CustomizationType.CustomFact);
 
             // Raised once so a bound button picks up the initial enabled state.
             RefreshButtonProperties();

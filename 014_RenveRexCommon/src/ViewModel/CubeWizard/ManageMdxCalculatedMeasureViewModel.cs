@@ -1,6 +1,7 @@
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.Enums;
 using RenveRex.Utility;
 using System.Collections.Generic;
@@ -23,7 +24,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         public CalculatedObjectType SelectedCalculatedObjectType { get; set; } = CalculatedObjectType.CalculatedMeasure;
 
         public IEnumerable<MeasureGroupObject> MeasureGroups => CubeObject.MeasureGroupObjects;
-        public IEnumerable<DisplayFolderObject> DisplayFolders => CubeObject.DisplayFolderObjects;
+        public IEnumerable<TabularDisplayFolderObject> DisplayFolders => CubeObject.DisplayFolderObjects;
 
         public bool CanApply => !string.IsNullOrWhiteSpace(CalculatedMeasure.CalculatedMemberObjectName);
 
@@ -64,7 +65,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             if (window.ShowDialog() == true)
             {
                 OnPropertyChanged("DisplayFolders");
-                CalculatedMeasure.DisplayFolderObject = window.ViewModel.DisplayFolderObject as DisplayFolderObject;
+                CalculatedMeasure.DisplayFolderObject = window.ViewModel.DisplayFolderObject as TabularDisplayFolderObject;
             }
         }
 

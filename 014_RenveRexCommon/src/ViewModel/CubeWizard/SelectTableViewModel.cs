@@ -1,5 +1,6 @@
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.ViewModel.CubeWizard.Core;
+using RenveRex.Model;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;
 using RenveRex.Utility;
@@ -80,9 +81,9 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         /// <returns>Returns true if it is possible to go to next screen, otherwise false.</returns>
         protected override bool CanGoToNextStep()
         {
-            // Advancing needs at least one stage table and a name in ClearState. FactObject and
+            // Advancing needs at least one stage table and a name in the OK state. FactObject and
             // Stage are not null-checked here.
-            if (SelectedMeasureGroup != null && SelectedMeasureGroup.FactObject.Stage.Tables.Count > 0 && SelectedMeasureGroup.NameState == Model.Enums.CustomizationObjectState.ClearState)
+            if (SelectedMeasureGroup != null && SelectedMeasureGroup.FactObject.Stage.Tables.Count > 0 && SelectedMeasureGroup.NameState == Model.Enums.CustomizationObjectState.OK)
                 return true;
             else
                 return false;

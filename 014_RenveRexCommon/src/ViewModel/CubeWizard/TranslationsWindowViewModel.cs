@@ -32,18 +32,11 @@ namespace RenveRex.Common.ViewModel.CubeWizard
 
         protected override void GenerateDefaultCaptions()
         {
-            switch (ModelComponent.CustomizationType)
+            // Default captions are generated only for cube dimensions; other objects are ignored.
+            if (ModelComponent is RenveRex.Model.CustomizationModuleRepository.CubeDimensionObjectBase cubeDimensionObject)
             {
-                // Default captions are generated only for cube dimensions and degenerated cube
-                // dimensions; other types are ignored.
-                case Model.Enums.CustomizationType.cube_dimension:
-                case Model.Enums.CustomizationType.cube_dimension_degenerated:
-                    var cubeDimensionObject = ModelComponent as RenveRex.Model.CustomizationModuleRepository.CubeDimensionObjectBase;
-                    cubeDimensionObject.GenerateDefaultTranslations();
-                    ReloadTranslationItems();
-                    break;
-                default:
-                    break;
+                cubeDimensionObject.GenerateDefaultTranslations();
+                ReloadTranslationItems();
             }
         }
     }

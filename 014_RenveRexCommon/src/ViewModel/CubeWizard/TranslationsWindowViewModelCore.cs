@@ -140,14 +140,14 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         public virtual void SaveTranslations()
         {
             foreach (var item in TranslationItems)
-                TranslatingObject.EditTranslation(item.LanguageId, item.Caption);
+                TranslatingObject.EditTranslation(item.Code, item.Translation);
         }
 
         private void RemoveSelectedLanguage()
         {
             // The language is deleted from the object before the list item is removed, and the
             // selection then moves to the last remaining item.
-            TranslatingObject.DeleteLanguage(this.SelectedTranslationItem.LanguageId);
+            TranslatingObject.DeleteLanguage(this.SelectedTranslationItem.Code);
             TranslationItems.Remove(this.SelectedTranslationItem);
             SelectedTranslationItem = TranslationItems.LastOrDefault();
         }

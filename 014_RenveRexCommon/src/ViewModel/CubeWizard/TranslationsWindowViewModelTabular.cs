@@ -29,18 +29,12 @@ namespace RenveRex.Common.ViewModel.CubeWizard
 
         protected override void GenerateDefaultCaptions()
         {
-            switch (ModelComponent.CustomizationType)
+            // Default captions are generated only for tabular cube dimensions; other objects are
+            // left unchanged.
+            if (ModelComponent is CubeDimensionBase cubeDimensionObject)
             {
-                // Default captions are generated only for tabular dimensions and levels; other
-                // types are left unchanged.
-                case CustObjType.tabr_dimension:
-                case CustObjType.tabr_level:
-                    var cubeDimensionObject = ModelComponent as CubeDimensionBase;
-                    cubeDimensionObject.GenerateDefaultTranslations();
-                    ReloadTranslationItems();
-                    break;
-                default:
-                    break;
+                cubeDimensionObject.GenerateDefaultTranslations();
+                ReloadTranslationItems();
             }
         }
     }

@@ -54,7 +54,7 @@ namespace RenveRex.Common.ViewModel.VirtualCubeWizard
         public bool IsVirtualCubeSelected => SelectedVirtualCube != null;
 
         public bool IsVirtualCubeValid => SelectedVirtualCube != null &&
-                                          SelectedVirtualCube.NameState == CustomizationObjectState.VALID;
+                                          SelectedVirtualCube.NameState == CustomizationObjectState.OK;
 
         public ObservableCollection<string> LinkedCubesCollection
         {

@@ -46,7 +46,7 @@ namespace RenveRex.Common.View
             InitializeComponent();
 
             if (!DesignerProperties.GetIsInDesignMode(this))
-                MefLibrary.ReComposePart(this, retryOnFail: true);
+                MefLibrary.ReComposePart(this, true);
             this.Loaded += CubeWizardMainView_Loaded;
 
             descriptor.AddValueChanged(LoggerGrid, LoggerGrid_VisibilityChanged);

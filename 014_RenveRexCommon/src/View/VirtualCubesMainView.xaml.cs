@@ -49,7 +49,7 @@ namespace RenveRex.Common.View
             // Composition is skipped in the designer. It must run after InitializeComponent
             // because the import setter touches named controls.
             if (!DesignerProperties.GetIsInDesignMode(this))
-                MefLibrary.ReComposePart(this, retryOnFail: true);
+                MefLibrary.ReComposePart(this, true);
             this.Loaded += VirtualCubesMainView_Loaded;
 
             // eventhandler for LoggerWindow Visibility changed globally in the code

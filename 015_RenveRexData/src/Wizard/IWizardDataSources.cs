@@ -1,6 +1,7 @@
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.WizardDataSource;
+using RenveRex.Model.General.External;
 
 namespace RenveRex.Data.Wizard
 {

@@ -1,5 +1,4 @@
 using RenveRex.Model.Modules.TablesColumns;
-using RenveRex.Utility;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using RenveRex.Model;
 using RenveRex.Model.General.SSIS;
 using RenveRex.Model.Nav;
+using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.SqlConnector;
+using RenveRex.SqlConnector.Database.Analysis;
 using RenveRex.SSIS.Service;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
@@ -25,14 +28,41 @@ namespace RenveRex.Tests.Connectors
         }
 
         [Fact]
-        public void SsisExecutionStopsWithoutAConnectorForAnUnsupportedServerVersion()
+        public void SsisExecutionRunsTheStagePackagesOnlyWithTheConnectorOfTheServerVersion()
         {
-            var instance = new BI4NavInstance();
-            instance.IntegrationService.ServerVersion = "12.0";
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var instance = new BI4NavInstance { InstancePath = folder };
+            var tables = new List<SSISPackage> { new SSISPackage { SQLText = new ScriptType { ScriptName = "dbo.SalesLine" } } };
             var logger = new RecordingLogger();
+            try
+            {
+                instance.IntegrationService.ServerVersion = "12.0";
+                Assert.False(new SSISExecution(instance, logger).ExecutionStage(tables));
+                Assert.Contains("ERROR_292_1", logger.Errors);
 
-            Assert.False(new SSISExecution(instance, logger).ExecutionStage(new List<SSISPackage>()));
-            Assert.Contains("ERROR_292_1", logger.Errors);
+                // SQL Server 2022's connector builds and runs the first stage package; its task cannot reach the warehouse.
+                instance.IntegrationService.ServerVersion = "16.0";
+                var error = Assert.Throws<BI4Exception>(() => new SSISExecution(instance, logger).ExecutionStage(tables));
+                Assert.Equal("ERROR_288", error.Code);
+                Assert.Contains("RenveRex_Stage_01_Delete", error.Message);
+            }
+            finally
+            {
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void CubeCommandsGetTheInstanceDimensionNamesOnlyWhereTheWholeNameMatches()
+        {
+            var cube = new Microsoft.AnalysisServices.Cube("Sales");
+            var script = cube.MdxScripts.Add("MdxScript");
+            var mine = script.Commands.Add("SCOPE([Global Dimension 1].[Code].&[SALES]);");
+            var other = script.Commands.Add("SCOPE([Global Dimension 10].[Code].&[SALES]);");
+
+            Assert.True(CubeCommandTranslator.TranslateCubeCommands(cube, new List<ScriptTranslation> { new ScriptTranslation("Global Dimension 1", "Department", ScriptTranslationType.FUNCTION) }));
+            Assert.Equal("SCOPE([Department].[Code].&[SALES]);", mine.Text);
+            Assert.Equal("SCOPE([Global Dimension 10].[Code].&[SALES]);", other.Text);
         }
 
         /// <summary>Keeps the codes of the errors logged.</summary>

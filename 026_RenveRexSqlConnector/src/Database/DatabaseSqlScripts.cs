@@ -101,5 +101,23 @@ namespace RenveRex.Data
                    "INNER JOIN [INFORMATION_SCHEMA].[COLUMNS] C ON C.[TABLE_SCHEMA] = N'stage' AND C.[TABLE_NAME] = M.[TableNameStage] AND C.[COLUMN_NAME] = M.[FieldName] " +
                    "WHERE C.[CHARACTER_MAXIMUM_LENGTH] > 0";
         }
+
+        /// <summary>
+        /// The column's value, or defaultValue where it is empty or NULL, e.g.
+        /// ISNULL(NULLIF(b.Code, ''), N'N/A').
+        /// </summary>
+        public static string GetTemplatedColumnString(string column, string defaultValue)
+        {
+            return string.Format("ISNULL(NULLIF({0}, ''), N'{1}')", column, Literal(defaultValue));
+        }
+
+        /// <summary>
+        /// The second part of a templated column: " - " and the column's value, or defaultValue
+        /// where it is empty or NULL.
+        /// </summary>
+        public static string GetTemplatedSecondColumnString(string column, string defaultValue)
+        {
+            return string.Format("ISNULL(N' - ' + NULLIF({0}, ''), N'{1}')", column, Literal(defaultValue));
+        }
     }
 }

@@ -104,7 +104,7 @@ namespace RenveRex.Model
         /// Cloud (Business Central online / data lake) source, reached through ADF.
         /// </summary>
         public bool IsCloudSource { get; set; }
-        public int? CloudDataSourceID { get; set; }
+        public int CloudDataSourceID { get; set; }
         public DatabaseADF ADF { get; set; } = new DatabaseADF();
         public DatabaseACI ACI { get; set; } = new DatabaseACI();
 
@@ -116,6 +116,13 @@ namespace RenveRex.Model
         public string DatabaseNameApp { get; set; } = string.Empty;
 
         public int MaxSelectedCompanyCount { get; set; } = int.MaxValue;
+
+        /// <summary>
+        /// The licence key stored with the source, which the licence check takes when no key
+        /// matches on its database and the source is marked licensed.
+        /// </summary>
+        public string DSKey { get; set; } = string.Empty;
+        public bool IsLicenseValid { get; set; }
 
         public ObservableCollection<Company> Companies { get; set; } = new ObservableCollection<Company>();
 

@@ -103,6 +103,13 @@ namespace RenveRex.Model
         public ObservableCollection<DatabaseDataSource> DataSources { get; set; } = new ObservableCollection<DatabaseDataSource>();
         public ObservableCollection<PbiDatamartDataSource> PbiDatamartDataSources { get; set; } = new ObservableCollection<PbiDatamartDataSource>();
         public ObservableCollection<PbiDatamartProcessFlow> PbiDatamartProcessFlows { get; set; } = new ObservableCollection<PbiDatamartProcessFlow>();
+        public ObservableCollection<General.External.ExternalDataSource> ExternalDataSources { get; set; } = new ObservableCollection<General.External.ExternalDataSource>();
+        /// <summary>
+        /// Tables and columns the selected modules read that the sources do not have; rebuilt when
+        /// modules are selected, so not saved with the instance.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public DummyTablesColumns DummyTablesColumns { get; set; } = new DummyTablesColumns();
         public DatabaseACI ACI { get; set; } = new DatabaseACI();
 
         /// <summary>
@@ -141,8 +148,8 @@ namespace RenveRex.Model
 
         public int StartYear { get; set; } = DateTime.Now.Year - 2;
         public int NumberOfYears { get; set; } = 3;
-        public int DecimalPrecisionStage { get; set; } = 38;
-        public int DecimalPrecisionFact { get; set; } = 38;
+        public string DecimalPrecisionStage { get; set; } = "32,16";
+        public string DecimalPrecisionFact { get; set; } = "32,16";
 
         public bool GetAutoMetaData { get; set; }
         public bool ReadMetaDataFromNav { get; set; }

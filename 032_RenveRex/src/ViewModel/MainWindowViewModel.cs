@@ -18,7 +18,7 @@ namespace RenveRex.ViewModel
     /// log, keeps the ribbon enabled state and saves the open instance through IRalreToService.
     /// </summary>
     [ViewExport(typeof(MainWindowViewModel))]
-    public class MainWindowViewModel : WorkspaceViewModel
+    public partial class MainWindowViewModel : WorkspaceViewModel
     {
         [Import("AppInstance")]
         public AppInstance App { get; set; }
@@ -52,8 +52,6 @@ namespace RenveRex.ViewModel
                 OnPropertyChanged("IsRibbonEnabled");
             }
         }
-
-        public int CurrentRibbonTabIndex => TabHelper.GetRibbonTabIndex();
 
         DelegateCommand _showLogCommand = null;
         public DelegateCommand ShowLogCommand
@@ -93,9 +91,21 @@ namespace RenveRex.ViewModel
             if (viewModel == null)
                 return;
             if (!Workspaces.Contains(viewModel))
+            {
                 Workspaces.Add(viewModel);
+                viewModel.RequestClose -= OnWorkspaceRequestClose;
+                viewModel.RequestClose += OnWorkspaceRequestClose;
+            }
             viewModel.IsActive = true;
             CurrentWorkspace = viewModel;
+        }
+
+        private void OnWorkspaceRequestClose(object sender, EventArgs e)
+        {
+            WorkspaceViewModel workspace = (WorkspaceViewModel)sender;
+            workspace.IsActive = false;
+            Workspaces.Remove(workspace);
+            CurrentWorkspace = Workspaces.LastOrDefault();
         }
 
         private void OnShowLog()

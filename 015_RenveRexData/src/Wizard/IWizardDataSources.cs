@@ -1,5 +1,6 @@
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.General.External;
 using RenveRex.Model.WizardDataSource;
 
 namespace RenveRex.Data.Wizard

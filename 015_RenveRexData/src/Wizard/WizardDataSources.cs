@@ -15,6 +15,7 @@ using System.IO;
 
 using RenveRex.Utility.LoggerService.WizardLog;
 using RenveRex.Model.WizardDataSource;
+using RenveRex.Model.General.External;
 
 namespace RenveRex.Data.Wizard
 {

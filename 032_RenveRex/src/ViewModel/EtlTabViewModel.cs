@@ -14,6 +14,7 @@ using RenveRex.TaskNew;
 using RenveRex.Utility;
 using RenveRex.Utility.LoggerService;
 using System.IO.Compression;
+using RenveRex.ZipArchiveExt;
 
 namespace RenveRex.ViewModel
 {

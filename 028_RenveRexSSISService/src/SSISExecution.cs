@@ -4,6 +4,7 @@ using RenveRex.Model;
 using RenveRex.Model.General.SSIS;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Nav;
+using RenveRex.Module.Classes.Base;
 using RenveRex.SSIS.Model;
 using RenveRex.SSIS2016;
 using RenveRex.SSIS2017;
@@ -32,14 +33,14 @@ namespace RenveRex.SSIS.Service
         // -------------------------------------------------
         #region Constructor, Property
 
-        public SSISExecution(BI4NavInstance _Instance, ILoggerService _logger, IConnector _Connector = null)
+        public SSISExecution(RalreTo _Instance, ILoggerService _logger, IConnector _Connector = null)
         {
             Instance = _Instance;
             logger = _logger;
             Connector = _Connector;
         }
 
-        public BI4NavInstance Instance { get; set; } = null;
+        public RalreTo Instance { get; set; } = null;
 
         public ILoggerService logger { get; set; } = null;
 
@@ -73,7 +74,7 @@ namespace RenveRex.SSIS.Service
         #region "Set SSIS Connector"
 
         //-------------------------------------------
-        public static Storage2SqlDataFactoryConnector CreateStorage2SqlConnector(BI4NavInstance instance, DatabaseDataSource ds, ILoggerService logger)
+        public static Storage2SqlDataFactoryConnector CreateStorage2SqlConnector(RalreTo instance, DatabaseDataSource ds, ILoggerService logger)
         {
             string tenantID = "RenveRex";
             string accountName = "account@company.example";

@@ -590,7 +590,7 @@ namespace RenveRex
             {
                 // ServersInNetwork and UiDispatcher are set before the view model is resolved,
                 // because parts created with it may read them.
-                this.SqlInstanceHelper.SetFirstSqlLocalInstance(serversInNetwork);
+                this.SqlInstanceHelper.SetFirstSqlLocalInstance(serversInNetwork, ApplicationSettings.SQLDWHTimeOut);
                 this.ServersInNetwork = serversInNetwork;
                 MainWindowView = new MainWindow();
                 AppRalreTo.MainWindow = MainWindowView;
@@ -625,18 +625,6 @@ namespace RenveRex
             catch (Exception exception)
             {
                 throw new RenveRex.Utility.Exceptions.BI4Exception("ERROR_2", "Can not read RenveRex version!\n" + exception.Message, exception, "App.GetVersion");
-            }
-        }
-        /// <summary>
-        /// Does nothing when saveInstanceLog is false. Any change SaveInstance makes to the ref
-        /// flag stays local.
-        /// </summary>
-        public void SaveLog(RalreTo instance, bool saveInstanceLog)
-        {
-            if (saveInstanceLog)
-            {
-                FileHelper instanceFileHelper = new RenveRex.Data.FileHelper(null, "");
-                instanceFileHelper.SaveInstance(instance, ref saveInstanceLog);
             }
         }
         /// <summary>

@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using RenveRex.Model;
+using RenveRex.Model.General.SSIS;
+using RenveRex.Model.Nav;
+using RenveRex.Module.Classes.ProcessFlow;
+using RenveRex.SqlConnector;
+using RenveRex.SqlConnector.Database.Analysis;
+using RenveRex.SSIS.Service;
+using RenveRex.Utility;
+using RenveRex.Utility.Exceptions;
+using RenveRex.Utility.LoggerService;
+using Xunit;
+
+namespace RenveRex.Tests.Connectors
+{
+    public class ConnectorTests
+    {
+        [Fact]
+        public void WarehouseConnectorReportsItsOwnCodeWhenTheServerCannotBeReached()
+        {
+            var ds = new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH" };
+
+            // Under Mono SqlClient fails already in SMO's server object (ERROR_92); elsewhere opening fails (ERROR_145).
+            var error = Assert.Throws<ConnectorException>(() => new DataWarehouseConnector(ds).OpenConnection());
+            Assert.Contains(error.Code, new[] { "ERROR_92", "ERROR_145" });
+        }
+
+        [Fact]
+        public void SsisExecutionRunsTheStagePackagesOnlyWithTheConnectorOfTheServerVersion()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var instance = new BI4NavInstance { InstancePath = folder };
+            var tables = new List<SSISPackage> { new SSISPackage { SQLText = new ScriptType { ScriptName = "dbo.SalesLine" } } };
+            var logger = new RecordingLogger();
+            try
+            {
+                instance.IntegrationService.ServerVersion = "12.0";
+                Assert.False(new SSISExecution(instance, logger).ExecutionStage(tables));
+                Assert.Contains("ERROR_292_1", logger.Errors);
+
+                // SQL Server 2022's connector builds and runs the first stage package; its task cannot reach the warehouse.
+                instance.IntegrationService.ServerVersion = "16.0";
+                var error = Assert.Throws<BI4Exception>(() => new SSISExecution(instance, logger).ExecutionStage(tables));
+                Assert.Equal("ERROR_288", error.Code);
+                Assert.Contains("RenveRex_Stage_01_Delete", error.Message);
+            }
+            finally
+            {
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void CubeCommandsGetTheInstanceDimensionNamesOnlyWhereTheWholeNameMatches()
+        {
+            var cube = new Microsoft.AnalysisServices.Cube("Sales");
+            var script = cube.MdxScripts.Add("MdxScript");
+            var mine = script.Commands.Add("SCOPE([Global Dimension 1].[Code].&[SALES]);");
+            var other = script.Commands.Add("SCOPE([Global Dimension 10].[Code].&[SALES]);");
+
+            Assert.True(CubeCommandTranslator.TranslateCubeCommands(cube, new List<ScriptTranslation> { new ScriptTranslation("Global Dimension 1", "Department", ScriptTranslationType.FUNCTION) }));
+            Assert.Equal("SCOPE([Department].[Code].&[SALES]);", mine.Text);
+            Assert.Equal("SCOPE([Global Dimension 10].[Code].&[SALES]);", other.Text);
+        }
+
+        /// <summary>Keeps the codes of the errors logged.</summary>
+        private class RecordingLogger : ILoggerService
+        {
+            public List<string> Errors = new List<string>();
+            public bool AutoProcess { get; set; }
+            public bool IsUpdated { get; set; }
+            public IList<LogMessage> MessageHistory { get; set; }
+            public ObservableCollection<LogMessage> MessageHistoryUIWindow { get; set; }
+            public event LogMessagePostedHandler ErrorLoggedEvent { add { } remove { } }
+            public event LogMessagePostedHandler InfoLoggedEvent { add { } remove { } }
+            public event LogMessagePostedHandler WarningLoggedEvent { add { } remove { } }
+            public event CollectionChangedEventHandler UpdateLoggerMessageCollection { add { } remove { } }
+            public event ProgressMessagePostedHandler UpdateProgressMessage { add { } remove { } }
+            public event ProgressPercentagePostedHandler UpdateProgressPercentage { add { } remove { } }
+            public void ClearHistory() { }
+            public void ClearUIHistory() { }
+            public void DeleteAgentLog() { }
+            public LogErrorMessage LogError(string code, string message4BI = "", string stackTrace = "") { Errors.Add(code); return null; }
+            public LogErrorMessage LogErrorWithParams(string code, params string[] parameters) { Errors.Add(code); return null; }
+            public LogErrorMessage LogFullError(string code, string message4BI = "", string stackTrace = "", params string[] parameters) { Errors.Add(code); return null; }
+            public void LogInfo(string code, params string[] parameters) { }
+            public void LogInfo(string code, bool useProgress = true) { }
+            public void LogInfo(string code, bool useProgress, params string[] parameters) { }
+            public void LogMessage(object param) { }
+            public void LogProgress(double progressPercentage) { }
+            public void LogProgress(int val, int maxVal) { }
+            public string LogWarning(string code) { return code; }
+            public string LogWarning(string code, params string[] parameters) { return code; }
+            public string ShowError(object param) { return null; }
+            public string ShowError(string code) { return code; }
+            public string ShowError(string code, params string[] param) { return code; }
+            public string ShowWarning(string code) { return code; }
+            public string ShowWarning(string code, params string[] param) { return code; }
+        }
+    }
+}

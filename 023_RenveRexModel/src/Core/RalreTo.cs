@@ -104,12 +104,6 @@ namespace RenveRex.Model
         public ObservableCollection<PbiDatamartDataSource> PbiDatamartDataSources { get; set; } = new ObservableCollection<PbiDatamartDataSource>();
         public ObservableCollection<PbiDatamartProcessFlow> PbiDatamartProcessFlows { get; set; } = new ObservableCollection<PbiDatamartProcessFlow>();
         public ObservableCollection<General.External.ExternalDataSource> ExternalDataSources { get; set; } = new ObservableCollection<General.External.ExternalDataSource>();
-        /// <summary>
-        /// Tables and columns the selected modules read that the sources do not have; rebuilt when
-        /// modules are selected, so not saved with the instance.
-        /// </summary>
-        [System.Xml.Serialization.XmlIgnore]
-        public DummyTablesColumns DummyTablesColumns { get; set; } = new DummyTablesColumns();
         public DatabaseACI ACI { get; set; } = new DatabaseACI();
 
         /// <summary>

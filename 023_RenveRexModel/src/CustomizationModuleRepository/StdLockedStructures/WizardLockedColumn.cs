@@ -64,6 +64,16 @@ namespace RenveRex.Model.CustomizationModuleRepository.StdLockedStructures
             this.IsLocked = true;
         }
 
+        public void SetUnlocked()
+        {
+            this.IsLocked = false;
+        }
+
+        public void DeselectOnAnalysis()
+        {
+            this.UseOnAnalysis = false;
+        }
+
         public void SetCustomDwhViewExpression(string expression)
         {
             this.CustomDwhViewExpression = expression;

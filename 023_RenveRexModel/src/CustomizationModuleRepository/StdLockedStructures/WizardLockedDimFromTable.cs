@@ -28,7 +28,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.StdLockedStructures
         /// Attributes can be removed from a dimension by default; set CanBeRemovedFromDimension to
         /// false to keep them.
         /// </summary>
-        public WizardLockedDimensionAttribute(string attributeId, WizardLockedColumn stageColumn)
+        public WizardLockedDimensionAttribute(string attributeId, WizardLockedColumn stageColumn = null)
         {
             this.AttributeId = attributeId;
             this.LockedStageColumn = stageColumn;

@@ -27,6 +27,11 @@ namespace RenveRex.Model.CustomizationModuleRepository.StdLockedStructures
             this.IsLocked = true;
         }
 
+        public void SetUnlocked()
+        {
+            this.IsLocked = false;
+        }
+
         /// <summary>
         /// Each helper passes false as the last argument to the base condition method, the same for
         /// every kind of condition.

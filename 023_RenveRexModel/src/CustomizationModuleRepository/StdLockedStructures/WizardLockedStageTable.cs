@@ -33,6 +33,11 @@ namespace RenveRex.Model.CustomizationModuleRepository.StdLockedStructures
             this.IsLocked = true;
         }
 
+        public void SetUnlocked()
+        {
+            this.IsLocked = false;
+        }
+
         /// <summary>
         /// Sets the column's Parent to this table, which makes its IsCustom false; adding straight
         /// to LockedColumns skips that.

@@ -170,6 +170,21 @@ namespace RenveRex.Model.CustomizationModuleRepository
         }
 
         /// <summary>
+        /// True when another cube of the database has a cube dimension on the dimension with this
+        /// ID, so deleting this cube must leave the dimension.
+        /// </summary>
+        public bool IsDimensionObjectReferencedInAnyOtherCube(string dimensionId)
+        {
+            foreach (Cube cube in Parent.AnalysisDatabase.Cubes)
+            {
+                if (cube == Cube) continue;
+                foreach (CubeDimension cubeDim in cube.Dimensions)
+                    if (cubeDim.DimensionID == dimensionId) return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// The cube dimension of a dimension action joins the cube, once.
         /// </summary>
         public void AddCubeDimension(CubeDimensionObjectBase dimActionItem)

@@ -295,7 +295,7 @@ namespace RenveRex.Model
             if (!loadInfo.AreFrameworkTablesLoaded)
             {
                 FrameworkTableObjects.Clear();
-                string wizardFolder = Path.Combine(Instance.InstancePath, "Wizard");
+                string wizardFolder = new Metadata.HelperInstanceFolderFile(Instance.InstancePath).FullFolderWizard;
                 foreach (var fwTable in ReadWizardFiles<FrameworkTableObject>(wizardFolder, ".bi4fw"))
                     if (fwTable.SetObjectAfterDeserialization(this))
                         FrameworkTableObjects.Add(fwTable);

@@ -19,6 +19,13 @@ namespace RenveRex.Model
         public ObservableCollection<CRMDataSource> CRMDataSources { get; set; } = new ObservableCollection<CRMDataSource>();
 
         /// <summary>
+        /// Module tables and columns the source metadata does not hold; rebuilt when modules are
+        /// selected and written into the warehouse metadata on deployment, so not saved with the instance.
+        /// </summary>
+        [XmlIgnore]
+        public DummyTablesColumns DummyTablesColumns { get; } = new DummyTablesColumns();
+
+        /// <summary>
         /// Locale id to display name of the instance language, the companies' languages and English.
         /// </summary>
         [XmlIgnore]

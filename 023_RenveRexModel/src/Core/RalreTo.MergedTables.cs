@@ -1,5 +1,6 @@
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Dynamics.AX;
+using RenveRex.Model.General;
 using RenveRex.Model.Modules.TablesColumns;
 using System;
 using System.Collections.Generic;

@@ -110,7 +110,11 @@ namespace RenveRex.Model
     public enum SqlType
     {
         Standard,
-        Custom
+        Custom,
+        /// <summary>
+        /// A package of the plan's SSIS folder, run by SSIS rather than as a procedure.
+        /// </summary>
+        SSIS
     }
 
     public enum ProcessExecutionStage

@@ -52,6 +52,14 @@ namespace RenveRex.Model
             return step;
         }
 
+        /// <summary>
+        /// A step outside any plan, numbered by the caller.
+        /// </summary>
+        public static ProcessExecutionStep CreateProcessExecutionStep(string name, ScriptType sqlText, string moduleID, int sequenceNumber, DBType dbType, EModuleType moduleType, SqlType sqlType)
+        {
+            return new ProcessExecutionStep { Name = name, SqlText = sqlText, ModuleID = moduleID, SequenceNumber = sequenceNumber, DBType = dbType, ModuleType = new ModuleTypeModel { ModuleName = moduleType.ToString() }, SqlType = sqlType };
+        }
+
         public ProcessExecutionStep AddNewSnapshotStep(string name, ScriptType sqlText, string moduleID, string moduleType, SqlType sqlType, DBType dbType, bool isReadonly)
         {
             return AddNewStep(name, sqlText, moduleID, sqlType, dbType, moduleType, isReadonly);
@@ -70,29 +78,30 @@ namespace RenveRex.Model
 
         public void AddSnapshotSteps(Dictionary<string, List<string>> customProcedures)
         {
-            AddCustomSteps(customProcedures, EModuleType.Snapshot, DBType.Dwh_Snapshot);
+            AddCustomSteps(customProcedures, EModuleType.Snapshot, DBType.Dwh_Snapshot, SqlType.Custom);
         }
 
         public void AddDimensionSteps(Dictionary<string, List<string>> customProcedures)
         {
-            AddCustomSteps(customProcedures, EModuleType.Dimension, DBType.Dwh);
+            AddCustomSteps(customProcedures, EModuleType.Dimension, DBType.Dwh, SqlType.Custom);
         }
 
         public void AddFactSteps(Dictionary<string, List<string>> customProcedures)
         {
-            AddCustomSteps(customProcedures, EModuleType.Fact, DBType.Dwh);
+            AddCustomSteps(customProcedures, EModuleType.Fact, DBType.Dwh, SqlType.Custom);
         }
 
         public void AddSSISSteps(Dictionary<string, List<string>> customProcedures)
         {
-            AddCustomSteps(customProcedures, EModuleType.SSIS, DBType.Dwh);
+            AddCustomSteps(customProcedures, EModuleType.SSIS, DBType.Dwh, SqlType.SSIS);
         }
 
         /// <summary>
-        /// Adds a custom step for every procedure of the folders (module name to procedure names)
-        /// that the plan does not hold yet.
+        /// Adds a custom step for every procedure of the folders (script file to procedure names)
+        /// that the plan does not hold yet. Belonging to no module, each runs as an independent
+        /// script.
         /// </summary>
-        private void AddCustomSteps(Dictionary<string, List<string>> customProcedures, EModuleType moduleType, DBType dbType)
+        private void AddCustomSteps(Dictionary<string, List<string>> customProcedures, EModuleType moduleType, DBType dbType, SqlType sqlType)
         {
             if (customProcedures == null)
                 return;
@@ -100,9 +109,9 @@ namespace RenveRex.Model
             {
                 foreach (string procedure in module.Value)
                 {
-                    if (Steps.Any(s => s.SqlType == SqlType.Custom && s.ModuleID == module.Key && s.SqlText?.ScriptName == procedure))
+                    if (Steps.Any(s => s.SqlType == sqlType && s.ModuleID == module.Key && s.SqlText?.ScriptName == procedure))
                         continue;
-                    AddNewStep(procedure, new ScriptType { ScriptName = procedure, ModuleType = moduleType.ToString() }, module.Key, SqlType.Custom, dbType, moduleType.ToString(), false);
+                    AddNewStep(procedure, new ScriptType { ScriptName = procedure, ModuleType = moduleType.ToString(), IsIndepended = true }, module.Key, sqlType, dbType, moduleType.ToString(), false);
                 }
             }
         }
@@ -113,7 +122,7 @@ namespace RenveRex.Model
         public void RemoveOldCustomProcedures(Dictionary<string, List<string>> customProcedures, EModuleType moduleType)
         {
             customProcedures = customProcedures ?? new Dictionary<string, List<string>>();
-            Steps.RemoveAll(s => s.SqlType == SqlType.Custom
+            Steps.RemoveAll(s => s.SqlType != SqlType.Standard
                 && s.SqlText?.ModuleType == moduleType.ToString()
                 && !(customProcedures.TryGetValue(s.ModuleID ?? string.Empty, out var procedures) && procedures.Contains(s.SqlText.ScriptName)));
             RefreshIndexes();

@@ -108,7 +108,7 @@ namespace RenveRex.Service.Process
                 // In SSIS edit mode only included, not yet executed steps are taken. Custom
                 // packages and normal scripts are added only when no step with the same script
                 // name and module type is already in the list.
-                foreach (var sSISExecution in @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionSSIS && s.IsIncluded && !s.IsExecuted))
+                foreach (var sSISExecution in @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType == SqlType.SSIS && s.IsIncluded && !s.IsExecuted))
                 {
                     tempPlan.Steps.Add(sSISExecution);
                 }
@@ -119,7 +119,7 @@ namespace RenveRex.Service.Process
                         tempPlan.Steps.Add(tempStep);
                 }
 
-                foreach (var tempStep in @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionNormal && s.IsIncluded && !s.IsExecuted))
+                foreach (var tempStep in @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType != SqlType.SSIS && s.IsIncluded && !s.IsExecuted))
                 {
                     if (!tempPlan.Steps.Exists(l => l.SqlText.ScriptName == tempStep.SqlText.ScriptName && l.SqlText.ModuleType == tempStep.SqlText.ModuleType))
                         tempPlan.Steps.Add(tempStep);
@@ -130,7 +130,7 @@ namespace RenveRex.Service.Process
             {
                 // In normal mode every SSIS-type step of the plan is taken, whether or not it is
                 // included or executed, and filtering is left to the caller.
-                foreach (var sSISExecution in @global.Instance.SelectedProcessExecutionPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionSSIS))
+                foreach (var sSISExecution in @global.Instance.SelectedProcessExecutionPlan.Steps.Where(s => s.SqlType == SqlType.SSIS))
                 {
                     tempPlan.Steps.Add(sSISExecution);
                 }
@@ -171,7 +171,7 @@ namespace RenveRex.Service.Process
                           ++stepNr,
                           DBType.Dwh_Snapshot,
                           EModuleType.Dimension,
-                          SqlType.SQLExecutionNormal);
+                          SqlType.Standard);
                         processExecutionSteps.Add(newStep);
                     }
                     foreach (var scriptType in process.ProcessFlowObject.ProcessDwhObjects)
@@ -183,7 +183,7 @@ namespace RenveRex.Service.Process
                           ++stepNr,
                           DBType.Dwh,
                           EModuleType.Dimension,
-                          SqlType.SQLExecutionNormal);
+                          SqlType.Standard);
                         processExecutionSteps.Add(newStep);
                     }
                 }
@@ -201,7 +201,7 @@ namespace RenveRex.Service.Process
                       ++stepNr,
                       DBType.Dwh_Snapshot,
                       EModuleType.Fact,
-                      SqlType.SQLExecutionNormal);
+                      SqlType.Standard);
                     processExecutionSteps.Add(newStep);
                 }
 
@@ -214,7 +214,7 @@ namespace RenveRex.Service.Process
                       ++stepNr,
                       DBType.Dwh,
                       EModuleType.Fact,
-                      SqlType.SQLExecutionNormal);
+                      SqlType.Standard);
                     processExecutionSteps.Add(newStep);
                 }
             }
@@ -239,12 +239,12 @@ namespace RenveRex.Service.Process
 
                 if (@global.Instance.IsSSISEditPFEnabled)
                 {
-                    var steps = @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionNormal && s.ModuleID == moduleRepository.GetModuleMetaData(currentCube).ModuleName && s.IsIncluded && !s.IsExecuted);
+                    var steps = @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType != SqlType.SSIS && s.ModuleID == moduleRepository.GetModuleMetaData(currentCube).ModuleName && s.IsIncluded && !s.IsExecuted);
                     foreach (var step in steps)
                     {
                         tempPlan.Steps.Add(step);
                     }
-                    var independedScripts = @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionNormal && s.SqlText.IsIndepended && s.IsIncluded && !s.IsExecuted);
+                    var independedScripts = @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType != SqlType.SSIS && s.SqlText.IsIndepended && s.IsIncluded && !s.IsExecuted);
                     foreach (var script in independedScripts)
                     {
                         tempPlan.Steps.Add(script);
@@ -265,14 +265,14 @@ namespace RenveRex.Service.Process
                 {
                     // In normal mode a module's steps are not filtered by IsIncluded or
                     // IsExecuted; that filtering happens at execution time.
-                    var steps = @global.Instance.SelectedProcessExecutionPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionNormal && s.ModuleID == moduleRepository.GetModuleMetaData(currentCube).ModuleName);
+                    var steps = @global.Instance.SelectedProcessExecutionPlan.Steps.Where(s => s.SqlType != SqlType.SSIS && s.ModuleID == moduleRepository.GetModuleMetaData(currentCube).ModuleName);
                     foreach (var step in steps)
                     {
                         tempPlan.Steps.Add(step);
                     }
                     // Independent scripts have no duplicate check, so with several cubes they are
                     // added once per cube.
-                    var independedScripts = @global.Instance.SelectedProcessExecutionPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionNormal && s.SqlText.IsIndepended && s.IsIncluded && !s.IsExecuted);
+                    var independedScripts = @global.Instance.SelectedProcessExecutionPlan.Steps.Where(s => s.SqlType != SqlType.SSIS && s.SqlText.IsIndepended && s.IsIncluded && !s.IsExecuted);
                     foreach (var script in independedScripts)
                     {
                         tempPlan.Steps.Add(script);
@@ -298,7 +298,7 @@ namespace RenveRex.Service.Process
                 }
                 if (@global.Instance.IsSSISEditPFEnabled)
                 {
-                    var steps = @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionNormal && s.ModuleID == moduleRepository.GetModuleMetaData(currentDimension).ModuleName && s.IsIncluded && !s.IsExecuted);
+                    var steps = @global.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(s => s.SqlType != SqlType.SSIS && s.ModuleID == moduleRepository.GetModuleMetaData(currentDimension).ModuleName && s.IsIncluded && !s.IsExecuted);
                     foreach (var step in steps)
                     {
                         tempPlan.Steps.Add(step);
@@ -307,7 +307,7 @@ namespace RenveRex.Service.Process
                 }
                 else
                 {
-                    var steps = @global.Instance.SelectedProcessExecutionPlan.Steps.Where(s => s.SqlType == SqlType.SQLExecutionNormal && s.ModuleID == moduleRepository.GetModuleMetaData(currentDimension).ModuleName);
+                    var steps = @global.Instance.SelectedProcessExecutionPlan.Steps.Where(s => s.SqlType != SqlType.SSIS && s.ModuleID == moduleRepository.GetModuleMetaData(currentDimension).ModuleName);
                     foreach (var step in steps)
                     {
                         tempPlan.Steps.Add(step);
@@ -709,7 +709,7 @@ namespace RenveRex.Service.Process
                             // When a step was interrupted by a pause and its command was
                             // cancelled, stepping the index back makes the loop rerun that same
                             // step after resuming instead of skipping it.
-                            if (DataWarehouseConnector.ExecutionCancelled) f--;
+                            if (DataWarehouseConnector.ExecutionCancalled) f--;
                             continue;
                         }
                     }

@@ -107,7 +107,7 @@ namespace RenveRex.Service.Process
                 packageName = System.IO.Path.Combine(new string[] { Step.Name });
                 #region SQL
 
-                // Any DBType other than DWH or Snapshot leaves successful false.
+                // Any DBType other than Dwh or Dwh_Snapshot leaves successful false.
                 if (Step.DBType == DBType.Dwh)
                 {
                     if (DataWarehouseConnector.OpenConnection(true, false))
@@ -142,21 +142,21 @@ namespace RenveRex.Service.Process
 
         /// <summary>
         /// Runs the step's script on the connector matching its DBType and records the outcome in
-        /// step.IsExecuted. A step with an unexpected SqlType, or a query with an unexpected
-        /// DBType, is logged, left untouched and still reported as success.
+        /// step.IsExecuted. A step with an unexpected SqlType, or a custom procedure with an
+        /// unexpected DBType, is logged, left untouched and still reported as success.
         /// </summary>
         public bool ProcesStep(ProcessExecutionStep step, IDataWarehouseConnector dwhConnector, ISnapshotDatabaseConnector snapshotConnector, Action pre = null, Action post = null, bool showProgress = true)
         {
             switch (step.SqlType)
             {
-                // Stored Procedure
-                case SqlType.StoredProcedure:
+                // Module procedure
+                case SqlType.Standard:
                     switch (step.DBType)
                     {
                         case DBType.Dwh_Snapshot:
 
                             logger.LogInfo("INFO_70", showProgress, new string[] { step.SqlText.ScriptName });
-                            if (!snapshotConnector.ExecuteStoredProcedure(step.SqlText.ScriptName, pre, post))
+                            if (!snapshotConnector.ExecuteStoredProcedure(step.SqlText.ScriptName))
                             {
                                 logger.LogWarning("WARNING_28", new[] { step.SqlText.ScriptName });
                                 step.IsExecuted = false;
@@ -168,7 +168,7 @@ namespace RenveRex.Service.Process
                         case DBType.Dwh:
 
                             logger.LogInfo("INFO_71", showProgress, new string[] { step.SqlText.ScriptName });
-                            if (!dwhConnector.ExecuteStoredProcedure(step.SqlText.ScriptName, pre, post))
+                            if (!dwhConnector.ExecuteStoredProcedure(step.SqlText.ScriptName))
                             {
                                 logger.LogWarning("WARNING_28", new[] { step.SqlText.ScriptName });
                                 step.IsExecuted = false;
@@ -180,14 +180,14 @@ namespace RenveRex.Service.Process
                     }
                     break;
 
-                // Inline query
-                case SqlType.Query:
+                // Custom procedure
+                case SqlType.Custom:
                     switch (step.DBType)
                     {
                         case DBType.Dwh_Snapshot:
 
                             logger.LogInfo("INFO_72", showProgress, new string[] { step.SqlText.ScriptName });
-                            if (!snapshotConnector.ExecuteStoredProcedure(step.SqlText.ScriptName, pre, post))
+                            if (!snapshotConnector.ExecuteStoredProcedure(step.SqlText.ScriptName))
                             {
                                 logger.LogWarning("WARNING_28", new[] { step.SqlText.ScriptName });
                                 step.IsExecuted = false;
@@ -199,7 +199,7 @@ namespace RenveRex.Service.Process
                         case DBType.Dwh:
 
                             logger.LogInfo("INFO_73", showProgress, new string[] { step.SqlText.ScriptName });
-                            if (!dwhConnector.ExecuteStoredProcedure(step.SqlText.ScriptName, pre, post))
+                            if (!dwhConnector.ExecuteStoredProcedure(step.SqlText.ScriptName))
                             {
                                 logger.LogWarning("WARNING_28", new[] { step.SqlText.ScriptName });
                                 step.IsExecuted = false;

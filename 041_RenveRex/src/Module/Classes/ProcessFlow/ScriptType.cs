@@ -38,5 +38,14 @@ namespace RenveRex.Module.Classes.ProcessFlow
 		{
 			get; set;
 		}
+		
+		/// <summary>
+		/// Set on a script that belongs to no module (a custom procedure), which a run takes apart from the module steps.
+		/// </summary>
+		[XmlAttribute]
+	public bool IsIndepended
+		{
+			get; set;
+		}
 	}
 }

@@ -188,7 +188,7 @@ namespace RenveRex.Service.Customization
                 if (cubeDimensions.Item2!=null) refreshDims.AddRange(cubeDimensions.Item2.Cast<CubeDimensionBase>());
                 // Adds the cube dimensions attached to each fact that are not yet listed, compared
                 // by table name, so each related table is refreshed once together with the fact.
-                foreach (var gcd in facts.Select(x => x.GlobalCubeDimensions).SelectMany(cd => cd.CubeDimensions))
+                foreach (var gcd in facts.Select(x => x.GlobalCubeDimensions).SelectMany(cd => cd.GlobalCubeDimensions))
                     if (!refreshDims.Any(x => x.Table.Name == (gcd as CubeDimensionBase).Table.Name)) refreshDims.Add(gcd as CubeDimensionBase);
 
                 // Cast throws when a fact is not a TabularMeasureGroupObject, so this path assumes

@@ -289,7 +289,7 @@ namespace RenveRex.ViewModel
                         {
                             ModuleType = SelectedProcessExecutionSSISPlan.SelectedModuleType.ModuleName,
                             ScriptName = ssisFileStep
-                        }, SelectedProcessExecutionSSISPlan.SelectedModuleType.ModuleName, EModuleType.SSIS.ToString(), SqlType.Post, DBType.ODS_Stage, true);
+                        }, SelectedProcessExecutionSSISPlan.SelectedModuleType.ModuleName, EModuleType.SSIS.ToString(), SqlType.SSIS, DBType.Dwh, true);
                 }
 
             }

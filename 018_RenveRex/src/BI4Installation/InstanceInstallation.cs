@@ -441,7 +441,7 @@ namespace RenveRex.BI4Installation
             GetAndSetFileFromWeb(new Uri("https://downloads.example/ApplicationScripts/BI4NAV_TAB.zip"), "scripts.zip", Instance.InstancePath);
 
             // because bim model script is created on cube scripts generation
-            if (Instance.InstanceTargetMode == InstanceTargetMode.TabularSSAS)
+            if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular)
             {
                 var bimFilePath = Path.Combine(Instance.InstancePath, "5 Cubes (SSAS)", "BI4Model.bim");
                 if (File.Exists(bimFilePath))
@@ -455,7 +455,7 @@ namespace RenveRex.BI4Installation
 
             // The tabular target modes use their own cube definition extension. Only files of the
             // active mode are checked for removal.
-            string pattern = (Instance.InstanceTargetMode == InstanceTargetMode.TabularIS || Instance.InstanceTargetMode == InstanceTargetMode.TabularSSAS) ? "*.bi4tabCube" : "*.bi4Cube";
+            string pattern = (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular) ? "*.bi4tabCube" : "*.bi4Cube";
             // Each cube file is checked against both the selection and the license, and is removed
             // from the wizard sources, together with its dimensions, if either check fails. Unused
             // dimensions are then cleared on every pass. A failure on one cube shows a message

@@ -57,7 +57,7 @@ namespace RenveRex.Service.Process
                     {
                         // Only the two tabular modes take the tabular path; every other target
                         // mode is processed as multidimensional.
-                        if (Instance.InstanceTargetMode == Model.InstanceTargetMode.Tabular1200 || Instance.InstanceTargetMode == Model.InstanceTargetMode.Tabular1400)
+                        if (Instance.InstanceTargetMode == Model.InstanceTargetMode.Analysis_Tabular || Instance.InstanceTargetMode == Model.InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                             return ProcessTabular(token);
                         else
                             return ProcessMultidimensional(token);

@@ -83,7 +83,7 @@ namespace RenveRex.SqlConnector
                     if (String.IsNullOrEmpty(((DatabaseDataSource)DataSource).ServerInstanceName))
                         return false;
                     #region Check AccessToken
-                    if (((DatabaseDataSource)DataSource).Credentials.AuthenticationType == AuthenticationType.ActiveDirServicePrincipal)
+                    if (((DatabaseDataSource)DataSource).Credentials.AuthenticationType == AuthenticationType.ClientSecret)
                     {
                         string scope = "analysis.windows.net/powerbi/api";
                         GetAccessToken accessTokenUtils = new GetAccessToken(((DatabaseDataSource)DataSource).Credentials.ClientID, ((DatabaseDataSource)DataSource).Credentials.TenantID,
@@ -122,7 +122,7 @@ namespace RenveRex.SqlConnector
         public override void UpdateDimensions(IEnumerable<TabularDimensionObject> dimensions)
         {
             foreach (TabularDimensionObject dimension in dimensions)
-                dimension.ApplyToModel(AnalysisDatabase.Model, addAdvancedProperties: false, updateSubEntities: true);
+                dimension.ApplyToModel(AnalysisDatabase.Model, rebuildDim: false, isPbiXmla: true);
             // Translations are cleaned after the objects are applied, so entries for objects just
             // removed are dropped.
             TabularUtils.RemoveTranslationsOfRemovedObjectsOnModel(AnalysisDatabase.Model);
@@ -141,7 +141,7 @@ namespace RenveRex.SqlConnector
         public override void UpdateFacts(IEnumerable<TabularMeasureGroupObject> facts, IEnumerable<TabularDimensionObject> dimensions)
         {
             foreach (TabularDimensionObject dimension in dimensions)
-                dimension.ApplyToModel(AnalysisDatabase.Model, addAdvancedProperties: true, updateSubEntities: true);
+                dimension.ApplyToModel(AnalysisDatabase.Model, rebuildDim: true, isPbiXmla: true);
             foreach (TabularMeasureGroupObject fact in facts)
                 fact.RemoveMesGroupWizardObjectsOnModelTable(AnalysisDatabase.Model);
             RemoveRemovedRelationshipsOnModel();

@@ -188,32 +188,32 @@ namespace RenveRex.SqlConnector
                 else
                     currentPlan = Instance.SelectedProcessExecutionPlan;
 
-                // Default runs a ClearValues refresh first as a separate command. It then also
-                // matches the Smart/Default branch below, so Default means clear the data, then
+                // ClearFull runs a ClearValues refresh first as a separate command. It then also
+                // matches the Full/ClearFull branch below, so ClearFull means clear the data, then
                 // refresh fully.
-                if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Default)
+                if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.ClearFull)
                 {
                     tmsl = JsonScripter.ScriptRefresh(AnalysisDatabase, Microsoft.AnalysisServices.Tabular.RefreshType.ClearValues);
                     ProcessTmsl(tmsl);
                 }
 
-                // Smart skips the ClearValues step and goes straight to a full refresh.
-                if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Smart || currentPlan.TabularProcessType == General.Instance.TabularProcessType.Default)
+                // Full skips the ClearValues step and goes straight to a full refresh.
+                if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Full || currentPlan.TabularProcessType == General.Instance.TabularProcessType.ClearFull)
                 {
-                    if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Default)
+                    if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Model)
                         tmsl = JsonScripter.ScriptRefresh(AnalysisDatabase, Microsoft.AnalysisServices.Tabular.RefreshType.Full);
-                    else if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Sequential)
+                    else if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.PerTable)
                         tmsl = "{\"sequence\":" +
                             "{\"maxParallelism\": 1," +
                             "\"operations\": [" + JsonScripter.ScriptRefresh(Model.Tables.Cast<NamedMetadataObject>().ToList(), Microsoft.AnalysisServices.Tabular.RefreshType.Full) + "]}}";
                 }
-                else if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Calculate)
+                else if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Default)
                 {
-                    // Calculate uses the Automatic refresh type, so the server only refreshes
+                    // Default uses the Automatic refresh type, so the server only refreshes
                     // objects that need it.
-                    if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Default)
+                    if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Model)
                         tmsl = JsonScripter.ScriptRefresh(AnalysisDatabase, Microsoft.AnalysisServices.Tabular.RefreshType.Automatic);
-                    else if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Sequential)
+                    else if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.PerTable)
                         tmsl = "{\"sequence\":" +
                             "{\"maxParallelism\": 1," +
                             "\"operations\": [" + JsonScripter.ScriptRefresh(Model.Tables.Cast<NamedMetadataObject>().ToList(), Microsoft.AnalysisServices.Tabular.RefreshType.Automatic) + "]}}";
@@ -245,32 +245,32 @@ namespace RenveRex.SqlConnector
 
                 // This mirrors the parameterless overload, but every refresh is limited to the
                 // given objects instead of the whole database.
-                if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Default)
+                if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.ClearFull)
                 {
                     tmsl = JsonScripter.ScriptRefresh(namedObjects, Microsoft.AnalysisServices.Tabular.RefreshType.ClearValues);
                     ProcessTmsl(tmsl);
                 }
 
-                if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Smart || currentPlan.TabularProcessType == General.Instance.TabularProcessType.Default)
+                if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Full || currentPlan.TabularProcessType == General.Instance.TabularProcessType.ClearFull)
                 {
-                    if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Default)
+                    if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Model)
                     {
                         tmsl = JsonScripter.ScriptRefresh(namedObjects, Microsoft.AnalysisServices.Tabular.RefreshType.Full);
                     }
-                    else if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Sequential)
+                    else if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.PerTable)
                     {
                         tmsl = "{\"sequence\":" +
                                 "{\"maxParallelism\": 1," +
                                 "\"operations\": [" + JsonScripter.ScriptRefresh(namedObjects, Microsoft.AnalysisServices.Tabular.RefreshType.Full) + "]}}";
                     }
                 }
-                else if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Calculate)
+                else if (currentPlan.TabularProcessType == General.Instance.TabularProcessType.Default)
                 {
-                    if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Default)
+                    if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Model)
                     {
                         tmsl = JsonScripter.ScriptRefresh(namedObjects, Microsoft.AnalysisServices.Tabular.RefreshType.Automatic);
                     }
-                    else if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.Sequential)
+                    else if (currentPlan.TabularProcessMode == General.Instance.TabularProcessMode.PerTable)
                     {
                         tmsl = "{\"sequence\":" +
                             "{\"maxParallelism\": 1," +
@@ -418,7 +418,7 @@ namespace RenveRex.SqlConnector
             {
                 // Only measures annotated as DAX measure customizations are candidates. Those no
                 // longer listed in mgObj.Table.Measures are removed below.
-                foreach (var measure in relatedTable.Measures.Where(x => x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.CustomizationObjectType))?.Value == Enums.EnumDesc(CustObjType.DaxMeasure)))
+                foreach (var measure in relatedTable.Measures.Where(x => x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.CustType))?.Value == Enums.EnumDesc(CustObjType.BI4DaxMeasure)))
                 {
                     if (!mgObj.Table.Measures.Contains(measure.Name))
                         tableMeasures.Add(measure);
@@ -431,7 +431,7 @@ namespace RenveRex.SqlConnector
                         relatedTable.Measures.Remove(meas);
                         // The query is lazy and runs against the live collection. Each Count and
                         // ElementAt call re-evaluates it after the previous removal.
-                        var extendedMeasures = relatedTable.Measures.Where(x => x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.CustomizationObjectType))?.Value == Enums.EnumDesc(CustObjType.ExtendedMeasure) && x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.BaseMeasure))?.Value == meas.Name);
+                        var extendedMeasures = relatedTable.Measures.Where(x => x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.CustType))?.Value == Enums.EnumDesc(CustObjType.BI4ExtendedMeasure) && x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.ExtMeasureName))?.Value == meas.Name);
                         if (extendedMeasures != null && extendedMeasures.Any())
                         {
                             // Walking from the end keeps the remaining indices valid while the
@@ -449,7 +449,7 @@ namespace RenveRex.SqlConnector
                 {
                     // A measure's extended measures are removed before the measure is copied in.
                     // They are then rebuilt from mgObj, so stale copies are not left behind.
-                    var measuresToRemove = relatedTable.Measures.Where(x => x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.CustomizationObjectType))?.Value == Enums.EnumDesc(CustObjType.ExtendedMeasure) && x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.BaseMeasure))?.Value == daxMeasure.Measure.Name);
+                    var measuresToRemove = relatedTable.Measures.Where(x => x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.CustType))?.Value == Enums.EnumDesc(CustObjType.BI4ExtendedMeasure) && x.Annotations.FirstOrDefault(a => a.Name == Enums.EnumDesc(BI4AnnotationType.ExtMeasureName))?.Value == daxMeasure.Measure.Name);
                     if (measuresToRemove != null && measuresToRemove.Any())
                     {
                         for (int i = measuresToRemove.Count() - 1; i >= 0; i--)
@@ -504,7 +504,7 @@ namespace RenveRex.SqlConnector
                 TabularUtils.RebuildDataSources(AnalysisDatabase.Model, Instance);
 
             foreach (var dimensionObject in dimensions)
-                dimensionObject.ApplyToModel(AnalysisDatabase.Model);
+                dimensionObject.ApplyToModel(AnalysisDatabase.Model, false, false);
 
             TabularUtils.RemoveTranslationsOfRemovedObjectsOnModel(AnalysisDatabase.Model);
 
@@ -538,7 +538,7 @@ namespace RenveRex.SqlConnector
             // The second argument differs from the call in UpdateDimensions. It is passed here
             // because facts are updated in the same pass.
             foreach (var dimensionObject in dimensions)
-                dimensionObject.ApplyToModel(AnalysisDatabase.Model, true);
+                dimensionObject.ApplyToModel(AnalysisDatabase.Model, true, false);
 
             // Measure group objects are removed from the model tables first. The relationships and
             // translations left dangling by that are cleaned up next, before new measure groups

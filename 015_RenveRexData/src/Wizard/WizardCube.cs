@@ -77,51 +77,51 @@ namespace RenveRex.Data.Wizard
         {
             if (SelectedCube != null)
             {
-                // Only measure groups of type MeasureGroupObject are walked. Other measure groups
+                // Only custom-fact measure groups are walked. Other measure groups
                 // are not walked.
-                foreach (MeasureGroupObject mg in SelectedCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustomizationType.MeasureGroupObject))
+                foreach (MeasureGroupObject mg in SelectedCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustomizationType.CustomFact))
                 {
                     //MG FROM FIELD
-                    foreach (CubeDimensionObjectFromField item in mg.DimensionActionItemsFromField.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.DimensionObjFromField))
+                    foreach (CubeDimensionObjectFromField item in mg.DimensionActionItemsFromField.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.CustomDimFromField))
                     {
-                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObject))
+                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObjectAnalyticalID))
                             DeleteDimension(item.DimensionObject);
                     }
 
                     //MG FROM OTHER COLUMN
                     if (mg.DimensionActionItemsFromOtherColumn != null)
                     {
-                        foreach (CubeDimensionObjectFromOtherColumn item in mg.DimensionActionItemsFromOtherColumn.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.DimensionObjFromOtherColumn))
+                        foreach (CubeDimensionObjectFromOtherColumn item in mg.DimensionActionItemsFromOtherColumn.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.CustomDimFromOtherColumn))
                         {
                             DeleteDimension(item.DimensionObject);
                         }
                     }
 
                     //MG FROM OPTION FIELD
-                    foreach (CubeDimensionObjectFromOptionField item in mg.DimensionActionItemsFromOptionField.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.DimensionObjFromOptionField))
+                    foreach (CubeDimensionObjectFromOptionField item in mg.DimensionActionItemsFromOptionField.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.CustomDimFromOptionField))
                     {
-                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObject))
+                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObjectAnalyticalID))
                             DeleteDimension(item.DimensionObject);
                     }
 
                     //MG FROM TABLESUNION
-                    foreach (CubeDimensionObjectFromTablesUnion item in mg.DimensionActionItemsFromTablesUnion.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.DimensionObjFromTablesUnion))
+                    foreach (CubeDimensionObjectFromTablesUnion item in mg.DimensionActionItemsFromTablesUnion.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.CustomDimFromTablesUnion))
                     {
-                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObject))
+                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObjectAnalyticalID))
                             DeleteDimension(item.DimensionObject);
                     }
 
                     //MG FROM RELATION
-                    foreach (CubeDimensionObjectFromRelation item in mg.DimensionActionItemsFromRelation.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.DimensionObjFromRelation))
+                    foreach (CubeDimensionObjectFromRelation item in mg.DimensionActionItemsFromRelation.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.CustomDimFromTable))
                     {
-                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObject))
+                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObjectAnalyticalID))
                             DeleteDimension(item.DimensionObject);
                     }
 
                     //MG CUSTOM
-                    foreach (CubeDimensionObjectCustom item in mg.DimensionActionItemsCustom.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.DimensionObjFromRelation))
+                    foreach (CubeDimensionObjectCustom item in mg.DimensionActionItemsCustom.Where(x => x.DimensionObject != null && x.DimensionObject.IsAddedInParentCollection && x.DimensionObject.CustomizationType == CustomizationType.CustomDimFromTable))
                     {
-                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObject))
+                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObjectAnalyticalID))
                             DeleteDimension(item.DimensionObject);
                     }
 
@@ -139,19 +139,19 @@ namespace RenveRex.Data.Wizard
             if (SelectedCube != null)
             {
 
-                foreach (MeasureGroupObject mg in SelectedCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustomizationType.MeasureGroupObject))
+                foreach (MeasureGroupObject mg in SelectedCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustomizationType.CustomFact))
                 {
                     //MG FROM FIELD
-                    foreach (CubeDimensionObjectFromField item in mg.DimensionActionItemsFromField.Where(x => x.DimensionObject != null && x.DimensionObject.CustomizationType == CustomizationType.DimensionObjFromField))
+                    foreach (CubeDimensionObjectFromField item in mg.DimensionActionItemsFromField.Where(x => x.DimensionObject != null && x.DimensionObject.CustomizationType == CustomizationType.CustomDimFromField))
                     {
-                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObject))
+                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(item.DimensionObjectAnalyticalID))
                             DeleteDimension(item.DimensionObject);
                     }
 
                     //MG FROM OTHER COLUMN
                     if (mg.DimensionActionItemsFromOtherColumn != null)
                     {
-                        foreach (CubeDimensionObjectFromOtherColumn item in mg.DimensionActionItemsFromOtherColumn.Where(x => x.DimensionObject != null && x.DimensionObject.CustomizationType == CustomizationType.DimensionObjFromOtherColumn))
+                        foreach (CubeDimensionObjectFromOtherColumn item in mg.DimensionActionItemsFromOtherColumn.Where(x => x.DimensionObject != null && x.DimensionObject.CustomizationType == CustomizationType.CustomDimFromOtherColumn))
                         {
                             DeleteDimension(item.DimensionObject);
                         }

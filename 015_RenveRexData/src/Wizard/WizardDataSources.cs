@@ -205,7 +205,7 @@ namespace RenveRex.Data.Wizard
 
                     // Non-customized cubes are never taken out of the model. Only their generated
                     // files are deleted.
-                    if (cubeObject != null && cubeObject.CustomizationType != CustomizationType.NonCustomized)
+                    if (cubeObject != null && cubeObject.CustomizationType != CustomizationType.Standard)
                         DataSource.AnalysisDatabaseObject.RemoveCubeObject(cubeObject);
 
                     FileHelper.DeleteFolderInManualScriptsDimFolders(Instance.InstancePath, cubeObject.GenerateNamedObjectId());
@@ -411,16 +411,16 @@ namespace RenveRex.Data.Wizard
                     // A customized cube with no measure groups in memory is cleaned up from its
                     // saved configuration file. Every other case uses
                     // DeleteAllRelatedDimensionsOnCube.
-                    if (SelectedCube.CustomizationType == CustomizationType.Customized && SelectedCube.MeasureGroupObjects.Count == 0)
+                    if (SelectedCube.CustomizationType == CustomizationType.CustomCube && SelectedCube.MeasureGroupObjects.Count == 0)
                     {
                         string cubeFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, Instance.InstancePath);
                         var cubeConfig = FileHelper.DeserializeCubeObjectConfiguration(cubeFolder, SelectedCube.AnalyticalObjectId);
 
                         if (cubeConfig != null)
                         {
-                            // Only CustomizationDelta measure groups added dimensions through the
+                            // Only custom-fact measure groups added dimensions through the
                             // wizard. Other measure groups are left alone.
-                            foreach (var mgCust in cubeConfig.MeasureGroupObjects.Where(x => x.CustomizationType == CustomizationType.CustomizationDelta))
+                            foreach (var mgCust in cubeConfig.MeasureGroupObjects.Where(x => x.CustomizationType == CustomizationType.CustomFact))
                             {
                                 foreach (var dimAction in mgCust.DimensionActionItemsFromField)
                                 {
@@ -479,7 +479,7 @@ namespace RenveRex.Data.Wizard
                     // the model.
                     var cubeToRemove = DataSource.AnalysisDatabaseObject.CubeObjects.Find(x => x.ID == SelectedCube.ID);
 
-                    if (cubeToRemove != null && cubeToRemove.CustomizationType != CustomizationType.NonCustomized)
+                    if (cubeToRemove != null && cubeToRemove.CustomizationType != CustomizationType.Standard)
                         DataSource.AnalysisDatabaseObject.RemoveCubeObject(cubeToRemove);
 
                     FileHelper.DeleteFolderInManualScriptsDimFolders(Instance.InstancePath, SelectedCube.GenerateNamedObjectId());
@@ -870,7 +870,7 @@ namespace RenveRex.Data.Wizard
         private void AppendDimensionModulesToStdDimensions(Module.IModuleRepository moduleRepo)
         {
             // The filtered dimensions are copied with ToList before the loop runs.
-            List<DimensionObject> copyStdDimensions = DataSource.AnalysisDatabaseObject.DimensionObjects.Where(x => x.CustomizationType == CustomizationType.NonCustomized || x.CustomizationType == CustomizationType.StdDimOverridenCustomization).ToList();
+            List<DimensionObject> copyStdDimensions = DataSource.AnalysisDatabaseObject.DimensionObjects.Where(x => x.CustomizationType == CustomizationType.Standard || x.CustomizationType == CustomizationType.CustomOverridenDimFromTable).ToList();
 
             // The foreach casts every element to StdDimensionObject, so every non-customized and
             // overridden dimension must be of that type. Dimensions with a null AnalyticalObjectId
@@ -885,7 +885,7 @@ namespace RenveRex.Data.Wizard
                 {
                     stdDim.DimensionModule = module as DimensionModule;
                 }
-                if (stdDim.CustomizationType == CustomizationType.StdDimOverridenCustomization)
+                if (stdDim.CustomizationType == CustomizationType.CustomOverridenDimFromTable)
                 {
                     // The index is created only when it is missing, so an index that was loaded
                     // earlier is kept.
@@ -897,7 +897,7 @@ namespace RenveRex.Data.Wizard
 
         private void CheckOverridenDimsWithoutBi4DimFile()
         {
-            IEnumerable<DimensionObject> overridenDims = DataSource.AnalysisDatabaseObject.DimensionObjects.Where(x => x.CustomizationType == CustomizationType.StdDimOverridenCustomization);
+            IEnumerable<DimensionObject> overridenDims = DataSource.AnalysisDatabaseObject.DimensionObjects.Where(x => x.CustomizationType == CustomizationType.CustomOverridenDimFromTable);
 
             foreach (var dim in overridenDims)
             {
@@ -960,12 +960,12 @@ namespace RenveRex.Data.Wizard
                 newPlanId = Instance.SelectedProcessExecutionSSISPlan.PlanId;
                 // Old custom procedures are removed before the steps are added again from the
                 // current folders, so no step is listed twice.
-                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPSnapshots, Instance.InstancePath, ""), EModuleType.Dimension);
-                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPDimensions, Instance.InstancePath, ""), EModuleType.Fact);
-                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPFacts, Instance.InstancePath, ""), EModuleType.FactTableProc);
+                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPSnapshots, Instance.InstancePath, ""), EModuleType.Snapshot);
+                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPDimensions, Instance.InstancePath, ""), EModuleType.Dimension);
+                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPFacts, Instance.InstancePath, ""), EModuleType.Fact);
                 // Only the SSIS folder lookup is scoped by the plan id. The other folders are read
                 // with an empty id.
-                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPSSIS, Instance.InstancePath, newPlanId), EModuleType.FactJob);
+                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPSSIS, Instance.InstancePath, newPlanId), EModuleType.SSIS);
                 Instance.SelectedProcessExecutionSSISPlan.AddSnapshotSteps(fileHelper.GetCustomProcedures(InstanceFolderType.BIPSnapshots, Instance.InstancePath, ""));
                 Instance.SelectedProcessExecutionSSISPlan.AddDimensionSteps(fileHelper.GetCustomProcedures(InstanceFolderType.BIPDimensions, Instance.InstancePath, ""));
                 Instance.SelectedProcessExecutionSSISPlan.AddFactSteps(fileHelper.GetCustomProcedures(InstanceFolderType.BIPFacts, Instance.InstancePath, ""));
@@ -980,9 +980,9 @@ namespace RenveRex.Data.Wizard
                     return;
 
                 newPlanId = Instance.SelectedProcessExecutionPlan.PlanId;
-                Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPSnapshots, Instance.InstancePath, ""), EModuleType.Dimension);
-                Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPDimensions, Instance.InstancePath, ""), EModuleType.Fact);
-                Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPFacts, Instance.InstancePath, ""), EModuleType.FactTableProc);
+                Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPSnapshots, Instance.InstancePath, ""), EModuleType.Snapshot);
+                Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPDimensions, Instance.InstancePath, ""), EModuleType.Dimension);
+                Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.BIPFacts, Instance.InstancePath, ""), EModuleType.Fact);
                 Instance.SelectedProcessExecutionPlan.AddSnapshotSteps(fileHelper.GetCustomProcedures(InstanceFolderType.BIPSnapshots, Instance.InstancePath, ""));
                 Instance.SelectedProcessExecutionPlan.AddDimensionSteps(fileHelper.GetCustomProcedures(InstanceFolderType.BIPDimensions, Instance.InstancePath, ""));
                 Instance.SelectedProcessExecutionPlan.AddFactSteps(fileHelper.GetCustomProcedures(InstanceFolderType.BIPFacts, Instance.InstancePath, ""));

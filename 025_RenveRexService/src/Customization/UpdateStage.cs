@@ -1,7 +1,9 @@
+using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.AX;
 using RenveRex.Model.Dynamics;
 using RenveRex.Model.Enums;
+using RenveRex.Model.Interface.Services;
 using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Service.Base;
 using RenveRex.Tasking;

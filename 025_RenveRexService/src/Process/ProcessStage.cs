@@ -16,6 +16,7 @@ using RenveRex.Data.Module;
 using RenveRex.Model.AX;
 using RenveRex.Model.General.External;
 using RenveRex.Model.General.PBI;
+using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Model.Interface;
@@ -31,6 +32,10 @@ using RenveRex.ADF.Model.Helpers.DB;
 using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.Model.General.SSIS;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
+using RenveRex.Utility.LoggerService;
+using RenveRex.Utility.Common;
+using RenveRex.Utility.Extensions;
+using RenveRex.Model.Interface.PBI;
 
 namespace RenveRex.Service.Process
 {

@@ -25,6 +25,7 @@ namespace RenveRex.Service
     using System.ComponentModel.Composition;
     using System.Linq;
     using RenveRex.Service.Deployment;
+    using RenveRex.Service.Process;
     using AXServerConnector.Model;
 
     [Export(typeof(IDeploymentService))]
@@ -221,7 +222,7 @@ namespace RenveRex.Service
                         Logger.LogProgress(75);
                         // With no analysis services target the analysis phase is skipped, but the
                         // version is still stamped once the warehouse succeeds.
-                        if(Instance.InstanceTargetMode != AnalysisSystem.NO_ANALYSIS_SERVICES)
+                        if(Instance.InstanceTargetMode != InstanceTargetMode.Dwh)
                         {
                             ExecutionDeploy = deployAnalysis;
                             deployAnalysis.Execute(ct);
@@ -499,7 +500,7 @@ namespace RenveRex.Service
                 }
                 // The database-side ID is cast to int, so the stage worker receives the ID the
                 // source has on the database, not the instance's data source ID.
-                var instanceid = (int)axDs.AxDatabaseDataSource.IdOnDatabase;
+                var instanceid = (int)axDs.IdOnDatabase;
                 // InitDBCompany is given a one-element list so a single company uses the same path
                 // as a batch.
                 a.Success &= deployStage.InitDBCompany(instanceid, new List<RenveRex.Model.Company>() { company });

@@ -297,7 +297,7 @@ namespace RenveRex.Service
 
             // Analysis is skipped when the instance has no analysis target. A false result from
             // processAnalysis does not stop the run.
-            if (Instance.InstanceTargetMode != InstanceTargetMode.None)
+            if (Instance.InstanceTargetMode != InstanceTargetMode.Dwh)
             {
                 ExecutionProcess = processAnalysis;
                 ExecutionStage = ProcessExecutionStage.Analysis;

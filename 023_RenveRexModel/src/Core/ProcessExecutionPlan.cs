@@ -22,6 +22,13 @@ namespace RenveRex.Model
         public TabularProcessType TabularProcessType { get; set; } = TabularProcessType.Default;
         public TabularProcessMode TabularProcessMode { get; set; } = TabularProcessMode.Model;
 
+        /// <summary>
+        /// The stages an SSIS plan runs: staging, warehouse and analysis (all by default).
+        /// </summary>
+        public bool IsProcessStageSelected { get; set; } = true;
+        public bool IsProcessDWHSelected { get; set; } = true;
+        public bool IsProcessAnalysisSelected { get; set; } = true;
+
         public List<ProcessExecutionStep> Steps { get; set; } = new List<ProcessExecutionStep>();
         public List<ModuleTypeModel> ModuleTypes { get; set; } = new List<ModuleTypeModel>();
 

@@ -36,6 +36,10 @@ namespace RenveRex.Model.Interface
         /// This command is settable so that a running query can be reached for cancellation.
         /// </summary>
         SqlCommand ConnectorCommand { get; set; }
+        /// <summary>
+        /// A command on the open connection; timeout is in seconds.
+        /// </summary>
+        SqlCommand GetCommand(string query, int timeout);
         void ReadServerInfo(bool readServerMainInfo, bool readServerDetailInfo);
         bool Connect(bool includeDatabase = true);
         /// <summary>

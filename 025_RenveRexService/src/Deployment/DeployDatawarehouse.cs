@@ -303,9 +303,9 @@ namespace RenveRex.Service.Deployment
                         {
                         
                             if(module is DimensionModule)
-                                item.ModuleScriptData = module.GetModuleExecutionScripts(overwriteStandardObjects,this.Instance.DeployConfiguration, cstmScrptsDim);
+                                item.ModuleScriptData = module.GetModuleExecutionScripts(overwriteStandardObjects,this.Instance, cstmScrptsDim);
                             else
-                                item.ModuleScriptData = module.GetModuleExecutionScripts(overwriteStandardObjects,this.Instance.DeployConfiguration, cstmScrptsFact);
+                                item.ModuleScriptData = module.GetModuleExecutionScripts(overwriteStandardObjects,this.Instance, cstmScrptsFact);
                             var dwhIndexesScript = module.GetModuleIndexes();
                             if (dwhIndexesScript != null)
                             {
@@ -680,7 +680,7 @@ namespace RenveRex.Service.Deployment
                 // from the current custom folder. Running this twice leaves the same steps.
                 foreach (var execPlan in Instance.ProcessExecutionPlans)
                 {
-                    execPlan.RemoveOldCustomProcedures(FileHelper.GetCustomProcedures(InstanceFolderType.Snapshot, Instance.InstancePath, ""), EModuleType.Package);
+                    execPlan.RemoveOldCustomProcedures(FileHelper.GetCustomProcedures(InstanceFolderType.Snapshot, Instance.InstancePath, ""), EModuleType.Snapshot);
                     execPlan.AddSnapshotSteps(FileHelper.GetCustomProcedures(InstanceFolderType.Snapshot, Instance.InstancePath, ""));
                 }
             }
@@ -709,12 +709,12 @@ namespace RenveRex.Service.Deployment
             {
                 foreach (var execPlan in Instance.ProcessExecutionPlans)
                 {
-                    execPlan.RemoveOldCustomProcedures(FileHelper.GetCustomProcedures(InstanceFolderType.Fact, Instance.InstancePath, ""), EModuleType.Cube);
+                    execPlan.RemoveOldCustomProcedures(FileHelper.GetCustomProcedures(InstanceFolderType.Fact, Instance.InstancePath, ""), EModuleType.Fact);
                     execPlan.AddFactSteps(FileHelper.GetCustomProcedures(InstanceFolderType.Fact, Instance.InstancePath, ""));
                 }
                 foreach (var execPlan in Instance.ProcessExecutionSSISPlans)
                 {
-                    execPlan.RemoveOldCustomProcedures(FileHelper.GetCustomProcedures(InstanceFolderType.Fact, Instance.InstancePath, ""), EModuleType.Cube);
+                    execPlan.RemoveOldCustomProcedures(FileHelper.GetCustomProcedures(InstanceFolderType.Fact, Instance.InstancePath, ""), EModuleType.Fact);
                     execPlan.AddFactSteps(FileHelper.GetCustomProcedures(InstanceFolderType.Fact, Instance.InstancePath, ""));
                 }
             }

@@ -46,7 +46,7 @@ namespace RenveRex.Service.Deployment
             if (scriptInfo != null && scriptInfo.Type == SqlScriptType.Error)
             {
                 // The full script text goes into the error message, so the message can be long.
-                throw new BI4Exception("ERROR_247", "Script type error! " + Environment.NewLine + " " + script.Script, method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new BI4Exception("ERROR_247", "Script type error! " + Environment.NewLine + " " + script.Script, null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
 
             // Tags are written one by one in this fixed order, and the first failure throws. Tags
@@ -55,39 +55,39 @@ namespace RenveRex.Service.Deployment
             // the script.
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("BI4Product", script.BI4Product, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: BI4Product", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: BI4Product", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("BI4ObjectVersion", script.BI4ObjectVersion, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: BI4ObjectVersion", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: BI4ObjectVersion", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("BI4Module", script.BI4Module, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: BI4Module", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: BI4Module", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("RenveRexVersion", script.RenveRexVersion, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: RenveRexVersion", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: RenveRexVersion", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("LanvoTorSourceVersion", script.LanvoTorSourceVersion, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: LanvoTorSourceVersion", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: LanvoTorSourceVersion", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("SqlVersion", script.SqlVersion, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: SqlVersion", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: SqlVersion", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("SqlType", script.SqlType, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: SqlType", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: SqlType", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("ProcessFlowPriority", script.ProcessFlowPriority, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: ProcessFlowPriority", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: ProcessFlowPriority", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             if (!connector.ExecuteSqlScript(DatabaseSqlScripts.GetAddExtendedPropertyScript("DeploymentFlowPriority", script.DeploymentFlowPriority, "Schema", scriptInfo.Schema, scriptInfo.Type.ToString(), scriptInfo.Name), true))
             {
-                throw new ConnectorException("ERROR_247", "Prop name: DeploymentFlowPriority", method: $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
+                throw new ConnectorException("ERROR_247", "Prop name: DeploymentFlowPriority", null, $"{nameof(DeploymentBase)}.{nameof(AddExtendedProperties)}");
             }
             // This method only ever returns true; every failure surfaces as an exception instead.
             return true;

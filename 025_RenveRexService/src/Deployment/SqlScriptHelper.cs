@@ -3,12 +3,34 @@ using RenveRex.Utility;
 using gudusoft.gsqlparser;
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace RenveRex.Service.Deployment
 {
     internal class SqlScriptHelper
     {
         private static TGSqlParser parser;
+
+        /// <summary>
+        /// The kind, schema and name of the procedure, function or view a script creates (or
+        /// alters); Other for any other script, Error for an empty one.
+        /// </summary>
+        internal static SqlScriptInfo GetScriptInfo(string script)
+        {
+            SqlScriptInfo info = new SqlScriptInfo { Type = SqlScriptType.Other };
+            if (string.IsNullOrWhiteSpace(script))
+            {
+                info.Type = SqlScriptType.Error;
+                return info;
+            }
+            Match match = Regex.Match(script, @"\b(?:CREATE|ALTER)\s+(?:OR\s+ALTER\s+)?(PROCEDURE|PROC|FUNCTION|VIEW)\s+((?:\[[^\]]+\]|[\w@#$]+)(?:\s*\.\s*(?:\[[^\]]+\]|[\w@#$]+))?)", RegexOptions.IgnoreCase);
+            if (!match.Success)
+                return info;
+            string kind = match.Groups[1].Value.ToUpperInvariant();
+            info.Type = kind == "VIEW" ? SqlScriptType.View : kind == "FUNCTION" ? SqlScriptType.Function : SqlScriptType.Procedure;
+            GetSchemaNameAndName(info, Regex.Replace(match.Groups[2].Value, @"\s", ""));
+            return info;
+        }
 
         /// <summary>
         /// Splits a possibly qualified name such as "[dbo].[Sales]" into schema "dbo" and name

@@ -25,7 +25,7 @@ using TablesColumns = RenveRex.Model.Modules.TablesColumns.TablesColumns;
 using RenveRex.Model.Interface.Services;
 using RenveRex.Licensing;
 using RenveRex.Model.Dynamics.AX;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Diagnostics;
 using RenveRex.Utility.Info;
 using RenveRex.ADF.Model.Helpers.DB;
@@ -199,7 +199,7 @@ namespace RenveRex.Service.Process
                                 // When any data source is in the cloud, every reference is forced
                                 // to SkipVirtualCompany = 1. This changes the in-memory reference
                                 // as well as the SQL.
-                                if (Instance.DataSources.Any(x => x.AxDatabaseDataSource.IsCloudSource)) dataSourceReference.SkipVirtualCompany = 1;
+                                if (Instance.DataSources.Any(x => x.IsCloudSource)) dataSourceReference.SkipVirtualCompany = 1;
                                 executeCustomIncrementalSql += string.Format(getDataSourceVersion
                                     , DataWarehouseConnector.DataSource.DatabaseName
                                     , dataSourceReference.CheckForDeletedRecords.ToString()
@@ -237,8 +237,8 @@ namespace RenveRex.Service.Process
                 // Properties are reset when either the licence or the instance calls for
                 // incremental processing. The reset values are 0 and 1753-01-01, the earliest date
                 // SQL Server datetime accepts.
-                if (LicenseProvider.License.ProcessType == ProcessType.Incremental ||
-                    @Instance.ProcessType == ProcessType.Incremental) return DataWarehouseConnector.ExecuteSqlScripts(DatabaseSqlScripts.ResetPropertyTable(DataWarehouseConnector.DataSource.DatabaseName, "0", "1753-01-01"), true);
+                if (LicenseProvider.License.ProcessType == Model.License.ProcessType.Incremental ||
+                    @Instance.ProcessType == Model.General.Instance.ProcessType.Incremental) return DataWarehouseConnector.ExecuteSqlScripts(DatabaseSqlScripts.ResetPropertyTable(DataWarehouseConnector.DataSource.DatabaseName, "0", "1753-01-01"), true);
                 return true;
             }
             catch (ConnectorException e)
@@ -403,7 +403,7 @@ namespace RenveRex.Service.Process
                         try
                         {
                             logger.LogInfo("INFO_52", true, "Updating Update Database -> setup.UpdateDatabase");
-                            DataWarehouseConnector.UpdateSetupDatabase(this.Instance);
+                            DataWarehouseConnector.UpdateSetupDatabase(this.Instance.IsFOCloud);
                             logger.LogInfo("INFO_52", true, "Updating Update Database -> Done!");
                         }
                         catch (Exception)
@@ -423,7 +423,7 @@ namespace RenveRex.Service.Process
 
                         // If any data source is a cloud source, it is woken up before the packages
                         // run.
-                        if (@Instance.DataSources.Any(x => x.AxDatabaseDataSource.IsCloudSource))
+                        if (@Instance.DataSources.Any(x => x.IsCloudSource))
                         {
                             logger.LogInfo("INFO_CLOUD_1", true);
                             DbScripts.WakeUpSynapseCallStoredProcedure(Instance, Connector, logger);
@@ -516,7 +516,7 @@ namespace RenveRex.Service.Process
                                     System.StartStatistics(DataWarehouseConnector.DataSource.DatabaseName,
                                         @global.Instance.SelectedProcessExecutionPlan.PlanId, "setup.DeleteStage", "stage." + selectedTables[i].TableNameStage);
 
-                                    if (!DataWarehouseConnector.DeleteStage(TableIDs[i].QuoteToSQLValue()))
+                                    if (!DataWarehouseConnector.DeleteStage(TableIDs[i], selectedTables[i]))
                                     {
                                         System.ForceStopExecuting();
                                         return false;
@@ -542,7 +542,7 @@ namespace RenveRex.Service.Process
 
                             if (!rows)
                             {
-                                if (!this.DataWarehouseConnector.UpdateStage(TableIDs[i].QuoteToSQLValue()))
+                                if (!this.DataWarehouseConnector.UpdateStage(TableIDs[i], selectedTables[i]))
                                     return false;
 
                                 // Row counts are read from the output parameters of the last
@@ -585,7 +585,7 @@ namespace RenveRex.Service.Process
 
                             if (!index)
                             {
-                                if (!DataWarehouseConnector.NewIndexStage(TableIDs[i].QuoteToSQLValue()))
+                                if (!DataWarehouseConnector.IndexStage(TableIDs[i], selectedTables[i]))
                                 {
                                     System.ForceStopExecuting();
                                     return false;
@@ -936,7 +936,7 @@ namespace RenveRex.Service.Process
                                 // Azure AD password authentication uses Microsoft.Data.SqlClient.
                                 // Other authentication types use System.Data.SqlClient. Both
                                 // branches must stay the same apart from that.
-                                if (pbiDatamartDataSource.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.AzureADPassword)
+                                if (pbiDatamartDataSource.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.AzureActiveDirectory)
                                 {
                                     using (Microsoft.Data.SqlClient.SqlCommand cmdNoOfRows = pbiDatamartDatabaseConnector.GetCommand("SELECT COUNT_BIG(*) as NoOfRows FROM [model].[" + table.Name + "]", 90))
                                     {
@@ -1007,7 +1007,7 @@ namespace RenveRex.Service.Process
                                                            + $" FETCH NEXT {splitInBatchesSize} ROWS ONLY";
 
                                             // Load Data
-                                            if (pbiDatamartDataSource.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.AzureADPassword)
+                                            if (pbiDatamartDataSource.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.AzureActiveDirectory)
                                             {
                                                 using (var cmd = pbiDatamartDatabaseConnector.GetCommand(sqlQueryBuilder, 90))
                                                 {
@@ -1263,7 +1263,7 @@ namespace RenveRex.Service.Process
             if (token.IsInPause)
             {
                 token.Wait();
-                if (DataWarehouseConnector.ExecutionCancelled)
+                if (DataWarehouseConnector.ExecutionCancalled)
                     return i - 1;
                 else return i;
             }
@@ -1290,7 +1290,7 @@ namespace RenveRex.Service.Process
             return Task.Run(() =>
             {
                 var datasourceFinancialDimensionDataList = new List<DatasourceFinancialDimensionData>();
-                IEnumerable<AXDataSource> cloudDs = Instance.DataSources.Where(x => x.IsUsingServices == true);
+                IEnumerable<AXDataSource> cloudDs = Instance.DataSources.OfType<AXDatabaseDataSource>().Select(x => new AXDataSourceNew(x, null)).Where(x => x.IsUsingServices == true);
 
                 foreach (AXDataSource ds in cloudDs)
                 {
@@ -1488,11 +1488,11 @@ namespace RenveRex.Service.Process
 
         private IEnumerable<Company> GetDimensionCompanies(int sdID, CompanyDimensionObject dimension)
         {
-            var axDataSource = this.Instance.DataSources.FirstOrDefault(x => x.AxDatabaseDataSource.IdOnDatabase.HasValue && x.AxDatabaseDataSource.IdOnDatabase.Equals(sdID));
+            var axDataSource = this.Instance.DataSources.FirstOrDefault(x => x.IdOnDatabase.HasValue && x.IdOnDatabase.Equals(sdID));
             if (axDataSource != null)
             {
                 // Matches by the equality of CompanyObject, after casting each selected dimension.
-                return axDataSource.AxDatabaseDataSource.Companies.Where(x => x.SelectedDimensions.Any(y => (CompanyObject)y == dimension));
+                return axDataSource.Companies.Where(x => x.SelectedDimensions.Any(y => (CompanyObject)y == dimension));
             }
 
             return null;

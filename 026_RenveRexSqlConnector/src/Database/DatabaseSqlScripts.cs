@@ -119,5 +119,102 @@ namespace RenveRex.Data
         {
             return string.Format("ISNULL(N' - ' + NULLIF({0}, ''), N'{1}')", column, Literal(defaultValue));
         }
+
+        /// <summary>
+        /// A script that runs sql with its values bound to the named parameters (name, SQL type,
+        /// value) through sp_executesql, in the given database or, when null, in the current one.
+        /// </summary>
+        private static string WithParameters(string databaseName, string sql, params string[][] parameters)
+        {
+            return string.Format("EXEC {0}sys.sp_executesql N'{1}', N'{2}'{3};", databaseName == null ? "" : "[" + Identifier(databaseName) + "].", Literal(sql),
+                string.Join(", ", System.Linq.Enumerable.Select(parameters, p => p[0] + " " + p[1])),
+                string.Concat(System.Linq.Enumerable.Select(parameters, p => string.Format(", {0} = N'{1}'", p[0], Literal(p[2])))));
+        }
+
+        /// <summary>
+        /// Clears the load markers (MaxTimestamp, LastLoad) of every source table of the
+        /// warehouse's DW tables, so the next load reads the sources from the start.
+        /// </summary>
+        public static string UpdateDWTableSourceTableMaxTimeStamp(string databaseName)
+        {
+            return string.Format("UPDATE [{0}].[setup].[DWTableSourceTable] SET [MaxTimestamp] = NULL, [LastLoad] = NULL;", Identifier(databaseName));
+        }
+
+        /// <summary>
+        /// Resets the incremental-load properties of setup.Property: the last timestamp to
+        /// timestampValue and the last load date to loadDate.
+        /// </summary>
+        public static string ResetPropertyTable(string databaseName, string timestampValue = "0", string loadDate = "1753-01-01")
+        {
+            return SetProperty(databaseName, "LastTimestamp", timestampValue) + " " + SetProperty(databaseName, "LastLoadDate", loadDate);
+        }
+
+        /// <summary>
+        /// Sets the warehouse's incremental processing property ("1" incremental, "0" full).
+        /// </summary>
+        public static string UpdateIncrementalProperty(string isIncremental)
+        {
+            return SetProperty(null, "IsIncremental", isIncremental);
+        }
+
+        private static string SetProperty(string databaseName, string propertyName, string propertyValue)
+        {
+            string sql = "UPDATE [setup].[Property] SET [PropertyValue] = @Value WHERE [PropertyName] = @Name; " +
+                         "IF @@ROWCOUNT = 0 INSERT INTO [setup].[Property] ([PropertyName], [PropertyValue]) VALUES (@Name, @Value);";
+            string[][] parameters = { new[] { "@Name", "nvarchar(128)", propertyName }, new[] { "@Value", "nvarchar(255)", propertyValue } };
+            return WithParameters(databaseName, sql, parameters);
+        }
+
+        /// <summary>
+        /// Sets the load markers of the source tables of one fact table to the given SQL
+        /// expressions (e.g. NULL), so the fact is loaded again from the start.
+        /// </summary>
+        public static string ResetFactTableSourceTable(string databaseName, string factTableName, string maxTimestamp, string lastLoad)
+        {
+            return WithParameters(databaseName, string.Format(
+                "UPDATE dwst SET [MaxTimestamp] = {0}, [LastLoad] = {1} FROM [setup].[DWTableSourceTable] dwst " +
+                "INNER JOIN [setup].[DWTable] dwt ON dwst.[DWTableID] = dwt.[DWTableID] WHERE dwt.[TableName] = @TableName;", maxTimestamp, lastLoad),
+                new[] { "@TableName", "nvarchar(128)", factTableName });
+        }
+
+        /// <summary>
+        /// Chooses how the financial dimensions of a company are loaded: through the AX services
+        /// and/or from the database ("1" or "0").
+        /// </summary>
+        public static string UpdateSetupCompanyServiceProperties(string companyID, string useServices, string useDatabase)
+        {
+            return WithParameters(null, "UPDATE [setup].[Company] SET [UseServices] = @UseServices, [UseDatabase] = @UseDatabase WHERE [CompanyID] = @CompanyID;",
+                new[] { "@CompanyID", "int", companyID }, new[] { "@UseServices", "bit", useServices }, new[] { "@UseDatabase", "bit", useDatabase });
+        }
+
+        /// <summary>
+        /// Creates an index of a warehouse table where it does not exist yet; the columns are
+        /// comma-separated names.
+        /// </summary>
+        public static string GetSQLInsertIndex(string tableSchema, string tableName, string indexName, string indexColumns, string includeColumns, bool isClustered)
+        {
+            System.Func<string, string> columns = list => string.Join(", ", System.Linq.Enumerable.Select(
+                list.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries), c => "[" + Identifier(c.Trim().Trim('[', ']')) + "]"));
+            string sql = string.Format("IF NOT EXISTS (SELECT 1 FROM sys.indexes WHERE [name] = @IndexName AND [object_id] = OBJECT_ID(@TableName)) " +
+                "CREATE {0}CLUSTERED INDEX [{1}] ON [{2}].[{3}] ({4}){5};", isClustered ? "" : "NON", Identifier(indexName), Identifier(tableSchema), Identifier(tableName),
+                columns(indexColumns ?? ""), string.IsNullOrWhiteSpace(includeColumns) ? "" : " INCLUDE (" + columns(includeColumns) + ")");
+            return WithParameters(null, sql, new[] { "@IndexName", "nvarchar(128)", indexName },
+                new[] { "@TableName", "nvarchar(256)", "[" + Identifier(tableSchema) + "].[" + Identifier(tableName) + "]" });
+        }
+
+        /// <summary>
+        /// Adds (or updates) an extended property on a database object, e.g. on a procedure of a
+        /// schema: level0 is the schema, level1 the object.
+        /// </summary>
+        public static string GetAddExtendedPropertyScript(string propertyName, string propertyValue, string level0Type, string level0Name, string level1Type, string level1Name)
+        {
+            return WithParameters(null,
+                "IF EXISTS (SELECT 1 FROM sys.fn_listextendedproperty(@Name, @Level0Type, @Level0Name, @Level1Type, @Level1Name, NULL, NULL)) " +
+                "EXEC sys.sp_updateextendedproperty @name = @Name, @value = @Value, @level0type = @Level0Type, @level0name = @Level0Name, @level1type = @Level1Type, @level1name = @Level1Name " +
+                "ELSE EXEC sys.sp_addextendedproperty @name = @Name, @value = @Value, @level0type = @Level0Type, @level0name = @Level0Name, @level1type = @Level1Type, @level1name = @Level1Name;",
+                new[] { "@Name", "sysname", propertyName }, new[] { "@Value", "nvarchar(4000)", propertyValue ?? "" },
+                new[] { "@Level0Type", "varchar(128)", level0Type }, new[] { "@Level0Name", "sysname", level0Name },
+                new[] { "@Level1Type", "varchar(128)", level1Type }, new[] { "@Level1Name", "sysname", level1Name });
+        }
     }
 }

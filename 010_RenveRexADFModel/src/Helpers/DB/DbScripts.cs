@@ -390,6 +390,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             string TableIDs = sb.ToString();
             return TableIDs;
         }
+
         /// <summary>
         /// The schema is fixed to extbc_1, and the folder is shared by all data sources.
         /// </summary>
@@ -3075,6 +3076,21 @@ DECLARE cursor_tables CURSOR
 
             public ExtensionNotFoundException(string message, Exception inner) : base(message, inner)
             {
+            }
+        }
+
+        /// <summary>
+        /// Wakes the serverless Synapse pool the cloud sources are read through: the warehouse's
+        /// setup procedure queries it once, so the stage loads that follow do not time out.
+        /// </summary>
+        public static void WakeUpSynapseCallStoredProcedure(RalreTo instance, IConnector connector, Utility.LoggerService.ILoggerService logger)
+        {
+            using (IDataWarehouseConnector dataWarehouse = connector.GetDataWarehouseConnector(instance.WarehouseDataSource))
+            {
+                if (dataWarehouse.OpenConnection(true))
+                    dataWarehouse.ExecuteSqlScript("EXEC [setup].[WakeUpSynapse]", false);
+                else
+                    logger.LogWarning("WARNING_100", "The warehouse could not be opened to wake up Synapse.");
             }
         }
     }

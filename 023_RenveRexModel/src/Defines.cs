@@ -302,6 +302,10 @@ namespace RenveRex.Model
         bool IsInWizard { get; set; }
         bool IsInstanceInException { get; set; }
         bool IsInstanceOpen { get; set; }
+        /// <summary>
+        /// Tables the AX metadata service is asked for in one call.
+        /// </summary>
+        int MetaDataServiceBatchSize { get; set; }
         void RefreshViews<T>(string propertyName = "");
         void RefreshView<T>(string propertyName = "");
         T GetViewModel<T>();

@@ -199,6 +199,58 @@ namespace RenveRex.SqlConnector
             return true;
         }
 
+        public bool InsertExternalDataSourceMetaTablesToDb(List<Model.General.External.ExternalDataSourceMetaTable> externalDataSourceMetaTables)
+        {
+            return BulkInsert("[metadata].[ExternalDataSourceTables]",
+                new[] { "ExternalDataSourceID", "FriendlyName", "ServerType", "Server", "Database", "Schema", "TableSchema", "TableName", "FieldName", "FieldType", "FieldLen", "NumericPrecision", "NumericScale" },
+                externalDataSourceMetaTables.Select(t => new object[] { t.ExternalDataSourceID, t.FriendlyName, t.ServerType, t.Server, t.Database, t.Schema, t.TableSchema, t.TableName, t.FieldName, t.FieldType, t.FieldLen, t.NumericPrecision, t.NumericScale }));
+        }
+
+        public bool BI4MetaDataInsertToTargetDBTablesLargeData(RalreTo instance, List<Model.Dynamics.AX.BI4MetaDataTable> tables, string dsId, string companyID,
+            Utility.LoggerService.ILoggerService logger, int firstRecID, bool replaceDataSource)
+        {
+            if (replaceDataSource)
+                using (SqlCommand command = CreateSqlCommand("DELETE FROM [metadata].[AXTables] WHERE [DataSourceID] = @DataSourceID"))
+                {
+                    command.Parameters.AddWithValue("@DataSourceID", dsId);
+                    command.ExecuteNonQuery();
+                }
+            int recID = firstRecID;
+            return BulkInsert("[metadata].[AXTables]",
+                new[] { "RecID", "Profile", "Table", "TableName", "Field", "FieldName", "FieldType", "FieldLen", "DataTypeName", "FieldisDescription", "EnumID", "RelationTable", "RelationTableName",
+                    "RelationField", "RelationFieldName", "Language", "Translation", "KeyNo", "KeyFieldSequenceNo", "IsIndIncCol", "IsClusteredIndex", "ConditionType", "ConditionValue", "CompanyID", "DataSourceID" },
+                tables.Select(t => new object[] { recID++, t.Profile, t.Table, t.TableName, t.Field, t.FieldName, t.FieldType, t.FieldLen, t.DataTypeName, t.FieldIsDescription, t.EnumId, t.RelationTable, t.RelationTableName,
+                    t.RelationField, t.RelationFieldName, t.Language, t.Translation, t.KeyNo, t.KeyFieldSequenceNo, t.IsIndIncCol, t.IsClusteredIndex, t.ConditionType, t.ConditionValue, companyID, dsId }));
+        }
+
+        public bool BI4MetaDataInsertToTargetDBEnumsLargeData(List<Model.Dynamics.AX.BI4MetaDataEnum> enums, string dsId, string companyID)
+        {
+            int recID = 1;
+            return BulkInsert("[metadata].[AXEnums]", new[] { "RecID", "Profile", "EnumId", "EnumName", "OptionInteger", "OptionText", "Language", "Translation" },
+                enums.Select(e => new object[] { recID++, e.Profile, e.EnumId, e.EnumName, e.OptionInteger, e.OptionText, e.Language, e.Translation }));
+        }
+
+        /// <summary>
+        /// Bulk-copies the rows (values in the order of the columns) into a warehouse table.
+        /// </summary>
+        private bool BulkInsert(string tableName, string[] columns, IEnumerable<object[]> rows)
+        {
+            var dt = new DataTable();
+            foreach (string column in columns)
+                dt.Columns.Add(column);
+            foreach (object[] row in rows)
+                dt.Rows.Add(row);
+            using (var cmd = CreateSqlCommand(String.Empty))
+            using (SqlBulkCopy bulkCopy = new SqlBulkCopy(cmd.Connection))
+            {
+                bulkCopy.DestinationTableName = tableName;
+                foreach (string column in columns)
+                    bulkCopy.ColumnMappings.Add(column, column);
+                bulkCopy.WriteToServer(dt);
+            }
+            return true;
+        }
+
         /// <summary>
         /// Create standard dimensions and facts tables from Stage database using sql stored procedure "[setup].[CreateStage]"
         /// </summary>

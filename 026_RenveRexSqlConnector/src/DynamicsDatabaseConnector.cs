@@ -608,6 +608,23 @@ namespace RenveRex.SqlConnector
             }
             return metaTables;
         }
+        /// <summary>
+        /// The included (non-key) columns of the source database's indexes, by table and index.
+        /// </summary>
+        public List<DSIndexes> GetIndexesIncColOnDS()
+        {
+            var indexes = new List<DSIndexes>();
+            using (SqlCommand command = CreateSqlCommand(
+                "SELECT t.[name] AS TableName, i.[name] AS IndexName, i.[index_id] AS IndexID, ic.[column_id] AS ColumnId, c.[name] AS ColumnName " +
+                "FROM sys.indexes i INNER JOIN sys.tables t ON t.[object_id] = i.[object_id] " +
+                "INNER JOIN sys.index_columns ic ON ic.[object_id] = i.[object_id] AND ic.[index_id] = i.[index_id] AND ic.[is_included_column] = 1 " +
+                "INNER JOIN sys.columns c ON c.[object_id] = ic.[object_id] AND c.[column_id] = ic.[column_id]"))
+            using (SqlDataReader reader = command.ExecuteReader())
+                while (reader.Read())
+                    indexes.Add(new DSIndexes { TableName = reader.GetString(0), IndexName = reader.GetString(1), IndexID = reader.GetInt32(2), ColumnId = reader.GetInt32(3), ColumnName = reader.GetString(4) });
+            return indexes;
+        }
+
         public List<EnumList> GetEnums()
         {
             List <EnumList> enums = new List<EnumList>();

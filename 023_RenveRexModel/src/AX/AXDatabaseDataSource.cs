@@ -37,6 +37,11 @@ namespace RenveRex.Model.AX
         public List<string> AllLanguageIDs { get; set; } = new List<string>();
 
         /// <summary>
+        /// The AX languages of the source; those selected are the ones metadata is read in.
+        /// </summary>
+        public List<AXServerConnector.Model.Metadata.SLangDesc> AXDataSourceLanguages { get; set; }
+
+        /// <summary>
         /// XmlSerializer needs a parameterless constructor, and Clone relies on it.
         /// </summary>
         public AXDatabaseDataSource()

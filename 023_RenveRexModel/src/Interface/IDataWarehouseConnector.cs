@@ -73,6 +73,14 @@ namespace RenveRex.Model.Interface
         bool BI4MetaDataProfile1InsertToTargetDBLargeData(List<Model.Modules.TablesColumns.TableStructure> standardTC);
 
         bool InsertPbiDatamartMetaTablesToDb(List<General.PBI.PbiDatamartMetaTable> pbiDatamartMetaTables);
+        bool InsertExternalDataSourceMetaTablesToDb(List<General.External.ExternalDataSourceMetaTable> externalDataSourceMetaTables);
+        /// <summary>
+        /// Writes the AX table metadata of a source into metadata.AXTables, numbering the rows
+        /// from firstRecID; replaceDataSource first removes the rows the source had.
+        /// </summary>
+        bool BI4MetaDataInsertToTargetDBTablesLargeData(RalreTo instance, List<Dynamics.AX.BI4MetaDataTable> tables, string dsId, string companyID,
+            Utility.LoggerService.ILoggerService logger, int firstRecID, bool replaceDataSource);
+        bool BI4MetaDataInsertToTargetDBEnumsLargeData(List<Dynamics.AX.BI4MetaDataEnum> enums, string dsId, string companyID);
         string SQLStringInsertStageMetaData(string[] metadataFieldArray);
         string SQLStringDeleteStageMetaData(List<BI4MetaData> metaData);
         /// <summary>

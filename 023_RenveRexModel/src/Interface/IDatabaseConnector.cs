@@ -37,9 +37,9 @@ namespace RenveRex.Model.Interface
         /// </summary>
         SqlCommand ConnectorCommand { get; set; }
         /// <summary>
-        /// A command on the open connection; timeout is in seconds.
+        /// A command on the open connection; timeout is in seconds (30, as SqlCommand's own).
         /// </summary>
-        SqlCommand GetCommand(string query, int timeout);
+        SqlCommand GetCommand(string query = "", int timeout = 30);
         void ReadServerInfo(bool readServerMainInfo, bool readServerDetailInfo);
         bool Connect(bool includeDatabase = true);
         /// <summary>

@@ -30,6 +30,7 @@ namespace RenveRex.Model.Interface
         /// </summary>
         List<MetaTable> GetDSMetaData(ref List<string> errorDSTableId, List<int> excludeMetaDataTblId, List<string> excludeMetaDataTblExt,
             string metaDataExcludeTableIdFileName, bool exstensionTable, string instancePath, ILoggerService logger);
+        List<DSIndexes> GetIndexesIncColOnDS();
         List<MetaTable> ReadDSMetaData(bool isExtension, List<int> ExcludeTblId, List<string> ExcludeTblExt, string instancePath, ILoggerService logger);
         /// <summary>
         /// Writes the blob from the reader into ResultStream, inflating it when decompress is true,

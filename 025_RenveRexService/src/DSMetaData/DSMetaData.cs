@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -50,6 +50,12 @@ namespace RenveRex.Service.DSMetaData
         #region Class Properties
 
         private AXDataSource newDatasource { get; set; }
+
+        /// <summary>
+        /// The instance's AX sources as the AX connectors take them: the source database, read
+        /// through the kernel (the instance keeps no services configuration).
+        /// </summary>
+        private IEnumerable<AXDataSource> AXDataSources => Instance.DataSources.OfType<Model.AX.AXDatabaseDataSource>().Select(ds => new AXDataSourceLegacy(ds, new AXServerConnector.Model.BusinessConnector.AXBusinessConnectorConfig()));
         private IAXDatabaseConnector dynamicsConnector { get; set; }
         private AXConnectorBase axConnector { get; set; }
         private IAXConnectorFactory axConnectorFactory { get; set; }
@@ -297,7 +303,7 @@ namespace RenveRex.Service.DSMetaData
 
             // If any source is a cloud source, only cloud connectors are considered for the
             // version.
-            if (Instance.DataSources.Any(x => x.AxDatabaseDataSource.IsCloudSource)) _distSources = DataSourceConnectors.Where(x => x.DataSource.IsCloudSource).Select(l => l.DataSource.DataSourceVersion).ToList();
+            if (Instance.DataSources.Any(x => x.IsCloudSource)) _distSources = DataSourceConnectors.Where(x => x.DataSource.IsCloudSource).Select(l => l.DataSource.DataSourceVersion).ToList();
             else _distSources = DataSourceConnectors.Select(l => l.DataSource.DataSourceVersion).ToList();
 
             foreach (string itemDSVer in _distSources)
@@ -306,7 +312,7 @@ namespace RenveRex.Service.DSMetaData
                 // from the ERP, and otherwise a source that uses services.
                 if (itemDSVer == "5.0")
                 {
-                    var SrcLegacy = Instance.DataSources.Where(l => l.AXVersion == AXVersion.V2009 && Instance.ReadMetaDataFromAX == true && l.AxDatabaseDataSource.DataSourceVersion == itemDSVer).FirstOrDefault();
+                    var SrcLegacy = AXDataSources.Where(l => l.AXVersion == AXVersion.V2009 && Instance.ReadMetaDataFromAX == true && l.AxDatabaseDataSource.DataSourceVersion == itemDSVer).FirstOrDefault();
                     // The comparison is strict (>) for the legacy path, while the newer path below
                     // uses >=.
                     if (SrcLegacy != null && double.Parse(SrcLegacy.AxDatabaseDataSource.DataSourceVersion, CultureInfo.InvariantCulture) > double.Parse(_maxDS, CultureInfo.InvariantCulture))
@@ -316,7 +322,7 @@ namespace RenveRex.Service.DSMetaData
                     }
                     else
                     {
-                        SrcLegacy = Instance.DataSources.Where(l => l.ConnectorConfiguration != null
+                        SrcLegacy = AXDataSources.Where(l => l.ConnectorConfiguration != null
                                                                     && l.ConnectorConfiguration.IsConfigValid()
                                                                     && l.IsUsingServices == true
                                                                     && Instance.ReadMetaDataFromAX == false 
@@ -328,21 +334,21 @@ namespace RenveRex.Service.DSMetaData
                 }
                 else
                 {
-                    var SrcNew = new AXDataSource();
-                    if (Instance.DataSources.Any(x => x.AxDatabaseDataSource.IsCloudSource))
-                        SrcNew = Instance.DataSources.Where(l => l.ConnectorConfiguration.IsConfigValid()
+                    AXDataSource SrcNew = null;
+                    if (Instance.DataSources.Any(x => x.IsCloudSource))
+                        SrcNew = AXDataSources.Where(l => l.ConnectorConfiguration.IsConfigValid()
                                                             && l.IsUsingServices == true
                                                             && Instance.ReadMetaDataFromAX == true
                                                             && l.AxDatabaseDataSource.DataSourceVersion == itemDSVer
                                                             && l.AxDatabaseDataSource.IsCloudSource).FirstOrDefault();
                     else
-                        SrcNew = Instance.DataSources.Where(l => l.ConnectorConfiguration.IsConfigValid()
+                        SrcNew = AXDataSources.Where(l => l.ConnectorConfiguration.IsConfigValid()
                                                             && l.IsUsingServices == true
                                                             && Instance.ReadMetaDataFromAX == true
                                                             && l.AxDatabaseDataSource.DataSourceVersion == itemDSVer).FirstOrDefault();
                     // If no cloud source matches, it falls back to any valid services source with
                     // this version.
-                    if (SrcNew == null) SrcNew = Instance.DataSources.Where(l => l.ConnectorConfiguration.IsConfigValid()
+                    if (SrcNew == null) SrcNew = AXDataSources.Where(l => l.ConnectorConfiguration.IsConfigValid()
                         && l.IsUsingServices == true
                         && Instance.ReadMetaDataFromAX == true
                         && l.AxDatabaseDataSource.DataSourceVersion == itemDSVer).FirstOrDefault();
@@ -355,7 +361,7 @@ namespace RenveRex.Service.DSMetaData
                     }
                     else
                     {
-                        SrcNew = Instance.DataSources.Where(l => l.ConnectorConfiguration.IsConfigValid()
+                        SrcNew = AXDataSources.Where(l => l.ConnectorConfiguration.IsConfigValid()
                                                             && l.IsUsingServices == true
                                                             && Instance.ReadMetaDataFromAX == false
                                                             && l.AxDatabaseDataSource.DataSourceVersion == itemDSVer).FirstOrDefault();
@@ -534,7 +540,7 @@ namespace RenveRex.Service.DSMetaData
 
                     // SQL login uses the Microsoft.Data.SqlClient command; other authentication
                     // uses System.Data.SqlClient. The query is the same in both.
-                    if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLAccess)
+                    if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.Sql)
                     {
                         using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))
                         {
@@ -627,7 +633,7 @@ namespace RenveRex.Service.DSMetaData
                                                         FROM INFORMATION_SCHEMA.TABLES c
                                                         WHERE c.TABLE_SCHEMA = 'model'";
 
-                    if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLAccess)
+                    if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.Sql)
                     {
                         using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))
                         {
@@ -699,7 +705,7 @@ namespace RenveRex.Service.DSMetaData
                     string queryString = @"SELECT [ColumnName] = c.COLUMN_NAME,[ColumnType] = c.DATA_TYPE
                                                         FROM INFORMATION_SCHEMA.COLUMNS c
                                                         WHERE c.TABLE_SCHEMA = 'model' AND c.TABLE_NAME=@tableName";
-                    if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLAccess)
+                    if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.Sql)
                     {
                         using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))
                         {
@@ -799,7 +805,7 @@ namespace RenveRex.Service.DSMetaData
                         // TOP 20 limits the preview to 20 rows of the model schema; every value is
                         // stored as a string.
                         string queryString = @"SELECT TOP 20 " + _columnsFilter + " FROM [model].[" + pbiTb.TableName?.Replace("]", "]]") + "]";
-                        if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.SQLAccess)
+                        if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.Sql)
                         {
                             using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))
                             {
@@ -1837,7 +1843,7 @@ namespace RenveRex.Service.DSMetaData
                 //Workaround with CloudDataSourceID ...
                 if (!_dynamicsDatabaseConnector.DataSource.IsCloudSource)
                     DSId = DataWarehouseConnector.GetDataSourceID(_dynamicsDatabaseConnector.ServerName, _dynamicsDatabaseConnector.DatabaseName);
-                else DSId = ((AXServicesConfig)Instance.DataSources.First(x => x.AxDatabaseDataSource.ID == _dynamicsDatabaseConnector.DataSource.ID).ConnectorConfiguration).CloudDataSourceID;
+                else DSId = Instance.DataSources.First(x => x.ID == _dynamicsDatabaseConnector.DataSource.ID).CloudDataSourceID;
 
                 DataWarehouseConnector.ExecuteQuery(DatabaseSqlScripts.queryCreateStandardDSTablesColumns() );
 

@@ -101,6 +101,27 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             }
         }
 
+        /// <summary>
+        /// Adds an extension model's tables the model does not hold yet, and its relationships
+        /// between columns the model then holds.
+        /// </summary>
+        public static void AppendModel(this Model model, Model extModel)
+        {
+            foreach (Table table in extModel.Tables.Where(t => !model.Tables.Contains(t.Name)).ToList())
+                model.Tables.Add(table.Clone());
+            foreach (SingleColumnRelationship relationship in extModel.Relationships.OfType<SingleColumnRelationship>().Where(r => !model.Relationships.Contains(r.Name)).ToList())
+            {
+                Column fromColumn = model.Tables.Find(relationship.FromTable.Name)?.Columns.Find(relationship.FromColumn.Name);
+                Column toColumn = model.Tables.Find(relationship.ToTable.Name)?.Columns.Find(relationship.ToColumn.Name);
+                if (fromColumn == null || toColumn == null)
+                    continue;
+                SingleColumnRelationship copy = relationship.Clone();
+                copy.FromColumn = fromColumn;
+                copy.ToColumn = toColumn;
+                model.Relationships.Add(copy);
+            }
+        }
+
         public static IEnumerable<Table> GetAllRelatedModelTables(this Model model, BI4AnnotationType bI4AnnotationType, string name)
         {
             var annoDesc = bI4AnnotationType.EnumDesc();

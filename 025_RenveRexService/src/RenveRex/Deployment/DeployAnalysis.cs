@@ -10,7 +10,6 @@ namespace RenveRex.Deployment
     using RenveRex.Model.Interface.Services;
     using RenveRex.Service;
     using RenveRex.Service.Base;
-    using RenveRex.Service.Deployment;
     using RenveRex.Tasking;
     using RenveRex.Utility;
     using RenveRex.Utility.Exceptions;

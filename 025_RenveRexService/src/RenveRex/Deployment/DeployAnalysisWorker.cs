@@ -106,7 +106,7 @@ namespace RenveRex.Deployment
                         }
                         token.ThrowIfCancellationRequestedOrPause();
 
-                        if (Instance.InstanceTargetMode == InstanceTargetMode.Tabular_Model_CL || Instance.InstanceTargetMode == InstanceTargetMode.Tabular_Model_Standard)
+                        if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                         {
                             logger.LogInfo("INFO_2000", true);
 
@@ -138,12 +138,12 @@ namespace RenveRex.Deployment
 
         private void SerializeRolesPermissions()
         {
-            if (Instance.InstanceTargetMode == InstanceTargetMode.Multidimensional_Model)
+            if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_MultiDim)
             {
                 if (!(AnalysisConnector as IAnalysisDatabaseConnector).WriteRolesAndPermissions(Instance.InstancePath, Instance.AnalysisDataSource.DatabaseName))
                     logger.LogError("ERROR_283", "", "");
             }
-            else if (Instance.InstanceTargetMode == InstanceTargetMode.Tabular_Model_CL || Instance.InstanceTargetMode == InstanceTargetMode.Tabular_Model_Standard)
+            else if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 (AnalysisConnector as ITabularDatabaseConnector).SerializeRolesAndPermissions();
             }
@@ -242,7 +242,7 @@ namespace RenveRex.Deployment
                         // Only the provider data source tagged with the data-source custom-object
                         // annotation is rebuilt from the instance settings. Other data sources are
                         // left as they are.
-                        var providerDs = targetModel.DataSources.FirstOrDefault(x => x.Type == DataSourceType.Provider && x.Annotations.Any(a => a.Name == BI4AnnotationType.CustObjectType.GetEnumDescription() && a.Value == CustObjType.DataSource_Provider.GetEnumDescription())) as ProviderDataSource;
+                        var providerDs = targetModel.DataSources.FirstOrDefault(x => x.Type == DataSourceType.Provider && x.Annotations.Any(a => a.Name == BI4AnnotationType.CustType.GetEnumDescription() && a.Value == CustObjType.LanvoTorSource.GetEnumDescription())) as ProviderDataSource;
 
                         //Update BI4Model.bim Datasource connection
                         if (providerDs != null)
@@ -345,7 +345,7 @@ namespace RenveRex.Deployment
                 {
                     using (XmlReader xmlReader = XmlReader.Create(reader))
                     {
-                        dim = Utils.Deserialize(xmlReader, dim) as Dimension;
+                        dim = Microsoft.AnalysisServices.Utils.Deserialize(xmlReader, dim) as Dimension;
                     }
                 }
                 return dim;
@@ -760,7 +760,7 @@ namespace RenveRex.Deployment
                 AnalyticalModule module = new AnalyticalModule() { AnalyticalObject = customCube, AnalyticalDsvTableName = dsvTableNameList };
 
                 //sort, Measure cube for link should be last
-                if (customCube.Description == CustomizationObjectEnums.GetEnumDescription(CustomizationType.CustomCube_LInk))
+                if (customCube.Description == CustomizationObjectEnums.GetEnumDescription(CustomizationType.VirtualCube))
                     customCubeAnalysticalModules.Add(module);
 
                 else
@@ -1004,7 +1004,7 @@ namespace RenveRex.Deployment
                 {
                     using (XmlReader xmlReader = XmlReader.Create(reader))
                     {
-                        cube = Utils.Deserialize(xmlReader, cube) as Cube;
+                        cube = Microsoft.AnalysisServices.Utils.Deserialize(xmlReader, cube) as Cube;
                     }
                 }
             }
@@ -1066,12 +1066,12 @@ namespace RenveRex.Deployment
 
                 /*  Create a new cube */
                 Cube cube = new Cube(cubeDetail.CubeLinkObjectfileName, cubeDetail.CubeLinkObjectfileName);
-                cube.Description = CustomizationObjectEnums.GetEnumDescription(CustomizationType.CustomCube_LInk);
+                cube.Description = CustomizationObjectEnums.GetEnumDescription(CustomizationType.VirtualCube);
                 dsv = new DataSourceView("RenveRex");
                 dsv.Schema = new System.Data.DataSet();
                 cube.Source = new DataSourceViewBinding(dsv.ID);
                 cube.StorageMode = StorageMode.Molap;
-                cube.Description = CustomizationObjectEnums.GetEnumDescription(CustomizationType.CustomCube_LInk);
+                cube.Description = CustomizationObjectEnums.GetEnumDescription(CustomizationType.VirtualCube);
                 MdxScript mdxs = cube.MdxScripts.Add("MdxScript");
                 foreach (Cube c in lstcube)
                 {
@@ -1170,7 +1170,7 @@ namespace RenveRex.Deployment
                 {
                     using (XmlReader xmlReader = XmlReader.Create(reader))
                     {
-                        cube = Utils.Deserialize(xmlReader, cube) as Cube;
+                        cube = Microsoft.AnalysisServices.Utils.Deserialize(xmlReader, cube) as Cube;
                         // Permissions stored in a custom cube file are cleared, so a cube
                         // deployment never carries file-defined cube permissions.
                         if (cube != null && cube.CubePermissions != null && cube.CubePermissions.Count > 0)

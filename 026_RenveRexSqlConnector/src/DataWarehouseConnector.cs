@@ -199,6 +199,29 @@ namespace RenveRex.SqlConnector
             return true;
         }
 
+        public bool CreateLinkedServerToSynapse(string rowset_provider_name, string datasource, string authenticationUser, string authenticationPassword,
+            string sqlServerUser, string sqlServerServiceAccountName, bool isSynapseANDSql)
+        {
+            using (SqlCommand command = CreateSqlCommand(
+                "IF NOT EXISTS (SELECT 1 FROM sys.servers WHERE [name] = @Name) " +
+                "EXEC master.dbo.sp_addlinkedserver @server = @Name, @srvproduct = N'', @provider = N'MSOLEDBSQL', @datasrc = @DataSource, @provstr = @ProviderString; " +
+                "EXEC master.dbo.sp_serveroption @server = @Name, @optname = N'rpc out', @optvalue = N'true'; " +
+                "EXEC master.dbo.sp_addlinkedsrvlogin @rmtsrvname = @Name, @useself = N'False', @locallogin = NULL, @rmtuser = @User, @rmtpassword = @Password; " +
+                "IF ISNULL(@SqlUser, N'') <> N'' EXEC master.dbo.sp_addlinkedsrvlogin @rmtsrvname = @Name, @useself = N'False', @locallogin = @SqlUser, @rmtuser = @User, @rmtpassword = @Password; " +
+                "IF ISNULL(@AgentAccount, N'') <> N'' EXEC master.dbo.sp_addlinkedsrvlogin @rmtsrvname = @Name, @useself = N'False', @locallogin = @AgentAccount, @rmtuser = @User, @rmtpassword = @Password;"))
+            {
+                command.Parameters.AddWithValue("@Name", rowset_provider_name);
+                command.Parameters.AddWithValue("@DataSource", datasource);
+                command.Parameters.AddWithValue("@ProviderString", isSynapseANDSql ? "Authentication=ActiveDirectoryPassword" : (object)DBNull.Value);
+                command.Parameters.AddWithValue("@User", authenticationUser);
+                command.Parameters.AddWithValue("@Password", authenticationPassword);
+                command.Parameters.AddWithValue("@SqlUser", (object)sqlServerUser ?? DBNull.Value);
+                command.Parameters.AddWithValue("@AgentAccount", (object)sqlServerServiceAccountName ?? DBNull.Value);
+                command.ExecuteNonQuery();
+            }
+            return true;
+        }
+
         public bool InsertExternalDataSourceMetaTablesToDb(List<Model.General.External.ExternalDataSourceMetaTable> externalDataSourceMetaTables)
         {
             return BulkInsert("[metadata].[ExternalDataSourceTables]",

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Controls.Primitives;
 using RenveRex.Model;
 using RenveRex.Model.UI;
+using RenveRex.Module.Classes.Base;
 
 namespace RenveRex.Common.ViewModel
 {

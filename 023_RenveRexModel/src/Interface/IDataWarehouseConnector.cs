@@ -73,6 +73,12 @@ namespace RenveRex.Model.Interface
         bool BI4MetaDataProfile1InsertToTargetDBLargeData(List<Model.Modules.TablesColumns.TableStructure> standardTC);
 
         bool InsertPbiDatamartMetaTablesToDb(List<General.PBI.PbiDatamartMetaTable> pbiDatamartMetaTables);
+        /// <summary>
+        /// A linked server named after the Synapse SQL endpoint, signed in as the Synapse user for
+        /// the warehouse's own user and the SQL Server Agent account.
+        /// </summary>
+        bool CreateLinkedServerToSynapse(string rowset_provider_name, string datasource, string authenticationUser, string authenticationPassword,
+            string sqlServerUser, string sqlServerServiceAccountName, bool isSynapseANDSql);
         bool InsertExternalDataSourceMetaTablesToDb(List<General.External.ExternalDataSourceMetaTable> externalDataSourceMetaTables);
         /// <summary>
         /// Writes the AX table metadata of a source into metadata.AXTables, numbering the rows

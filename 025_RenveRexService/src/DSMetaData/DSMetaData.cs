@@ -51,11 +51,7 @@ namespace RenveRex.Service.DSMetaData
 
         private AXDataSource newDatasource { get; set; }
 
-        /// <summary>
-        /// The instance's AX sources as the AX connectors take them: the source database, read
-        /// through the kernel (the instance keeps no services configuration).
-        /// </summary>
-        private IEnumerable<AXDataSource> AXDataSources => Instance.DataSources.OfType<Model.AX.AXDatabaseDataSource>().Select(ds => new AXDataSourceLegacy(ds, new AXServerConnector.Model.BusinessConnector.AXBusinessConnectorConfig()));
+        private IEnumerable<AXDataSource> AXDataSources => AXDataSource.OfInstance(Instance);
         private IAXDatabaseConnector dynamicsConnector { get; set; }
         private AXConnectorBase axConnector { get; set; }
         private IAXConnectorFactory axConnectorFactory { get; set; }

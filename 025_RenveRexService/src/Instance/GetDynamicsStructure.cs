@@ -456,8 +456,8 @@ END";
                     try
                     {
                         if (!whConnector.IsConnectionOpen()) whConnector.OpenConnection(true);
-                        DbScripts.GetCloudDataSourceID(newDatasource, Instance);
-                        string insQuery = DatabaseSqlScripts.InsertSetupDataSource(Instance.WarehouseDataSource.DatabaseName, newDatasource.AxDatabaseDataSource.ServerInstanceName, newDatasource.AxDatabaseDataSource.DatabaseName, newDatasource.AxDatabaseDataSource.DataSourceVersion, newDatasource.AxDatabaseDataSource.IsCloudSource, (newDatasource.ConnectorConfiguration as AXServicesConfig).CloudDataSourceID);
+                        DbScripts.GetCloudDataSourceID(newDatasource.AxDatabaseDataSource, Instance);
+                        string insQuery = DatabaseSqlScripts.InsertSetupDataSource(Instance.WarehouseDataSource.DatabaseName, newDatasource.AxDatabaseDataSource.ServerInstanceName, newDatasource.AxDatabaseDataSource.DatabaseName, newDatasource.AxDatabaseDataSource.DataSourceVersion, newDatasource.AxDatabaseDataSource.IsCloudSource, newDatasource.AxDatabaseDataSource.CloudDataSourceID);
                         cloudDataSourceID = (int)whConnector.ExecuteSqlQueryAndReturnFirstColumn(insQuery);
                         agentAccount = (string)whConnector.ExecuteSqlQueryAndReturnFirstColumn(sqlQuery);
                         if (whConnector.IsConnectionOpen()) whConnector.CloseConnection();
@@ -476,10 +476,10 @@ END";
                         (newDatasource.ConnectorConfiguration as AXServicesConfig).SynapseIsAADAuth);
 
                     DBDWHSchemaTables dbTable = new DBDWHSchemaTables();
-                    // The ID returned by the insert is replaced by the one held in the
-                    // configuration, so the ext_ schema name always follows CloudDataSourceID. For
+                    // The ID returned by the insert is replaced by the one the source holds
+                    // (GetCloudDataSourceID), so the ext_ schema name always follows it. For
                     // example, ID 3 gives schema ext_3.
-                    cloudDataSourceID = (newDatasource.ConnectorConfiguration as AXServicesConfig).CloudDataSourceID;
+                    cloudDataSourceID = newDatasource.AxDatabaseDataSource.CloudDataSourceID;
                     dbTable.Schema = $"ext_{cloudDataSourceID}";
                     dbTable.IsSelected = true;
                     Instance.DeployConfiguration.DWH.DBSchemas.Add(dbTable);
@@ -568,7 +568,7 @@ END";
                         datasource.AxDatabaseDataSource.AXDataSourceLanguages.Clear();
                     }
 
-                    ((BlockingCollection<AXDataSource>)Instance.DataSources).Add(datasource);
+                    Instance.DataSources.Add(datasource.AxDatabaseDataSource);
 
                     // The instance range is widened to cover every source: the largest number of
                     // years and the earliest start year win.
@@ -586,14 +586,13 @@ END";
                     // the licence throws ERROR_233, and nothing is added to the instance.
                     string checkDataSourceKey = LicenseCheck.FindDataSourceKeyINListOfKeys(datasourceConnector);
 
-                    bool isDataSourceKeyMatch = licenseService.IsDatasourceKeyInLicense(checkDataSourceKey);
+                    bool isDataSourceKeyMatch = licenseService.GetDataSourceLicenseKeys().Contains(checkDataSourceKey);
 
                     if (isDataSourceKeyMatch == true)
                     {
 
-                        // Server info is read before the structure. Passing false leaves the
-                        // choice of what that flag controls to the connector.
-                        datasourceConnector.ReadServerInfo(false);
+                        // Server info is read before the structure, without the server details.
+                        datasourceConnector.ReadServerInfo(true, false);
 
                         datasourceConnector.ReadDynamicsStructure(Instance, newDatasource);
 
@@ -664,7 +663,7 @@ END";
                         {
                             datasource.AxDatabaseDataSource.AXDataSourceLanguages.Clear();
                         }
-                        ((BlockingCollection<AXDataSource>)Instance.DataSources).Add(datasource);
+                        Instance.DataSources.Add(datasource.AxDatabaseDataSource);
 
                         Instance.NumberOfYears = Instance.NumberOfYears < datasourceConnector.NumberOfYears ? datasourceConnector.NumberOfYears : Instance.NumberOfYears;
                         Instance.StartYear = Instance.StartYear > datasourceConnector.StartYear ? datasourceConnector.StartYear : Instance.StartYear;
@@ -683,7 +682,7 @@ END";
         {
             // Selected tables are cleared up front because each source read below rebuilds them.
             Instance.SelectedTables.Clear();
-            foreach (AXDataSource ds in Instance.DataSources)
+            foreach (AXDataSource ds in AXDataSource.OfInstance(Instance).ToList())
             {
                 // The source is read into a clone so that the instance's own company list can be
                 // compared with it and merged, instead of being overwritten.
@@ -723,7 +722,7 @@ END";
                         // silently and keeps its previous companies.
                         if (datasourceConnector.OpenConnection(true) && datasourceConnector.Connect())
                         {
-                            datasourceConnector.ReadServerInfo(false);
+                            datasourceConnector.ReadServerInfo(true, false);
 
                             datasourceConnector.ReadDynamicsStructure(Instance, ds);
 
@@ -920,7 +919,7 @@ END";
         /// Every company of a source gets the connector's start year and number of years. This
         /// overwrites any values set per company.
         /// </summary>
-        private void SetInstaceDSCompaniesDateProperties(AXDatabaseDataSource instDS, IDynamicsDatabaseConnector datasourceConnector)
+        private void SetInstaceDSCompaniesDateProperties(AXDatabaseDataSource instDS, IAXDatabaseConnector datasourceConnector)
         {
             foreach (Company c in instDS.Companies)
             {

@@ -1290,7 +1290,7 @@ namespace RenveRex.Service.Process
             return Task.Run(() =>
             {
                 var datasourceFinancialDimensionDataList = new List<DatasourceFinancialDimensionData>();
-                IEnumerable<AXDataSource> cloudDs = Instance.DataSources.OfType<AXDatabaseDataSource>().Select(x => new AXDataSourceNew(x, null)).Where(x => x.IsUsingServices == true);
+                IEnumerable<AXDataSource> cloudDs = AXDataSource.OfInstance(Instance).Where(x => x.IsUsingServices == true);
 
                 foreach (AXDataSource ds in cloudDs)
                 {

@@ -216,5 +216,19 @@ namespace RenveRex.Data
                 new[] { "@Level0Type", "varchar(128)", level0Type }, new[] { "@Level0Name", "sysname", level0Name },
                 new[] { "@Level1Type", "varchar(128)", level1Type }, new[] { "@Level1Name", "sysname", level1Name });
         }
+
+        /// <summary>
+        /// Registers a source database in setup.DataSource (once) and returns its DataSourceID.
+        /// </summary>
+        public static string InsertSetupDataSource(string databaseName, string serverName, string sourceDatabaseName, string dataSourceVersion, bool isCloudSource = false, int cloudDataSourceID = 0)
+        {
+            return WithParameters(databaseName,
+                "IF NOT EXISTS (SELECT 1 FROM [setup].[DataSource] WHERE [ServerName] = @ServerName AND [DatabaseName] = @DatabaseName) " +
+                "INSERT INTO [setup].[DataSource] ([ServerName], [DatabaseName], [DataSourceVersion], [IsCloudSource], [CloudDataSourceID]) VALUES (@ServerName, @DatabaseName, @DataSourceVersion, @IsCloudSource, @CloudDataSourceID); " +
+                "SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [ServerName] = @ServerName AND [DatabaseName] = @DatabaseName ORDER BY [DataSourceID];",
+                new[] { "@ServerName", "nvarchar(256)", serverName }, new[] { "@DatabaseName", "nvarchar(256)", sourceDatabaseName },
+                new[] { "@DataSourceVersion", "nvarchar(50)", dataSourceVersion }, new[] { "@IsCloudSource", "bit", isCloudSource ? "1" : "0" },
+                new[] { "@CloudDataSourceID", "int", cloudDataSourceID.ToString() });
+        }
     }
 }

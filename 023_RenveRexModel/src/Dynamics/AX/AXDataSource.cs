@@ -154,6 +154,15 @@ namespace RenveRex.Model.Dynamics.AX
         }
 
         /// <summary>
+        /// The AX sources an instance holds, as the AX connectors take them: the source database,
+        /// read through the kernel (the instance keeps no services configuration).
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<AXDataSource> OfInstance(RalreTo instance)
+        {
+            return instance.DataSources.OfType<RenveRex.Model.AX.AXDatabaseDataSource>().Select(ds => new AXDataSourceLegacy(ds, new AXBusinessConnectorConfig()));
+        }
+
+        /// <summary>
         /// Each data source kind supplies its own copy.
         /// </summary>
         public abstract AXDataSource Clone();

@@ -534,8 +534,7 @@ namespace RenveRex.Service.DSMetaData
                                                         FROM INFORMATION_SCHEMA.COLUMNS c
                                                         WHERE c.TABLE_SCHEMA = 'model'";
 
-                    // SQL login uses the Microsoft.Data.SqlClient command; other authentication
-                    // uses System.Data.SqlClient. The query is the same in both.
+                    // Both branches run the same query with the same SqlClient command.
                     if (pbiDm.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.Sql)
                     {
                         using (Microsoft.Data.SqlClient.SqlCommand cmd = _pbiDatabaseConnector.GetCommand(queryString))

@@ -933,9 +933,7 @@ namespace RenveRex.Service.Process
                                     fields += "[" + col.Name + "]";
                                 }
 
-                                // Azure AD password authentication uses Microsoft.Data.SqlClient.
-                                // Other authentication types use System.Data.SqlClient. Both
-                                // branches must stay the same apart from that.
+                                // Both branches run the same query with the same SqlClient command.
                                 if (pbiDatamartDataSource.PbiDatamartDatabaseDataSource.Credentials.AuthenticationType == AuthenticationType.AzureActiveDirectory)
                                 {
                                     using (Microsoft.Data.SqlClient.SqlCommand cmdNoOfRows = pbiDatamartDatabaseConnector.GetCommand("SELECT COUNT_BIG(*) as NoOfRows FROM [model].[" + table.Name + "]", 90))

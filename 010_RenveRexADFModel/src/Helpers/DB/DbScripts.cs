@@ -390,7 +390,6 @@ namespace RenveRex.ADF.Model.Helpers.DB
             string TableIDs = sb.ToString();
             return TableIDs;
         }
-
         /// <summary>
         /// The schema is fixed to extbc_1, and the folder is shared by all data sources.
         /// </summary>

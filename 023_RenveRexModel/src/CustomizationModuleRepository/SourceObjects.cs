@@ -32,6 +32,11 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public string ParentTableNameExt { get; set; }
 
         /// <summary>
+        /// Name of the extension module (app) the table comes from; empty for a base table.
+        /// </summary>
+        public string SourceExtModuleName { get; set; }
+
+        /// <summary>
         /// Captions of the object by language code, as the source metadata gives them.
         /// </summary>
         [JsonIgnore]
@@ -121,6 +126,17 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public bool IsTableInTableRelations(SourceTable table)
         {
             return table != null && IsTableRelatedTo(table.ID);
+        }
+
+        /// <summary>
+        /// True when a relation of this table to the given table joins every column of that table's
+        /// primary key.
+        /// </summary>
+        public bool IsTableInTableRelationAndHasMatchingKeys(SourceTable table)
+        {
+            if (table == null || table.PrimaryKey == null || !table.PrimaryKey.Columns.Any()) return false;
+            return TableRelations.Any(x => x.RelatedTableID == table.ID && x.TableRelation.RelatedFieldRelationships != null
+                && table.PrimaryKey.Columns.All(k => x.TableRelation.RelatedFieldRelationships.Any(c => c.RelationColumn == k)));
         }
 
         public SourceColumn GetColumnByName(string name)

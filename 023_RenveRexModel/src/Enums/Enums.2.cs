@@ -144,7 +144,12 @@ namespace RenveRex.Model.Enums
         CustomDimFromSelfJoin,
 
         [System.ComponentModel.Description("BI4-STD-CALCULATED-MEASURE")]
-        StandardCalculatedMeasure
+        StandardCalculatedMeasure,
+
+        /// <summary>
+        /// A date dimension: listed by the dimension wizard, but not edited there.
+        /// </summary>
+        Date
     }
 
     public enum DatabaseType

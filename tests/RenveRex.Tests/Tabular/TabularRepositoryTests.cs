@@ -17,14 +17,14 @@ namespace RenveRex.Tests.Tabular
     /// </summary>
     public class TabularRepositoryTests
     {
-        private static CustomizationTabularDatabase Database()
+        internal static CustomizationTabularDatabase Database()
         {
             var dataSource = new DataSource4Customization(new BI4NavInstance { Name = "Demo", Language = "1033" }, null, null);
             dataSource.RefreshAnalysisDatabaseObject();
             return dataSource.TabularDatabaseObject;
         }
 
-        private static SourceTable Customer()
+        internal static SourceTable Customer()
         {
             var table = new SourceTable(18, "Customer");
             var no = table.AddSourceColumn(1, "No.", "Code", 20);

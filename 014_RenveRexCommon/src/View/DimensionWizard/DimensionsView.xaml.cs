@@ -37,6 +37,19 @@ namespace RenveRex.Common.View.DimensionWizard
             get { return this.DataContext as IWizardViewModel; }
         }
 
+        /// <summary>
+
+        /// The step starts on the multidimensional view model; the wizard's SetStartup swaps it for
+
+        /// the instance's mode.
+
+        /// </summary>
+
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.DimensionWizard.DimensionsViewModel>(); } }
+
+
         public DimensionsView()
         {
             InitializeComponent();

@@ -22,6 +22,17 @@ namespace RenveRex.Common.View.DimensionWizard
             get => this.DataContext as IWizardViewModel;
         }
 
+        /// <summary>
+
+        /// The step starts on the view model both instance modes share.
+
+        /// </summary>
+
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.DimensionWizard.Core.SelectDimensionFieldsViewModelCore>(); } }
+
+
         public SelectDimensionFieldsView()
         {
             InitializeComponent();

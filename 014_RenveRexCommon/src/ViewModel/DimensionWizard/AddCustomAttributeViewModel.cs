@@ -19,8 +19,8 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
 
         public bool IsAddButtonEnabled
         {
-            // Add is enabled only once an attribute exists and its name state is Valid.
-            get { return ((SelectedCustomAttribute != null) && (SelectedCustomAttribute.NameState == CustomizationObjectState.Valid)); }
+            // Add is enabled only once an attribute exists and its name state is OK.
+            get { return ((SelectedCustomAttribute != null) && ((SelectedCustomAttribute as IWizValidator).NameState == CustomizationObjectState.OK)); }
         }
 
         public AddCustomAttributeViewModel(DimensionObject dimensionObject)

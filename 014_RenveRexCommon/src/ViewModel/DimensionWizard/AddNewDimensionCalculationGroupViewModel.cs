@@ -40,7 +40,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
             {
                 // False whenever CalcGroupObject is null, so the add button stays disabled until a
                 // calculation group object exists.
-                return CalcGroupObject?.NameState == CustomizationObjectState.Valid;
+                return CalcGroupObject?.NameState == CustomizationObjectState.OK;
             }
         }
         public string Title
@@ -56,7 +56,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
             // Parent becomes null when the caller passes anything other than a
             // CustomizationTabularDatabase, and AddDimCalcGroup then fails inside its try block.
             Parent = parent as CustomizationTabularDatabase;
-            CalcGroupObject = new TabularDimCalcGroupObject(Parent, availableLanguages,CustObjType.Object);
+            CalcGroupObject = new TabularDimCalcGroupObject(Parent, availableLanguages,CustObjType.BI4DimFromCalculationGroup);
 
             if (calcGroup == null)
             {

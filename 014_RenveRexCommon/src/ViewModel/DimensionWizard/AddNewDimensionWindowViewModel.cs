@@ -39,7 +39,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         {
             // Throws if NewDimensionObjectCore does not implement IWizValidator, because the cast
             // then yields null.
-            get { return (this.NewDimensionObjectCore as IWizValidator).NameState == CustomizationObjectState.Valid; }
+            get { return (this.NewDimensionObjectCore as IWizValidator).NameState == CustomizationObjectState.OK; }
         }
 
         public IEnumerable<DimensionType> AvailableDimensionTypes
@@ -64,10 +64,10 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
 
             // Tabular and PowerBI targets share the tabular object; every other target mode gets a
             // multidimensional DimensionObject.
-            if (targetMode == InstanceTargetMode.Tabular || targetMode == InstanceTargetMode.PowerBI)
-                this.NewDimensionObjectCore = new TabularDimensionObject(dimParentObject as CustomizationTabularDatabase, CustObjType.SingleTableDimension, availableLanguages,true);
+            if (targetMode == InstanceTargetMode.Analysis_Tabular || targetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
+                this.NewDimensionObjectCore = new TabularDimensionObject(dimParentObject as CustomizationTabularDatabase, CustObjType.BI4DimFromTable, availableLanguages,true);
             else
-                this.NewDimensionObjectCore = new DimensionObject(dimParentObject as CustomizationAnalysisDatabase, CustomizationType.StandardDimension, availableLanguages);
+                this.NewDimensionObjectCore = new DimensionObject(dimParentObject as CustomizationAnalysisDatabase, CustomizationType.CustomDimFromTable, availableLanguages);
         }
 
         public void OnDimensionNameChanged()
@@ -89,17 +89,17 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
             if (coreType == typeof(TabularDimensionObject))
             {
                 if (DimensionType == DimensionType.SingleTable)
-                    (NewDimensionObjectCore as TabularDimensionObject).ChangeDimensionType(CustObjType.SingleTableDimension);
+                    (NewDimensionObjectCore as TabularDimensionObject).ChangeDimensionType(CustObjType.BI4DimFromTable);
                 else if (DimensionType == DimensionType.MultipleTables)
-                    (NewDimensionObjectCore as TabularDimensionObject).ChangeDimensionType(CustObjType.MultipleTableDimension);
+                    (NewDimensionObjectCore as TabularDimensionObject).ChangeDimensionType(CustObjType.BI4DimFromMultipleTables);
             }
             else if (coreType == typeof(DimensionObject))
             {
-                // MultipleTables maps to ParentDimension for multidimensional models.
+                // MultipleTables maps to a tables-union dimension for multidimensional models.
                 if (DimensionType == DimensionType.SingleTable)
-                    (NewDimensionObjectCore as DimensionObject).ChangeDimensionType(CustomizationType.StandardDimension);
+                    (NewDimensionObjectCore as DimensionObject).ChangeDimensionType(CustomizationType.CustomDimFromTable);
                 else if (DimensionType == DimensionType.MultipleTables)
-                    (NewDimensionObjectCore as DimensionObject).ChangeDimensionType(CustomizationType.ParentDimension);
+                    (NewDimensionObjectCore as DimensionObject).ChangeDimensionType(CustomizationType.CustomDimFromTablesUnion);
             }
         }
         public bool AddDimension()

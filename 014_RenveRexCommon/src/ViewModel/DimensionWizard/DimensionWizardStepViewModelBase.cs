@@ -35,13 +35,13 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         }
 
         /// <summary>
-        /// Falls back to QA when no parent or instance is attached yet.
+        /// Falls back to Dwh when no parent or instance is attached yet.
         /// </summary>
         public InstanceTargetMode CurrentInstanceTargetMode
         {
             // Only Parent raises a change notice here, so a binding to this value refreshes when
             // Parent changes but not when Parent.Instance changes later.
-            get => Parent != null && Parent.Instance != null ? Parent.Instance.InstanceTargetMode : InstanceTargetMode.QA;
+            get => Parent != null && Parent.Instance != null ? Parent.Instance.InstanceTargetMode : InstanceTargetMode.Dwh;
         }
 
         public bool ViewIsActive { get; set; }

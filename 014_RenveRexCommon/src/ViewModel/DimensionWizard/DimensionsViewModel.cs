@@ -94,12 +94,12 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         public bool IsStdDimensionSelected => SelectedStdDimension != null;
 
         /// <summary>
-        /// Enabled when at least one listed dimension has a customization type other than None.
+        /// Enabled when at least one listed dimension has a customization type other than Standard.
         /// </summary>
         public override bool CanGenerateAll => DimensionsList != null &&
                                                DimensionsList.Any(x =>
                                                    x.DimensionObject != null && (x.DimensionObject as DimensionObject).CustomizationType !=
-                                                   CustomizationType.None);
+                                                   CustomizationType.Standard);
 
         #endregion
 
@@ -137,7 +137,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
                     // An overridden standard dimension is not removed from the model. It is
                     // reverted and returned to the standard list. Any other type is removed
                     // outright, together with its cube references.
-                    if (SelectedDimension.CustomizationType == CustomizationType.CustomOverriden)
+                    if (SelectedDimension.CustomizationType == CustomizationType.CustomOverridenDimFromTable)
                     {
                         // The completion callback runs after the queued work and updates both
                         // lists. It still reads SelectedDimension, so the selection must stay

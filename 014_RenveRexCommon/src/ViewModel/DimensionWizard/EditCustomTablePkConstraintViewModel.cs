@@ -3,6 +3,7 @@ using RenveRex.Common.ViewModel.DimensionWizard.Core;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.UI;
 using RenveRex.Utility;
 using System;

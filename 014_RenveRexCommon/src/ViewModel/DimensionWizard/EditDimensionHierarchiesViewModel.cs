@@ -122,7 +122,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         }
 
         /// <summary>
-        /// Before the base step runs, name-column levels whose caption translations are still
+        /// Before the base step runs, wizard-made levels whose caption translations are still
         /// "(Empty)" get the generated default caption.
         /// </summary>
         public override bool? Execute()
@@ -132,7 +132,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
                 foreach (DimensionHierarchyObject hierarchy in SelectedDimensionObject.DimensionHierarchies)
                 {
                     if (hierarchy.HierarchyLevels != null)
-                        foreach (var l in hierarchy.HierarchyLevels.Where(x => x.CustomizationType == Enums.CustomizationType.Dimension_AttributeWithNameColumn))
+                        foreach (var l in hierarchy.HierarchyLevels.Where(x => x.CustomizationType == Model.Enums.CustomizationType.CustomDimHierarchyLevel))
                         {
                             // Levels whose BI4Name starts with "BI4Level" are skipped and keep
                             // their "(Empty)" captions.

@@ -105,15 +105,15 @@ namespace RenveRex.Common.ViewModel.Wizard
             {
                 switch ((dimensionObject as TabularDimensionObject).CustomizationType)
                 {
-                    case CustObjType.TabularModelTable: //Update SET
+                    case CustObjType.BI4DimFromTable:
                     {
                         foreach (var stepButton in WizardButtons)
                             stepButton.IsEnabled = true;
                         break;
                     }
-                    // A new tabular dimension starts with only step 4 (attributes) open besides
-                    // step 1. FirstOrDefault would throw if no button has sequence number 4.
-                    case CustObjType.TabularModelDimensionCreate: //Create NEW
+                    // An option-field dimension, whose table is given, opens only step 4
+                    // (attributes) besides step 1. FirstOrDefault would throw if no button has sequence number 4.
+                    case CustObjType.BI4DimFromOptionField:
                     {
                         foreach (var stepButton in WizardButtons.Where(x => x.ViewSquenceNumber > 1))
                             stepButton.IsEnabled = false;
@@ -131,14 +131,14 @@ namespace RenveRex.Common.ViewModel.Wizard
         }
 
         /// <summary>
-        /// Tabular and TabularStandalone instances get the tabular step view models. Any other mode
+        /// Tabular and Power BI (XMLA endpoint) instances get the tabular step view models. Any other mode
         /// gets the multidimensional ones. A view is rebound only when its current view model is of
         /// the wrong family.
         /// </summary>
         public override void SetStartup()
         {
-            bool isTabularBasedInstance = Instance.InstanceTargetMode == InstanceTargetMode.Tabular ||
-                                            Instance.InstanceTargetMode == InstanceTargetMode.TabularStandalone;
+            bool isTabularBasedInstance = Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                                            Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint;
             foreach (IDimensionWizardView view in WizardViews)
             {
                 // Steps 2 and 3 share the Core table and field selectors in both modes. Only steps

@@ -184,6 +184,21 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         }
 
         /// <summary>
+        /// Locks (and uses) the stage columns the dimension's key is made of: the custom index
+        /// columns when there are any, else the dimension index's; every other column is unlocked.
+        /// </summary>
+        public void ResetLockedColumns()
+        {
+            var keyColumns = HasCustomIndexColumns ? CustomIndexColumns
+                : DimensionIndex?.KeyColumns.Where(x => x.StageColumn != null).Select(x => x.StageColumn).ToList() ?? new List<StageColumnObject>();
+            foreach (var column in Stage.Tables.OfType<StageTableObject>().SelectMany(x => x.Columns))
+            {
+                column.IsLocked = keyColumns.Contains(column);
+                if (column.IsLocked) column.Use = true;
+            }
+        }
+
+        /// <summary>
         /// The table leaves the stage with its relations and the custom index columns it held.
         /// </summary>
         internal void RemoveDwhDimTable(StageTableObject stageTable)

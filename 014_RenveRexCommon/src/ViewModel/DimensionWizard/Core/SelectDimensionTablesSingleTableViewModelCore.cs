@@ -2,6 +2,7 @@ using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.Enums;
 using RenveRex.Utility;
 using RenveRex.Utility.LoggerService;
@@ -72,8 +73,8 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             get
             {
                 // Related tables can be shown only for a selected table whose source is an
-                // AxTable.
-                if (SelectedStageTable != null && SelectedStageTable.SourceTable != null && SelectedStageTable.SourceTable.SourceType == Model.Enums.SourceType.AxTable)
+                // AX table.
+                if (SelectedStageTable != null && SelectedStageTable.SourceTable != null && SelectedStageTable.SourceTable.SourceType == Model.Enums.SourceType.Ax)
                     return true;
                 else
                     return false;
@@ -340,6 +341,20 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
         public virtual void RefreshSelectedStageTables(bool refreshSelectedTable = true)
         {
             // to override
+        }
+
+        /// <summary>
+        /// Shows the given stage's tables; when refreshSelectedTable is true the last table is
+        /// selected (adds and removes), else the selection stays (moves).
+        /// </summary>
+        protected void SetSelectedStageTables(Stage stage, bool refreshSelectedTable)
+        {
+            _selectedStageTables = stage != null ? stage.Tables.OfType<StageTableObject>().ToList() : new List<StageTableObject>();
+            SelectedStageTablesViewSource.Source = _selectedStageTables;
+            SelectedStageTablesViewSource.View?.Refresh();
+
+            if (refreshSelectedTable)
+                SelectedStageTable = _selectedStageTables.LastOrDefault();
         }
 
         private void AddRelatedTable()

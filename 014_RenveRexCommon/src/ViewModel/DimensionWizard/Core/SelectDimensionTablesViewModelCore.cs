@@ -157,20 +157,20 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             OnShowWarning(false, "", "");
 
             if (SelectedSourceTable != null
-                && SelectedSourceTable.SourceType != SourceType.Stage)
+                && SelectedSourceTable.SourceType != SourceType.Nav)
             {
                 EditCustomTablePkColumnsView w = new EditCustomTablePkColumnsView(SelectedSourceTable, Parent.App.MainWindow);
                 bool? resultShowDailog = w.ShowDialog();
                 if (resultShowDailog == true)
                 {
-                    OnTaskStarted(cancelButtonEnabled: false);
+                    OnTaskStarted(false);
                     // The two queued steps run in order: the key is first written to the data
                     // source and then mirrored on the in-memory table, so the table in the list
                     // matches what was stored.
-                    RenveRex.TaskNew.TaskRunner t = new TaskNew.TaskRunner(progressView: null, finished: EditPkColumnsFinished, null, error: OnTaskException);
+                    RenveRex.TaskNew.TaskRunner t = new TaskNew.TaskRunner(null, EditPkColumnsFinished, null, OnTaskException);
                     t.AddQueue(EditPkColumns, w.ViewModel.GetCheckedColumnsString());
                     t.AddQueue(SetPkColumnsOnSelectedTable, w.ViewModel);
-                    t.Run(start: true);
+                    t.Run(true);
                 }
             }
         }
@@ -180,7 +180,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             OnTaskExecuted(false);
             // The table name is added only when a table is still selected when the task finishes.
             string returnMsg = SelectedSourceTable != null ? " " + SelectedSourceTable.Name : "";
-            OnShowInfo(show: true, returnedTitle: "Primary key changed", returnedMessage: "Primary key was successfully changed on table" + returnMsg + ".");
+            OnShowInfo(true, "Primary key changed", "Primary key was successfully changed on table" + returnMsg + ".");
         }
 
         public DelegateCommand AddTableToDimensionCommand
@@ -197,9 +197,9 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             if (SelectedSourceTable != null && SelectedTablesViewModel != null)
             {
                 OnTaskStarted(false);
-                TaskNew.TaskRunner t = new TaskNew.TaskRunner(progressView: null, finished: AddTableToDimensionFinished, null, error: OnTaskException);
+                TaskNew.TaskRunner t = new TaskNew.TaskRunner(null, AddTableToDimensionFinished, null, OnTaskException);
                 t.AddQueue<SourceObjectBase>(SelectedTablesViewModel.AddTableToDimension, SelectedSourceTable);
-                t.Run(start: true);
+                t.Run(true);
             }
         }
 
@@ -244,32 +244,32 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             }
             else if (SelectedSourceType == "help")
             {
-                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.HELP);
+                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Help);
                 SourceTablesViewSource.Source = source;
                 SetTotalNumberOfTables(source.Count());
             }
             else if (SelectedSourceType == "setup")
             {
-                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.SETUP);
+                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Setup);
                 SourceTablesViewSource.Source = source;
                 SetTotalNumberOfTables(source.Count());
             }
             else if (SelectedSourceType == "dim")
             {
-                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.DIM);
+                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Dim);
                 SourceTablesViewSource.Source = source;
                 SetTotalNumberOfTables(source.Count());
             }
             else if (SelectedSourceType == "fact")
             {
-                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.FACT);
+                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Fact);
                 SourceTablesViewSource.Source = source;
                 SetTotalNumberOfTables(source.Count());
 
             }
             else if (SelectedSourceType == "metadata")
             {
-                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.METADATA);
+                var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Metadata);
                 SourceTablesViewSource.Source = source;
                 SetTotalNumberOfTables(source.Count());
 
@@ -278,7 +278,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             {
                 if (!string.IsNullOrEmpty(SelectedSourceType))
                 {
-                    var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Custom && x.SourceSchema == SelectedSourceType);
+                    var source = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Other && x.SourceSchema == SelectedSourceType);
                     SourceTablesViewSource.Source = source;
                     SetTotalNumberOfTables(source.Count());
                 }
@@ -401,7 +401,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
                 if (SelectedSourceTable.GetType() == typeof(SourceFrameworkTable))
                 {
                     string columnsString = param.ToString();
-                    Parent.DataSource.SetTablePrimaryKey((SelectedSourceTable as SourceFrameworkTable).Schema, (SelectedSourceTable as SourceFrameworkTable).Name, columnsString);
+                    Parent.DataSource.SetTablePrimaryKey((SelectedSourceTable as SourceFrameworkTable).SourceSchema, (SelectedSourceTable as SourceFrameworkTable).Name, columnsString);
                 }
             }
         }
@@ -455,7 +455,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             {
                 // Custom schemas follow the fixed types in descending name order, so schemas "a"
                 // and "b" appear as ..., "metadata", "b", "a".
-                var customSchemas = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Custom).Select(y => y.SourceSchema).Distinct();
+                var customSchemas = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Other).Select(y => y.SourceSchema).Distinct();
 
                 if (customSchemas != null && customSchemas.Any())
                 {
@@ -508,8 +508,8 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
         /// </summary>
         public virtual void OnSelected()
         {
-            if (CurrentInstanceTargetMode == InstanceTargetMode.Tabular
-                || CurrentInstanceTargetMode == InstanceTargetMode.TabularAzure)
+            if (CurrentInstanceTargetMode == InstanceTargetMode.Analysis_Tabular
+                || CurrentInstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
             {
                 _selectedTablesViewModel = new SelectTabularDimensionTablesSingleTableViewModel(Parent, LoggerService);
             }

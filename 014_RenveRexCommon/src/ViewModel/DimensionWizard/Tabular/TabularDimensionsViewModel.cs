@@ -52,14 +52,14 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Tabular
 
         #region Overrides
         /// <summary>
-        /// Only private list dimensions can be edited; other customization types stay read-only in
+        /// Only dimensions from a table can be edited; other customization types stay read-only in
         /// this screen.
         /// </summary>
-        public override bool CanEditDimension { get { return IsDimensionSelected && SelectedDimension.CustomizationType == CustObjType.ListDimPrivate; } }
+        public override bool CanEditDimension { get { return IsDimensionSelected && SelectedDimension.CustomizationType == CustObjType.BI4DimFromTable; } }
         /// <summary>
-        /// Hierarchy editing needs a valid name as well as a private list dimension.
+        /// Hierarchy editing needs a valid name as well as a dimension from a table.
         /// </summary>
-        public override bool CanEditHierarchies { get { return IsDimensionNameValid && SelectedDimension.CustomizationType == CustObjType.ListDimPrivate; } }
+        public override bool CanEditHierarchies { get { return IsDimensionNameValid && SelectedDimension.CustomizationType == CustObjType.BI4DimFromTable; } }
         #endregion
 
         #region Properties
@@ -518,9 +518,9 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Tabular
 
             if (Parent != null && Parent.DataSource != null && Parent.DataSource.TabularDatabaseObject != null)
             {
-                // Only calculation groups of customization type TabularDimCalcGroup are listed,
+                // Only calculation groups of customization type BI4DimFromCalculationGroup are listed,
                 // and a repeated BI4Name keeps only the first occurrence.
-                foreach (TabularDimCalcGroupObject dimCalcGroup in Parent.DataSource.TabularDatabaseObject.DimCalcGroups.Where(x => x.CustomizationType == CustObjType.TabularDimCalcGroup))
+                foreach (TabularDimCalcGroupObject dimCalcGroup in Parent.DataSource.TabularDatabaseObject.DimCalcGroups.Where(x => x.CustomizationType == CustObjType.BI4DimFromCalculationGroup))
                 {
                     if (!DimCalcGroupObjects.Any(x => x.BI4Name == dimCalcGroup.BI4Name))
                         DimCalcGroupObjects.Add(dimCalcGroup);

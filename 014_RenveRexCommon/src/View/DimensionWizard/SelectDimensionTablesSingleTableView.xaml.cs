@@ -14,5 +14,10 @@ namespace RenveRex.Common.View.DimensionWizard
         {
             InitializeComponent();
         }
+
+        private void JoinType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as RenveRex.Common.ViewModel.DimensionWizard.Core.SelectDimensionTablesSingleTableViewModelCore)?.JoinTypeChangedCommand.Execute();
+        }
     }
 }

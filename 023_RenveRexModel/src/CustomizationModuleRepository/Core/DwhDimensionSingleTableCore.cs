@@ -184,6 +184,18 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         }
 
         /// <summary>
+        /// The dimension's TAC file (the stage columns its view reads), then its table, view and
+        /// load scripts.
+        /// </summary>
+        public override void SaveDwhDimension(string dimScriptsFolder, string dimTacFolder, string fileName)
+        {
+            Stage.ExportTAC(DwhViewColumns, System.IO.Path.Combine(dimTacFolder, fileName + ".tac"));
+
+            DimensionScripts = new DwhDimensionScripts(fileName, this);
+            DimensionScripts.GenerateAndSaveScripts(dimScriptsFolder);
+        }
+
+        /// <summary>
         /// Locks (and uses) the stage columns the dimension's key is made of: the custom index
         /// columns when there are any, else the dimension index's; every other column is unlocked.
         /// </summary>

@@ -273,7 +273,7 @@ namespace RenveRex.Model
                 SourceTables.Clear();
                 foreach (var mt in MergedTables)
                 {
-                    var table = new SourceTable(mt.TableID, mt.TableNameSql) { MergedTable = mt, ParentID = mt.ParentTableID, ParentTableNameExt = mt.ParentTableName, SourceExtModuleName = mt.TableModuleName };
+                    var table = new SourceTable(mt.TableID, mt.TableNameSql) { MergedTable = mt, ParentID = mt.ParentTableID, ParentTableNameExt = mt.ParentTableName };
                     int id = 0;
                     foreach (var mc in mt.MergedColumns)
                     {

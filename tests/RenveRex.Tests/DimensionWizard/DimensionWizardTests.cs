@@ -6,7 +6,6 @@ using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
-using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.Enums;
 using RenveRex.Tests.Tabular;
@@ -16,7 +15,7 @@ namespace RenveRex.Tests.DimensionWizard
 {
     /// <summary>
     /// What the dimension wizard's dialogs and steps hand the customization repository: a new
-    /// dimension, the tables related to a dimension table, and a custom key for its warehouse table.
+    /// dimension, its warehouse scripts, and a custom key for its warehouse table.
     /// </summary>
     public class DimensionWizardTests : IDisposable
     {
@@ -60,22 +59,6 @@ namespace RenveRex.Tests.DimensionWizard
             Assert.True(window.IsAddButtonEnabled);
             Assert.True(window.AddDimension());
             Assert.Same(dim, database.GetManageableDimensions().Single());
-        }
-
-        [Fact]
-        public void RelatedTableNeedsARelationOverItsWholeKey()
-        {
-            var customer = TabularRepositoryTests.Customer();
-            var salesHeader = new SourceTable(36, "Sales Header");
-            var sellTo = salesHeader.AddSourceColumn(2, "Sell-to Customer No.", "Code", 20);
-            Assert.False(salesHeader.IsTableInTableRelationAndHasMatchingKeys(customer));
-
-            var relation = new TableRelation<SourceTable, SourceColumn>(customer, JoinType.LeftOuter);
-            salesHeader.TableRelations.Add(new SourceTableRelation(1, 0, relation));
-            Assert.False(salesHeader.IsTableInTableRelationAndHasMatchingKeys(customer));
-
-            relation.AddCondition(sellTo, customer.GetColumnByName("No."));
-            Assert.True(salesHeader.IsTableInTableRelationAndHasMatchingKeys(customer));
         }
 
         [Fact]

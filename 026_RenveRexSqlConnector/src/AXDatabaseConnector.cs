@@ -112,7 +112,7 @@ namespace RenveRex.SqlConnector
                 // is read again on later runs until a reload is requested.
                 if (!FileSystemProxy.FileExists(cachedTableStructurePath))
                 {
-                    string query = AXSqlScripts.TableCollectionXml(ds, ((AXServicesConfig)ds.ConnectorConfiguration).CloudDataSourceID);
+                    string query = AXSqlScripts.TableCollectionXml(DataSource.DatabaseName, DataSource.ServerVersion, DataSource.DataSourceVersion);
                     // Cloud sources are read through the warehouse connection, while other sources
                     // use the connector's own command.
                     using (SqlCommand command = ((DatabaseDataSource)ds.AxDatabaseDataSource).IsCloudSource ? GetDwhSqlCommand(Instance, query) : CreateSqlCommand(query))
@@ -251,7 +251,7 @@ namespace RenveRex.SqlConnector
 
                 if (!FileSystemProxy.FileExists(path))
                 {
-                    string query = AXSqlScripts.TableCollectionXml(ds, ((AXServicesConfig)ds.ConnectorConfiguration).CloudDataSourceID);
+                    string query = AXSqlScripts.TableCollectionXml(DataSource.DatabaseName, DataSource.ServerVersion, DataSource.DataSourceVersion);
                     using (SqlCommand command = CreateSqlCommand(query))
                     {
                         string columnDefination = string.Empty;
@@ -379,7 +379,7 @@ namespace RenveRex.SqlConnector
                 // duplicate companies.
                 AXDBDataSource.Companies.Clear();
 
-                string queryString = AXSqlScripts.CompaniesData(ds, ((AXServicesConfig)ds.ConnectorConfiguration).CloudDataSourceID, "en-us");
+                string queryString = AXSqlScripts.CompaniesData(DataSource.DatabaseName, DataSource.DataSourceVersion, "en-us");
                 using (SqlCommand command = ((DatabaseDataSource)ds.AxDatabaseDataSource).IsCloudSource ? GetDwhSqlCommand(Instance, queryString) : CreateSqlCommand(queryString))
                 {
                     using (SqlDataReader reader = command.ExecuteReader())
@@ -444,7 +444,7 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                string queryString = AXSqlScripts.DateProperties(ds, ((AXServicesConfig)ds.ConnectorConfiguration).CloudDataSourceID);
+                string queryString = AXSqlScripts.DateProperties(DataSource.DataSourceVersion);
                 using (SqlCommand command = ((DatabaseDataSource)ds.AxDatabaseDataSource).IsCloudSource ? GetDwhSqlCommand(Instance, queryString) : CreateSqlCommand(queryString))
                 {
                     using (SqlDataReader reader = command.ExecuteReader())
@@ -502,7 +502,7 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                string queryString = AXSqlScripts.CountryCollection(ds, company.CompanyCode, ((AXServicesConfig)ds.ConnectorConfiguration).CloudDataSourceID, "en-us");
+                string queryString = AXSqlScripts.CountryCollection(DataSource.DatabaseName, company.CompanyCode, DataSource.DataSourceVersion, "en-us");
                 using (SqlCommand command = ((DatabaseDataSource)ds.AxDatabaseDataSource).IsCloudSource ? GetDwhSqlCommand(Instance, queryString) : CreateSqlCommand(queryString))
                 {
                     using (SqlDataReader reader = command.ExecuteReader())
@@ -539,7 +539,7 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                string queryString = AXSqlScripts.CurrencyCollection(ds, company.CompanyCode,((AXServicesConfig)ds.ConnectorConfiguration).CloudDataSourceID);
+                string queryString = AXSqlScripts.CurrencyCollection(DataSource.DatabaseName, company.CompanyCode, DataSource.DataSourceVersion, null);
                 using (SqlCommand command = ((DatabaseDataSource)ds.AxDatabaseDataSource).IsCloudSource ? GetDwhSqlCommand(Instance, queryString) : CreateSqlCommand(queryString))
                 {
                     using (SqlDataReader reader = command.ExecuteReader())
@@ -574,7 +574,7 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                string queryString = AXSqlScripts.LanguageCodeCollection(ds, ((AXServicesConfig)ds.ConnectorConfiguration).CloudDataSourceID);
+                string queryString = AXSqlScripts.LanguageCodeCollection(DataSource.DatabaseName);
                 using (SqlCommand command = ((DatabaseDataSource)ds.AxDatabaseDataSource).IsCloudSource ? GetDwhSqlCommand(instance, queryString) : CreateSqlCommand(queryString))
                 {
                     using (SqlDataReader reader = command.ExecuteReader())

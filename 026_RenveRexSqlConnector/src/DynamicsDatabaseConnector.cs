@@ -529,7 +529,7 @@ namespace RenveRex.SqlConnector
                 string initialInstallUrl = "https://api.businesscentral.dynamics.com/v2.0/" + ds.ADF.BCTenantId + "/" + ds.ADF.BCEnviromentName + "/ODataV4/BI4WxAzureBlobStorageMetadata_BI4InitialInstallWithID";
                 // The tenant-side initial install has to succeed before the blob is read. Any
                 // error text it returns aborts the read with ERROR_CLOUD_1.
-                string initialInstallError = DbScripts.StartInitialInstallHelper(initialInstallUrl, ds, "Metadata", logger).Result;
+                string initialInstallError = DbScripts.StartInitialInstallHelper(initialInstallUrl, ds.ADF, ds.CloudDataSourceID).Result;
                 if (!string.IsNullOrEmpty(initialInstallError))
                     throw new BI4Exception("ERROR_CLOUD_1", initialInstallError, null, "");
 

@@ -115,7 +115,8 @@ namespace RenveRex.Model
                 ColumnNameSQL = column.ColumnNameSql,
                 Type = column.Type,
                 IsSelected = true,
-                IsPartOfPrimaryKey = column.IsPartOfPrimaryKey
+                IsPartOfPrimaryKey = column.IsPartOfPrimaryKey,
+                IsPartOfIncrementalKey = column.IsPartOfIncrementalKey
             };
         }
 

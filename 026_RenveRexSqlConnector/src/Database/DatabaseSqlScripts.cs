@@ -1,3 +1,4 @@
+using RenveRex.Model;
 using static RenveRex.SqlConnector.AXSqlScripts;
 
 namespace RenveRex.Data
@@ -118,6 +119,139 @@ namespace RenveRex.Data
         public static string GetTemplatedSecondColumnString(string column, string defaultValue)
         {
             return string.Format("ISNULL(N' - ' + NULLIF({0}, ''), N'{1}')", column, Literal(defaultValue));
+        }
+
+        /// <summary>
+        /// Adds a table to setup.DataSourceTable for a data source and returns its new
+        /// DataSourceTableID; a null TableNameExt is stored as NULL.
+        /// </summary>
+        public static string InsertDataSourceTable(string databaseName, string tableID, string dataSourceID, string tableNameSql, string tableNameStage, string commonTable,
+            string checkForDeletedRecords, string autoCreateCI, string autoUpdateStats, string tableNameExt, string existsInDataSource)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[DataSourceTable] ([DataSourceID], [TableID], [TableNameSql], [TableNameStage], [CommonTable], [CheckForDeletedRecords], " +
+                                 "[AutoCreateCI], [AutoUpdateStats], [TableNameExt], [ExistsInDataSource]) VALUES (N'{1}', N'{2}', N'{3}', N'{4}', N'{5}', N'{6}', N'{7}', N'{8}', {9}, N'{10}'); " +
+                                 "SELECT CAST(SCOPE_IDENTITY() AS int)",
+                Identifier(databaseName), Literal(dataSourceID), Literal(tableID), Literal(tableNameSql), Literal(tableNameStage), Literal(commonTable),
+                Literal(checkForDeletedRecords), Literal(autoCreateCI), Literal(autoUpdateStats), tableNameExt == null ? "NULL" : "N'" + Literal(tableNameExt) + "'", Literal(existsInDataSource));
+        }
+
+        /// <summary>
+        /// Adds a column of a setup.DataSourceTable row to setup.DataSourceColumn.
+        /// </summary>
+        public static string InsertDataSourceColumn(string databaseName, string dataSourceTableID, string columnID, string columnNameSql, string columnNameStage, string type,
+            string isPartOfPrimaryKey, string existsInDataSource, string columnFilterData)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[DataSourceColumn] ([DataSourceTableID], [ColumnID], [ColumnNameSql], [ColumnNameStage], [Type], [IsPartOfPrimaryKey], " +
+                                 "[ExistsInDataSource], [ColumnFilterData]) VALUES (N'{1}', N'{2}', N'{3}', N'{4}', N'{5}', N'{6}', N'{7}', N'{8}')",
+                Identifier(databaseName), Literal(dataSourceTableID), Literal(columnID), Literal(columnNameSql), Literal(columnNameStage), Literal(type),
+                Literal(isPartOfPrimaryKey), Literal(existsInDataSource), Literal(columnFilterData));
+        }
+
+        /// <summary>
+        /// [Metadata] and [Object ID] of every table in the NAV object metadata (up to version 14)
+        /// or in the app object metadata (later versions).
+        /// </summary>
+        public static string queryGetStandardTablesMetaData(string databaseName, double dataSourceVersion)
+        {
+            return NavStandardTables(databaseName, dataSourceVersion, string.Empty);
+        }
+
+        /// <summary>
+        /// As queryGetStandardTablesMetaData on the connection's database, without the tables
+        /// whose IDs are listed ("3,17,36").
+        /// </summary>
+        public static string queryGetStandardTables(string excludedTableIDs, double dataSourceVersion)
+        {
+            return NavStandardTables(null, dataSourceVersion, string.Format(" AND aom.[Object ID] NOT IN ({0})", excludedTableIDs));
+        }
+
+        /// <summary>
+        /// The app objects of one type (15: table extensions): [Metadata], the app's [Package ID],
+        /// [Object Name], the app's [ID] and [Name], [Object Subtype] ('Normal' or the extended
+        /// table's ID) and [Object ID].
+        /// </summary>
+        public static string queryGetExtTables(string databaseName, double dataSourceVersion, int objectType)
+        {
+            return NavAppObjects(databaseName, dataSourceVersion, objectType, string.Empty);
+        }
+
+        /// <summary>
+        /// The table extensions as queryGetExtTables, without those named in the list
+        /// ("'A','B'"); the app metadata tables are the ones the database holds.
+        /// </summary>
+        public static string queryGetExtTablesWithExcluded(string databaseName, string excludedExtensions)
+        {
+            var filter = string.Format(" AND aom.[Object Name] NOT IN ({0})", excludedExtensions);
+            return string.Format("IF OBJECT_ID(N'{0}', N'U') IS NOT NULL {1} ELSE {2}", Literal(NavTable(databaseName, "Application Object Metadata")),
+                NavAppObjects(databaseName, 16, 15, filter), NavAppObjects(databaseName, 15, 15, filter));
+        }
+
+        /// <summary>
+        /// [Metadata], [Object Name] and [Object ID] of the enums (object type 16) of the source.
+        /// </summary>
+        public static string queryGetEnum(DatabaseDataSource dataSource)
+        {
+            return string.Format("SELECT aom.[Metadata], aom.[Object Name], aom.[Object ID] FROM {0} WHERE aom.[Object Type] = 16 ORDER BY aom.[Object ID]",
+                NavAppMetadata(string.IsNullOrEmpty(dataSource.DatabaseNameApp) ? dataSource.DatabaseName : dataSource.DatabaseNameApp, dataSource.DataSorceVersionDouble));
+        }
+
+        /// <summary>
+        /// The name (between company and app ID) of the physical extension tables of an app that
+        /// hold any of the listed columns; columns is a string literal of quoted names, as
+        /// '''A'',''B'''.
+        /// </summary>
+        public static string queryGetExtTableName(string databaseName, string schemaName, string sourceAppId, string columns)
+        {
+            return string.Format("DECLARE @Columns nvarchar(max) = {3}; " +
+                                 "SELECT DISTINCT SUBSTRING(c.[TABLE_NAME], CHARINDEX(N'$', c.[TABLE_NAME]) + 1, LEN(c.[TABLE_NAME]) - CHARINDEX(N'$', c.[TABLE_NAME]) - LEN(N'${2}')) " +
+                                 "FROM [{0}].[INFORMATION_SCHEMA].[COLUMNS] c WHERE c.[TABLE_SCHEMA] = N'{1}' AND c.[TABLE_NAME] LIKE N'%${2}' " +
+                                 "AND CHARINDEX(N'''' + c.[COLUMN_NAME] + N'''', @Columns) > 0",
+                Identifier(databaseName), Literal(schemaName), Literal(sourceAppId), columns);
+        }
+
+        /// <summary>
+        /// The primary key columns ("No_,Line No_") of the tables whose name matches the LIKE
+        /// pattern, one row per distinct key.
+        /// </summary>
+        public static string queryMetaDataDSTableKeys(string schemaName, string tableNamePattern)
+        {
+            return string.Format("SELECT DISTINCT i.[type_desc], STUFF((SELECT N',' + col.[name] FROM sys.index_columns ic " +
+                                 "INNER JOIN sys.columns col ON col.[object_id] = ic.[object_id] AND col.[column_id] = ic.[column_id] " +
+                                 "WHERE ic.[object_id] = i.[object_id] AND ic.[index_id] = i.[index_id] AND ic.[is_included_column] = 0 ORDER BY ic.[key_ordinal] " +
+                                 "FOR XML PATH(''), TYPE).value('.', 'nvarchar(max)'), 1, 1, N'') " +
+                                 "FROM sys.indexes i INNER JOIN sys.tables t ON t.[object_id] = i.[object_id] " +
+                                 "WHERE SCHEMA_NAME(t.[schema_id]) = N'{0}' AND t.[name] LIKE N'{1}' AND i.[is_primary_key] = 1",
+                Literal(schemaName), Literal(tableNamePattern));
+        }
+
+        private static string NavTable(string databaseName, string tableName)
+        {
+            return string.IsNullOrEmpty(databaseName) ? string.Format("[dbo].[{0}]", tableName) : string.Format("[{0}].[dbo].[{1}]", Identifier(databaseName), tableName);
+        }
+
+        /// <summary>
+        /// The app object metadata (aom) joined to its app (a): [NAV App Object Metadata] and
+        /// [NAV App] up to version 15, [Application Object Metadata] and [Published Application]
+        /// from 16 on.
+        /// </summary>
+        private static string NavAppMetadata(string databaseName, double dataSourceVersion)
+        {
+            return dataSourceVersion >= 16
+                ? string.Format("{0} aom INNER JOIN {1} a ON a.[Package ID] = aom.[Package ID]", NavTable(databaseName, "Application Object Metadata"), NavTable(databaseName, "Published Application"))
+                : string.Format("{0} aom INNER JOIN {1} a ON a.[Package ID] = aom.[App Package ID]", NavTable(databaseName, "NAV App Object Metadata"), NavTable(databaseName, "NAV App"));
+        }
+
+        private static string NavStandardTables(string databaseName, double dataSourceVersion, string filter)
+        {
+            return string.Format("SELECT aom.[Metadata], aom.[Object ID] FROM {0} WHERE aom.[Object Type] = 1{1} ORDER BY aom.[Object ID]",
+                dataSourceVersion < 15 ? NavTable(databaseName, "Object Metadata") + " aom" : NavAppMetadata(databaseName, dataSourceVersion), filter);
+        }
+
+        private static string NavAppObjects(string databaseName, double dataSourceVersion, int objectType, string filter)
+        {
+            return string.Format("SELECT aom.[Metadata], a.[Package ID], aom.[Object Name], a.[ID], a.[Name], aom.[Object Subtype], aom.[Object ID] " +
+                                 "FROM {0} WHERE aom.[Object Type] = {1}{2} ORDER BY aom.[Object ID]",
+                NavAppMetadata(databaseName, dataSourceVersion), objectType, filter);
         }
     }
 }

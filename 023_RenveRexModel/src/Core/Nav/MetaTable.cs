@@ -36,6 +36,14 @@ namespace RenveRex.Model.Nav
         public Guid NavAppID { get; set; }
         [XmlIgnore]
         public string NavAppObjMDObjectName { get; set; }
+
+        private string nameStage;
+        /// <summary>
+        /// The stage name of the table; its Name until one is set.
+        /// </summary>
+        [XmlIgnore]
+        public string NameStage { get { return string.IsNullOrEmpty(nameStage) ? Name : nameStage; } }
+        public void SetNameStage(string nameStage) { this.nameStage = nameStage; }
     }
 
     public class MetaTableField

@@ -35,6 +35,9 @@ namespace RenveRex.Model.Modules.TablesColumns
 
         [XmlElement("columnDataType")]
         public string Type { get; set; }
+
+        [XmlIgnore]
+        public bool IsPartOfIncrementalKey { get; set; }
     }
 
     /// <summary>

@@ -29,10 +29,11 @@ namespace RenveRex.SqlConnector
     {
       try
       {
-        // Splits only where GO starts a new line, with any leading whitespace and case. A GO in
-        // the middle of a line stays in the query. Text before the first separator is the first
-        // element, so parts can be empty or whitespace.
-        return Regex.Split(sqlQuery, "\\n\\s*" + splitQuery + "\\s*", RegexOptions.IgnoreCase).ToList();
+        // Splits only where the word GO starts a new line, with any leading whitespace and case;
+        // a line starting with a longer word (GOTO) or a GO in the middle of a line stays in the
+        // query. Text before the first separator is the first element, so parts can be empty or
+        // whitespace.
+        return Regex.Split(sqlQuery, "\\n\\s*" + splitQuery + "\\b\\s*", RegexOptions.IgnoreCase).ToList();
       }
       catch (Exception ex)
       {

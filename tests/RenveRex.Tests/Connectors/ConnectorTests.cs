@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using RenveRex.Model;
 using RenveRex.Model.General.SSIS;
+using RenveRex.Model.Interface;
+using RenveRex.Model.Interface.Nav;
 using RenveRex.Model.Nav;
 using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.SqlConnector;
@@ -22,9 +26,8 @@ namespace RenveRex.Tests.Connectors
         {
             var ds = new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH" };
 
-            // Under Mono SqlClient fails already in SMO's server object (ERROR_92); elsewhere opening fails (ERROR_145).
             var error = Assert.Throws<ConnectorException>(() => new DataWarehouseConnector(ds).OpenConnection());
-            Assert.Contains(error.Code, new[] { "ERROR_92", "ERROR_145" });
+            Assert.Equal("ERROR_145", error.Code);
         }
 
         [Fact]
@@ -63,6 +66,59 @@ namespace RenveRex.Tests.Connectors
             Assert.True(CubeCommandTranslator.TranslateCubeCommands(cube, new List<ScriptTranslation> { new ScriptTranslation("Global Dimension 1", "Department", ScriptTranslationType.FUNCTION) }));
             Assert.Equal("SCOPE([Department].[Code].&[SALES]);", mine.Text);
             Assert.Equal("SCOPE([Global Dimension 10].[Code].&[SALES]);", other.Text);
+        }
+
+        [Fact]
+        public void ScriptsRunInBatchesThatEndOnlyAtALineHoldingTheWordGo()
+        {
+            var connector = new DataWarehouseConnector(new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH" });
+
+            // The connection is never opened, so the first batch that runs fails and the error names it.
+            var error = Assert.Throws<ConnectorException>(() => connector.ExecuteSqlScripts("\nGO\nUPDATE a SET b = 1\nGOTO done\n  go \nSELECT 2"));
+            Assert.Equal("ERROR_114", error.Code);
+            Assert.Contains("Query: UPDATE a SET b = 1\nGOTO done\n", error.Message);
+            Assert.DoesNotContain("SELECT 2", error.Message);
+        }
+
+        [Fact]
+        public void ConnectorExportHandsTheConnectorOfEachRequestedKindThroughMef()
+        {
+            var connector = ComposeConnector();
+            var ds = new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH" };
+
+            Assert.IsType<DataWarehouseConnector>(connector.GetConnector(typeof(IDataWarehouseConnector), ds));
+            Assert.IsType<SnapshotDatabaseConnector>(connector.GetConnector(typeof(ISnapshotDatabaseConnector), ds));
+            Assert.IsType<NavDatabaseConnector>(connector.GetConnector(typeof(INavDatabaseConnector), new NavDatabaseDataSource()));
+            Assert.IsType<NavDatabaseConnectorTenat>(connector.GetConnector(typeof(INavDatabaseConnectorTenat), new NavDatabaseDataSourceTenat()));
+            Assert.IsType<DatabaseConnector>(connector.GetConnector(typeof(IDatabaseConnector), ds));
+            Assert.Null(connector.GetConnector(typeof(string), ds));
+        }
+
+        [Fact]
+        public void NavConnectorReportsAStructureReadErrorWhenTheSourceServerDoesNotAnswer()
+        {
+            var source = new NavDatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "NAV", DataSourceVersion = "14.0" };
+            var nav = ComposeConnector().GetNavDatabaseConnector(source);
+
+            var error = Assert.Throws<ConnectorException>(() => nav.ReadDynamicsStructure(new BI4NavInstance()));
+            Assert.Equal("ERROR_121", error.Code);
+        }
+
+        /// <summary>The Connector export as the program composes it; the NAV connectors compose themselves from the same parts.</summary>
+        private static IConnector ComposeConnector()
+        {
+            var catalog = new TypeCatalog(typeof(Connector), typeof(Host));
+            RenveRex.Mef.MefLibrary.InitializeContainer(catalog);
+            return new CompositionContainer(catalog).GetExportedValue<IConnector>();
+        }
+
+        /// <summary>The exports the program's App gives the connectors.</summary>
+        public class Host
+        {
+            [Export("ApplicationSettings")]
+            public ApplicationSettings Settings { get; } = new ApplicationSettings();
+            [Export(typeof(ILoggerService))]
+            public ILoggerService Logger { get; } = new RecordingLogger();
         }
 
         /// <summary>Keeps the codes of the errors logged.</summary>

@@ -39,10 +39,11 @@ namespace RenveRex.Model.Nav
 
         private string nameStage;
         /// <summary>
-        /// The stage name of the table; its Name until one is set.
+        /// The stage name of the table. Unset, it takes the Name of that moment and keeps it, so a
+        /// later rename of Name no longer affects it.
         /// </summary>
         [XmlIgnore]
-        public string NameStage { get { return string.IsNullOrEmpty(nameStage) ? Name : nameStage; } }
+        public string NameStage { get { if (string.IsNullOrEmpty(nameStage)) nameStage = Name; return nameStage; } }
         public void SetNameStage(string nameStage) { this.nameStage = nameStage; }
     }
 

@@ -1,4 +1,3 @@
-using RenveRex.Model;
 using static RenveRex.SqlConnector.AXSqlScripts;
 
 namespace RenveRex.Data
@@ -189,7 +188,7 @@ namespace RenveRex.Data
         /// <summary>
         /// [Metadata], [Object Name] and [Object ID] of the enums (object type 16) of the source.
         /// </summary>
-        public static string queryGetEnum(DatabaseDataSource dataSource)
+        public static string queryGetEnum(RenveRex.Model.DatabaseDataSource dataSource)
         {
             return string.Format("SELECT aom.[Metadata], aom.[Object Name], aom.[Object ID] FROM {0} WHERE aom.[Object Type] = 16 ORDER BY aom.[Object ID]",
                 NavAppMetadata(string.IsNullOrEmpty(dataSource.DatabaseNameApp) ? dataSource.DatabaseName : dataSource.DatabaseNameApp, dataSource.DataSorceVersionDouble));

@@ -1,3 +1,4 @@
+using RenveRex.Module.Classes.Base;
 using RenveRex.Model;
 using System;
 using System.Globalization;

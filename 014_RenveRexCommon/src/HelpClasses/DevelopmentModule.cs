@@ -293,7 +293,7 @@ namespace RenveRex.Common.HelpClasses
                 viewName = CustomDimension.Name;
                 folderName = "DIM";
             }
-            if (module != null) dswTable = module.GetDeploymentFlow().DeploymentFlow.DeployUdm.DswTables[0];
+            if (module != null) dswTable = module.GetDeploymentFlow().DeploymentFlow.DeployUdm.DswTables[0].ScriptName;
 
             var walkerCreateTable = CustomDimension.TableStatement as SqlCreateTableStatement;
             var walkerLoad = CustomDimension.LoadStatement as SqlStatement;

@@ -5,6 +5,7 @@ using RenveRex.Model.SqlObjects;
 using RenveRex.Model.UI.TreeView;
 using RenveRex.Model.Wizard;
 using RenveRex.Utility;
+using RenveRex.Common.Controls.TreeListView.Tree;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,5 @@
 using RenveRex.Model;
+using RenveRex.Model.Wizard;
 using System;
 
 namespace RenveRex.Common.HelpClasses
@@ -42,6 +43,19 @@ namespace RenveRex.Common.HelpClasses
                 return null;
 
             return x => MergedColumnsFilter(filter, x, filterOnlySelectedColumns);
+        }
+
+        /// <summary>
+        /// Keeps the module list items whose name contains the filter text, case-insensitively; an
+        /// empty filter gives null, which shows every module.
+        /// </summary>
+        public static Predicate<object> FilterModules(string filter)
+        {
+            if (String.IsNullOrWhiteSpace(filter))
+                return null;
+
+            filter = filter.ToLowerInvariant();
+            return x => x is ListItem && (x as ListItem).Name != null && (x as ListItem).Name.ToLowerInvariant().Contains(filter);
         }
     }
 }

@@ -50,6 +50,7 @@ namespace RenveRex.Model.SqlObjects
         LeftOuter,
         Cross,
         Left,
-        Right
+        Right,
+        Natural
     }
 }

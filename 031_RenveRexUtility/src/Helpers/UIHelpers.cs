@@ -20,6 +20,17 @@ namespace RenveRex.Utility.Helpers
         }
 
         /// <summary>
+        /// The nearest ancestor of the given type with the given name, or null when there is none.
+        /// </summary>
+        public static T FindParent<T>(this DependencyObject child, string parentName) where T : FrameworkElement
+        {
+            T parent = TryFindParent<T>(child);
+            while (parent != null && parent.Name != parentName)
+                parent = TryFindParent<T>(parent);
+            return parent;
+        }
+
+        /// <summary>
         /// The element of the given type at the point (relative to reference), found from the
         /// hit element upwards; null when nothing of that type is there.
         /// </summary>
@@ -33,7 +44,7 @@ namespace RenveRex.Utility.Helpers
         /// <summary>
         /// The first descendant of the given type with the given name (any name when null or empty).
         /// </summary>
-        public static T FindChild<T>(DependencyObject parent, string childName) where T : DependencyObject
+        public static T FindChild<T>(this DependencyObject parent, string childName) where T : DependencyObject
         {
             if (parent == null) return null;
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)

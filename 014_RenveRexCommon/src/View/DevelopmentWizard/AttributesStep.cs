@@ -12,6 +12,12 @@ namespace RenveRex.Common.View.DevelopmentWizard
     [Export(typeof(IDevelopmentWizardView))]
     public partial class AttributesStep : UserControl, IDevelopmentWizardView
     {
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step, which gives the step its view model.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.DevelopmentWizard.AttributesStepViewModel>(); } }
+
         public AttributesStep()
         {
             InitializeComponent();

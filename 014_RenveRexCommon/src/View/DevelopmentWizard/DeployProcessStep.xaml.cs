@@ -18,6 +18,12 @@ namespace RenveRex.Common.View.DevelopmentWizard
     [Export(typeof(IDevelopmentWizardView))]
     public partial class DeployProcessStep : UserControl, IDevelopmentWizardView
     {
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step, which gives the step its view model.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.DevelopmentWizard.DeployProcessStepViewModel>(); } }
+
 
         private Button nextBtn;
         private Button backBtn;

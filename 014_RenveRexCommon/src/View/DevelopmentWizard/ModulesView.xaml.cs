@@ -1,6 +1,7 @@
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;
 using RenveRex.Model.UI.TreeView;
+using RenveRex.Common.Controls.TreeListView.Tree;
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
 using System.Windows;
@@ -11,6 +12,12 @@ namespace RenveRex.Common.View.DevelopmentWizard
     [Export(typeof(IDevelopmentWizardView))]
     public partial class ModulesView : UserControl, IDevelopmentWizardView
     {
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step, which gives the step its view model.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.DevelopmentWizard.ModulesViewModel>(); } }
+
         public ModulesView()
         {
             InitializeComponent();

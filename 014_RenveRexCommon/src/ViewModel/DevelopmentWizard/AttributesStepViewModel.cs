@@ -216,7 +216,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 			// Every added column becomes a WChar(256) attribute on the first data source view
 			// table of the deployment flow.
 			var customColumns = DevelopmentModule.CustomDimension.AddedColumns.Select(sqlCol => sqlCol.DisplayName);
-			var dswTableName = SelectedBI4Module.GetDeploymentFlow().DeploymentFlow.DeployUdm.DswTables[0];
+			var dswTableName = SelectedBI4Module.GetDeploymentFlow().DeploymentFlow.DeployUdm.DswTables[0].ScriptName;
 
 			foreach (var customColumn in customColumns)
 			{
@@ -546,7 +546,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 			{
 				if (File.Exists(GetDimensionPath()))
 				{
-					AnalysisDimension = DynamicUdmSerializer.Deserialize<Microsoft.AnalysisServices.Dimension>(GetDimensionPath());
+					AnalysisDimension = DynamicUdmSerializer.Deserialize<Microsoft.AnalysisServices.Dimension>(File.OpenRead(GetDimensionPath()));
 				}
 				else
 				{

@@ -377,7 +377,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
             // Columns are only picked from existing grid items, so FirstOrDefault is expected to
             // find one. Marking the item Both keeps it in both the row list and the column list of
             // BuildMetricsView.
-            tables.FirstOrDefault(x => x.Table == v).GridPosition = SqlTableGridPosition.Both;
+            tables.FirstOrDefault(x => x.Table == v).GridPosition = SqlTableGridPosition.ColumnRow;
 
             TablesColumns.Add(v);
             Relations.Source = BuildMetricsView();
@@ -483,13 +483,13 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                     // a table must already be in row position. This picks up a condition such as
                     // b.x = c.y inside a join of a with c, where b is a third table. The matched
                     // table is then promoted to Both.
-                    if (tmptables.Where(x => x.Table.TableAlias != ttt.TableAlias).Where(y => y.Table.TableAlias != jsqlTable.TableAlias).Any(x => x.Table.TableAlias.Equals(col.FieldPrefix) && (x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.Both)))
+                    if (tmptables.Where(x => x.Table.TableAlias != ttt.TableAlias).Where(y => y.Table.TableAlias != jsqlTable.TableAlias).Any(x => x.Table.TableAlias.Equals(col.FieldPrefix) && (x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.ColumnRow)))
                     {
                         // Repeats the test above without the exclusions. If an excluded table
                         // shares the alias, this can pick that table instead.
-                        var it = tmptables.FirstOrDefault(x => x.Table.TableAlias.Equals(col.FieldPrefix) && (x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.Both));
+                        var it = tmptables.FirstOrDefault(x => x.Table.TableAlias.Equals(col.FieldPrefix) && (x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.ColumnRow));
 
-                        it.GridPosition = SqlTableGridPosition.Both;
+                        it.GridPosition = SqlTableGridPosition.ColumnRow;
                         DevelopmentModule.CustomDimension.AddCondition(objName, it.Table, jsqlTable, jj);
 
                         return true;
@@ -591,8 +591,8 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 
             // rowTables and columnTables are lazy queries. Each Count and ElementAt call inside
             // the loops re-evaluates them over tables.
-            var rowTables = tables.Where(x => x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.Both).Select(y => y.Table);
-            var columnTables = tables.Where(x => x.GridPosition == SqlTableGridPosition.Column || x.GridPosition == SqlTableGridPosition.Both).Select(y => y.Table);
+            var rowTables = tables.Where(x => x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.ColumnRow).Select(y => y.Table);
+            var columnTables = tables.Where(x => x.GridPosition == SqlTableGridPosition.Column || x.GridPosition == SqlTableGridPosition.ColumnRow).Select(y => y.Table);
 
             for (var mm = 0; mm < columnTables.Count(); mm++)
             {
@@ -637,7 +637,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 
         private void LoadDataRows()
         {
-            foreach (var rt in tables.Where(x => x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.Both))
+            foreach (var rt in tables.Where(x => x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.ColumnRow))
             {
                 // Duplicates are removed by name only. The first instance of a table is kept, even
                 // when later instances carry other aliases.
@@ -648,7 +648,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 
         private void LoadDataColumns()
         {
-            foreach (var ct in tables.Where(x => x.GridPosition == SqlTableGridPosition.Column || x.GridPosition == SqlTableGridPosition.Both))
+            foreach (var ct in tables.Where(x => x.GridPosition == SqlTableGridPosition.Column || x.GridPosition == SqlTableGridPosition.ColumnRow))
             {
                 if (!TablesColumns.Any(x => x.Name == ct.Table.Name))
                     TablesColumns.Add(ct.Table);

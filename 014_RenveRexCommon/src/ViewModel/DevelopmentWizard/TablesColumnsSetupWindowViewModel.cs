@@ -300,9 +300,9 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
         private void FillTableJoins()
         {
             TableJoins = new Dictionary<SqlJoinType, string>();
-            TableJoins.Add(SqlJoinType.left_outer_join, "Left outer join");
-            TableJoins.Add(SqlJoinType.right_outer_join, "Right outer join");
-            TableJoins.Add(SqlJoinType.inner_join, "Inner Join");
+            TableJoins.Add(SqlJoinType.LeftOuter, "Left outer join");
+            TableJoins.Add(SqlJoinType.RightOuter, "Right outer join");
+            TableJoins.Add(SqlJoinType.Inner, "Inner Join");
             OnPropertyChanged("TableJoins");
         }
         private bool AddNewJoin(SqlTable mtable)
@@ -375,15 +375,15 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                 newjoin.JoinItemTableType = TJoinTableType.jttTABLE;
                 // The screen's join type is mapped onto the parser's join type; any other key
                 // leaves the parser default.
-                if (SelectedTableJoin.Key == SqlJoinType.inner_join)
+                if (SelectedTableJoin.Key == SqlJoinType.Inner)
                 {
                     newjoin.JoinType = TSelectJoinType.jtInner;
                 }
-                else if (SelectedTableJoin.Key == SqlJoinType.left_outer_join)
+                else if (SelectedTableJoin.Key == SqlJoinType.LeftOuter)
                 {
                     newjoin.JoinType = TSelectJoinType.jtLeftOuter;
                 }
-                else if (SelectedTableJoin.Key == SqlJoinType.right_outer_join)
+                else if (SelectedTableJoin.Key == SqlJoinType.RightOuter)
                 {
                     newjoin.JoinType = TSelectJoinType.jtRightOuter;
                 }

@@ -65,6 +65,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
         private bool canGoBack = true;
         private bool _isExecuting = false;
         private bool showInfoColumn = false;
+        private Visibility wizardButtonsVisible = Visibility.Visible;
 
         /// <summary>
         /// This method sets the Drsg propety for the column on which the state was changed.
@@ -86,7 +87,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
         /// </summary>
         public void ImportCustomisedTablesColumns()
         {
-            TablesColumnsFileHelper fileHelper = new TablesColumnsFileHelper(logger);
+            FileHelper fileHelper = new FileHelper(logger);
             // With an instance path P and name N, the file looked for is P\1 Framework\N\N.tac.
             string directoryName = Instance.InstancePath + @"\1 Framework\" + AnalyticalObjectName;
             string tacPath = Instance.InstancePath + @"\1 Framework\" + AnalyticalObjectName + @"\" + AnalyticalObjectName + ".tac";
@@ -250,7 +251,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                 catch (UnauthorizedAccessException) { }
                 catch (IOException) { }
             }
-            TablesColumnsFileHelper fileHelper = new TablesColumnsFileHelper(logger);
+            FileHelper fileHelper = new FileHelper(logger);
             try
             {
                 fileHelper.SaveTacFile(tables, path + "\\" + analyticalName + ".tac");
@@ -491,6 +492,16 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
             {
                 showInfoColumn = value;
                 OnPropertyChanged("ShowInfoColumn");
+            }
+        }
+
+        public Visibility WizardButtonsVisible
+        {
+            get { return wizardButtonsVisible; }
+            set
+            {
+                wizardButtonsVisible = value;
+                OnPropertyChanged("WizardButtonsVisible");
             }
         }
 

@@ -70,5 +70,10 @@ namespace RenveRex.Common.Controls.TreeListView.Tree
             get { return isInEditMode; }
             set { isInEditMode = value; OnPropertyChanged("IsInEditMode"); }
         }
+
+        /// <summary>
+        /// Whether the user may rename the node.
+        /// </summary>
+        public bool IsEditable { get; set; }
     }
 }

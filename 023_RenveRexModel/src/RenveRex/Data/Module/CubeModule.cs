@@ -15,6 +15,7 @@ namespace RenveRex.Data.Module
     {
         protected Color color = Colors.LightGray;
         protected List<DimensionModule> _dimensions = null;
+        private ImageSource image;
 
         private List<ScriptTranslation> moduleTranslations = null;
 
@@ -27,6 +28,15 @@ namespace RenveRex.Data.Module
         public abstract DeploymentFlowObject DeploymentFlow { get; }
 
         public abstract List<DimensionModule> Dimensions { get; }
+
+        /// <summary>
+        /// The module image shown in the menus; the general module image until a cube sets its own.
+        /// </summary>
+        public virtual ImageSource Image
+        {
+            get { return image ?? (image = GetBitmapImage("")); }
+            set { image = value; }
+        }
 
         /// <summary>
         /// The cube this one is merged into when deployed; null for a cube of its own.

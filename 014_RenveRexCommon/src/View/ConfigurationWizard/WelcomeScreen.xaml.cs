@@ -22,6 +22,13 @@ namespace RenveRex.Common.View.ConfigurationWizard
         /// on Loaded having run.
         /// </summary>
         List<TextBox> pwTextBoxes;
+
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step, which gives the step its view model.
+        /// </summary>
+        [System.ComponentModel.Composition.Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<WelcomeStepViewModel>(); } }
+
         public WelcomeScreen()
         {
             // The tb1 to tb4 fields are only assigned by InitializeComponent, so the paste

@@ -1,0 +1,27 @@
+using System;
+using RenveRex.Data;
+using RenveRex.Model.General.DevelopmentWizard;
+using Xunit;
+
+namespace RenveRex.Tests.DevelopmentWizard
+{
+    public class TemplatedColumnTests
+    {
+        [Fact]
+        public void A_templated_attribute_joins_two_columns_into_the_dimension_view()
+        {
+            var dimension = new CustomDimension();
+            Assert.True(dimension.LoadViewStatement(
+                "CREATE VIEW dim.CustomerView AS SELECT c.No AS CustomerNo FROM stage.Customer c"));
+
+            // as the templated-column dialog builds "No - Name" under the alias the user typed
+            string sql = DatabaseSqlScripts.GetTemplatedColumnString("c.No", "N/A") + " + " +
+                DatabaseSqlScripts.GetTemplatedSecondColumnString("c.Name", "");
+            Assert.NotNull(dimension.AddBuildAttribute("NoAndName", sql));
+
+            Assert.Equal("CREATE VIEW dim.CustomerView AS SELECT c.No AS CustomerNo, " +
+                "NoAndName = ISNULL(NULLIF(c.No, ''), N'N/A') + ISNULL(N' - ' + NULLIF(c.Name, ''), N'') FROM stage.Customer c",
+                dimension.GetViewRebuiltScript());
+        }
+    }
+}

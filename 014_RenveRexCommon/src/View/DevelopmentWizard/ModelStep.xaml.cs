@@ -44,6 +44,16 @@ namespace RenveRex.Common.View.DevelopmentWizard
         }
 
         /// <summary>
+        /// The tree row the user picks becomes the step's selected node.
+        /// </summary>
+        private void Tree_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var viewModel = DataContext as ModelStepViewModel;
+            if (viewModel != null)
+                viewModel.ItemSelectedCommand.Execute(_tree1.SelectedItem as TreeNode);
+        }
+
+        /// <summary>
         /// Shared by both name templates; a double click puts the bound tree node into edit mode so
         /// it can be renamed.
         /// </summary>

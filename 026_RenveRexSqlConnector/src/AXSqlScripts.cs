@@ -250,7 +250,6 @@ WHERE
                 // Before version 6, AdditionalCurrency is always an empty string.
                 return string.Format(@" SELECT CompanyCode =  a.[ID], CompanyName = a.[NAME], CountryCode = b.[COUNTRY] 
  ,CountryName = ISNULL(c.[NAME] , '') ,LocalCurrency = b.CURRENCYCODE, AdditionalCurrency = '' 
- ,RecID = a.[RECID], PartitionCode = NULL, PartitionName = NULL, PartitionRecId = NULL 
 	FROM 
 	[{0}].[dbo].[DATAAREA] a 
  INNER JOIN [{0}].[dbo].[COMPANYINFO] b ON a.[ID] = b.[DATAAREAID] 
@@ -270,7 +269,6 @@ WHERE
  ,CountryName = ISNULL(e.[LONGNAME] COLLATE Latin1_General_CS_AS, '') 
  ,LocalCurrency = f.ACCOUNTINGCURRENCY COLLATE Latin1_General_CS_AS 
  ,AdditionalCurrency = f.REPORTINGCURRENCY
- ,RecID = a.[RECID], PartitionCode = NULL, PartitionName = NULL, PartitionRecId = NULL 
 	FROM 
 	[{0}].[dbo].[DATAAREA] a 
  INNER JOIN [{0}].[dbo].[DIMATTRIBUTECOMPANYINFO] b ON a.[ID] = b.[VALUE] 
@@ -283,7 +281,6 @@ LEFT OUTER JOIN [{0}].[dbo].[LEDGER] f ON f.NAME = a.ID ",
             else
                 return string.Format(@" SELECT CompanyCode =  a.[ID], CompanyName = a.[NAME], CountryCode = b.[COUNTRYREGIONID] 
  ,CountryName = ISNULL(c.[NAME] , '') ,LocalCurrency = b.CURRENCYCODE, AdditionalCurrency = '' 
- ,RecID = a.[RECID], PartitionCode = NULL, PartitionName = NULL, PartitionRecId = NULL 
 	FROM 
 	[{0}].[dbo].[DATAAREA] a 
  INNER JOIN [{0}].[dbo].[COMPANYINFO] b ON a.[ID] = b.[DATAAREAID] 

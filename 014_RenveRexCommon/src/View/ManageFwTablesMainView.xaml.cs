@@ -74,7 +74,7 @@ namespace RenveRex.Common.View
                 FwTablesWizardMainViewModel.InfoGridContent = InfoColumnContentGrid;
                 // Startup and the wizard are shown only when the view sits inside a DockPanel;
                 // otherwise only the content grids are handed over.
-                var parent = this.TryFindParent<DockPanel>();
+                var parent = UIHelpers.TryFindParent<DockPanel>(this);
                 if (parent == null)
                     return;
 

@@ -37,6 +37,13 @@ namespace RenveRex.Model.CustomizationModuleRepository
         [JsonIgnore]
         public Dictionary<int, string> Translations { get; set; } = new Dictionary<int, string>();
 
+        /// <summary>
+        /// Name of the extension module the object comes from; empty for objects of the base
+        /// application and for framework tables.
+        /// </summary>
+        [JsonIgnore]
+        public virtual string SourceExtModuleName => null;
+
         [JsonConstructor]
         public SourceObjectBase() { }
 
@@ -121,6 +128,29 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public bool IsTableInTableRelations(SourceTable table)
         {
             return table != null && IsTableRelatedTo(table.ID);
+        }
+
+        [JsonIgnore]
+        public override string SourceExtModuleName => MergedTable?.TableModuleName;
+
+        /// <summary>
+        /// True when one of this table's relations points at the given table and joins on every
+        /// column of its primary key.
+        /// </summary>
+        public bool IsTableInTableRelationAndHasMatchingKeys(SourceTable table)
+        {
+            if (table == null || table.PrimaryKey == null || table.PrimaryKey.KeyColumns.Count == 0 || TableRelations == null) return false;
+            return TableRelations.Any(x => x.RelatedTableID == table.ID && x.TableRelation?.RelatedFieldRelationships != null
+                                           && table.PrimaryKey.KeyColumns.All(k => x.TableRelation.RelatedFieldRelationships.Any(c => c.RelationColumn == k)));
+        }
+
+        /// <summary>
+        /// True when this table relates to the source table of the given stage table on that
+        /// table's whole primary key.
+        /// </summary>
+        public bool IsTableRelatedAndHasMatchingKeys(StageTableObject stageTable)
+        {
+            return IsTableInTableRelationAndHasMatchingKeys(stageTable?.SourceTable as SourceTable);
         }
 
         public SourceColumn GetColumnByName(string name)

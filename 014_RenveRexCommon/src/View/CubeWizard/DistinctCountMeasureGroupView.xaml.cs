@@ -68,7 +68,8 @@ namespace RenveRex.Common.View.CubeWizard
 
         private void ApplyButton_Click(object sender, RoutedEventArgs e)
         {
-            DialogResult = true;
+            if (ViewModel.Apply())
+                DialogResult = true;
         }
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)

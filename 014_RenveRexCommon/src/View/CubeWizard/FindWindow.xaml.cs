@@ -2,7 +2,7 @@ using System.Windows;
 using System.Collections.Generic;
 using RenveRex.Common.ViewModel.CubeWizard;
 using System.Windows.Controls;
-using RenveRex.Common.ViewModel.CubeWizard.ModuleRepository;
+using RenveRex.Model.CustomizationModuleRepository;
 
 namespace RenveRex.Common.View.CubeWizard
 {

@@ -1,3 +1,4 @@
+using RenveRex.Common.Controls.TreeListView.Tree;
 using RenveRex.Common.HelpClasses;
 using RenveRex.Model;
 using RenveRex.Model.Interface;

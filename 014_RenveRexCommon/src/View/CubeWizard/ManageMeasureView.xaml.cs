@@ -10,6 +10,7 @@ namespace RenveRex.Common.View.CubeWizard
     using ViewModel.CubeWizard.Tabular;
     using ViewModel.CubeWizard;
     using Model.Interface.Wizard;
+    using RenveRex.Common.Controls.TreeListView.Tree;
     using Model.UI;
     using Model.UI.TreeView;
     using Common.HelpClasses;

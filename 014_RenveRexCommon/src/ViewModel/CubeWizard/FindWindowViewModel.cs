@@ -5,6 +5,7 @@ using System.Linq;
 using RenveRex.Utility;
 using RenveRex.Mef;
 using RenveRex.Module.Classes;
+using RenveRex.Model.CustomizationModuleRepository;
 
 namespace RenveRex.Common.ViewModel.CubeWizard
 {
@@ -24,13 +25,13 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         /// </summary>
         private List<object> source = new List<object>();
                 
-        public FindWindowViewModel(List<ModuleRepository.SourceColumn> columns)
+        public FindWindowViewModel(List<SourceColumn> columns)
         {
             Init();
             source = new List<object>(columns);
             isTable = false;
         }
-        public FindWindowViewModel(List<ModuleRepository.SourceTable> tables)
+        public FindWindowViewModel(List<SourceTable> tables)
         {
 
             Init();
@@ -83,8 +84,8 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             {
                 // Case-insensitive substring match on either name or ID, so "12" finds ID 120 as
                 // well as a name containing "12". A null Name throws here.
-                return new List<object>(from x in source where isTable ? ((ModuleRepository.SourceTable)x).Name.ToLowerInvariant().Contains(this.SearchText.ToLowerInvariant()) || ((ModuleRepository.SourceTable)x).ID.ToString().ToLowerInvariant().Contains(this.SearchText.ToLowerInvariant())
-                                                            : ((ModuleRepository.SourceColumn)x).Name.ToLowerInvariant().Contains(this.SearchText.ToLowerInvariant()) || ((ModuleRepository.SourceColumn)x).ID.ToString().ToLowerInvariant().Contains(this.SearchText.ToLowerInvariant()) select x);
+                return new List<object>(from x in source where isTable ? ((SourceTable)x).Name.ToLowerInvariant().Contains(this.SearchText.ToLowerInvariant()) || ((SourceTable)x).ID.ToString().ToLowerInvariant().Contains(this.SearchText.ToLowerInvariant())
+                                                            : ((SourceColumn)x).Name.ToLowerInvariant().Contains(this.SearchText.ToLowerInvariant()) || ((SourceColumn)x).ID.ToString().ToLowerInvariant().Contains(this.SearchText.ToLowerInvariant()) select x);
             }
         }
 
@@ -98,9 +99,9 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             if (SelectedItem != null)
             {
                 if (isTable)
-                    ReturnID = (SelectedItem as RenveRex.Common.ViewModel.CubeWizard.ModuleRepository.SourceTable).ID.ToString();
+                    ReturnID = (SelectedItem as SourceTable).ID.ToString();
                 else
-                    ReturnID = (SelectedItem as RenveRex.Common.ViewModel.CubeWizard.ModuleRepository.SourceColumn).ID.ToString();
+                    ReturnID = (SelectedItem as SourceColumn).ID.ToString();
                 return true;
             }
             else

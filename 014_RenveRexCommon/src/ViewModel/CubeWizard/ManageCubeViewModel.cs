@@ -185,7 +185,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
                 return;
 
             if (string.IsNullOrEmpty(filterText)) MdxCalculatedMeasures.View.Filter = null;
-            else MdxCalculatedMeasures.View.Filter = x => (x as MdxCalculatedMeasureObject).BI4Name.ToLowerInvariant().Contains(filterText.ToLowerInvariant());
+            else MdxCalculatedMeasures.View.Filter = x => (x as MdxCalculatedMeasureObject).CalculatedMemberObjectName.ToLowerInvariant().Contains(filterText.ToLowerInvariant());
             MdxCalculatedMeasures.View.Refresh();
         }
 

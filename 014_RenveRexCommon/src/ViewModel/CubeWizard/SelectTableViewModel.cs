@@ -1,6 +1,7 @@
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.ViewModel.CubeWizard.Core;
 using RenveRex.Model;
+using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;
 using RenveRex.Utility;

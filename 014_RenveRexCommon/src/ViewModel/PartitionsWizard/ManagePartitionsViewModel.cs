@@ -458,7 +458,7 @@ namespace RenveRex.Common.ViewModel.PartitionsWizard
                     // this cube are stale and get dropped. The query is deferred, so it is
                     // re-evaluated while entries are removed from FactPartitions; iterating it
                     // while removing can throw if FactPartitions is a standard collection.
-                    var partsIdToRemove = cube.FactPartitions.Select(x => x.Id).Except(tabCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustObjType.BI4).Select(x => x.GenerateNamedObjectId()));
+                    var partsIdToRemove = cube.FactPartitions.Select(x => x.Id).Except(tabCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustObjType.BI4Fact).Select(x => x.GenerateNamedObjectId()));
                     if (partsIdToRemove != null && partsIdToRemove.Any())
                     {
                         foreach (var partToRemoveId in partsIdToRemove)
@@ -472,7 +472,7 @@ namespace RenveRex.Common.ViewModel.PartitionsWizard
                 // Adds a partition for each BI4 measure group that has none yet, so after Init
                 // every BI4 fact in the cube has exactly one partition entry, matched by its
                 // generated id.
-                foreach (var measGroup in tabCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustObjType.BI4))
+                foreach (var measGroup in tabCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustObjType.BI4Fact))
                 {
                     var part = cube.FactPartitions.FirstOrDefault(x => x.Id == measGroup.GenerateNamedObjectId());
                     if(part == null)

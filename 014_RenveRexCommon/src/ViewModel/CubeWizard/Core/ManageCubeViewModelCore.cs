@@ -51,7 +51,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
         /// <summary>
         /// Requires a selection first, so NameState is never read through a null object.
         /// </summary>
-        public bool IsCubeNameValid => IsCubeSelected && Parent.CubeObjectManaging.NameState == CustomizationObjectState.OK;
+        public bool IsCubeNameValid => IsCubeSelected && ((IWizValidator)Parent.CubeObjectManaging).NameState == CustomizationObjectState.OK;
         /// <summary>
         /// The base class reports every area as invalid. Derived classes override this and the
         /// other virtual flags.

@@ -85,7 +85,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
             get
             {
                 return SelectedDimensionActionItemFromField != null &&
-                    SelectedDimensionActionItemFromField.NameState == CustomizationObjectState.OK;
+                    ((IWizValidator)SelectedDimensionActionItemFromField).NameState == CustomizationObjectState.OK;
             }
         }
 
@@ -162,7 +162,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
             get
             {
                 return SelectedDimensionActionItemFromTablesUnion != null &&
-                    SelectedDimensionActionItemFromTablesUnion.NameState == CustomizationObjectState.OK;
+                    ((IWizValidator)SelectedDimensionActionItemFromTablesUnion).NameState == CustomizationObjectState.OK;
             }
         }
 
@@ -240,7 +240,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
             get
             {
                 return SelectedDimensionActionItemFromRelation != null &&
-                    SelectedDimensionActionItemFromRelation.NameState == CustomizationObjectState.OK;
+                    ((IWizValidator)SelectedDimensionActionItemFromRelation).NameState == CustomizationObjectState.OK;
             }
         }
 
@@ -331,7 +331,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
             get
             {
                 return SelectedDimensionActionItemCustom != null &&
-                    SelectedDimensionActionItemCustom.NameState == CustomizationObjectState.OK;
+                    ((IWizValidator)SelectedDimensionActionItemCustom).NameState == CustomizationObjectState.OK;
             }
         }
 
@@ -703,7 +703,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
             // NameState other than OK. An empty selection is allowed, and a single invalid name
             // blocks the step; for example, with three chosen items where one is not OK, the
             // result is false.
-            return SelectedActionItemsToDeploy.Count == 0 || !SelectedActionItemsToDeploy.Any(x => x.NameState != CustomizationObjectState.OK);
+            return SelectedActionItemsToDeploy.Count == 0 || !SelectedActionItemsToDeploy.Any(x => ((IWizValidator)x).NameState != CustomizationObjectState.OK);
         }
 
         /// <summary>

@@ -293,9 +293,9 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
             // Example: three base measures all Valid and one custom measure Invalid gives false.
             if(hasBaseMeasures || hasCustomMeasures)
             {
-                if (hasBaseMeasures && MeasureItems.Any(x => x.NameState != Model.Enums.WizardEditableItemState.Valid))
+                if (hasBaseMeasures && MeasureItems.Any(x => ((IWizValidator)x).NameState != CustomizationObjectState.OK))
                     return false;
-                else if (hasCustomMeasures && CustomMeasureItems.Any(x => x.NameState != Model.Enums.WizardEditableItemState.Valid))
+                else if (hasCustomMeasures && CustomMeasureItems.Any(x => ((IWizValidator)x).NameState != CustomizationObjectState.OK))
                     return false;
                 else
                     return true;
@@ -340,7 +340,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
         {
             if (SelectedMeasureObject != null)
             {
-                if (SelectedMeasureObject.NameState != Model.Enums.WizardEditableItemState.Valid)
+                if (((IWizValidator)SelectedMeasureObject).NameState != CustomizationObjectState.OK)
                 {
                     CanGoNext = false;
                 }
@@ -409,7 +409,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
         {
             if(SelectedCustomMeasureObject != null)
             {
-                if (SelectedCustomMeasureObject.NameState != Model.Enums.WizardEditableItemState.Valid)
+                if (((IWizValidator)SelectedCustomMeasureObject).NameState != CustomizationObjectState.OK)
                 {
                     CanGoNext = false;
                 }

@@ -178,7 +178,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
         {
             get
             {
-                if(SelectedStageTable != null && SelectedStageTable.SourceTable != null && SelectedStageTable.SourceTable.SourceType == SourceType.StageTable && SelectedSourceType == "stage")
+                if(SelectedStageTable != null && SelectedStageTable.SourceTable != null && SelectedStageTable.SourceTable.SourceType == SourceType.Nav && SelectedSourceType == "stage")
                     return true;
                 else
                     return false;
@@ -199,7 +199,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
         /// <summary>
         /// Conditions can't be edited for a cross join.
         /// </summary>
-        public bool RelationsEditEnabled => HasTableRelation && TableRelation.JoinType != JoinType.CrossJoin;
+        public bool RelationsEditEnabled => HasTableRelation && TableRelation.JoinType != JoinType.Cross;
 
         public object SelectedRelationCondition
         {
@@ -448,7 +448,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
 
             if (Parent.DataSource.FrameworkTables != null)
             {
-                var sources = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.EntitySource).Select(y => y.SourceSchema).Distinct();
+                var sources = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Other).Select(y => y.SourceSchema).Distinct();
                 if (sources != null && sources.Any())
                 {
                     // Schemas are added in descending name order, and each appears once because of
@@ -480,37 +480,37 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
                 }
                 else if (SelectedSourceType == "help")
                 {
-                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.HelpSource);
+                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Help);
                     SourceTablesViewSource.Source = model;
                     _totalNumberOfTables = model.Count();
                 }
                 else if (SelectedSourceType == "setup")
                 {
-                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.SetupSource);
+                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Setup);
                     SourceTablesViewSource.Source = model;
                     _totalNumberOfTables = model.Count();
                 }
                 else if (SelectedSourceType == "dim")
                 {
-                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.DimSource);
+                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Dim);
                     SourceTablesViewSource.Source = model;
                     _totalNumberOfTables = model.Count();
                 }
                 else if (SelectedSourceType == "fact")
                 {
-                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.FactSource);
+                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Fact);
                     SourceTablesViewSource.Source = model;
                     _totalNumberOfTables = model.Count();
                 }
                 else if (SelectedSourceType == "metadata")
                 {
-                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.MetadataSource);
+                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Metadata);
                     SourceTablesViewSource.Source = model;
                     _totalNumberOfTables = model.Count();
                 }
                 else if (!string.IsNullOrEmpty(SelectedSourceType))
                 {
-                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.EntitySource && x.SourceSchema == SelectedSourceType);
+                    var model = Parent.DataSource.FrameworkTables.Where(x => x.SourceType == SourceType.Framework_Other && x.SourceSchema == SelectedSourceType);
                     SourceTablesViewSource.Source = model;
                     _totalNumberOfTables = model.Count();
                 }

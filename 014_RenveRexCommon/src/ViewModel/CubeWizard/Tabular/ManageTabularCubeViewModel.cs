@@ -303,7 +303,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Tabular
                     TabularDimensionObject dimObject = Parent.DataSource.TabularDatabaseObject.DimensionObjects.FirstOrDefault(x => x.BI4Name == dimName);
 
                     //REMOVE Dim
-                    if (dimObject != null && (dimObject.CustomizationType == CustObjType.BI4_DIMENSION || dimObject.CustomizationType == CustObjType.BI4_SCD_DIMENSION || dimObject.CustomizationType == CustObjType.BI4_ROLEPLAYING_DIMENSION))
+                    if (dimObject != null && (dimObject.CustomizationType == CustObjType.BI4DimFromField || dimObject.CustomizationType == CustObjType.BI4DimFromOtherColumn || dimObject.CustomizationType == CustObjType.BI4DimFromOptionField || dimObject.CustomizationType == CustObjType.BI4DimFromMultipleTables))
                         DeleteDimension(dimObject);
                     //REMOVE Dim scripts (and configuration for parametric SCD)
                     else

@@ -252,7 +252,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Tabular
         {
             if (SelectedDaxMeasureObject != null)
             {
-                if (SelectedDaxMeasureObject.NameState != DialogStateEnum.Ok)
+                if (SelectedDaxMeasureObject.NameState != CustomizationObjectState.OK)
                     CanGoNext = false;
                 else
                     RefreshMeasures();
@@ -402,11 +402,11 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Tabular
 
             if (existMeasures || existCustomMeasures || existDaxMeasures)
             {
-                if (existMeasures && MeasureItems.Any(x => x.NameState != DialogStateEnum.Ok))
+                if (existMeasures && MeasureItems.Any(x => ((IWizValidator)x).NameState != CustomizationObjectState.OK))
                     return false;
-                else if (existCustomMeasures && CustomMeasureItems.Any(x => x.NameState != DialogStateEnum.Ok))
+                else if (existCustomMeasures && CustomMeasureItems.Any(x => ((IWizValidator)x).NameState != CustomizationObjectState.OK))
                     return false;
-                else if (existDaxMeasures && DaxMeasureItems.Any(x => x.NameState != DialogStateEnum.Ok))
+                else if (existDaxMeasures && DaxMeasureItems.Any(x => x.NameState != CustomizationObjectState.OK))
                     return false;
                 else
                     return true;

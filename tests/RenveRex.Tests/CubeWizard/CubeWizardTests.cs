@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RenveRex.Common.ViewModel;
+using RenveRex.Common.ViewModel.CubeWizard;
+using RenveRex.Model;
+using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.Nav;
+using RenveRex.Model.WizardDataSource;
+using Xunit;
+
+namespace RenveRex.Tests.CubeWizard
+{
+    /// <summary>
+    /// The logic beneath the model wizard's dialogs: distinct count measure groups, the fact
+    /// source preview and the linked cube files read before a deployment.
+    /// </summary>
+    public class CubeWizardTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "RenveRexCubeWiz_" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        private MeasureGroupObject SalesFact()
+        {
+            var instance = new BI4NavInstance { Name = "Demo", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Dwh };
+            var dataSource = new DataSource4Customization(instance, null, null);
+            dataSource.RefreshAnalysisDatabaseObject();
+            dataSource.ReloadDataSourcesDwhOnly(new WizardSourcesLoadInfo(), Path.Combine(folder, "Wizard"), new List<object>());
+            var cube = new CubeObject(dataSource.AnalysisDatabaseObject) { BI4Name = "Sales" };
+            var measureGroup = new MeasureGroupObject(cube) { BI4Name = "Sales Line" };
+            dataSource.AnalysisDatabaseObject.AddCubeObject(cube);
+            cube.AddMeasureGroupObject(measureGroup);
+
+            var salesLine = new SourceTable(37, "Sales Line");
+            salesLine.AddSourceColumn(6, "No_", "Code", 20);
+            salesLine.AddSourceColumn(29, "Amount", "Decimal", 0);
+            dataSource.SourceTables.Add(salesLine);
+            measureGroup.AddTableOnFact(salesLine);
+            var stage = measureGroup.FactObject.Stage.MainTable;
+            stage.GetColumnByName("No_").Use = true;
+            stage.GetColumnByName("Amount").Use = true;
+            measureGroup.AddBaseMeasureObject(new MeasureObject(stage.GetColumnByName("Amount"), measureGroup));
+            measureGroup.GenerateCubeDimensionCandidates(dataSource.AnalysisDatabaseObject.DimensionObjects);
+            foreach (var dim in measureGroup.DimensionActionItemsFromField)
+                dim.Select();
+            measureGroup.FactObject.RebuildFact();
+            return measureGroup;
+        }
+
+        [Fact]
+        public void DistinctCountMeasureGroupJoinsTheCubeOnlyUnderAFreeName()
+        {
+            var measureGroup = SalesFact();
+            var cube = measureGroup.ParentCubeObject;
+            var vm = new DistinctCountMeasureGroupViewModel(cube) { Name = "Sales Line" };
+            vm.AssociatedMeasureGroup = measureGroup;
+            vm.Source = vm.Sources.First();
+
+            Assert.False(vm.Apply());
+            Assert.Empty(cube.DistinctCountMeasureGroups);
+
+            vm.Name = "Items Sold";
+            Assert.True(vm.Apply());
+            var added = Assert.Single(cube.DistinctCountMeasureGroups);
+            Assert.Equal("Items Sold", added.BI4Name);
+            Assert.Same(measureGroup.DimensionActionItemsFromField.First(), added.Source);
+        }
+
+        [Fact]
+        public void FactSourcePreviewShowsTheLoadProcedureOfTheFact()
+        {
+            var measureGroup = SalesFact();
+
+            var vm = new FactSourcePreviewViewModel(measureGroup, InstanceTargetMode.Dwh, null);
+
+            Assert.Contains("CREATE PROCEDURE", vm.Script);
+            Assert.Contains(measureGroup.FactObject.DWHTableName, vm.Script);
+        }
+
+        [Fact]
+        public void LinkedCubeFilesNameTheCubesTheyLink()
+        {
+            string setup = Path.Combine(folder, "0 Setup\\Virtual Cubes\\");
+            Directory.CreateDirectory(setup);
+            File.WriteAllText(Path.Combine(setup, "All Sales.txt"), "Sales\r\nService");
+
+            var linked = new ManageCubeLinkedObject(folder);
+
+            var link = Assert.Single(linked.CubeLinkObject);
+            Assert.EndsWith("All Sales", link.CubeLinkObjectfileName);
+            Assert.Equal(new[] { "Sales", "Service" }, link.CubeLinkObjectID);
+        }
+    }
+}

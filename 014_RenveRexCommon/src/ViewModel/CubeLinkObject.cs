@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace RenveRex.Common.ViewModel
 {
     /// <summary>
-    /// One linked (virtual) cube read from a setup file: the file's name and the identifiers of
-    /// the cubes it links, one per line.
+    /// One virtual (linked) cube read from a "0 Setup\Virtual Cubes" file: the file's name
+    /// and the ids of the cubes it links.
     /// </summary>
     public class CubeLinkObject
     {

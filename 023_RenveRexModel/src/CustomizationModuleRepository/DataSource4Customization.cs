@@ -305,6 +305,14 @@ namespace RenveRex.Model
             return loaded;
         }
 
+        /// <summary>
+        /// A deleted framework table leaves the list read from the wizard folder.
+        /// </summary>
+        public void RemoveFrameworkTableObject(FrameworkTableObject fwTable)
+        {
+            FrameworkTableObjects.Remove(fwTable);
+        }
+
         private void SetAnalysisLoaded(WizardSourcesLoadInfo loadInfo)
         {
             loadInfo.LastLoadedMode = Instance.InstanceTargetMode;

@@ -28,5 +28,12 @@ namespace RenveRex.Common.View.FwTablesWizard
         /// Null unless the DataContext implements IWizardViewModel.
         /// </summary>
         public IWizardViewModel ViewModel => this.DataContext as IWizardViewModel;
+
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step; the step starts on its
+        /// view model, whose Parent the wizard's SetStartup sets.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<ManageFwTablesViewModel>(); } }
     }
 }

@@ -11,6 +11,7 @@ using System.Windows;
 using System.Collections.Generic;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Utility.CustomMessageBox;
+using RenveRex.Common.View.FwTablesWizard;
 using RenveRex.Common.ViewModel.BaseClasses;
 using RenveRex.Data;
 
@@ -84,17 +85,17 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 		/// finished and exception handlers undo the started state.
 		/// </summary>
 		private void OnSaveFwTable(FrameworkTableObject fwTable) {
-			OnTaskStarted(breakBroaking: false);
+			OnTaskStarted(goNext: false);
 			OnShowInfo(true, "Saving ...", $"Saving '{fwTable.DWHTableName}' table configuration.");
 			Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
 			Parent.InfoPanel.Visibility = Visibility.Visible;
 			// Closes any earlier info message so that only this operation's progress shows.
 			Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
 
-			TaskNew.TaskRunner runner = new TaskNew.TaskRunner(null, SaveFwTableFinished, exceptionEvent: SaveFwTableException);
+			TaskNew.TaskRunner runner = new TaskNew.TaskRunner(null, SaveFwTableFinished, null, SaveFwTableException);
 			runner.AddQueue<FrameworkTableObject>(SaveFwTableConfiguration, fwTable);
 
-			runner.Run(runAsync: true);
+			runner.Run();
 		}
 
 		private void SaveFwTableConfiguration(FrameworkTableObject fwTable) {
@@ -116,7 +117,7 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 		}
 
 		private void SaveFwTableFinished(object t) {
-			OnTaskExecuted(breakBroaking: false);
+			OnTaskExecuted(goNext: false);
 			// The message names the table in Parent.FrameworkTableObjectManaging, not the table
 			// argument. The two are the same only while the selection is unchanged.
 			OnShowInfo(true, "Framework table configuration saved", $"'{Parent.FrameworkTableObjectManaging.DWHTableName}' has been successfully saved to the Wizard folder!");
@@ -125,7 +126,7 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 		private void SaveFwTableException(object exception) {
 			LoggerService.LogMessage(exception);
 
-			OnTaskExecuted(breakBroaking: false);
+			OnTaskExecuted(goNext: false);
 			OnShowInfo(false);
 
 			LoggerService.ShowError(exception);
@@ -137,16 +138,16 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 
 		private void OnGenerateFwTableCommand(FrameworkTableObject fwTable) {
 
-			OnTaskStarted(breakBroaking: false);
+			OnTaskStarted(goNext: false);
 			OnShowInfo(true, "Generating ...", $"Generating '{fwTable.DWHTableName}' table scripts.");
 			Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
 			Parent.InfoPanel.Visibility = Visibility.Visible;
 			Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
 
-			TaskNew.TaskRunner runner = new TaskNew.TaskRunner(null, OnGenerateFwTableScriptsFinished, exceptionEvent: OnGenerateFwTableScriptsException);
+			TaskNew.TaskRunner runner = new TaskNew.TaskRunner(null, OnGenerateFwTableScriptsFinished, null, OnGenerateFwTableScriptsException);
 			runner.AddQueue<FrameworkTableObject>(GenerateFwTableScripts, fwTable);
 
-			runner.Run(runAsync: true);
+			runner.Run();
 		}
 
 		private void GenerateFwTableScripts(FrameworkTableObject fwTable) {
@@ -173,14 +174,14 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 		}
 
 		private void OnGenerateFwTableScriptsFinished(object t) {
-			OnTaskExecuted(breakBroaking: false);
+			OnTaskExecuted(goNext: false);
 			OnShowInfo(true, "Framework table scripts generated", $"Scripts for table '{Parent.FrameworkTableObjectManaging.DWHTableName}' have been successfully generated and saved to the Wizard folder!");
 		}
 
 		private void OnGenerateFwTableScriptsException(object exception) {
 			LoggerService.LogMessage(exception);
 
-			OnTaskExecuted(breakBroaking: false);
+			OnTaskExecuted(goNext: false);
 			OnShowInfo(false);
 
 			LoggerService.ShowError(exception);
@@ -190,14 +191,14 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 		public void OnDeleteFwTableCommand(FrameworkTableObject fwTable) {
 			// Nothing is deleted and no task starts unless the user answers Yes.
 			if (CustomMessageBox.Show("Do you really want to delete this table?", "Warning", MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes) {
-				OnTaskStarted(breakBroaking: false);
+				OnTaskStarted(goNext: false);
 				Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
 				Parent.InfoPanel.Visibility = Visibility.Visible;
 				Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
 				OnShowInfo(true, "Deleting ...", $"Deleting '{fwTable.DWHTableName}' table.");
-				TaskNew.TaskRunner runner = new TaskNew.TaskRunner(null, DeleteFwTableFinished, exceptionEvent: DeleteFwTableException);
+				TaskNew.TaskRunner runner = new TaskNew.TaskRunner(null, DeleteFwTableFinished, null, DeleteFwTableException);
 				runner.AddQueue<FrameworkTableObject>(DeleteFwTable, fwTable);
-				runner.Run(runAsync: true);
+				runner.Run();
 			}
 		}
 		/// <summary>
@@ -231,12 +232,12 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 			string tName = SelectedFrameworkTable.DWHTableName;
 			AvailableFrameworkTables.Remove(SelectedFrameworkTable);
 			SelectedFrameworkTable = AvailableFrameworkTables.LastOrDefault();
-			OnTaskExecuted(breakBroaking: false);
+			OnTaskExecuted(goNext: false);
 			OnShowInfo(true, "Framework table deleted", $" '{tName}' has been successfully deleted!");
 		}
 		private void DeleteFwTableException(object exception) {
 			LoggerService.LogMessage(exception);
-			OnTaskExecuted(breakBroaking: false);
+			OnTaskExecuted(goNext: false);
 			OnShowInfo(false);
 			LoggerService.ShowError(exception);
 		}
@@ -257,10 +258,11 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 		}
 
 		/// <summary>
-		/// Re-raises the selection in case another step changed it on the parent, and clears the
-		/// info panel.
+		/// Reloads the tables from the data source, re-raises the selection in case another step
+		/// changed it on the parent, and clears the info panel.
 		/// </summary>
 		public void OnSelected() {
+			ReloadFwTablesFromDataSource();
 			OnPropertyChanged("SelectedFrameworkTable");
 			OnShowInfo(false);
 		}

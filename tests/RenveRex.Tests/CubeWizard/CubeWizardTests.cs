@@ -6,6 +6,8 @@ using RenveRex.Common.ViewModel;
 using RenveRex.Common.ViewModel.CubeWizard;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
+using RenveRex.Model.Enums;
 using RenveRex.Model.Nav;
 using RenveRex.Model.WizardDataSource;
 using Xunit;
@@ -70,6 +72,27 @@ namespace RenveRex.Tests.CubeWizard
             var added = Assert.Single(cube.DistinctCountMeasureGroups);
             Assert.Equal("Items Sold", added.BI4Name);
             Assert.Same(measureGroup.DimensionActionItemsFromField.First(), added.Source);
+        }
+
+        [Fact]
+        public void SuggestedTablesNeedARelationOnTheWholePrimaryKey()
+        {
+            var customer = new SourceTable(18, "Customer");
+            var no = customer.AddSourceColumn(1, "No_", "Code", 20);
+            var name = customer.AddSourceColumn(2, "Name", "Text", 100);
+            customer.AddIndex(1).KeyColumns.Add(no);
+            var salesHeader = new SourceTable(36, "Sales Header");
+            var sellTo = salesHeader.AddSourceColumn(2, "Sell-to Customer No_", "Code", 20);
+
+            var byName = new TableRelation<SourceTable, SourceColumn>(customer, JoinType.LeftOuter);
+            byName.AddCondition(sellTo, name);
+            salesHeader.TableRelations.Add(new SourceTableRelation(1, 0, byName));
+            Assert.False(salesHeader.IsTableInTableRelationAndHasMatchingKeys(customer));
+
+            var byNo = new TableRelation<SourceTable, SourceColumn>(customer, JoinType.LeftOuter);
+            byNo.AddCondition(sellTo, no);
+            salesHeader.TableRelations.Add(new SourceTableRelation(2, 0, byNo));
+            Assert.True(salesHeader.IsTableInTableRelationAndHasMatchingKeys(customer));
         }
 
         [Fact]

@@ -21,6 +21,7 @@ using RenveRex.Model;
 using RenveRex.Model.Enums;
 using RenveRex.ADF.Model;
 using RenveRex.AccessToken;
+using GetAccessToken = RenveRex.ADF.Model.GetAccessToken;
 using System.ComponentModel;
 
 namespace RenveRex.Common.View
@@ -171,7 +172,7 @@ namespace RenveRex.Common.View
             DataSourceWindowViewModel viewModel = DataContext as DataSourceWindowViewModel;
             if (!string.IsNullOrWhiteSpace(viewModel.Error))
             {
-                WindowMessage.Show(viewModel.Error, "", Utility.Enums.MessageType.Error, false);
+                WindowMessage.Show(viewModel.Error, "", Utility.Enums.MessageType.ERROR, false);
                 return true;
             }
 

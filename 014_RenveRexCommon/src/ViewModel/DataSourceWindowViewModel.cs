@@ -62,8 +62,8 @@ namespace RenveRex.Common.ViewModel
             };
             availableTokenTypes = new Dictionary<string, GetTokenType>
             {
-                {"Using email and password", GetTokenType.Password },
-                {"Using client secret", GetTokenType.Secret }
+                {"Using email and password", GetTokenType.UserInteraction },
+                {"Using client secret", GetTokenType.ClientSecret }
             };
         }
 
@@ -277,6 +277,22 @@ namespace RenveRex.Common.ViewModel
             }
         }
 
+        /// <summary>
+        /// Clears what a previous add left in the form (tenant source, database lists, edit mode,
+        /// source type) before the window opens again. The data source itself is kept, so the
+        /// settings the caller put on it, such as the instance's cloud storage, stay.
+        /// </summary>
+        public void ResetViewModel()
+        {
+            DatabaseDataSourceTenat = null;
+            Databases = null;
+            MTDatabases = null;
+            IsInEditMode = false;
+            IsWindowEnabled = true;
+            SelectedDataSourceIndex = 0;
+            SelectedDataSourceType = AvailableDataSourceTypes?.FirstOrDefault();
+        }
+
         public DatabaseDataSource GetDataSourceInfo()
         {
             return DatabaseDataSource;
@@ -409,7 +425,7 @@ namespace RenveRex.Common.ViewModel
                     (e.Source as ComboBox).Text = string.Empty;
                 else
                 {
-                    (e.Source as ComboBox).Text = (e.Source as ComboBox).Text.CheckSqlServerName();
+                    (e.Source as ComboBox).Text = StringHelper.CheckSqlServerName((e.Source as ComboBox).Text);
                     // Setting Text resets the caret. When the name equals this machine's name, the
                     // caret is moved to the end so typing can continue.
                     if ((e.Source as ComboBox).Text == System.Environment.MachineName)
@@ -442,7 +458,7 @@ namespace RenveRex.Common.ViewModel
                     dbConnector = Connector.GetDatabaseConnector(DatabaseDataSource);
                     // Both calls must succeed. Connect runs only if the admin OpenConnection
                     // succeeded, because && short-circuits.
-                    if (dbConnector.OpenConnection(adminConnection: true, checkAppDB: false) && dbConnector.Connect(true))
+                    if (dbConnector.OpenConnection() && dbConnector.Connect(true))
                     {
                         isMetadataTestPass = true;
                     }
@@ -469,7 +485,7 @@ namespace RenveRex.Common.ViewModel
                         // from it.
                         DatabaseDataSourceTenat.IsTenantMode = true;
                         dbConnector = Connector.GetDatabaseConnector(DatabaseDataSourceTenat);
-                        if (dbConnector.OpenConnection(adminConnection: true, checkAppDB: false) && dbConnector.Connect(true))
+                        if (dbConnector.OpenConnection() && dbConnector.Connect(true))
                         {
                             isDataTest = true;
                         }
@@ -489,7 +505,7 @@ namespace RenveRex.Common.ViewModel
                 if (isMetadataTestPass && isDataTest is null)
                 {
                     if (!RoboticTestsHandler.IsRoboticMode) 
-                        WindowMessage.Show("Test connection succeeded.", Model.Constant.MESSAGE_TEST_CONNECTION_PASS_CAPTION, MessageType.Information, false);
+                        WindowMessage.Show("Test connection succeeded.", Model.Constant.MESSAGE_TEST_CONNECTION_PASS_CAPTION, MessageType.INFO, false);
                     RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestConnectionSucceeded, LogTypeEnum.Success, "Test connection succeeded");
                     return;
                 }
@@ -497,7 +513,7 @@ namespace RenveRex.Common.ViewModel
                 if (isMetadataTestPass && isDataTest == true)
                 {
                     if (!RoboticTestsHandler.IsRoboticMode)
-                        WindowMessage.Show("Test connection succeeded Data source and Application (object).", Model.Constant.MESSAGE_TEST_CONNECTION_PASS_CAPTION, MessageType.Information, false);
+                        WindowMessage.Show("Test connection succeeded Data source and Application (object).", Model.Constant.MESSAGE_TEST_CONNECTION_PASS_CAPTION, MessageType.INFO, false);
                     RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestConnectionSucceeded, LogTypeEnum.Success, "Test connection succeeded Data source and Application (object)");
                     return;
                 }
@@ -507,7 +523,7 @@ namespace RenveRex.Common.ViewModel
                     if (!RoboticTestsHandler.IsRoboticMode)
                         WindowMessage.ShowWarning(
                             "Test connection Data source succeeded." + Environment.NewLine + "Test connection failed because of an error in initializing provider on Application (Object). Please check the settings again.",
-                            Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION);
+                            Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION, false, MessageBoxButton.OK);
                     // Partial results are logged under the TestConnectionSucceeded step with an
                     // Error type. Search logs by type, not by step.
                     RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestConnectionSucceeded, LogTypeEnum.Error, "Test connection Data source succeeded." + Environment.NewLine + "Test connection failed because of an error in initializing provider on Application(Object).Please check the settings again");
@@ -519,14 +535,14 @@ namespace RenveRex.Common.ViewModel
                     if (!RoboticTestsHandler.IsRoboticMode)
                         WindowMessage.ShowWarning(
                             "Test connection Appication (Object) succeeded." + Environment.NewLine + "Test connection failed because of an error in initializing provider on Data surce. Please check the settings again.",
-                        Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION);
+                        Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION, false, MessageBoxButton.OK);
                     RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestConnectionSucceeded, LogTypeEnum.Error, "Test connection Appication (Object) succeeded." + Environment.NewLine + "Test connection failed because of an error in initializing provider on Data surce. Please check the settings again");
                     return;
                 }
 
                 if (!isMetadataTestPass && isDataTest is null)
                 {
-                    if (!RoboticTestsHandler.IsRoboticMode) WindowMessage.ShowWarning("Test connection failed because of an error in initializing provider on Data surce. Please check the settings again.", Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION);
+                    if (!RoboticTestsHandler.IsRoboticMode) WindowMessage.ShowWarning("Test connection failed because of an error in initializing provider on Data surce. Please check the settings again.", Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION, false, MessageBoxButton.OK);
                     RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestConnectionSucceeded, LogTypeEnum.Error, "Test connection failed because of an error in initializing provider on Data surce. Please check the settings again");
                     return;
 
@@ -538,7 +554,7 @@ namespace RenveRex.Common.ViewModel
                 // Any exception, including one from the main connector before the tenant test,
                 // ends with a single generic failure message.
                 Logger.LogError("ERROR_245", ex.Message4BI(), ex.StackTrace);
-                if (!RoboticTestsHandler.IsRoboticMode) WindowMessage.ShowWarning("Test connection failed because of an error in initializing provider. Please check the settings again.", Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION);
+                if (!RoboticTestsHandler.IsRoboticMode) WindowMessage.ShowWarning("Test connection failed because of an error in initializing provider. Please check the settings again.", Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION, false, MessageBoxButton.OK);
                 RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestConnectionSucceeded, LogTypeEnum.Error, "Test connection failed because of an error in initializing provider. Please check the settings again");
                 return;
             }

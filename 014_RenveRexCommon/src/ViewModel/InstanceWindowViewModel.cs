@@ -4,6 +4,7 @@ namespace RenveRex.Common.ViewModel
     using RenveRex.Data.Module;
     using RenveRex.Mef;
     using RenveRex.Model;
+    using RenveRex.Model.AnalysisServices;
     using RenveRex.Model.AX;
     using RenveRex.Model.Interface;
     using RenveRex.Model.Interface.Services;
@@ -36,7 +37,7 @@ namespace RenveRex.Common.ViewModel
         private ILoggerService _logger = null;
         private IConnector _connector = null;
         private IDataWarehouseConnector _dataWarehouseConnector = null;
-        private IAnalysisDatabaseConnector _analysisDatabaseConnector = null;
+        private IAnalysisDatabaseConnectorCore _analysisDatabaseConnector = null;
         private ISnapshotDatabaseConnector _snapshotDatabaseConnector = null;
         private List<string> _serversInNetwork = null;
         private RenveRex.Common.HelpClasses.SqlInstanceHelper _sqlInstanceHelper = null;
@@ -118,16 +119,17 @@ namespace RenveRex.Common.ViewModel
                 // OKClose is raised only when the analysis server both connects and accepts a
                 // deployment. If Connect returns false, nothing is raised and no message is shown,
                 // so the dialog stays open.
-                AnalysisDatabaseConnector = _connector.GetAnalysisDatabaseConnector(Instance.AnalysisDataSource);
+                AnalysisDatabaseConnector = _connector.GetAnalysisDatabaseConnector(Instance);
 
-                AnalysisDatabaseConnector = _connector.GetAnalysisDatabaseConnector(Instance.AnalysisDataSource);
-                if (AnalysisDatabaseConnector.Connect(forceReconnect: false))
+                AnalysisDatabaseConnector = _connector.GetAnalysisDatabaseConnector(Instance);
+                if (AnalysisDatabaseConnector.ConnectToServer())
                 {
                     if (AnalysisDatabaseConnector.CanDeployOnServer())
                     {
                         EventHandler handler = OKClose;
                         if (handler != null)
                             handler(this, EventArgs.Empty);
+                        CloseWindow?.Invoke(this, true);
                     }
                     else
                     {
@@ -163,6 +165,22 @@ namespace RenveRex.Common.ViewModel
             EventHandler handler = CancelClose;
             if (handler != null)
                 handler(this, EventArgs.Empty);
+            CloseWindow?.Invoke(this, false);
+        }
+
+        /// <summary>
+        /// Lets the window close itself: true after OK was accepted, false on Cancel.
+        /// </summary>
+        public event EventHandler<bool> CloseWindow;
+
+        /// <summary>
+        /// Called when the window has loaded: the bindings read the instance and the enabled state
+        /// again, so the form's validation runs on the values the window opened with.
+        /// </summary>
+        public void InitFormValidationProperties(RoutedEventArgs e)
+        {
+            OnPropertyChanged("Instance");
+            OnPropertyChanged("EnableDisableControl");
         }
 
 
@@ -473,7 +491,7 @@ namespace RenveRex.Common.ViewModel
             set { this._dataWarehouseConnector = value; }
         }
 
-        public IAnalysisDatabaseConnector AnalysisDatabaseConnector
+        public IAnalysisDatabaseConnectorCore AnalysisDatabaseConnector
         {
             get { return _analysisDatabaseConnector; }
             set { this._analysisDatabaseConnector = value; }
@@ -581,9 +599,9 @@ namespace RenveRex.Common.ViewModel
             // keeps pointing at it.
             using (this.DatawarehouseConnector = _connector.GetDataWarehouseConnector(newDataWarehouseDataSource))
             {
-                if (this.DatawarehouseConnector.Connect(forceReconnect: false))
+                if (this.DatawarehouseConnector.Connect(includeDatabase: false))
                 {
-                    this.DatawarehouseConnector.OpenConnection(forceReconnect: false);
+                    this.DatawarehouseConnector.OpenConnection(includeDB: false);
                     this.DatawarehouseConnector.ReadServerInfo(false, true);
                     DatawarehouseConnector.CloseConnection();
                     DatawarehouseConnector.Disconnect();
@@ -638,9 +656,9 @@ namespace RenveRex.Common.ViewModel
                                                                                 _instance.WarehouseDataSource.Credentials.Clone()
                                                                                 );
 
-                if (this.DatawarehouseConnector.Connect(forceReconnect: false))
+                if (this.DatawarehouseConnector.Connect(includeDatabase: false))
                 {
-                    this.DatawarehouseConnector.OpenConnection(forceReconnect: false);
+                    this.DatawarehouseConnector.OpenConnection(includeDB: false);
                     this.DatawarehouseConnector.ReadServerInfo(true, true);
                     DatawarehouseConnector.CloseConnection();
                     DatawarehouseConnector.Disconnect();
@@ -660,11 +678,11 @@ namespace RenveRex.Common.ViewModel
                 _instance.AnalysisDataSource = new AnalysisDatabaseDataSource(_instance.WarehouseDataSource);
                 _instance.SystemAnalysisDataSource = new AnalysisDatabaseDataSource(_instance.SystemWarehouseDataSource);
 
-                this.AnalysisDatabaseConnector = _connector.GetAnalysisDatabaseConnector(_instance.AnalysisDataSource);
+                this.AnalysisDatabaseConnector = _connector.GetAnalysisDatabaseConnector(_instance);
                 this.AnalysisDatabaseConnector.DataSource.ServerInstanceName = _instance.AnalysisDataSource.ServerInstanceName;
                 this.AnalysisDatabaseConnector.DataSource.DatabaseName = _instance.AnalysisDataSource.DatabaseName;
                 this.AnalysisDatabaseConnector.DataSource.Credentials.AuthenticationType = _instance.AnalysisDataSource.Credentials.AuthenticationType;
-                if (this.AnalysisDatabaseConnector.Connect(forceReconnect: false))
+                if (this.AnalysisDatabaseConnector.ConnectToServer())
                 {
                     // Version and edition come from the analysis server itself, not from the SQL
                     // Server read above.
@@ -711,7 +729,7 @@ namespace RenveRex.Common.ViewModel
                 DatabaseName = dwhDs.DatabaseName,
                 Credentials = new DatabaseCredentials()
                 {
-                    AuthenticationType = AuthenticationType.Integrated,
+                    AuthenticationType = AuthenticationType.Windows,
                 }
             };
             return adwhDatasource;

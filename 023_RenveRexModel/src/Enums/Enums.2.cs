@@ -467,5 +467,9 @@ namespace RenveRex.Model.General.DataSource
         Fo,
 
         PbiDataMart,
+
+        OnPremise,
+
+        Cloud,
     }
 }

@@ -4,6 +4,7 @@ using RenveRex.Model.General.Database;
 using RenveRex.Model.Interface;
 using RenveRex.RoboticTests;
 using RenveRex.Utility;
+using RenveRex.Utility.ActionResultReporting;
 using Microsoft.Azure.Management.DataFactory;
 using Microsoft.Azure.Management.DataFactory.Models;
 using Microsoft.Azure.Storage;
@@ -153,6 +154,16 @@ namespace RenveRex.ADF.Model.Helpers.DB
             public bool StorageAccountExists { get; set; }
             public bool ContainerExists { get; set; }
 
+        }
+
+        /// <summary>
+        /// The data lake account, key and container that a Synapse source reads from.
+        /// </summary>
+        public class SynapseCredentials
+        {
+            public string DataLakeAccount { get; set; }
+            public string DataLakeBlobKey { get; set; }
+            public string DataLakeContainer { get; set; }
         }
 
         /// <summary>
@@ -1327,6 +1338,43 @@ $"   '{GetUsedStorage(adf)}',\n" +
             }
 
             return retVal;
+        }
+
+        /// <summary>
+        /// Two results, in this order: the Synapse SQL endpoint opens with the connection string,
+        /// and the lake container at dataLakePath holds the model.json that Synapse Link writes.
+        /// A failure of either is reported in its result, never thrown.
+        /// </summary>
+        public static List<IActionResult> TestSynapseConnection(string connectionString, string dataLakePath, SynapseCredentials credentials)
+        {
+            ConnectionTestResult server = new ConnectionTestResult(true) { Target = "Synapse server" };
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(connectionString))
+                    connection.Open();
+            }
+            catch (Exception ex)
+            {
+                server.Success = false;
+                server.Exception = ex;
+            }
+
+            ConnectionTestResult lake = new ConnectionTestResult(true) { Target = "Data lake" };
+            try
+            {
+                if (!FileInBlobExists(credentials.DataLakeAccount, credentials.DataLakeBlobKey, credentials.DataLakeContainer, "model.json"))
+                {
+                    lake.Success = false;
+                    lake.Error = "No model.json in " + dataLakePath;
+                }
+            }
+            catch (Exception ex)
+            {
+                lake.Success = false;
+                lake.Exception = ex;
+            }
+
+            return new List<IActionResult> { server, lake };
         }
 
         public static string GetBlobUrlToken(DatabaseADF adf)

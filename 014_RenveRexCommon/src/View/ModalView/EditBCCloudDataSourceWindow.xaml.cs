@@ -1,4 +1,5 @@
 using RenveRex.ADF.Model;
+using RenveRex.AccessToken;
 using RenveRex.Common.ViewModel.ModalViewModel;
 using RenveRex.Licensing;
 using RenveRex.Model.General;
@@ -84,7 +85,7 @@ namespace RenveRex.Common.View.ModalView
                 // Forces the client-secret token type before fetching, whatever the combo shows.
                 ds.ADF.TokenType = Model.General.Database.GetTokenType.ClientSecret;
 
-                ADF.Model.GetTokenResult result = await ADF.Model.GetAccessToken.GetTokenWithSecret(AppRegistrationClientIdClientSecret.Text, BCTenantIdClientSecret.Text, AppRegistrationClientSecret.Text, ds.ADF);
+                GetTokenResult result = await ADF.Model.GetAccessToken.GetTokenWithSecret(AppRegistrationClientIdClientSecret.Text, BCTenantIdClientSecret.Text, AppRegistrationClientSecret.Text, ds.ADF);
                 if (!result.IsError)
                 {
                     string statusMessage = ADF.Model.Helpers.DB.DbScripts.TestConnectionToBC(result.AccessToken, txtBoxBCEnvironmentName.Text);

@@ -179,6 +179,17 @@ namespace RenveRex.Common.View
             return false;
         }
 
+        /// <summary>
+        /// A password box cannot be bound, so each one hands its password to the credentials of the
+        /// source it belongs to: the data source, or in the tenant grid the application database.
+        /// </summary>
+        private void passwordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            DataSourceWindowViewModel viewModel = (DataSourceWindowViewModel)DataContext;
+            DatabaseDataSource source = sender == passwordBoxTenat ? viewModel.DatabaseDataSourceTenat : viewModel.DatabaseDataSource;
+            source.Credentials.Password = ((PasswordBox)sender).Password;
+        }
+
         private void databaseNameBox_GotFocus(object sender, RoutedEventArgs e)
         {
             if (!string.IsNullOrWhiteSpace(setupInstanceBox.Text))

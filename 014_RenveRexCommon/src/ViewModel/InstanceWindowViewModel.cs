@@ -117,7 +117,7 @@ namespace RenveRex.Common.ViewModel
             try
             {
                 // OKClose is raised only when the analysis server both connects and accepts a
-                // deployment. If Connect returns false, nothing is raised and no message is shown,
+                // deployment. If ConnectToServer returns false, nothing is raised and no message is shown,
                 // so the dialog stays open.
                 AnalysisDatabaseConnector = _connector.GetAnalysisDatabaseConnector(Instance);
 

@@ -472,5 +472,9 @@ namespace RenveRex.Model.General.DataSource
         Fo,
 
         PbiDataMart,
+
+        OnPremise,
+
+        Cloud,
     }
 }

@@ -1841,5 +1841,29 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
             }
             return rowCounts;
         }
+
+        /// <summary>
+        /// Call SQL sp "[setup].[DropIndexStageALL]" for one stage table, before it is loaded
+        /// </summary>
+        /// <param name="tableNameStage">Stage table to drop the indexes of</param>
+        /// <returns>TRUE when the indexes were dropped.</returns>
+        public bool DropIndex(string tableNameStage)
+        {
+            try
+            {
+                ConnectorCommand = CreateSqlCommand("setup.DropIndexStageALL");
+                ConnectorCommand.CommandType = CommandType.StoredProcedure;
+                SqlCommandBuilder.DeriveParameters(ConnectorCommand);
+                if (ConnectorCommand.Parameters.Contains("@TableList"))
+                    ConnectorCommand.Parameters["@TableList"].Value = "'" + tableNameStage + "'";
+                ConnectorCommand.ExecuteNonQuery();
+                return true;
+            }
+            catch (SqlException sqlex)
+            {
+                throw new ConnectorException("ERROR_113", "Table ID: " + tableNameStage
+                        + "\n" + sqlex.Message4BI(), sqlex, "DataWarehouseConnector.DropIndex");
+            }
+        }
     }
 }

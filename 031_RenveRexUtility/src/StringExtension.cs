@@ -368,6 +368,13 @@ namespace RenveRex.Utility
             }
             return true;
         }
+        /// <summary>
+        /// The string as an SQL value in single quotes, e.g. "O'Neil" -> "'O''Neil'".
+        /// </summary>
+        public static string QuoteToSQLValue(this string str)
+        {
+            return str.ToSQLString().AddFirstLastCharacter('\'', '\'');
+        }
         #endregion
     }
 }

@@ -28,6 +28,7 @@ namespace RenveRex.Model
         public int ParentTableID { get; set; }
         public string ParentTableName { get; set; } = string.Empty;
         public bool IsSelected { get; set; }
+        public bool IsSSISPackage { get; set; }
 
         /// <summary>
         /// Create a clustered (columnstore) index and update the statistics after a load.
@@ -79,6 +80,32 @@ namespace RenveRex.Model
                     OriginalStageObjectName = TableNameStage
                 });
             }
+        }
+
+        /// <summary>
+        /// Takes the selection and incremental-key flags of the imported table's columns of the
+        /// same stage name; columns the import does not hold keep theirs.
+        /// </summary>
+        public void SetSelectedColumnsFromImportingTable(MergedTable importingTable)
+        {
+            foreach (MergedColumn column in MergedColumns)
+            {
+                MergedColumn imported = importingTable.MergedColumns.FirstOrDefault(c => c.ColumnNameStage == column.ColumnNameStage);
+                if (imported == null) continue;
+                column.IsSelected = imported.IsSelected;
+                column.IsPartOfIncrementalKey = imported.IsPartOfIncrementalKey;
+            }
+        }
+
+        /// <summary>
+        /// Selects the columns an incremental load needs: the incremental-key columns and the
+        /// incremental date column.
+        /// </summary>
+        public void SetIncrementalRequiredColumnValues()
+        {
+            foreach (MergedColumn column in MergedColumns.Where(c => c.IsPartOfIncrementalKey
+                || (!string.IsNullOrEmpty(Incremental?.DateColumn) && c.ColumnNameStage == Incremental.DateColumn)))
+                column.IsSelected = true;
         }
 
         public override string ToString()

@@ -38,6 +38,7 @@ namespace RenveRex.Model.Interface
         bool DeleteStage(string tableID, MergedTable table);
         bool UpdateStage(string navTableNameStage, MergedTable table);
         bool IndexStage(string tableNameStage, MergedTable table);
+        bool DropIndex(string tableNameStage);
         bool TruncateData();
         List<string> GetConnectorTimeStatistics();
         List<string> GetAllTablesIDsFromDWHTable();

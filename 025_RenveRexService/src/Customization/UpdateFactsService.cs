@@ -13,7 +13,7 @@ using RenveRex.Utility;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using RenveRex.Model.Enums;
 using RenveRex.Data;
 using System.IO;
@@ -206,7 +206,7 @@ namespace RenveRex.Service.Customization
             {
                 this.Logger.LogInfo("INFO_52", true, "Updating Update Database -> setup.UpdateDatabase");
                 this.DataWarehouseConnector.OpenConnection(true, false);
-                this.DataWarehouseConnector.UpdateSetupDatabase(this.Instance);
+                this.DataWarehouseConnector.UpdateSetupDatabase(this.Instance.IsFOCloud);
                 Logger.LogInfo("INFO_52", true, "Updating Update Database -> Done!");
             }
         }
@@ -476,7 +476,7 @@ namespace RenveRex.Service.Customization
                 string sqlText = fact.GetTruncateProcedureNameQ();
                 // Only included data-warehouse steps whose script name matches the fact's truncate
                 // procedure are taken.
-                execSteps = dimensionExecutionPlan.Steps.Where(x => x.SqlText.ScriptName == sqlText && x.ModuleType.ModuleName == EModuleType.Datawarehouse.ToString() && x.IsIncluded);
+                execSteps = dimensionExecutionPlan.Steps.Where(x => x.SqlText.ScriptName == sqlText && x.ModuleType.ModuleName == EModuleType.Fact.ToString() && x.IsIncluded);
                 // Steps are compared by script name, so a step that appears in more than one plan
                 // is added once. Truncate is added before load, keeping that run order within the
                 // plan.
@@ -485,7 +485,7 @@ namespace RenveRex.Service.Customization
                         processPlan.Steps.Add(execStep);
                 //Fact load
                 sqlText = fact.GetLoadProcedureNameQ();
-                execSteps = dimensionExecutionPlan.Steps.Where(x => x.SqlText.ScriptName == sqlText && x.ModuleType.ModuleName == EModuleType.Datawarehouse.ToString() && x.IsIncluded);
+                execSteps = dimensionExecutionPlan.Steps.Where(x => x.SqlText.ScriptName == sqlText && x.ModuleType.ModuleName == EModuleType.Fact.ToString() && x.IsIncluded);
                 foreach (var execStep in execSteps)
                     if (!processPlan.Steps.Select(x => x.SqlText.ScriptName).Contains(execStep.SqlText.ScriptName))
                         processPlan.Steps.Add(execStep);

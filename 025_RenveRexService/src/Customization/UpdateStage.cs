@@ -26,7 +26,7 @@ namespace RenveRex.Service.Customization
     [ExportMetadata("Description", "Update Stage...")]
     [ExportMetadata("ExecutionOrder", 2)]
     [ExportMetadata("BelongsToFramework", 0)]
-    public class UpdateStage : ExecutionBase
+    public class UpdateStage : ExecutionBase, IExecutionProcess
     {
         #region Constructors
 
@@ -567,10 +567,10 @@ namespace RenveRex.Service.Customization
 
             // Indexes are dropped before the stage is emptied and reloaded, then built again. A
             // failing step returns false and leaves the later steps undone.
-            if (!DataWarehouseConnector.DropIndex(mt.TableNameStage.QuoteToSQLValue())) return false;
-            if (!DataWarehouseConnector.DeleteStage(mt.TableNameStage.QuoteToSQLValue())) return false;
-            if (!DataWarehouseConnector.UpdateStage(mt.TableNameStage.QuoteToSQLValue())) return false;
-            if (!DataWarehouseConnector.NewIndexStage(mt.TableNameStage.QuoteToSQLValue())) return false;
+            if (!DataWarehouseConnector.DropIndex(mt.TableNameStage)) return false;
+            if (!DataWarehouseConnector.DeleteStage(mt.TableNameStage, mt)) return false;
+            if (!DataWarehouseConnector.UpdateStage(mt.TableNameStage, mt)) return false;
+            if (!DataWarehouseConnector.IndexStage(mt.TableNameStage, mt)) return false;
             // Rebuild stats are logged only when the connector has them.
             if (!DataWarehouseConnector.CurrentRebuildIndexStats.IsNull())
             {

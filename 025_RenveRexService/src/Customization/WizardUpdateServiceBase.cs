@@ -220,7 +220,7 @@ namespace RenveRex.Service.Customization
         {
             string sqlText = dimension.DimensionScripts.Load.GetProcedureNameQ();
             foreach (var plan in execPlans)
-                foreach (var execStep in plan.Steps.Where(x => x.SqlText.ScriptName == sqlText && x.ModuleType.ModuleName == EModuleType.Datawarehouse.ToString() && x.IsIncluded))
+                foreach (var execStep in plan.Steps.Where(x => x.SqlText.ScriptName == sqlText && x.ModuleType.ModuleName == EModuleType.Dimension.ToString() && x.IsIncluded))
                     if (!processPlan.Steps.Select(x => x.SqlText.ScriptName).Contains(execStep.SqlText.ScriptName))
                         processPlan.Steps.Add(execStep);
         }

@@ -192,7 +192,7 @@ namespace RenveRex.Service.Customization
                     // Incremented before use even for groups that replace an existing one, so
                     // precedence values keep rising within one call.
                     precedence++;
-                    TabularDimCalcGroupObject tabularDimCalcGroupObject = new TabularDimCalcGroupObject(tabularDatabase, availableLanguage, RenveRex.Model.CustomizationModuleRepository.Tabular.CustObjType.CALCULATIONGROUP);
+                    TabularDimCalcGroupObject tabularDimCalcGroupObject = new TabularDimCalcGroupObject(tabularDatabase, availableLanguage, RenveRex.Model.CustomizationModuleRepository.Tabular.CustObjType.BI4DimFromCalculationGroup);
 
 
                     string calGroupName = calculationGroup.createOrReplace.@object.table.ToString();

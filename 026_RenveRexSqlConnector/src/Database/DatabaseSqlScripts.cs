@@ -119,5 +119,75 @@ namespace RenveRex.Data
         {
             return string.Format("ISNULL(N' - ' + NULLIF({0}, ''), N'{1}')", column, Literal(defaultValue));
         }
+
+        /// <summary>
+        /// Registers a source database in setup.DataSource and returns its new DataSourceID.
+        /// </summary>
+        public static string InsertSetupDataSource(string dwhName, string serverName, string databaseName, string version)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[DataSource] ([ServerName], [DatabaseName], [Version]) VALUES ({1}, {2}, {3}); SELECT CAST(SCOPE_IDENTITY() AS int);",
+                Identifier(dwhName), Value(serverName), Value(databaseName), Value(version));
+        }
+
+        /// <summary>
+        /// Registers a source table of a data source in setup.DataSourceTable and returns its new
+        /// DataSourceTableID.
+        /// </summary>
+        public static string InsertDataSourceTable(string dwhName, string tableID, string dataSourceID, string tableNameSql, string schemaName, string tableNameStage,
+            string commonTable, string checkForDeletedRecords, string skipVirtualCompany, string isIncremental, string isCrossCompany, string dateColumn, string incrementalDays, string version)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[DataSourceTable] ([TableID], [DataSourceID], [TableNameSql], [SchemaName], [TableNameStage], [CommonTable], [CheckForDeletedRecords], " +
+                "[SkipVirtualCompany], [IsIncremental], [IsCrossCompany], [DateColumn], [IncrementalDays], [Version]) VALUES ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12}, {13}); " +
+                "SELECT CAST(SCOPE_IDENTITY() AS int);",
+                Identifier(dwhName), Value(tableID), Value(dataSourceID), Value(tableNameSql), Value(schemaName), Value(tableNameStage), Value(commonTable), Value(checkForDeletedRecords),
+                Value(skipVirtualCompany), Value(isIncremental), Value(isCrossCompany), Value(dateColumn), Value(incrementalDays), Value(version));
+        }
+
+        /// <summary>
+        /// A source table with no schema, cross-company flag or version.
+        /// </summary>
+        public static string InsertDataSourceTable(string dwhName, string tableID, string dataSourceID, string tableNameSql, string tableNameStage,
+            string commonTable, string checkForDeletedRecords, string skipVirtualCompany, string isIncremental, string dateColumn, string incrementalDays)
+        {
+            return InsertDataSourceTable(dwhName, tableID, dataSourceID, tableNameSql, null, tableNameStage, commonTable, checkForDeletedRecords, skipVirtualCompany, isIncremental, null, dateColumn, incrementalDays, null);
+        }
+
+        /// <summary>
+        /// Registers a column of a registered source table in setup.DataSourceColumn.
+        /// </summary>
+        public static string InsertDataSourceColumn(string dwhName, string dataSourceTableID, string columnID, string columnNameSql, string columnNameStage, string type,
+            string isPartOfPrimaryKey, string existsInDataSource, string columnFilter, string deleteStageFixedFilter, string deleteStageRelativeDateFilter)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[DataSourceColumn] ([DataSourceTableID], [ColumnID], [ColumnNameSql], [ColumnNameStage], [Type], [IsPartOfPrimaryKey], " +
+                "[ExistsInDataSource], [ColumnFilter], [DeleteStageFixedFilter], [DeleteStageRelativeDateFilter]) VALUES ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10});",
+                Identifier(dwhName), Value(dataSourceTableID), Value(columnID), Value(columnNameSql), Value(columnNameStage), Value(type), Value(isPartOfPrimaryKey),
+                Value(existsInDataSource), Value(columnFilter), Value(deleteStageFixedFilter), Value(deleteStageRelativeDateFilter));
+        }
+
+        /// <summary>
+        /// A column with no stage delete filters.
+        /// </summary>
+        public static string InsertDataSourceColumn(string dwhName, string dataSourceTableID, string columnID, string columnNameSql, string columnNameStage, string type,
+            string isPartOfPrimaryKey, string existsInDataSource, string columnFilter)
+        {
+            return InsertDataSourceColumn(dwhName, dataSourceTableID, columnID, columnNameSql, columnNameStage, type, isPartOfPrimaryKey, existsInDataSource, columnFilter, "", "");
+        }
+
+        /// <summary>
+        /// Registers an index of a stage table in setup.DataSourceIndex.
+        /// </summary>
+        public static string InsertDataSourceIndex(string dwhName, string isCustom, string tableNameStage, string indexName, string indexColumn, string includeColumn, string clusteredIndex)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[DataSourceIndex] ([IsCustom], [TableNameStage], [IndexName], [IndexColumn], [IncludeColumn], [ClusteredIndex]) VALUES ({1}, {2}, {3}, {4}, {5}, {6});",
+                Identifier(dwhName), Value(isCustom), Value(tableNameStage), Value(indexName), Value(indexColumn), Value(includeColumn), Value(clusteredIndex));
+        }
+
+        /// <summary>
+        /// A value as an N'' literal, or NULL.
+        /// </summary>
+        private static string Value(string value)
+        {
+            return value == null ? "NULL" : "N'" + Literal(value) + "'";
+        }
     }
 }

@@ -11,6 +11,8 @@ namespace RenveRex.Model.Interface.Services
     {
         Tuple<string, int> LastProcessedFact { get; set; }
 
+        bool ProcessIncremental { get; set; }
+
         void AddFactToUpdate(IMeasureGroupObject fact);
 
         void AddFactsToUpdate(List<IMeasureGroupObject> facts);

@@ -27,6 +27,8 @@ namespace RenveRex.Tests.Services
         [InlineData("RenveRex.Model.Interface.Services.IAgentJobService")]
         [InlineData("RenveRex.Data.ILicenseProvider")]
         [InlineData("DatabaseAgentJob")]
+        [InlineData("RenveRex.Model.Interface.Services.IQuickUpdateService")]
+        [InlineData("RenveRex.Model.Interface.Services.IWriteBackService")]
         public void EachImportedContractHasOneExport(string contract)
         {
             Type[] types;

@@ -3077,26 +3077,5 @@ DECLARE cursor_tables CURSOR
             {
             }
         }
-
-        /// <summary>
-        /// Wakes the Synapse SQL endpoints the warehouse reads through its linked servers by
-        /// calling sp_testlinkedserver for each, so the first stage load does not meet a paused
-        /// pool. An Azure warehouse has no linked servers.
-        /// </summary>
-        public static void WakeUpSynapseCallStoredProcedure(RalreTo instance, IConnector connector, RenveRex.Utility.LoggerService.ILoggerService logger)
-        {
-            if (instance.IsTargetAzure) return;
-            var endpoints = instance.CRMDataSources.Select(x => x.SynapseSQLEndpoint).Where(x => !string.IsNullOrEmpty(x)).Distinct().ToList();
-            if (endpoints.Count == 0) return;
-            using (IDataWarehouseConnector dwhConnector = connector.GetDataWarehouseConnector(instance.WarehouseDataSource))
-            {
-                if (!dwhConnector.OpenConnection(false)) return;
-                foreach (string endpoint in endpoints)
-                {
-                    logger.LogInfo("INFO_52", true, endpoint);
-                    dwhConnector.ExecuteProcedureWithParams("sp_testlinkedserver", CommandType.StoredProcedure, new Microsoft.Data.SqlClient.SqlParameter("@servername", endpoint));
-                }
-            }
-        }
     }
 }

@@ -142,7 +142,8 @@ namespace RenveRex.Model
                 ColumnNameSQL = column.ColumnNameSql,
                 Type = column.Type,
                 IsSelected = true,
-                IsPartOfPrimaryKey = column.IsPartOfPrimaryKey
+                IsPartOfPrimaryKey = column.IsPartOfPrimaryKey,
+                IsPartOfIncrementalKey = column.IsPartOfIncrementalKey
             };
         }
 

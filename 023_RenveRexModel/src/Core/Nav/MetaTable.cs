@@ -36,6 +36,15 @@ namespace RenveRex.Model.Nav
         public Guid NavAppID { get; set; }
         [XmlIgnore]
         public string NavAppObjMDObjectName { get; set; }
+
+        private string nameStage;
+        /// <summary>
+        /// The stage name of the table. Unset, it takes the Name of that moment and keeps it, so a
+        /// later rename of Name no longer affects it.
+        /// </summary>
+        [XmlIgnore]
+        public string NameStage { get { if (string.IsNullOrEmpty(nameStage)) nameStage = Name; return nameStage; } }
+        public void SetNameStage(string nameStage) { this.nameStage = nameStage; }
     }
 
     public class MetaTableField

@@ -144,33 +144,15 @@ namespace RenveRex.Data
         }
 
         /// <summary>
-        /// A source table with no schema, cross-company flag or version.
-        /// </summary>
-        public static string InsertDataSourceTable(string dwhName, string tableID, string dataSourceID, string tableNameSql, string tableNameStage,
-            string commonTable, string checkForDeletedRecords, string skipVirtualCompany, string isIncremental, string dateColumn, string incrementalDays)
-        {
-            return InsertDataSourceTable(dwhName, tableID, dataSourceID, tableNameSql, null, tableNameStage, commonTable, checkForDeletedRecords, skipVirtualCompany, isIncremental, null, dateColumn, incrementalDays, null);
-        }
-
-        /// <summary>
         /// Registers a column of a registered source table in setup.DataSourceColumn.
         /// </summary>
         public static string InsertDataSourceColumn(string dwhName, string dataSourceTableID, string columnID, string columnNameSql, string columnNameStage, string type,
-            string isPartOfPrimaryKey, string existsInDataSource, string columnFilter, string deleteStageFixedFilter, string deleteStageRelativeDateFilter)
+            string isPartOfPrimaryKey, string existsInDataSource, string columnFilterData, string deleteStageFixedFilter, string deleteStageRelativeDateFilter)
         {
             return string.Format("INSERT INTO [{0}].[setup].[DataSourceColumn] ([DataSourceTableID], [ColumnID], [ColumnNameSql], [ColumnNameStage], [Type], [IsPartOfPrimaryKey], " +
-                "[ExistsInDataSource], [ColumnFilter], [DeleteStageFixedFilter], [DeleteStageRelativeDateFilter]) VALUES ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10});",
+                "[ExistsInDataSource], [ColumnFilterData], [DeleteStageFixedFilter], [DeleteStageRelativeDateFilter]) VALUES ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10});",
                 Identifier(dwhName), Value(dataSourceTableID), Value(columnID), Value(columnNameSql), Value(columnNameStage), Value(type), Value(isPartOfPrimaryKey),
-                Value(existsInDataSource), Value(columnFilter), Value(deleteStageFixedFilter), Value(deleteStageRelativeDateFilter));
-        }
-
-        /// <summary>
-        /// A column with no stage delete filters.
-        /// </summary>
-        public static string InsertDataSourceColumn(string dwhName, string dataSourceTableID, string columnID, string columnNameSql, string columnNameStage, string type,
-            string isPartOfPrimaryKey, string existsInDataSource, string columnFilter)
-        {
-            return InsertDataSourceColumn(dwhName, dataSourceTableID, columnID, columnNameSql, columnNameStage, type, isPartOfPrimaryKey, existsInDataSource, columnFilter, "", "");
+                Value(existsInDataSource), Value(columnFilterData), Value(deleteStageFixedFilter), Value(deleteStageRelativeDateFilter));
         }
 
         /// <summary>
@@ -188,6 +170,9 @@ namespace RenveRex.Data
         private static string Value(string value)
         {
             return value == null ? "NULL" : "N'" + Literal(value) + "'";
+        }
+
+        /// <summary>
         /// Adds a table to setup.DataSourceTable for a data source and returns its new
         /// DataSourceTableID; a null TableNameExt is stored as NULL.
         /// </summary>

@@ -412,5 +412,13 @@ LEFT OUTER JOIN [{0}].[dbo].[LEDGER] f ON f.NAME = a.ID ",
             else
                 return "";
         }
+
+        /// <summary>
+        /// LANGUAGEID of every language of the AX database.
+        /// </summary>
+        public static string LanguageCodeCollection(string databaseName)
+        {
+            return string.Format("SELECT DISTINCT [LANGUAGEID] FROM [{0}].[dbo].[LANGUAGETABLE] ORDER BY [LANGUAGEID]", Identifier(databaseName));
+        }
     }
 }

@@ -21,6 +21,7 @@ using RenveRex.Model;
 using RenveRex.Model.Enums;
 using RenveRex.ADF.Model;
 using RenveRex.AccessToken;
+using GetAccessToken = RenveRex.ADF.Model.GetAccessToken;
 using System.ComponentModel;
 
 namespace RenveRex.Common.View
@@ -171,11 +172,22 @@ namespace RenveRex.Common.View
             DataSourceWindowViewModel viewModel = DataContext as DataSourceWindowViewModel;
             if (!string.IsNullOrWhiteSpace(viewModel.Error))
             {
-                WindowMessage.Show(viewModel.Error, "", Utility.Enums.MessageType.Error, false);
+                WindowMessage.Show(viewModel.Error, "", Utility.Enums.MessageType.ERROR, false);
                 return true;
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// A password box cannot be bound, so each one hands its password to the credentials of the
+        /// source it belongs to: the data source, or in the tenant grid the application database.
+        /// </summary>
+        private void passwordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            DataSourceWindowViewModel viewModel = (DataSourceWindowViewModel)DataContext;
+            DatabaseDataSource source = sender == passwordBoxTenat ? viewModel.DatabaseDataSourceTenat : viewModel.DatabaseDataSource;
+            source.Credentials.Password = ((PasswordBox)sender).Password;
         }
 
         private void databaseNameBox_GotFocus(object sender, RoutedEventArgs e)

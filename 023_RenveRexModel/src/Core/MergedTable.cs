@@ -28,6 +28,7 @@ namespace RenveRex.Model
         public int ParentTableID { get; set; }
         public string ParentTableName { get; set; } = string.Empty;
         public bool IsSelected { get; set; }
+        public bool IsSSISPackage { get; set; }
 
         /// <summary>
         /// Create a clustered (columnstore) index and update the statistics after a load.
@@ -81,6 +82,32 @@ namespace RenveRex.Model
             }
         }
 
+        /// <summary>
+        /// Takes the selection and incremental-key flags of the imported table's columns of the
+        /// same stage name; columns the import does not hold keep theirs.
+        /// </summary>
+        public void SetSelectedColumnsFromImportingTable(MergedTable importingTable)
+        {
+            foreach (MergedColumn column in MergedColumns)
+            {
+                MergedColumn imported = importingTable.MergedColumns.FirstOrDefault(c => c.ColumnNameStage == column.ColumnNameStage);
+                if (imported == null) continue;
+                column.IsSelected = imported.IsSelected;
+                column.IsPartOfIncrementalKey = imported.IsPartOfIncrementalKey;
+            }
+        }
+
+        /// <summary>
+        /// Selects the columns an incremental load needs: the incremental-key columns and the
+        /// incremental date column.
+        /// </summary>
+        public void SetIncrementalRequiredColumnValues()
+        {
+            foreach (MergedColumn column in MergedColumns.Where(c => c.IsPartOfIncrementalKey
+                || (!string.IsNullOrEmpty(Incremental?.DateColumn) && c.ColumnNameStage == Incremental.DateColumn)))
+                column.IsSelected = true;
+        }
+
         public override string ToString()
         {
             return TableNameStage;
@@ -115,7 +142,8 @@ namespace RenveRex.Model
                 ColumnNameSQL = column.ColumnNameSql,
                 Type = column.Type,
                 IsSelected = true,
-                IsPartOfPrimaryKey = column.IsPartOfPrimaryKey
+                IsPartOfPrimaryKey = column.IsPartOfPrimaryKey,
+                IsPartOfIncrementalKey = column.IsPartOfIncrementalKey
             };
         }
 

@@ -184,6 +184,33 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         }
 
         /// <summary>
+        /// The dimension's TAC file (the stage columns its view reads), then its table, view and
+        /// load scripts.
+        /// </summary>
+        public override void SaveDwhDimension(string dimScriptsFolder, string dimTacFolder, string fileName)
+        {
+            Stage.ExportTAC(DwhViewColumns, System.IO.Path.Combine(dimTacFolder, fileName + ".tac"));
+
+            DimensionScripts = new DwhDimensionScripts(fileName, this);
+            DimensionScripts.GenerateAndSaveScripts(dimScriptsFolder);
+        }
+
+        /// <summary>
+        /// Locks (and uses) the stage columns the dimension's key is made of: the custom index
+        /// columns when there are any, else the dimension index's; every other column is unlocked.
+        /// </summary>
+        public void ResetLockedColumns()
+        {
+            var keyColumns = HasCustomIndexColumns ? CustomIndexColumns
+                : DimensionIndex?.KeyColumns.Where(x => x.StageColumn != null).Select(x => x.StageColumn).ToList() ?? new List<StageColumnObject>();
+            foreach (var column in Stage.Tables.OfType<StageTableObject>().SelectMany(x => x.Columns))
+            {
+                column.IsLocked = keyColumns.Contains(column);
+                if (column.IsLocked) column.Use = true;
+            }
+        }
+
+        /// <summary>
         /// The table leaves the stage with its relations and the custom index columns it held.
         /// </summary>
         internal void RemoveDwhDimTable(StageTableObject stageTable)

@@ -1,4 +1,5 @@
 using RenveRex.Model;
+using RenveRex.Module.Classes.Base;
 using System;
 using System.Globalization;
 using System.Windows.Data;

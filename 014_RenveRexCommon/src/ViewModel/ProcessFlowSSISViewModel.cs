@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Controls.Primitives;
 using RenveRex.Model;
+using RenveRex.Module.Classes.Base;
 using RenveRex.Model.UI;
 
 namespace RenveRex.Common.ViewModel

@@ -33,6 +33,7 @@ using System.Windows;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Management.Smo;
 using RenveRex.Common.View.CubeWizard.OtherWindows;
+using RenveRex.Module.Classes.Base;
 using RenveRex.Module.Classes.ProcessFlow;
 using AXServerConnector.Model;
 using static RenveRex.Data.Wizard.WizardDataSources;

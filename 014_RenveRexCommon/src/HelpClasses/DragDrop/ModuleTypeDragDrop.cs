@@ -1,4 +1,5 @@
 using RenveRex.Model;
+using RenveRex.Module.Classes.Base;
 using RenveRex.Utility.Helpers;
 using System;
 using System.Windows;

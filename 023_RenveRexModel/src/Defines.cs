@@ -195,6 +195,8 @@ namespace RenveRex.Model
         System.Threading.Tasks.Task CreateInstanceCopyAsync(RalreTo instanceCopy);
         void AddNewDataSource(Object dataSource);
         void RemoveDataSource(DatabaseDataSource selectedDataSource, bool restoreInstanceData = true);
+        void AddNewCRMDataSource(Dynamics.AX.CRMDataSource crmDataSource);
+        void RemoveCRMDataSource(Dynamics.AX.CRMDataSource crmDataSource);
         void SetDataVersions(bool setonlyDisableProp = false);
 
         /// <summary>
@@ -284,6 +286,7 @@ namespace RenveRex.Model
         void DeployEditedDimension(object param);
         Utility.ActionResultReporting.IActionResult DeployDataSource(Dynamics.AX.AXDataSource ds);
         Utility.ActionResultReporting.IActionResult DeployCompany(Model.Company company);
+        void DeployCRMDataSource(Dynamics.AX.CRMDataSource crmDataSource);
 
         /// <summary>
         /// Do not use deployment from other services

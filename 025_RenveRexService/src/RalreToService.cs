@@ -205,6 +205,27 @@ namespace RenveRex.Service
         }
 
         /// <summary>
+        /// Adds a Dataverse (CRM) data source to the instance under the next free CRM_ID.
+        /// </summary>
+        public void AddNewCRMDataSource(Model.Dynamics.AX.CRMDataSource crmDataSource)
+        {
+            crmDataSource.CRM_ID = Instance.CRMDataSources.Count == 0 ? 1 : Instance.CRMDataSources.Max(x => x.CRM_ID) + 1;
+            Instance.CRMDataSources.Add(crmDataSource);
+            Instance.IsDirty = true;
+        }
+
+        /// <summary>
+        /// Takes a Dataverse (CRM) data source out of the instance.
+        /// </summary>
+        public void RemoveCRMDataSource(Model.Dynamics.AX.CRMDataSource crmDataSource)
+        {
+            if (!Instance.CRMDataSources.Remove(crmDataSource))
+                return;
+            ColorGenerator.ResetColor(crmDataSource.Color);
+            Instance.IsDirty = true;
+        }
+
+        /// <summary>
         /// Sets the versions the module scripts are chosen by from the data sources and servers,
         /// and hands them to the modules. With setonlyDisableProp only the modules are updated.
         /// </summary>

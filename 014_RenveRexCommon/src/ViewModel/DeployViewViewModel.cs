@@ -138,7 +138,7 @@ x.PackageType == PackageType.SSIS));
         /// Runs after the check box has changed package.IsSelected, so the flag already holds the
         /// new state.
         /// </summary>
-        private void OnSelectPackageCommand(PackageModule package)
+        public void OnSelectPackageCommand(PackageModule package)
         {
 
             ProcessFlowViewModel ProcessFlowViewModel = null;

@@ -1,3 +1,4 @@
+using RenveRex.Model;
 using static RenveRex.SqlConnector.AXSqlScripts;
 
 namespace RenveRex.Data
@@ -118,6 +119,54 @@ namespace RenveRex.Data
         public static string GetTemplatedSecondColumnString(string column, string defaultValue)
         {
             return string.Format("ISNULL(N' - ' + NULLIF({0}, ''), N'{1}')", column, Literal(defaultValue));
+        }
+
+        /// <summary>
+        /// Removes a company of a data source from setup.Company, its setup.Dimension rows first.
+        /// </summary>
+        public static string DeleteCompany(string dataSourceID, string companyName)
+        {
+            return string.Format("DELETE D FROM [setup].[Dimension] D INNER JOIN [setup].[Company] C ON D.[CompanyID] = C.[CompanyID] WHERE C.[DataSourceID] = N'{0}' AND C.[CompanyName] = N'{1}'; " +
+                                 "DELETE FROM [setup].[Company] WHERE [DataSourceID] = N'{0}' AND [CompanyName] = N'{1}';",
+                Literal(dataSourceID), Literal(companyName));
+        }
+
+        /// <summary>
+        /// Sets the incremental timestamps of every table in setup.DataSourceTable; "NULL" clears
+        /// them, so the next process loads the tables in full.
+        /// </summary>
+        public static string ResetDataSourceTable(string databaseName, string lastTimeStamp)
+        {
+            var value = lastTimeStamp == null || lastTimeStamp == "NULL" ? "NULL" : "N'" + Literal(lastTimeStamp) + "'";
+            return string.Format("UPDATE [{0}].[setup].[DataSourceTable] SET [LastTimeStamp] = {1}, [MaxSystemModifiedAt] = {1}", Identifier(databaseName), value);
+        }
+
+        /// <summary>
+        /// CompanyID (int) of the company of a data source in setup.Company; no row when it is
+        /// not deployed.
+        /// </summary>
+        public static string GetCompanyID(int dataSourceID, Company company)
+        {
+            return string.Format("SELECT TOP 1 [CompanyID] FROM [setup].[Company] WHERE [DataSourceID] = {0} AND [CompanyName] = N'{1}' ORDER BY [CompanyID]",
+                dataSourceID, Literal(company.Name));
+        }
+
+        /// <summary>
+        /// Removes every company dimension from setup.Dimension.
+        /// </summary>
+        public static string ResetDimensions()
+        {
+            return "DELETE FROM [setup].[Dimension]";
+        }
+
+        /// <summary>
+        /// Adds a company dimension to setup.Dimension: its global dimension index, its code in
+        /// the company, its type and the code of the global dimension it is mapped to.
+        /// </summary>
+        public static string InsertDimension(string databaseName, string companyID, string dimensionIndex, string dimensionCode, string dimensionType, string mappedObjectCode)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[Dimension] ([CompanyID], [DimensionID], [DimensionCode], [DimensionType], [GlobalDimensionCode]) VALUES (N'{1}', N'{2}', N'{3}', N'{4}', N'{5}')",
+                Identifier(databaseName), Literal(companyID), Literal(dimensionIndex), Literal(dimensionCode), Literal(dimensionType), Literal(mappedObjectCode));
         }
     }
 }

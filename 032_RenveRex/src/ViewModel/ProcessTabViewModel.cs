@@ -8,6 +8,7 @@ using RenveRex.Data.Helper;
 using RenveRex.Data.Module;
 using RenveRex.Model;
 using RenveRex.Model.Enums;
+using ModuleType = RenveRex.Model.General.ModuleType;
 using RenveRex.Model.General.Instance;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;
@@ -16,6 +17,7 @@ using RenveRex.TaskNew;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
+using RenveRex.Utility.Path;
 using Microsoft.SqlServer.Management.Common;
 using Newtonsoft.Json;
 using System;
@@ -77,7 +79,7 @@ namespace RenveRex.ViewModel
         /// <summary>
         /// Tabular is assumed when no instance is loaded.
         /// </summary>
-        public InstanceTargetMode CurrentInstanceTargetMode => Instance != null ? (InstanceTargetMode)Instance.InstanceTargetMode : InstanceTargetMode.Tabular;
+        public InstanceTargetMode CurrentInstanceTargetMode => Instance != null ? (InstanceTargetMode)Instance.InstanceTargetMode : InstanceTargetMode.Analysis_Tabular;
 
         public ProcessTabViewModel()
         {
@@ -1596,8 +1598,8 @@ namespace RenveRex.ViewModel
 
                 var fileHelper = new FileHelper(Logger);
                 Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.Snapshot, Instance.InstancePath), EModuleType.Snapshot);
-                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.Dimensions, Instance.InstancePath), EModuleType.Dimensions);
-                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.Facts, Instance.InstancePath), EModuleType.Facts);
+                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.Dimensions, Instance.InstancePath), EModuleType.Dimension);
+                Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.Facts, Instance.InstancePath), EModuleType.Fact);
 
                 Instance.SelectedProcessExecutionSSISPlan.RemoveOldCustomProcedures(fileHelper.GetCustomProcedures(InstanceFolderType.CustomizationSSISPackages, Instance.InstancePath, Instance.SelectedProcessExecutionSSISPlan.PlanId), EModuleType.SSIS);
 
@@ -1609,8 +1611,8 @@ namespace RenveRex.ViewModel
 
             var fileHelper2 = new FileHelper(Logger);
             Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper2.GetCustomProcedures(InstanceFolderType.Snapshot, Instance.InstancePath), EModuleType.Snapshot);
-            Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper2.GetCustomProcedures(InstanceFolderType.Dimensions, Instance.InstancePath), EModuleType.Dimensions);
-            Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper2.GetCustomProcedures(InstanceFolderType.Facts, Instance.InstancePath), EModuleType.Facts);
+            Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper2.GetCustomProcedures(InstanceFolderType.Dimensions, Instance.InstancePath), EModuleType.Dimension);
+            Instance.SelectedProcessExecutionPlan.RemoveOldCustomProcedures(fileHelper2.GetCustomProcedures(InstanceFolderType.Facts, Instance.InstancePath), EModuleType.Fact);
             Instance.SelectedProcessExecutionPlan.RefreshIndexes();
         }
 

@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Collections.Generic;
 using RenveRex.ADF.Model;
+using GetTokenResult = RenveRex.AccessToken.GetTokenResult;
 using System.Windows;
 
 namespace RenveRex.ViewModel
@@ -462,14 +463,14 @@ namespace RenveRex.ViewModel
                         // calls block on .Result.
                         if (!RoboticTestsHandler.IsRoboticMode)
                         {
-                            if (ds.ADF.TokenType == Model.General.Database.GetTokenType.RefreshToken)
+                            if (ds.ADF.TokenType == Model.General.Database.GetTokenType.UserInteraction)
                                 result = GetAccessToken.RefreshToken(ds.ADF).Result;
                             else
                                 result = GetAccessToken.GetTokenWithSecret(ds.ADF).Result;
                         }
                         else
                         {
-                            if (ds.ADF.TokenType == Model.General.Database.GetTokenType.RefreshToken)
+                            if (ds.ADF.TokenType == Model.General.Database.GetTokenType.UserInteraction)
                                 result = await GetAccessToken.RefreshTokenRoboticTests(ds.ADF);
                             else
                                 result = GetAccessToken.GetTokenWithSecret(ds.ADF).Result;
@@ -544,14 +545,14 @@ namespace RenveRex.ViewModel
                         GetTokenResult result;
                         if (!RoboticTestsHandler.IsRoboticMode)
                         {
-                            if (ds.ADF.TokenType == Model.General.Database.GetTokenType.RefreshToken)
+                            if (ds.ADF.TokenType == Model.General.Database.GetTokenType.UserInteraction)
                                 result = GetAccessToken.RefreshToken(ds.ADF).Result;
                             else
                                 result = GetAccessToken.GetTokenWithSecret(ds.ADF).Result;
                         }
                         else
                         {
-                            if (ds.ADF.TokenType == Model.General.Database.GetTokenType.RefreshToken)
+                            if (ds.ADF.TokenType == Model.General.Database.GetTokenType.UserInteraction)
                                 result = await GetAccessToken.RefreshTokenRoboticTests(ds.ADF);
                             else
                                 result = GetAccessToken.GetTokenWithSecret(ds.ADF).Result;
@@ -644,7 +645,7 @@ namespace RenveRex.ViewModel
                 bool isSavePermSuccessful = false;
 
                 //If instance is Tabular instance, rebuild Tabular Roles from permission tables 
-                if (Instance.InstanceTargetMode == InstanceTargetMode.Tabular && isGetPermSuccessful)
+                if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular && isGetPermSuccessful)
                 {
                     Logger.LogInfo("INFO_692", true);
                     try

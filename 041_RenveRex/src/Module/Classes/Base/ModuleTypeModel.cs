@@ -23,5 +23,13 @@ namespace RenveRex.Module.Classes.Base
 		{
 			get; set;
 		}
+		
+		/// <summary>
+		/// Gets or sets System.Boolean: a module type the user added to the plan, not one of the built-in list.
+		/// </summary>
+	public bool IsCustom
+		{
+			get; set;
+		}
 	}
 }

@@ -6,7 +6,8 @@ namespace RenveRex.Model.General.Instance
     public enum ProcessType
     {
         Full,
-        Incremental
+        Incremental,
+        DTS
     }
 }
 

@@ -9,6 +9,7 @@ using RenveRex.Data.Wizard;
 using RenveRex.Model;
 using RenveRex.Model.AnalysisServices;
 using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.Interface;
 using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Model.UI;
 using RenveRex.RoboticTests;
@@ -19,6 +20,7 @@ using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
 using RenveRex.Utility.Serialization;
+using RenveRex.Utility.SSIS;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -413,7 +415,7 @@ namespace RenveRex.ViewModel
             {
                 Logger.ShowWarning("WARNING_1004");
             }
-            else if (Instance.ProcessType == ProcessType.DTS)
+            else if (Instance.ProcessType == Model.General.Instance.ProcessType.DTS)
             {
                 Logger.ShowWarning("WARNING_1003");
             }
@@ -1114,8 +1116,8 @@ namespace RenveRex.ViewModel
                 string fileLoad = File.ReadAllText(dlg.FileName);
                 WizardTranslations wizardTranslations = StringXmlSerializer.DeserializeFromString<WizardTranslations>(fileLoad);
 
-                if (Instance.InstanceTargetMode == InstanceTargetMode.TabularEdition ||
-                    Instance.InstanceTargetMode == InstanceTargetMode.PowerBi)
+                if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                    Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                     WizardDataSources.DataSource.TabularDatabaseObject.ImportWizardTranslations(wizardTranslations);
                 else WizardDataSources.DataSource.AnalysisDatabaseObject.ImportWizardTranslations(wizardTranslations);
             }
@@ -1128,8 +1130,8 @@ namespace RenveRex.ViewModel
         private void OnExportWizardTranslations()
         {
             ExportWizardTranslationsWindow exportWizardTranslationsWindow = null;
-            if (Instance.InstanceTargetMode == InstanceTargetMode.TabularEdition ||
-                Instance.InstanceTargetMode == InstanceTargetMode.PowerBi)
+            if (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular ||
+                Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint)
                 exportWizardTranslationsWindow = new ExportWizardTranslationsWindow(
                     WizardDataSources.DataSource.TabularDatabaseObject,this.App.MainWindow);
             else
@@ -1357,8 +1359,8 @@ namespace RenveRex.ViewModel
                         result = customizationService.ExportTablesColumns(Instance.MergedTableCollection, lstMergeTable, true);
                         try
                         {
-                            TablesColumnsFileHelper fileHelper = new TablesColumnsFileHelper(Logger);
-                            string filePath = fileHelper.SaveTacFile(result, App.Instance.InstancePath);
+                            FileHelper fileHelper = new FileHelper(Logger);
+                            string filePath = fileHelper.SaveTacFile(result, Path.Combine(FileHelper.GetFolderByModuleType(Model.Enums.InstanceFolderType.Framework, App.Instance.InstancePath), mergeTable.TableNameStage + ".tac"));
                         }
                         catch (FileHelperException ex)
                         {
@@ -1384,7 +1386,7 @@ namespace RenveRex.ViewModel
             
             try
             {
-                result = customizationService.ExportTablesColumns(Instance.MergedTableCollection);
+                result = customizationService.ExportTablesColumns(Instance.MergedTableCollection, null);
             }
             catch (Exception ex)
             {
@@ -1401,8 +1403,8 @@ namespace RenveRex.ViewModel
             {
                 try
                 {
-                    TablesColumnsFileHelper fileHelper = new TablesColumnsFileHelper(Logger);
-                    string filePath = fileHelper.SaveTacFile(result, App.Instance.InstancePath);
+                    FileHelper fileHelper = new FileHelper(Logger);
+                    string filePath = fileHelper.SaveTacFile(result, Path.Combine(FileHelper.GetFolderByModuleType(Model.Enums.InstanceFolderType.Framework, App.Instance.InstancePath), "TablesColumns.tac"));
                 }
                 catch (FileHelperException ex)
                 {

@@ -735,7 +735,7 @@ namespace RenveRex.ViewModel
             // instance.
             if (ds.GetType() == typeof(Model.Nav.NavDatabaseDataSourceTenat))
             {
-                datasource = new Model.Nav.NavDatabaseDataSourceTenat(ds);
+                datasource = new Model.Nav.NavDatabaseDataSourceTenat(ds, Instance);
             }
             else {
                 datasource = new Model.Nav.NavDatabaseDataSource(ds, Instance);

@@ -1,3 +1,4 @@
+using RenveRex.Model;
 using static RenveRex.SqlConnector.AXSqlScripts;
 
 namespace RenveRex.Data
@@ -118,103 +119,6 @@ namespace RenveRex.Data
         public static string GetTemplatedSecondColumnString(string column, string defaultValue)
         {
             return string.Format("ISNULL(N' - ' + NULLIF({0}, ''), N'{1}')", column, Literal(defaultValue));
-        }
-
-        /// <summary>
-        /// A script that runs sql with its values bound to the named parameters (name, SQL type,
-        /// value) through sp_executesql, in the given database or, when null, in the current one.
-        /// </summary>
-        private static string WithParameters(string databaseName, string sql, params string[][] parameters)
-        {
-            return string.Format("EXEC {0}sys.sp_executesql N'{1}', N'{2}'{3};", databaseName == null ? "" : "[" + Identifier(databaseName) + "].", Literal(sql),
-                string.Join(", ", System.Linq.Enumerable.Select(parameters, p => p[0] + " " + p[1])),
-                string.Concat(System.Linq.Enumerable.Select(parameters, p => string.Format(", {0} = N'{1}'", p[0], Literal(p[2])))));
-        }
-
-        /// <summary>
-        /// Clears the load markers (MaxTimestamp, LastLoad) of every source table of the
-        /// warehouse's DW tables, so the next load reads the sources from the start.
-        /// </summary>
-        public static string UpdateDWTableSourceTableMaxTimeStamp(string databaseName)
-        {
-            return string.Format("UPDATE [{0}].[setup].[DWTableSourceTable] SET [MaxTimestamp] = NULL, [LastLoad] = NULL;", Identifier(databaseName));
-        }
-
-        /// <summary>
-        /// Resets the incremental-load properties of setup.Property: the last timestamp to
-        /// timestampValue and the last load date to loadDate.
-        /// </summary>
-        public static string ResetPropertyTable(string databaseName, string timestampValue = "0", string loadDate = "1753-01-01")
-        {
-            return SetProperty(databaseName, "LastTimestamp", timestampValue) + " " + SetProperty(databaseName, "LastLoadDate", loadDate);
-        }
-
-        /// <summary>
-        /// Sets the warehouse's incremental processing property ("1" incremental, "0" full).
-        /// </summary>
-        public static string UpdateIncrementalProperty(string isIncremental)
-        {
-            return SetProperty(null, "IsIncremental", isIncremental);
-        }
-
-        private static string SetProperty(string databaseName, string propertyName, string propertyValue)
-        {
-            string sql = "UPDATE [setup].[Property] SET [PropertyValue] = @Value WHERE [PropertyName] = @Name; " +
-                         "IF @@ROWCOUNT = 0 INSERT INTO [setup].[Property] ([PropertyName], [PropertyValue]) VALUES (@Name, @Value);";
-            string[][] parameters = { new[] { "@Name", "nvarchar(128)", propertyName }, new[] { "@Value", "nvarchar(255)", propertyValue } };
-            return WithParameters(databaseName, sql, parameters);
-        }
-
-        /// <summary>
-        /// Sets the load markers of the source tables of one fact table to the given SQL
-        /// expressions (e.g. NULL), so the fact is loaded again from the start.
-        /// </summary>
-        public static string ResetFactTableSourceTable(string databaseName, string factTableName, string maxTimestamp, string lastLoad)
-        {
-            return WithParameters(databaseName, string.Format(
-                "UPDATE dwst SET [MaxTimestamp] = {0}, [LastLoad] = {1} FROM [setup].[DWTableSourceTable] dwst " +
-                "INNER JOIN [setup].[DWTable] dwt ON dwst.[DWTableID] = dwt.[DWTableID] WHERE dwt.[TableName] = @TableName;", maxTimestamp, lastLoad),
-                new[] { "@TableName", "nvarchar(128)", factTableName });
-        }
-
-        /// <summary>
-        /// Chooses how the financial dimensions of a company are loaded: through the AX services
-        /// and/or from the database ("1" or "0").
-        /// </summary>
-        public static string UpdateSetupCompanyServiceProperties(string companyID, string useServices, string useDatabase)
-        {
-            return WithParameters(null, "UPDATE [setup].[Company] SET [UseServices] = @UseServices, [UseDatabase] = @UseDatabase WHERE [CompanyID] = @CompanyID;",
-                new[] { "@CompanyID", "int", companyID }, new[] { "@UseServices", "bit", useServices }, new[] { "@UseDatabase", "bit", useDatabase });
-        }
-
-        /// <summary>
-        /// Creates an index of a warehouse table where it does not exist yet; the columns are
-        /// comma-separated names.
-        /// </summary>
-        public static string GetSQLInsertIndex(string tableSchema, string tableName, string indexName, string indexColumns, string includeColumns, bool isClustered)
-        {
-            System.Func<string, string> columns = list => string.Join(", ", System.Linq.Enumerable.Select(
-                list.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries), c => "[" + Identifier(c.Trim().Trim('[', ']')) + "]"));
-            string sql = string.Format("IF NOT EXISTS (SELECT 1 FROM sys.indexes WHERE [name] = @IndexName AND [object_id] = OBJECT_ID(@TableName)) " +
-                "CREATE {0}CLUSTERED INDEX [{1}] ON [{2}].[{3}] ({4}){5};", isClustered ? "" : "NON", Identifier(indexName), Identifier(tableSchema), Identifier(tableName),
-                columns(indexColumns ?? ""), string.IsNullOrWhiteSpace(includeColumns) ? "" : " INCLUDE (" + columns(includeColumns) + ")");
-            return WithParameters(null, sql, new[] { "@IndexName", "nvarchar(128)", indexName },
-                new[] { "@TableName", "nvarchar(256)", "[" + Identifier(tableSchema) + "].[" + Identifier(tableName) + "]" });
-        }
-
-        /// <summary>
-        /// Adds (or updates) an extended property on a database object, e.g. on a procedure of a
-        /// schema: level0 is the schema, level1 the object.
-        /// </summary>
-        public static string GetAddExtendedPropertyScript(string propertyName, string propertyValue, string level0Type, string level0Name, string level1Type, string level1Name)
-        {
-            return WithParameters(null,
-                "IF EXISTS (SELECT 1 FROM sys.fn_listextendedproperty(@Name, @Level0Type, @Level0Name, @Level1Type, @Level1Name, NULL, NULL)) " +
-                "EXEC sys.sp_updateextendedproperty @name = @Name, @value = @Value, @level0type = @Level0Type, @level0name = @Level0Name, @level1type = @Level1Type, @level1name = @Level1Name " +
-                "ELSE EXEC sys.sp_addextendedproperty @name = @Name, @value = @Value, @level0type = @Level0Type, @level0name = @Level0Name, @level1type = @Level1Type, @level1name = @Level1Name;",
-                new[] { "@Name", "sysname", propertyName }, new[] { "@Value", "nvarchar(4000)", propertyValue ?? "" },
-                new[] { "@Level0Type", "varchar(128)", level0Type }, new[] { "@Level0Name", "sysname", level0Name },
-                new[] { "@Level1Type", "varchar(128)", level1Type }, new[] { "@Level1Name", "sysname", level1Name });
         }
 
         /// <summary>
@@ -401,6 +305,151 @@ namespace RenveRex.Data
             return string.Format("SELECT aom.[Metadata], a.[Package ID], aom.[Object Name], a.[ID], a.[Name], aom.[Object Subtype], aom.[Object ID] " +
                                  "FROM {0} WHERE aom.[Object Type] = {1}{2} ORDER BY aom.[Object ID]",
                 NavAppMetadata(databaseName, dataSourceVersion), objectType, filter);
+        }
+
+        /// <summary>
+        /// A script that runs sql with its values bound to the named parameters (name, SQL type,
+        /// value) through sp_executesql, in the given database or, when null, in the current one.
+        /// </summary>
+        private static string WithParameters(string databaseName, string sql, params string[][] parameters)
+        {
+            return string.Format("EXEC {0}sys.sp_executesql N'{1}', N'{2}'{3};", databaseName == null ? "" : "[" + Identifier(databaseName) + "].", Literal(sql),
+                string.Join(", ", System.Linq.Enumerable.Select(parameters, p => p[0] + " " + p[1])),
+                string.Concat(System.Linq.Enumerable.Select(parameters, p => string.Format(", {0} = N'{1}'", p[0], Literal(p[2])))));
+        }
+
+        /// <summary>
+        /// Clears the load markers (MaxTimestamp, LastLoad) of every source table of the
+        /// warehouse's DW tables, so the next load reads the sources from the start.
+        /// </summary>
+        public static string UpdateDWTableSourceTableMaxTimeStamp(string databaseName)
+        {
+            return string.Format("UPDATE [{0}].[setup].[DWTableSourceTable] SET [MaxTimestamp] = NULL, [LastLoad] = NULL;", Identifier(databaseName));
+        }
+
+        /// <summary>
+        /// Resets the incremental-load properties of setup.Property: the last timestamp to
+        /// timestampValue and the last load date to loadDate.
+        /// </summary>
+        public static string ResetPropertyTable(string databaseName, string timestampValue = "0", string loadDate = "1753-01-01")
+        {
+            return SetProperty(databaseName, "LastTimestamp", timestampValue) + " " + SetProperty(databaseName, "LastLoadDate", loadDate);
+        }
+
+        /// <summary>
+        /// Sets the warehouse's incremental processing property ("1" incremental, "0" full).
+        /// </summary>
+        public static string UpdateIncrementalProperty(string isIncremental)
+        {
+            return SetProperty(null, "IsIncremental", isIncremental);
+        }
+
+        private static string SetProperty(string databaseName, string propertyName, string propertyValue)
+        {
+            string sql = "UPDATE [setup].[Property] SET [PropertyValue] = @Value WHERE [PropertyName] = @Name; " +
+                         "IF @@ROWCOUNT = 0 INSERT INTO [setup].[Property] ([PropertyName], [PropertyValue]) VALUES (@Name, @Value);";
+            string[][] parameters = { new[] { "@Name", "nvarchar(128)", propertyName }, new[] { "@Value", "nvarchar(255)", propertyValue } };
+            return WithParameters(databaseName, sql, parameters);
+        }
+
+        /// <summary>
+        /// Sets the load markers of the source tables of one fact table to the given SQL
+        /// expressions (e.g. NULL), so the fact is loaded again from the start.
+        /// </summary>
+        public static string ResetFactTableSourceTable(string databaseName, string factTableName, string maxTimestamp, string lastLoad)
+        {
+            return WithParameters(databaseName, string.Format(
+                "UPDATE dwst SET [MaxTimestamp] = {0}, [LastLoad] = {1} FROM [setup].[DWTableSourceTable] dwst " +
+                "INNER JOIN [setup].[DWTable] dwt ON dwst.[DWTableID] = dwt.[DWTableID] WHERE dwt.[TableName] = @TableName;", maxTimestamp, lastLoad),
+                new[] { "@TableName", "nvarchar(128)", factTableName });
+        }
+
+        /// <summary>
+        /// Chooses how the financial dimensions of a company are loaded: through the AX services
+        /// and/or from the database ("1" or "0").
+        /// </summary>
+        public static string UpdateSetupCompanyServiceProperties(string companyID, string useServices, string useDatabase)
+        {
+            return WithParameters(null, "UPDATE [setup].[Company] SET [UseServices] = @UseServices, [UseDatabase] = @UseDatabase WHERE [CompanyID] = @CompanyID;",
+                new[] { "@CompanyID", "int", companyID }, new[] { "@UseServices", "bit", useServices }, new[] { "@UseDatabase", "bit", useDatabase });
+        }
+
+        /// <summary>
+        /// Creates an index of a warehouse table where it does not exist yet; the columns are
+        /// comma-separated names.
+        /// </summary>
+        public static string GetSQLInsertIndex(string tableSchema, string tableName, string indexName, string indexColumns, string includeColumns, bool isClustered)
+        {
+            System.Func<string, string> columns = list => string.Join(", ", System.Linq.Enumerable.Select(
+                list.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries), c => "[" + Identifier(c.Trim().Trim('[', ']')) + "]"));
+            string sql = string.Format("IF NOT EXISTS (SELECT 1 FROM sys.indexes WHERE [name] = @IndexName AND [object_id] = OBJECT_ID(@TableName)) " +
+                "CREATE {0}CLUSTERED INDEX [{1}] ON [{2}].[{3}] ({4}){5};", isClustered ? "" : "NON", Identifier(indexName), Identifier(tableSchema), Identifier(tableName),
+                columns(indexColumns ?? ""), string.IsNullOrWhiteSpace(includeColumns) ? "" : " INCLUDE (" + columns(includeColumns) + ")");
+            return WithParameters(null, sql, new[] { "@IndexName", "nvarchar(128)", indexName },
+                new[] { "@TableName", "nvarchar(256)", "[" + Identifier(tableSchema) + "].[" + Identifier(tableName) + "]" });
+        }
+
+        /// <summary>
+        /// Adds (or updates) an extended property on a database object, e.g. on a procedure of a
+        /// schema: level0 is the schema, level1 the object.
+        /// </summary>
+        public static string GetAddExtendedPropertyScript(string propertyName, string propertyValue, string level0Type, string level0Name, string level1Type, string level1Name)
+        {
+            return WithParameters(null,
+                "IF EXISTS (SELECT 1 FROM sys.fn_listextendedproperty(@Name, @Level0Type, @Level0Name, @Level1Type, @Level1Name, NULL, NULL)) " +
+                "EXEC sys.sp_updateextendedproperty @name = @Name, @value = @Value, @level0type = @Level0Type, @level0name = @Level0Name, @level1type = @Level1Type, @level1name = @Level1Name " +
+                "ELSE EXEC sys.sp_addextendedproperty @name = @Name, @value = @Value, @level0type = @Level0Type, @level0name = @Level0Name, @level1type = @Level1Type, @level1name = @Level1Name;",
+                new[] { "@Name", "sysname", propertyName }, new[] { "@Value", "nvarchar(4000)", propertyValue ?? "" },
+                new[] { "@Level0Type", "varchar(128)", level0Type }, new[] { "@Level0Name", "sysname", level0Name },
+                new[] { "@Level1Type", "varchar(128)", level1Type }, new[] { "@Level1Name", "sysname", level1Name });
+        }
+
+        /// <summary>
+        /// Removes a company of a data source from setup.Company, its setup.Dimension rows first.
+        /// </summary>
+        public static string DeleteCompany(string dataSourceID, string companyName)
+        {
+            return string.Format("DELETE D FROM [setup].[Dimension] D INNER JOIN [setup].[Company] C ON D.[CompanyID] = C.[CompanyID] WHERE C.[DataSourceID] = N'{0}' AND C.[CompanyName] = N'{1}'; " +
+                                 "DELETE FROM [setup].[Company] WHERE [DataSourceID] = N'{0}' AND [CompanyName] = N'{1}';",
+                Literal(dataSourceID), Literal(companyName));
+        }
+
+        /// <summary>
+        /// Sets the incremental timestamps of every table in setup.DataSourceTable; "NULL" clears
+        /// them, so the next process loads the tables in full.
+        /// </summary>
+        public static string ResetDataSourceTable(string databaseName, string lastTimeStamp)
+        {
+            var value = lastTimeStamp == null || lastTimeStamp == "NULL" ? "NULL" : "N'" + Literal(lastTimeStamp) + "'";
+            return string.Format("UPDATE [{0}].[setup].[DataSourceTable] SET [LastTimeStamp] = {1}, [MaxSystemModifiedAt] = {1}", Identifier(databaseName), value);
+        }
+
+        /// <summary>
+        /// CompanyID (int) of the company of a data source in setup.Company; no row when it is
+        /// not deployed.
+        /// </summary>
+        public static string GetCompanyID(int dataSourceID, Company company)
+        {
+            return string.Format("SELECT TOP 1 [CompanyID] FROM [setup].[Company] WHERE [DataSourceID] = {0} AND [CompanyName] = N'{1}' ORDER BY [CompanyID]",
+                dataSourceID, Literal(company.Name));
+        }
+
+        /// <summary>
+        /// Removes every company dimension from setup.Dimension.
+        /// </summary>
+        public static string ResetDimensions()
+        {
+            return "DELETE FROM [setup].[Dimension]";
+        }
+
+        /// <summary>
+        /// Adds a company dimension to setup.Dimension: its global dimension index, its code in
+        /// the company, its type and the code of the global dimension it is mapped to.
+        /// </summary>
+        public static string InsertDimension(string databaseName, string companyID, string dimensionIndex, string dimensionCode, string dimensionType, string mappedObjectCode)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[Dimension] ([CompanyID], [DimensionID], [DimensionCode], [DimensionType], [GlobalDimensionCode]) VALUES (N'{1}', N'{2}', N'{3}', N'{4}', N'{5}')",
+                Identifier(databaseName), Literal(companyID), Literal(dimensionIndex), Literal(dimensionCode), Literal(dimensionType), Literal(mappedObjectCode));
         }
     }
 }

@@ -28,7 +28,7 @@ using RenveRex.Utility.Resource;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -280,7 +280,7 @@ namespace RenveRex.Deployment
                             // Each array slot matches, by position, the DataTable column added in
                             // the count == 1 block below. Reordering either side sends values to
                             // the wrong [setup].[Translation] columns.
-                            Object[] objArray = new Object[properties.Length + 7];
+                            object[] objArray = new object[properties.Length + 7];
                             objArray[0] = count;
                             objArray[1] = axDataSourceID;
 
@@ -606,7 +606,7 @@ namespace RenveRex.Deployment
                 CompanyDimensionObject companyObj = obj as CompanyDimensionObject;
 
                 //We don't execute a query if at least one dimension of the current company is not valid
-                if (!companyObj.IsValid())
+                if (!companyObj.IsValid)
                     continue;
 
                 CompanyObject dimension = GlobalDimensions.FirstOrDefault(x => x.Code == companyObj.MappedObjectCode);
@@ -792,14 +792,14 @@ namespace RenveRex.Deployment
             string query = "";
 
             if (((DatabaseDataSource)ds.AxDatabaseDataSource).IsCloudSource)
-                RenveRex.ADF.Model.Helpers.DB.DbScripts.GetCloudDataSourceID(ds, Instance);
+                RenveRex.ADF.Model.Helpers.DB.DbScripts.GetCloudDataSourceID(ds.AxDatabaseDataSource, Instance);
 
             query = DatabaseSqlScripts.InsertSetupDataSource(Instance.WarehouseDataSource.DatabaseName,
                 ds.AxDatabaseDataSource.ServerInstanceName,
                 ds.AxDatabaseDataSource.DatabaseName,
                 ds.AxDatabaseDataSource.DataSourceVersion,
                 ds.AxDatabaseDataSource.IsCloudSource,
-                ((AXServerConnector.Model.Services.AXServicesConfig)ds.ConnectorConfiguration).CloudDataSourceID);
+                ds.AxDatabaseDataSource.CloudDataSourceID);
 
             int? displayID = (int?)DataWarehouseConnector.ExecuteSqlQueryAndReturnFirstColumn(query);
             if (displayID == null)
@@ -846,7 +846,7 @@ WHERE servicename like 'SQL Server Agent%'";
             }
             else
             {
-                if (DataWarehouseConnector.CreateLinkedServer(ds.ServerInstanceName, Instance.WarehouseDataSource.ServerInstanceName, ds.Credentials, ds.DatabaseName, ds.IsDataSourceAzure))
+                if (DataWarehouseConnector.CreateLinkedServer(ds.ServerInstanceName, Instance.WarehouseDataSource.ServerInstanceName, ds.Credentials, ds.DatabaseName, ds.IsDataSourceAzure, logger))
                 {
                     logger.LogInfo("INFO_53", true, ds.ServerInstanceName);
                     return true;
@@ -875,7 +875,7 @@ WHERE servicename like 'SQL Server Agent%'";
                     }
                     catch (Exception) {}
 
-                    foreach (AXDataSource ds in Instance.DataSources)
+                    foreach (AXDataSource ds in AXDataSource.OfInstance(Instance))
                     {
                         if (!DeployDataSource(ds))
                             return false;
@@ -1487,7 +1487,7 @@ WHERE servicename like 'SQL Server Agent%'";
 
                     // Must follow InitFramework, because DeployDataSource sets IdOnDatabase, which
                     // the translation insert reads later.
-                    foreach (AXDataSource ds in this.Instance.DataSources)
+                    foreach (AXDataSource ds in AXDataSource.OfInstance(this.Instance))
                     {
                         if (!InitDataSourceData(ds))                        
                             return false;
@@ -1528,7 +1528,7 @@ WHERE servicename like 'SQL Server Agent%'";
                         hasDeployedTranslations = true;
                     }
 
-                    foreach (AXDataSource ds in this.Instance.DataSources)
+                    foreach (AXDataSource ds in AXDataSource.OfInstance(this.Instance))
                     {
                         if (hasDeployedTranslations)
                         {
@@ -1543,7 +1543,7 @@ WHERE servicename like 'SQL Server Agent%'";
 
                     // Only cloud sources get external tables. The table list is compared with the
                     // data lake folder before the wrappers are created.
-                    foreach (AXDataSource ds in this.Instance.DataSources.Where(x => x.AxDatabaseDataSource.IsCloudSource))
+                    foreach (AXDataSource ds in AXDataSource.OfInstance(this.Instance).Where(x => x.AxDatabaseDataSource.IsCloudSource))
                     {                        
                         string connectionString = this.Instance.WarehouseDataSource.GetConnectionString(true);
                         var ConnectorConfiguration = ds.ConnectorConfiguration as AXServerConnector.Model.Services.AXServicesConfig;

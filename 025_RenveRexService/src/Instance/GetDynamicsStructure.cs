@@ -484,8 +484,7 @@ END";
                     dbTable.IsSelected = true;
                     Instance.DeployConfiguration.DWH.DBSchemas.Add(dbTable);
 
-                    // Change feed tables are collected before the external tables are created,
-                    // because that step reads them from newDatasource.
+                    // Lists the lake's change feed tables; the deploy creates their external tables.
                     DbScripts.GetChangeFeedTables(newDatasource, Instance);
 
                     DbScripts.CreateExternalTables(cloudDataSourceID, Instance.WarehouseDataSource.GetConnectionString(), newDatasource, Instance);

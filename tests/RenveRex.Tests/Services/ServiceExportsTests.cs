@@ -29,6 +29,7 @@ namespace RenveRex.Tests.Services
         [InlineData("DatabaseAgentJob")]
         [InlineData("RenveRex.Model.Interface.Services.IQuickUpdateService")]
         [InlineData("RenveRex.Model.Interface.Services.IWriteBackService")]
+        [InlineData("RenveRex.Model.Interface.Services.IAutoProcessService")]
         public void EachImportedContractHasOneExport(string contract)
         {
             Type[] types;

@@ -3140,5 +3140,114 @@ DECLARE cursor_tables CURSOR
                     logger.LogWarning("WARNING_100", "The warehouse could not be opened to wake up Synapse.");
             }
         }
+
+        /// <summary>
+        /// One table of an F&amp;O data lake export: its lake name, the folder of its files, and the
+        /// script creating its external table in the source's ext_ schema.
+        /// </summary>
+        public class SQLMetadata
+        {
+            public string TableName { get; set; }
+            public string Location { get; set; }
+            public string Statement { get; set; }
+        }
+
+        /// <summary>
+        /// The change feed tables of the source's data lake export (its ChangeFeed folder), scripted
+        /// as [ext_&lt;CloudDataSourceID&gt;].[TABLE_INC]; nothing is created here.
+        /// </summary>
+        public static List<SQLMetadata> GetChangeFeedTables(RenveRex.Model.Dynamics.AX.AXDataSource ds, RalreTo instance)
+        {
+            var config = (AXServerConnector.Model.Services.AXServicesConfig)ds.ConnectorConfiguration;
+            return ReadDataLakeTables(config, "ChangeFeed", config.CloudDataSourceID, "_INC", null);
+        }
+
+        /// <summary>
+        /// The tables of the source's data lake export (its Tables folder) as external tables in
+        /// [ext_&lt;dsID&gt;]; with execute the schema and tables are created in the warehouse. A
+        /// table list limits the result to those tables.
+        /// </summary>
+        public static List<SQLMetadata> CreateExternalTables(int dsID, string connectionString, RenveRex.Model.Dynamics.AX.AXDataSource ds, RalreTo instance, bool execute = true, List<string> tableList = null)
+        {
+            List<SQLMetadata> tables = ReadDataLakeTables((AXServerConnector.Model.Services.AXServicesConfig)ds.ConnectorConfiguration, "Tables", dsID, "", tableList);
+            if (execute)
+            {
+                using (SqlConnection con = new SqlConnection(connectionString))
+                using (SqlCommand cmd = new SqlCommand("DECLARE @sql nvarchar(300) = N'CREATE SCHEMA ' + QUOTENAME(@schema); IF SCHEMA_ID(@schema) IS NULL EXEC(@sql);", con))
+                {
+                    cmd.Parameters.AddWithValue("@schema", $"ext_{dsID}");
+                    con.Open();
+                    cmd.ExecuteNonQuery();
+                }
+                foreach (SQLMetadata table in tables)
+                    ExecuteSqlString(table.Statement, connectionString);
+            }
+            return tables;
+        }
+
+        /// <summary>
+        /// Reads every table definition (&lt;TABLE&gt;.cdm.json, folder manifests excepted) under
+        /// &lt;folder&gt;/&lt;lakeFolder&gt;/ of the export's container; each table's files lie in
+        /// the folder of the same name beside it.
+        /// </summary>
+        private static List<SQLMetadata> ReadDataLakeTables(AXServerConnector.Model.Services.AXServicesConfig config, string lakeFolder, int dsID, string tableSuffix, List<string> tableList)
+        {
+            string storConnString = $"DefaultEndpointsProtocol=https;AccountName=" + config.AdfBlobAccountName + ";AccountKey=" + config.AdfBlobKey + ";EndpointSuffix=core.windows.net";
+            var cloudContainer = CloudStorageAccount.Parse(storConnString).CreateCloudBlobClient().GetContainerReference(config.AdfBlobContainerName);
+            List<SQLMetadata> tables = new List<SQLMetadata>();
+            foreach (CloudBlockBlob blob in cloudContainer.ListBlobs(config.AdfBlobFolderName + "/" + lakeFolder + "/", true).OfType<CloudBlockBlob>()
+                .Where(b => b.Name.EndsWith(".cdm.json") && !b.Name.EndsWith(".manifest.cdm.json")))
+            {
+                SQLMetadata table = CdmExternalTable(blob.DownloadText(), blob.Name.Substring(0, blob.Name.Length - ".cdm.json".Length) + "/", dsID, tableSuffix);
+                if (tableList == null || tableList.Contains(table.TableName, StringComparer.OrdinalIgnoreCase))
+                    tables.Add(table);
+            }
+            return tables;
+        }
+
+        /// <summary>
+        /// Scripts the external table of one lake table from its cdm.json (entityName and the
+        /// attributes' name, dataFormat and maximumLength) over the files at location.
+        /// </summary>
+        public static SQLMetadata CdmExternalTable(string cdmJson, string location, int dsID, string tableSuffix)
+        {
+            var entity = Newtonsoft.Json.Linq.JObject.Parse(cdmJson)["definitions"].First(d => d["entityName"] != null);
+            StringBuilder columns = new StringBuilder();
+            foreach (var attribute in entity["hasAttributes"])
+            {
+                int length = (int?)attribute["maximumLength"] ?? 0;
+                string sqlType;
+                switch ((string)attribute["dataFormat"])
+                {
+                    case "Int32": sqlType = "[int]"; break;
+                    case "Int64": sqlType = "[bigint]"; break;
+                    case "Decimal": sqlType = "[decimal](32,6)"; break;
+                    case "Double": sqlType = "[float]"; break;
+                    case "Boolean": sqlType = "[bit]"; break;
+                    case "Guid": sqlType = "[uniqueidentifier]"; break;
+                    case "Date":
+                    case "DateTime":
+                    case "DateTimeOffset": sqlType = "[datetime2]"; break;
+                    default: sqlType = "[nvarchar](" + (length > 0 && length <= 4000 ? length.ToString() : "max") + ")"; break;
+                }
+                columns.AppendLine("   [" + EscapeSqlIdentifier((string)attribute["name"]) + "] " + sqlType + " NULL,");
+            }
+            string tableName = (string)entity["entityName"];
+            string tableWithSchema = $"[ext_{dsID}].[" + EscapeSqlIdentifier(tableName + tableSuffix) + "]";
+            string query = $@"IF(OBJECT_ID('{EscapeSqlLiteral(tableWithSchema)}') IS NOT NULL)
+   DROP EXTERNAL TABLE {tableWithSchema};
+CREATE EXTERNAL TABLE {tableWithSchema}
+(
+{columns.ToString().TrimEnd('\r', '\n', ',')}
+)
+WITH
+(
+  DATA_SOURCE = [{EXT_DATA_SOURCE_NAME}],
+  LOCATION = N'{EscapeSqlLiteral(location)}',
+  FILE_FORMAT = [{FILE_FORMAT_NAME}]
+)
+";
+            return new SQLMetadata { TableName = tableName, Location = location, Statement = query };
+        }
     }
 }

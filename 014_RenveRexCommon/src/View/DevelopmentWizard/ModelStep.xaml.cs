@@ -21,6 +21,12 @@ namespace RenveRex.Common.View.DevelopmentWizard
     [Export(typeof(IDevelopmentWizardView))]
     public partial class ModelStep : UserControl, IDevelopmentWizardView
     {
+        /// <summary>
+        /// MEF hands in the view model locator when it composes the step, which gives the step its view model.
+        /// </summary>
+        [Import(typeof(RenveRex.Model.IViewModelLocator))]
+        private RenveRex.Model.IViewModelLocator ViewModelLocator { set { DataContext = value.GetViewModel<RenveRex.Common.ViewModel.DevelopmentWizard.ModelStepViewModel>(); } }
+
         public ModelStep()
         {
             InitializeComponent();
@@ -35,6 +41,16 @@ namespace RenveRex.Common.View.DevelopmentWizard
             {
                 return DataContext as IWizardViewModel;
             }
+        }
+
+        /// <summary>
+        /// The tree row the user picks becomes the step's selected node.
+        /// </summary>
+        private void Tree_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var viewModel = DataContext as ModelStepViewModel;
+            if (viewModel != null)
+                viewModel.ItemSelectedCommand.Execute(_tree1.SelectedItem as TreeNode);
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using RenveRex.Model;
 using RenveRex.Module.Classes.Base;
 using RenveRex.Model.UI;
+using RenveRex.Module.Classes.Base;
 
 namespace RenveRex.Common.ViewModel
 {

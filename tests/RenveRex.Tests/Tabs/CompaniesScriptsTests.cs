@@ -1,0 +1,27 @@
+using RenveRex.Data;
+using RenveRex.Model;
+using Xunit;
+
+namespace RenveRex.Tests.Tabs
+{
+    /// <summary>
+    /// The companies step (Deploy tab › Companies) writes its changes to the warehouse's setup tables:
+    /// an unchecked company leaves setup.Company with its setup.Dimension rows, and the saved
+    /// dimensions are found again under the company's id.
+    /// </summary>
+    public class CompaniesScriptsTests
+    {
+        [Fact]
+        public void RemovedCompanyTakesItsDimensionsFirstAndItsNameStaysOneLiteral()
+        {
+            string delete = DatabaseSqlScripts.DeleteCompany("3", "O'Neil Ltd");
+
+            int dimensions = delete.IndexOf("DELETE D FROM [setup].[Dimension]");
+            int company = delete.IndexOf("DELETE FROM [setup].[Company]");
+            Assert.True(dimensions >= 0 && company > dimensions);
+            Assert.Contains("C.[DataSourceID] = N'3' AND C.[CompanyName] = N'O''Neil Ltd'", delete);
+            Assert.Contains("[DataSourceID] = 3 AND [CompanyName] = N'O''Neil Ltd'",
+                DatabaseSqlScripts.GetCompanyID(3, new Company { Name = "O'Neil Ltd" }));
+        }
+    }
+}

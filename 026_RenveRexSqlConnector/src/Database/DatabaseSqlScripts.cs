@@ -1,3 +1,4 @@
+using RenveRex.Model;
 using static RenveRex.SqlConnector.AXSqlScripts;
 
 namespace RenveRex.Data
@@ -121,12 +122,13 @@ namespace RenveRex.Data
         }
 
         /// <summary>
-        /// Registers a source database in setup.DataSource and returns its new DataSourceID.
+        /// Registers a source database in setup.DataSource and returns its new DataSourceID; a
+        /// cloud source also keeps its cloud data source ID.
         /// </summary>
-        public static string InsertSetupDataSource(string dwhName, string serverName, string databaseName, string version)
+        public static string InsertSetupDataSource(string dwhName, string serverName, string databaseName, string version, bool isCloudSource = false, int cloudDataSourceID = 0)
         {
-            return string.Format("INSERT INTO [{0}].[setup].[DataSource] ([ServerName], [DatabaseName], [Version]) VALUES ({1}, {2}, {3}); SELECT CAST(SCOPE_IDENTITY() AS int);",
-                Identifier(dwhName), Value(serverName), Value(databaseName), Value(version));
+            return string.Format("INSERT INTO [{0}].[setup].[DataSource] ([ServerName], [DatabaseName], [Version], [CloudDataSourceID]) VALUES ({1}, {2}, {3}, {4}); SELECT CAST(SCOPE_IDENTITY() AS int);",
+                Identifier(dwhName), Value(serverName), Value(databaseName), Value(version), isCloudSource ? cloudDataSourceID.ToString() : "NULL");
         }
 
         /// <summary>
@@ -403,20 +405,6 @@ namespace RenveRex.Data
         }
 
         /// <summary>
-        /// Registers a source database in setup.DataSource (once) and returns its DataSourceID.
-        /// </summary>
-        public static string InsertSetupDataSource(string databaseName, string serverName, string sourceDatabaseName, string dataSourceVersion, bool isCloudSource = false, int cloudDataSourceID = 0)
-        {
-            return WithParameters(databaseName,
-                "IF NOT EXISTS (SELECT 1 FROM [setup].[DataSource] WHERE [ServerName] = @ServerName AND [DatabaseName] = @DatabaseName) " +
-                "INSERT INTO [setup].[DataSource] ([ServerName], [DatabaseName], [DataSourceVersion], [IsCloudSource], [CloudDataSourceID]) VALUES (@ServerName, @DatabaseName, @DataSourceVersion, @IsCloudSource, @CloudDataSourceID); " +
-                "SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [ServerName] = @ServerName AND [DatabaseName] = @DatabaseName ORDER BY [DataSourceID];",
-                new[] { "@ServerName", "nvarchar(256)", serverName }, new[] { "@DatabaseName", "nvarchar(256)", sourceDatabaseName },
-                new[] { "@DataSourceVersion", "nvarchar(50)", dataSourceVersion }, new[] { "@IsCloudSource", "bit", isCloudSource ? "1" : "0" },
-                new[] { "@CloudDataSourceID", "int", cloudDataSourceID.ToString() });
-        }
-
-        /// <summary>
         /// Removes a company of a data source from setup.Company, its setup.Dimension rows first.
         /// </summary>
         public static string DeleteCompany(string dataSourceID, string companyName)
@@ -440,7 +428,7 @@ namespace RenveRex.Data
         /// CompanyID (int) of the company of a data source in setup.Company; no row when it is
         /// not deployed.
         /// </summary>
-        public static string GetCompanyID(int dataSourceID, RenveRex.Model.Company company)
+        public static string GetCompanyID(int dataSourceID, Company company)
         {
             return string.Format("SELECT TOP 1 [CompanyID] FROM [setup].[Company] WHERE [DataSourceID] = {0} AND [CompanyName] = N'{1}' ORDER BY [CompanyID]",
                 dataSourceID, Literal(company.Name));

@@ -121,26 +121,22 @@ namespace RenveRex.Data
         }
 
         /// <summary>
-        /// Registers a source database in setup.DataSource and returns its new DataSourceID.
-        /// </summary>
-        public static string InsertSetupDataSource(string dwhName, string serverName, string databaseName, string version)
-        {
-            return string.Format("INSERT INTO [{0}].[setup].[DataSource] ([ServerName], [DatabaseName], [Version]) VALUES ({1}, {2}, {3}); SELECT CAST(SCOPE_IDENTITY() AS int);",
-                Identifier(dwhName), Value(serverName), Value(databaseName), Value(version));
-        }
-
-        /// <summary>
         /// Registers a source table of a data source in setup.DataSourceTable and returns its new
         /// DataSourceTableID.
         /// </summary>
         public static string InsertDataSourceTable(string dwhName, string tableID, string dataSourceID, string tableNameSql, string schemaName, string tableNameStage,
             string commonTable, string checkForDeletedRecords, string skipVirtualCompany, string isIncremental, string isCrossCompany, string dateColumn, string incrementalDays, string version)
         {
-            return string.Format("INSERT INTO [{0}].[setup].[DataSourceTable] ([TableID], [DataSourceID], [TableNameSql], [SchemaName], [TableNameStage], [CommonTable], [CheckForDeletedRecords], " +
-                "[SkipVirtualCompany], [IsIncremental], [IsCrossCompany], [DateColumn], [IncrementalDays], [Version]) VALUES ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12}, {13}); " +
+            return WithParameters(dwhName,
+                "INSERT INTO [setup].[DataSourceTable] ([TableID], [DataSourceID], [TableNameSql], [SchemaName], [TableNameStage], [CommonTable], [CheckForDeletedRecords], " +
+                "[SkipVirtualCompany], [IsIncremental], [IsCrossCompany], [DateColumn], [IncrementalDays], [Version]) VALUES (@TableID, @DataSourceID, @TableNameSql, @SchemaName, " +
+                "@TableNameStage, @CommonTable, @CheckForDeletedRecords, @SkipVirtualCompany, @IsIncremental, @IsCrossCompany, @DateColumn, @IncrementalDays, @Version); " +
                 "SELECT CAST(SCOPE_IDENTITY() AS int);",
-                Identifier(dwhName), Value(tableID), Value(dataSourceID), Value(tableNameSql), Value(schemaName), Value(tableNameStage), Value(commonTable), Value(checkForDeletedRecords),
-                Value(skipVirtualCompany), Value(isIncremental), Value(isCrossCompany), Value(dateColumn), Value(incrementalDays), Value(version));
+                new[] { "@TableID", "nvarchar(50)", tableID }, new[] { "@DataSourceID", "nvarchar(50)", dataSourceID }, new[] { "@TableNameSql", "nvarchar(256)", tableNameSql },
+                new[] { "@SchemaName", "nvarchar(256)", schemaName }, new[] { "@TableNameStage", "nvarchar(256)", tableNameStage }, new[] { "@CommonTable", "nvarchar(50)", commonTable },
+                new[] { "@CheckForDeletedRecords", "nvarchar(50)", checkForDeletedRecords }, new[] { "@SkipVirtualCompany", "nvarchar(50)", skipVirtualCompany },
+                new[] { "@IsIncremental", "nvarchar(50)", isIncremental }, new[] { "@IsCrossCompany", "nvarchar(50)", isCrossCompany }, new[] { "@DateColumn", "nvarchar(256)", dateColumn },
+                new[] { "@IncrementalDays", "nvarchar(50)", incrementalDays }, new[] { "@Version", "nvarchar(50)", version });
         }
 
         /// <summary>
@@ -149,10 +145,14 @@ namespace RenveRex.Data
         public static string InsertDataSourceColumn(string dwhName, string dataSourceTableID, string columnID, string columnNameSql, string columnNameStage, string type,
             string isPartOfPrimaryKey, string existsInDataSource, string columnFilterData, string deleteStageFixedFilter, string deleteStageRelativeDateFilter)
         {
-            return string.Format("INSERT INTO [{0}].[setup].[DataSourceColumn] ([DataSourceTableID], [ColumnID], [ColumnNameSql], [ColumnNameStage], [Type], [IsPartOfPrimaryKey], " +
-                "[ExistsInDataSource], [ColumnFilterData], [DeleteStageFixedFilter], [DeleteStageRelativeDateFilter]) VALUES ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10});",
-                Identifier(dwhName), Value(dataSourceTableID), Value(columnID), Value(columnNameSql), Value(columnNameStage), Value(type), Value(isPartOfPrimaryKey),
-                Value(existsInDataSource), Value(columnFilterData), Value(deleteStageFixedFilter), Value(deleteStageRelativeDateFilter));
+            return WithParameters(dwhName,
+                "INSERT INTO [setup].[DataSourceColumn] ([DataSourceTableID], [ColumnID], [ColumnNameSql], [ColumnNameStage], [Type], [IsPartOfPrimaryKey], [ExistsInDataSource], " +
+                "[ColumnFilterData], [DeleteStageFixedFilter], [DeleteStageRelativeDateFilter]) VALUES (@DataSourceTableID, @ColumnID, @ColumnNameSql, @ColumnNameStage, @Type, " +
+                "@IsPartOfPrimaryKey, @ExistsInDataSource, @ColumnFilterData, @DeleteStageFixedFilter, @DeleteStageRelativeDateFilter);",
+                new[] { "@DataSourceTableID", "nvarchar(50)", dataSourceTableID }, new[] { "@ColumnID", "nvarchar(50)", columnID }, new[] { "@ColumnNameSql", "nvarchar(256)", columnNameSql },
+                new[] { "@ColumnNameStage", "nvarchar(256)", columnNameStage }, new[] { "@Type", "nvarchar(256)", type }, new[] { "@IsPartOfPrimaryKey", "nvarchar(50)", isPartOfPrimaryKey },
+                new[] { "@ExistsInDataSource", "nvarchar(50)", existsInDataSource }, new[] { "@ColumnFilterData", "nvarchar(max)", columnFilterData },
+                new[] { "@DeleteStageFixedFilter", "nvarchar(max)", deleteStageFixedFilter }, new[] { "@DeleteStageRelativeDateFilter", "nvarchar(max)", deleteStageRelativeDateFilter });
         }
 
         /// <summary>
@@ -160,16 +160,11 @@ namespace RenveRex.Data
         /// </summary>
         public static string InsertDataSourceIndex(string dwhName, string isCustom, string tableNameStage, string indexName, string indexColumn, string includeColumn, string clusteredIndex)
         {
-            return string.Format("INSERT INTO [{0}].[setup].[DataSourceIndex] ([IsCustom], [TableNameStage], [IndexName], [IndexColumn], [IncludeColumn], [ClusteredIndex]) VALUES ({1}, {2}, {3}, {4}, {5}, {6});",
-                Identifier(dwhName), Value(isCustom), Value(tableNameStage), Value(indexName), Value(indexColumn), Value(includeColumn), Value(clusteredIndex));
-        }
-
-        /// <summary>
-        /// A value as an N'' literal, or NULL.
-        /// </summary>
-        private static string Value(string value)
-        {
-            return value == null ? "NULL" : "N'" + Literal(value) + "'";
+            return WithParameters(dwhName,
+                "INSERT INTO [setup].[DataSourceIndex] ([IsCustom], [TableNameStage], [IndexName], [IndexColumn], [IncludeColumn], [ClusteredIndex]) " +
+                "VALUES (@IsCustom, @TableNameStage, @IndexName, @IndexColumn, @IncludeColumn, @ClusteredIndex);",
+                new[] { "@IsCustom", "nvarchar(50)", isCustom }, new[] { "@TableNameStage", "nvarchar(256)", tableNameStage }, new[] { "@IndexName", "nvarchar(256)", indexName },
+                new[] { "@IndexColumn", "nvarchar(max)", indexColumn }, new[] { "@IncludeColumn", "nvarchar(max)", includeColumn }, new[] { "@ClusteredIndex", "nvarchar(50)", clusteredIndex });
         }
 
         /// <summary>

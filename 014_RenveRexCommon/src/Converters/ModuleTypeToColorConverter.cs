@@ -1,5 +1,6 @@
 using RenveRex.Module.Classes.Base;
 using RenveRex.Model;
+using RenveRex.Module.Classes.Base;
 using System;
 using System.Globalization;
 using System.Windows.Data;

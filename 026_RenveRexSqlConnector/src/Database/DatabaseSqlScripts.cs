@@ -122,6 +122,16 @@ namespace RenveRex.Data
         }
 
         /// <summary>
+        /// Registers a source database in setup.DataSource and returns its new DataSourceID; a
+        /// cloud source also keeps its cloud data source ID.
+        /// </summary>
+        public static string InsertSetupDataSource(string dwhName, string serverName, string databaseName, string version, bool isCloudSource = false, int cloudDataSourceID = 0)
+        {
+            return string.Format("INSERT INTO [{0}].[setup].[DataSource] ([ServerName], [DatabaseName], [Version], [CloudDataSourceID]) VALUES ({1}, {2}, {3}, {4}); SELECT CAST(SCOPE_IDENTITY() AS int);",
+                Identifier(dwhName), Value(serverName), Value(databaseName), Value(version), isCloudSource ? cloudDataSourceID.ToString() : "NULL");
+        }
+
+        /// <summary>
         /// Registers a source table of a data source in setup.DataSourceTable and returns its new
         /// DataSourceTableID.
         /// </summary>
@@ -396,20 +406,6 @@ namespace RenveRex.Data
                 new[] { "@Name", "sysname", propertyName }, new[] { "@Value", "nvarchar(4000)", propertyValue ?? "" },
                 new[] { "@Level0Type", "varchar(128)", level0Type }, new[] { "@Level0Name", "sysname", level0Name },
                 new[] { "@Level1Type", "varchar(128)", level1Type }, new[] { "@Level1Name", "sysname", level1Name });
-        }
-
-        /// <summary>
-        /// Registers a source database in setup.DataSource (once) and returns its DataSourceID.
-        /// </summary>
-        public static string InsertSetupDataSource(string databaseName, string serverName, string sourceDatabaseName, string dataSourceVersion, bool isCloudSource = false, int cloudDataSourceID = 0)
-        {
-            return WithParameters(databaseName,
-                "IF NOT EXISTS (SELECT 1 FROM [setup].[DataSource] WHERE [ServerName] = @ServerName AND [DatabaseName] = @DatabaseName) " +
-                "INSERT INTO [setup].[DataSource] ([ServerName], [DatabaseName], [DataSourceVersion], [IsCloudSource], [CloudDataSourceID]) VALUES (@ServerName, @DatabaseName, @DataSourceVersion, @IsCloudSource, @CloudDataSourceID); " +
-                "SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [ServerName] = @ServerName AND [DatabaseName] = @DatabaseName ORDER BY [DataSourceID];",
-                new[] { "@ServerName", "nvarchar(256)", serverName }, new[] { "@DatabaseName", "nvarchar(256)", sourceDatabaseName },
-                new[] { "@DataSourceVersion", "nvarchar(50)", dataSourceVersion }, new[] { "@IsCloudSource", "bit", isCloudSource ? "1" : "0" },
-                new[] { "@CloudDataSourceID", "int", cloudDataSourceID.ToString() });
         }
 
         /// <summary>

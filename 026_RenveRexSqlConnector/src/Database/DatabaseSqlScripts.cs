@@ -127,8 +127,11 @@ namespace RenveRex.Data
         /// </summary>
         public static string InsertSetupDataSource(string dwhName, string serverName, string databaseName, string version, bool isCloudSource = false, int cloudDataSourceID = 0)
         {
-            return string.Format("INSERT INTO [{0}].[setup].[DataSource] ([ServerName], [DatabaseName], [Version], [CloudDataSourceID]) VALUES ({1}, {2}, {3}, {4}); SELECT CAST(SCOPE_IDENTITY() AS int);",
-                Identifier(dwhName), Value(serverName), Value(databaseName), Value(version), isCloudSource ? cloudDataSourceID.ToString() : "NULL");
+            return WithParameters(dwhName,
+                "INSERT INTO [setup].[DataSource] ([ServerName], [DatabaseName], [Version], [CloudDataSourceID]) " +
+                "VALUES (@ServerName, @DatabaseName, @Version, CASE WHEN @IsCloudSource = 1 THEN @CloudDataSourceID END); SELECT CAST(SCOPE_IDENTITY() AS int);",
+                new[] { "@ServerName", "nvarchar(256)", serverName }, new[] { "@DatabaseName", "nvarchar(256)", databaseName }, new[] { "@Version", "nvarchar(50)", version },
+                new[] { "@IsCloudSource", "bit", isCloudSource ? "1" : "0" }, new[] { "@CloudDataSourceID", "int", cloudDataSourceID.ToString() });
         }
 
         /// <summary>

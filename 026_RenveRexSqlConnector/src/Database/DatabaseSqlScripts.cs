@@ -14,8 +14,8 @@ namespace RenveRex.Data
         /// </summary>
         public static string CheckTableExistance(string schemaName, string tableName)
         {
-            return string.Format("SELECT 1 FROM [INFORMATION_SCHEMA].[TABLES] WHERE [TABLE_SCHEMA] = N'{0}' AND [TABLE_NAME] = N'{1}'",
-                Literal(schemaName), Literal(tableName));
+            return WithParameters(null, "SELECT 1 FROM [INFORMATION_SCHEMA].[TABLES] WHERE [TABLE_SCHEMA] = @SchemaName AND [TABLE_NAME] = @TableName",
+                new[] { "@SchemaName", "nvarchar(128)", schemaName }, new[] { "@TableName", "nvarchar(128)", tableName });
         }
 
         /// <summary>
@@ -23,8 +23,8 @@ namespace RenveRex.Data
         /// </summary>
         public static string QueryGetSchemasDWH(string tableType = "")
         {
-            return string.Format("SELECT DISTINCT [TABLE_SCHEMA] FROM [INFORMATION_SCHEMA].[TABLES]{0} ORDER BY [TABLE_SCHEMA]",
-                string.IsNullOrEmpty(tableType) ? string.Empty : string.Format(" WHERE [TABLE_TYPE] = N'{0}'", Literal(tableType)));
+            return WithParameters(null, string.Format("SELECT DISTINCT [TABLE_SCHEMA] FROM [INFORMATION_SCHEMA].[TABLES]{0} ORDER BY [TABLE_SCHEMA]",
+                string.IsNullOrEmpty(tableType) ? string.Empty : " WHERE [TABLE_TYPE] = @TableType"), new[] { "@TableType", "nvarchar(128)", tableType });
         }
 
         /// <summary>
@@ -32,8 +32,8 @@ namespace RenveRex.Data
         /// </summary>
         public static string QueryGetSchemaTableDWH(string tableType)
         {
-            return string.Format("SELECT [TABLE_SCHEMA], [TABLE_NAME] FROM [INFORMATION_SCHEMA].[TABLES]{0} ORDER BY [TABLE_SCHEMA], [TABLE_NAME]",
-                string.IsNullOrEmpty(tableType) ? string.Empty : string.Format(" WHERE [TABLE_TYPE] = N'{0}'", Literal(tableType)));
+            return WithParameters(null, string.Format("SELECT [TABLE_SCHEMA], [TABLE_NAME] FROM [INFORMATION_SCHEMA].[TABLES]{0} ORDER BY [TABLE_SCHEMA], [TABLE_NAME]",
+                string.IsNullOrEmpty(tableType) ? string.Empty : " WHERE [TABLE_TYPE] = @TableType"), new[] { "@TableType", "nvarchar(128)", tableType });
         }
 
         /// <summary>
@@ -41,8 +41,8 @@ namespace RenveRex.Data
         /// </summary>
         public static string QueryGetSchemaTableDWHFiltered(string schemaName)
         {
-            return string.Format("SELECT [TABLE_SCHEMA], [TABLE_NAME] FROM [INFORMATION_SCHEMA].[TABLES] WHERE [TABLE_TYPE] = N'BASE TABLE' AND [TABLE_SCHEMA] = N'{0}' ORDER BY [TABLE_NAME]",
-                Literal(schemaName));
+            return WithParameters(null, "SELECT [TABLE_SCHEMA], [TABLE_NAME] FROM [INFORMATION_SCHEMA].[TABLES] WHERE [TABLE_TYPE] = N'BASE TABLE' AND [TABLE_SCHEMA] = @SchemaName ORDER BY [TABLE_NAME]",
+                new[] { "@SchemaName", "nvarchar(128)", schemaName });
         }
 
         /// <summary>
@@ -52,11 +52,11 @@ namespace RenveRex.Data
         public static string DeleteTableFromSetupTables(string tableNameStage)
         {
             if (string.IsNullOrEmpty(tableNameStage)) return string.Empty;
-            return string.Format(
-                "DELETE C FROM [setup].[DataSourceColumn] C INNER JOIN [setup].[DataSourceTable] T ON C.[DataSourceTableID] = T.[DataSourceTableID] WHERE T.[TableNameStage] = N'{0}'; " +
-                "DELETE FROM [setup].[DataSourceTable] WHERE [TableNameStage] = N'{0}'; " +
-                "IF OBJECT_ID(N'[stage].[{1}]', N'U') IS NOT NULL DROP TABLE [stage].[{2}];",
-                Literal(tableNameStage), Literal(Identifier(tableNameStage)), Identifier(tableNameStage));
+            return WithParameters(null, string.Format(
+                "DELETE C FROM [setup].[DataSourceColumn] C INNER JOIN [setup].[DataSourceTable] T ON C.[DataSourceTableID] = T.[DataSourceTableID] WHERE T.[TableNameStage] = @TableNameStage; " +
+                "DELETE FROM [setup].[DataSourceTable] WHERE [TableNameStage] = @TableNameStage; " +
+                "IF OBJECT_ID(N'[stage].[{0}]', N'U') IS NOT NULL DROP TABLE [stage].[{1}];",
+                Literal(Identifier(tableNameStage)), Identifier(tableNameStage)), new[] { "@TableNameStage", "nvarchar(256)", tableNameStage });
         }
 
         /// <summary>
@@ -65,19 +65,20 @@ namespace RenveRex.Data
         /// </summary>
         public static string GetDataSourceID(string serverName, string databaseName, bool isAzure)
         {
-            return string.Format("SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [ServerName] = N'{0}' AND [DatabaseName] = N'{1}' ORDER BY [DataSourceID]",
-                Literal(serverName), Literal(databaseName));
+            return WithParameters(null, "SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [ServerName] = @ServerName AND [DatabaseName] = @DatabaseName ORDER BY [DataSourceID]",
+                new[] { "@ServerName", "nvarchar(256)", serverName }, new[] { "@DatabaseName", "nvarchar(256)", databaseName });
         }
 
         public static string GetCloudDataSourceID(int cloudDataSourceID)
         {
-            return string.Format("SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [CloudDataSourceID] = {0} ORDER BY [DataSourceID]", cloudDataSourceID);
+            return WithParameters(null, "SELECT TOP 1 [DataSourceID] FROM [setup].[DataSource] WHERE [CloudDataSourceID] = @CloudDataSourceID ORDER BY [DataSourceID]",
+                new[] { "@CloudDataSourceID", "int", cloudDataSourceID.ToString() });
         }
 
         public static string GetDataSourceTableID(string dataSourceID, string tableName)
         {
-            return string.Format("SELECT TOP 1 [DataSourceTableID] FROM [setup].[DataSourceTable] WHERE [DataSourceID] = N'{0}' AND [TableNameSql] = N'{1}' ORDER BY [DataSourceTableID]",
-                Literal(dataSourceID), Literal(tableName));
+            return WithParameters(null, "SELECT TOP 1 [DataSourceTableID] FROM [setup].[DataSourceTable] WHERE [DataSourceID] = @DataSourceID AND [TableNameSql] = @TableNameSql ORDER BY [DataSourceTableID]",
+                new[] { "@DataSourceID", "nvarchar(50)", dataSourceID }, new[] { "@TableNameSql", "nvarchar(256)", tableName });
         }
 
         /// <summary>
@@ -188,11 +189,13 @@ namespace RenveRex.Data
         public static string InsertDataSourceTable(string databaseName, string tableID, string dataSourceID, string tableNameSql, string tableNameStage, string commonTable,
             string checkForDeletedRecords, string autoCreateCI, string autoUpdateStats, string tableNameExt, string existsInDataSource)
         {
-            return string.Format("INSERT INTO [{0}].[setup].[DataSourceTable] ([DataSourceID], [TableID], [TableNameSql], [TableNameStage], [CommonTable], [CheckForDeletedRecords], " +
-                                 "[AutoCreateCI], [AutoUpdateStats], [TableNameExt], [ExistsInDataSource]) VALUES (N'{1}', N'{2}', N'{3}', N'{4}', N'{5}', N'{6}', N'{7}', N'{8}', {9}, N'{10}'); " +
-                                 "SELECT CAST(SCOPE_IDENTITY() AS int)",
-                Identifier(databaseName), Literal(dataSourceID), Literal(tableID), Literal(tableNameSql), Literal(tableNameStage), Literal(commonTable),
-                Literal(checkForDeletedRecords), Literal(autoCreateCI), Literal(autoUpdateStats), tableNameExt == null ? "NULL" : "N'" + Literal(tableNameExt) + "'", Literal(existsInDataSource));
+            return WithParameters(databaseName, string.Format("INSERT INTO [setup].[DataSourceTable] ([DataSourceID], [TableID], [TableNameSql], [TableNameStage], [CommonTable], [CheckForDeletedRecords], " +
+                                 "[AutoCreateCI], [AutoUpdateStats], [TableNameExt], [ExistsInDataSource]) VALUES (@DataSourceID, @TableID, @TableNameSql, @TableNameStage, @CommonTable, " +
+                                 "@CheckForDeletedRecords, @AutoCreateCI, @AutoUpdateStats, {0}, @ExistsInDataSource); SELECT CAST(SCOPE_IDENTITY() AS int)", tableNameExt == null ? "NULL" : "@TableNameExt"),
+                new[] { "@DataSourceID", "nvarchar(50)", dataSourceID }, new[] { "@TableID", "nvarchar(50)", tableID }, new[] { "@TableNameSql", "nvarchar(256)", tableNameSql },
+                new[] { "@TableNameStage", "nvarchar(256)", tableNameStage }, new[] { "@CommonTable", "nvarchar(50)", commonTable }, new[] { "@CheckForDeletedRecords", "nvarchar(50)", checkForDeletedRecords },
+                new[] { "@AutoCreateCI", "nvarchar(50)", autoCreateCI }, new[] { "@AutoUpdateStats", "nvarchar(50)", autoUpdateStats }, new[] { "@TableNameExt", "nvarchar(256)", tableNameExt },
+                new[] { "@ExistsInDataSource", "nvarchar(50)", existsInDataSource });
         }
 
         /// <summary>
@@ -201,10 +204,11 @@ namespace RenveRex.Data
         public static string InsertDataSourceColumn(string databaseName, string dataSourceTableID, string columnID, string columnNameSql, string columnNameStage, string type,
             string isPartOfPrimaryKey, string existsInDataSource, string columnFilterData)
         {
-            return string.Format("INSERT INTO [{0}].[setup].[DataSourceColumn] ([DataSourceTableID], [ColumnID], [ColumnNameSql], [ColumnNameStage], [Type], [IsPartOfPrimaryKey], " +
-                                 "[ExistsInDataSource], [ColumnFilterData]) VALUES (N'{1}', N'{2}', N'{3}', N'{4}', N'{5}', N'{6}', N'{7}', N'{8}')",
-                Identifier(databaseName), Literal(dataSourceTableID), Literal(columnID), Literal(columnNameSql), Literal(columnNameStage), Literal(type),
-                Literal(isPartOfPrimaryKey), Literal(existsInDataSource), Literal(columnFilterData));
+            return WithParameters(databaseName, "INSERT INTO [setup].[DataSourceColumn] ([DataSourceTableID], [ColumnID], [ColumnNameSql], [ColumnNameStage], [Type], [IsPartOfPrimaryKey], " +
+                                 "[ExistsInDataSource], [ColumnFilterData]) VALUES (@DataSourceTableID, @ColumnID, @ColumnNameSql, @ColumnNameStage, @Type, @IsPartOfPrimaryKey, @ExistsInDataSource, @ColumnFilterData)",
+                new[] { "@DataSourceTableID", "nvarchar(50)", dataSourceTableID }, new[] { "@ColumnID", "nvarchar(50)", columnID }, new[] { "@ColumnNameSql", "nvarchar(256)", columnNameSql },
+                new[] { "@ColumnNameStage", "nvarchar(256)", columnNameStage }, new[] { "@Type", "nvarchar(256)", type }, new[] { "@IsPartOfPrimaryKey", "nvarchar(50)", isPartOfPrimaryKey },
+                new[] { "@ExistsInDataSource", "nvarchar(50)", existsInDataSource }, new[] { "@ColumnFilterData", "nvarchar(max)", columnFilterData });
         }
 
         /// <summary>
@@ -232,7 +236,7 @@ namespace RenveRex.Data
         /// </summary>
         public static string queryGetExtTables(string databaseName, double dataSourceVersion, int objectType)
         {
-            return NavAppObjects(databaseName, dataSourceVersion, objectType, string.Empty);
+            return WithParameters(null, NavAppObjects(databaseName, dataSourceVersion, "@ObjectType", string.Empty), new[] { "@ObjectType", "int", objectType.ToString() });
         }
 
         /// <summary>
@@ -243,7 +247,7 @@ namespace RenveRex.Data
         {
             var filter = string.Format(" AND aom.[Object Name] NOT IN ({0})", excludedExtensions);
             return string.Format("IF OBJECT_ID(N'{0}', N'U') IS NOT NULL {1} ELSE {2}", Literal(NavTable(databaseName, "Application Object Metadata")),
-                NavAppObjects(databaseName, 16, 15, filter), NavAppObjects(databaseName, 15, 15, filter));
+                NavAppObjects(databaseName, 16, "15", filter), NavAppObjects(databaseName, 15, "15", filter));
         }
 
         /// <summary>
@@ -262,11 +266,11 @@ namespace RenveRex.Data
         /// </summary>
         public static string queryGetExtTableName(string databaseName, string schemaName, string sourceAppId, string columns)
         {
-            return string.Format("DECLARE @Columns nvarchar(max) = {3}; " +
-                                 "SELECT DISTINCT SUBSTRING(c.[TABLE_NAME], CHARINDEX(N'$', c.[TABLE_NAME]) + 1, LEN(c.[TABLE_NAME]) - CHARINDEX(N'$', c.[TABLE_NAME]) - LEN(N'${2}')) " +
-                                 "FROM [{0}].[INFORMATION_SCHEMA].[COLUMNS] c WHERE c.[TABLE_SCHEMA] = N'{1}' AND c.[TABLE_NAME] LIKE N'%${2}' " +
+            return WithParameters(null, string.Format("DECLARE @Columns nvarchar(max) = {1}; " +
+                                 "SELECT DISTINCT SUBSTRING(c.[TABLE_NAME], CHARINDEX(N'$', c.[TABLE_NAME]) + 1, LEN(c.[TABLE_NAME]) - CHARINDEX(N'$', c.[TABLE_NAME]) - LEN(N'$' + @AppId)) " +
+                                 "FROM [{0}].[INFORMATION_SCHEMA].[COLUMNS] c WHERE c.[TABLE_SCHEMA] = @SchemaName AND c.[TABLE_NAME] LIKE N'%$' + @AppId " +
                                  "AND CHARINDEX(N'''' + c.[COLUMN_NAME] + N'''', @Columns) > 0",
-                Identifier(databaseName), Literal(schemaName), Literal(sourceAppId), columns);
+                Identifier(databaseName), columns), new[] { "@SchemaName", "nvarchar(128)", schemaName }, new[] { "@AppId", "nvarchar(128)", sourceAppId });
         }
 
         /// <summary>
@@ -275,13 +279,13 @@ namespace RenveRex.Data
         /// </summary>
         public static string queryMetaDataDSTableKeys(string schemaName, string tableNamePattern)
         {
-            return string.Format("SELECT DISTINCT i.[type_desc], STUFF((SELECT N',' + col.[name] FROM sys.index_columns ic " +
+            return WithParameters(null, "SELECT DISTINCT i.[type_desc], STUFF((SELECT N',' + col.[name] FROM sys.index_columns ic " +
                                  "INNER JOIN sys.columns col ON col.[object_id] = ic.[object_id] AND col.[column_id] = ic.[column_id] " +
                                  "WHERE ic.[object_id] = i.[object_id] AND ic.[index_id] = i.[index_id] AND ic.[is_included_column] = 0 ORDER BY ic.[key_ordinal] " +
                                  "FOR XML PATH(''), TYPE).value('.', 'nvarchar(max)'), 1, 1, N'') " +
                                  "FROM sys.indexes i INNER JOIN sys.tables t ON t.[object_id] = i.[object_id] " +
-                                 "WHERE SCHEMA_NAME(t.[schema_id]) = N'{0}' AND t.[name] LIKE N'{1}' AND i.[is_primary_key] = 1",
-                Literal(schemaName), Literal(tableNamePattern));
+                                 "WHERE SCHEMA_NAME(t.[schema_id]) = @SchemaName AND t.[name] LIKE @TableNamePattern AND i.[is_primary_key] = 1",
+                new[] { "@SchemaName", "nvarchar(128)", schemaName }, new[] { "@TableNamePattern", "nvarchar(256)", tableNamePattern });
         }
 
         private static string NavTable(string databaseName, string tableName)
@@ -307,7 +311,7 @@ namespace RenveRex.Data
                 dataSourceVersion < 15 ? NavTable(databaseName, "Object Metadata") + " aom" : NavAppMetadata(databaseName, dataSourceVersion), filter);
         }
 
-        private static string NavAppObjects(string databaseName, double dataSourceVersion, int objectType, string filter)
+        private static string NavAppObjects(string databaseName, double dataSourceVersion, string objectType, string filter)
         {
             return string.Format("SELECT aom.[Metadata], a.[Package ID], aom.[Object Name], a.[ID], a.[Name], aom.[Object Subtype], aom.[Object ID] " +
                                  "FROM {0} WHERE aom.[Object Type] = {1}{2} ORDER BY aom.[Object ID]",
@@ -416,9 +420,9 @@ namespace RenveRex.Data
         /// </summary>
         public static string DeleteCompany(string dataSourceID, string companyName)
         {
-            return string.Format("DELETE D FROM [setup].[Dimension] D INNER JOIN [setup].[Company] C ON D.[CompanyID] = C.[CompanyID] WHERE C.[DataSourceID] = N'{0}' AND C.[CompanyName] = N'{1}'; " +
-                                 "DELETE FROM [setup].[Company] WHERE [DataSourceID] = N'{0}' AND [CompanyName] = N'{1}';",
-                Literal(dataSourceID), Literal(companyName));
+            return WithParameters(null, "DELETE D FROM [setup].[Dimension] D INNER JOIN [setup].[Company] C ON D.[CompanyID] = C.[CompanyID] WHERE C.[DataSourceID] = @DataSourceID AND C.[CompanyName] = @CompanyName; " +
+                                 "DELETE FROM [setup].[Company] WHERE [DataSourceID] = @DataSourceID AND [CompanyName] = @CompanyName;",
+                new[] { "@DataSourceID", "nvarchar(50)", dataSourceID }, new[] { "@CompanyName", "nvarchar(256)", companyName });
         }
 
         /// <summary>
@@ -427,8 +431,9 @@ namespace RenveRex.Data
         /// </summary>
         public static string ResetDataSourceTable(string databaseName, string lastTimeStamp)
         {
-            var value = lastTimeStamp == null || lastTimeStamp == "NULL" ? "NULL" : "N'" + Literal(lastTimeStamp) + "'";
-            return string.Format("UPDATE [{0}].[setup].[DataSourceTable] SET [LastTimeStamp] = {1}, [MaxSystemModifiedAt] = {1}", Identifier(databaseName), value);
+            var value = lastTimeStamp == null || lastTimeStamp == "NULL" ? "NULL" : "@LastTimeStamp";
+            return WithParameters(databaseName, string.Format("UPDATE [setup].[DataSourceTable] SET [LastTimeStamp] = {0}, [MaxSystemModifiedAt] = {0}", value),
+                new[] { "@LastTimeStamp", "nvarchar(50)", lastTimeStamp });
         }
 
         /// <summary>
@@ -437,8 +442,8 @@ namespace RenveRex.Data
         /// </summary>
         public static string GetCompanyID(int dataSourceID, Company company)
         {
-            return string.Format("SELECT TOP 1 [CompanyID] FROM [setup].[Company] WHERE [DataSourceID] = {0} AND [CompanyName] = N'{1}' ORDER BY [CompanyID]",
-                dataSourceID, Literal(company.Name));
+            return WithParameters(null, "SELECT TOP 1 [CompanyID] FROM [setup].[Company] WHERE [DataSourceID] = @DataSourceID AND [CompanyName] = @CompanyName ORDER BY [CompanyID]",
+                new[] { "@DataSourceID", "int", dataSourceID.ToString() }, new[] { "@CompanyName", "nvarchar(256)", company.Name });
         }
 
         /// <summary>
@@ -455,8 +460,10 @@ namespace RenveRex.Data
         /// </summary>
         public static string InsertDimension(string databaseName, string companyID, string dimensionIndex, string dimensionCode, string dimensionType, string mappedObjectCode)
         {
-            return string.Format("INSERT INTO [{0}].[setup].[Dimension] ([CompanyID], [DimensionID], [DimensionCode], [DimensionType], [GlobalDimensionCode]) VALUES (N'{1}', N'{2}', N'{3}', N'{4}', N'{5}')",
-                Identifier(databaseName), Literal(companyID), Literal(dimensionIndex), Literal(dimensionCode), Literal(dimensionType), Literal(mappedObjectCode));
+            return WithParameters(databaseName, "INSERT INTO [setup].[Dimension] ([CompanyID], [DimensionID], [DimensionCode], [DimensionType], [GlobalDimensionCode]) " +
+                "VALUES (@CompanyID, @DimensionID, @DimensionCode, @DimensionType, @GlobalDimensionCode)",
+                new[] { "@CompanyID", "nvarchar(50)", companyID }, new[] { "@DimensionID", "nvarchar(50)", dimensionIndex }, new[] { "@DimensionCode", "nvarchar(256)", dimensionCode },
+                new[] { "@DimensionType", "nvarchar(256)", dimensionType }, new[] { "@GlobalDimensionCode", "nvarchar(256)", mappedObjectCode });
         }
     }
 }

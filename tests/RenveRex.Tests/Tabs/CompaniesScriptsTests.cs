@@ -12,15 +12,16 @@ namespace RenveRex.Tests.Tabs
     public class CompaniesScriptsTests
     {
         [Fact]
-        public void RemovedCompanyTakesItsDimensionsFirstAndItsNameStaysOneLiteral()
+        public void RemovedCompanyTakesItsDimensionsFirstAndItsNameIsPassedAsAParameter()
         {
             string delete = DatabaseSqlScripts.DeleteCompany("3", "O'Neil Ltd");
 
             int dimensions = delete.IndexOf("DELETE D FROM [setup].[Dimension]");
             int company = delete.IndexOf("DELETE FROM [setup].[Company]");
             Assert.True(dimensions >= 0 && company > dimensions);
-            Assert.Contains("C.[DataSourceID] = N'3' AND C.[CompanyName] = N'O''Neil Ltd'", delete);
-            Assert.Contains("[DataSourceID] = 3 AND [CompanyName] = N'O''Neil Ltd'",
+            Assert.Contains("C.[DataSourceID] = @DataSourceID AND C.[CompanyName] = @CompanyName", delete);
+            Assert.EndsWith("@DataSourceID = N'3', @CompanyName = N'O''Neil Ltd';", delete);
+            Assert.EndsWith("@DataSourceID = N'3', @CompanyName = N'O''Neil Ltd';",
                 DatabaseSqlScripts.GetCompanyID(3, new Company { Name = "O'Neil Ltd" }));
         }
     }

@@ -257,6 +257,7 @@ namespace RenveRex.ViewModel
 
         void OnOpenPbiDatamartSourcesCompleted(object obj)
         {
+            PbiDatamartViewViewModel.Value.WizardClosedEvent += PbiDatamartSources_WizardClosedEvent;
             PbiDatamartViewViewModel.Value.IsActive = true;
             OpenTab(PbiDatamartViewViewModel.Value);
             this.App.IsInWizard = true;
@@ -278,6 +279,7 @@ namespace RenveRex.ViewModel
 
         void OnOpenPbiProcessFlowSourcesCompleted(object obj)
         {
+            PbiProcessFlowViewViewModel.Value.WizardClosedEvent += PbiProcessFlowSources_WizardClosedEvent;
             PbiProcessFlowViewViewModel.Value.IsActive = true;
             OpenTab(PbiProcessFlowViewViewModel.Value);
             this.App.IsInWizard = true;

@@ -78,6 +78,7 @@ namespace RenveRex.ViewModel
 
         private void OnOpenExternalDataSourcesCompleted(object obj)
         {
+            ExternalDataSourceViewViewModel.Value.WizardClosedEvent += ExternalDataSources_WizardClosedEvent;
             ExternalDataSourceViewViewModel.Value.IsActive = true;
             OpenTab(ExternalDataSourceViewViewModel.Value);
 

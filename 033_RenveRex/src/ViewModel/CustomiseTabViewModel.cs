@@ -967,6 +967,7 @@ namespace RenveRex.ViewModel
             Logger.LogInfo("INFO_WIZ_4", true);
             // This 100 ms sleep runs before the wizard tab opens.
             Thread.Sleep(100);
+            cubeWizard.Value.WizardClosedEvent += cubeWizard_WizardClosedEvent;
             // IsInWizard is set before the tab opens and is cleared by the matching closed or
             // exception handler.
             this.App.IsInWizard = true;
@@ -1010,6 +1011,7 @@ namespace RenveRex.ViewModel
             Logger.LogInfo("INFO_WIZ_5", true);
             Thread.Sleep(100);
             this.App.IsInWizard = true;
+            DimensionWizard.Value.WizardClosedEvent += DimensionWizard_WizardClosedEvent;
             DimensionWizard.Value.IsActive = true;
             OpenTab(DimensionWizard.Value);
             RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.OpenDimensionWizard, LogTypeEnum.Information,
@@ -1045,6 +1047,7 @@ namespace RenveRex.ViewModel
             Logger.LogInfo("INFO_WIZ_6", true);
             Thread.Sleep(100);
             this.App.IsInWizard = true;
+            VirtualCubeWizard.Value.WizardClosedEvent += VirtualCubesWizard_WizardClosedEvent;
             VirtualCubeWizard.Value.IsActive = true;
             OpenTab(VirtualCubeWizard.Value);
         }
@@ -1082,6 +1085,7 @@ namespace RenveRex.ViewModel
             Logger.LogInfo("INFO_WIZ_41", true);
             Thread.Sleep(100);
             this.App.IsInWizard = true;
+            PartitionsWizard.Value.WizardClosedEvent += PartitionsWizard_WizardClosedEvent;
             PartitionsWizard.Value.IsActive = true;
             OpenTab(PartitionsWizard.Value);
             RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.OpenPartitionsWizard, LogTypeEnum.Information,

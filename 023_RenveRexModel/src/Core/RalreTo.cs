@@ -336,6 +336,17 @@ namespace RenveRex.Model
             return clone;
         }
 
+        /// <summary>
+        /// The script that registers the instance in the warehouse's setup.Instance; the language
+        /// code is the one the AX sources give the instance language (LCID).
+        /// </summary>
+        public string InsertInstanceToDBString()
+        {
+            string languageCode = DataSources.OfType<AX.AXDatabaseDataSource>().Where(ds => ds.AXDataSourceLanguages != null).SelectMany(ds => ds.AXDataSourceLanguages)
+                .Where(l => l.LCID.ToString() == Language).Select(l => l.ISOCode).FirstOrDefault();
+            return RenveRex.Data.DatabaseSqlScripts.InsertInstance(Name, Language, languageCode);
+        }
+
         public override string ToString()
         {
             return Name;

@@ -465,5 +465,100 @@ namespace RenveRex.Data
                 new[] { "@CompanyID", "nvarchar(50)", companyID }, new[] { "@DimensionID", "nvarchar(50)", dimensionIndex }, new[] { "@DimensionCode", "nvarchar(256)", dimensionCode },
                 new[] { "@DimensionType", "nvarchar(256)", dimensionType }, new[] { "@GlobalDimensionCode", "nvarchar(256)", mappedObjectCode });
         }
+
+        /// <summary>
+        /// Adds a global dimension to setup.Dimension: a row of no company, with its index, code
+        /// and type.
+        /// </summary>
+        public static string InsertDimension(string dimensionCode, string dimensionType, string dimensionIndex)
+        {
+            return WithParameters(null, "INSERT INTO [setup].[Dimension] ([DimensionID], [DimensionCode], [DimensionType]) VALUES (@DimensionID, @DimensionCode, @DimensionType)",
+                new[] { "@DimensionID", "nvarchar(50)", dimensionIndex }, new[] { "@DimensionCode", "nvarchar(256)", dimensionCode }, new[] { "@DimensionType", "nvarchar(256)", dimensionType });
+        }
+
+        /// <summary>
+        /// Adds a company of a data source to setup.Company and returns its new CompanyID. The
+        /// financial dimensions of the company are loaded through the AX services (useServices 1)
+        /// or, for a company in compatibility mode, from the database (useDatabase 1).
+        /// </summary>
+        public static string InsertCompany(string databaseName, string dataSourceID, string companyName, string countryCode, string countryName, string localCurrency,
+            string additionalCurrency, string companyCode, string partitionName, string partitionCode, long partitionRecId, int useServices, int useDatabase, string languageId)
+        {
+            return WithParameters(databaseName,
+                "INSERT INTO [setup].[Company] ([DataSourceID], [CompanyCode], [CompanyName], [CountryCode], [CountryName], [LocalCurrency], [AdditionalCurrency], [PartitionName], " +
+                "[PartitionCode], [PartitionRecId], [UseServices], [UseDatabase], [LanguageId]) VALUES (@DataSourceID, @CompanyCode, @CompanyName, @CountryCode, @CountryName, " +
+                "@LocalCurrency, @AdditionalCurrency, @PartitionName, @PartitionCode, @PartitionRecId, @UseServices, @UseDatabase, @LanguageId); SELECT CAST(SCOPE_IDENTITY() AS int);",
+                new[] { "@DataSourceID", "nvarchar(50)", dataSourceID }, new[] { "@CompanyCode", "nvarchar(256)", companyCode }, new[] { "@CompanyName", "nvarchar(256)", companyName },
+                new[] { "@CountryCode", "nvarchar(50)", countryCode }, new[] { "@CountryName", "nvarchar(256)", countryName }, new[] { "@LocalCurrency", "nvarchar(50)", localCurrency },
+                new[] { "@AdditionalCurrency", "nvarchar(50)", additionalCurrency }, new[] { "@PartitionName", "nvarchar(256)", partitionName },
+                new[] { "@PartitionCode", "nvarchar(256)", partitionCode }, new[] { "@PartitionRecId", "bigint", partitionRecId.ToString() },
+                new[] { "@UseServices", "bit", useServices.ToString() }, new[] { "@UseDatabase", "bit", useDatabase.ToString() }, new[] { "@LanguageId", "nvarchar(100)", languageId });
+        }
+
+        /// <summary>
+        /// Registers the instance in setup.Instance: its name, its language (LCID) and the code of
+        /// that language in the source (LanguageCode, e.g. en-us), which the AX dimensions filter
+        /// their translations by. Returns the number of rows inserted.
+        /// </summary>
+        public static string InsertInstance(string instanceName, string language, string languageCode)
+        {
+            return WithParameters(null, "INSERT INTO [setup].[Instance] ([InstanceName], [Language], [LanguageCode]) VALUES (@InstanceName, @Language, @LanguageCode); SELECT @@ROWCOUNT;",
+                new[] { "@InstanceName", "nvarchar(256)", instanceName }, new[] { "@Language", "nvarchar(50)", language }, new[] { "@LanguageCode", "nvarchar(50)", languageCode });
+        }
+
+        /// <summary>
+        /// Adds the translation of one option (enum value) of a source table column to
+        /// setup.Translation for a data source; TranslationID is given by the table.
+        /// </summary>
+        public static string InsertTableTranslation(string dataSourceID, string databaseName, string tableID, string columnID, string tableName, string columnName, string version,
+            string description, string descriptionDefault, string optionID)
+        {
+            return WithParameters(databaseName,
+                "INSERT INTO [setup].[Translation] ([DataSourceID], [TableID], [ColumnID], [OptionID], [TableName], [ColumnName], [Version], [Description], [DescriptionDefault]) " +
+                "VALUES (@DataSourceID, @TableID, @ColumnID, @OptionID, @TableName, @ColumnName, @Version, @Description, @DescriptionDefault);",
+                new[] { "@DataSourceID", "nvarchar(50)", dataSourceID }, new[] { "@TableID", "nvarchar(50)", tableID }, new[] { "@ColumnID", "nvarchar(50)", columnID },
+                new[] { "@OptionID", "nvarchar(50)", optionID }, new[] { "@TableName", "nvarchar(256)", tableName }, new[] { "@ColumnName", "nvarchar(256)", columnName },
+                new[] { "@Version", "nvarchar(50)", version }, new[] { "@Description", "nvarchar(max)", description }, new[] { "@DescriptionDefault", "nvarchar(max)", descriptionDefault });
+        }
+
+        /// <summary>
+        /// Adds a column to a table; the column and table are given as SQL names
+        /// ("[LanguageId]", "setup.Company"), defaultValue (a SQL expression) only when not null.
+        /// </summary>
+        public static string AddNewColumnToTable(string databaseName, string columnName, string columnType, string defaultValue, string tableName)
+        {
+            return string.Format("ALTER TABLE [{0}].{1} ADD {2} {3}{4};", Identifier(databaseName), tableName, columnName, columnType,
+                defaultValue == null ? "" : " DEFAULT " + defaultValue);
+        }
+
+        /// <summary>
+        /// A query whose one value is the script that drops the foreign keys of a table (one
+        /// ALTER TABLE ... DROP CONSTRAINT per key), or an empty string when it has none.
+        /// </summary>
+        public static string GetSqlForDropConstraintsOnTable(string databaseName, string schemaName, string tableName)
+        {
+            return WithParameters(databaseName, "SELECT ISNULL((SELECT N'ALTER TABLE ' + QUOTENAME(OBJECT_SCHEMA_NAME(fk.[parent_object_id])) + N'.' + QUOTENAME(OBJECT_NAME(fk.[parent_object_id])) + " +
+                                 "N' DROP CONSTRAINT ' + QUOTENAME(fk.[name]) + N';' + CHAR(13) + CHAR(10) FROM sys.foreign_keys fk " +
+                                 "WHERE fk.[parent_object_id] = OBJECT_ID(QUOTENAME(@SchemaName) + N'.' + QUOTENAME(@TableName)) FOR XML PATH(''), TYPE).value('.', 'nvarchar(max)'), N'')",
+                new[] { "@SchemaName", "nvarchar(128)", schemaName }, new[] { "@TableName", "nvarchar(128)", tableName });
+        }
+
+        /// <summary>
+        /// Empties a table of the warehouse.
+        /// </summary>
+        public static string TruncateSetupTable(string databaseName, string schemaName, string tableName)
+        {
+            return string.Format("TRUNCATE TABLE [{0}].[{1}].[{2}];", Identifier(databaseName), Identifier(schemaName), Identifier(tableName));
+        }
+
+        /// <summary>
+        /// Adds a foreign key to a table: its column refers to the referenced table and column,
+        /// given as SQL ("setup.DataSource(DataSourceID)").
+        /// </summary>
+        public static string CreateConstraint(string schemaName, string tableName, string constraintName, string columnName, string references)
+        {
+            return string.Format("ALTER TABLE [{0}].[{1}] ADD CONSTRAINT [{2}] FOREIGN KEY ([{3}]) REFERENCES {4};", Identifier(schemaName), Identifier(tableName),
+                Identifier(constraintName), Identifier(columnName), references);
+        }
     }
 }

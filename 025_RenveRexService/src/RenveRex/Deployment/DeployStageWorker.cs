@@ -165,7 +165,7 @@ namespace RenveRex.Deployment
         public TranslationOptions GetTranslationOptions(DataVersion dv, string transFilePath)
         {
             TranslationOptions transOptions = new TranslationOptions();
-            transOptions = CreateObjectFromXml<TranslationOptions>("RenveRex.Module.Framework.", transFilePath, "", dv);
+            transOptions = FrameworkModule.CreateObjectFromXml<TranslationOptions>("RenveRex.Module.Framework.", transFilePath, "", dv);
             return transOptions;
         }
         /// <summary>
@@ -496,7 +496,7 @@ namespace RenveRex.Deployment
             {
                 // Each name is passed as a quoted SQL value, because CreateStages takes a quoted
                 // list. CreateDatabaseExceptions passes two names in the same form.
-                if (!DataWarehouseConnector.CreateStages(tableNameStage.QuoteToSQLValue(), blobPath))
+                if (!DataWarehouseConnector.CreateStages(tableNameStage.QuoteToSQLValue()))
                     return false;
             }
             return true;
@@ -613,7 +613,7 @@ namespace RenveRex.Deployment
                 if (dimension == null)
                     continue;
 
-                string query = DatabaseSqlScripts.InsertDimension(companyID, dsid, dimension.Type, dimension.Index, companyObj.Name);
+                string query = DatabaseSqlScripts.InsertDimension(this.Instance.WarehouseDataSource.DatabaseName, companyID, dimension.Index, companyObj.Name, dimension.Type, dimension.Code);
                 if (query != string.Empty)
                 {
                     if (!DataWarehouseConnector.ExecuteSqlScripts(query, true))
@@ -816,7 +816,7 @@ namespace RenveRex.Deployment
                 return true;
             else if (ds.IsCloudSource)
             {
-                var axServicesConfig = Instance.DataSources.FirstOrDefault(x => x.ID == ds.ID).ConnectorConfiguration as AXServerConnector.Model.Services.AXServicesConfig;
+                var axServicesConfig = AXDataSource.OfInstance(Instance).FirstOrDefault(x => x.ID == ds.ID).ConnectorConfiguration as AXServerConnector.Model.Services.AXServicesConfig;
 
                 String getServiceAccountSql = @"SELECT DSS.service_account
 FROM sys.dm_server_services AS DSS

@@ -229,7 +229,7 @@ namespace RenveRex.Data.Module
         protected ScriptObject GetXmlScripts(string scriptName, DataVersion dataVersion)
         {
             var ret = CreateObjectFromXml<ScriptObject>(ModuleNamespace, scriptName, "", dataVersion);
-            if (ret != null && !string.IsNullOrWhiteSpace(ret.Script)) return ret;
+            if (ret != null && !string.IsNullOrWhiteSpace(ret.Script)) { ret.BI4ScriptName = scriptName; return ret; }
 
             return null;
         }
@@ -302,7 +302,7 @@ namespace RenveRex.Data.Module
         /// Loads the element of a module resource that fits the data version, or null when the
         /// namespace has no such resource or no element fits. Callers pass an empty replaceWith.
         /// </summary>
-        protected T CreateObjectFromXml<T>(string moduleNamespace, string fileName, string replaceWith, DataVersion dataVersion) where T : ObjectXml
+        public T CreateObjectFromXml<T>(string moduleNamespace, string fileName, string replaceWith, DataVersion dataVersion) where T : ObjectXml
         {
             string xmlSource = BI4ResLoader.LoadXmlStringResource(fileName, this.GetType(), moduleNamespace);
             if (string.IsNullOrEmpty(xmlSource)) return null;

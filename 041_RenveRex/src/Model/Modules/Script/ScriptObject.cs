@@ -20,5 +20,11 @@ namespace RenveRex.Model.Modules.Script
             get { return _script; }
             set { _script = value; }
         }
+
+        /// <summary>
+        /// Name of the resource the script was read from, for the log.
+        /// </summary>
+        [XmlIgnore]
+        public string BI4ScriptName { get; set; }
     }
 }

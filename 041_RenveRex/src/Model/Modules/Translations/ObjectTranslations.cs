@@ -17,6 +17,9 @@ namespace RenveRex.Model.Modules.Translations
         [XmlAttribute("ColumnID")]
         public string ColumnID { get; set; }
 
+        [XmlAttribute("ColumnName")]
+        public string ColumnName { get; set; }
+
         [XmlArray("languages")]
         [XmlArrayItem("language")]
         public List<LanguageTranslations> Languages { get; set; }
@@ -72,6 +75,9 @@ namespace RenveRex.Model.Modules.Translations
     {
         [XmlAttribute("TableID")]
         public string TableID { get; set; }
+
+        [XmlAttribute("TableName")]
+        public string TableName { get; set; }
 
         [XmlArray("columns")]
         [XmlArrayItem("column")]

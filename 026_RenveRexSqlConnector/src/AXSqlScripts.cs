@@ -352,6 +352,128 @@ LEFT OUTER JOIN [{0}].[dbo].[LEDGER] f ON f.NAME = a.ID ",
  [{0}].[{1}].dbo.VIRTUALDATAAREALIST a INNER JOIN setup.Company b ON a.ID = b.CompanyCode COLLATE database_default", Identifier(navServer), Identifier(navDB), dwhDB, Literal(dsID));
         }
 
+        /// <summary>
+        /// The virtual company insert for where the deploy reads VIRTUALDATAAREALIST from: a cloud
+        /// source from its lake table [ext_&lt;dsID&gt;] (dsID is then the cloud data source id), and
+        /// an empty script when the export has no such table; an Azure warehouse from the external
+        /// table CreateVirtualDataAreaListExtTable made; a source on the warehouse's own server
+        /// (no linked server is made there) by its database; any other through the linked server.
+        /// The list is read alike for every AX version.
+        /// </summary>
+        public static string VirtualCompany(string navServer, string navDB, string dwhDB, string dsID, string dsVersion, bool isTargetAzure,
+            RenveRex.Model.Interface.IDataWarehouseConnector dwhConnector, string dwhServer, bool isCloudSource)
+        {
+            string virtualDataAreaList;
+            if (isCloudSource)
+            {
+                virtualDataAreaList = string.Format("[ext_{0}].[VIRTUALDATAAREALIST]", Identifier(dsID));
+                object objectID = dwhConnector.ExecuteSqlQueryAndReturnFirstColumn(RenveRex.Data.DatabaseSqlScripts.WithParameters(null, "SELECT OBJECT_ID(@Name)",
+                    new[] { "@Name", "nvarchar(300)", virtualDataAreaList }));
+                if (objectID == null || objectID is DBNull)
+                    return string.Empty;
+            }
+            else if (isTargetAzure)
+                virtualDataAreaList = "[dbo].[VIRTUALDATAAREALIST]";
+            else if (string.Equals(navServer, dwhServer, StringComparison.OrdinalIgnoreCase))
+                virtualDataAreaList = string.Format("[{0}].dbo.VIRTUALDATAAREALIST", Identifier(navDB));
+            else
+                return VirtualCompany(navServer, navDB, dwhDB, dsID);
+            return RenveRex.Data.DatabaseSqlScripts.WithParameters(null, "INSERT INTO setup.VirtualCompany SELECT @DataSourceID, b.CompanyID, b.CompanyCode, a.VIRTUALDATAAREA FROM " +
+                virtualDataAreaList + " a INNER JOIN setup.Company b ON a.ID = b.CompanyCode COLLATE database_default", new[] { "@DataSourceID", "nvarchar(50)", dsID });
+        }
+
+        /// <summary>
+        /// (Re)creates setup.CRMDataSource, one row per CRM (Dataverse) source: its id, the lake
+        /// account and container, and the Synapse SQL endpoint (the linked server's name).
+        /// </summary>
+        public static string CreateCRMDataSource()
+        {
+            return "IF OBJECT_ID(N'[setup].[CRMDataSource]', N'U') IS NOT NULL DROP TABLE [setup].[CRMDataSource]; " +
+                   "CREATE TABLE [setup].[CRMDataSource] ([DataSourceID] int NOT NULL, [AzureAccountName] nvarchar(256) NULL, [AzureContainerName] nvarchar(256) NULL, [SynapseSQLEndpoint] nvarchar(256) NULL);";
+        }
+
+        /// <summary>
+        /// (Re)creates setup.CRMDataSourceTable: the selected tables of each CRM source with the
+        /// lake location of their CSV files.
+        /// </summary>
+        public static string CreateCRMDataSourceTable()
+        {
+            return "IF OBJECT_ID(N'[setup].[CRMDataSourceTable]', N'U') IS NOT NULL DROP TABLE [setup].[CRMDataSourceTable]; " +
+                   "CREATE TABLE [setup].[CRMDataSourceTable] ([CRMDataSourceTableID] int NOT NULL, [CRMDataSourceID] int NOT NULL, [TableName] nvarchar(256) NOT NULL, [Location] nvarchar(max) NULL);";
+        }
+
+        /// <summary>
+        /// (Re)creates setup.CRMDataSourceColumn: the selected columns of each selected table, with
+        /// the SQL type of the stage column and the model's own type.
+        /// </summary>
+        public static string CreateCRMDataSourceColumn()
+        {
+            return "IF OBJECT_ID(N'[setup].[CRMDataSourceColumn]', N'U') IS NOT NULL DROP TABLE [setup].[CRMDataSourceColumn]; " +
+                   "CREATE TABLE [setup].[CRMDataSourceColumn] ([CRMDataSourceColumnID] int NOT NULL, [CRMDataSourceTableID] int NOT NULL, [ColumnName] nvarchar(256) NOT NULL, " +
+                   "[ColumnType] nvarchar(128) NULL, [ColumnTypeOriginal] nvarchar(128) NULL, [NotNull] bit NULL);";
+        }
+
+        /// <summary>
+        /// The crm schema the CRM stage tables are created in.
+        /// </summary>
+        public static string CreateCRMSchema()
+        {
+            return "IF SCHEMA_ID(N'crm') IS NULL EXEC(N'CREATE SCHEMA [crm]');";
+        }
+
+        /// <summary>
+        /// Drops every table of the crm schema.
+        /// </summary>
+        public static string DeleteCRMTables()
+        {
+            return "DECLARE @sql nvarchar(max) = N''; " +
+                   "SELECT @sql = @sql + N'DROP TABLE [crm].' + QUOTENAME([name]) + N'; ' FROM sys.tables WHERE [schema_id] = SCHEMA_ID(N'crm'); " +
+                   "EXEC sys.sp_executesql @sql;";
+        }
+
+        /// <summary>
+        /// (Re)creates setup.CRMSynapseTableData: every table of each CRM source with the full,
+        /// ordered column list ("[name] type,...") its CSV files are read with.
+        /// </summary>
+        public static string CreateCRMSynapseTableData()
+        {
+            return "IF OBJECT_ID(N'[setup].[CRMSynapseTableData]', N'U') IS NOT NULL DROP TABLE [setup].[CRMSynapseTableData]; " +
+                   "CREATE TABLE [setup].[CRMSynapseTableData] ([CRMDataSourceTableID] int NOT NULL, [CRMDataSourceID] int NOT NULL, [TableName] nvarchar(256) NOT NULL, [AllFields] nvarchar(max) NULL);";
+        }
+
+        /// <summary>
+        /// (Re)creates setup.CRMLoadStage @TableName, @DataSourceID: empties [crm].[TableName] and
+        /// fills its selected columns from the table's CSV files, read by OPENROWSET on the
+        /// source's Synapse SQL endpoint (through its linked server) with the full column list.
+        /// </summary>
+        public static string CreateCRMLoadStageP()
+        {
+            return @"IF OBJECT_ID(N'[setup].[CRMLoadStage]', N'P') IS NOT NULL DROP PROCEDURE [setup].[CRMLoadStage];
+GO
+CREATE PROCEDURE [setup].[CRMLoadStage] @TableName nvarchar(256), @DataSourceID int
+AS
+BEGIN
+	SET NOCOUNT ON;
+	DECLARE @Endpoint nvarchar(256), @Location nvarchar(max), @AllFields nvarchar(max), @Columns nvarchar(max), @Query nvarchar(max), @Sql nvarchar(max);
+
+	SELECT @Endpoint = [SynapseSQLEndpoint] FROM [setup].[CRMDataSource] WHERE [DataSourceID] = @DataSourceID;
+
+	SELECT @Location = T.[Location], @AllFields = S.[AllFields]
+	FROM [setup].[CRMDataSourceTable] T
+	INNER JOIN [setup].[CRMSynapseTableData] S ON S.[CRMDataSourceTableID] = T.[CRMDataSourceTableID] AND S.[CRMDataSourceID] = T.[CRMDataSourceID]
+	WHERE T.[CRMDataSourceID] = @DataSourceID AND T.[TableName] = @TableName;
+
+	SELECT @Columns = ISNULL(@Columns + N', ', N'') + QUOTENAME(C.[ColumnName])
+	FROM [setup].[CRMDataSourceColumn] C
+	INNER JOIN [setup].[CRMDataSourceTable] T ON T.[CRMDataSourceTableID] = C.[CRMDataSourceTableID]
+	WHERE T.[CRMDataSourceID] = @DataSourceID AND T.[TableName] = @TableName;
+
+	SET @Query = N'SELECT ' + @Columns + N' FROM OPENROWSET(BULK ''' + REPLACE(@Location, N'''', N'''''') + N''',FORMAT = ''CSV'',FIELDTERMINATOR = '','',ESCAPECHAR = ''""'') WITH (' + @AllFields + N') AS QUERYTABLE';
+	SET @Sql = N'TRUNCATE TABLE [crm].' + QUOTENAME(@TableName) + N'; INSERT INTO [crm].' + QUOTENAME(@TableName) + N' (' + @Columns + N') EXEC (@Query) AT ' + QUOTENAME(@Endpoint) + N';';
+	EXEC sys.sp_executesql @Sql, N'@Query nvarchar(max)', @Query = @Query;
+END";
+        }
+
 
 
         /// <summary>

@@ -206,6 +206,7 @@ namespace RenveRex.SqlConnector
                 "IF NOT EXISTS (SELECT 1 FROM sys.servers WHERE [name] = @Name) " +
                 "EXEC master.dbo.sp_addlinkedserver @server = @Name, @srvproduct = N'', @provider = N'MSOLEDBSQL', @datasrc = @DataSource, @provstr = @ProviderString; " +
                 "EXEC master.dbo.sp_serveroption @server = @Name, @optname = N'rpc out', @optvalue = N'true'; " +
+                "EXEC master.dbo.sp_serveroption @server = @Name, @optname = N'remote proc transaction promotion', @optvalue = N'false'; " +
                 "EXEC master.dbo.sp_addlinkedsrvlogin @rmtsrvname = @Name, @useself = N'False', @locallogin = NULL, @rmtuser = @User, @rmtpassword = @Password; " +
                 "IF ISNULL(@SqlUser, N'') <> N'' EXEC master.dbo.sp_addlinkedsrvlogin @rmtsrvname = @Name, @useself = N'False', @locallogin = @SqlUser, @rmtuser = @User, @rmtpassword = @Password; " +
                 "IF ISNULL(@AgentAccount, N'') <> N'' EXEC master.dbo.sp_addlinkedsrvlogin @rmtsrvname = @Name, @useself = N'False', @locallogin = @AgentAccount, @rmtuser = @User, @rmtpassword = @Password;"))
@@ -220,6 +221,45 @@ namespace RenveRex.SqlConnector
                 command.ExecuteNonQuery();
             }
             return true;
+        }
+
+        /// <summary>
+        /// The data source the last CreateExternalDataSource made, read by
+        /// CreateVirtualDataAreaListExtTable.
+        /// </summary>
+        private string externalDataSourceName;
+
+        public void CreateExternalDataSource(Model.Dynamics.AX.AXDataSource ds)
+        {
+            externalDataSourceName = ds.AxDatabaseDataSource.DatabaseName;
+            using (SqlCommand command = CreateSqlCommand(
+                "IF NOT EXISTS (SELECT 1 FROM sys.symmetric_keys WHERE [name] = N'##MS_DatabaseMasterKey##') CREATE MASTER KEY; " +
+                "DECLARE @sql nvarchar(max) = CASE WHEN EXISTS (SELECT 1 FROM sys.database_scoped_credentials WHERE [name] = @Name) THEN N'ALTER' ELSE N'CREATE' END + " +
+                "N' DATABASE SCOPED CREDENTIAL ' + QUOTENAME(@Name) + N' WITH IDENTITY = N''' + REPLACE(@User, N'''', N'''''') + N''', SECRET = N''' + REPLACE(@Password, N'''', N'''''') + N''';'; " +
+                "EXEC (@sql); " +
+                "IF NOT EXISTS (SELECT 1 FROM sys.external_data_sources WHERE [name] = @Name) " +
+                "BEGIN SET @sql = N'CREATE EXTERNAL DATA SOURCE ' + QUOTENAME(@Name) + N' WITH (TYPE = RDBMS, LOCATION = N''' + REPLACE(@Server, N'''', N'''''') + " +
+                "N''', DATABASE_NAME = N''' + REPLACE(@Name, N'''', N'''''') + N''', CREDENTIAL = ' + QUOTENAME(@Name) + N');'; EXEC (@sql); END"))
+            {
+                command.Parameters.AddWithValue("@Name", externalDataSourceName);
+                command.Parameters.AddWithValue("@Server", ds.AxDatabaseDataSource.ServerInstanceName);
+                command.Parameters.AddWithValue("@User", ds.AxDatabaseDataSource.Credentials.UserName);
+                command.Parameters.AddWithValue("@Password", ds.AxDatabaseDataSource.Credentials.Password);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        public void CreateVirtualDataAreaListExtTable()
+        {
+            using (SqlCommand command = CreateSqlCommand(
+                "IF OBJECT_ID(N'[dbo].[VIRTUALDATAAREALIST]') IS NOT NULL DROP EXTERNAL TABLE [dbo].[VIRTUALDATAAREALIST]; " +
+                "DECLARE @sql nvarchar(max) = N'CREATE EXTERNAL TABLE [dbo].[VIRTUALDATAAREALIST] ([ID] nvarchar(4) NOT NULL, [VIRTUALDATAAREA] nvarchar(4) NOT NULL) " +
+                "WITH (DATA_SOURCE = ' + QUOTENAME(@DataSource) + N', SCHEMA_NAME = N''dbo'', OBJECT_NAME = N''VIRTUALDATAAREALIST'');'; " +
+                "EXEC (@sql);"))
+            {
+                command.Parameters.AddWithValue("@DataSource", externalDataSourceName);
+                command.ExecuteNonQuery();
+            }
         }
 
         public bool InsertExternalDataSourceMetaTablesToDb(List<Model.General.External.ExternalDataSourceMetaTable> externalDataSourceMetaTables)

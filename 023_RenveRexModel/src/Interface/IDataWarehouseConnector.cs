@@ -76,11 +76,22 @@ namespace RenveRex.Model.Interface
         bool InsertPbiDatamartMetaTablesToDb(List<General.PBI.PbiDatamartMetaTable> pbiDatamartMetaTables);
         /// <summary>
         /// A linked server named after the Synapse SQL endpoint, signed in as the Synapse user for
-        /// the warehouse's own user and the SQL Server Agent account.
+        /// the warehouse's own user and the SQL Server Agent account. Remote calls are not promoted
+        /// to distributed transactions (Synapse has none), so setup.CRMLoadStage can INSERT ... EXEC AT it.
         /// </summary>
         bool CreateLinkedServerToSynapse(string rowset_provider_name, string datasource, string authenticationUser, string authenticationPassword,
             string sqlServerUser, string sqlServerServiceAccountName, bool isSynapseANDSql);
         bool InsertExternalDataSourceMetaTablesToDb(List<General.External.ExternalDataSourceMetaTable> externalDataSourceMetaTables);
+        /// <summary>
+        /// For an Azure SQL warehouse, which has no linked servers: an elastic query data source
+        /// (TYPE = RDBMS) named after the AX source database, with its database scoped credential.
+        /// </summary>
+        void CreateExternalDataSource(Dynamics.AX.AXDataSource ds);
+        /// <summary>
+        /// The external table [dbo].[VIRTUALDATAAREALIST] over the AX database of the last
+        /// CreateExternalDataSource, which the virtual company script reads on an Azure warehouse.
+        /// </summary>
+        void CreateVirtualDataAreaListExtTable();
         /// <summary>
         /// Writes the AX table metadata of a source into metadata.AXTables, numbering the rows
         /// from firstRecID; replaceDataSource first removes the rows the source had.

@@ -322,7 +322,7 @@ namespace RenveRex.Data
         /// A script that runs sql with its values bound to the named parameters (name, SQL type,
         /// value) through sp_executesql, in the given database or, when null, in the current one.
         /// </summary>
-        private static string WithParameters(string databaseName, string sql, params string[][] parameters)
+        internal static string WithParameters(string databaseName, string sql, params string[][] parameters)
         {
             return string.Format("EXEC {0}sys.sp_executesql N'{1}', N'{2}'{3};", databaseName == null ? "" : "[" + Identifier(databaseName) + "].", Literal(sql),
                 string.Join(", ", System.Linq.Enumerable.Select(parameters, p => p[0] + " " + p[1])),

@@ -3171,18 +3171,71 @@ DECLARE cursor_tables CURSOR
         {
             List<SQLMetadata> tables = ReadDataLakeTables((AXServerConnector.Model.Services.AXServicesConfig)ds.ConnectorConfiguration, "Tables", dsID, "", tableList);
             if (execute)
+                SynapseDataTableWrapper(connectionString, dsID.ToString(), tables);
+            return tables;
+        }
+
+        /// <summary>
+        /// Creates the [ext_&lt;dsID&gt;] schema when missing and runs the scripts of the given lake
+        /// tables in the warehouse, each dropping and recreating its external table.
+        /// </summary>
+        public static void SynapseDataTableWrapper(string connectionString, string dsID, List<SQLMetadata> tables)
+        {
+            using (SqlConnection con = new SqlConnection(connectionString))
+            using (SqlCommand cmd = new SqlCommand("DECLARE @sql nvarchar(300) = N'CREATE SCHEMA ' + QUOTENAME(@schema); IF SCHEMA_ID(@schema) IS NULL EXEC(@sql);", con))
             {
-                using (SqlConnection con = new SqlConnection(connectionString))
-                using (SqlCommand cmd = new SqlCommand("DECLARE @sql nvarchar(300) = N'CREATE SCHEMA ' + QUOTENAME(@schema); IF SCHEMA_ID(@schema) IS NULL EXEC(@sql);", con))
-                {
-                    cmd.Parameters.AddWithValue("@schema", $"ext_{dsID}");
-                    con.Open();
-                    cmd.ExecuteNonQuery();
-                }
-                foreach (SQLMetadata table in tables)
-                    ExecuteSqlString(table.Statement, connectionString);
+                cmd.Parameters.AddWithValue("@schema", $"ext_{dsID}");
+                con.Open();
+                cmd.ExecuteNonQuery();
+            }
+            foreach (SQLMetadata table in tables)
+                ExecuteSqlString(table.Statement, connectionString);
+        }
+
+        /// <summary>
+        /// Creates the change feed external tables ([ext_&lt;dsID&gt;].[TABLE_INC], from
+        /// GetChangeFeedTables) the same way as the lake tables.
+        /// </summary>
+        public static void SynapseDataChangeFeedTableWrapper(string connectionString, string dsID, List<SQLMetadata> tables)
+        {
+            SynapseDataTableWrapper(connectionString, dsID, tables);
+        }
+
+        /// <summary>
+        /// The source tables the warehouse loads from cloud sources: TableNameSql of the
+        /// setup.DataSourceTable rows whose data source has a CloudDataSourceID.
+        /// </summary>
+        public static List<string> GetTableList(string connectionString)
+        {
+            List<string> tables = new List<string>();
+            using (SqlConnection con = new SqlConnection(connectionString))
+            using (SqlCommand cmd = new SqlCommand("SELECT DISTINCT T.[TableNameSql] FROM [setup].[DataSourceTable] T INNER JOIN [setup].[DataSource] D ON D.[DataSourceID] = T.[DataSourceID] WHERE D.[CloudDataSourceID] IS NOT NULL", con))
+            {
+                con.Open();
+                using (SqlDataReader reader = cmd.ExecuteReader())
+                    while (reader.Read())
+                        tables.Add(reader.GetString(0));
             }
             return tables;
+        }
+
+        /// <summary>
+        /// Returns the listed tables that the data lake export does not hold (names compared
+        /// without case) and warns of them with the lake path ("container/folder"): through the
+        /// logger, or without one in a message box (not in robotic mode).
+        /// </summary>
+        public static List<string> CompareDataLakeToTableList(List<SQLMetadata> dataLakeTables, List<string> tableList, string dataLakePath, Utility.LoggerService.ILoggerService logger)
+        {
+            List<string> missing = tableList.Where(t => !dataLakeTables.Any(d => string.Equals(d.TableName, t, StringComparison.OrdinalIgnoreCase))).ToList();
+            if (missing.Count > 0)
+            {
+                string message = "Tables not found in data lake " + dataLakePath + ": " + string.Join(", ", missing);
+                if (logger != null)
+                    logger.LogWarning("WARNING_100", message);
+                else if (!RoboticTestsHandler.IsRoboticMode)
+                    MessageBox.Show(message, "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            return missing;
         }
 
         /// <summary>

@@ -31,6 +31,11 @@ namespace RenveRex.ViewModel
 
         public ObservableCollection<WorkspaceViewModel> Workspaces { get; } = new ObservableCollection<WorkspaceViewModel>();
 
+        /// <summary>
+        /// The ribbon tabs' view models by class name; each ribbon tab of the main window binds to its own.
+        /// </summary>
+        public Dictionary<string, IRibbonViewModel> Ribbons { get; } = new Dictionary<string, IRibbonViewModel>();
+
         private WorkspaceViewModel currentWorkspace;
         public WorkspaceViewModel CurrentWorkspace
         {
@@ -78,6 +83,7 @@ namespace RenveRex.ViewModel
             foreach (var view in Views.Where(x => typeof(IRibbonViewModel).IsAssignableFrom(x.Metadata.Type)))
             {
                 IRibbonViewModel ribbon = (IRibbonViewModel)view.Value;
+                Ribbons[view.Metadata.Type.Name] = ribbon;
                 ribbon.OpenTab += OnOpenTab;
                 ribbon.ShowLog += OnShowLog;
                 ribbon.SaveInstanceEvent += OnSaveInstance;

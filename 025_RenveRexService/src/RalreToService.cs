@@ -43,10 +43,13 @@ namespace RenveRex.Service
 
         /// <summary>
         /// Sets up the instance built in the instance window: its folder and file, the licence and
-        /// the versions, and opens it.
+        /// the versions, and opens it. The window sets no folder; the instance then gets the folder
+        /// of its name in the working directory, where the tables-and-columns export looks for it.
         /// </summary>
         public void CreateNewInstance(bool downloadLicense = true)
         {
+            if (string.IsNullOrEmpty(Instance.InstancePath))
+                Instance.InstancePath = Path.Combine(Directory.GetCurrentDirectory(), Instance.Name);
             Directory.CreateDirectory(Instance.InstancePath);
             Instance.BI4Version = App.RenveRexVersion;
             if (string.IsNullOrEmpty(Instance.LicensePath))

@@ -5,17 +5,21 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using System.Windows;
 using RenveRex.Common.HelpClasses;
+using RenveRex.Common.View;
 using RenveRex.Common.ViewModel;
 using RenveRex.Data;
 using RenveRex.Model;
+using RenveRex.Model.Nav;
 using RenveRex.Model.UI;
 using RenveRex.Utility;
+using RenveRex.Utility.Dialog;
 
 namespace RenveRex.ViewModel
 {
     /// <summary>
     /// The main window: it opens the workspaces that the ribbon tabs' view models ask for, shows the
-    /// log, keeps the ribbon enabled state and saves the open instance through IRalreToService.
+    /// log and the settings, keeps the ribbon enabled state and creates, opens, saves and closes
+    /// the instance through IRalreToService.
     /// </summary>
     [ViewExport(typeof(MainWindowViewModel))]
     public partial class MainWindowViewModel : WorkspaceViewModel
@@ -69,6 +73,72 @@ namespace RenveRex.ViewModel
             }
         }
 
+        DelegateCommand _newInstanceCommand = null;
+        public DelegateCommand NewInstanceCommand
+        {
+            get
+            {
+                if (_newInstanceCommand == null)
+                    _newInstanceCommand = new DelegateCommand(OnNewInstance);
+                return _newInstanceCommand;
+            }
+        }
+
+        DelegateCommand _openInstanceCommand = null;
+        public DelegateCommand OpenInstanceCommand
+        {
+            get
+            {
+                if (_openInstanceCommand == null)
+                    _openInstanceCommand = new DelegateCommand(OnOpenInstanceFile);
+                return _openInstanceCommand;
+            }
+        }
+
+        DelegateCommand _saveInstanceCommand = null;
+        public DelegateCommand SaveInstanceCommand
+        {
+            get
+            {
+                if (_saveInstanceCommand == null)
+                    _saveInstanceCommand = new DelegateCommand(OnSaveInstance, IsInstanceOpen);
+                return _saveInstanceCommand;
+            }
+        }
+
+        DelegateCommand _closeInstanceCommand = null;
+        public DelegateCommand CloseInstanceCommand
+        {
+            get
+            {
+                if (_closeInstanceCommand == null)
+                    _closeInstanceCommand = new DelegateCommand(OnCloseInstance, IsInstanceOpen);
+                return _closeInstanceCommand;
+            }
+        }
+
+        DelegateCommand _instancePropertiesCommand = null;
+        public DelegateCommand InstancePropertiesCommand
+        {
+            get
+            {
+                if (_instancePropertiesCommand == null)
+                    _instancePropertiesCommand = new DelegateCommand(OnInstanceProperties, IsInstanceOpen);
+                return _instancePropertiesCommand;
+            }
+        }
+
+        DelegateCommand _settingsCommand = null;
+        public DelegateCommand SettingsCommand
+        {
+            get
+            {
+                if (_settingsCommand == null)
+                    _settingsCommand = new DelegateCommand(OnShowSettings);
+                return _settingsCommand;
+            }
+        }
+
         public MainWindowViewModel()
         {
             TabCaption = "RenveRex";
@@ -119,9 +189,76 @@ namespace RenveRex.ViewModel
             OnOpenTab(App.GetViewModel<LoggerViewModel>());
         }
 
+        private void OnShowSettings()
+        {
+            OnOpenTab(App.GetViewModel<PropertiesViewModel>());
+        }
+
         private void OnSaveInstance()
         {
             InstanceService.SaveInstance();
+        }
+
+        private bool IsInstanceOpen()
+        {
+            return App != null && App.IsInstanceOpen;
+        }
+
+        /// <summary>
+        /// Shows the instance window; it closes itself through its view model's CloseWindow. Gives
+        /// the view model when the window was closed with OK, otherwise null.
+        /// </summary>
+        private InstanceWindowViewModel ShowInstanceWindow(bool isEditing)
+        {
+            InstanceWindowViewModel viewModel = new InstanceWindowViewModel(isEditing);
+            InstanceWindow window = new InstanceWindow(isEditing) { Owner = App.MainWindow, InstanceWindowViewModel = viewModel };
+            return window.ShowDialog() == true ? viewModel : null;
+        }
+
+        private void OnNewInstance()
+        {
+            if (!SaveInstanceToFileSystem().HasValue)
+                return;
+            InstanceWindowViewModel viewModel = ShowInstanceWindow(false);
+            if (viewModel == null)
+                return;
+            OnCloseAllWorkspaces();
+            App.Instance = viewModel.Instance;
+            InstanceService.CreateNewInstance();
+        }
+
+        /// <summary>
+        /// The window edits a copy of the open instance; OK gives the copy back as the open instance.
+        /// </summary>
+        private void OnInstanceProperties()
+        {
+            InstanceWindowViewModel viewModel = ShowInstanceWindow(true);
+            if (viewModel == null)
+                return;
+            App.Instance = viewModel.Instance;
+            OnChangeSaveState();
+            App.RefreshAll();
+        }
+
+        private void OnOpenInstanceFile()
+        {
+            if (!SaveInstanceToFileSystem().HasValue)
+                return;
+            string fullInstanceName = FileDialogHelper.BrowseForFile("Open instance", "Instance Files(*" + RalreTo.FileExtension + ")|*" + RalreTo.FileExtension);
+            if (fullInstanceName != string.Empty)
+                OnOpenInstance(fullInstanceName);
+        }
+
+        /// <summary>
+        /// After the save prompt the workspaces close and a fresh instance stands in, as at start.
+        /// </summary>
+        private void OnCloseInstance()
+        {
+            if (!SaveInstanceToFileSystem().HasValue)
+                return;
+            OnCloseAllWorkspaces();
+            App.Instance = new BI4NavInstance();
+            App.IsInstanceOpen = false;
         }
 
         private void OnEnableDisableRibbon(bool enable)

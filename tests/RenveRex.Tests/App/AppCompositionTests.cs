@@ -15,8 +15,9 @@ namespace RenveRex.Tests.App
     /// MefLibrary.InitializeParts fills App's imports from the catalog of the program's own assembly
     /// (the DirectoryCatalog beside it adds no parts). App is a WPF Application, which cannot load
     /// under Mono, so a plain object carries its import contracts. Under Mono AssemblyCatalog throws
-    /// on the types with WPF fields and members, so the catalog holds the types MEF can read, and the
-    /// exports are matched by definition, not created (their parts need a composed MefLibrary).
+    /// on the types with WPF fields and members, so the catalog holds the classes exported under App's
+    /// contracts, and the exports are matched by definition, not created (their parts need a composed
+    /// MefLibrary).
     /// </summary>
     public class AppCompositionTests
     {
@@ -38,21 +39,20 @@ namespace RenveRex.Tests.App
             private ILoggerService Logger { get; set; }
         }
 
-        private static bool Readable(Type type)
-        {
-            try { new TypeCatalog(type).SelectMany(part => part.ExportDefinitions).ToList(); return true; }
-            catch (Exception) { return false; }
-        }
-
         [Fact]
         public void EachOfAppsImportsHasExactlyOneExportInTheProgramsCatalog()
         {
             Type[] types;
             try { types = typeof(SqlInstanceHelper).Assembly.GetTypes(); }
             catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-            var catalog = new TypeCatalog(types.Where(Readable));
-
             var imports = AttributedModelServices.CreatePart(new AppImports()).ImportDefinitions;
+            // The catalog holds the classes exported under App's contracts, read from their attributes:
+            // reading every type would make Mono fail the types with WPF fields for the rest of the run.
+            var contractNames = imports.Select(i => i.ContractName).ToList();
+            var catalog = new TypeCatalog(types.Where(t => t.GetCustomAttributesData()
+                .Where(a => typeof(ExportAttribute).IsAssignableFrom(a.AttributeType))
+                .Any(a => contractNames.Contains(a.ConstructorArguments.Select(arg => arg.Value is Type type ? AttributedModelServices.GetContractName(type) : arg.Value as string)
+                    .FirstOrDefault() ?? t.FullName))));
 
             Assert.Equal(6, imports.Count());
             Assert.All(imports, import => Assert.Single(catalog.GetExports(import)));

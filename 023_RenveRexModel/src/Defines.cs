@@ -285,6 +285,7 @@ namespace RenveRex.Model
         void CancelCurrentCommand();
         void DeployEditedDimension(object param);
         Utility.ActionResultReporting.IActionResult DeployDataSource(Dynamics.AX.AXDataSource ds);
+        bool DeployDataSource(DatabaseDataSource ds);
         Utility.ActionResultReporting.IActionResult DeployCompany(Model.Company company);
         void DeployCRMDataSource(Dynamics.AX.CRMDataSource crmDataSource);
 

@@ -471,6 +471,11 @@ namespace RenveRex.Service
             return a;
         }
 
+        public bool DeployDataSource(DatabaseDataSource ds)
+        {
+            return deployStage.DeployDataSource(ds);
+        }
+
         public Utility.ActionResultReporting.IActionResult DeployCompany(RenveRex.Model.Company company)
         {
             var a = new Utility.ActionResultReporting.ActionResult(true)

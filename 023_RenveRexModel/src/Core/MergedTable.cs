@@ -73,6 +73,7 @@ namespace RenveRex.Model
                 DataSourceReferences.Add(new DataSourceReference
                 {
                     DataSourceID = ds.ID,
+                    CloudDSID = ds.CloudDataSourceID,
                     TableNameStage = TableNameStage,
                     StageObjectName = TableNameStage,
                     SqlObjectName = TableNameSql,
@@ -167,6 +168,7 @@ namespace RenveRex.Model
     public class DataSourceReference
     {
         public string DataSourceID { get; set; } = string.Empty;
+        public int CloudDSID { get; set; }
         public string TableNameStage { get; set; } = string.Empty;
         public string StageObjectName { get; set; } = string.Empty;
         public string OriginalStageObjectName { get; set; } = string.Empty;

@@ -72,6 +72,7 @@ namespace RenveRex.Service.Deployment
         bool OpenDwhConnection();
         bool CloseDwhConnection();
         bool DeployDataSource(AXDataSource ds);
+        bool DeployDataSource(DatabaseDataSource ds);
         void DeployCRMDataSources();
         void DeployCRMTable(CRMTables table);
         void DeployCRMDataSource(CRMDataSource crmDataSource);

@@ -136,6 +136,48 @@ namespace RenveRex.Data
         }
 
         /// <summary>
+        /// Registers a NAV/Business Central source database in setup.DataSource with the SQL
+        /// server's own name, code page, collation and Azure flag, and returns its new DataSourceID.
+        /// </summary>
+        public static string InsertSetupDataSource(string dwhName, string serverName, string sqlServerName, string databaseName, string version, int codePage, string collation, bool isDataSourceAzure)
+        {
+            return WithParameters(dwhName,
+                "INSERT INTO [setup].[DataSource] ([ServerName], [SQLServerName], [DatabaseName], [Version], [CodePage], [Collation], [IsDataSourceAzure]) " +
+                "VALUES (@ServerName, @SQLServerName, @DatabaseName, @Version, @CodePage, @Collation, @IsDataSourceAzure); SELECT CAST(SCOPE_IDENTITY() AS int);",
+                new[] { "@ServerName", "nvarchar(256)", serverName }, new[] { "@SQLServerName", "nvarchar(256)", sqlServerName }, new[] { "@DatabaseName", "nvarchar(256)", databaseName },
+                new[] { "@Version", "nvarchar(50)", version }, new[] { "@CodePage", "int", codePage.ToString() }, new[] { "@Collation", "nvarchar(128)", collation },
+                new[] { "@IsDataSourceAzure", "bit", isDataSourceAzure ? "1" : "0" });
+        }
+
+        /// <summary>
+        /// As the NAV InsertSetupDataSource for a Business Central cloud source, which also keeps its
+        /// cloud data source ID and environment name.
+        /// </summary>
+        public static string InsertSetupDataSourceCloud(string dwhName, string serverName, string sqlServerName, string databaseName, string version, int codePage, string collation, bool isDataSourceAzure,
+            int cloudDataSourceID, string environmentName)
+        {
+            return WithParameters(dwhName,
+                "INSERT INTO [setup].[DataSource] ([ServerName], [SQLServerName], [DatabaseName], [Version], [CodePage], [Collation], [IsDataSourceAzure], [CloudDataSourceID], [EnvironmentName]) " +
+                "VALUES (@ServerName, @SQLServerName, @DatabaseName, @Version, @CodePage, @Collation, @IsDataSourceAzure, @CloudDataSourceID, @EnvironmentName); SELECT CAST(SCOPE_IDENTITY() AS int);",
+                new[] { "@ServerName", "nvarchar(256)", serverName }, new[] { "@SQLServerName", "nvarchar(256)", sqlServerName }, new[] { "@DatabaseName", "nvarchar(256)", databaseName },
+                new[] { "@Version", "nvarchar(50)", version }, new[] { "@CodePage", "int", codePage.ToString() }, new[] { "@Collation", "nvarchar(128)", collation },
+                new[] { "@IsDataSourceAzure", "bit", isDataSourceAzure ? "1" : "0" }, new[] { "@CloudDataSourceID", "int", cloudDataSourceID.ToString() },
+                new[] { "@EnvironmentName", "nvarchar(256)", environmentName });
+        }
+
+        /// <summary>
+        /// Registers a column of an extension table of a data source in setup.DataSourceTableExt.
+        /// </summary>
+        public static string InsertDataSourceTableExt(string dwhName, string tableID, string dataSourceID, string tableNameSql, string tableNameStage, string columnNameSql, string columnNameStage)
+        {
+            return WithParameters(dwhName,
+                "INSERT INTO [setup].[DataSourceTableExt] ([TableID], [DataSourceID], [TableNameSql], [TableNameStage], [ColumnNameSql], [ColumnNameStage]) " +
+                "VALUES (@TableID, @DataSourceID, @TableNameSql, @TableNameStage, @ColumnNameSql, @ColumnNameStage);",
+                new[] { "@TableID", "nvarchar(50)", tableID }, new[] { "@DataSourceID", "nvarchar(50)", dataSourceID }, new[] { "@TableNameSql", "nvarchar(256)", tableNameSql },
+                new[] { "@TableNameStage", "nvarchar(256)", tableNameStage }, new[] { "@ColumnNameSql", "nvarchar(256)", columnNameSql }, new[] { "@ColumnNameStage", "nvarchar(256)", columnNameStage });
+        }
+
+        /// <summary>
         /// Registers a source table of a data source in setup.DataSourceTable and returns its new
         /// DataSourceTableID.
         /// </summary>

@@ -755,7 +755,7 @@ namespace RenveRex.ViewModel
                 }
             }
 
-            bool dsUpdate = deploymentService.Value.DeployDataSource(Model.Dynamics.AX.AXDataSource.OfInstance(Instance).FirstOrDefault(x => x.ID == datasource.ID)).Success;
+            bool dsUpdate = deploymentService.Value.DeployDataSource(datasource);
         }
 
         private void OnRemoveDataSourceCommand()

@@ -36,7 +36,7 @@ using System.Windows;
 namespace RenveRex.Deployment
 {
     [Export(typeof(IDeployStageWorker))]
-    public class DeployStageWorker : DeploymentBase, IDeployStageWorker
+    public partial class DeployStageWorker : DeploymentBase, IDeployStageWorker
     {
         protected bool autoProcess;
         private readonly List<string> FWTables = new List<string>()

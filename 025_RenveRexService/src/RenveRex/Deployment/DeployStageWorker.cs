@@ -779,6 +779,8 @@ namespace RenveRex.Deployment
         }
         public bool InitDBExceptions(int dsID, Model.DatabaseDataSource ds)
         {
+            if (!(Instance is BI4AXInstance))
+                return new Model.Nav.NavisionDatabaseException(Instance, DataWarehouseConnector).InsertMissingModuleData();
             RenveRex.Model.AX.AXDatabaseException dbE = new RenveRex.Model.AX.AXDatabaseException(this.Instance, this.DataWarehouseConnector);
             return dbE.InsertMissingModuleData();
         }
@@ -814,7 +816,7 @@ namespace RenveRex.Deployment
         {
             if (Instance.IsTargetAzure)
                 return true;
-            else if (ds.IsCloudSource)
+            else if (ds.IsCloudSource && Instance is BI4AXInstance)
             {
                 var axServicesConfig = AXDataSource.OfInstance(Instance).FirstOrDefault(x => x.ID == ds.ID).ConnectorConfiguration as AXServerConnector.Model.Services.AXServicesConfig;
 

@@ -48,6 +48,7 @@ namespace RenveRex.ViewModel
             {
                 currentWorkspace = value;
                 OnPropertyChanged("CurrentWorkspace");
+                TabHelper.SelectedItem = value;
             }
         }
 
@@ -142,6 +143,7 @@ namespace RenveRex.ViewModel
         public MainWindowViewModel()
         {
             TabCaption = "RenveRex";
+            TabHelper.SelectionChanged += OnTabSelectionChanged;
         }
 
         /// <summary>

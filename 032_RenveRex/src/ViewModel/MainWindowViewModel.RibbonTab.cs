@@ -13,6 +13,9 @@ namespace RenveRex.ViewModel
             {
                 currentRibbonTabIndex = value;
                 OnPropertyChanged("CurrentRibbonTabIndex");
+                // The Process tab (TabHelper's index 1) syncs its full/incremental flags when selected.
+                if (value == 1 && Ribbons.TryGetValue(nameof(ProcessTabViewModel), out RenveRex.Model.UI.IRibbonViewModel process))
+                    ((ProcessTabViewModel)process).OnSelected();
             }
         }
 

@@ -11,6 +11,7 @@ using RenveRex.Model.CustomizationModuleRepository.Tabular.Partitions;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Interface.Services;
+using RenveRex.Service.Tabular;
 using RenveRex.Tasking;
 using RenveRex.Utility.LoggerService;
 
@@ -107,16 +108,19 @@ namespace RenveRex.Service.Customization
         }
 
         /// <summary>
-        /// Refreshes the tables the partitions belong to.
+        /// Processes what the facts' partition settings choose (TabularComposer): the last
+        /// partitions and those never loaded, or the whole table when its partitions are inactive.
         /// </summary>
         public void ProcessPartitions(IEnumerable<TabularFactTablePartition> partitions)
         {
-            var tableNames = partitions.Select(x => x.Name).Distinct().ToList();
-            if (!tableNames.Any()) return;
             using (AnalysisConnector)
             {
+                var tabular = AnalysisConnector as ITabularDatabaseConnector;
                 if (AnalysisConnector.ConnectToDatabase(""))
-                    (AnalysisConnector as ITabularDatabaseConnector).ProcessTables(tableNames);
+                {
+                    var objects = new TabularComposer(WizardDataSources).CollectObjectsToProcess(tabular.AnalysisDatabase.Model, partitions);
+                    if (objects.Any()) tabular.ProcessAll(objects);
+                }
             }
         }
 

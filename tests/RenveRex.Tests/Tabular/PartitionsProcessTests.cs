@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+using RenveRex.Model.CustomizationModuleRepository.Tabular.Partitions;
+using RenveRex.Service.Tabular;
+using Microsoft.AnalysisServices.Tabular;
+using Xunit;
+
+namespace RenveRex.Tests.Tabular
+{
+    /// <summary>
+    /// Partitions wizard, "process selected partitions" (UpdateFactsService.ProcessPartitions): the
+    /// facts' partition settings choose what is refreshed.
+    /// </summary>
+    public class PartitionsProcessTests
+    {
+        [Fact]
+        public void ActiveFactRefreshesItsLastMonthsAndUnloadedPartitionsInactiveFactItsTable()
+        {
+            var model = new Microsoft.AnalysisServices.Tabular.Model();
+            var sales = new Table { Name = "Sales" };
+            model.Tables.Add(sales);
+            model.Tables.Add(new Table { Name = "Purchase" });
+            sales.Partitions.Add(new Partition { Name = "20190101_Sales_20190131", State = ObjectState.NoData });
+            for (int month = 3; month >= 0; month--)
+            {
+                var start = DateTime.Now.AddMonths(-month);
+                sales.Partitions.Add(new Partition { Name = start.ToString("yyyyMM") + "01_Sales", State = ObjectState.Ready });
+            }
+            var settings = new[]
+            {
+                new TabularFactTablePartition { Name = "Sales", IsActive = true, DateColumnName = "DateID", ProcessLastPartitionsNo = 2 },
+                new TabularFactTablePartition { Name = "Purchase", IsActive = false, ProcessLastPartitionsNo = 2 },
+            };
+
+            var objects = new TabularComposer(null).CollectObjectsToProcess(model, settings);
+
+            Assert.Equal(new[] { "20190101_Sales_20190131", DateTime.Now.ToString("yyyyMM") + "01_Sales",
+                                 DateTime.Now.AddMonths(-1).ToString("yyyyMM") + "01_Sales", "Purchase" },
+                         objects.Select(x => x.Name));
+        }
+    }
+}

@@ -1339,7 +1339,8 @@ namespace RenveRex.ViewModel
 
         void OnCancelStageTablesCommand()
         {
-
+            if (this.tasking.IsExecuting)
+                this.tasking.Cancel();
         }
 
         /// <summary>

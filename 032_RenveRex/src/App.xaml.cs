@@ -309,7 +309,8 @@ namespace RenveRex
         }
 
         /// <summary>
-        /// Every unattended mode takes the instance from the first argument. GUI and robotic starts
+        /// Every unattended mode takes the instance from the first argument, which from here on is
+        /// the instance file ParseInstanceLocationFromParam makes of it. GUI and robotic starts
         /// leave InstanceLocation null, which later code treats as "no instance folder".
         /// </summary>
         private void SetAutoProcessProperties(string[] argParams, AutoExecutionType automaticStartType)
@@ -322,6 +323,7 @@ namespace RenveRex
                 case AutoExecutionType.AutoWriteBack:
                     AutoProcess = true;
                     ParseInstanceLocationFromParam(argParams[0], automaticStartType);
+                    argParams[0] = instanceFileLocation;
                     break;
                 case AutoExecutionType.GUI:
                 case AutoExecutionType.RoboticTest:

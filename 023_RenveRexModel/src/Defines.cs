@@ -264,6 +264,7 @@ namespace RenveRex.Model
         DataTable BindPbiDatamartSourceColumnsWithPreview(PbiDatamartDataSource pbiDatamartDataSource, PbiDatamartTable pbiDatamartTable, List<PbiDatamartColumn> pbiDatamartColumns);
         List<General.External.ExternalDataSourceTable> BindExternalDataSourceTables(General.External.ExternalDataSource externalDataSource);
         List<General.External.ExternalDataSourceColumn> BindExternalDataSourceColumns(General.External.ExternalDataSource externalDataSource, General.External.ExternalDataSourceTable externalDataSourceTable);
+        DataTable BindExternalDataSourceColumnsWithPreview(General.External.ExternalDataSource externalDataSource, General.External.ExternalDataSourceTable externalDataSourceTable, List<General.External.ExternalDataSourceColumn> externalDataSourceColumns);
         void GetExternalDataSourceMetaData(General.External.ExternalDataSource externalDataSource, string Ids);
         void DeployExternalDataSourceTables(General.External.ExternalDataSource externalDataSource);
         void ProcessExternalDataSourceTable(General.External.ExternalDataSource externalDataSource);

@@ -407,6 +407,22 @@ namespace RenveRex.Service
             return columns;
         }
 
+        public System.Data.DataTable BindExternalDataSourceColumnsWithPreview(ExternalDataSource externalDataSource, ExternalDataSourceTable externalDataSourceTable, List<ExternalDataSourceColumn> externalDataSourceColumns)
+        {
+            try
+            {
+                return new DSMetaData.DSMetaData(Connector, App, Logger).GetExternalDataSourceColumnsWithPreview(externalDataSource, externalDataSourceTable, externalDataSourceColumns);
+            }
+            catch (BI4Exception e)
+            {
+                throw e;
+            }
+            catch (Exception e)
+            {
+                throw new BI4Exception("ERROR_W1_3", e.Message, e.InnerException, "CustomizationService.BindExternalDataSourceColumnsWithPreview");
+            }
+        }
+
         public void GetExternalDataSourceMetaData(ExternalDataSource externalDataSource, string Ids)
         {
             try

@@ -216,6 +216,34 @@ namespace RenveRex.Service.DSMetaData
             return metaColumns;
         }
 
+        /// <summary>
+        /// The first 20 rows of the ticked columns of the source's table, as the datamart preview
+        /// shows them; empty when no column is ticked or the source cannot be reached.
+        /// </summary>
+        public DataTable GetExternalDataSourceColumnsWithPreview(ExternalDataSource ds, ExternalDataSourceTable tb, List<ExternalDataSourceColumn> cl)
+        {
+            DataTable dp = new DataTable();
+            string columns = string.Join(", ", cl.Where(x => x.IsChecked).Select(x => "[" + x.ColumnName?.Replace("]", "]]") + "]"));
+            if (string.IsNullOrEmpty(columns))
+                return dp;
+
+            IDatabaseConnector dataSourceDatabaseConnector = this.Connector.GetDatabaseConnector(ds);
+            using (dataSourceDatabaseConnector)
+            {
+                if (!dataSourceDatabaseConnector.OpenConnection(true, false))
+                {
+                    this.logger.LogWarning("WARNING_W1", (string)ds.ServerInstanceName);
+                    return dp;
+                }
+
+                string queryString = "SELECT TOP 20 " + columns + " FROM [" + tb.Schema?.Replace("]", "]]") + "].[" + tb.TableName?.Replace("]", "]]") + "]";
+                using (SqlCommand cmd = dataSourceDatabaseConnector.GetCommand(queryString))
+                using (SqlDataReader reader = cmd.ExecuteReader())
+                    dp.Load(reader);
+            }
+            return dp;
+        }
+
         public void GetExternalDataSourceMetadata(ExternalDataSource ds, string Ids)
         {
             var metaData = CollectExternalRecords(ds);

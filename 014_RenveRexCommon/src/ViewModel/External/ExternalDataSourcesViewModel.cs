@@ -4,23 +4,36 @@ using RenveRex.Model.General.External;
 using RenveRex.Model.UI;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.Linq;
 
 namespace RenveRex.Common.ViewModel.External
 {
     /// <summary>
-    /// The one step of the external data source wizard: the instance's external sources and the
-    /// tables and columns of the selected one.
+    /// The one step of the external data source wizard: the instance's external sources, the
+    /// tables and columns of the selected one, and a preview of the ticked columns.
     /// </summary>
     [ViewExport(typeof(ExternalDataSourcesViewModel))]
     public class ExternalDataSourcesViewModel : ExternalDataSourceStepViewModelBase, IWizardViewModel
     {
+        private DataTable columnsPreview;
+
         public ExternalDataSourcesViewModel()
         {
             TabCaption = "External Data Sources";
         }
 
         public override ObservableCollection<ExternalDataSource> DataSources => Parent?.Instance?.ExternalDataSources;
+
+        public DataTable ColumnsPreview
+        {
+            get => columnsPreview;
+            set
+            {
+                columnsPreview = value;
+                OnPropertyChanged(nameof(ColumnsPreview));
+            }
+        }
 
         public string ViewName => "External Data Sources";
 
@@ -58,5 +71,15 @@ namespace RenveRex.Common.ViewModel.External
         protected override void Deploy(ExternalDataSource source) => CustomizationService.DeployExternalDataSourceTables(source);
 
         protected override void Process(ExternalDataSource source) => CustomizationService.ProcessExternalDataSourceTable(source);
+
+        /// <summary>
+        /// Shows the rows of the selected table for the ticked columns.
+        /// </summary>
+        public override void OnSelectColumns()
+        {
+            List<ExternalDataSourceColumn> selected = AllColumns.Where(x => x.IsChecked).ToList();
+            ColumnsPreview = SelectedTable == null || selected.Count == 0 ? null
+                : CustomizationService.BindExternalDataSourceColumnsWithPreview(SelectedDataSource, SelectedTable, selected);
+        }
     }
 }

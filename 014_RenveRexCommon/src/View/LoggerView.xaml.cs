@@ -8,6 +8,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using RenveRex.Common.ViewModel;
 using RenveRex.Model;
+using RenveRex.Utility.Helpers;
 using System.Windows.Media.Effects;
 
 namespace RenveRex.Common.View
@@ -102,6 +103,10 @@ namespace RenveRex.Common.View
             // The message grid stays hidden until the view model shows it. The view model also
             // receives the grid and ScrollDown, so it can drive both.
             MessageInfoGrid.Visibility = Visibility.Hidden;           
+            // The grid's own scroll viewer exists once its template is applied, by Loaded; it is
+            // looked up once and keeps its handler when the view is loaded again.
+            if (_scrollViewer == null && (_scrollViewer = testGrid.FindChild<ScrollViewer>(null)) != null)
+                _scrollViewer.ScrollChanged += _scrollViewer_ScrollChanged;
             (DataContext as LoggerViewModel).MessageInfoGrid = this.MessageInfoGrid;
             (DataContext as LoggerViewModel).ButtomScroll = new Action(ScrollDown);
 

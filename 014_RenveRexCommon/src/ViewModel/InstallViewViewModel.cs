@@ -17,6 +17,7 @@ namespace RenveRex.Common.ViewModel
     /// The one-click installation of the open instance: the steps to run, ticked or not, and the
     /// log of each step as it runs, written into the view.
     /// </summary>
+    [Export(typeof(InstallViewViewModel))]
     [ViewExport(typeof(InstallViewViewModel))]
     public class InstallViewViewModel : WorkspaceViewModel
     {

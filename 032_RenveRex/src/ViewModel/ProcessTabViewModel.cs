@@ -1376,6 +1376,7 @@ namespace RenveRex.ViewModel
             ShowLog();
             Progress = ProgressHelper.GetMainProgress(CancelProcessCommand, PauseProcessCommand);
             TaskRunner = new TaskRunner(Progress, finished, canceled, exception);
+            TaskRunner.TaskCancelDatabaseExecution += processService.Value.CancelCurrentCommand;
             TaskRunner.AddQueue(process);
             TaskRunner.Run();
         }
@@ -1515,6 +1516,7 @@ namespace RenveRex.ViewModel
         /// </summary>
         private void OnCreateAgentJobCommand()
         {
+            RefreshAgentJob();
             DatabaseAgentJob.ProcessFlowName = App.Instance.IsSSISEditPFEnabled ?
                                                 Instance.SelectedProcessExecutionSSISPlan.PlanId : Instance.SelectedProcessExecutionPlan.PlanId;
             try

@@ -949,6 +949,7 @@ namespace RenveRex.ViewModel
             ShowLog();
             Progress = ProgressHelper.GetMainProgress(CancelDeploymentCommand);
             TaskRunner = new TaskRunner(Progress, finished, canceled ?? OnDeployCanceled, exception ?? OnDeploymentException);
+            TaskRunner.TaskCancelDatabaseExecution += deploymentService.Value.CancelCurrentCommand;
             TaskRunner.AddQueue(deploy);
             EnableDisableRibbon(false);
             TaskRunner.Run();

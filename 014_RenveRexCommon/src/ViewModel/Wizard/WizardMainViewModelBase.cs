@@ -350,8 +350,10 @@ namespace RenveRex.Common.ViewModel.Wizard
             else
                 IsFinalStep = false;
             // OnSelected runs after the control is in the grid and the flags are set; CurrentStep
-            // is raised last so bindings see the new step.
+            // is raised last so bindings see the new step. A cube wizard page also lays out its
+            // own controls for the step.
             step.ViewModel.OnSelected();
+            (step as RenveRex.Model.Interface.Wizard.ICubeWizardView)?.OnSelected();
             OnPropertyChanged("CurrentStep");
         }
         protected void ResetActiveSteps()

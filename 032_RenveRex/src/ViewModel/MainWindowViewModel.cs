@@ -173,6 +173,8 @@ namespace RenveRex.ViewModel
                 Workspaces.Add(viewModel);
                 viewModel.RequestClose -= OnWorkspaceRequestClose;
                 viewModel.RequestClose += OnWorkspaceRequestClose;
+                viewModel.ChangeSaveStateEvent -= OnChangeSaveState;
+                viewModel.ChangeSaveStateEvent += OnChangeSaveState;
             }
             viewModel.IsActive = true;
             CurrentWorkspace = viewModel;

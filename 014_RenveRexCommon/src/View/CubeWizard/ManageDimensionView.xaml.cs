@@ -42,6 +42,15 @@ namespace RenveRex.Common.View.CubeWizard
         }
 
         /// <summary>
+        /// Selection changes of the grids and combo boxes inside the tabs bubble up to here too.
+        /// </summary>
+        private void DimensionsTabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource == DimensionsTabControl)
+                ((object)ViewModel as ManageDimensionViewModelCore).OnTabControlIndexChanged(DimensionsTabControl.SelectedIndex);
+        }
+
+        /// <summary>
         /// Fires on every keystroke and also when the binding first loads a name into a row.
         /// </summary>
         private void CubeDimensionName_TextChanged(object sender, TextChangedEventArgs e)
@@ -109,7 +118,7 @@ namespace RenveRex.Common.View.CubeWizard
 
             (ViewModel as ManageDimensionViewModelCore).AddActionItemCustom();
 
-            // SelectedItem is bound to SelectedActionItemCustom; scroll only when the view model
+            // SelectedItem is bound to SelectedDimensionActionItemCustom; scroll only when the view model
             // left a selection, since ScrollIntoView needs an item.
             if (ActionItemsCustomGrid.SelectedItem != null)
                 ActionItemsCustomGrid.ScrollIntoView(ActionItemsCustomGrid.SelectedItem);

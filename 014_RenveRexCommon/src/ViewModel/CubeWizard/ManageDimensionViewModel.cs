@@ -17,7 +17,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
     {
         private CubeDimensionObjectManyToMany _selectedActionItemManyToMany;
 
-        public MeasureGroupObject SelectedMeasureGroup => Parent?.MeasureGroupObjectManaging as MeasureGroupObject;
+        private MeasureGroupObject SelectedMeasureGroup => Parent?.MeasureGroupObjectManaging as MeasureGroupObject;
 
         public IEnumerable<CubeDimensionObjectManyToMany> ActionItemsManyToMany => SelectedMeasureGroup?.DimensionActionItemsManyToMany;
 

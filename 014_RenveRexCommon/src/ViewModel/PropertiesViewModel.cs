@@ -248,7 +248,7 @@ namespace RenveRex.Common.ViewModel
                 this.MenuIndex = menuIndex;
             // Names are compared after trimming and upper-casing, so the match depends on the
             // display name given in CreateMenu.
-            if (trvNode.Name.ToUpperTrim() == "Date".ToUpperTrim())
+            if (trvNode.Name.ToUpperTrim() == "Data Warehouse Properties".ToUpperTrim())
             {
                 this.CheckDwhDBFileOptions();
 

@@ -58,6 +58,8 @@ namespace RenveRex.Data.Wizard
 
         public void InitDataSource4Customization()
         {
+            // The wizard log goes to WizardLog.log in the folder of the instance being customized.
+            WizardLog.InitLogger(Instance.InstancePath, Global.RenveRexVersion);
             if (DataSource == null)
                 DataSource = new DataSource4Customization(Instance, Connector, WizardLog);
             else

@@ -5,11 +5,13 @@ using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Model.UI;
+using RenveRex.TaskNew;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows;
 using System.Windows.Data;
 
 namespace RenveRex.Common.ViewModel.CubeWizard
@@ -127,10 +129,66 @@ namespace RenveRex.Common.ViewModel.CubeWizard
 
         protected override void SetSelectedCubeObject(ICubeObject cubeObj)
         {
-            Parent.CubeObjectManaging = cubeObj;
+            if (Parent != null)
+                Parent.CubeObjectManaging = cubeObj;
             ReloadMeasureGroupsFromCube();
             OnPropertyChanged("SelectedCube");
             RefreshCommandButtonsProperties();
+        }
+
+        protected override void OnDeleteFactCommand(object factObject)
+        {
+            OnShowInfo(false, "", "");
+
+            if (SelectedMeasureGroup != null && WindowMessage.ShowTaskWarning("Do you really want to delete this fact?", null, "", false, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+            {
+                OnTaskStarted(false);
+                OnShowInfo(true, "Deleting ...", "Deleting " + SelectedMeasureGroup.BI4Name + " fact and related scripts.");
+
+                Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
+                Parent.InfoPanel.Visibility = Visibility.Visible;
+                Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
+
+                Tasking = new TaskRunner(null, DeleteMeasureGroupFinished, null, ManageCubeViewModelCommandsException);
+                Tasking.AddQueue(DeleteMeasureGroup, factObject);
+                Tasking.Run(true);
+            }
+        }
+
+        private void DeleteMeasureGroupFinished(object t)
+        {
+            string measureGroupName = SelectedMeasureGroup.BI4Name;
+
+            ReloadMeasureGroupsFromCube();
+            SelectedMeasureGroup = null;
+
+            RefreshCommandButtonsProperties();
+            RefreshGenerateAll();
+            OnTaskExecuted(false);
+            OnShowInfo(true, "Fact deleted", "Fact " + measureGroupName + " with related scripts has been successfully deleted!");
+        }
+
+        /// <summary>
+        /// The fact's deployed cube dimensions from field, option field and tables union leave the
+        /// cube as when their column leaves the fact (with the scripts of the dimensions made
+        /// for them), then the fact leaves the cube with its scripts and the cube is saved.
+        /// </summary>
+        private void DeleteMeasureGroup(object measureGroup)
+        {
+            MeasureGroupObject measureGroupObj = measureGroup as MeasureGroupObject;
+            if (SelectedCube == null)
+                return;
+
+            foreach (CubeDimensionObjectBase dimActionItem in measureGroupObj.DimensionActionItemsFromField.Concat<CubeDimensionObjectBase>(measureGroupObj.DimensionActionItemsFromOptionField)
+                                                                 .Concat(measureGroupObj.DimensionActionItemsFromTablesUnion).Where(x => x.Deploy).ToList())
+            {
+                dimActionItem.Deploy = false;
+                dimActionItem.RemoveCubeDimensionObject();
+            }
+
+            SelectedCube.RemoveMeasureGroupObject(measureGroupObj);
+            FileHelper.DeleteWizardMeasureGroupScripts(Parent.Instance.InstancePath, SelectedCube.GenerateNamedObjectId(), measureGroupObj.GenerateNamedObjectId());
+            SaveCubeAndRelatedDimsConfiguration(SelectedCube);
         }
 
         protected override void SetSelectedMeasureGroup(IMeasureGroupObject measureGroupObj)
@@ -150,6 +208,14 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             DistinctCountMeasureGroups.Source = SelectedCube?.DistinctCountMeasureGroups;
             RefreshCollection(MdxCalculatedMeasures);
             RefreshCollection(DistinctCountMeasureGroups);
+        }
+
+        /// <summary>
+        /// Clears the selection, which also resets the facts and the buttons.
+        /// </summary>
+        public override void Reset()
+        {
+            SelectedCube = null;
         }
 
         private static void RefreshCollection(CollectionViewSource collection)

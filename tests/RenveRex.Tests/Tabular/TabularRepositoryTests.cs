@@ -47,8 +47,9 @@ namespace RenveRex.Tests.Tabular
             // Not yet used on a fact: the model gets the dimension's own table, tagged with its id.
             Assert.Equal("BI4-CUBE-DIM-FROM-TABLE-UNUSED-ON-FACTS|Customer", table.Description);
             Assert.Equal("Customer", table.GetDimensionName());
-            // The surrogate key, then the source table's primary key read from the stage column.
-            Assert.Equal(new[] { "DimPKID/BI4-KEY-ATT", "No./BI4-BASE-ATT/Customer_No." },
+            // The surrogate key, the company and data source of the row, then the source table's
+            // primary key read from the stage column.
+            Assert.Equal(new[] { "DimPKID/BI4-KEY-ATT", "CompanyID/BI4-BASE-ATT/CompanyID", "DataSourceID/BI4-BASE-ATT/DataSourceID", "No./BI4-BASE-ATT/Customer_No." },
                 table.Columns.Select(x => x.Name + "/" + x.Description + (x.Name == "DimPKID" ? "" : "/" + ((DataColumn)x).SourceColumn)));
         }
 

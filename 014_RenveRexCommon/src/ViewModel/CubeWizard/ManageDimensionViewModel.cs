@@ -92,6 +92,15 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             ReloadAvailableGlobalDimensions((FactObjectCore)SelectedMeasureGroup?.FactObject ?? SelectedTabularMeasureGroup.FactObject);
         }
 
+        /// <summary>
+        /// The stage table of the managed fact the global dimensions are joined to.
+        /// </summary>
+        public ISqlTable SelectedStageTableForGlobalDimensions
+        {
+            get { return ((FactObjectCore)SelectedMeasureGroup?.FactObject ?? SelectedTabularMeasureGroup?.FactObject)?.TableForJoiningGlobalDimensions; }
+            set { ((FactObjectCore)SelectedMeasureGroup?.FactObject ?? SelectedTabularMeasureGroup.FactObject).TableForJoiningGlobalDimensions = value as StageTableObject; }
+        }
+
         public IEnumerable<CubeDimensionObjectManyToMany> ActionItemsManyToMany => SelectedMeasureGroup?.DimensionActionItemsManyToMany;
 
         public CubeDimensionObjectManyToMany SelectedActionItemManyToMany

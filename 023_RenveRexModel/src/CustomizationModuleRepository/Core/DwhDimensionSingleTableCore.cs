@@ -184,6 +184,22 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         }
 
         /// <summary>
+        /// The main table's CompanyID (DataSourceID) stage column as a warehouse column of the
+        /// dimension, added once; null when the main table has no such column.
+        /// </summary>
+        public override DwhColumnObject AddCompanyToDwhColumns() => AddMainTableSystemColumnToDwhColumns((Stage.MainTable as StageTableObject)?.AddCompanyIdColumn());
+
+        public override DwhColumnObject AddDataSourceToDwhColumns() => AddMainTableSystemColumnToDwhColumns((Stage.MainTable as StageTableObject)?.AddDataSourceIdColumn());
+
+        private DwhColumnObject AddMainTableSystemColumnToDwhColumns(StageColumnObject stageColumn)
+        {
+            if (stageColumn == null) return null;
+            var dwhColumn = DwhColumns.FirstOrDefault(x => x.StageColumn == stageColumn);
+            if (dwhColumn == null) DwhColumns.Add(dwhColumn = new DwhColumnObject(stageColumn, true));
+            return dwhColumn;
+        }
+
+        /// <summary>
         /// The dimension's TAC file (the stage columns its view reads), then its table, view and
         /// load scripts.
         /// </summary>

@@ -185,7 +185,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
 
         /// <summary>
         /// The main table's CompanyID (DataSourceID) stage column as a warehouse column of the
-        /// dimension, added once; null when the main table has no such column.
+        /// dimension, added once; null when the main table has none and cannot take one.
         /// </summary>
         public override DwhColumnObject AddCompanyToDwhColumns() => AddMainTableSystemColumnToDwhColumns((Stage.MainTable as StageTableObject)?.AddCompanyIdColumn());
 

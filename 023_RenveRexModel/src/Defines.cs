@@ -285,7 +285,6 @@ namespace RenveRex.Model
         /// </summary>
         void CancelCurrentCommand();
         void DeployEditedDimension(object param);
-        Utility.ActionResultReporting.IActionResult DeployDataSource(Dynamics.AX.AXDataSource ds);
         bool DeployDataSource(DatabaseDataSource ds);
         Utility.ActionResultReporting.IActionResult DeployCompany(Model.Company company);
         void DeployCRMDataSource(Dynamics.AX.CRMDataSource crmDataSource);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RenveRex.Common.ViewModel;
@@ -8,8 +7,6 @@ using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.SourceStructures;
 using RenveRex.Model.Enums;
-using RenveRex.Model.Nav;
-using RenveRex.Model.WizardDataSource;
 using Xunit;
 
 namespace RenveRex.Tests.CubeWizard
@@ -30,20 +27,7 @@ namespace RenveRex.Tests.CubeWizard
 
         private MeasureGroupObject SalesFact()
         {
-            var instance = new BI4NavInstance { Name = "Demo", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Dwh };
-            var dataSource = new DataSource4Customization(instance, null, null);
-            dataSource.RefreshAnalysisDatabaseObject();
-            dataSource.ReloadDataSourcesDwhOnly(new WizardSourcesLoadInfo(), Path.Combine(folder, "Wizard"), new List<object>());
-            var cube = new CubeObject(dataSource.AnalysisDatabaseObject) { BI4Name = "Sales" };
-            var measureGroup = new MeasureGroupObject(cube) { BI4Name = "Sales Line" };
-            dataSource.AnalysisDatabaseObject.AddCubeObject(cube);
-            cube.AddMeasureGroupObject(measureGroup);
-
-            var salesLine = new SourceTable(37, "Sales Line");
-            salesLine.AddSourceColumn(6, "No_", "Code", 20);
-            salesLine.AddSourceColumn(29, "Amount", "Decimal", 0);
-            dataSource.SourceTables.Add(salesLine);
-            measureGroup.AddTableOnFact(salesLine);
+            var measureGroup = RenveRex.Tests.CustRepo.FactScriptsTests.SalesFact(folder, out var dataSource);
             var stage = measureGroup.FactObject.Stage.MainTable;
             stage.GetColumnByName("No_").Use = true;
             stage.GetColumnByName("Amount").Use = true;

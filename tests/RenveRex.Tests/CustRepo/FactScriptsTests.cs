@@ -24,7 +24,10 @@ namespace RenveRex.Tests.CustRepo
                 Directory.Delete(folder, true);
         }
 
-        private MeasureGroupObject SalesFact(out DataSource4Customization dataSource)
+        /// <summary>
+        /// A "Sales Line" fact of cube "Sales" over a source table of that name, in the instance folder given.
+        /// </summary>
+        internal static MeasureGroupObject SalesFact(string folder, out DataSource4Customization dataSource)
         {
             var instance = new BI4NavInstance { Name = "Demo", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Dwh };
             dataSource = new DataSource4Customization(instance, null, null);
@@ -48,7 +51,7 @@ namespace RenveRex.Tests.CustRepo
         [Fact]
         public void FactWithTwoDimensionsGetsTheirKeysAndJoins()
         {
-            var measureGroup = SalesFact(out var dataSource);
+            var measureGroup = SalesFact(folder, out var dataSource);
             var stage = measureGroup.FactObject.Stage.MainTable;
             foreach (var field in new[] { "No_", "Location Code", "Amount" })
                 stage.GetColumnByName(field).Use = true;
@@ -75,7 +78,7 @@ namespace RenveRex.Tests.CustRepo
         [Fact]
         public void ReloadedFactWithoutItsMainSourceTableStops()
         {
-            var measureGroup = SalesFact(out var dataSource);
+            var measureGroup = SalesFact(folder, out var dataSource);
             dataSource.SourceTables.Clear();
 
             var error = Assert.Throws<NullReferenceException>(() => measureGroup.FactObject.SetStageTableObjectsAfterDeserialization());

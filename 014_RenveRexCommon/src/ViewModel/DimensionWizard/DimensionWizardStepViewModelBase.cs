@@ -3,6 +3,7 @@ using RenveRex.Utility.LoggerService;
 using System.ComponentModel.Composition;
 using System.Windows;
 using RenveRex.Common.ViewModel.ConfigurationWizard;
+using RenveRex.Common.ViewModel.Wizard;
 
 namespace RenveRex.Common.ViewModel.DimensionWizard
 {
@@ -45,6 +46,15 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         }
 
         public bool ViewIsActive { get; set; }
+
+        /// <summary>
+        /// Marks the steps after the given one finished and it and those before it unfinished.
+        /// </summary>
+        protected void MarkFollowingStepsFinished(int viewSequenceNumber)
+        {
+            foreach (WizardButton wizButton in Parent.WizardButtons)
+                wizButton.IsFinished = wizButton.ViewSquenceNumber > viewSequenceNumber;
+        }
         public bool ShowInfoColumn
         {
             get => _showInfoColumn;

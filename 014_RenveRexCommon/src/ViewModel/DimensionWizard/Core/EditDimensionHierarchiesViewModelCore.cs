@@ -107,10 +107,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
         /// </summary>
         public virtual bool? Execute()
         {
-            foreach (WizardButton wizButton in Parent.WizardButtons.Where(x => x.ViewSquenceNumber > this.ViewSquenceNumber))
-                wizButton.IsFinished = true;
-            foreach (WizardButton wizButton in Parent.WizardButtons.Where(x => x.ViewSquenceNumber <= this.ViewSquenceNumber))
-                wizButton.IsFinished = false;
+            MarkFollowingStepsFinished(ViewSquenceNumber);
 
             return true;
         }

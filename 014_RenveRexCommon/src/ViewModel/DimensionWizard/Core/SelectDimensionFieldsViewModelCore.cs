@@ -43,10 +43,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             Parent.DimensionObjectManaging?.GenerateBaseDimensionAttributes();
             Parent.DimensionObjectManaging?.Rebuild();
 
-            foreach (WizardButton wizButton in Parent.WizardButtons.Where(x => x.ViewSquenceNumber > this.ViewSquenceNumber))
-                wizButton.IsFinished = true;
-            foreach (WizardButton wizButton in Parent.WizardButtons.Where(x => x.ViewSquenceNumber <= this.ViewSquenceNumber))
-                wizButton.IsFinished = false;
+            MarkFollowingStepsFinished(ViewSquenceNumber);
 
             return true;
         }

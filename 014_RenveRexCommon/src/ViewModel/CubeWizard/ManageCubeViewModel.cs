@@ -1,6 +1,7 @@
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.ViewModel.CubeWizard.Core;
 using RenveRex.Data;
+using RenveRex.Data.Wizard;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.Interface.Wizard;
@@ -121,6 +122,11 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             }
         }
 
+        protected override void ClearCubeScripts()
+        {
+            new WizardCube(Parent.Instance, SelectedCube, Parent.DataSource, Parent.WizardDataSources).ClearCubeScripts();
+        }
+
         protected override void RefreshGenerateAll()
         {
             _notOkStructuredCubes = CubesList != null ? CubesList.Where(c => !c.IsOkStructured()) : null;
@@ -136,26 +142,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             RefreshCommandButtonsProperties();
         }
 
-        protected override void OnDeleteFactCommand(object factObject)
-        {
-            OnShowInfo(false, "", "");
-
-            if (SelectedMeasureGroup != null && WindowMessage.ShowTaskWarning("Do you really want to delete this fact?", null, "", false, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
-            {
-                OnTaskStarted(false);
-                OnShowInfo(true, "Deleting ...", "Deleting " + SelectedMeasureGroup.BI4Name + " fact and related scripts.");
-
-                Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
-                Parent.InfoPanel.Visibility = Visibility.Visible;
-                Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
-
-                Tasking = new TaskRunner(null, DeleteMeasureGroupFinished, null, ManageCubeViewModelCommandsException);
-                Tasking.AddQueue(DeleteMeasureGroup, factObject);
-                Tasking.Run(true);
-            }
-        }
-
-        private void DeleteMeasureGroupFinished(object t)
+        protected override void DeleteMeasureGroupFinished(object t)
         {
             string measureGroupName = SelectedMeasureGroup.BI4Name;
 
@@ -173,7 +160,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         /// cube as when their column leaves the fact (with the scripts of the dimensions made
         /// for them), then the fact leaves the cube with its scripts and the cube is saved.
         /// </summary>
-        private void DeleteMeasureGroup(object measureGroup)
+        protected override void DeleteMeasureGroup(object measureGroup)
         {
             MeasureGroupObject measureGroupObj = measureGroup as MeasureGroupObject;
             if (SelectedCube == null)

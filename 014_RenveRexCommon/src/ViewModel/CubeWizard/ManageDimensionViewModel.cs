@@ -1,3 +1,4 @@
+using RenveRex.Common.View.CubeWizard;
 using RenveRex.Common.ViewModel.CubeWizard.Core;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
@@ -74,6 +75,8 @@ namespace RenveRex.Common.ViewModel.CubeWizard
                 RefreshCubeDimensionsFromRelationSource(CubeDimensions("relation")?.Where(x => !x.Deploy).ToList());
             if (refreshCollection == "" || refreshCollection == "custom")
                 RefreshCubeDimensionsCustomSource(CubeDimensions("custom")?.Where(x => !x.Deploy).ToList());
+            if (refreshCollection == "")
+                OnPropertyChanged(nameof(ActionItemsManyToMany));
         }
 
         /// <summary>
@@ -101,7 +104,16 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             set { ((FactObjectCore)SelectedMeasureGroup?.FactObject ?? SelectedTabularMeasureGroup.FactObject).TableForJoiningGlobalDimensions = value as StageTableObject; }
         }
 
-        public IEnumerable<CubeDimensionObjectManyToMany> ActionItemsManyToMany => SelectedMeasureGroup?.DimensionActionItemsManyToMany;
+        /// <summary>
+        /// The many-to-many candidates not yet chosen, as the other tabs list theirs.
+        /// </summary>
+        public IEnumerable<CubeDimensionObjectManyToMany> ActionItemsManyToMany => SelectedMeasureGroup?.DimensionActionItemsManyToMany.Where(x => !x.Deploy);
+
+        /// <summary>
+        /// The cube's other measure groups, which each many-to-many row picks its intermediate
+        /// measure group from.
+        /// </summary>
+        public IEnumerable<MeasureGroupObject> IntermediateMeasureGroups => SelectedMeasureGroup?.ParentCubeObject.MeasureGroupObjects.Where(x => x != SelectedMeasureGroup);
 
         public CubeDimensionObjectManyToMany SelectedActionItemManyToMany
         {
@@ -121,10 +133,13 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             if (SelectedMeasureGroup == null)
                 return;
 
-            var actionItem = new CubeDimensionObjectManyToMany(SelectedMeasureGroup, null);
-            SelectedMeasureGroup.AddManyToManyDimensionActionItem(actionItem);
+            var window = new AddDimensionActionItemCustomWindow(SelectedMeasureGroup, ExistingDimensions, CurrentInstanceTargetMode, Parent.App.MainWindow);
+            if (window.ShowDialog() != true)
+                return;
+
+            window.ViewModel.CreateManyToManyDimensionActionItemOnMeasureGroup();
             OnPropertyChanged(nameof(ActionItemsManyToMany));
-            SelectedActionItemManyToMany = actionItem;
+            SelectedActionItemManyToMany = SelectedMeasureGroup.DimensionActionItemsManyToMany.LastOrDefault();
         }
 
         public void DeleteActionItemManyToMany()
@@ -132,7 +147,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             if (SelectedMeasureGroup == null || SelectedActionItemManyToMany == null)
                 return;
 
-            SelectedMeasureGroup.RemoveDimensionActionItem(SelectedActionItemManyToMany);
+            SelectedMeasureGroup.DimensionActionItemsManyToMany.Remove(SelectedActionItemManyToMany);
             SelectedActionItemManyToMany = null;
             OnPropertyChanged(nameof(ActionItemsManyToMany));
         }

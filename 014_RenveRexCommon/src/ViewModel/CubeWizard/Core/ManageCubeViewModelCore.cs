@@ -327,6 +327,24 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
         }
 
         protected virtual void OnClearScriptsCommand()
+        {
+            OnTaskStarted(false);
+            OnShowInfo(true, "Clearing ...", $"Deleting the scripts of the '{Parent.CubeObjectManaging.BI4Name}' {CubeNomenclature}.");
+
+            Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
+            Parent.InfoPanel.Visibility = Visibility.Visible;
+            Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
+
+            Tasking = new TaskRunner(null,
+                ClearScriptsFinished,
+                null,
+                ManageCubeViewModelCommandsException);
+
+            Tasking.AddQueue(ClearCubeScripts);
+            Tasking.Run(true);
+        }
+
+        protected virtual void ClearCubeScripts()
         { }
 
         protected void ClearScriptsFinished(object t)
@@ -443,6 +461,36 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
         }
 
         protected virtual void OnDeleteFactCommand(object factObject)
+        {
+            // Clears any info message left over from an earlier action.
+            OnShowInfo(false, "", "");
+
+            if (Parent.MeasureGroupObjectManaging != null)
+            {
+                // show warning
+                if (WindowMessage.ShowTaskWarning("Do you really want to delete this fact?", null, "", false, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                {
+                    OnTaskStarted(false);
+                    OnShowInfo(true, "Deleting ...", "Deleting " + Parent.MeasureGroupObjectManaging.BI4Name + " fact and related scripts.");
+
+                    Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
+                    Parent.InfoPanel.Visibility = Visibility.Visible;
+                    Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
+
+                    // DeleteMeasureGroup runs through the TaskRunner, with factObject as its
+                    // argument. It is given the fact passed to the command, not
+                    // SelectedMeasureGroup. Failures go to ManageCubeViewModelCommandsException.
+                    Tasking = new TaskRunner(null, DeleteMeasureGroupFinished, null, ManageCubeViewModelCommandsException);
+                    Tasking.AddQueue(DeleteMeasureGroup, factObject);
+                    Tasking.Run(true);
+                }
+            }
+        }
+
+        protected virtual void DeleteMeasureGroupFinished(object t)
+        { }
+
+        protected virtual void DeleteMeasureGroup(object measureGroup)
         { }
 
         /// <summary>

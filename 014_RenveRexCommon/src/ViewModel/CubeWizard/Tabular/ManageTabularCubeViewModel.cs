@@ -1,5 +1,6 @@
 using RenveRex.Common.View.CubeWizard;
 using RenveRex.Data;
+using RenveRex.Data.Wizard;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
@@ -216,6 +217,11 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Tabular
             }
         }
 
+        protected override void ClearCubeScripts()
+        {
+            new WizardTabularCube(Parent.Instance, SelectedCube, Parent.DataSource, Parent.WizardDataSources).ClearCubeScripts();
+        }
+
         protected override void RefreshGenerateAll()
         {
             // Left as a lazy query, so the base class sees the current CubesList contents whenever
@@ -231,38 +237,11 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Tabular
         }
 
         #region Fact Handling
-        protected override void OnDeleteFactCommand(object factObject)
-        {
-            // Clears any info message left over from an earlier action.
-            OnShowInfo(false, "", "");
-
-            if (SelectedMeasureGroup != null)
-            {
-                // show warning
-                if (WindowMessage.ShowTaskWarning("Do you really want to delete this fact?", null, "", false, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
-                {
-                    OnTaskStarted(false);
-                    OnShowInfo(true, "Deleting ...", "Deleting " + SelectedMeasureGroup.BI4Name + " fact and related scripts.");
-
-                    Parent.CurrentStep.ViewModel.ShowInfoColumn = true;
-                    Parent.InfoPanel.Visibility = Visibility.Visible;
-                    Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
-
-                    // DeleteMeasureGroup runs through the TaskRunner, with factObject as its
-                    // argument. It is given the fact passed to the command, not
-                    // SelectedMeasureGroup. Failures go to ManageCubeViewModelCommandsException.
-                    Tasking = new TaskRunner(null, DeleteMeasureGroupFinished, null, ManageCubeViewModelCommandsException);
-                    Tasking.AddQueue(DeleteMeasureGroup, factObject);
-                    Tasking.Run(true);
-                }
-            }
-        }
-
         /// <summary>
         /// Reads SelectedMeasureGroup before RefreshMeasureGroupsOnCubeCollection clears it to
         /// null. Moving this line after the refresh would throw on BI4Name.
         /// </summary>
-        private void DeleteMeasureGroupFinished(object t)
+        protected override void DeleteMeasureGroupFinished(object t)
         {
             string measureGroupName = SelectedMeasureGroup.BI4Name;
 
@@ -282,7 +261,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Tabular
         /// scripts are deleted, because RemoveMeasureGroupObject returns the names of the
         /// dimensions the fact used, and the loop below needs them.
         /// </summary>
-        private void DeleteMeasureGroup(object measureGroup)
+        protected override void DeleteMeasureGroup(object measureGroup)
         {
             TabularMeasureGroupObject measureGroupObj = measureGroup as TabularMeasureGroupObject;
 

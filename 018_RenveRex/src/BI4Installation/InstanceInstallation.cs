@@ -608,9 +608,9 @@ namespace RenveRex.BI4Installation
                 RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.ModelProcess, LogTypeEnum.Information, "Framework module checked...");
                 RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.ModelProcess, LogTypeEnum.Information, "Checking metadata...");
                
-                // When the metadata file is not on disk, the metadata is read from the source
-                // instead.
-                if (!File.Exists(Instance.InstancePath + @"\0 Setup\MetaData\DataSourceMetaData.bi4meta"))
+                // When the metadata file (the tables file DSMetaData writes) is not on disk, the
+                // metadata is read from the source instead.
+                if (!File.Exists(new RenveRex.Utility.Common.HelperInstanceFolderFile(Instance.InstancePath).mdTablesFileName))
                     Instance.ReadMetaDataFromNav = true;
                 CheckMetadata(true);
                 RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.ModelProcess, LogTypeEnum.Information, "Metadata checked...");

@@ -190,6 +190,11 @@ namespace RenveRex
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(assemblyResolveEventHandler);
             // Startup app modes
             string[] args = e.Args;
+            // A -d/-p switch of PrintConsoleHelp is read first and dropped, so args[0] is the
+            // instance for the mode parsing below as in a start without switch.
+            EAutoProcessStartType autoProcessStartType = GetAutoProcessStartTypeFromParams(args);
+            if (autoProcessStartType != EAutoProcessStartType.Legacy)
+                args = args.Skip(1).ToArray();
             // The mode must be known before anything else, because SetAutoProcessProperties sets
             // AutoProcess from it. AutoProcess then silences the warnings in
             // InitConfigurationSettings and is passed to MEF.
@@ -245,21 +250,54 @@ namespace RenveRex
                 case AutoExecutionType.AutoProcess:
                     if (AutoProcessService == null)
                         throw new RenveRex.Utility.Exceptions.BI4Exception("ERROR_1", "MEF error! IAutoProcessService has not been initalized!", null, "App.Application_Startup");
-                    // Must run before StartAutoProcessInstance, which relies on the working
+                    // Must run before the service calls below, which rely on the working
                     // directory and configuration path it sets.
                     AutoProcessSetup(args, appStartParam);
-                    // AutoProcess is reached with one, two or three arguments, since four or more
-                    // always mean robotic tests. With three, the third is passed through as given.
-                    switch (args.Count())
+                    // A switch runs its one deploy or process step, with the process flow name when
+                    // one follows the instance.
+                    string processFlowName = args.Count() > 1 ? args[1] : string.Empty;
+                    switch (autoProcessStartType)
                     {
-                        case 3:
-                            AutoProcessService.StartAutoProcessInstance(args[0], args[1], args[2]);
+                        case EAutoProcessStartType.DeployAll:
+                            AutoProcessService.DeployAll(args[0], processFlowName);
                             break;
-                        case 2:
-                            AutoProcessService.StartAutoProcessInstance(args[0], args[1]);
+                        case EAutoProcessStartType.DeployStage:
+                            AutoProcessService.DeployStage(args[0], processFlowName);
                             break;
-                        case 1:
-                            AutoProcessService.StartAutoProcessInstance(args[0]);
+                        case EAutoProcessStartType.DeployDWH:
+                            AutoProcessService.DeployDWH(args[0], processFlowName);
+                            break;
+                        case EAutoProcessStartType.DeploySSAS:
+                            AutoProcessService.DeploySSAS(args[0], processFlowName);
+                            break;
+                        case EAutoProcessStartType.ProcessAll:
+                            AutoProcessService.ProcessAll(args[0], processFlowName);
+                            break;
+                        case EAutoProcessStartType.ProcessStage:
+                            AutoProcessService.ProcessStage(args[0], processFlowName);
+                            break;
+                        case EAutoProcessStartType.ProcessDWH:
+                            AutoProcessService.ProcessDWH(args[0], processFlowName);
+                            break;
+                        case EAutoProcessStartType.ProcessSSAS:
+                            AutoProcessService.ProcessSSAS(args[0], processFlowName);
+                            break;
+                        case EAutoProcessStartType.Legacy:
+                            // Without a switch AutoProcess is reached with one, two or three
+                            // arguments, since four or more always mean robotic tests. With three,
+                            // the third is passed through as given.
+                            switch (args.Count())
+                            {
+                                case 3:
+                                    AutoProcessService.StartAutoProcessInstance(args[0], args[1], args[2]);
+                                    break;
+                                case 2:
+                                    AutoProcessService.StartAutoProcessInstance(args[0], args[1]);
+                                    break;
+                                case 1:
+                                    AutoProcessService.StartAutoProcessInstance(args[0]);
+                                    break;
+                            }
                             break;
                     }
                     // Environment.Exit ends the process without going through
@@ -483,7 +521,32 @@ namespace RenveRex
             return calculationGroups;
         }
         /// <summary>
-        /// The order of these checks decides the mode. Exactly three arguments with "QuickUpdate"
+        /// Reads the switch PrintConsoleHelp documents from the first of two or three arguments:
+        /// "-dS BI4AX" gives DeployStage. Matching is case-sensitive. Anything else is Legacy, also
+        /// with four or more arguments, which are robotic tests whose options include -d and -p.
+        /// </summary>
+        private EAutoProcessStartType GetAutoProcessStartTypeFromParams(string[] argParams)
+        {
+            if (argParams.Count() < 2 || argParams.Count() > 3)
+                return EAutoProcessStartType.Legacy;
+            switch (argParams[0])
+            {
+                case "-d": return EAutoProcessStartType.DeployAll;
+                case "-dS": return EAutoProcessStartType.DeployStage;
+                case "-dW": return EAutoProcessStartType.DeployDWH;
+                case "-dA": return EAutoProcessStartType.DeploySSAS;
+                case "-p": return EAutoProcessStartType.ProcessAll;
+                case "-pS": return EAutoProcessStartType.ProcessStage;
+                case "-pW": return EAutoProcessStartType.ProcessDWH;
+                case "-pA": return EAutoProcessStartType.ProcessSSAS;
+                default: return EAutoProcessStartType.Legacy;
+            }
+        }
+
+        /// <summary>
+        /// Gets the arguments without a -d/-p switch, which Application_Startup has already read
+        /// and dropped, so a switched start always has one or two and is AutoProcess. The order of
+        /// these checks decides the mode. Exactly three arguments with "QuickUpdate"
         /// or "AutoWriteBack" as the second select those modes. Four or more always select robotic
         /// tests, whatever they contain. Three with "AutoProcessWithDeploy" as the third select
         /// deploy, any other non-empty list is plain auto-processing, and no arguments start the

@@ -1,19 +1,28 @@
 using Microsoft.Data.SqlClient;
+using GetTokenResult = RenveRex.AccessToken.GetTokenResult;
+using RenveRex.ADF.Model;
+using RenveRex.ADF.Model.Helpers.DB;
+using static RenveRex.ADF.Model.Helpers.DB.DbScripts;
 using RenveRex.Data;
 using RenveRex.Model;
+using RenveRex.Model.General.Database;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Nav;
 using RenveRex.Model.Modules.TablesColumns;
+using RenveRex.RoboticTests;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.NetworkInformation;
+using System.Security.Principal;
 
 namespace RenveRex.Deployment
 {
     /// <summary>
-    /// The NAV/Business Central data source deployment, moved from DeployStage (which is not built).
+    /// The NAV/Business Central data source deployment and the user refresh that follows it, moved
+    /// from DeployStage (which is not built).
     /// </summary>
     public partial class DeployStageWorker
     {
@@ -238,7 +247,208 @@ namespace RenveRex.Deployment
             if (!InitDBExceptions(dsID.Value, ds))
                 return false;
 
+            // User refresh runs only after the data source is registered, because it needs the
+            // IntegerID set there.
+            RefreshDSUserData(ds);
+
             return true;
+        }
+
+        /// <summary>
+        /// With an on-premise Analysis Server, users and groups go to the warehouse from the cloud
+        /// source or from Active Directory. Otherwise the source's own permission lists are used.
+        /// Failures here never stop the deployment.
+        /// </summary>
+        private void RefreshDSUserData(DatabaseDataSource ds)
+        {
+            if (AnalysisConnector.AnalysisServerCore.ServerLocation == Microsoft.AnalysisServices.ServerLocation.OnPremise)
+            {
+                if (ds.IsCloudSource)
+                {
+                    try
+                    {
+                        string cn = Instance.WarehouseDataSource.GetConnectionString(true);
+                        GetTokenResult tokenRes;
+                        if (!RoboticTestsHandler.IsRoboticMode)
+                        {
+                            if (ds.ADF.TokenType == GetTokenType.UserInteraction)
+                                tokenRes = GetAccessToken.RefreshToken(ds.ADF).Result;
+                            else
+                                tokenRes = GetAccessToken.GetTokenWithSecret(ds.ADF).Result;
+                        }
+                        else
+                        {
+                            if (ds.ADF.TokenType == GetTokenType.UserInteraction)
+                                tokenRes = GetAccessToken.RefreshTokenRoboticTests(ds.ADF).Result;
+                            else
+                                tokenRes = GetAccessToken.GetTokenWithSecret(ds.ADF).Result;
+                        }
+
+                        ds.ADF.BCAccessToken = tokenRes.AccessToken;
+
+                        List<BI4ADUser> users = DbScripts.GetWindowsLogin(ds);
+                        DbScripts.InsertUserToSql(users, cn, ds.IntegerID);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        string domain = IPGlobalProperties.GetIPGlobalProperties().DomainName;
+                        List<BI4ADUser> users = DbScripts.GetUsersFromAD(domain);
+                        List<BI4ADGroups> groups = DbScripts.GetGroupsFromAD(domain);
+
+                        DbScripts.InsertUserToSql(users, Instance.WarehouseDataSource.GetConnectionString(true), ds.IntegerID);
+                        DbScripts.InsertUserGroupsToSql(groups, Instance.WarehouseDataSource.GetConnectionString(true), ds.IntegerID);
+                    }
+                    catch
+                    {
+                        // COULD NOT ACCESS AD CREDENTIAL - INSERT CURRENT WINDOWS USER - only user no nested groups
+
+                        List<BI4ADUser> users = new List<BI4ADUser>();
+                        List<BI4ADGroups> groups = new List<BI4ADGroups>();
+
+                        users.Add(new BI4ADUser(WindowsIdentity.GetCurrent().Name, WindowsIdentity.GetCurrent().Name));
+
+                        List<IdentityReference> groupsref = WindowsIdentity.GetCurrent().Groups.ToList();
+                        foreach (IdentityReference groupref in groupsref)
+                        {
+                            // Use NTAccount type because the domain in the group name is used when granting the permission
+                            groups.Add(new BI4ADGroups(groupref.Translate(typeof(NTAccount)).Value, groupref.Translate(typeof(NTAccount)).Value));
+                        }
+
+                        DbScripts.InsertUserToSql(users, Instance.WarehouseDataSource.GetConnectionString(true), ds.IntegerID);
+                        DbScripts.InsertUserGroupsToSql(groups, Instance.WarehouseDataSource.GetConnectionString(true), ds.IntegerID);
+                    }
+                }
+            }
+            else
+            {
+                if (ds.IsCloudSource)
+                    InitCloudPermissions(ds.IntegerID, ds);
+                else
+                    InitDBUsersOnPremise(ds.IntegerID, ds);
+            }
+        }
+
+        /// <summary>
+        /// Reads the on-premise source's users and stores them with parameterized inserts. Any
+        /// failure, including a failed read, returns false; rows already inserted stay.
+        /// </summary>
+        protected bool InitDBUsersOnPremise(int dsID, DatabaseDataSource ds)
+        {
+            try
+            {
+                List<BI4ADUser> bc_users_list = new List<BI4ADUser>();
+
+                string cn = Instance.WarehouseDataSource.GetConnectionString(true);
+                bc_users_list = GetUsersFromBCOnPremise(ds, cn);
+
+                if (bc_users_list == null)
+                    return false;
+
+                string insert_string = "insert into [setup].[DataSourceUsers](DataSourceID, Username, Authentication) values(@DataSourceID, @Username, @Authentication)";
+
+                using (Microsoft.Data.SqlClient.SqlConnection conn_string = new Microsoft.Data.SqlClient.SqlConnection(cn))
+                {
+                    conn_string.Open();
+                    foreach (BI4ADUser item in bc_users_list)
+                    {
+                        Microsoft.Data.SqlClient.SqlCommand cmd = new Microsoft.Data.SqlClient.SqlCommand(insert_string, conn_string);
+                        cmd.Parameters.AddWithValue("@DataSourceID", dsID);
+                        cmd.Parameters.AddWithValue("@Username", item.UserName);
+                        cmd.Parameters.AddWithValue("@Authentication", item.Authentication);
+                        cmd.ExecuteNonQuery();
+                    }
+                    conn_string.Close();
+                }
+
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Gets a token for the source, then copies its users, groups and group memberships into
+        /// the warehouse. Any failure returns false, and steps before it are not rolled back.
+        /// </summary>
+        protected bool InitCloudPermissions(int dsID, DatabaseDataSource ds)
+        {
+            try
+            {
+                string cn = Instance.WarehouseDataSource.GetConnectionString(true);
+
+                GetTokenResult tokenRes;
+                // In robotic test mode the refresh token path uses the test variant; the secret
+                // path is the same in both modes.
+                if (!RoboticTestsHandler.IsRoboticMode)
+                {
+                    if (ds.ADF.TokenType == GetTokenType.UserInteraction)
+                        tokenRes = GetAccessToken.RefreshToken(ds.ADF).Result;
+                    else
+                        tokenRes = GetAccessToken.GetTokenWithSecret(ds.ADF).Result;
+                }
+                else
+                {
+                    if (ds.ADF.TokenType == GetTokenType.UserInteraction)
+                        tokenRes = GetAccessToken.RefreshTokenRoboticTests(ds.ADF).Result;
+                    else
+                        tokenRes = GetAccessToken.GetTokenWithSecret(ds.ADF).Result;
+                }
+
+                ds.ADF.BCAccessToken = tokenRes.AccessToken;
+
+                BCUserGroupData data = DbScripts.GetPermissionsFromBC(ds.ADF);
+                DbScripts.InsertUserToSql(data.BCUserList, cn, dsID);
+                DbScripts.InsertUserGroupsToSql(data.BCUserGroupsList, cn, dsID);
+                DbScripts.InsertCloudUserGroupMembersToSql(data.BCUserGroupMembersList, cn, dsID);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Returns null, not an empty list, when the source cannot be read, so callers can tell
+        /// failure from no users.
+        /// </summary>
+        public static List<BI4ADUser> GetUsersFromBCOnPremise(DatabaseDataSource ds, string connectionString)
+        {
+            List<BI4ADUser> bc_users = new List<BI4ADUser>();
+
+            try
+            {
+                using (Microsoft.Data.SqlClient.SqlConnection cmdb = new Microsoft.Data.SqlClient.SqlConnection(ds.GetConnectionString()))
+                {
+                    cmdb.Open();
+
+                    Microsoft.Data.SqlClient.SqlCommand cmd = new Microsoft.Data.SqlClient.SqlCommand(string.Format(@"select [User Name] from [{0}].dbo.[User]", ds.DatabaseName?.Replace("]", "]]")), cmdb);
+
+                    Microsoft.Data.SqlClient.SqlDataReader dr = cmd.ExecuteReader();
+
+                    while (dr.Read())
+                    {
+                        string cUsername = dr["User Name"].ToString();
+                        bc_users.Add(new BI4ADUser((cUsername.IndexOf('\\') > -1) ? cUsername.Split('\\')[1] : cUsername, cUsername));
+                    }
+
+                    cmdb.Close();
+
+                    return bc_users;
+                }
+            }
+            catch
+            {
+                return null;
+            }
         }
 
         /// <summary>

@@ -247,10 +247,6 @@ namespace RenveRex.Deployment
             if (!InitDBExceptions(dsID.Value, ds))
                 return false;
 
-            // User refresh runs only after the data source is registered, because it needs the
-            // IntegerID set there.
-            RefreshDSUserData(ds);
-
             return true;
         }
 

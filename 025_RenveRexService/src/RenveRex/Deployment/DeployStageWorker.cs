@@ -882,6 +882,14 @@ WHERE servicename like 'SQL Server Agent%'";
                         if (!DeployDataSource(ds))
                             return false;
                     }
+                    // NAV/Business Central sources as DeployStage registered them; the user refresh
+                    // needs the IntegerID set there.
+                    foreach (DatabaseDataSource ds in Instance.DataSources.Where(x => !(x is RenveRex.Model.AX.AXDatabaseDataSource)))
+                    {
+                        if (!DeployDataSource(ds))
+                            return false;
+                        RefreshDSUserData(ds);
+                    }
                     if (!InitGlobalDimensions(this.Instance.GlobalFinancialDimensions))
                         return false;
                     if (!InitGlobalDimensions(this.Instance.GlobalItemDimensions))

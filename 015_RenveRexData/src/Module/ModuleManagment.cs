@@ -678,7 +678,7 @@ namespace RenveRex.Data.Module
                             isNewSelectedPlan = true;
                         }
 
-                        if (Instance.SelectedProcessExecutionSSISPlan == null && Instance.ProcessExecutionSSISPlans.Count > 0)
+                        if (Instance.SelectedProcessExecutionSSISPlan != null && Instance.ProcessExecutionSSISPlans.Count > 0)
                         {
                             Instance.SelectedProcessExecutionSSISPlan.ModuleTypes = new ModuleType().ModuleTypes;
                         }

@@ -196,33 +196,34 @@ namespace RenveRex.Model
         public ObservableCollection<ProcessExecutionPlan> ProcessExecutionPlans { get; set; } = new ObservableCollection<ProcessExecutionPlan>();
         public ObservableCollection<ProcessExecutionPlan> ProcessExecutionSSISPlans { get; set; } = new ObservableCollection<ProcessExecutionPlan>();
 
-        private ProcessExecutionPlan _selectedProcessExecutionPlan;
+        /// <summary>
+        /// The selection is the plan's IsSelected flag (as the process flow name switch and the
+        /// Process tab set it): the first flagged plan of the list.
+        /// </summary>
         [XmlIgnore]
         public ProcessExecutionPlan SelectedProcessExecutionPlan
         {
-            get { return _selectedProcessExecutionPlan; }
-            set { _selectedProcessExecutionPlan = SelectPlan(ProcessExecutionPlans, value); Refresh(nameof(SelectedProcessExecutionPlan)); }
+            get { return ProcessExecutionPlans.FirstOrDefault(p => p.IsSelected); }
+            set { SelectPlan(ProcessExecutionPlans, value); Refresh(nameof(SelectedProcessExecutionPlan)); }
         }
 
-        private ProcessExecutionPlan _selectedProcessExecutionSSISPlan;
         [XmlIgnore]
         public ProcessExecutionPlan SelectedProcessExecutionSSISPlan
         {
-            get { return _selectedProcessExecutionSSISPlan; }
-            set { _selectedProcessExecutionSSISPlan = SelectPlan(ProcessExecutionSSISPlans, value); Refresh(nameof(SelectedProcessExecutionSSISPlan)); }
+            get { return ProcessExecutionSSISPlans.FirstOrDefault(p => p.IsSelected); }
+            set { SelectPlan(ProcessExecutionSSISPlans, value); Refresh(nameof(SelectedProcessExecutionSSISPlan)); }
         }
 
         /// <summary>
         /// Marks the plan as the selected one of its list.
         /// </summary>
-        private static ProcessExecutionPlan SelectPlan(IEnumerable<ProcessExecutionPlan> plans, ProcessExecutionPlan plan)
+        private static void SelectPlan(IEnumerable<ProcessExecutionPlan> plans, ProcessExecutionPlan plan)
         {
             if (plan != null)
             {
                 foreach (ProcessExecutionPlan p in plans)
                     p.IsSelected = p == plan;
             }
-            return plan;
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace RenveRex.Service
 
         private ICustomizationService customizationService { get; set; }
 
-        public bool IsCustomDeployment { get; set; }
+        public bool IsCustomDeployment { get { return isCustomDeployment; } set { isCustomDeployment = value; } }
 
         public bool CreateDwhDatabase()
         {

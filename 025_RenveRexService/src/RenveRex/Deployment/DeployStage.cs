@@ -912,20 +912,6 @@ namespace RenveRex.Deployment
                 }
             }
 
-            foreach (DatabaseDataSource item in Instance.DataSources)
-            {
-                if (item.IsCloudSource)
-                {
-                    IDataWarehouseConnector DatabaseConnectorREM = Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource);
-                    
-                    // A non-empty message means creating the external data source failed, and the
-                    // deployment stops with an exception.
-                    var message = DbScripts.CreateExternalDataSource(Instance.WarehouseDataSource.DatabaseName, item.ADF, DatabaseConnectorREM, item.CloudDataSourceID);
-                    if (!string.IsNullOrEmpty(message))
-                        throw new InstanceServiceException("ERROR_4a", message, "DbScripts.CreateExternalDataSource");
-                }
-            }
-
             return true;
         }
 

@@ -150,7 +150,7 @@ namespace RenveRex.Deployment
         {
             UpdateDefaultDeployConfigKeepTables();
             FileHelper fh = new FileHelper(this.logger);
-            var scripts = fh.DeployCustomModules(InstanceFolderType.Setup, this.Instance.InstancePath);
+            var scripts = fh.DeployCustomModules(InstanceFolderType.Setup, this.Instance.InstancePath, this.Instance.DeployOnlyManualScripts);
             foreach (var s in scripts)
             {
                 logger.LogInfo("INFO_52", true, s);
@@ -1123,6 +1123,22 @@ WHERE servicename like 'SQL Server Agent%'";
                         if (!SnapshotConnector.CreateDatabase())
                             return false;
                     }
+                }
+            }
+
+            // Business Central cloud sources, as DeployStage created them: the lake data source,
+            // file format and extbc_<id> tables (F&O sources have their own ext_ tables).
+            foreach (DatabaseDataSource item in Instance.DataSources.Where(x => !(x is RenveRex.Model.AX.AXDatabaseDataSource)))
+            {
+                if (item.IsCloudSource)
+                {
+                    IDataWarehouseConnector DatabaseConnectorREM = Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource);
+                    
+                    // A non-empty message means creating the external data source failed, and the
+                    // deployment stops with an exception.
+                    var message = DbScripts.CreateExternalDataSource(Instance.WarehouseDataSource.DatabaseName, item.ADF, DatabaseConnectorREM, item.CloudDataSourceID);
+                    if (!string.IsNullOrEmpty(message))
+                        throw new InstanceServiceException("ERROR_4a", message, "DbScripts.CreateExternalDataSource");
                 }
             }
             return true;

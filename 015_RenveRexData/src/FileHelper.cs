@@ -33,9 +33,10 @@ namespace RenveRex.Data
 
         /// <summary>
         /// The wizard's configuration files are its objects as JSON, with the types of
-        /// interface-typed members written alongside them.
+        /// interface-typed members written alongside them and an object met twice (a stage
+        /// column's parent table) written once and referred to.
         /// </summary>
-        private static readonly JsonSerializerSettings WizardJson = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, Formatting = Formatting.Indented };
+        private static readonly JsonSerializerSettings WizardJson = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, PreserveReferencesHandling = PreserveReferencesHandling.Objects, Formatting = Formatting.Indented };
 
         private readonly ILoggerService logger;
 
@@ -242,7 +243,7 @@ namespace RenveRex.Data
 
         public static void SaveWizardDimensionConfigurationFile(string instancePath, IDimensionObject dimObject, InstanceTargetMode instanceTargetMode = InstanceTargetMode.Analysis_MultiDim)
         {
-            File.WriteAllText(WizardFile(instancePath, dimObject.GenerateNamedObjectId(), ".bi4dim"), JsonConvert.SerializeObject(dimObject, WizardJson));
+            File.WriteAllText(WizardFile(instancePath, dimObject.GenerateNamedObjectId(), dimObject is TabularDimensionObject ? ".bi4tabDim" : ".bi4dim"), JsonConvert.SerializeObject(dimObject, WizardJson));
         }
 
         public static bool WizardDimensionConfigurationFileExists(string instancePath, string dimId)
@@ -252,7 +253,7 @@ namespace RenveRex.Data
 
         public static void DeleteWizardDimensionConfigurationFile(string instancePath, string dimId, InstanceTargetMode instanceTargetMode)
         {
-            DeleteFile(WizardFile(instancePath, dimId, ".bi4dim"));
+            DeleteFile(WizardFile(instancePath, dimId, instanceTargetMode == InstanceTargetMode.Analysis_Tabular || instanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint ? ".bi4tabDim" : ".bi4dim"));
         }
 
         /// <summary>
@@ -305,12 +306,12 @@ namespace RenveRex.Data
 
         public static void SaveWizardCubeConfigurationFile(string instancePath, ICubeObject cubeObject)
         {
-            File.WriteAllText(WizardFile(instancePath, cubeObject.GenerateNamedObjectId(), ".bi4cube"), JsonConvert.SerializeObject(cubeObject, WizardJson));
+            File.WriteAllText(WizardFile(instancePath, cubeObject.GenerateNamedObjectId(), cubeObject is TabularCubeObject ? ".bi4tabCube" : ".bi4cube"), JsonConvert.SerializeObject(cubeObject, WizardJson));
         }
 
         public static void DeleteWizardCubeConfigurationFile(string instancePath, string cubeId, InstanceTargetMode instanceTargetMode)
         {
-            DeleteFile(WizardFile(instancePath, cubeId, ".bi4cube"));
+            DeleteFile(WizardFile(instancePath, cubeId, instanceTargetMode == InstanceTargetMode.Analysis_Tabular || instanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint ? ".bi4tabCube" : ".bi4cube"));
         }
 
         /// <summary>
@@ -324,7 +325,7 @@ namespace RenveRex.Data
 
         public static TabularCubeObject DeserializeTabularCubeObjectConfiguration(string wizardFolder, string cubeId)
         {
-            string path = Path.Combine(wizardFolder, cubeId + ".bi4cube");
+            string path = Path.Combine(wizardFolder, cubeId + ".bi4tabCube");
             return File.Exists(path) ? JsonConvert.DeserializeObject<TabularCubeObject>(File.ReadAllText(path), WizardJson) : null;
         }
 

@@ -28,7 +28,7 @@ namespace RenveRex.Model
     /// </summary>
     public class DataSource4Customization
     {
-        private static readonly JsonSerializerSettings WizardJson = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
+        private static readonly JsonSerializerSettings WizardJson = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, PreserveReferencesHandling = PreserveReferencesHandling.Objects };
 
         public RalreTo Instance { get; private set; }
         public IConnector Connector { get; private set; }
@@ -131,11 +131,11 @@ namespace RenveRex.Model
                 }
                 foreach (var table in frameworkTables)
                     TabularDatabaseObject.AddOrReplaceManualFrameworkDimensionObject(table);
-                foreach (var dim in ReadWizardFiles<TabularDimensionObject>(wizardTablesFolder, ".bi4dim"))
+                foreach (var dim in ReadWizardFiles<TabularDimensionObject>(wizardTablesFolder, ".bi4tabDim"))
                     TabularDatabaseObject.AddJsonDeserializedDimensionObject(dim);
                 foreach (var calcGroup in ReadWizardFiles<TabularDimCalcGroupObject>(wizardTablesFolder, ".bi4calcgroup"))
                     TabularDatabaseObject.AddJsonDeserializedDimensionCalularedGroups(calcGroup);
-                foreach (var cube in ReadWizardFiles<TabularCubeObject>(wizardCubesFolder, ".bi4cube"))
+                foreach (var cube in ReadWizardFiles<TabularCubeObject>(wizardCubesFolder, ".bi4tabCube"))
                     TabularDatabaseObject.AddJsonDeserializedCubeObject(cube);
                 SetAnalysisLoaded(loadInfo);
                 loaded = true;

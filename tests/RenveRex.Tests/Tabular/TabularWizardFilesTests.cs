@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.AnalysisServices.Tabular;
+using RenveRex.Data;
+using RenveRex.Model;
+using RenveRex.Model.CustomizationModuleRepository.Tabular;
+using RenveRex.Model.Enums;
+using RenveRex.Model.Interface;
+using RenveRex.Model.Nav;
+using RenveRex.Model.WizardDataSource;
+using RenveRex.SqlConnector;
+using Xunit;
+
+namespace RenveRex.Tests.Tabular
+{
+    /// <summary>
+    /// The wizard's configuration files of a tabular instance: saved under the names the
+    /// installation and help generator look for (.bi4tabCube, .bi4tabDim) and reloaded from them.
+    /// </summary>
+    public class TabularWizardFilesTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "RenveRexTabWiz_" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void TabularCubeAndDimensionFilesAreSavedReloadedAndDeletedUnderTheTabularExtensions()
+        {
+            var instance = new BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_Tabular,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" } };
+            var database = TabularRepositoryTests.Database();
+            var dim = new TabularDimensionObject(database, CustObjType.BI4DimFromTable, database.CustomizationDataSource.AvailableLanguages, true) { BI4Name = "Customer" };
+            dim.AddDimensionTable(TabularRepositoryTests.Customer(), null);
+            var cube = new TabularCubeObject(database, database.CustomizationDataSource.AvailableLanguages) { BI4Name = "Sales" };
+
+            FileHelper.SaveWizardDimensionConfigurationFile(instance.InstancePath, dim, instance.InstanceTargetMode);
+            FileHelper.SaveWizardCubeConfigurationFile(instance.InstancePath, cube);
+
+            string wizardFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, folder);
+            Assert.Equal(new[] { "Customer.bi4tabDim", "Sales.bi4tabCube" },
+                Directory.GetFiles(wizardFolder).Select(Path.GetFileName).OrderBy(x => x));
+
+            var reloaded = new DataSource4Customization(instance, new DeployedModelConnector(), null);
+            reloaded.RefreshAnalysisDatabaseObject();
+            Assert.True(reloaded.ReloadDataSourcesTabular(new WizardSourcesLoadInfo(), wizardFolder, wizardFolder, new List<Table>()));
+            Assert.Equal("Customer", reloaded.TabularDatabaseObject.DimensionObjects.Single().BI4Name);
+            Assert.Equal("Sales", reloaded.TabularDatabaseObject.CubeObjects.Single().BI4Name);
+
+            FileHelper.DeleteWizardCubeConfigurationFile(instance.InstancePath, cube.GenerateNamedObjectId(), instance.InstanceTargetMode);
+            FileHelper.DeleteWizardDimensionConfigurationFile(instance.InstancePath, dim.GenerateNamedObjectId(), instance.InstanceTargetMode);
+            Assert.Empty(Directory.GetFiles(wizardFolder));
+        }
+
+        /// <summary>The program's connector, with an empty deployed tabular database (no Analysis Services server runs here).</summary>
+        private class DeployedModelConnector : Connector, IConnector
+        {
+            public new IAnalysisDatabaseConnectorCore GetAnalysisDatabaseConnector(RalreTo instance) => new DeployedModel(instance);
+        }
+
+        private class DeployedModel : TabularDatabaseConnector
+        {
+            public DeployedModel(RalreTo instance) : base(instance, null) { }
+
+            public override bool ConnectToDatabase(string databaseName = "")
+            {
+                SetAnalysisDatabase(new Database("Demo"));
+                return true;
+            }
+        }
+    }
+}

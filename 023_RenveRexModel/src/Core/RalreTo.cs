@@ -90,6 +90,10 @@ namespace RenveRex.Model
 
         #region Databases
 
+        /// <summary>
+        /// Stored as "warehouseDataSource", the element the command line rename reads.
+        /// </summary>
+        [XmlElement("warehouseDataSource")]
         public DatabaseDataSource WarehouseDataSource { get; set; } = new DatabaseDataSource();
         public DatabaseDataSource SnapshotDataSource { get; set; } = new DatabaseDataSource();
         public DatabaseDataSource SystemWarehouseDataSource { get; set; } = new DatabaseDataSource();
@@ -101,6 +105,14 @@ namespace RenveRex.Model
         /// The source (ERP) databases.
         /// </summary>
         public ObservableCollection<DatabaseDataSource> DataSources { get; set; } = new ObservableCollection<DatabaseDataSource>();
+
+        /// <summary>
+        /// Whether the file keeps DataSources as they are; an AX instance keeps them in its own form.
+        /// </summary>
+        public virtual bool ShouldSerializeDataSources()
+        {
+            return true;
+        }
         public ObservableCollection<PbiDatamartDataSource> PbiDatamartDataSources { get; set; } = new ObservableCollection<PbiDatamartDataSource>();
         public ObservableCollection<PbiDatamartProcessFlow> PbiDatamartProcessFlows { get; set; } = new ObservableCollection<PbiDatamartProcessFlow>();
         public ObservableCollection<General.External.ExternalDataSource> ExternalDataSources { get; set; } = new ObservableCollection<General.External.ExternalDataSource>();

@@ -52,15 +52,15 @@ namespace RenveRex.Common.ViewModel
         public InstanceInstallation Installation { get; private set; }
 
         /// <summary>
-        /// Called when the view is loaded: the installation works on the instance open now, and
-        /// its steps report into the view.
+        /// Called each time the view is loaded: the one installation, with the steps ticked in it,
+        /// works on the instance open now, and reports into the view shown now (its handler is
+        /// added once).
         /// </summary>
         public void SetStartup(InstallView installView)
         {
             view = installView;
-            Installation = new InstanceInstallation
+            if (Installation == null) Installation = new InstanceInstallation
             {
-                Instance = App.Instance,
                 DeploymentService = DeploymentService,
                 InstanceService = InstanceService,
                 ProcessService = ProcessService,
@@ -71,7 +71,9 @@ namespace RenveRex.Common.ViewModel
                 Connector = Connector,
                 ModuleRepository = ModuleRepository
             };
-            Installation.StepCompleted += Installation_StepCompleted;
+            Installation.Instance = App.Instance;
+            if (!Installation.HasEventHandlerRegisteredOnStepCompleted())
+                Installation.StepCompleted += Installation_StepCompleted;
             OnPropertyChanged(nameof(Installation));
         }
 

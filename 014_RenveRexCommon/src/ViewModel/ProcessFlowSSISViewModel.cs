@@ -19,7 +19,7 @@ namespace RenveRex.Common.ViewModel
         public ProcessFlowSSISViewModel()
         {
             TabCaption = "Process Flow SSIS";
-            PlanSteps.Filter += (s, e) => e.Accepted = SelectedModuleType == null || ((ProcessExecutionStep)e.Item).ModuleType == SelectedModuleType;
+            PlanSteps.Filter += (s, e) => e.Accepted = SelectedModuleType == null || ((ProcessExecutionStep)e.Item).ModuleType?.ModuleName == SelectedModuleType.ModuleName;
         }
 
         public override ObservableCollection<ProcessExecutionPlan> ProcessExecutionPlans
@@ -85,7 +85,7 @@ namespace RenveRex.Common.ViewModel
             {
                 if (Plan == null)
                     return new List<ProcessExecutionStep>();
-                return Plan.Steps.Where(x => SelectedModuleType == null || x.ModuleType == SelectedModuleType).OrderBy(x => x.SequenceNumber).ToList();
+                return Plan.Steps.Where(x => SelectedModuleType == null || x.ModuleType?.ModuleName == SelectedModuleType.ModuleName).OrderBy(x => x.SequenceNumber).ToList();
             }
         }
 

@@ -126,7 +126,9 @@ namespace RenveRex.Model
                 using (var analysisConnector = Connector.GetAnalysisDatabaseConnector(Instance))
                 {
                     var database = analysisConnector.ConnectToDatabase() ? analysisConnector.AnalysisDatabaseCore as Database : null;
-                    TabularDatabaseObject.SetTabularAnalysisDatabase(database, Instance.WarehouseDataSource.ServerInstanceName,
+                    // Before the first deploy no tabular database exists: the wizard works on an empty one named
+                    // after the instance's analysis database (the deploy creates it on the server).
+                    TabularDatabaseObject.SetTabularAnalysisDatabase(database?.Clone() ?? new Database(Instance.AnalysisDataSource.DatabaseName), Instance.WarehouseDataSource.ServerInstanceName,
                         Instance.WarehouseDataSource.DatabaseName, Instance.InstanceTargetMode);
                 }
                 foreach (var table in frameworkTables)

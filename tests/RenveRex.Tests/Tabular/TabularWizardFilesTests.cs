@@ -5,6 +5,7 @@ using System.Linq;
 using Microsoft.AnalysisServices.Tabular;
 using RenveRex.Data;
 using RenveRex.Model;
+using RenveRex.Model.AnalysisServices;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface;
@@ -57,6 +58,27 @@ namespace RenveRex.Tests.Tabular
             Assert.Empty(Directory.GetFiles(wizardFolder));
         }
 
+        [Fact]
+        public void TabularWizardFilesReloadOnAnEmptyDatabaseNamedAfterTheAnalysisDatabaseWhenNoneIsDeployed()
+        {
+            var instance = new BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_Tabular,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
+                AnalysisDataSource = new AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexTabular" } };
+            var database = TabularRepositoryTests.Database();
+            var dim = new TabularDimensionObject(database, CustObjType.BI4DimFromTable, database.CustomizationDataSource.AvailableLanguages, true) { BI4Name = "Customer" };
+            dim.AddDimensionTable(TabularRepositoryTests.Customer(), null);
+            FileHelper.SaveWizardDimensionConfigurationFile(instance.InstancePath, dim, instance.InstanceTargetMode);
+            FileHelper.SaveWizardCubeConfigurationFile(instance.InstancePath, new TabularCubeObject(database, database.CustomizationDataSource.AvailableLanguages) { BI4Name = "Sales" });
+            string wizardFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, folder);
+
+            var reloaded = new DataSource4Customization(instance, new NoDeployedModelConnector(), null);
+            reloaded.RefreshAnalysisDatabaseObject();
+            Assert.True(reloaded.ReloadDataSourcesTabular(new WizardSourcesLoadInfo(), wizardFolder, wizardFolder, new List<Table>()));
+            Assert.Equal("RenveRexTabular", reloaded.TabularDatabaseObject.TabularDatabase.Name);
+            Assert.Equal("Customer", reloaded.TabularDatabaseObject.DimensionObjects.Single().BI4Name);
+            Assert.Equal("Sales", reloaded.TabularDatabaseObject.CubeObjects.Single().BI4Name);
+        }
+
         /// <summary>The program's connector, with an empty deployed tabular database (no Analysis Services server runs here).</summary>
         private class DeployedModelConnector : Connector, IConnector
         {
@@ -72,6 +94,19 @@ namespace RenveRex.Tests.Tabular
                 SetAnalysisDatabase(new Database("Demo"));
                 return true;
             }
+        }
+
+        /// <summary>The program's connector on a server that holds no database of the instance yet (the first wizard use before any deploy).</summary>
+        private class NoDeployedModelConnector : Connector, IConnector
+        {
+            public new IAnalysisDatabaseConnectorCore GetAnalysisDatabaseConnector(RalreTo instance) => new NoDeployedModel(instance);
+        }
+
+        private class NoDeployedModel : TabularDatabaseConnector
+        {
+            public NoDeployedModel(RalreTo instance) : base(instance, null) { }
+
+            public override bool DatabaseExists(string databasename = "") => false;
         }
     }
 }

@@ -106,7 +106,7 @@ namespace RenveRex.Model
                 using (var analysisConnector = Connector.GetAnalysisDatabaseConnector(Instance))
                 {
                     var database = analysisConnector.ConnectToDatabase() ? analysisConnector.AnalysisDatabaseCore as Microsoft.AnalysisServices.Database : null;
-                    AnalysisDatabaseObject.SetMultiDimAnalysisDatabase(database?.Clone());
+                    AnalysisDatabaseObject.SetMultiDimAnalysisDatabase(database?.Clone() ?? new Microsoft.AnalysisServices.Database(Instance.AnalysisDataSource.DatabaseName));
                 }
                 foreach (var dim in ReadWizardFiles<DimensionObject>(wizardDimensionsFolder, ".bi4dim"))
                     AnalysisDatabaseObject.AddJsonDeserializedDimensionObject(dim);

@@ -103,5 +103,31 @@ namespace RenveRex.Tests.CubeWizard
             Assert.EndsWith("All Sales", link.CubeLinkObjectfileName);
             Assert.Equal(new[] { "Sales", "Service" }, link.CubeLinkObjectID);
         }
+
+        [Fact]
+        public void BeforeTheFirstDeployTheWizardWorksOnAnEmptyDatabaseNamedAfterTheAnalysisDatabase()
+        {
+            var instance = new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
+                AnalysisDataSource = new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexCubes" } };
+            var dataSource = new DataSource4Customization(instance, new NoDeployedCubesConnector(), null);
+            dataSource.RefreshAnalysisDatabaseObject();
+
+            Assert.True(dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), folder, folder));
+            Assert.Equal("RenveRexCubes", dataSource.AnalysisDatabaseObject.AnalysisDatabase.Name);
+        }
+
+        /// <summary>The program's connector on a server that holds no database of the instance yet.</summary>
+        private class NoDeployedCubesConnector : RenveRex.SqlConnector.Connector, IConnector
+        {
+            public new RenveRex.Model.Interface.IAnalysisDatabaseConnectorCore GetAnalysisDatabaseConnector(RalreTo instance) => new NoDeployedCubes(instance);
+        }
+
+        private class NoDeployedCubes : RenveRex.SqlConnector.AnalysisDatabaseConnector
+        {
+            public NoDeployedCubes(RalreTo instance) : base(instance, null) { }
+
+            public override bool DatabaseExists(string databasename = "") => false;
+        }
     }
 }

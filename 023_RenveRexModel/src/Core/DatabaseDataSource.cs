@@ -217,6 +217,7 @@ namespace RenveRex.Model
         {
             DatabaseDataSource clone = (DatabaseDataSource)MemberwiseClone();
             clone.Credentials = Credentials?.Clone();
+            clone.ADF = ADF?.Clone();
             return clone;
         }
 

@@ -248,6 +248,11 @@ namespace RenveRex.Model.General.Database
             set { _isEditDS = value; }
         }
 
+        public DatabaseADF Clone()
+        {
+            return (DatabaseADF)MemberwiseClone();
+        }
+
 
         /// <summary>
         /// This is excluded from the file, so after loading it is null until a caller sets it.

@@ -1536,7 +1536,7 @@ namespace RenveRex.SqlConnector
 
                             // The partition run does not force processing. If it reports failure,
                             // the standard full processing runs instead.
-                            SSIS.Service.SSISExecution executionInstance = new SSISExecution(Instance as RenveRex.Model.Nav.BI4NavInstance, Logger, null);
+                            SSIS.Service.SSISExecution executionInstance = new SSISExecution(Instance, Logger, null);
 
                             if (!executionInstance.ExecutionSSAS(GetAnalysisPartitions(), force, null))
                                 return ExecuteStdProcess();

@@ -441,7 +441,7 @@ namespace RenveRex.Service.Process
                 // result. The connectors below are then never opened.
                 if (Instance.IsSSISEditPFEnabled && Instance.SelectedProcessExecutionSSISPlan != null && Instance.SelectedProcessExecutionSSISPlan.IsSelected)
                 {
-                    return new SSISExecution(Instance as BI4AXInstance, logger).ExecutionDWHEditProcessFlow(processExecutionSteps, token);
+                    return new SSISExecution(Instance, logger).ExecutionDWHEditProcessFlow(processExecutionSteps, token);
                 }
 
                 using (DataWarehouseConnector)

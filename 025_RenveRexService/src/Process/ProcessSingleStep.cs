@@ -97,7 +97,7 @@ namespace RenveRex.Service.Process
                     return false;
                 }
 
-                successful = new SSISExecution(Instance as BI4AXInstance, logger).ExecuteSinglePackage(Step);
+                successful = new SSISExecution(Instance, logger).ExecuteSinglePackage(Step);
             }
             #endregion SSIS
             else

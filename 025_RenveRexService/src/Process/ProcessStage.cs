@@ -429,7 +429,7 @@ namespace RenveRex.Service.Process
                             DbScripts.WakeUpSynapseCallStoredProcedure(Instance, Connector, logger);
                         }
 
-                        if (!new SSISExecution(this.Instance as BI4AXInstance, logger).ExecutionStage(ssispackages))
+                        if (!new SSISExecution(this.Instance, logger).ExecutionStage(ssispackages))
                             return false;
                     }
 

@@ -123,22 +123,32 @@ namespace RenveRex.Common.ViewModel.Wizard
         }
 
         /// <summary>
-        /// A new partition takes the next order number and the measure group's fact and column.
+        /// The partitions a measure group may have, in order: the deploy names them 01_, 02_ and
+        /// 03_ by their place in the list, and the SSIS merge looks them up by these IDs.
+        /// </summary>
+        private static readonly string[] PartitionKinds = { "Current", "Intermediate", "Archive" };
+
+        /// <summary>
+        /// A new partition is the first kind the measure group does not have yet, placed by its
+        /// order number, with the measure group's fact and column.
         /// </summary>
         private void OnAddPartition()
         {
             if (SelectedMeasureGroup == null)
                 return;
 
-            int order = SelectedMeasureGroup.Partitions.Count + 1;
+            string kind = PartitionKinds.FirstOrDefault(k => !SelectedMeasureGroup.Partitions.Any(p => p.PartitionID == k));
+            if (kind == null)
+                return;
+
             var partition = new CustomAnalysisPartition
             {
-                OrderID = order,
-                PartitionID = $"{SelectedMeasureGroup.MGId}_{order}",
+                OrderID = System.Array.IndexOf(PartitionKinds, kind) + 1,
+                PartitionID = kind,
                 FactName = SelectedMeasureGroup.FactName,
                 ColumnName = SelectedMeasureGroup.ColumnName
             };
-            SelectedMeasureGroup.Partitions.Add(partition);
+            SelectedMeasureGroup.Partitions.Insert(SelectedMeasureGroup.Partitions.Count(p => p.OrderID < partition.OrderID), partition);
             SelectedPartition = partition;
             Changed("Partitions");
         }

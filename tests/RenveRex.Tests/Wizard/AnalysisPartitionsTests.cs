@@ -1,0 +1,47 @@
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using RenveRex.Common.ViewModel.Wizard;
+using RenveRex.Data.Wizard;
+using RenveRex.Model;
+using RenveRex.Model.General.AnalysisDatabase.Partition;
+using RenveRex.Tests.Updates;
+using Xunit;
+
+namespace RenveRex.Tests.Wizard
+{
+    /// <summary>
+    /// The analysis partitions tab writes the partitions the deploy and the SSIS merge read from
+    /// the instance: Current, Intermediate and Archive, in that order.
+    /// </summary>
+    public class AnalysisPartitionsTests
+    {
+        [Fact]
+        public void AddedPartitionsAreTheKindsTheDeployAndMergeLookUpInTheirOrder()
+        {
+            var instance = new RalreTo();
+            var measureGroup = new CustomAnalysisMeasureGroup { MGId = "Sales", FactName = "Sales" };
+            var cube = new CustomAnalysisCubePartition { CubeId = "Finance" };
+            cube.MeasureGroups.Add(measureGroup);
+            instance.BI4CubePartitions.Add(cube);
+            var wizard = new Recorder<IWizardDataSources>();
+            wizard.Answers["get_Instance"] = instance;
+            var vm = new ManageAnalysisPartitionsViewModel();
+            var container = new CompositionContainer();
+            container.ComposeExportedValue(wizard.Instance);
+            container.SatisfyImportsOnce(vm);
+            vm.SelectedCube = vm.Cubes.Single();
+            vm.SelectedMeasureGroup = vm.MeasureGroups.Single();
+
+            for (int i = 0; i < 4; i++)
+                vm.AddPartitionCommand.Execute();
+            Assert.Equal(new[] { "Current", "Intermediate", "Archive" }, measureGroup.Partitions.Select(p => p.PartitionID));
+
+            vm.SelectedPartition = measureGroup.Partitions[1];
+            vm.RemovePartitionCommand.Execute();
+            vm.AddPartitionCommand.Execute();
+            Assert.Equal(new[] { "Current", "Intermediate", "Archive" }, measureGroup.Partitions.Select(p => p.PartitionID));
+            Assert.Equal(new[] { 1, 2, 3 }, measureGroup.Partitions.Select(p => p.OrderID));
+        }
+    }
+}

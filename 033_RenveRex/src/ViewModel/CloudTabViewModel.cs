@@ -243,7 +243,7 @@ namespace RenveRex.ViewModel
             {
                 foreach (DatabaseDataSource ds in Instance.DataSources.Where(x => x.IsCloudSource))
                 {
-                    await DbScripts.StartInitialInstall(ds.ADF, ds.CloudDataSourceID);
+                    await DbScripts.InitializeDataLake(ds, Instance);
                 }
 
                 // In robotic mode the instance is always saved and reopened without a prompt.

@@ -1,4 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using RenveRex.Model;
+using RenveRex.Model.General.Database;
+using RenveRex.Model.Nav;
 using RenveRex.ADF.Model.Helpers.DB;
 using Xunit;
 
@@ -25,6 +30,23 @@ namespace RenveRex.Tests.Services
             Assert.Contains("/G_LEntry/", sql);
             Assert.Contains("[No_] [nvarchar](20)", sql);
             Assert.Contains("[Amount][Decimal](32,16)", sql);
+        }
+
+        /// <summary>
+        /// The cloud tab's "Init data lake" (InitializeDataLake): an install the source cannot start
+        /// (here the lake key is no key, so no upload token is made) is thrown, not returned unseen.
+        /// </summary>
+        [Fact]
+        public async Task AnInitialInstallThatFailsIsThrownToTheCloudTab()
+        {
+            var ds = new DatabaseDataSource { IsCloudSource = true, CloudDataSourceID = 2 };
+            ds.ADF = new DatabaseADF { TokenType = GetTokenType.ClientSecret, ADFAccountName = "lake", ADFBlobKey = "no key", ADFContainerName = "bc" };
+            var instance = new BI4NavInstance();
+            instance.DataSources.Add(ds);
+
+            var error = await Assert.ThrowsAsync<Exception>(() => DbScripts.InitializeDataLake(ds, instance));
+
+            Assert.False(string.IsNullOrEmpty(error.Message));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace RenveRex.Localization
         }
 
         /// <summary>
-        /// The only factory method here that builds a working manager.
+        /// The legacy manager, reading each module's embedded Translation.xml.
         /// </summary>
         public static IAnalyticalLocalizationManager GetLegacyLanguagesPerModuleLocaleManager(ILoggerService logger)
         {

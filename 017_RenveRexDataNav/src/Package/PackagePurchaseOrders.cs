@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Package
     /// <summary>
     /// Purchase Orders package; other packages import it to disable or select it with themselves.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackagePurchaseOrders", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackagePurchaseOrders", ModuleID = "58", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackagePurchaseOrders : PackageModule
     {

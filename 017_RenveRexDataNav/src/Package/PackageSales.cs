@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Package
     /// <summary>
     /// Sales package; other packages import it to disable or select it with themselves.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageSales", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageSales", ModuleID = "39", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageSales : PackageModule
     {

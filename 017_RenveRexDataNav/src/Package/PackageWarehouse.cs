@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Package
     /// <summary>
     /// Warehouse package; other packages import it to disable or select it with themselves.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageWarehouse", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageWarehouse", ModuleID = "288", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageWarehouse : PackageModule
     {

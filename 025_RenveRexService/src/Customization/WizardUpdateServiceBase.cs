@@ -185,13 +185,14 @@ namespace RenveRex.Service.Customization
             }
         }
 
+        /// <summary>
+        /// Deploy step: recreates the stage tables (UpdateStage.UpdateTables) without loading them;
+        /// the process step loads them (ProcessMergedTablesOnStage).
+        /// </summary>
         protected void UpdateMergedTablesOnStage(BI4CancellationToken cancellationToken)
         {
-            foreach (var mergedTable in MergedTablesToUpdate)
-            {
-                cancellationToken.ThrowIfCancellationRequested();
-                CustomizationService.UpdateStage(cancellationToken, true, mergedTable);
-            }
+            if (MergedTablesToUpdate.Any())
+                new UpdateStage(Connector, App, Logger).UpdateTables(MergedTablesToUpdate, cancellationToken);
         }
 
         protected void ProcessMergedTablesOnStage(BI4CancellationToken cancellationToken, bool processIncremental)

@@ -288,6 +288,8 @@ namespace RenveRex.SqlConnector
 
         public bool BI4MetaDataInsertToTargetDBEnumsLargeData(List<Model.Dynamics.AX.BI4MetaDataEnum> enums, string dsId, string companyID)
         {
+            using (SqlCommand command = CreateSqlCommand("TRUNCATE TABLE [metadata].[AXEnums]"))
+                command.ExecuteNonQuery();
             int recID = 1;
             return BulkInsert("[metadata].[AXEnums]", new[] { "RecID", "Profile", "EnumId", "EnumName", "OptionInteger", "OptionText", "Language", "Translation" },
                 enums.Select(e => new object[] { recID++, e.Profile, e.EnumId, e.EnumName, e.OptionInteger, e.OptionText, e.Language, e.Translation }));

@@ -609,9 +609,9 @@ namespace RenveRex.BI4Installation
                 RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.ModelProcess, LogTypeEnum.Information, "Checking metadata...");
                
                 // When the metadata file (the tables file DSMetaData writes) is not on disk, the
-                // metadata is read from the source instead.
+                // metadata is read from the source instead (DSMetaData's ReadMetaDataFromAX).
                 if (!File.Exists(new RenveRex.Utility.Common.HelperInstanceFolderFile(Instance.InstancePath).mdTablesFileName))
-                    Instance.ReadMetaDataFromNav = true;
+                    Instance.ReadMetaDataFromAX = true;
                 CheckMetadata(true);
                 RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.ModelProcess, LogTypeEnum.Information, "Metadata checked...");
                 

@@ -39,7 +39,7 @@ namespace RenveRex.Utility.LoggerService
             {
                 try
                 {
-                    var json = wc.DownloadString("http://auth2.errorcatalog.example/BI4ErrorService.svc/ErrorsCollection/GetOne=" + code);
+                    var json = wc.DownloadString(authServer.AppSettings.BI4ErrorMessageService + "/ErrorsCollection/GetOne=" + code);
                     // The reply is parsed as XML even though the variable name says json;
                     // malformed content throws and lands in the catch below.
                     var doc = XDocument.Parse(json);
@@ -103,11 +103,11 @@ namespace RenveRex.Utility.LoggerService
             {
                 try
                 {
-                    var json = wc.DownloadString("http://auth2.errorcatalog.example/BI4ErrorService.svc/ErrorsCollection/GetAll");
+                    var json = wc.DownloadString(authServer.AppSettings.BI4ErrorMessageService + "/ErrorsCollection/GetAll");
 
                     //Convert to xml and select nodes
                     var doc = XDocument.Parse(json);
-                    foreach (var error in doc.Descendants("RenveRexErrors"))
+                    foreach (var error in doc.Descendants(doc.Root.GetDefaultNamespace() + "RenveRexErrors"))
                     {
                         messages.Add(ParseError(error));
                     }

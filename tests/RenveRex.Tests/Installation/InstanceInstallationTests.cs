@@ -14,18 +14,28 @@ namespace RenveRex.Tests.Installation
     public class InstanceInstallationTests
     {
         [Fact]
-        public void MetadataSavedInTheInstanceFolderIsNotReadAgainFromTheSource()
+        public void MetadataIsReadFromTheSourceOnlyWhenNoneIsSavedInTheInstanceFolder()
+        {
+            // DSMetaData reads the saved file while ReadMetaDataFromAX is false, and the source when it is true.
+            Assert.False(RunInstallation(saveMetadataFile: true).ReadMetaDataFromAX);
+            Assert.True(RunInstallation(saveMetadataFile: false).ReadMetaDataFromAX);
+        }
+
+        private static RalreTo RunInstallation(bool saveMetadataFile)
         {
             string folder = Path.Combine(Path.GetTempPath(), "rr-install-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {
-                // The tables file DSMetaData writes when it reads the source's metadata.
-                string tablesFile = new HelperInstanceFolderFile(folder).mdTablesFileName;
-                Directory.CreateDirectory(Path.GetDirectoryName(tablesFile));
-                File.WriteAllText(tablesFile, "");
+                if (saveMetadataFile)
+                {
+                    // The tables file DSMetaData writes when it reads the source's metadata.
+                    string tablesFile = new HelperInstanceFolderFile(folder).mdTablesFileName;
+                    Directory.CreateDirectory(Path.GetDirectoryName(tablesFile));
+                    File.WriteAllText(tablesFile, "");
+                }
 
-                var instance = new RalreTo { Name = "Demo", InstancePath = folder, ReadMetaDataFromNav = false };
+                var instance = new RalreTo { Name = "Demo", InstancePath = folder, ReadMetaDataFromAX = false };
                 var installation = new InstanceInstallation { Instance = instance };
                 installation.DeselectAll();
                 var finished = new ManualResetEventSlim();
@@ -34,7 +44,7 @@ namespace RenveRex.Tests.Installation
                 installation.Run();
 
                 Assert.True(finished.Wait(TimeSpan.FromSeconds(60)));
-                Assert.False(instance.ReadMetaDataFromNav);
+                return instance;
             }
             finally
             {

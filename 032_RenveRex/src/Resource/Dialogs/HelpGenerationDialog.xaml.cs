@@ -328,14 +328,14 @@ namespace RenveRex.Resource.Dialogs
             // Settings travel as one argument: UTF-8 JSON, Base64-encoded, so spaces and quotes in
             // paths stay intact. Top tables are 30 when checked, else 0. CleanTmpDir is the
             // inverse of the "Keep temporary files" box. Virtual cubes are counted as files under
-            // <current dir>\<instance>\0 Setup\Virtual Cubes, and that folder must exist.
+            // the instance's 0 Setup\Virtual Cubes, and that folder must exist.
             // AnalysisDataSource must be a DatabaseDataSource. A language must be selected.
             process.StartInfo.Arguments = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new ConfigData(
                 Path.Combine(Environment.CurrentDirectory, DOC_ROOT), this.TemplateFile, this.CssTheme, (this.cmbLanguage.SelectedItem as ComboBoxPairs).languageId,
                 this.chkTopTables.IsChecked.Value ? TOP_TABLES_COUNT : 0, this.ConnectionString, this.WizardFiles, DUMP_HTML_TO_FILE,
                 this.Instance.BI4Version, this.Instance.WarehouseDataSource.ServerInstanceName, this.Instance.WarehouseDataSource.DatabaseName,
                 ((DatabaseDataSource)this.Instance.AnalysisDataSource).ServerInstanceName, ((DatabaseDataSource)this.Instance.AnalysisDataSource).DatabaseName, this.chkLastExecutionTime.IsChecked.Value,
-                Directory.GetFiles(Path.Combine(Environment.CurrentDirectory, this.Instance.Name, "0 Setup", "Virtual Cubes")).Count(),
+                Directory.GetFiles(Path.Combine(this.Instance.InstancePath, "0 Setup", "Virtual Cubes")).Count(),
                 !this.chkCleanTmpDir.IsChecked.Value, this.chkIncludeCalculations.IsChecked.Value))));
             process.Exited += process_Exited;
             process.Start();

@@ -175,6 +175,8 @@ namespace RenveRex.ViewModel
                 viewModel.RequestClose += OnWorkspaceRequestClose;
                 viewModel.ChangeSaveStateEvent -= OnChangeSaveState;
                 viewModel.ChangeSaveStateEvent += OnChangeSaveState;
+                viewModel.SaveInstanceEvent -= OnSaveInstance;
+                viewModel.SaveInstanceEvent += OnSaveInstance;
             }
             viewModel.IsActive = true;
             CurrentWorkspace = viewModel;

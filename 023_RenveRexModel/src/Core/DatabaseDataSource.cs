@@ -73,7 +73,17 @@ namespace RenveRex.Model
         /// Id of the row in [setup].[DataSource] of the warehouse, once deployed.
         /// </summary>
         public int IntegerID { get; set; }
-        public int? IdOnDatabase { get; set; }
+
+        /// <summary>
+        /// The same warehouse id as IntegerID (the AX deployment writes it here, the NAV one and the
+        /// company removal use IntegerID); no value before the source is deployed.
+        /// </summary>
+        [XmlIgnore]
+        public int? IdOnDatabase
+        {
+            get { return IntegerID > 0 ? IntegerID : (int?)null; }
+            set { IntegerID = value ?? 0; }
+        }
 
         public string Name { get; set; } = string.Empty;
         public string ServerVersion { get; set; } = string.Empty;

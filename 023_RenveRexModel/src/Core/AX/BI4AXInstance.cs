@@ -10,6 +10,11 @@ namespace RenveRex.Model.AX
     [XmlInclude(typeof(AXDatabaseDataSource))]
     public class BI4AXInstance : RalreTo
     {
+        public BI4AXInstance()
+        {
+            RalreToType = RenveRex.Data.Module.InstanceType.AX;
+        }
+
         /// <summary>
         /// The AX sources (DataSources) as the instance file keeps them:
         /// axDataSources/axDataSourceNew/AxDatabaseDataSource, the elements the command line

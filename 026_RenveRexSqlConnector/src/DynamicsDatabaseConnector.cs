@@ -609,13 +609,15 @@ namespace RenveRex.SqlConnector
             return metaTables;
         }
         /// <summary>
-        /// The included (non-key) columns of the source database's indexes, by table and index.
+        /// The included (non-key) columns of the source database's indexes, by table and index. AX names
+        /// an index I_ + table ID (three digits at least) + index name; IndexName drops the I_ prefix, the
+        /// form DSMetaData.updateMetaDataIndexes matches against table ID + metadata index name.
         /// </summary>
         public List<DSIndexes> GetIndexesIncColOnDS()
         {
             var indexes = new List<DSIndexes>();
             using (SqlCommand command = CreateSqlCommand(
-                "SELECT t.[name] AS TableName, i.[name] AS IndexName, i.[index_id] AS IndexID, ic.[column_id] AS ColumnId, c.[name] AS ColumnName " +
+                "SELECT t.[name] AS TableName, CASE WHEN i.[name] LIKE 'I[_]%' THEN SUBSTRING(i.[name], 3, LEN(i.[name])) ELSE i.[name] END AS IndexName, i.[index_id] AS IndexID, ic.[column_id] AS ColumnId, c.[name] AS ColumnName " +
                 "FROM sys.indexes i INNER JOIN sys.tables t ON t.[object_id] = i.[object_id] " +
                 "INNER JOIN sys.index_columns ic ON ic.[object_id] = i.[object_id] AND ic.[index_id] = i.[index_id] AND ic.[is_included_column] = 1 " +
                 "INNER JOIN sys.columns c ON c.[object_id] = ic.[object_id] AND c.[column_id] = ic.[column_id]"))

@@ -2107,24 +2107,24 @@ namespace RenveRex.Service.DSMetaData
             {
                 foreach (STableMetadata itemTable in DSMetaTables)
                 {
-                    if (incCol.TableName == itemTable.Name)
+                    if (incCol.TableName.ToUpper() == itemTable.Name.ToUpper())
                     {
                         foreach (SIndic itemInd in itemTable.Indices)
                         {
-                            // The database index name is matched in three forms: the table ID plus
-                            // the index name, then with a "0" prefix, then with "00". Only the
-                            // one-zero form compares column names without regard to case.
-                            if (string.Format("{0}{1}", itemTable.ID, itemInd.Name) == incCol.IndexName)
+                            // The database index name (upper case, I_ prefix dropped) is matched in
+                            // three forms: the table ID plus the index name, then with a "0" prefix,
+                            // then with "00"; names are compared without regard to case.
+                            if (string.Format("{0}{1}", itemTable.ID, itemInd.Name).ToUpper() == incCol.IndexName.ToUpper())
                             {
                                 foreach (DataField dataF in itemInd.Fields)
                                 {
-                                    if (incCol.ColumnName == dataF.FiledName)
+                                    if (incCol.ColumnName.ToUpper() == dataF.FiledName.ToUpper())
                                     {
                                         dataF.IsIndxColIncl = true;
                                     }
                                 }
                             }
-                            else if (string.Format("{0}{1}{2}", "0", itemTable.ID, itemInd.Name) == incCol.IndexName)
+                            else if (string.Format("{0}{1}{2}", "0", itemTable.ID, itemInd.Name).ToUpper() == incCol.IndexName.ToUpper())
                             {
                                 foreach (DataField dataF in itemInd.Fields)
                                 {
@@ -2135,11 +2135,11 @@ namespace RenveRex.Service.DSMetaData
                                 }
 
                             }
-                            else if (string.Format("{0}{0}{1}{2}", "0", itemTable.ID, itemInd.Name) == incCol.IndexName)
+                            else if (string.Format("{0}{0}{1}{2}", "0", itemTable.ID, itemInd.Name).ToUpper() == incCol.IndexName.ToUpper())
                             {
                                 foreach (DataField dataF in itemInd.Fields)
                                 {
-                                    if (incCol.ColumnName == dataF.FiledName)
+                                    if (incCol.ColumnName.ToUpper() == dataF.FiledName.ToUpper())
                                     {
                                         dataF.IsIndxColIncl = true;
                                     }

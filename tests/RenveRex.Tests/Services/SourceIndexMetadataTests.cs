@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
+using AXServerConnector.Model.Metadata;
+using RenveRex.Model.Dynamics.AX;
+using Xunit;
+
+namespace RenveRex.Tests.Services
+{
+    public class SourceIndexMetadataTests
+    {
+        // Reading source metadata (#24) flags the included columns of the AX indexes. The source database
+        // connector returns the SQL names (upper case) with the I_ prefix dropped, e.g. I_077ACCOUNTIDX as
+        // 077ACCOUNTIDX; the reader matches them to the metadata's CustTable / AccountIdx / AccountNum,
+        // and to table IDs of three digits (InventTrans 177) without the zero padding.
+        // DSMetaData needs IGlobal to be built, so the reader runs on an uninitialized instance.
+        [Fact]
+        public void IncludedColumnOfAnAXIndexIsFlaggedFromTheSqlIndexName()
+        {
+            var type = typeof(RenveRex.Service.DSMetaData.DSMetaData);
+            object reader = FormatterServices.GetUninitializedObject(type);
+            var account = new DataField { FiledName = "AccountNum" };
+            var custIndex = new SIndic { Name = "AccountIdx" };
+            custIndex.Fields.Add(account);
+            var custTable = new STableMetadata { Name = "CustTable", ID = 77 };
+            custTable.Indices.Add(custIndex);
+            var datePhysical = new DataField { FiledName = "DatePhysical" };
+            var transIndex = new SIndic { Name = "StatusItemIdx" };
+            transIndex.Fields.Add(datePhysical);
+            var transTable = new STableMetadata { Name = "InventTrans", ID = 177 };
+            transTable.Indices.Add(transIndex);
+            type.GetProperty("DSMetaTables", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reader, new List<STableMetadata> { custTable, transTable });
+
+            type.GetMethod("updateMetaDataIndexes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reader, new object[] {
+                new List<DSIndexes> {
+                    new DSIndexes { TableName = "CUSTTABLE", IndexName = "077ACCOUNTIDX", ColumnName = "ACCOUNTNUM" },
+                    new DSIndexes { TableName = "INVENTTRANS", IndexName = "177STATUSITEMIDX", ColumnName = "DATEPHYSICAL" } } });
+
+            Assert.True(account.IsIndxColIncl);
+            Assert.True(datePhysical.IsIndxColIncl);
+        }
+    }
+}

@@ -126,9 +126,9 @@ namespace RenveRex.Data
         }
 
         /// <summary>
-        /// The custom procedures of a folder's #Manual Scripts, by script file: the procedures
-        /// each file creates. SSIS holds packages per process plan instead, each one its own
-        /// procedure.
+        /// The custom procedures of a folder, by script file: the procedures each file creates,
+        /// in the wizard's object folders and in #Manual Scripts alike. SSIS holds packages per
+        /// process plan instead, each one its own procedure.
         /// </summary>
         public Dictionary<string, List<string>> GetCustomProcedures(InstanceFolderType folderType, string instancePath, string planId = "")
         {
@@ -142,9 +142,8 @@ namespace RenveRex.Data
                         ret[package] = new List<string> { Path.GetFileNameWithoutExtension(package) };
                 return ret;
             }
-            folder = Path.Combine(folder, ManualScripts);
             if (!Directory.Exists(folder)) return ret;
-            foreach (string script in Directory.EnumerateFiles(folder, "*.sql").OrderBy(f => f))
+            foreach (string script in Directory.EnumerateFiles(folder, "*.sql", SearchOption.AllDirectories).OrderBy(f => f))
             {
                 var procedures = Regex.Matches(ReadFile(script), @"\bCREATE\s+(?:OR\s+ALTER\s+)?PROC(?:EDURE)?\s+([\[\]\w.]+)", RegexOptions.IgnoreCase)
                     .Cast<Match>().Select(m => m.Groups[1].Value).ToList();
@@ -154,9 +153,9 @@ namespace RenveRex.Data
         }
 
         /// <summary>
-        /// The custom scripts of the dimension folder's #Manual Scripts, each named after the
-        /// object it creates, alters or truncates, so that it can stand in for the standard script
-        /// of that name.
+        /// The custom scripts of the dimension folder (the wizard's dimension folders and #Manual
+        /// Scripts), each named after the object it creates, alters or truncates, so that it can
+        /// stand in for the standard script of that name.
         /// </summary>
         public List<SqlCustomScriptFile> LoadCustomDimScripts(string instancePath, InstanceTargetMode instanceTargetMode)
         {
@@ -166,7 +165,7 @@ namespace RenveRex.Data
         public List<SqlCustomScriptFile> LoadCustomModuleScriptsOld(InstanceFolderType folderType, string instancePath)
         {
             var ret = new List<SqlCustomScriptFile>();
-            foreach (string script in DeployCustomModules(folderType, instancePath, true))
+            foreach (string script in DeployCustomModules(folderType, instancePath))
             {
                 string text = ReadFile(script);
                 var statement = Regex.Match(text, @"\b(CREATE|ALTER|TRUNCATE)\s+(?:OR\s+ALTER\s+)?(?:PROC(?:EDURE)?|VIEW|TABLE|FUNCTION)\s+([\[\]\w.]+)", RegexOptions.IgnoreCase);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
@@ -12,6 +11,7 @@ using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.SqlConnector;
 using RenveRex.SqlConnector.Database.Analysis;
 using RenveRex.SSIS.Service;
+using RenveRex.Tests.Updates;
 using RenveRex.Utility;
 using RenveRex.Utility.Exceptions;
 using RenveRex.Utility.LoggerService;
@@ -36,16 +36,16 @@ namespace RenveRex.Tests.Connectors
             var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             var instance = new BI4NavInstance { InstancePath = folder };
             var tables = new List<SSISPackage> { new SSISPackage { SQLText = new ScriptType { ScriptName = "dbo.SalesLine" } } };
-            var logger = new RecordingLogger();
+            var logger = new Recorder<ILoggerService>();
             try
             {
                 instance.IntegrationService.ServerVersion = "12.0";
-                Assert.False(new SSISExecution(instance, logger).ExecutionStage(tables));
-                Assert.Contains("ERROR_292_1", logger.Errors);
+                Assert.False(new SSISExecution(instance, logger.Instance).ExecutionStage(tables));
+                Assert.Contains(logger.Calls, c => c.MethodName == nameof(ILoggerService.LogError) && (string)c.Args[0] == "ERROR_292_1");
 
                 // SQL Server 2022's connector builds and runs the first stage package; its task cannot reach the warehouse.
                 instance.IntegrationService.ServerVersion = "16.0";
-                var error = Assert.Throws<BI4Exception>(() => new SSISExecution(instance, logger).ExecutionStage(tables));
+                var error = Assert.Throws<BI4Exception>(() => new SSISExecution(instance, logger.Instance).ExecutionStage(tables));
                 Assert.Equal("ERROR_288", error.Code);
                 Assert.Contains("RenveRex_Stage_01_Delete", error.Message);
             }
@@ -118,42 +118,7 @@ namespace RenveRex.Tests.Connectors
             [Export("ApplicationSettings")]
             public ApplicationSettings Settings { get; } = new ApplicationSettings();
             [Export(typeof(ILoggerService))]
-            public ILoggerService Logger { get; } = new RecordingLogger();
-        }
-
-        /// <summary>Keeps the codes of the errors logged.</summary>
-        private class RecordingLogger : ILoggerService
-        {
-            public List<string> Errors = new List<string>();
-            public bool AutoProcess { get; set; }
-            public bool IsUpdated { get; set; }
-            public IList<LogMessage> MessageHistory { get; set; }
-            public ObservableCollection<LogMessage> MessageHistoryUIWindow { get; set; }
-            public event LogMessagePostedHandler ErrorLoggedEvent { add { } remove { } }
-            public event LogMessagePostedHandler InfoLoggedEvent { add { } remove { } }
-            public event LogMessagePostedHandler WarningLoggedEvent { add { } remove { } }
-            public event CollectionChangedEventHandler UpdateLoggerMessageCollection { add { } remove { } }
-            public event ProgressMessagePostedHandler UpdateProgressMessage { add { } remove { } }
-            public event ProgressPercentagePostedHandler UpdateProgressPercentage { add { } remove { } }
-            public void ClearHistory() { }
-            public void ClearUIHistory() { }
-            public void DeleteAgentLog() { }
-            public LogErrorMessage LogError(string code, string message4BI = "", string stackTrace = "") { Errors.Add(code); return null; }
-            public LogErrorMessage LogErrorWithParams(string code, params string[] parameters) { Errors.Add(code); return null; }
-            public LogErrorMessage LogFullError(string code, string message4BI = "", string stackTrace = "", params string[] parameters) { Errors.Add(code); return null; }
-            public void LogInfo(string code, params string[] parameters) { }
-            public void LogInfo(string code, bool useProgress = true) { }
-            public void LogInfo(string code, bool useProgress, params string[] parameters) { }
-            public void LogMessage(object param) { }
-            public void LogProgress(double progressPercentage) { }
-            public void LogProgress(int val, int maxVal) { }
-            public string LogWarning(string code) { return code; }
-            public string LogWarning(string code, params string[] parameters) { return code; }
-            public string ShowError(object param) { return null; }
-            public string ShowError(string code) { return code; }
-            public string ShowError(string code, params string[] param) { return code; }
-            public string ShowWarning(string code) { return code; }
-            public string ShowWarning(string code, params string[] param) { return code; }
+            public ILoggerService Logger { get; } = new Recorder<ILoggerService>().Instance;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace RenveRex.Tests.DevelopmentWizard
         public void A_templated_attribute_joins_two_columns_into_the_dimension_view()
         {
             var dimension = new CustomDimension();
-            Assert.True(dimension.LoadViewStatement(
+            Assert.True(dimension.LoadViewStatement("IF OBJECT_ID('dim.CustomerView') IS NOT NULL DROP VIEW dim.CustomerView\r\nGO\r\n" +
                 "CREATE VIEW dim.CustomerView AS SELECT c.No AS CustomerNo FROM stage.Customer c"));
 
             // as the templated-column dialog builds "No - Name" under the alias the user typed
@@ -19,7 +19,9 @@ namespace RenveRex.Tests.DevelopmentWizard
                 DatabaseSqlScripts.GetTemplatedSecondColumnString("c.Name", "");
             Assert.NotNull(dimension.AddBuildAttribute("NoAndName", sql));
 
-            Assert.Equal("CREATE VIEW dim.CustomerView AS SELECT c.No AS CustomerNo, " +
+            // the script's other statements come back in order, the batch separator as GO
+            Assert.Equal("IF OBJECT_ID('dim.CustomerView') IS NOT NULL DROP VIEW dim.CustomerView" + Environment.NewLine + "GO" + Environment.NewLine +
+                "CREATE VIEW dim.CustomerView AS SELECT c.No AS CustomerNo, " +
                 "NoAndName = ISNULL(NULLIF(c.No, ''), N'N/A') + ISNULL(N' - ' + NULLIF(c.Name, ''), N'') FROM stage.Customer c",
                 dimension.GetViewRebuiltScript());
         }

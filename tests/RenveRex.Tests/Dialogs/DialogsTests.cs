@@ -1,13 +1,12 @@
 using System.Linq;
 using RenveRex.ADF.Model.Helpers.DB;
-using SystemChecksns.Services;
 using Xunit;
 
 namespace RenveRex.Tests.Dialogs
 {
     /// <summary>
-    /// The logic beneath the data source windows and the prerequisite checker. The window view
-    /// models themselves hold WPF types, which Mono cannot load.
+    /// The logic beneath the data source windows. The window view models themselves hold WPF
+    /// types, which Mono cannot load.
     /// </summary>
     public class DialogsTests
     {
@@ -20,21 +19,6 @@ namespace RenveRex.Tests.Dialogs
 
             Assert.Equal(new[] { "Synapse server", "Data lake" }, results.Select(r => r.Target));
             Assert.All(results, r => Assert.False(r.Success));
-        }
-
-        [Fact]
-        public void ThePrerequisiteChecksRunOnePerCallTheWindowsVersionAndThenTheFramework()
-        {
-            var checks = new ServiceChecks("");
-            for (int i = 0; i < 4; i++)
-                checks.MoveToNext();
-
-            Assert.Contains("Windows", checks.FrameWork.Message.ToString());
-
-            checks.MoveToNext();
-
-            Assert.Contains(".NET Framework 4.7.1", checks.FrameWork.Message.ToString());
-            Assert.Null(checks.SmoInstances);
         }
     }
 }

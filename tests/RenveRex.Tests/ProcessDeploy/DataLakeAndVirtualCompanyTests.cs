@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
+using System.Linq;
 using RenveRex.ADF.Model.Helpers.DB;
 using RenveRex.SqlConnector;
+using RenveRex.Tests.Updates;
 using RenveRex.Utility.LoggerService;
 using Xunit;
 
@@ -19,13 +17,14 @@ namespace RenveRex.Tests.ProcessDeploy
         [Fact]
         public void ListedTablesTheLakeLacksAreReturnedAndLoggedWithTheLakePath()
         {
-            var logger = new Logger();
+            var logger = new Recorder<ILoggerService>();
             var lake = new List<DbScripts.SQLMetadata> { new DbScripts.SQLMetadata { TableName = "CustTable" }, new DbScripts.SQLMetadata { TableName = "DATAAREA" } };
 
             var missing = DbScripts.CompareDataLakeToTableList(lake, new List<string> { "CUSTTABLE", "DATAAREA", "LEDGER" }, "data/ax", logger.Instance);
 
             Assert.Equal(new[] { "LEDGER" }, missing);
-            Assert.Equal(new[] { "Tables not found in data lake data/ax: LEDGER" }, logger.Warnings);
+            Assert.Equal(new[] { "Tables not found in data lake data/ax: LEDGER" },
+                logger.Calls.Where(c => c.MethodName == nameof(ILoggerService.LogWarning)).Select(c => ((string[])c.Args[1])[0]));
         }
 
         [Fact]
@@ -39,25 +38,6 @@ namespace RenveRex.Tests.ProcessDeploy
             Assert.Contains("FROM [AXDB].dbo.VIRTUALDATAAREALIST a", sameServer);
             Assert.Contains("@DataSourceID = N'2'", sameServer);
             Assert.Equal(AXSqlScripts.VirtualCompany("ax", "AXDB", "DWH", "2"), linked);
-        }
-
-        /// <summary>Keeps the warnings logged; every other call answers its default.</summary>
-        private class Logger : RealProxy
-        {
-            public readonly List<string> Warnings = new List<string>();
-
-            public Logger() : base(typeof(ILoggerService)) { }
-
-            public ILoggerService Instance => (ILoggerService)GetTransparentProxy();
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                if (call.MethodName == nameof(ILoggerService.LogWarning)) Warnings.Add(((string[])call.Args[1])[0]);
-                Type type = ((MethodInfo)call.MethodBase).ReturnType;
-                object result = type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

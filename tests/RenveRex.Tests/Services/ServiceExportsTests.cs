@@ -21,24 +21,16 @@ namespace RenveRex.Tests.Services
             return arguments[0].Value as string ?? ((Type)arguments[0].Value).FullName;
         }
 
-        [Theory]
-        [InlineData("RenveRex.Utility.LoggerService.ILoggerService")]
-        [InlineData("RenveRex.Utility.LoggerService.WizardLog.IBI4LogService")]
-        [InlineData("RenveRex.Model.Interface.Services.IAgentJobService")]
-        [InlineData("RenveRex.Data.ILicenseProvider")]
-        [InlineData("DatabaseAgentJob")]
-        [InlineData("RenveRex.Model.Interface.Services.IQuickUpdateService")]
-        [InlineData("RenveRex.Model.Interface.Services.IWriteBackService")]
-        [InlineData("RenveRex.Model.Interface.Services.IAutoProcessService")]
-        public void EachImportedContractHasOneExport(string contract)
+        [Fact]
+        public void EachImportedContractHasOneExport()
         {
             Type[] types;
             try { types = typeof(LoggerService).Assembly.GetTypes(); }
             catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 
-            var exporters = types.Where(t => t.GetCustomAttributesData().Any(a => a.AttributeType == typeof(ExportAttribute) && Contract(a, t) == contract));
-
-            Assert.Single(exporters);
+            // App's own imports (the logger, the wizard log and the update services) are matched by AppCompositionTests.
+            Assert.All(new[] { "RenveRex.Model.Interface.Services.IAgentJobService", "RenveRex.Data.ILicenseProvider", "DatabaseAgentJob" }, contract =>
+                Assert.Single(types.Where(t => t.GetCustomAttributesData().Any(a => a.AttributeType == typeof(ExportAttribute) && Contract(a, t) == contract))));
         }
     }
 }

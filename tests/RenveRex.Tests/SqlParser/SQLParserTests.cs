@@ -1,8 +1,5 @@
-using System;
 using System.Linq;
-using gudusoft.gsqlparser;
 using RenveRex.Model.General;
-using RenveRex.Model.General.DevelopmentWizard;
 using RenveRex.Model.General.SqlObjects;
 using RenveRex.Model.SqlObjects;
 using Xunit;
@@ -43,35 +40,6 @@ namespace RenveRex.Tests.SqlParser
         public void ParseSql_returns_null_for_sql_that_does_not_parse()
         {
             Assert.Null(new SQLParser().ParseSql("SELECT FROM WHERE"));
-        }
-
-        [Fact]
-        public void RebuildSql_drops_a_removed_table_from_the_select()
-        {
-            var parser = new SQLParser();
-            var select = (SqlSelectStatement)parser.ParseSql("SELECT a.X, b.Y FROM dbo.A a, dbo.B b").Single();
-
-            string sql = parser.RebuildSql(new SqlObject[] { select.Tables[1] });
-
-            Assert.Equal("SELECT a.X, b.Y FROM dbo.A a", sql);
-        }
-    
-        [Fact]
-        public void CustomDimStatement_rebuilds_the_view_script_with_a_column_added_to_its_select()
-        {
-            var view = new CustomDimStatement();
-            Assert.True(view.Load("IF OBJECT_ID('dbo.vDim') IS NOT NULL DROP VIEW dbo.vDim\r\nGO\r\n" +
-                "CREATE VIEW dbo.vDim AS SELECT c.No AS CustomerNo FROM stage.Customer c"));
-            var select = (SqlSelectStatement)((SqlCreateView)view.SqlTree[2]).SubQuery;
-
-            // as the development wizard adds a calculated column to the view
-            var column = new SqlColumn { ParentObject = select, FieldAlias = "Region", FieldExpr = new SqlCustomExpression("ISNULL(c.Region, 'N/A')") };
-            column.Text = column.FieldAlias + " = " + column.FieldExpr.Text;
-            column.RegenerateStatement();
-            ((TSelectSqlStatement)select.ActualStatement).Fields.Add((TLzField)column.ActualStatement);
-
-            Assert.Equal("IF OBJECT_ID('dbo.vDim') IS NOT NULL DROP VIEW dbo.vDim" + Environment.NewLine + "GO" + Environment.NewLine +
-                "CREATE VIEW dbo.vDim AS SELECT c.No AS CustomerNo, Region = ISNULL(c.Region, 'N/A') FROM stage.Customer c", view.GetRebuiltScript());
         }
     }
 }

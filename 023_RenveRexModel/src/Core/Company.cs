@@ -126,22 +126,33 @@ namespace RenveRex.Model
         }
 
         /// <summary>
-        /// Fills the dimension slots with empty placeholders (Type "-1").
+        /// Fills the dimension slots with empty placeholders (Type "-1") named "Dimension n" and
+        /// "Item Dimension n", the names the Companies step reads as an empty slot and its name
+        /// check accepts.
         /// </summary>
         public void SetCompanyDefaultDimensions()
         {
-            SetDefaultSlots(SelectedDimensions, "Dimension");
+            SetDefaultSlots(SelectedDimensions, "Dimension", "Dimension ");
         }
 
         public void SetCompanyDefaultItemDimensions()
         {
-            SetDefaultSlots(SelectedItemDimensions, "ItemDimension");
+            SetDefaultSlots(SelectedItemDimensions, "ItemDimension", "Item Dimension ");
         }
 
-        private void SetDefaultSlots(ObservableCollection<CompanyObject> slots, string code)
+        private void SetDefaultSlots(ObservableCollection<CompanyObject> slots, string code, string name)
         {
             for (int i = slots.Count; i < MaxDimensions; i++)
-                slots.Add(new CompanyObject((i + 1).ToString(), code + (i + 1), string.Empty, "-1", this));
+                slots.Add(DefaultSlot(i, code, name));
+        }
+
+        /// <summary>
+        /// The empty slot at the zero-based position; a dimension object as the source reads
+        /// and deploy code casts every selected dimension to one.
+        /// </summary>
+        private CompanyObject DefaultSlot(int position, string code, string name)
+        {
+            return new CompanyDimensionObject((position + 1).ToString(), code + (position + 1), name + (position + 1), "-1", this);
         }
 
         /// <summary>
@@ -162,7 +173,7 @@ namespace RenveRex.Model
                 return false;
 
             while (SelectedDimensions.Count <= position)
-                SelectedDimensions.Add(new CompanyObject((SelectedDimensions.Count + 1).ToString(), string.Empty, string.Empty, "-1", this));
+                SelectedDimensions.Add(DefaultSlot(SelectedDimensions.Count, "Dimension", "Dimension "));
             if (SelectedDimensions[position].Type != "-1")
                 return false;
 
@@ -182,7 +193,7 @@ namespace RenveRex.Model
             int position = SelectedDimensions.IndexOf(dimension);
             if (position < 0)
                 return;
-            SelectedDimensions[position] = new CompanyObject((position + 1).ToString(), string.Empty, string.Empty, "-1", this);
+            SelectedDimensions[position] = DefaultSlot(position, "Dimension", "Dimension ");
         }
 
         public void SynchronizeSelectedDimensionIndexes()

@@ -283,7 +283,9 @@ namespace RenveRex.Model
         }
 
         /// <summary>
-        /// Drops the global dimensions that no selected company uses any longer.
+        /// Drops the global dimensions mapped to a company dimension that no selected company
+        /// uses any longer. Global dimensions not mapped yet (added by hand, from a company's
+        /// dimensions or by the global dimension step) stay.
         /// </summary>
         public void RemoveSelectedDimensions()
         {
@@ -292,7 +294,7 @@ namespace RenveRex.Model
                 .Select(d => d.MappedObjectCode)
                 .Where(code => !string.IsNullOrWhiteSpace(code))
                 .ToList();
-            foreach (CompanyObject global in GlobalDimensions.Where(g => !used.Contains(g.Name)).ToList())
+            foreach (CompanyObject global in GlobalDimensions.Where(g => !string.IsNullOrWhiteSpace(g.MappedObjectCode) && !used.Contains(g.Name)).ToList())
                 GlobalDimensions.Remove(global);
         }
 

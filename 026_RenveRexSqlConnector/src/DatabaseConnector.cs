@@ -95,7 +95,8 @@ namespace RenveRex.SqlConnector
         /// <summary>Command of Database connector</summary>
         public SqlCommand ConnectorCommand { get; set; }
 
-        public SqlCommand GetCommand(string query = "", int timeout = 30) => new SqlCommand(query, SqlConnection) { CommandTimeout = timeout };
+        public SqlCommand GetCommand(string query = "") => CreateSqlCommand(query);
+        public SqlCommand GetCommand(string query, int timeout) => new SqlCommand(query, SqlConnection) { CommandTimeout = timeout };
         /// <summary>Cancel flag of Database connector</summary>
         public bool CancelCommand { get; set; }
 

@@ -37,9 +37,13 @@ namespace RenveRex.Model.Interface
         /// </summary>
         SqlCommand ConnectorCommand { get; set; }
         /// <summary>
-        /// A command on the open connection; timeout is in seconds (30, as SqlCommand's own).
+        /// A command on the open connection with the ConnectionTimeout setting, as CreateSqlCommand.
         /// </summary>
-        SqlCommand GetCommand(string query = "", int timeout = 30);
+        SqlCommand GetCommand(string query = "");
+        /// <summary>
+        /// A command on the open connection; timeout is in seconds.
+        /// </summary>
+        SqlCommand GetCommand(string query, int timeout);
         void ReadServerInfo(bool readServerMainInfo, bool readServerDetailInfo);
         bool Connect(bool includeDatabase = true);
         /// <summary>

@@ -154,6 +154,7 @@ namespace RenveRex.Service
         public void DeployPbiDatamartSourceTables(PbiDatamartDataSource pbiDatamartDataSource)
         {
             List<string[]> stageCreateScriptList = new List<string[]>();
+            WizardDataSources.ReloadPbiDatamartSourceTables(pbiDatamartDataSource);
             // The schema is MetadataSchema when it is set and falls back to StagingSchemaName
             // otherwise; the same rule is used in all the datamart filters below.
             var tables = WizardDataSources.DataSource.PbiDatamartTables.Where(x => x.DatamartId == pbiDatamartDataSource.DatamartId
@@ -474,6 +475,7 @@ namespace RenveRex.Service
         public void DeployExternalDataSourceTables(ExternalDataSource externalDataSource)
         {
             List<string[]> stageCreateScriptList = new List<string[]>();
+            WizardDataSources.ReloadExternalDataSourceTables(externalDataSource);
             var tables = WizardDataSources.DataSource.ExternalDataSourceTables.Where(x => x.ExternalDataSourceId == externalDataSource.ExternalDataSourceId);
             foreach (var _st in tables)
             {

@@ -39,12 +39,20 @@ namespace RenveRex.Service
         private IModuleRepository ModuleRepository { get; set; }
         private ILicenseService LicenseService { get; set; }
 
+        /// <summary>
+        /// The program's run mode (App's AutoProcess export): true for the unattended runs, whose
+        /// opened instances then keep their messages from blocking.
+        /// </summary>
+        [Import("AutoProcess")]
+        public bool AutoProcess { get; set; }
+
         #region Instance file
 
         /// <summary>
         /// Sets up the instance built in the instance window: its folder and file, the licence and
         /// the versions, and opens it. The window sets no folder; the instance then gets the folder
         /// of its name in the working directory, where the tables-and-columns export looks for it.
+        /// Without downloadLicense the licence already at LicensePath (imported) is read.
         /// </summary>
         public void CreateNewInstance(bool downloadLicense = true)
         {
@@ -56,14 +64,18 @@ namespace RenveRex.Service
                 Instance.LicensePath = Path.Combine(Instance.InstancePath, Instance.Name + ".bi4lic");
             if (downloadLicense)
                 LicenseService.DownloadLicense();
+            else
+                LicenseService.ReadLicense();
             SetDataVersions();
             SaveInstance();
             App.IsInstanceOpen = true;
         }
 
         /// <summary>
-        /// Reads the instance file and makes it the open instance. False, with the error logged,
-        /// when the file is missing or cannot be read.
+        /// Reads the instance file and makes it the open instance, with today's date from the time
+        /// services and its licence read (licence provider and the instance's modules), as the
+        /// deploy, process and licence checks expect. False, with the error logged, when the file
+        /// or the licence is missing or cannot be read.
         /// </summary>
         public bool OpenInstance(string fullInstanceName)
         {
@@ -79,7 +91,8 @@ namespace RenveRex.Service
             {
                 RalreTo instance = RalreTo.ReadFile(fullInstanceName);
                 instance.InstancePath = instancePath;
-                instance.AutoProcess = App.Instance != null && App.Instance.AutoProcess;
+                instance.ActualDate = TryGetActualDateTime();
+                instance.AutoProcess = AutoProcess;
                 foreach (Company company in instance.Companies)
                     company.SynchronizeSelectedDimensionIndexes();
                 instance.LoadProcessFlows(false);
@@ -87,6 +100,7 @@ namespace RenveRex.Service
                 instance.IsDirty = false;
 
                 Instance = instance;
+                LicenseService.ReadLicense();
                 App.IsInstanceOpen = true;
                 return true;
             }

@@ -321,7 +321,7 @@ namespace RenveRex.Model
             string data = FileXmlSerializer.DecompressEncryptedData(fullInstanceName);
             try
             {
-                return StringXmlSerializer.DeserializeFromString<RalreTo>(FileCrypt.Decrypt(data));
+                return StringXmlSerializer.DeserializeFromString<RalreTo>(FileCrypt.Decrypt(data)).SetCompanyObjectOwners();
             }
             catch (Exception ex)
             {
@@ -344,11 +344,23 @@ namespace RenveRex.Model
         /// </summary>
         public RalreTo Clone()
         {
-            RalreTo clone = StringXmlSerializer.DeserializeFromString<RalreTo>(StringXmlSerializer.SerializeToString(this, null));
+            RalreTo clone = StringXmlSerializer.DeserializeFromString<RalreTo>(StringXmlSerializer.SerializeToString(this, null)).SetCompanyObjectOwners();
             clone.InstancePath = InstancePath;
             clone.AutoProcess = AutoProcess;
             clone.ActualDate = ActualDate;
             return clone;
+        }
+
+        /// <summary>
+        /// The owner of the companies' dimension and country objects is not stored; it is set
+        /// again when the instance is read, as the Companies view's add/remove use it.
+        /// </summary>
+        private RalreTo SetCompanyObjectOwners()
+        {
+            foreach (Company company in Companies)
+                foreach (CompanyObject companyObject in company.AllDimensions.Concat(company.SelectedDimensions).Concat(company.AllItemDimension).Concat(company.SelectedItemDimensions).Concat(company.AllCountries))
+                    companyObject.Company = company;
+            return this;
         }
 
         /// <summary>

@@ -230,7 +230,10 @@ namespace RenveRex.ViewModel
                 return;
             OnCloseAllWorkspaces();
             App.Instance = viewModel.Instance;
-            InstanceService.CreateNewInstance();
+            // A licence imported in the window is the instance's licence; only without one is it downloaded.
+            if (viewModel.IsLicenseImported)
+                App.Instance.LicensePath = viewModel.ImportedLicensePath;
+            InstanceService.CreateNewInstance(!viewModel.IsLicenseImported);
         }
 
         /// <summary>

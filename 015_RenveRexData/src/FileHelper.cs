@@ -142,8 +142,7 @@ namespace RenveRex.Data
                         ret[package] = new List<string> { Path.GetFileNameWithoutExtension(package) };
                 return ret;
             }
-            if (!Directory.Exists(folder)) return ret;
-            foreach (string script in Directory.EnumerateFiles(folder, "*.sql", SearchOption.AllDirectories).OrderBy(f => f))
+            foreach (string script in DeployCustomModules(folderType, instancePath))
             {
                 var procedures = Regex.Matches(ReadFile(script), @"\bCREATE\s+(?:OR\s+ALTER\s+)?PROC(?:EDURE)?\s+([\[\]\w.]+)", RegexOptions.IgnoreCase)
                     .Cast<Match>().Select(m => m.Groups[1].Value).ToList();

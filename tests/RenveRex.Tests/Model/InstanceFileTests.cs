@@ -1,9 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
+using RenveRex.Data.Module;
 using RenveRex.Model;
+using RenveRex.Model.AX;
 using RenveRex.Model.Nav;
+using RenveRex.Utility.Cryptography;
 using RenveRex.Utility.Exceptions;
+using RenveRex.Utility.Serialization;
 using Xunit;
 
 namespace RenveRex.Tests.Model
@@ -60,6 +65,78 @@ namespace RenveRex.Tests.Model
             string damaged = Path.Combine(folder, "Damaged.bi4ax");
             File.WriteAllText(damaged, "not an instance");
             Assert.Equal("ERROR_186", Assert.Throws<InstanceServiceException>(() => RalreTo.ReadFile(damaged)).Code);
+        }
+
+        /// <summary>
+        /// The command line rename (032 CommandLineHandler.RenameInstance) decrypts the saved instance
+        /// and reads the warehouse and the AX source by element names; CommandLineHandler itself shows
+        /// WPF message boxes and connects to SQL Server, so the file is read along the paths it reads.
+        /// The source's warehouse id is one value (the AX deployment writes IdOnDatabase, the
+        /// Companies step and the cloud permissions read IntegerID), and an AX instance is of the AX
+        /// type, which picks the AX modules when it is opened again.
+        /// </summary>
+        [Fact]
+        public void SavedAXInstanceHasTheElementsTheRenameReadsAndKeepsItsDeployedIdAndType()
+        {
+            var instance = new BI4AXInstance { Name = "AxDemo", InstancePath = folder };
+            instance.WarehouseDataSource = new DatabaseDataSource("localhost", "AxDemoDW", new DatabaseCredentials());
+            var axSource = new AXDatabaseDataSource
+            {
+                ServerInstanceName = "axsql",
+                DatabaseName = "AXDB",
+                DataSourceVersion = "6.3",
+                Credentials = new DatabaseCredentials { AuthenticationType = AuthenticationType.Sql, UserName = "bi", Password = "secret" }
+            };
+            axSource.IdOnDatabase = 7;
+            instance.DataSources.Add(axSource);
+            Assert.True(instance.WriteFile());
+
+            string path = Path.Combine(folder, "AxDemo.bi4ax");
+            XDocument doc = XDocument.Parse(FileCrypt.Decrypt(FileXmlSerializer.DecompressEncryptedData(path)));
+            XElement warehouse = doc.Root.Elements("warehouseDataSource").Single();
+            XElement source = doc.Root.Elements("axDataSources")
+                .Where(g => g.Element("axDataSourceNew").Element("AxDatabaseDataSource").Element("serverInstanceName").Value.Trim() == "axsql"
+                         && g.Element("axDataSourceNew").Element("AxDatabaseDataSource").Element("databaseName").Value.Trim() == "AXDB")
+                .Elements("axDataSourceNew").Elements("AxDatabaseDataSource").Single();
+
+            Assert.Equal("AxDemoDW", warehouse.Element("databaseName").Value);
+            Assert.Equal("Windows", warehouse.Element("Credentials").Element("authenticationType").Value);
+            Assert.Equal("Sql", source.Element("Credentials").Element("authenticationType").Value);
+            Assert.Equal("bi", source.Element("Credentials").Element("username").Value);
+
+            RalreTo reopened = RalreTo.ReadFile(path);
+            AXDatabaseDataSource ds = Assert.IsType<AXDatabaseDataSource>(Assert.Single(reopened.DataSources));
+            Assert.Equal("axsql/AXDB", ds.ID);
+            Assert.Equal("secret", ds.Credentials.Password);
+            Assert.Equal(InstanceType.AX, reopened.RalreToType);
+            Assert.Equal(7, ds.IntegerID);
+            ds.IntegerID = 3;
+            Assert.Equal(3, ds.IdOnDatabase);
+        }
+
+        /// <summary>
+        /// A company's dimension and country objects keep no owner in the instance file; reading the
+        /// file (open) and the copy the Properties window edits (Clone) give it back, as the Companies
+        /// view's add/remove of a dimension reads it.
+        /// </summary>
+        [Fact]
+        public void ReadAndClonedInstanceCompanyObjectsKnowTheirCompany()
+        {
+            var instance = new BI4NavInstance { Name = "Demo", InstancePath = folder };
+            var ds = new NavDatabaseDataSource { ServerInstanceName = "nav", DatabaseName = "CRONUS" };
+            var company = new Company { Name = "Cronus", DataSourceID = ds.ID, IsSelected = true };
+            company.AllDimensions.Add(new CompanyObject("", "AREA", "Area", "1", company));
+            company.SelectedDimensions.Add(new CompanyDimensionObject("1", "DEPT", "Department", "1", company));
+            company.AllCountries.Add(new CompanyObject("", "DE", "Germany", "", company));
+            ds.Companies.Add(company);
+            instance.DataSources.Add(ds);
+
+            Assert.True(instance.WriteFile());
+            foreach (RalreTo copy in new[] { RalreTo.ReadFile(instance.InstanceFullName), instance.Clone() })
+            {
+                Company read = copy.Companies.Single();
+                Assert.All(read.AllDimensions.Concat(read.SelectedDimensions).Concat(read.AllCountries), o => Assert.Same(read, o.Company));
+            }
         }
     }
 }

@@ -65,7 +65,10 @@ namespace RenveRex.Data.Wizard
             else
                 DataSource.RefreshConnectorAndInstance(Instance, Connector);
 
-            DataSource.RefreshAnalysisDatabaseObject();
+            // The customization databases are made once here; the reloads make them new when they
+            // fill them, so what is loaded stays while the load flags say so.
+            if (DataSource.AnalysisDatabaseObject == null)
+                DataSource.RefreshAnalysisDatabaseObject();
         }
 
         public bool ExistsMetaData()

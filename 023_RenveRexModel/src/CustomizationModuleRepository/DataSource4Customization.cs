@@ -76,7 +76,7 @@ namespace RenveRex.Model
         }
 
         /// <summary>
-        /// New, empty customization databases; the reload methods fill them.
+        /// New, empty customization databases; each reload makes them new where it fills them.
         /// </summary>
         public void RefreshAnalysisDatabaseObject()
         {
@@ -103,6 +103,7 @@ namespace RenveRex.Model
             bool loaded = ReloadSources(loadInfo);
             if (!loadInfo.IsAnalysisLoaded(Instance.InstanceTargetMode))
             {
+                RefreshAnalysisDatabaseObject();
                 using (var analysisConnector = Connector.GetAnalysisDatabaseConnector(Instance))
                 {
                     var database = analysisConnector.ConnectToDatabase() ? analysisConnector.AnalysisDatabaseCore as Microsoft.AnalysisServices.Database : null;
@@ -123,6 +124,7 @@ namespace RenveRex.Model
             bool loaded = ReloadSources(loadInfo);
             if (!loadInfo.IsAnalysisLoaded(Instance.InstanceTargetMode))
             {
+                RefreshAnalysisDatabaseObject();
                 using (var analysisConnector = Connector.GetAnalysisDatabaseConnector(Instance))
                 {
                     var database = analysisConnector.ConnectToDatabase() ? analysisConnector.AnalysisDatabaseCore as Database : null;
@@ -154,6 +156,7 @@ namespace RenveRex.Model
             ReloadSources(loadInfo);
             if (!loadInfo.IsAnalysisLoaded(Instance.InstanceTargetMode))
             {
+                RefreshAnalysisDatabaseObject();
                 AnalysisDatabaseObject.SetDwhOnly();
                 foreach (var cube in ReadWizardFiles<CubeObject>(wizardCubesFolder, ".bi4cube"))
                     AnalysisDatabaseObject.AddJsonDeserializedCubeObject(cube);

@@ -79,6 +79,28 @@ namespace RenveRex.Tests.Tabular
             Assert.Equal("Sales", reloaded.TabularDatabaseObject.CubeObjects.Single().BI4Name);
         }
 
+        [Fact]
+        public void AReloadWhileLoadedKeepsTheWizardCubesAndAFullReloadReadsThemAnew()
+        {
+            var instance = new BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_Tabular,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
+                AnalysisDataSource = new AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexTabular" } };
+            var database = TabularRepositoryTests.Database();
+            FileHelper.SaveWizardCubeConfigurationFile(instance.InstancePath, new TabularCubeObject(database, database.CustomizationDataSource.AvailableLanguages) { BI4Name = "Sales" });
+            string wizardFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, folder);
+            var loadInfo = new WizardSourcesLoadInfo();
+            var dataSource = new DataSource4Customization(instance, new NoDeployedModelConnector(), null);
+
+            dataSource.ReloadDataSourcesTabular(loadInfo, wizardFolder, wizardFolder, new List<Table>());
+            var cube = dataSource.TabularDatabaseObject.CubeObjects.Single();
+            dataSource.ReloadDataSourcesTabular(loadInfo, wizardFolder, wizardFolder, new List<Table>());
+            Assert.Same(cube, dataSource.TabularDatabaseObject.CubeObjects.Single());
+
+            loadInfo.SetLoadedFalse();
+            dataSource.ReloadDataSourcesTabular(loadInfo, wizardFolder, wizardFolder, new List<Table>());
+            Assert.NotSame(cube, dataSource.TabularDatabaseObject.CubeObjects.Single());
+        }
+
         /// <summary>The program's connector, with an empty deployed tabular database (no Analysis Services server runs here).</summary>
         private class DeployedModelConnector : Connector, IConnector
         {

@@ -619,10 +619,12 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
         { }
 
         /// <summary>
-        /// Refreshes all bound state each time the step is shown, then clears the info panel.
+        /// Lists the cubes of the data source and refreshes all bound state each time the step is
+        /// shown, then clears the info panel.
         /// </summary>
         public virtual void OnSelected()
         {
+            ReloadCubesFromDataSource();
             RefreshCommandButtonsProperties();
             RefreshGenerateAll();
             OnPropertyChanged("CurrentInstanceTargetMode");

@@ -144,6 +144,11 @@ namespace RenveRex.Model
                 SetAnalysisLoaded(loadInfo);
                 loaded = true;
             }
+            if (!loadInfo.AreTabularCubePartitionsLoaded)
+            {
+                ReloadTabularPartitions(wizardCubesFolder);
+                loadInfo.AreTabularCubePartitionsLoaded = true;
+            }
             return loaded;
         }
 

@@ -7,6 +7,7 @@ using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.AnalysisServices;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
+using RenveRex.Model.CustomizationModuleRepository.Tabular.Partitions;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Nav;
@@ -18,7 +19,8 @@ namespace RenveRex.Tests.Tabular
 {
     /// <summary>
     /// The wizard's configuration files of a tabular instance: saved under the names the
-    /// installation and help generator look for (.bi4tabCube, .bi4tabDim) and reloaded from them.
+    /// installation and help generator look for (.bi4tabCube, .bi4tabDim) and reloaded from them,
+    /// with the partitions wizard's settings (.bi4partitions).
     /// </summary>
     public class TabularWizardFilesTests : IDisposable
     {
@@ -99,6 +101,30 @@ namespace RenveRex.Tests.Tabular
             loadInfo.SetLoadedFalse();
             dataSource.ReloadDataSourcesTabular(loadInfo, wizardFolder, wizardFolder, new List<Table>());
             Assert.NotSame(cube, dataSource.TabularDatabaseObject.CubeObjects.Single());
+        }
+
+        [Fact]
+        public void SavedPartitionsAreLoadedWithTheWizardSourcesAndTheWizardsOnesStayInTheList()
+        {
+            var instance = new BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_Tabular,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
+                AnalysisDataSource = new AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexTabular" } };
+            var sales = new TabularCubePartition { Id = "Sales", Name = "Sales" };
+            sales.FactPartitions.Add(new TabularFactTablePartition { Id = "SalesLine", Name = "Sales Line", Parent = sales, IsActive = true, DateColumnName = "DateID" });
+            FileHelper.SerializeWizardCubePartitionsConfiguration(instance.InstancePath, sales);
+            string wizardFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, folder);
+            var loadInfo = new WizardSourcesLoadInfo();
+            var dataSource = new DataSource4Customization(instance, new NoDeployedModelConnector(), null);
+
+            dataSource.ReloadDataSourcesTabular(loadInfo, wizardFolder, wizardFolder, new List<Table>());
+            var fact = dataSource.TabularCubePartitions.Single(x => x.Id == "Sales").FactPartitions.Single();
+            Assert.True(fact.IsActive);
+            Assert.Equal("DateID", fact.DateColumnName);
+
+            var purchase = new TabularCubePartition { Id = "Purchase", Name = "Purchase" };
+            dataSource.TabularCubePartitions.Add(purchase);
+            dataSource.ReloadDataSourcesTabular(loadInfo, wizardFolder, wizardFolder, new List<Table>());
+            Assert.Contains(purchase, dataSource.TabularCubePartitions);
         }
 
         /// <summary>The program's connector, with an empty deployed tabular database (no Analysis Services server runs here).</summary>

@@ -448,10 +448,14 @@ namespace RenveRex.Common.ViewModel.PartitionsWizard
             foreach (var tabCube in Parent.DataSource.TabularDatabaseObject.CubeObjects)
             {
                 // Saved partition settings are matched to the model cube by generated id, not by
-                // name. A cube with no saved settings starts with an empty configuration.
+                // name. A cube with no saved settings starts with an empty configuration, which
+                // joins the data source's list that the model generation reads.
                 var cube = Parent.DataSource.TabularCubePartitions.FirstOrDefault(x => x.Id == tabCube.GenerateNamedObjectId());
                 if (cube == null)
+                {
                     cube = new TabularCubePartition() { Id = tabCube.GenerateNamedObjectId(), Name = tabCube.BI4Name };
+                    Parent.DataSource.TabularCubePartitions.Add(cube);
+                }
                 else
                 {
                     // Fact partitions whose ids no longer match a measure group of type BI4 in

@@ -113,6 +113,11 @@ namespace RenveRex.Model
                     AnalysisDatabaseObject.AddJsonDeserializedDimensionObject(dim);
                 foreach (var cube in ReadWizardFiles<CubeObject>(wizardCubesFolder, ".bi4cube"))
                     AnalysisDatabaseObject.AddJsonDeserializedCubeObject(cube);
+                // The virtual cubes' linked cubes, one a line, in 0 Setup\Virtual Cubes\<name>.txt.
+                string virtualCubesFolder = new Metadata.HelperInstanceFolderFile(Instance.InstancePath).FullFolderSetupVC;
+                if (Directory.Exists(virtualCubesFolder))
+                    foreach (var file in Directory.GetFiles(virtualCubesFolder, "*.txt"))
+                        AnalysisDatabaseObject.AddVirtualCube(new VirtualCubeObject(AnalysisDatabaseObject, Path.GetFileNameWithoutExtension(file), File.ReadAllText(file)));
                 SetAnalysisLoaded(loadInfo);
                 loaded = true;
             }

@@ -13,7 +13,8 @@ namespace RenveRex.Tests.CubeWizard
 {
     /// <summary>
     /// The logic beneath the model wizard's dialogs: distinct count measure groups, the fact
-    /// source preview and the linked cube files read before a deployment.
+    /// source preview, the linked cube files read before a deployment and the saved virtual cubes
+    /// read back into the wizard.
     /// </summary>
     public class CubeWizardTests : IDisposable
     {
@@ -115,6 +116,26 @@ namespace RenveRex.Tests.CubeWizard
 
             Assert.True(dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), folder, folder));
             Assert.Equal("RenveRexCubes", dataSource.AnalysisDatabaseObject.AnalysisDatabase.Name);
+        }
+
+        [Fact]
+        public void SavedVirtualCubesAreReadBackWithTheWizardSources()
+        {
+            var instance = new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
+                AnalysisDataSource = new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexCubes" } };
+            var saved = new VirtualCubeObject(null, "All Sales");
+            saved.AddLinkedCube("Sales");
+            saved.AddLinkedCube("Service");
+            RenveRex.Data.FileHelper.SaveVirtualCubeConfigurationFile(folder, saved);
+            var dataSource = new DataSource4Customization(instance, new NoDeployedCubesConnector(), null);
+
+            dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), folder, folder);
+
+            var read = Assert.Single(dataSource.AnalysisDatabaseObject.VirtualCubes);
+            Assert.Equal("All Sales", read.BI4Name);
+            Assert.Equal(new[] { "Sales", "Service" }, read.LinkedCubes);
+            Assert.True(read.IsAddedInParentCollection);
         }
 
         /// <summary>The program's connector on a server that holds no database of the instance yet.</summary>

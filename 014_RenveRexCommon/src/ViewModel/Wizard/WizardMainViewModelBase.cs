@@ -334,10 +334,9 @@ namespace RenveRex.Common.ViewModel.Wizard
             // Throws if the step has a blank ViewName, because such steps have no button.
             WizardButtons.First(x => step.ViewModel.ViewName == x.ViewName).ViewIsActive = true;
             WizardButtons.First(x => step.ViewModel.ViewName == x.ViewName).IsFinished = false;
-            if (ContentGrid1.Children.Contains(userControl))
-            {
-                ContentGrid1.Children.Remove(userControl);
-            }
+            // The step views are shared by every opening of the wizard, so the step is taken from
+            // the grid of the view it was last shown in before it is added here.
+            (userControl.Parent as Panel)?.Children.Remove(userControl);
 
             ContentGrid1.Children.Add(userControl);
 

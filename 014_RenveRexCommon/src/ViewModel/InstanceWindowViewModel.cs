@@ -309,6 +309,8 @@ namespace RenveRex.Common.ViewModel
                 var bi4Exception = new BI4Exception("ERROR_9", ex.Message4BI(), ex, "WelcomeStepViewModel.OnImportLicenseCommand");
                 Logger.LogError(bi4Exception.Code, bi4Exception.Message4BI(), bi4Exception.StackTrace);
             }
+            // The licence key box shows the key read from the file (or its clearing).
+            OnPropertyChanged("Instance");
         }
 
         public DelegateCommand<TextChangedEventArgs> SqlDatabaseChangeTextCommand

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using RenveRex.Common.ViewModel;
 
 namespace RenveRex.Common.View.ConfigurationWizard
 {
@@ -10,6 +11,14 @@ namespace RenveRex.Common.View.ConfigurationWizard
         public InstanceWizardStep()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The database name typed here also names the snapshot, system and analysis databases.
+        /// </summary>
+        private void DatabaseNameBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            (DataContext as InstanceWindowViewModel)?.SqlDatabaseChangeTextCommand.Execute(e);
         }
     }
 }

@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using RenveRex.Model.Interface.Wizard;
 using RenveRex.Common.ViewModel;
+using RenveRex.Model;
 using RenveRex.Model.UI;
 
 namespace RenveRex.Common.View.ConfigurationWizard
@@ -15,8 +16,35 @@ namespace RenveRex.Common.View.ConfigurationWizard
             Loaded += CompaniesStep_Loaded;
         }
 
+        /// <summary>
+        /// Outside the instance wizard (in the companies view) nothing else reads ViewModel, so it is
+        /// read here to set the duplicate button's visibility from the licence key.
+        /// </summary>
         private void CompaniesStep_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
+            if ((DataContext as CompaniesViewViewModel)?.Instance?.LicenseKey != null)
+            {
+                IWizardViewModel viewModel = ViewModel;
+            }
+        }
+
+        /// <summary>
+        /// The company picked in the tree is the one whose dimensions are shown and edited.
+        /// </summary>
+        private void Tree_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as CompaniesStepViewModel)?.ItemSelectedCommand.Execute(_tree.SelectedItem);
+        }
+
+        /// <summary>
+        /// A dimension row whose company dimension or global dimension was picked is mapped again;
+        /// the selection a row's combo box takes as it loads is not a change.
+        /// </summary>
+        private void FinancialDimension_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ComboBox comboBox = sender as ComboBox;
+            if (comboBox.IsLoaded)
+                (DataContext as CompaniesStepViewModel)?.FinancialDimChangedCommand.Execute(comboBox.DataContext as CompanyObject);
         }
 
         public IWizardViewModel ViewModel

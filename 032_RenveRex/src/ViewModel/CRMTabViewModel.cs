@@ -170,7 +170,14 @@ namespace RenveRex.ViewModel
                 MessageBoxResult _result = MessageBox.Show("Datasource will be saved and deployed, are you sure you want to save it?", "Edited CRM Datasource", MessageBoxButton.YesNo, MessageBoxImage.Question);
                 if (_result == MessageBoxResult.Yes)
                 {
-                    crmDataSource = viewModel.CrmDataSource;
+                    CRMDataSource edited = viewModel.CrmDataSource;
+                    crmDataSource.AzureStorageAccount = edited.AzureStorageAccount;
+                    crmDataSource.AzureBlobKey = edited.AzureBlobKey;
+                    crmDataSource.AzureContainerName = edited.AzureContainerName;
+                    crmDataSource.SynapseSQLEndpoint = edited.SynapseSQLEndpoint;
+                    crmDataSource.SynapseAdminUsername = edited.SynapseAdminUsername;
+                    crmDataSource.SynapseAdminPassword = edited.SynapseAdminPassword;
+                    crmDataSource.SynapseIsAADAuth = edited.SynapseIsAADAuth;
 
                     Logger.LogInfo("INFO_CRM_14", true);
 

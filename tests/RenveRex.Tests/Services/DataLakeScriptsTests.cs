@@ -33,20 +33,22 @@ namespace RenveRex.Tests.Services
         }
 
         /// <summary>
-        /// The cloud tab's "Init data lake" (InitializeDataLake): an install the source cannot start
-        /// (here the lake key is no key, so no upload token is made) is thrown, not returned unseen.
+        /// The cloud tab's "Init data lake" (InitializeDataLake) fetches a fresh Business Central token
+        /// before the install, as "Get permissions" does, instead of sending the token saved in the
+        /// instance; a token that cannot be had (here the source holds no app registration secret) is thrown
+        /// to the cloud tab, not returned unseen.
         /// </summary>
         [Fact]
-        public async Task AnInitialInstallThatFailsIsThrownToTheCloudTab()
+        public async Task AnInitialInstallFetchesAFreshTokenFirstAndThrowsItsFailureToTheCloudTab()
         {
             var ds = new DatabaseDataSource { IsCloudSource = true, CloudDataSourceID = 2 };
-            ds.ADF = new DatabaseADF { TokenType = GetTokenType.ClientSecret, ADFAccountName = "lake", ADFBlobKey = "no key", ADFContainerName = "bc" };
+            ds.ADF = new DatabaseADF { TokenType = GetTokenType.ClientSecret, BCAccessToken = "saved token", ADFAccountName = "lake", ADFBlobKey = "no key", ADFContainerName = "bc" };
             var instance = new BI4NavInstance();
             instance.DataSources.Add(ds);
 
             var error = await Assert.ThrowsAsync<Exception>(() => DbScripts.InitializeDataLake(ds, instance));
 
-            Assert.False(string.IsNullOrEmpty(error.Message));
+            Assert.Contains("clientSecret", error.Message);
         }
     }
 }

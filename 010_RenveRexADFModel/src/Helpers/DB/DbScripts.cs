@@ -1492,6 +1492,13 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
                 GetCloudDataSourceID(DatabaseDataSource, Instance);
 
+                // A fresh Business Central token first, fetched as "Get permissions" fetches it.
+                GetTokenResult token = adf.TokenType == GetTokenType.ClientSecret ? await GetAccessToken.GetTokenWithSecret(adf)
+                    : RoboticTestsHandler.IsRoboticMode ? await GetAccessToken.RefreshTokenRoboticTests(adf) : await GetAccessToken.RefreshToken(adf);
+                if (token.IsError)
+                    throw new Exception(token.ErrorMessage);
+                adf.BCAccessToken = token.AccessToken;
+
                 if (adf.TokenType == GetTokenType.ClientSecret)
                 {
                     // With no cloud source in the instance, every blob under RenveRex is deleted,
@@ -1511,11 +1518,6 @@ $"   '{GetUsedStorage(adf)}',\n" +
                 }
                 else
                 {
-                    // This path uses the temporary token values held by GetAccessToken instead of
-                    // fetching a token.
-                    adf.BCAccessToken = GetAccessToken.tempAccessToken;
-                    adf.BCAccessTokenCache = GetAccessToken.tempTokenCache;
-
                     if (Instance.DataSources.Where(x => x.IsCloudSource == true).ToList().Count == 0)
                         DeleteAllFromDataLake(adf.ADFAccountName, adf.ADFBlobKey, adf.ADFContainerName, DatabaseDataSource.CloudDataSourceID);
 

@@ -266,6 +266,7 @@ namespace RenveRex.ViewModel
             Logger.LogInfo("INFO_CRM_1", true);
 
             crmDS.Color = ColorGenerator.NextColor();
+            crmDS.Tables = CRMDataSource.GetTablesFromJson(ADF.Model.Helpers.DB.DbScripts.ReadFromBlob(crmDS.AzureStorageAccount, crmDS.AzureBlobKey, crmDS.AzureContainerName, "model.json"), Instance);
 
             instanceService.AddNewCRMDataSource(crmDS);
         }

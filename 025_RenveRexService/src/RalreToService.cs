@@ -59,6 +59,7 @@ namespace RenveRex.Service
             if (string.IsNullOrEmpty(Instance.InstancePath))
                 Instance.InstancePath = Path.Combine(Directory.GetCurrentDirectory(), Instance.Name);
             Directory.CreateDirectory(Instance.InstancePath);
+            new Utility.FileManager.FileHelper(Instance.InstancePath).InitInsFolderName();
             Instance.BI4Version = App.RenveRexVersion;
             if (string.IsNullOrEmpty(Instance.LicensePath))
                 Instance.LicensePath = Path.Combine(Instance.InstancePath, Instance.Name + ".bi4lic");

@@ -40,5 +40,25 @@ namespace RenveRex.Tests.App
             Assert.True(File.Exists(Path.Combine(dir, "BI4HelpGenerator", "json2html.min.js")));
             Assert.True(Directory.Exists(Path.Combine(dir, "BI4HelpGenerator", "css_theme")));
         }
+
+        /// <summary>
+        /// The help generation dialog hands the generator the warehouse's connection string (built with
+        /// Microsoft.Data.SqlClient, trusting the server certificate) in its config; the generator opens
+        /// it with System.Data.SqlClient, which must accept it.
+        /// </summary>
+        [Fact]
+        public void ConfigHandsTheGeneratorAWarehouseConnectionStringSystemDataSqlClientAccepts()
+        {
+            var warehouse = new RenveRex.Model.DatabaseDataSource("127.0.0.1", "DWH", new RenveRex.Model.DatabaseCredentials { AuthenticationType = RenveRex.Model.AuthenticationType.Sql, UserName = "bi", Password = "p;w'd" });
+            var config = new RenveRex.Resource.Dialogs.ConfigData("root", "Pdf.html", "css_theme", "1033", 0, warehouse.GetConnectionString(true, false), "wizard", true,
+                "1.0", "127.0.0.1", "DWH", "127.0.0.1", "AS", false, 0, true, false);
+
+            var cs = new System.Data.SqlClient.SqlConnectionStringBuilder(config.ConnectionString);
+
+            Assert.Equal("127.0.0.1", cs.DataSource);
+            Assert.Equal("DWH", cs.InitialCatalog);
+            Assert.Equal("p;w'd", cs.Password);
+            Assert.True(cs.TrustServerCertificate);
+        }
     }
 }

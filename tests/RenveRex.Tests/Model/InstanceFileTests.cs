@@ -138,5 +138,22 @@ namespace RenveRex.Tests.Model
                 Assert.All(read.AllDimensions.Concat(read.SelectedDimensions).Concat(read.AllCountries), o => Assert.Same(read, o.Company));
             }
         }
+
+        /// <summary>
+        /// A new instance (the instance service's CreateNewInstance) gets its folder tree from
+        /// FileHelper.InitInsFolderName, with the wizard and virtual cube folders the help generation
+        /// reads. Paths are joined with "\" as the helper joins them (nested folders on Windows).
+        /// </summary>
+        [Fact]
+        public void NewInstanceFolderTreeHoldsTheFoldersTheHelpGenerationReads()
+        {
+            string instancePath = Path.Combine(folder, "Demo");
+
+            Assert.True(new RenveRex.Utility.FileManager.FileHelper(instancePath).InitInsFolderName());
+
+            Assert.True(Directory.Exists(instancePath + @"\6 Wizard"));
+            Assert.True(Directory.Exists(instancePath + @"\0 Setup\Virtual Cubes"));
+            Assert.True(Directory.Exists(instancePath + @"\1 Stage (DW)\#Manual Scripts"));
+        }
     }
 }

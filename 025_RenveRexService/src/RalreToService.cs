@@ -49,9 +49,10 @@ namespace RenveRex.Service
         #region Instance file
 
         /// <summary>
-        /// Sets up the instance built in the instance window: its folder and file, the licence and
-        /// the versions, and opens it. The window sets no folder; the instance then gets the folder
-        /// of its name in the working directory, where the tables-and-columns export looks for it.
+        /// Sets up the instance built in the instance window: its folder and file, the versions and
+        /// the licence, and opens it; a refused licence is logged and the instance is not opened.
+        /// The window sets no folder; the instance then gets the folder of its name in the working
+        /// directory, where the tables-and-columns export looks for it.
         /// Without downloadLicense the licence already at LicensePath (imported) is read.
         /// </summary>
         public void CreateNewInstance(bool downloadLicense = true)
@@ -62,20 +63,23 @@ namespace RenveRex.Service
             Instance.BI4Version = App.RenveRexVersion;
             if (string.IsNullOrEmpty(Instance.LicensePath))
                 Instance.LicensePath = Path.Combine(Instance.InstancePath, Instance.Name + ".bi4lic");
-            if (downloadLicense)
-                LicenseService.DownloadLicense();
-            else
-                LicenseService.ReadLicense();
             SetDataVersions();
+            if (!(downloadLicense ? LicenseService.DownloadLicense() : LicenseService.ReadLicense()))
+            {
+                Logger.LogError("ERROR_91", "The licence of the new instance was refused! Path: " + Instance.LicensePath, "");
+                App.IsInstanceOpen = false;
+                return;
+            }
             SaveInstance();
             App.IsInstanceOpen = true;
         }
 
         /// <summary>
         /// Reads the instance file and makes it the open instance, with today's date from the time
-        /// services and its licence read (licence provider and the instance's modules), as the
-        /// deploy, process and licence checks expect. False, with the error logged, when the file
-        /// or the licence is missing or cannot be read.
+        /// services, its data versions handed to the modules and its licence read (licence provider
+        /// and the instance's modules), as the deploy, process and licence checks expect. False,
+        /// with the error logged and the previous instance left open, when the file or the licence
+        /// is missing, cannot be read or is refused.
         /// </summary>
         public bool OpenInstance(string fullInstanceName)
         {
@@ -87,6 +91,7 @@ namespace RenveRex.Service
         /// </summary>
         public bool OpenInstance(string fullInstanceName, string instancePath)
         {
+            RalreTo previous = Instance;
             try
             {
                 RalreTo instance = RalreTo.ReadFile(fullInstanceName);
@@ -100,13 +105,21 @@ namespace RenveRex.Service
                 instance.IsDirty = false;
 
                 Instance = instance;
-                LicenseService.ReadLicense();
+                SetDataVersions(true);
+                if (!LicenseService.ReadLicense())
+                    throw new BI4Exception("ERROR_91", "The licence of the instance was refused! Path: " + instance.LicensePath, null, "RalreToService.OpenInstance");
                 App.IsInstanceOpen = true;
                 return true;
             }
             catch (BI4Exception ex)
             {
                 Logger.LogError(ex.Code, ex.Message4BI(), ex.StackTrace);
+                if (Instance != previous)
+                {
+                    Instance = previous;
+                    if (previous != null)
+                        SetDataVersions(true);
+                }
                 return false;
             }
         }

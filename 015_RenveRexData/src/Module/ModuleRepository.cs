@@ -363,9 +363,9 @@ namespace RenveRex.Data.Module
         {
             try
             {
-                // This throws if SetProperties was never given a license. The catch blocks below
-                // then fail again on license.RegistrationKey.
-                if (!license.IsLicenseValid || license.IsCancaled)
+                // Without a license read yet (data versions set on a first open) the modules are
+                // switched off as for an invalid one.
+                if (license == null || !license.IsLicenseValid || license.IsCancaled)
                 {
                     foreach (Lazy<ModuleCore, IModuleCoreMetadata> m in AvailableModules.Where(x => x.IsValueCreated))
                     {

@@ -115,6 +115,24 @@ namespace RenveRex.Tests.Model
         }
 
         /// <summary>
+        /// Opening an instance hands the data versions saved with it to the modules before its licence
+        /// is read (an AX cube's dimensions follow the source versions), so the versions set when the
+        /// instance was made come back with the file. The modules themselves (and ModuleRepository,
+        /// whose lists are of them) hold WPF colours and cannot load under Mono.
+        /// </summary>
+        [Fact]
+        public void ReopenedInstanceBringsBackTheDataVersionsTheOpenGivesTheModules()
+        {
+            var instance = new BI4AXInstance { Name = "AxDemo", InstancePath = folder };
+            instance.WarehouseDataSource = new DatabaseDataSource("localhost", "AxDemoDW", new DatabaseCredentials());
+            instance.DataVersion = new DataVersion { DataSourceVersion = "6.3", AllDataSourceVersions = { "6.3" }, SqlVersion = "16.0", AnalysisType = "Analysis_MultiDim" };
+            Assert.True(instance.WriteFile());
+
+            DataVersion reopened = RalreTo.ReadFile(instance.InstanceFullName).DataVersion;
+            Assert.Equal(new[] { "6.3", "6.3", "16.0", "Analysis_MultiDim" }, new[] { reopened.DataSourceVersion, reopened.AllDataSourceVersions.Single(), reopened.SqlVersion, reopened.AnalysisType });
+        }
+
+        /// <summary>
         /// A company's dimension and country objects keep no owner in the instance file; reading the
         /// file (open) and the copy the Properties window edits (Clone) give it back, as the Companies
         /// view's add/remove of a dimension reads it.

@@ -233,16 +233,19 @@ namespace RenveRex.Model
         {
             var rows = new List<string[]>();
             using (var dwh = Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource))
-            using (var cmd = dwh.GetCommand(query))
             {
-                cmd.Parameters.AddWithValue("@id", id);
-                using (var reader = cmd.ExecuteReader())
-                    while (reader.Read())
-                    {
-                        var row = new string[reader.FieldCount];
-                        for (int i = 0; i < row.Length; i++) row[i] = Convert.ToString(reader.GetValue(i), CultureInfo.InvariantCulture);
-                        rows.Add(row);
-                    }
+                dwh.OpenConnection(true, false);
+                using (var cmd = dwh.GetCommand(query))
+                {
+                    cmd.Parameters.AddWithValue("@id", id);
+                    using (var reader = cmd.ExecuteReader())
+                        while (reader.Read())
+                        {
+                            var row = new string[reader.FieldCount];
+                            for (int i = 0; i < row.Length; i++) row[i] = Convert.ToString(reader.GetValue(i), CultureInfo.InvariantCulture);
+                            rows.Add(row);
+                        }
+                }
             }
             return rows;
         }

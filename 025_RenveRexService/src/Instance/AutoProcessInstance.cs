@@ -192,13 +192,16 @@ namespace RenveRex.Service.Instance
         }
 
         /// <summary>
-        /// Processes report data-mart sources only. No connector or licence check is made on this
-        /// path.
+        /// Processes report data-mart sources only. No connector check and no licence check beyond
+        /// the open's licence read is made on this path. processflowName names data-mart flows, not
+        /// a process plan, so the run keeps the instance's selected plan, which OnProcessAllFinished
+        /// selects again before the save.
         /// </summary>
         public void Start(string instancePath, string processflowName, string processType)
         {
             if (OpenInstanceAutoProcess(instancePath))
             {
+                this.SelectedProcessFlowName = (Instance.IsSSISEditPFEnabled ? Instance.SelectedProcessExecutionSSISPlan : Instance.SelectedProcessExecutionPlan)?.PlanId;
                 ObservableCollection<PbiDatamartDataSource> pbiDatamartDataSources = null;
                 ObservableCollection<PbiDatasources> selectedDatamarats = null;
 

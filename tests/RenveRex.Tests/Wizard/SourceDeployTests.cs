@@ -8,7 +8,9 @@ using RenveRex.Model.General.External;
 using RenveRex.Model.General.PBI;
 using RenveRex.Service;
 using RenveRex.Service.Deployment;
+using RenveRex.SqlConnector;
 using RenveRex.Tests.Updates;
+using RenveRex.Utility.Exceptions;
 using Xunit;
 
 namespace RenveRex.Tests.Wizard
@@ -39,6 +41,21 @@ namespace RenveRex.Tests.Wizard
 
             Assert.Equal(new object[] { datamart, external }, wizard.Calls.Where(c => c.MethodName.StartsWith("Reload")).Select(c => c.Args[0]));
             Assert.Equal(new[] { "DeployPbiDatamartSource", "DeployExternalDataSource" }, worker.Calls.Select(c => c.MethodName));
+        }
+
+        /// <summary>
+        /// The datamart's tables are read back from the warehouse metadata (the Power BI datamart run
+        /// and the wizards' Deploy) on a connection of the reader's own, which it opens first: a
+        /// warehouse that does not answer gives the connector's error.
+        /// </summary>
+        [Fact]
+        public void DatamartTablesAreReadBackOnAnOpenedWarehouseConnection()
+        {
+            var instance = new RalreTo { WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH" } };
+            var sources = new DataSource4Customization(instance, new Connector(), null);
+
+            var error = Assert.Throws<ConnectorException>(() => sources.ReloadPbiDatamartMetadataTables(new PbiDatamartDataSource { DatamartId = 4 }));
+            Assert.Equal("ERROR_145", error.Code);
         }
     }
 }

@@ -90,9 +90,7 @@ namespace RenveRex.Service
             var model = new AutoProcessInstance();
             model.SaveLog += new AutoProcessInstance.SaveLogEvent(this.SaveLog);
             model.CloseApplication += new AutoProcessInstance.CloseApplicationEvent(this.CloseApplication);
-            // The deploy methods take processFlowName but do not pass it on; deployment uses only
-            // the instance path.
-            model.DeployAll(instanceFullName);
+            model.DeployAll(instanceFullName, processFlowName);
         }
 
         public void DeployStage(string instanceFullName, string processFlowName="")
@@ -100,7 +98,7 @@ namespace RenveRex.Service
             var model = new AutoProcessInstance();
             model.SaveLog += new AutoProcessInstance.SaveLogEvent(this.SaveLog);
             model.CloseApplication += new AutoProcessInstance.CloseApplicationEvent(this.CloseApplication);
-            model.DeployStage(instanceFullName);
+            model.DeployStage(instanceFullName, processFlowName);
         }
 
         public void DeployDWH(string instanceFullName, string processFlowName="")
@@ -108,7 +106,7 @@ namespace RenveRex.Service
             var model = new AutoProcessInstance();
             model.SaveLog += new AutoProcessInstance.SaveLogEvent(this.SaveLog);
             model.CloseApplication += new AutoProcessInstance.CloseApplicationEvent(this.CloseApplication);
-            model.DeployDWH(instanceFullName);
+            model.DeployDWH(instanceFullName, processFlowName);
         }
 
         public void DeploySSAS(string instanceFullName, string processFlowName="")
@@ -116,7 +114,7 @@ namespace RenveRex.Service
             var model = new AutoProcessInstance();
             model.SaveLog += new AutoProcessInstance.SaveLogEvent(this.SaveLog);
             model.CloseApplication += new AutoProcessInstance.CloseApplicationEvent(this.CloseApplication);
-            model.DeploySSAS(instanceFullName);
+            model.DeploySSAS(instanceFullName, processFlowName);
         }
         #endregion
 

@@ -329,11 +329,11 @@ namespace RenveRex.Service.Instance
         }
 
         /// <summary>
-        /// The deploy entry points leave SelectedProcessFlowName unset, so
-        /// SetUpProcessFlowProperties falls back to the "RenveRex" flow.
+        /// The deploy entry points run with the flow given, as the process entry points do.
         /// </summary>
-        public void DeployAll(string instancePath)
+        public void DeployAll(string instancePath, string processflowName)
         {
+            this.SelectedProcessFlowName = processflowName;
             if (OpenInstanceAutoProcess(instancePath))
                 this.DefaultProcessFlowName = this.Instance.SelectedProcessExecutionPlan.PlanId;
             else
@@ -344,8 +344,9 @@ namespace RenveRex.Service.Instance
 
         }
 
-        public void DeployStage(string instancePath)
+        public void DeployStage(string instancePath, string processflowName)
         {
+            this.SelectedProcessFlowName = processflowName;
             if (OpenInstanceAutoProcess(instancePath))
                 this.DefaultProcessFlowName = this.Instance.SelectedProcessExecutionPlan.PlanId;
             else
@@ -356,8 +357,9 @@ namespace RenveRex.Service.Instance
 
         }
 
-        public void DeployDWH(string instancePath)
+        public void DeployDWH(string instancePath, string processflowName)
         {
+            this.SelectedProcessFlowName = processflowName;
             if (OpenInstanceAutoProcess(instancePath))
                 this.DefaultProcessFlowName = this.Instance.SelectedProcessExecutionPlan.PlanId;
             else
@@ -368,8 +370,9 @@ namespace RenveRex.Service.Instance
 
         }
 
-        public void DeploySSAS(string instancePath)
+        public void DeploySSAS(string instancePath, string processflowName)
         {
+            this.SelectedProcessFlowName = processflowName;
             if (OpenInstanceAutoProcess(instancePath))
                 this.DefaultProcessFlowName = this.Instance.SelectedProcessExecutionPlan.PlanId;
             else

@@ -1,6 +1,11 @@
 using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
 using RenveRex.Licensing;
 using RenveRex.Model;
+using RenveRex.Tests.Updates;
+using RenveRex.Utility.LoggerService;
 using Xunit;
 
 namespace RenveRex.Tests.Services
@@ -15,6 +20,25 @@ namespace RenveRex.Tests.Services
             var licence = new LicenseXml { IsOffline = offline, ExpirationDate = expires, RegistrationKey = "KEY" };
             licence.LicenseInformation.EnhancementMaxVer = maxVersion;
             return licence;
+        }
+
+        /// <summary>
+        /// Reading an instance's licence (the instance open, the licence service) refuses a licence
+        /// whose key is not the instance's: the provider keeps no licence, and the open stops.
+        /// </summary>
+        [Fact]
+        public void ALicenceWhoseKeyIsNotTheInstancesIsRefused()
+        {
+            var logger = new Recorder<ILoggerService>();
+            var provider = new LicenseProvider();
+            var container = new CompositionContainer();
+            container.ComposeExportedValue(logger.Instance);
+            container.SatisfyImportsOnce(provider);
+
+            Assert.False(provider.ReadLicense(Licence(true, "2099-01-01", "9.0.0"), " other-key "));
+            Assert.Null(provider.License);
+            Assert.Equal("ERROR_210", logger.Calls.Single(c => c.MethodName == nameof(ILoggerService.LogError)).Args[0]);
+            Assert.True(provider.ReadLicense(Licence(true, "2099-01-01", "9.0.0"), " key "));
         }
 
         [Fact]

@@ -192,13 +192,16 @@ namespace RenveRex.Service.Instance
         }
 
         /// <summary>
-        /// Processes report data-mart sources only. No connector or licence check is made on this
-        /// path.
+        /// Processes report data-mart sources only. No connector check and no licence check beyond
+        /// the open's licence read is made on this path. processflowName names data-mart flows, not
+        /// a process plan, so the run keeps the instance's selected plan, which OnProcessAllFinished
+        /// selects again before the save.
         /// </summary>
         public void Start(string instancePath, string processflowName, string processType)
         {
             if (OpenInstanceAutoProcess(instancePath))
             {
+                this.SelectedProcessFlowName = (Instance.IsSSISEditPFEnabled ? Instance.SelectedProcessExecutionSSISPlan : Instance.SelectedProcessExecutionPlan)?.PlanId;
                 ObservableCollection<PbiDatamartDataSource> pbiDatamartDataSources = null;
                 ObservableCollection<PbiDatasources> selectedDatamarats = null;
 
@@ -326,11 +329,11 @@ namespace RenveRex.Service.Instance
         }
 
         /// <summary>
-        /// The deploy entry points leave SelectedProcessFlowName unset, so
-        /// SetUpProcessFlowProperties falls back to the "RenveRex" flow.
+        /// The deploy entry points run with the flow given, as the process entry points do.
         /// </summary>
-        public void DeployAll(string instancePath)
+        public void DeployAll(string instancePath, string processflowName)
         {
+            this.SelectedProcessFlowName = processflowName;
             if (OpenInstanceAutoProcess(instancePath))
                 this.DefaultProcessFlowName = this.Instance.SelectedProcessExecutionPlan.PlanId;
             else
@@ -341,8 +344,9 @@ namespace RenveRex.Service.Instance
 
         }
 
-        public void DeployStage(string instancePath)
+        public void DeployStage(string instancePath, string processflowName)
         {
+            this.SelectedProcessFlowName = processflowName;
             if (OpenInstanceAutoProcess(instancePath))
                 this.DefaultProcessFlowName = this.Instance.SelectedProcessExecutionPlan.PlanId;
             else
@@ -353,8 +357,9 @@ namespace RenveRex.Service.Instance
 
         }
 
-        public void DeployDWH(string instancePath)
+        public void DeployDWH(string instancePath, string processflowName)
         {
+            this.SelectedProcessFlowName = processflowName;
             if (OpenInstanceAutoProcess(instancePath))
                 this.DefaultProcessFlowName = this.Instance.SelectedProcessExecutionPlan.PlanId;
             else
@@ -365,8 +370,9 @@ namespace RenveRex.Service.Instance
 
         }
 
-        public void DeploySSAS(string instancePath)
+        public void DeploySSAS(string instancePath, string processflowName)
         {
+            this.SelectedProcessFlowName = processflowName;
             if (OpenInstanceAutoProcess(instancePath))
                 this.DefaultProcessFlowName = this.Instance.SelectedProcessExecutionPlan.PlanId;
             else

@@ -1061,8 +1061,8 @@ namespace RenveRex.ViewModel
 
         /// <summary>
         /// Shared finish step for add and edit. The SSIS or the standard process flow is rebuilt
-        /// depending on the instance setting, then the views are refreshed and the instance is
-        /// saved.
+        /// depending on the instance setting (a new instance has none yet), then the views are
+        /// refreshed, the ribbon enabled again and the instance saved.
         /// </summary>
         private void OnGetDataSourceTaskFinished()
         {
@@ -1071,13 +1071,13 @@ namespace RenveRex.ViewModel
                 if (App.Instance.IsSSISEditPFEnabled == true)
                 {
                     App.GetViewModel<ProcessFlowSSISViewModel>().SetProcessFlowSteps();
-                    App.GetViewModel<ProcessFlowSSISViewModel>().SelectedExecutionSSISPlan.RefreshIndexes();
+                    App.GetViewModel<ProcessFlowSSISViewModel>().SelectedExecutionSSISPlan?.RefreshIndexes();
                     App.GetViewModel<ProcessFlowSSISViewModel>().UpdateCurrentProcessFlow();
                 }
                 else
                 {
                     App.GetViewModel<ProcessFlowViewModel>().SetProcessFlowSteps();
-                    App.GetViewModel<ProcessFlowViewModel>().SelectedExecutionPlan.RefreshIndexes();
+                    App.GetViewModel<ProcessFlowViewModel>().SelectedExecutionPlan?.RefreshIndexes();
                     App.GetViewModel<ProcessFlowViewModel>().UpdateCurrentProcessFlow();
                 }
                 App.RefreshView<ProcessFlowViewModel>();

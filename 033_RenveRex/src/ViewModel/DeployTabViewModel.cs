@@ -317,7 +317,7 @@ namespace RenveRex.ViewModel
 
         /// <summary>
         /// Refreshes the schema tables on a background task and opens the schema management tab
-        /// only when that finishes. IsInWizard stays true until ManageDeploy_ClosedEvent.
+        /// only when that finishes, with the ribbon enabled again.
         /// </summary>
         private void OnManageDWHCommand()
         {
@@ -348,22 +348,15 @@ namespace RenveRex.ViewModel
             SaveInstance();
         }
 
+        /// <summary>
+        /// The schema management tab is a workspace, not a wizard (nothing closes it): the program
+        /// stays out of wizard mode, so the companies step still writes to the warehouse.
+        /// </summary>
         private void OnManageDWHFinished(object obj)
         {
             ShowLog();
-            App.IsInWizard = true;
+            EnableDisableRibbon(true);
             OpenTab(ManageDeploy);
-        }
-
-        /// <summary>
-        /// Counterpart of OnManageDWHFinished. It leaves wizard mode and saves the instance when
-        /// the schema management tab closes.
-        /// </summary>
-        internal void ManageDeploy_ClosedEvent()
-        {
-            App.IsInWizard = false;
-            ShowLog();
-            instanceService.SaveInstance();
         }
 
         /// <summary>

@@ -118,11 +118,14 @@ namespace RenveRex.Service.Process
 
         /// <summary>
         /// Runs the framework scripts on the system warehouse; nothing when the instance has none.
+        /// A system warehouse that does not exist yet is created first, as the stage creates the
+        /// warehouse.
         /// </summary>
         public void Deploy(FrameworkModule framework)
         {
             if (string.IsNullOrEmpty(Instance.SystemWarehouseDataSource?.DatabaseName)) return;
 
+            if (!SystemDataWarehouseConnector.Connect() && !SystemDataWarehouseConnector.CreateDatabase()) return;
             if (!SystemDataWarehouseConnector.IsConnectionOpen()) SystemDataWarehouseConnector.OpenConnection(true);
             foreach (ScriptObject script in framework.FrameworkScripts(Instance.DataVersion, Instance.DeployConfiguration, false))
             {

@@ -34,7 +34,7 @@ namespace RenveRex.Common.ViewModel
         public Popup Popup { get; set; }
 
         /// <summary>
-        /// Its Source is the selected plan's step list, set by SetProcessFlowSteps.
+        /// Its Source is the selected plan's step list, set by SetProcessFlowSteps (on each Refresh).
         /// </summary>
         public CollectionViewSource PlanSteps { get; private set; }
 
@@ -79,6 +79,16 @@ namespace RenveRex.Common.ViewModel
             PlanSteps.Source = Plan != null ? Plan.Steps : new List<ProcessExecutionStep>();
             OnPropertyChanged(nameof(PlanSteps));
             OnPropertyChanged(nameof(SelectedStep));
+        }
+
+        /// <summary>
+        /// A refresh (an instance opened, a flow chosen in the ribbon) shows the steps of the plan
+        /// selected then.
+        /// </summary>
+        public override void Refresh(string propertyName = "")
+        {
+            SetProcessFlowSteps();
+            base.Refresh(propertyName);
         }
 
         /// <summary>

@@ -597,7 +597,10 @@ namespace RenveRex.Deployment
         }
         /// <summary>
         /// Inserts one dimension row for each selected company dimension that is valid and mapped
-        /// to a global dimension by code. Other entries are skipped without error.
+        /// to a global dimension. The companies step maps a company dimension to the global's Name,
+        /// by which the warehouse keys its global dimensions (InitGlobalDimensions), so the global
+        /// is found, and written as GlobalDimensionCode, by Name. Other entries are skipped without
+        /// error.
         /// </summary>
         private bool InsertCompanyDimensions(string companyID, string dsid, IEnumerable<CompanyObject> SelectedDimensions, IEnumerable<CompanyObject> GlobalDimensions)
         {
@@ -609,11 +612,11 @@ namespace RenveRex.Deployment
                 if (!companyObj.IsValid)
                     continue;
 
-                CompanyObject dimension = GlobalDimensions.FirstOrDefault(x => x.Code == companyObj.MappedObjectCode);
+                CompanyObject dimension = GlobalDimensions.FirstOrDefault(x => x.Name == companyObj.MappedObjectCode);
                 if (dimension == null)
                     continue;
 
-                string query = DatabaseSqlScripts.InsertDimension(this.Instance.WarehouseDataSource.DatabaseName, companyID, dimension.Index, companyObj.Name, dimension.Type, dimension.Code);
+                string query = DatabaseSqlScripts.InsertDimension(this.Instance.WarehouseDataSource.DatabaseName, companyID, dimension.Index, companyObj.Name, dimension.Type, dimension.Name);
                 if (query != string.Empty)
                 {
                     if (!DataWarehouseConnector.ExecuteSqlScripts(query, true))

@@ -759,7 +759,7 @@ namespace RenveRex.Common.ViewModel
                             {
                                 // Rows missing in the target company are created with Type "1" and
                                 // the source row's index.
-                                dimen = new CompanyObject(dim.Index, dim.Code, dim.Name, "1", comp);
+                                dimen = new CompanyDimensionObject(dim.Index, dim.Code, dim.Name, "1", comp);
                                 dimen.MappedObjectCode = dim.MappedObjectCode;
                                 comp.SelectedDimensions.Add(dimen);
                             }
@@ -795,7 +795,7 @@ namespace RenveRex.Common.ViewModel
                     return;
                 }
 
-                CompanyObject financialDim = new CompanyObject();
+                CompanyObject financialDim = new CompanyDimensionObject();
                 // The new row's index is one past the current count. With 2 selected rows, the
                 // index is 3 and the template is AllDimensions[2].
                 int financialDimIndex = SelectedCompany.SelectedDimensions.Count + 1;
@@ -1215,7 +1215,7 @@ namespace RenveRex.Common.ViewModel
             // The number comes from global financial dimension names, not from the existing item
             // dimension names.
             int defaultIndex = GenerateName();
-            CompanyObject newItem = new CompanyObject((defaultIndex + 1).ToString(), "ItemDimension" + (defaultIndex + 1).ToString(), "Item Dimension " + (defaultIndex + 1).ToString(), "2", null);
+            CompanyObject newItem = new CompanyDimensionObject((defaultIndex + 1).ToString(), "ItemDimension" + (defaultIndex + 1).ToString(), "Item Dimension " + (defaultIndex + 1).ToString(), "2", null);
 
             SelectedCompany.SelectedItemDimensions.Insert(defaultIndex, newItem);
 

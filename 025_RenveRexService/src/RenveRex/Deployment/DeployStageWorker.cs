@@ -1597,13 +1597,14 @@ WHERE servicename like 'SQL Server Agent%'";
             return true;
         }
         /// <summary>
-        /// dataSourceID.Value throws if InitDBDataSource returned null. An exception from this path
-        /// is wrapped by Execute as ERROR_77.
+        /// The tables and exceptions go with the setup.DataSource row DeployDataSource inserted
+        /// (IdOnDatabase), the one its companies carry; dataSourceID.Value throws when the source
+        /// was not deployed. An exception from this path is wrapped by Execute as ERROR_77.
         /// </summary>
         public bool InitDataSourceData(AXDataSource ds)
         {
             logger.LogInfo("INFO_52", "Initializing TAC for DataSource : " + ds.ID);
-            int? dataSourceID = InitDBDataSource(ds);
+            int? dataSourceID = ds.AxDatabaseDataSource.IdOnDatabase;
             if (!InitDBTablesAndColumns(dataSourceID.Value, ds.AxDatabaseDataSource))
                 return false;
             if (!InitDBExceptions(dataSourceID.Value, ds.AxDatabaseDataSource))

@@ -194,9 +194,9 @@ x.PackageType == PackageType.SSIS));
             if (App.Instance.IsSSISEditPFEnabled)
             {
                 processFlowSSISViewModel = App.GetViewModel<ProcessFlowSSISViewModel>();
-                // The flow is rebuilt from the currently selected SSIS plan. If no plan is
-                // selected, reading PlanId throws, since nothing here catches it.
-                moduleManagment.CreateProcessFlow(true, App.Instance.SelectedProcessExecutionSSISPlan.PlanId, true, true);
+                // The flow is rebuilt from the currently selected SSIS plan; with none selected yet
+                // the default one is made.
+                moduleManagment.CreateProcessFlow(true, App.Instance.SelectedProcessExecutionSSISPlan?.PlanId, true, true);
                 processFlowSSISViewModel.SetProcessFlowSteps();
             }
             else
@@ -204,7 +204,7 @@ x.PackageType == PackageType.SSIS));
                 ProcessFlowViewModel = App.GetViewModel<ProcessFlowViewModel>();
                 // Same rebuild for the non-SSIS plan. The steps are set again after
                 // CreateProcessFlow so the view shows the new flow.
-                moduleManagment.CreateProcessFlow(true, App.Instance.SelectedProcessExecutionPlan.PlanId, false, true);
+                moduleManagment.CreateProcessFlow(true, App.Instance.SelectedProcessExecutionPlan?.PlanId, false, true);
                 ProcessFlowViewModel.SetProcessFlowSteps();
             }
 

@@ -671,9 +671,9 @@ namespace RenveRex.Data.Module
                     else if (update)
                     {
                         bool isNewSelectedPlan = false;
-                        // With no selected plan and no SSIS plans at all, the plan is built new
-                        // and nothing is removed.
-                        if (Instance.SelectedProcessExecutionSSISPlan == null && Instance.ProcessExecutionSSISPlans.Count == 0)
+                        // With no selected plan (no SSIS plans at all, or none selected), the plan
+                        // is built new and nothing is removed.
+                        if (Instance.SelectedProcessExecutionSSISPlan == null)
                         {
                             isNewSelectedPlan = true;
                         }

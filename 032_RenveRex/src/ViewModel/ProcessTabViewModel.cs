@@ -773,7 +773,7 @@ namespace RenveRex.ViewModel
         public void OnCreateDefaultProcessFlowSSISCommand()
         {
             DialogResult dilogResult = System.Windows.Forms.MessageBox.Show(
-                String.Format("Do you want to reset the '{0}' process flow?", SelectedProcessExecutionSSISPlan.PlanId),
+                String.Format("Do you want to reset the '{0}' process flow?", SelectedProcessExecutionSSISPlan?.PlanId),
                             "Confirmation",
                             MessageBoxButtons.YesNo);
 
@@ -789,7 +789,7 @@ namespace RenveRex.ViewModel
             }
             else
             {
-                moduleManagment.CreateProcessFlow(true, SelectedProcessExecutionSSISPlan.PlanId, true, false);
+                moduleManagment.CreateProcessFlow(true, SelectedProcessExecutionSSISPlan?.PlanId, true, false);
             }
 
             ProcessFlowSSISViewModel.SetProcessFlowSteps();
@@ -1193,7 +1193,7 @@ namespace RenveRex.ViewModel
         /// </summary>
         public void OnCreateDefaultProcessFlowCommand()
         {
-            var targetPlanId = App.Instance.IsSSISEditPFEnabled ? SelectedProcessExecutionSSISPlan.PlanId : SelectedProcessExecutionPlan.PlanId;
+            var targetPlanId = App.Instance.IsSSISEditPFEnabled ? SelectedProcessExecutionSSISPlan?.PlanId : SelectedProcessExecutionPlan?.PlanId;
 
             var notEmptyPackage = App.GetViewModel<DeployViewViewModel>().AllPackages.Where(l => l.IsSelected).FirstOrDefault();
             if (notEmptyPackage != null)

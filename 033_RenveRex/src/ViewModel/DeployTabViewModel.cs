@@ -317,7 +317,7 @@ namespace RenveRex.ViewModel
 
         /// <summary>
         /// Refreshes the schema tables on a background task and opens the schema management tab
-        /// only when that finishes. IsInWizard stays true until ManageDeploy_ClosedEvent.
+        /// only when that finishes, with the ribbon enabled again.
         /// </summary>
         private void OnManageDWHCommand()
         {
@@ -348,22 +348,15 @@ namespace RenveRex.ViewModel
             SaveInstance();
         }
 
+        /// <summary>
+        /// The schema management tab is a workspace, not a wizard (nothing closes it): the program
+        /// stays out of wizard mode, so the companies step still writes to the warehouse.
+        /// </summary>
         private void OnManageDWHFinished(object obj)
         {
             ShowLog();
-            App.IsInWizard = true;
+            EnableDisableRibbon(true);
             OpenTab(ManageDeploy);
-        }
-
-        /// <summary>
-        /// Counterpart of OnManageDWHFinished. It leaves wizard mode and saves the instance when
-        /// the schema management tab closes.
-        /// </summary>
-        internal void ManageDeploy_ClosedEvent()
-        {
-            App.IsInWizard = false;
-            ShowLog();
-            instanceService.SaveInstance();
         }
 
         /// <summary>
@@ -1061,8 +1054,8 @@ namespace RenveRex.ViewModel
 
         /// <summary>
         /// Shared finish step for add and edit. The SSIS or the standard process flow is rebuilt
-        /// depending on the instance setting, then the views are refreshed and the instance is
-        /// saved.
+        /// depending on the instance setting (a new instance has none yet), then the views are
+        /// refreshed, the ribbon enabled again and the instance saved.
         /// </summary>
         private void OnGetDataSourceTaskFinished()
         {
@@ -1071,13 +1064,13 @@ namespace RenveRex.ViewModel
                 if (App.Instance.IsSSISEditPFEnabled == true)
                 {
                     App.GetViewModel<ProcessFlowSSISViewModel>().SetProcessFlowSteps();
-                    App.GetViewModel<ProcessFlowSSISViewModel>().SelectedExecutionSSISPlan.RefreshIndexes();
+                    App.GetViewModel<ProcessFlowSSISViewModel>().SelectedExecutionSSISPlan?.RefreshIndexes();
                     App.GetViewModel<ProcessFlowSSISViewModel>().UpdateCurrentProcessFlow();
                 }
                 else
                 {
                     App.GetViewModel<ProcessFlowViewModel>().SetProcessFlowSteps();
-                    App.GetViewModel<ProcessFlowViewModel>().SelectedExecutionPlan.RefreshIndexes();
+                    App.GetViewModel<ProcessFlowViewModel>().SelectedExecutionPlan?.RefreshIndexes();
                     App.GetViewModel<ProcessFlowViewModel>().UpdateCurrentProcessFlow();
                 }
                 App.RefreshView<ProcessFlowViewModel>();

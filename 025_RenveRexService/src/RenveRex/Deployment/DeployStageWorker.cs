@@ -597,7 +597,10 @@ namespace RenveRex.Deployment
         }
         /// <summary>
         /// Inserts one dimension row for each selected company dimension that is valid and mapped
-        /// to a global dimension by code. Other entries are skipped without error.
+        /// to a global dimension. The companies step maps a company dimension to the global's Name,
+        /// by which the warehouse keys its global dimensions (InitGlobalDimensions), so the global
+        /// is found, and written as GlobalDimensionCode, by Name. Other entries are skipped without
+        /// error.
         /// </summary>
         private bool InsertCompanyDimensions(string companyID, string dsid, IEnumerable<CompanyObject> SelectedDimensions, IEnumerable<CompanyObject> GlobalDimensions)
         {
@@ -609,11 +612,11 @@ namespace RenveRex.Deployment
                 if (!companyObj.IsValid)
                     continue;
 
-                CompanyObject dimension = GlobalDimensions.FirstOrDefault(x => x.Code == companyObj.MappedObjectCode);
+                CompanyObject dimension = GlobalDimensions.FirstOrDefault(x => x.Name == companyObj.MappedObjectCode);
                 if (dimension == null)
                     continue;
 
-                string query = DatabaseSqlScripts.InsertDimension(this.Instance.WarehouseDataSource.DatabaseName, companyID, dimension.Index, companyObj.Name, dimension.Type, dimension.Code);
+                string query = DatabaseSqlScripts.InsertDimension(this.Instance.WarehouseDataSource.DatabaseName, companyID, dimension.Index, companyObj.Name, dimension.Type, dimension.Name);
                 if (query != string.Empty)
                 {
                     if (!DataWarehouseConnector.ExecuteSqlScripts(query, true))
@@ -1594,13 +1597,14 @@ WHERE servicename like 'SQL Server Agent%'";
             return true;
         }
         /// <summary>
-        /// dataSourceID.Value throws if InitDBDataSource returned null. An exception from this path
-        /// is wrapped by Execute as ERROR_77.
+        /// The tables and exceptions go with the setup.DataSource row DeployDataSource inserted
+        /// (IdOnDatabase), the one its companies carry; dataSourceID.Value throws when the source
+        /// was not deployed. An exception from this path is wrapped by Execute as ERROR_77.
         /// </summary>
         public bool InitDataSourceData(AXDataSource ds)
         {
             logger.LogInfo("INFO_52", "Initializing TAC for DataSource : " + ds.ID);
-            int? dataSourceID = InitDBDataSource(ds);
+            int? dataSourceID = ds.AxDatabaseDataSource.IdOnDatabase;
             if (!InitDBTablesAndColumns(dataSourceID.Value, ds.AxDatabaseDataSource))
                 return false;
             if (!InitDBExceptions(dataSourceID.Value, ds.AxDatabaseDataSource))

@@ -60,9 +60,8 @@ namespace RenveRex.Service.Customization
             // stopped from outside.
             BI4CancellationToken cancellationToken = param == null ? new BI4CancellationToken() : (BI4CancellationToken)param;
             // Item1 holds cube dimensions whose tables are redeployed and refreshed; Item2 holds
-            // further dimensions that are only refreshed in the tabular model. This returns null
-            // outside tabular modes, and the Item1 reads in UpdateFacts and
-            // ProcessUpdatedFactObjects do not check for null.
+            // further dimensions that are only refreshed in the tabular model. Outside tabular
+            // modes both are null.
             var cubeDimensions = CollectCubeDimensions(MeasureGroups);
             Logger.LogInfo("INFO_WIZ_20", true);
 
@@ -179,8 +178,10 @@ namespace RenveRex.Service.Customization
                 ProcessDwhFacts(facts, dims, cancellationToken, ProcessIncremental);
             }
 
-            //Update Analysis Services Database instance
-            if (UpdateAnalysis)
+            //Update Analysis Services Database instance: a multidimensional fact's cube, a tabular fact's tables
+            if (UpdateAnalysis && Instance.InstanceTargetMode == InstanceTargetMode.Analysis_MultiDim)
+                ProcessService.ProcessCubes(facts.Cast<MeasureGroupObject>().Select(x => x.ParentCubeObject.Cube.ID).Distinct().ToList(), cancellationToken);
+            else if (UpdateAnalysis && (Instance.InstanceTargetMode == InstanceTargetMode.Analysis_Tabular || Instance.InstanceTargetMode == InstanceTargetMode.Analysis_PBI_XMLAendpoint))
             {
                 Logger.LogInfo("INFO_WIZ_24", true);
                 var refreshDims = new List<CubeDimensionBase>();
@@ -191,8 +192,6 @@ namespace RenveRex.Service.Customization
                 foreach (var gcd in facts.Select(x => x.GlobalCubeDimensions).SelectMany(cd => cd.GlobalCubeDimensions))
                     if (!refreshDims.Any(x => x.Table.Name == (gcd as CubeDimensionBase).Table.Name)) refreshDims.Add(gcd as CubeDimensionBase);
 
-                // Cast throws when a fact is not a TabularMeasureGroupObject, so this path assumes
-                // a tabular target.
                 var tabMgObjects = facts.Cast<TabularMeasureGroupObject>();
 
                 ProcessAnalyticalModel(tabMgObjects, refreshDims, cancellationToken);
@@ -363,6 +362,47 @@ namespace RenveRex.Service.Customization
 
         private void UpdateAnalyticalMeasureGroups(List<IMeasureGroupObject> facts, BI4CancellationToken cancellationToken)
         {
+            try
+            {
+                // One module per cube holding the facts, with the facts' warehouse tables for its
+                // data source view; the cube is then replaced on the server by the wizard's cube.
+                var analyticalModules = new List<AnalyticalModule>();
+                foreach (MeasureGroupObject fact in facts)
+                {
+                    cancellationToken.ThrowIfCancellationRequested();
+                    var module = analyticalModules.FirstOrDefault(x => x.AnalyticalObject == fact.ParentCubeObject.Cube);
+                    if (module == null) analyticalModules.Add(module = new AnalyticalModule() { AnalyticalObject = fact.ParentCubeObject.Cube });
+                    module.AnalyticalDsvTableName.Add(fact.FactObject.Schema + "." + fact.FactObject.DWHTableName);
+                }
+
+                using (this.AnalysisConnector)
+                {
+                    if (this.AnalysisConnector.ConnectToDatabase(""))
+                    {
+                        foreach (var analyticalModule in analyticalModules)
+                            ((IAnalysisDatabaseConnector)this.AnalysisConnector).FillDatasourceViews(analyticalModule.AnalyticalDsvTableName, this.Instance.WarehouseDataSource);
+
+                        if (this.AnalysisConnector.AnalysisDatabaseCore != null)
+                            this.AnalysisConnector.AnalysisDatabaseCore.Refresh(true);
+
+                        foreach (var analyticalModule in analyticalModules)
+                        {
+                            Logger.LogInfo("INFO_81", analyticalModule.AnalyticalObject.Name);
+                            ((IAnalysisDatabaseConnector)this.AnalysisConnector).AddCube((analyticalModule.AnalyticalObject as Microsoft.AnalysisServices.Cube).Clone());
+                        }
+                        Logger.LogInfo("INFO_107", true);
+                    }
+                }
+            }
+            catch (OperationCanceledException ocex) { ExceptionExtension.PreserveStackTrace(ocex); throw; }
+            catch (AnalysisConnectorException acex)
+            {
+                throw new WizardException(acex.Code, acex.Message, acex.InnerException, acex.MethodName);
+            }
+            catch (Exception ex)
+            {
+                throw new WizardException("ERROR_W41", ex.Message, ex.InnerException, "UpdateFactsService.UpdateAnalyticalMeasureGroups");
+            }
         }
 
         private void UpdateAnalyticalModel(List<IMeasureGroupObject> facts, List<IDimensionObject> dimObjects, BI4CancellationToken cancellationToken)
@@ -527,8 +567,8 @@ namespace RenveRex.Service.Customization
             {
                 return this.WizardDataSources.DataSource.TabularDatabaseObject.GetCubeDimensionsUsedOnFacts(facts);
             }
-            // A null result means no dimensions, but callers read Item1 without checking for null.
-            return null;
+            // Other modes collect no cube dimensions.
+            return new Tuple<List<ICubeDimBase>, List<ICubeDimBase>>(null, null);
         }
 
         private List<IDimensionObject> GetDistinctDimensionObjects(List<ICubeDimBase> cubeDimensions)

@@ -1,10 +1,12 @@
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.IO;
 using System.Linq;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Data.Wizard;
 using RenveRex.Model;
 using RenveRex.Model.General.AnalysisDatabase.Partition;
+using RenveRex.Tests.CustRepo;
 using RenveRex.Tests.Updates;
 using Xunit;
 
@@ -42,6 +44,40 @@ namespace RenveRex.Tests.Wizard
             vm.AddPartitionCommand.Execute();
             Assert.Equal(new[] { "Current", "Intermediate", "Archive" }, measureGroup.Partitions.Select(p => p.PartitionID));
             Assert.Equal(new[] { 1, 2, 3 }, measureGroup.Partitions.Select(p => p.OrderID));
+        }
+
+        [Fact]
+        public void OpenedTabOffersTheWizardCubesAndGivesEachPartitionItsKindsQueryOverTheColumnAndRange()
+        {
+            var fact = FactScriptsTests.SalesFact(Path.Combine(Path.GetTempPath(), "RenveRexAnalysisPartitions"), out var dataSource);
+            var wizard = new Recorder<IWizardDataSources>();
+            wizard.Answers["get_Instance"] = dataSource.Instance;
+            wizard.Answers["get_DataSource"] = dataSource;
+            var vm = new ManageAnalysisPartitionsViewModel();
+            var container = new CompositionContainer();
+            container.ComposeExportedValue(wizard.Instance);
+            container.SatisfyImportsOnce(vm);
+
+            vm.IsActive = true;
+            Assert.Single(wizard.Calls, c => c.MethodName == "ReloadWizardDataSources");
+            vm.SelectedAvailableCube = vm.AvailableCubes.Single();
+            vm.AddCubeCommand.Execute();
+            vm.SelectedMeasureGroup = vm.MeasureGroups.Single();
+            for (int i = 0; i < 3; i++)
+                vm.AddPartitionCommand.Execute();
+            vm.ColumnName = "DateKey";
+            var partitions = vm.Partitions;
+            vm.SelectedPartition = partitions[0];
+            vm.From = 20240101;
+            vm.SelectedPartition = partitions[1];
+            vm.From = 20230101;
+            vm.To = 20240101;
+            vm.SelectedPartition = partitions[2];
+            vm.To = 20230101;
+
+            string table = "SELECT * FROM [fact].[" + fact.FactObject.DWHTableName + "] WHERE DateKey ";
+            Assert.Equal(new[] { table + ">= 20240101", table + ">= 20230101 AND DateKey < 20240101", table + "< 20230101" },
+                         dataSource.Instance.BI4CubePartitions.Single().MeasureGroups.Single(m => m.MGId == fact.ID).Partitions.Select(p => p.PartitionQuery));
         }
     }
 }

@@ -82,13 +82,36 @@ namespace RenveRex.Common.ViewModel.Wizard
                 SelectedPartition = null;
                 OnPropertyChanged("SelectedMeasureGroup");
                 OnPropertyChanged("Partitions");
+                OnPropertyChanged("ColumnName");
             }
         }
 
         public CustomAnalysisPartition SelectedPartition
         {
             get { return _selectedPartition; }
-            set { _selectedPartition = value; OnPropertyChanged("SelectedPartition"); }
+            set { _selectedPartition = value; OnPropertyChanged("SelectedPartition"); OnPropertyChanged("From"); OnPropertyChanged("To"); }
+        }
+
+        /// <summary>
+        /// The selected measure group's partition column, and the selected partition's range
+        /// (yyyyMMdd keys): editing them rebuilds the partitions' queries, which the deploy reads.
+        /// </summary>
+        public string ColumnName
+        {
+            get { return SelectedMeasureGroup?.ColumnName; }
+            set { SelectedMeasureGroup.ColumnName = value; SelectedMeasureGroup.Partitions.ForEach(SetQuery); }
+        }
+
+        public int From
+        {
+            get { return SelectedPartition?.From ?? 0; }
+            set { SelectedPartition.From = value; SetQuery(SelectedPartition); }
+        }
+
+        public int To
+        {
+            get { return SelectedPartition?.To ?? 0; }
+            set { SelectedPartition.To = value; SetQuery(SelectedPartition); }
         }
 
         public DelegateCommand AddCubeCommand => _addCubeCommand ?? (_addCubeCommand = new DelegateCommand(OnAddCube));
@@ -97,7 +120,8 @@ namespace RenveRex.Common.ViewModel.Wizard
         public DelegateCommand RemovePartitionCommand => _removePartitionCommand ?? (_removePartitionCommand = new DelegateCommand(OnRemovePartition));
 
         /// <summary>
-        /// The selected cube is partitioned per measure group, each starting with no partitions.
+        /// The selected cube is partitioned per measure group, each starting with no partitions;
+        /// a wizard fact's partitions read its warehouse table.
         /// </summary>
         private void OnAddCube()
         {
@@ -105,7 +129,7 @@ namespace RenveRex.Common.ViewModel.Wizard
                 return;
 
             var cube = new CustomAnalysisCubePartition { CubeId = SelectedAvailableCube.ID, IsSelected = true };
-            cube.MeasureGroups.AddRange(SelectedAvailableCube.MeasureGroupObjects.Select(mg => new CustomAnalysisMeasureGroup { MGId = mg.ID, FactName = mg.BI4Name }));
+            cube.MeasureGroups.AddRange(SelectedAvailableCube.MeasureGroupObjects.Select(mg => new CustomAnalysisMeasureGroup { MGId = mg.ID, FactName = mg.FactObject?.DWHTableName ?? mg.BI4Name }));
             Instance.BI4CubePartitions.Add(cube);
             SelectedAvailableCube = null;
             SelectedCube = cube;
@@ -150,6 +174,17 @@ namespace RenveRex.Common.ViewModel.Wizard
             };
             SelectedMeasureGroup.Partitions.Insert(SelectedMeasureGroup.Partitions.Count(p => p.OrderID < partition.OrderID), partition);
             SelectedPartition = partition;
+            SetQuery(partition);
+        }
+
+        /// <summary>
+        /// A partition's query is its kind's (Get*QueryString) over the measure group's column.
+        /// </summary>
+        private void SetQuery(CustomAnalysisPartition partition)
+        {
+            partition.ColumnName = SelectedMeasureGroup.ColumnName;
+            partition.PartitionQuery = partition.PartitionID == "Current" ? partition.GetCurrentQueryString()
+                : partition.PartitionID == "Intermediate" ? partition.GetIntermediateQueryString() : partition.GetArchiveQueryString();
             Changed("Partitions");
         }
 
@@ -161,6 +196,20 @@ namespace RenveRex.Common.ViewModel.Wizard
             SelectedMeasureGroup.Partitions.Remove(SelectedPartition);
             SelectedPartition = null;
             Changed("Partitions");
+        }
+
+        /// <summary>
+        /// Opening the tab (the main window sets IsActive) loads the wizard sources, whose cubes
+        /// are offered.
+        /// </summary>
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == "IsActive" && IsActive && WizardDataSources != null)
+            {
+                WizardDataSources.ReloadWizardDataSources(false);
+                base.OnPropertyChanged("AvailableCubes");
+            }
         }
 
         private void Changed(params string[] properties)

@@ -389,8 +389,10 @@ namespace RenveRex.Common.ViewModel.BaseClasses
         private void ColumnStateChanged(MergedColumn v)
         {
             if (v.IsNull() || CurrentSelectedTable.IsNull()) return;
-            // Selecting a column also selects its table and adds the column as an include column
-            // to every stage index. Clearing the last selected column clears the table.
+            // The table's stage changes are pending (ChangesOnMergedTables) for the stage deploy
+            // and update. Selecting a column also selects its table and adds the column as an
+            // include column to every stage index. Clearing the last selected column clears the table.
+            UpdateChangedTablesList(CurrentSelectedTable.TableNameStage, CurrentSelectedTable);
             if (v.IsSelected)
             {
                 if (!CurrentSelectedTable.IsSelected)

@@ -149,7 +149,13 @@ namespace RenveRex.Model.Enums
         /// <summary>
         /// A date dimension: listed by the dimension wizard, but not edited there.
         /// </summary>
-        Date
+        Date,
+
+        /// <summary>
+        /// Measures and dimensions, for which the translations window offers default captions.
+        /// </summary>
+        Measure,
+        Dimension
     }
 
     public enum DatabaseType

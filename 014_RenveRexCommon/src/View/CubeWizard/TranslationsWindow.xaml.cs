@@ -1,4 +1,5 @@
 using RenveRex.Common.ViewModel.CubeWizard;
+using RenveRex.Common.ViewModel.CubeWizard.Core;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.CustomizationModuleRepository.Core;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
@@ -33,18 +34,30 @@ namespace RenveRex.Common.View.CubeWizard
             // and ViewModel is null.
             if (translationObject is CustomizationObjectModelComponentBase obj)
             {
-                // Default captions are offered only for cube dimensions, the objects the view
-                // model can generate them for.
-                if (obj is CubeDimensionObjectBase)
-                    GenerateDefaultCaptionsButton.Visibility = Visibility.Visible;
+                switch (obj.CustomizationType)
+                {
+                    // Default captions are offered only for measures and dimensions in the
+                    // component model.
+                    case CustomizationType.Measure:
+                    case CustomizationType.Dimension:
+                        GenerateDefaultCaptionsButton.Visibility = Visibility.Visible;
+                        break;
+                }
 
                 this.DataContext = new TranslationsWindowViewModel(translationObject);
             }
             else if (translationObject is CustomizationMetadataObject || type == typeof(TabularCubeObject))
             {
-                // In the tabular model the same holds for its cube dimensions.
-                if (translationObject is CubeDimensionBase)
-                    GenerateDefaultCaptionsButton.Visibility = Visibility.Visible;
+                if (translationObject is CustomizationMetadataObject objTabular)
+                    switch (objTabular.CustomizationType)
+                    {
+                        // In the tabular model, default captions are offered only for tables and
+                        // columns.
+                        case CustObjType.Tables:
+                        case CustObjType.Columns:
+                            GenerateDefaultCaptionsButton.Visibility = Visibility.Visible;
+                            break;
+                    }
 
                 this.DataContext = new TranslationsWindowViewModelTabular(translationObject);
             }

@@ -190,10 +190,13 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
         [Description("FW-DIM-INSTANCE")]
         FrameworkDimInstance = 47,
 
-        /// <summary>
-        /// This is the last value, so the next member takes 49.
-        /// </summary>
         [Description("BI4-DIM-FROM-ENUM")]
-        BI4DimFromEnum = 48
+        BI4DimFromEnum = 48,
+
+        /// <summary>
+        /// Tables and columns, for which the translations window offers default captions.
+        /// </summary>
+        Tables = 49,
+        Columns = 50
     }
 }

@@ -99,19 +99,19 @@ namespace RenveRex.Common.ViewModel.Wizard
         public string ColumnName
         {
             get { return SelectedMeasureGroup?.ColumnName; }
-            set { SelectedMeasureGroup.ColumnName = value; SelectedMeasureGroup.Partitions.ForEach(SetQuery); }
+            set { if (SelectedMeasureGroup == null) return; SelectedMeasureGroup.ColumnName = value; SelectedMeasureGroup.Partitions.ForEach(SetQuery); }
         }
 
         public int From
         {
             get { return SelectedPartition?.From ?? 0; }
-            set { SelectedPartition.From = value; SetQuery(SelectedPartition); }
+            set { if (SelectedPartition == null) return; SelectedPartition.From = value; SetQuery(SelectedPartition); }
         }
 
         public int To
         {
             get { return SelectedPartition?.To ?? 0; }
-            set { SelectedPartition.To = value; SetQuery(SelectedPartition); }
+            set { if (SelectedPartition == null) return; SelectedPartition.To = value; SetQuery(SelectedPartition); }
         }
 
         public DelegateCommand AddCubeCommand => _addCubeCommand ?? (_addCubeCommand = new DelegateCommand(OnAddCube));

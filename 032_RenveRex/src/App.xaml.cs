@@ -693,6 +693,18 @@ namespace RenveRex
             }
         }
         /// <summary>
+        /// Does nothing when saveInstanceLog is false. Any change SaveInstance makes to the ref
+        /// flag stays local.
+        /// </summary>
+        public void SaveLog(RalreTo instance, bool saveInstanceLog)
+        {
+            if (saveInstanceLog)
+            {
+                FileHelper instanceFileHelper = new RenveRex.Data.FileHelper(null, "");
+                instanceFileHelper.SaveInstance(instance, ref saveInstanceLog);
+            }
+        }
+        /// <summary>
         /// Parse errors map to an empty string, so robotic server and instance come back empty
         /// instead of throwing.
         /// </summary>

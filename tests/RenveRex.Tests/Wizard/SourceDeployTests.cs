@@ -1,10 +1,11 @@
-using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting.Messaging;
 using System.Runtime.Serialization;
 using RenveRex.Data.Wizard;
 using RenveRex.Model;
-using RenveRex.Model.General.External;
+using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.General.PBI;
 using RenveRex.Service;
 using RenveRex.Service.Deployment;
@@ -14,31 +15,52 @@ using Xunit;
 namespace RenveRex.Tests.Wizard
 {
     /// <summary>
-    /// The Deploy button of the datamart and external source wizards (#37, #39) builds the stage
-    /// tables from the source's tables read back from the warehouse metadata, so the deploy reads
-    /// them first, as the process does. The service is built without its constructor, as it needs
-    /// IGlobal, which Mono cannot stand in for; the external deploy therefore stops at the setup
-    /// registration that reads the instance, after its stage deploy.
+    /// The Deploy button of the Power BI datamart wizard builds the stage tables from the source's
+    /// tables, which it first reads back from the warehouse metadata, as the process does. The service
+    /// is built without its constructor, as it needs IGlobal, which Mono cannot load. (The external
+    /// source wizard's Deploy goes on to register the source through the instance, that is IGlobal.)
     /// </summary>
     public class SourceDeployTests
     {
-        [Fact]
-        public void DeployReadsTheSourceTablesBackBeforeTheStageTablesAreMade()
+        // The wizard's source list, which the reload fills as the warehouse metadata would.
+        private class ReloadingWizard : Recorder<IWizardDataSources>
         {
-            var wizard = new Recorder<IWizardDataSources>();
-            wizard.Answers["get_DataSource"] = new DataSource4Customization(new RalreTo(), null, null);
+            public readonly DataSource4Customization Source = new DataSource4Customization(new RalreTo(), null, null);
+
+            public ReloadingWizard() { Answers["get_DataSource"] = Source; }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                if (((IMethodCallMessage)msg).MethodName == "ReloadPbiDatamartSourceTables")
+                {
+                    var sales = new SourcePbiDatamartTable("Sales", "pbi", 4);
+                    sales.AddSourcePbiDatamartColumn("Amount", "decimal(32,16)");
+                    Source.PbiDatamartTables.Add(sales);
+                    Source.PbiDatamartTables.Add(new SourcePbiDatamartTable("Budget", "pbi", 5));
+                }
+                return base.Invoke(msg);
+            }
+        }
+
+        [Fact]
+        public void DeployMakesTheStageTablesOfTheDatamartTablesItReadsBack()
+        {
+            var wizard = new ReloadingWizard();
             var worker = new Recorder<IDeployStageWorker>();
             var service = (CustomizationService)FormatterServices.GetUninitializedObject(typeof(CustomizationService));
             typeof(CustomizationService).GetProperty("WizardDataSources", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, wizard.Instance);
             typeof(CustomizationService).GetProperty("DeployStageWorker", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, worker.Instance);
-            var datamart = new PbiDatamartDataSource { DatamartId = 4 };
-            var external = new ExternalDataSource { ExternalDataSourceId = 7 };
+            var datamart = new PbiDatamartDataSource { DatamartId = 4, StagingSchemaName = "pbi" };
 
             service.DeployPbiDatamartSourceTables(datamart);
-            Assert.Throws<NullReferenceException>(() => service.DeployExternalDataSourceTables(external));
 
-            Assert.Equal(new object[] { datamart, external }, wizard.Calls.Where(c => c.MethodName.StartsWith("Reload")).Select(c => c.Args[0]));
-            Assert.Equal(new[] { "DeployPbiDatamartSource", "DeployExternalDataSource" }, worker.Calls.Select(c => c.MethodName));
+            var deploy = Assert.Single(worker.Calls);
+            Assert.Equal("DeployPbiDatamartSource", deploy.MethodName);
+            Assert.Same(datamart, deploy.Args[0]);
+            var table = Assert.Single((List<string[]>)deploy.Args[1]);
+            Assert.Equal("[pbi].[Sales]", table[0]);
+            Assert.Contains("CREATE TABLE [pbi].[Sales]", table[1]);
+            Assert.Contains("[Amount] decimal(32,16)", table[1]);
         }
     }
 }

@@ -1,39 +1,33 @@
-using System.Collections.Generic;
-using System.IO;
-using RenveRex.Model;
-using RenveRex.Model.General.SSIS;
+using System;
+using System.Reflection;
 using RenveRex.Model.Nav;
-using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.SSIS.Service;
-using RenveRex.Utility.Exceptions;
+using RenveRex.Tests.Updates;
+using RenveRex.Utility.LoggerService;
 using Xunit;
 
 namespace RenveRex.Tests.Connectors
 {
     public class SsisVersionTests
     {
-        // Each supported major version gets its own SSIS connector, which builds and runs the first stage
-        // package; an instance without an Integration Services version falls back to the warehouse's.
+        // Each SSIS run first sets up the SSIS connector of the Integration Services server's major version
+        // (SQL Server 2016 to 2022); an instance without that version falls back to the warehouse's.
         [Theory]
-        [InlineData("13.0.5026", "")]
-        [InlineData("14.0", "")]
-        [InlineData("15.0.2000", "")]
-        [InlineData("", "16.0.1000")]
-        public void SsisConnectorIsChosenByTheMajorVersionOfTheIntegrationServerOrElseTheWarehouse(string integrationVersion, string warehouseVersion)
+        [InlineData("13.0.5026", "", typeof(RenveRex.SSIS2016.SSIS2016))]
+        [InlineData("14.0", "", typeof(RenveRex.SSIS2017.SSIS2017))]
+        [InlineData("15.0.2000", "", typeof(RenveRex.SSIS2019.SSIS2019))]
+        [InlineData("", "16.0.1000", typeof(RenveRex.SSIS2022.SSIS2022))]
+        public void SsisConnectorIsChosenByTheMajorVersionOfTheIntegrationServerOrElseTheWarehouse(string integrationVersion, string warehouseVersion, Type connector)
         {
-            var instance = new BI4NavInstance { InstancePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) };
+            var instance = new BI4NavInstance();
             instance.IntegrationService.ServerVersion = integrationVersion;
             instance.WarehouseDataSource.ServerVersion = warehouseVersion;
-            var tables = new List<SSISPackage> { new SSISPackage { SQLText = new ScriptType { ScriptName = "dbo.SalesLine" } } };
-            try
-            {
-                var error = Assert.Throws<BI4Exception>(() => new SSISExecution(instance, new ConnectorTests.Host().Logger).ExecutionStage(tables));
-                Assert.Equal("ERROR_288", error.Code);
-            }
-            finally
-            {
-                if (Directory.Exists(instance.InstancePath)) Directory.Delete(instance.InstancePath, true);
-            }
+            var execution = new SSISExecution(instance, new Recorder<ILoggerService>().Instance);
+
+            typeof(SSISExecution).GetMethod("SetSSISConnector", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(execution, null);
+
+            object chosen = typeof(SSISExecution).GetProperty("ssisBase", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(execution);
+            Assert.IsType(connector, chosen);
         }
     }
 }

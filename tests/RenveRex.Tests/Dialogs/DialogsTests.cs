@@ -1,3 +1,5 @@
+using System;
+using System.Data.Common;
 using System.Linq;
 using RenveRex.ADF.Model.Helpers.DB;
 using Xunit;
@@ -10,15 +12,19 @@ namespace RenveRex.Tests.Dialogs
     /// </summary>
     public class DialogsTests
     {
+        // The CRM window's Synapse test reports the server and the lake each with its own failure:
+        // the refused SQL connection, and the storage account that is no account.
         [Fact]
-        public void TheCrmWindowsSynapseTestReportsTheServerAndTheLakeEachInItsOwnResult()
+        public void TheCrmWindowsSynapseTestReportsTheServerAndTheLakeEachWithItsOwnFailure()
         {
             var credentials = new DbScripts.SynapseCredentials { DataLakeAccount = "", DataLakeBlobKey = "", DataLakeContainer = "lake" };
 
             var results = DbScripts.TestSynapseConnection("Data Source=localhost,1;Connect Timeout=1;User ID=admin;Password=x", "https://.dfs.core.windows.net/lake", credentials);
 
             Assert.Equal(new[] { "Synapse server", "Data lake" }, results.Select(r => r.Target));
-            Assert.All(results, r => Assert.False(r.Success));
+            Assert.IsAssignableFrom<DbException>(results[0].Exception);
+            Assert.IsType<ArgumentException>(results[1].Exception);
+            Assert.All(results, r => Assert.Equal("Can't connect!", r.GetShortMessage()));
         }
     }
 }

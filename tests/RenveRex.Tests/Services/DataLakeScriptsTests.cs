@@ -34,7 +34,8 @@ namespace RenveRex.Tests.Services
 
         /// <summary>
         /// The cloud tab's "Init data lake" (InitializeDataLake): an install the source cannot start
-        /// (here the lake key is no key, so no upload token is made) is thrown, not returned unseen.
+        /// is thrown with the install's error, not returned unseen; here the lake key is no key, so
+        /// no upload token is made.
         /// </summary>
         [Fact]
         public async Task AnInitialInstallThatFailsIsThrownToTheCloudTab()
@@ -44,9 +45,11 @@ namespace RenveRex.Tests.Services
             var instance = new BI4NavInstance();
             instance.DataSources.Add(ds);
 
+            var cause = Assert.ThrowsAny<Exception>(() => DbScripts.GetBlobUrlToken(ds.ADF));
+
             var error = await Assert.ThrowsAsync<Exception>(() => DbScripts.InitializeDataLake(ds, instance));
 
-            Assert.False(string.IsNullOrEmpty(error.Message));
+            Assert.Equal(cause.Message, error.Message);
         }
     }
 }

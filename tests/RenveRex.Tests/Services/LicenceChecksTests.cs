@@ -1,6 +1,12 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
 using RenveRex.Licensing;
+using RenveRex.Licensing.LicensingService;
 using RenveRex.Model;
+using RenveRex.Utility;
 using Xunit;
 
 namespace RenveRex.Tests.Services
@@ -36,11 +42,25 @@ namespace RenveRex.Tests.Services
             Assert.True(helper.ChkLicenseEnhDate(Licence(true, "2099-01-01", "5.6.0"), new Version(5, 6, 0)));
         }
 
+        // The online check asks the licence service the settings name (here a local port nobody answers).
         [Fact]
-        public void AnOnlineLicenceIsRefusedWhenTheLicenceServiceDoesNotAnswer()
+        public void AnOnlineLicenceIsRefusedWhenTheLicenceServiceNamedInTheSettingsDoesNotAnswer()
         {
-            LicensingServiceTests.WithLicenceServiceNotAnswering(port =>
-                Assert.ThrowsAny<Exception>(() => new LicenseHelper().ChkLicenseEnhDate(Licence(false, "2099-01-01", "9.0.0"), new Version(5, 6, 0))));
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string file = Path.Combine(Directory.GetCurrentDirectory(), "ConfigurationSettings.xml");
+            new ApplicationSettings { BI4LicenseService = $"http://127.0.0.1:{port}/LicensingService.svc" }.Save(file);
+            try
+            {
+                Assert.Equal(port, new LicensingServiceClient().Endpoint.Address.Uri.Port);
+                Assert.ThrowsAny<CommunicationException>(() => new LicenseHelper().ChkLicenseEnhDate(Licence(false, "2099-01-01", "9.0.0"), new Version(5, 6, 0)));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }

@@ -12,7 +12,7 @@ using Xunit;
 namespace RenveRex.Tests.App
 {
     /// <summary>
-    /// MefLibrary.InitializeParts fills App's imports from the catalog of the program's own assembly
+    /// MefLibrary.InitializeParts fills App's imports (and its parts') from the catalog of the program's own assembly
     /// (the DirectoryCatalog beside it adds no parts). App is a WPF Application, which cannot load
     /// under Mono, so a plain object carries its import contracts. Under Mono AssemblyCatalog throws
     /// on the types with WPF fields and members, so the catalog holds the classes exported under App's
@@ -37,6 +37,14 @@ namespace RenveRex.Tests.App
             private IWriteBackService WriteBackService { get; set; }
             [Import(typeof(ILoggerService))]
             private ILoggerService Logger { get; set; }
+            // Imported by the services and tabs App's parts compose: the agent-job service and its job,
+            // the licence provider.
+            [Import(typeof(IAgentJobService))]
+            private IAgentJobService AgentJobService { get; set; }
+            [Import("DatabaseAgentJob")]
+            private RenveRex.Model.DatabaseAgentJob DatabaseAgentJob { get; set; }
+            [Import(typeof(RenveRex.Data.ILicenseProvider))]
+            private RenveRex.Data.ILicenseProvider LicenseProvider { get; set; }
         }
 
         [Fact]
@@ -54,7 +62,7 @@ namespace RenveRex.Tests.App
                 .Any(a => contractNames.Contains(a.ConstructorArguments.Select(arg => arg.Value is Type type ? AttributedModelServices.GetContractName(type) : arg.Value as string)
                     .FirstOrDefault() ?? t.FullName))));
 
-            Assert.Equal(6, imports.Count());
+            Assert.Equal(9, imports.Count());
             Assert.All(imports, import => Assert.Single(catalog.GetExports(import)));
         }
     }

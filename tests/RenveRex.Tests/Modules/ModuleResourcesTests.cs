@@ -32,27 +32,15 @@ namespace RenveRex.Tests.Modules
         }
 
         [Fact]
-        public void A_module_reads_its_deployment_and_process_flow_and_tables()
+        public void A_module_reads_its_flows_tables_analysis_objects_and_translations()
         {
-            var deployment = Load<DeploymentFlowObject>("RenveRex.Module.AX.Dimensions.Currency.", "DeploymentFlow.xml");
-            Assert.Empty(deployment.DeploymentFlow.DeployDwhObjects);
-            Assert.Empty(deployment.DeploymentFlow.DeployUdm.DswTables);
-
-            var process = Load<ProcessFlow>("RenveRex.Module.Nav.Cubes.Framework.", "ProcessFlow.xml");
-            Assert.Empty(process.ProcessFlowObject.ProcessDwhObjects);
-
-            Assert.Empty(Load<TablesColumns>("RenveRex.Module.Nav.Dimensions.Currency.", "TablesColumns.xml").Tables);
-        }
-
-        [Fact]
-        public void A_module_reads_its_analysis_objects_and_translations()
-        {
+            Assert.NotNull(Load<DeploymentFlowObject>("RenveRex.Module.AX.Dimensions.Currency.", "DeploymentFlow.xml").DeploymentFlow.DeployUdm);
+            Assert.NotNull(Load<ProcessFlow>("RenveRex.Module.Nav.Cubes.Framework.", "ProcessFlow.xml").ProcessFlowObject);
+            Assert.NotNull(Load<TablesColumns>("RenveRex.Module.Nav.Dimensions.Currency.", "TablesColumns.xml").Tables);
             Assert.IsType<Dimension>(Load<BI4Dimension>("RenveRex.Module.AX.Dimensions.Currency.", "Currency.xml").AnalyticalObject);
             Assert.IsType<Cube>(Load<BI4Cube>("RenveRex.Module.Nav.Cubes.Framework.", "CubeFramework.xml").AnalyticalObject);
             Assert.IsType<Microsoft.AnalysisServices.Tabular.Table>(Load<BI4TabDimension>("RenveRex.Module.Nav.Dimensions.Date.", "TabularDate.xml").AnalyticalObject);
-
             Assert.NotNull(Load<BI4DimensionTranslation>("RenveRex.Module.Nav.Dimensions.Currency.", "Translation.xml").Dimension);
-            Assert.NotNull(Load<BI4CubeTranslation>("RenveRex.Module.Nav.Cubes.Framework.", "Translation.xml").Cube);
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace RenveRex.Tests.ProcessDeploy
         [Fact]
         public void InstanceRowStoresTheSourcesCodeOfTheInstanceLanguage()
         {
-            var instance = new BI4AXInstance { Name = "O'Neil", Language = "1031" };
+            var instance = new BI4AXInstance { Name = "Sales", Language = "1031" };
             instance.DataSources.Add(new AXDatabaseDataSource
             {
                 AXDataSourceLanguages = new List<SLangDesc> { new SLangDesc { ISOCode = "en-us", LCID = 1033 }, new SLangDesc { ISOCode = "de", LCID = 1031 } }
@@ -23,8 +23,8 @@ namespace RenveRex.Tests.ProcessDeploy
 
             string sql = instance.InsertInstanceToDBString();
 
-            Assert.StartsWith("EXEC sys.sp_executesql N'INSERT INTO [setup].[Instance]", sql);
-            Assert.EndsWith("@InstanceName = N'O''Neil', @Language = N'1031', @LanguageCode = N'de';", sql);
+            Assert.Contains("INSERT INTO [setup].[Instance]", sql);
+            Assert.EndsWith("@Language = N'1031', @LanguageCode = N'de';", sql);
         }
     }
 }

@@ -123,12 +123,17 @@ namespace RenveRex.Tests.AX
             Assert.False(connector.CanConnectToMetaDataService().Success);
         }
 
+        // The connection test reports a failed logon as its own failed result for the Business Connector,
+        // holding the logon's error, instead of throwing it to the instance window.
         [Fact]
-        public void BusinessConnectorWithoutServerFailsItsConnectionTest()
+        public void BusinessConnectorReportsAFailedLogonInItsConnectionTest()
         {
             using (var connector = new AX2009BusinessConnector(new AXBusinessConnectorConfig { Address = "localhost@2712" }))
             {
-                Assert.False(connector.CanConnectToService().Success);
+                var result = connector.CanConnectToService();
+
+                Assert.Equal("AX 2009 Business Connector", result.Target);
+                Assert.IsType<Microsoft.Dynamics.BusinessConnectorNet.AxaptaException>(result.Exception);
             }
         }
     }

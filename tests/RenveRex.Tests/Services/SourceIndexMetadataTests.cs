@@ -9,8 +9,8 @@ namespace RenveRex.Tests.Services
 {
     public class SourceIndexMetadataTests
     {
-        // Reading source metadata (#24) flags the included columns of the AX indexes. The source database
-        // connector returns the SQL names (upper case) with the I_ prefix dropped, e.g. I_077ACCOUNTIDX as
+        // Reading the source metadata (DSMetaData's index rows) flags the included columns of the AX indexes.
+        // The source database connector returns the SQL names (upper case) with the I_ prefix dropped, e.g. I_077ACCOUNTIDX as
         // 077ACCOUNTIDX; the reader matches them to the metadata's CustTable / AccountIdx / AccountNum,
         // and to table IDs of three digits (InventTrans 177) without the zero padding.
         // DSMetaData needs IGlobal to be built, so the reader runs on an uninitialized instance.

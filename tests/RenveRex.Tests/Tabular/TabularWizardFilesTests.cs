@@ -63,9 +63,7 @@ namespace RenveRex.Tests.Tabular
         [Fact]
         public void TabularWizardFilesReloadOnAnEmptyDatabaseNamedAfterTheAnalysisDatabaseWhenNoneIsDeployed()
         {
-            var instance = new BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_Tabular,
-                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
-                AnalysisDataSource = new AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexTabular" } };
+            var instance = TabularInstance();
             var database = TabularRepositoryTests.Database();
             var dim = new TabularDimensionObject(database, CustObjType.BI4DimFromTable, database.CustomizationDataSource.AvailableLanguages, true) { BI4Name = "Customer" };
             dim.AddDimensionTable(TabularRepositoryTests.Customer(), null);
@@ -84,9 +82,7 @@ namespace RenveRex.Tests.Tabular
         [Fact]
         public void AReloadWhileLoadedKeepsTheWizardCubesAndAFullReloadReadsThemAnew()
         {
-            var instance = new BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_Tabular,
-                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
-                AnalysisDataSource = new AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexTabular" } };
+            var instance = TabularInstance();
             var database = TabularRepositoryTests.Database();
             FileHelper.SaveWizardCubeConfigurationFile(instance.InstancePath, new TabularCubeObject(database, database.CustomizationDataSource.AvailableLanguages) { BI4Name = "Sales" });
             string wizardFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, folder);
@@ -106,9 +102,7 @@ namespace RenveRex.Tests.Tabular
         [Fact]
         public void SavedPartitionsAreLoadedWithTheWizardSourcesAndTheWizardsOnesStayInTheList()
         {
-            var instance = new BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_Tabular,
-                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
-                AnalysisDataSource = new AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexTabular" } };
+            var instance = TabularInstance();
             var sales = new TabularCubePartition { Id = "Sales", Name = "Sales" };
             sales.FactPartitions.Add(new TabularFactTablePartition { Id = "SalesLine", Name = "Sales Line", Parent = sales, IsActive = true, DateColumnName = "DateID" });
             FileHelper.SerializeWizardCubePartitionsConfiguration(instance.InstancePath, sales);
@@ -125,6 +119,14 @@ namespace RenveRex.Tests.Tabular
             dataSource.TabularCubePartitions.Add(purchase);
             dataSource.ReloadDataSourcesTabular(loadInfo, wizardFolder, wizardFolder, new List<Table>());
             Assert.Contains(purchase, dataSource.TabularCubePartitions);
+        }
+
+        /// <summary>A tabular instance in the test folder, its warehouse and analysis database on this machine.</summary>
+        private BI4NavInstance TabularInstance()
+        {
+            return new BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_Tabular,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
+                AnalysisDataSource = new AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexTabular" } };
         }
 
         /// <summary>The program's connector, with an empty deployed tabular database (no Analysis Services server runs here).</summary>

@@ -63,7 +63,12 @@ namespace RenveRex.Data.Wizard
             if (DataSource == null)
                 DataSource = new DataSource4Customization(Instance, Connector, WizardLog);
             else
+            {
+                // Another instance opened since: what is loaded is the previous instance's.
+                if (DataSource.Instance != Instance)
+                    LoadInfo.SetLoadedFalse();
                 DataSource.RefreshConnectorAndInstance(Instance, Connector);
+            }
 
             // The customization databases are made once here; the reloads make them new when they
             // fill them, so what is loaded stays while the load flags say so.

@@ -116,6 +116,11 @@ namespace RenveRex.Common.ViewModel
         {
             try
             {
+                // A new instance's snapshot, system and analysis sources are made from the
+                // warehouse server here; GetServerProperties shows why it could not read it.
+                if (InstanceState == InstanceState.New && !GetServerProperties())
+                    return;
+
                 // OKClose is raised only when the analysis server both connects and accepts a
                 // deployment. If ConnectToServer returns false, nothing is raised and no message is shown,
                 // so the dialog stays open.
@@ -139,10 +144,14 @@ namespace RenveRex.Common.ViewModel
             }
             catch (AnalysisConnectorException ex)
             {
-                // Only AnalysisConnectorException is caught and shown here; any other exception
-                // propagates to the caller of the command.
+                // Only AnalysisConnectorException is shown here; any other exception but a
+                // ConnectorException propagates to the caller of the command.
                 string message = "Can not connect to analysis server! " + "\n";
                 WindowMessage.ShowError(message + ex.Message);
+            }
+            catch (ConnectorException)
+            {
+                // Rethrown by GetServerProperties after it was shown; the window stays open.
             }
         }
 

@@ -17,15 +17,13 @@ namespace RenveRex.Common.View.ConfigurationWizard
         }
 
         /// <summary>
-        /// Outside the instance wizard (in the companies view) nothing else reads ViewModel, so it is
-        /// read here to set the duplicate button's visibility from the licence key.
+        /// Outside the instance wizard (in the companies view) ViewModel is not read, so the
+        /// duplicate button's visibility is set here from the licence key.
         /// </summary>
         private void CompaniesStep_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
             if ((DataContext as CompaniesViewViewModel)?.Instance?.LicenseKey != null)
-            {
-                IWizardViewModel viewModel = ViewModel;
-            }
+                SetDuplicateButtonVisibility();
         }
 
         /// <summary>
@@ -51,12 +49,19 @@ namespace RenveRex.Common.View.ConfigurationWizard
         {
             get 
             {
-                // Reading ViewModel also resets the duplicate button's visibility: it is shown
-                // only when the upper-cased licence key matches. Throws unless DataContext is a
-                // CompaniesViewViewModel with Instance and LicenseKey set.
-                this.duplicateToAllCompanies.Visibility = (DataContext as CompaniesViewViewModel).Instance.LicenseKey.ToUpper() == "ASDF-LKJH-ASDF-LKJA" ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+                // Reading ViewModel also resets the duplicate button's visibility. Throws unless
+                // DataContext is a CompaniesViewViewModel with Instance and LicenseKey set.
+                SetDuplicateButtonVisibility();
                 return DataContext as IWizardViewModel; 
             }
         }    
+
+        /// <summary>
+        /// The duplicate button is shown only when the upper-cased licence key matches.
+        /// </summary>
+        private void SetDuplicateButtonVisibility()
+        {
+            this.duplicateToAllCompanies.Visibility = (DataContext as CompaniesViewViewModel).Instance.LicenseKey.ToUpper() == "ASDF-LKJH-ASDF-LKJA" ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+        }
     }
 }

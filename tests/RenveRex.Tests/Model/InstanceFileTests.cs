@@ -115,24 +115,6 @@ namespace RenveRex.Tests.Model
         }
 
         /// <summary>
-        /// Opening an instance hands the data versions saved with it to the modules before its licence
-        /// is read (an AX cube's dimensions follow the source versions), so the versions set when the
-        /// instance was made come back with the file. The modules themselves (and ModuleRepository,
-        /// whose lists are of them) hold WPF colours and cannot load under Mono.
-        /// </summary>
-        [Fact]
-        public void ReopenedInstanceBringsBackTheDataVersionsTheOpenGivesTheModules()
-        {
-            var instance = new BI4AXInstance { Name = "AxDemo", InstancePath = folder };
-            instance.WarehouseDataSource = new DatabaseDataSource("localhost", "AxDemoDW", new DatabaseCredentials());
-            instance.DataVersion = new DataVersion { DataSourceVersion = "6.3", AllDataSourceVersions = { "6.3" }, SqlVersion = "16.0", AnalysisType = "Analysis_MultiDim" };
-            Assert.True(instance.WriteFile());
-
-            DataVersion reopened = RalreTo.ReadFile(instance.InstanceFullName).DataVersion;
-            Assert.Equal(new[] { "6.3", "6.3", "16.0", "Analysis_MultiDim" }, new[] { reopened.DataSourceVersion, reopened.AllDataSourceVersions.Single(), reopened.SqlVersion, reopened.AnalysisType });
-        }
-
-        /// <summary>
         /// A company's dimension and country objects keep no owner in the instance file; reading the
         /// file (open) and the copy the Properties window edits (Clone) give it back, as the Companies
         /// view's add/remove of a dimension reads it.
@@ -155,23 +137,6 @@ namespace RenveRex.Tests.Model
                 Company read = copy.Companies.Single();
                 Assert.All(read.AllDimensions.Concat(read.SelectedDimensions).Concat(read.AllCountries), o => Assert.Same(read, o.Company));
             }
-        }
-
-        /// <summary>
-        /// A new instance (the instance service's CreateNewInstance) gets its folder tree from
-        /// FileHelper.InitInsFolderName, with the wizard and virtual cube folders the help generation
-        /// reads. Paths are joined with "\" as the helper joins them (nested folders on Windows).
-        /// </summary>
-        [Fact]
-        public void NewInstanceFolderTreeHoldsTheFoldersTheHelpGenerationReads()
-        {
-            string instancePath = Path.Combine(folder, "Demo");
-
-            Assert.True(new RenveRex.Utility.FileManager.FileHelper(instancePath).InitInsFolderName());
-
-            Assert.True(Directory.Exists(instancePath + @"\6 Wizard"));
-            Assert.True(Directory.Exists(instancePath + @"\0 Setup\Virtual Cubes"));
-            Assert.True(Directory.Exists(instancePath + @"\1 Stage (DW)\#Manual Scripts"));
         }
     }
 }

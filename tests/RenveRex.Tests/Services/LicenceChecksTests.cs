@@ -17,7 +17,8 @@ using Xunit;
 namespace RenveRex.Tests.Services
 {
     /// <summary>
-    /// The checks process and deployment run on the instance's licence (LicenseHelper).
+    /// The checks process and deployment run on the instance's licence (LicenseHelper), and the
+    /// licence provider's reading of it.
     /// </summary>
     public class LicenceChecksTests
     {
@@ -29,8 +30,9 @@ namespace RenveRex.Tests.Services
         }
 
         /// <summary>
-        /// Reading an instance's licence (the instance open, the licence service) refuses a licence
-        /// whose key is not the instance's: the provider keeps no licence, and the open stops.
+        /// Reading an instance's licence (as the licence service does on an instance open) refuses a
+        /// licence whose key is not the instance's: the provider keeps no licence and logs the mismatch;
+        /// the keys are compared trimmed and in any case.
         /// </summary>
         [Fact]
         public void ALicenceWhoseKeyIsNotTheInstancesIsRefused()

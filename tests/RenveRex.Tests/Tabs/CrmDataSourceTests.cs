@@ -8,9 +8,11 @@ using Xunit;
 namespace RenveRex.Tests.Tabs
 {
     /// <summary>
-    /// Adding a CRM (Dataverse) data source on the CRM tab reads its tables from the model.json that
-    /// Synapse Link writes to the lake (CRMDataSource.GetTablesFromJson); they fill the tables-and-columns
-    /// view and the crm tables the CRM deploy creates.
+    /// The tables a CRM (Dataverse) data source gets from the model.json that Synapse Link writes to the
+    /// lake (CRMDataSource.GetTablesFromJson, which the CRM tab's add calls on the file read from the lake):
+    /// only entities with data files, numbered after the instance's CRM tables, each read over all the
+    /// CSV files of its folder. The add itself reads the lake and gives the source a WPF colour, which
+    /// cannot run here.
     /// </summary>
     public class CrmDataSourceTests
     {

@@ -79,6 +79,8 @@ namespace RenveRex.Tests.Tabular
             Assert.Equal("Sales", reloaded.TabularDatabaseObject.CubeObjects.Single().BI4Name);
         }
 
+        // A customise wizard opened again in the session keeps the cubes loaded while the load flags say
+        // so; once the flags are cleared, the reload reads the saved cubes into a new database.
         [Fact]
         public void AReloadWhileLoadedKeepsTheWizardCubesAndAFullReloadReadsThemAnew()
         {
@@ -99,6 +101,8 @@ namespace RenveRex.Tests.Tabular
             Assert.NotSame(cube, dataSource.TabularDatabaseObject.CubeObjects.Single());
         }
 
+        // The partitions wizard's saved settings are read with the wizard sources, once: settings the
+        // wizard has since added to the list stay for the model generation.
         [Fact]
         public void SavedPartitionsAreLoadedWithTheWizardSourcesAndTheWizardsOnesStayInTheList()
         {

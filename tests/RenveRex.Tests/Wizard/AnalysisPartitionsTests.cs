@@ -65,7 +65,6 @@ namespace RenveRex.Tests.Wizard
             vm.SelectedMeasureGroup = vm.MeasureGroups.Single();
             for (int i = 0; i < 3; i++)
                 vm.AddPartitionCommand.Execute();
-            vm.ColumnName = "DateKey";
             var partitions = vm.Partitions;
             vm.SelectedPartition = partitions[0];
             vm.From = 20240101;
@@ -74,6 +73,7 @@ namespace RenveRex.Tests.Wizard
             vm.To = 20240101;
             vm.SelectedPartition = partitions[2];
             vm.To = 20230101;
+            vm.ColumnName = "DateKey";
 
             string table = "SELECT * FROM [fact].[" + fact.FactObject.DWHTableName + "] WHERE DateKey ";
             Assert.Equal(new[] { table + ">= 20240101", table + ">= 20230101 AND DateKey < 20240101", table + "< 20230101" },

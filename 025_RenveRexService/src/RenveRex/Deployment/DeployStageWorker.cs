@@ -599,8 +599,8 @@ namespace RenveRex.Deployment
         /// Inserts one dimension row for each selected company dimension that is valid and mapped
         /// to a global dimension. The companies step maps a company dimension to the global's Name,
         /// by which the warehouse keys its global dimensions (InitGlobalDimensions), so the global
-        /// is found, and written as GlobalDimensionCode, by Name. Other entries are skipped without
-        /// error.
+        /// is found, and written as GlobalDimensionCode, by Name; the company dimension's Code is
+        /// its DimensionCode, as the step writes it. Other entries are skipped without error.
         /// </summary>
         private bool InsertCompanyDimensions(string companyID, string dsid, IEnumerable<CompanyObject> SelectedDimensions, IEnumerable<CompanyObject> GlobalDimensions)
         {
@@ -616,7 +616,7 @@ namespace RenveRex.Deployment
                 if (dimension == null)
                     continue;
 
-                string query = DatabaseSqlScripts.InsertDimension(this.Instance.WarehouseDataSource.DatabaseName, companyID, dimension.Index, companyObj.Name, dimension.Type, dimension.Name);
+                string query = DatabaseSqlScripts.InsertDimension(this.Instance.WarehouseDataSource.DatabaseName, companyID, dimension.Index, companyObj.Code, dimension.Type, dimension.Name);
                 if (query != string.Empty)
                 {
                     if (!DataWarehouseConnector.ExecuteSqlScripts(query, true))

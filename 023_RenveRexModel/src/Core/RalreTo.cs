@@ -353,13 +353,21 @@ namespace RenveRex.Model
 
         /// <summary>
         /// The owner of the companies' dimension and country objects is not stored; it is set
-        /// again when the instance is read, as the Companies view's add/remove use it.
+        /// again when the instance is read, as the Companies view's add/remove use it. Selected
+        /// dimension rows saved as plain CompanyObjects (files of earlier versions) are read as
+        /// the CompanyDimensionObjects the deploy and the source read cast them to.
         /// </summary>
         private RalreTo SetCompanyObjectOwners()
         {
             foreach (Company company in Companies)
+            {
+                foreach (ObservableCollection<CompanyObject> slots in new[] { company.SelectedDimensions, company.SelectedItemDimensions })
+                    for (int i = 0; i < slots.Count; i++)
+                        if (!(slots[i] is CompanyDimensionObject))
+                            slots[i] = new CompanyDimensionObject(slots[i].Index, slots[i].Code, slots[i].Name, slots[i].Type, company) { MappedObjectCode = slots[i].MappedObjectCode, BackingEntityType = slots[i].BackingEntityType };
                 foreach (CompanyObject companyObject in company.AllDimensions.Concat(company.SelectedDimensions).Concat(company.AllItemDimension).Concat(company.SelectedItemDimensions).Concat(company.AllCountries))
                     companyObject.Company = company;
+            }
             return this;
         }
 

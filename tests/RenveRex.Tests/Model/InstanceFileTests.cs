@@ -158,6 +158,32 @@ namespace RenveRex.Tests.Model
         }
 
         /// <summary>
+        /// Files saved before the companies step added its dimension rows as dimension objects hold
+        /// plain company objects among a company's selected (item) dimensions; the open reads them as
+        /// the dimension objects the stage deploy and the source read cast each selected row to,
+        /// with their mapping to the global dimension.
+        /// </summary>
+        [Fact]
+        public void EarlierPlainSelectedDimensionRowsAreReadAsDimensionObjects()
+        {
+            var instance = new BI4NavInstance { Name = "Demo", InstancePath = folder };
+            var ds = new NavDatabaseDataSource { ServerInstanceName = "nav", DatabaseName = "CRONUS" };
+            var company = new Company { Name = "Cronus", DataSourceID = ds.ID, IsSelected = true };
+            company.SelectedDimensions.Add(new CompanyObject("1", "DEPT", "Department", "1", company) { MappedObjectCode = "Department" });
+            company.SelectedItemDimensions.Add(new CompanyObject("1", "ItemDimension1", "Item Dimension 1", "2", null));
+            ds.Companies.Add(company);
+            instance.DataSources.Add(ds);
+            Assert.True(instance.WriteFile());
+
+            Company read = RalreTo.ReadFile(instance.InstanceFullName).Companies.Single();
+
+            var department = Assert.IsType<CompanyDimensionObject>(read.SelectedDimensions.Single());
+            Assert.True(department.IsValid);
+            Assert.Equal(new[] { "1", "DEPT", "Department", "1", "Department" }, new[] { department.Index, department.Code, department.Name, department.Type, department.MappedObjectCode });
+            Assert.IsType<CompanyDimensionObject>(read.SelectedItemDimensions.Single());
+        }
+
+        /// <summary>
         /// A new instance (the instance service's CreateNewInstance) gets its folder tree from
         /// FileHelper.InitInsFolderName, with the wizard and virtual cube folders the help generation
         /// reads. Paths are joined with "\" as the helper joins them (nested folders on Windows).

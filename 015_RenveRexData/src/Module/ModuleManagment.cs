@@ -653,13 +653,13 @@ namespace RenveRex.Data.Module
                 else
                 {
                     // Without update a fresh SSIS plan is always built and marked as default. An
-                    // existing plan with the same id causes the currently selected SSIS plan to be
-                    // removed first.
+                    // existing plan with the same id is removed first (selected or not), so the id
+                    // stays unique.
                     if (!update)
                     {
                         if (Instance.ProcessExecutionSSISPlans.Where(l => l.PlanId == planID).FirstOrDefault() != null)
                         {
-                            Instance.ProcessExecutionSSISPlans.Remove(Instance.SelectedProcessExecutionSSISPlan);
+                            Instance.ProcessExecutionSSISPlans.Remove(Instance.ProcessExecutionSSISPlans.Where(l => l.PlanId == planID).FirstOrDefault());
                         }
                         selectedPlan = new ProcessExecutionPlan();
                         selectedPlan.PlanId = planID;

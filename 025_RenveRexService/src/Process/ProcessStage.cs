@@ -1428,9 +1428,11 @@ namespace RenveRex.Service.Process
                     throw new BI4Exception("ERROR_270", $"Company name:  {company.Name}", null, "");
                 }
 
-                var globFinancialDimension = this.Instance.GlobalFinancialDimensions.FirstOrDefault(x => x.Code == cmpnFinDimension.MappedObjectCode);
+                // The companies step maps a company dimension to the global's Name (as the stage
+                // deploy finds it); a global's Code stays as made when the global is renamed.
+                var globFinancialDimension = this.Instance.GlobalFinancialDimensions.FirstOrDefault(x => x.Name == cmpnFinDimension.MappedObjectCode);
 
-                // Dimensions with no matching global financial dimension code are skipped, so they
+                // Dimensions with no matching global financial dimension are skipped, so they
                 // are never loaded.
                 if (globFinancialDimension == null)
                 {

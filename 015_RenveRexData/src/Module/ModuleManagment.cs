@@ -629,14 +629,14 @@ namespace RenveRex.Data.Module
                         newCreatedPlan = true;
                     }
 
-                    // In update mode the default plan is emptied and taken out of the list. It is
-                    // added back at the end with the newly built steps, keeping the id and default
-                    // flag of the selected plan.
+                    // In update mode the selected plan is emptied and taken out of the list. It is
+                    // added back at the end with the newly built steps, keeping its id and default
+                    // flag (as the SSIS branch replaces the selected SSIS plan).
                     if (this.Instance.SelectedProcessExecutionPlan != null && isDefault && update)
                     {
                         planID = this.Instance.SelectedProcessExecutionPlan.PlanId;
                         isDefault = this.Instance.SelectedProcessExecutionPlan.IsDefault;
-                        selectedPlan = this.Instance.ProcessExecutionPlans.FirstOrDefault(x => x.IsDefault);
+                        selectedPlan = this.Instance.SelectedProcessExecutionPlan;
                         selectedPlan.Steps = new List<ProcessExecutionStep>();
                         this.Instance.ProcessExecutionPlans.Remove(selectedPlan);
                         newCreatedPlan = true;

@@ -701,12 +701,9 @@ namespace RenveRex.Data.Module
                         selectedPlan.PlanId = planID;
                         selectedPlan.IsDefault = isDefault;
                         // The reused plan's steps are cleared so the rebuild below does not
-                        // duplicate them.
+                        // duplicate them. A new plan replaces an unselected one of its id.
                         selectedPlan.Steps = new List<ProcessExecutionStep>();
-                        if (!isNewSelectedPlan)
-                        {
-                            Instance.ProcessExecutionSSISPlans.Remove(Instance.SelectedProcessExecutionSSISPlan);
-                        }
+                        Instance.ProcessExecutionSSISPlans.Remove(isNewSelectedPlan ? Instance.ProcessExecutionSSISPlans.FirstOrDefault(l => l.PlanId == planID) : Instance.SelectedProcessExecutionSSISPlan);
                         newCreatedPlan = true;
                     }
                 }

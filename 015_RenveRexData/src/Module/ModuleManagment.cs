@@ -629,14 +629,14 @@ namespace RenveRex.Data.Module
                         newCreatedPlan = true;
                     }
 
-                    // In update mode the default plan is emptied and taken out of the list. It is
-                    // added back at the end with the newly built steps, keeping the id and default
-                    // flag of the selected plan.
+                    // In update mode the selected plan is emptied and taken out of the list. It is
+                    // added back at the end with the newly built steps, keeping its id and default
+                    // flag (as the SSIS branch replaces the selected SSIS plan).
                     if (this.Instance.SelectedProcessExecutionPlan != null && isDefault && update)
                     {
                         planID = this.Instance.SelectedProcessExecutionPlan.PlanId;
                         isDefault = this.Instance.SelectedProcessExecutionPlan.IsDefault;
-                        selectedPlan = this.Instance.ProcessExecutionPlans.FirstOrDefault(x => x.IsDefault);
+                        selectedPlan = this.Instance.SelectedProcessExecutionPlan;
                         selectedPlan.Steps = new List<ProcessExecutionStep>();
                         this.Instance.ProcessExecutionPlans.Remove(selectedPlan);
                         newCreatedPlan = true;
@@ -653,13 +653,13 @@ namespace RenveRex.Data.Module
                 else
                 {
                     // Without update a fresh SSIS plan is always built and marked as default. An
-                    // existing plan with the same id causes the currently selected SSIS plan to be
-                    // removed first.
+                    // existing plan with the same id is removed first (selected or not), so the id
+                    // stays unique.
                     if (!update)
                     {
                         if (Instance.ProcessExecutionSSISPlans.Where(l => l.PlanId == planID).FirstOrDefault() != null)
                         {
-                            Instance.ProcessExecutionSSISPlans.Remove(Instance.SelectedProcessExecutionSSISPlan);
+                            Instance.ProcessExecutionSSISPlans.Remove(Instance.ProcessExecutionSSISPlans.Where(l => l.PlanId == planID).FirstOrDefault());
                         }
                         selectedPlan = new ProcessExecutionPlan();
                         selectedPlan.PlanId = planID;
@@ -701,12 +701,9 @@ namespace RenveRex.Data.Module
                         selectedPlan.PlanId = planID;
                         selectedPlan.IsDefault = isDefault;
                         // The reused plan's steps are cleared so the rebuild below does not
-                        // duplicate them.
+                        // duplicate them. A new plan replaces an unselected one of its id.
                         selectedPlan.Steps = new List<ProcessExecutionStep>();
-                        if (!isNewSelectedPlan)
-                        {
-                            Instance.ProcessExecutionSSISPlans.Remove(Instance.SelectedProcessExecutionSSISPlan);
-                        }
+                        Instance.ProcessExecutionSSISPlans.Remove(isNewSelectedPlan ? Instance.ProcessExecutionSSISPlans.FirstOrDefault(l => l.PlanId == planID) : Instance.SelectedProcessExecutionSSISPlan);
                         newCreatedPlan = true;
                     }
                 }

@@ -50,7 +50,8 @@ namespace RenveRex.Service
 
         /// <summary>
         /// Sets up the instance built in the instance window: its folder and file, the versions and
-        /// the licence, and opens it; a refused licence is logged and the instance is not opened.
+        /// the licence, and opens it; a licence refused or not to be had is logged and the instance
+        /// is not opened.
         /// The window sets no folder; the instance then gets the folder of its name in the working
         /// directory, where the tables-and-columns export looks for it.
         /// Without downloadLicense the licence already at LicensePath (imported) is read.
@@ -65,9 +66,14 @@ namespace RenveRex.Service
             if (string.IsNullOrEmpty(Instance.LicensePath))
                 Instance.LicensePath = Path.Combine(Instance.InstancePath, Instance.Name + ".bi4lic");
             SetDataVersions();
-            if (!(downloadLicense ? LicenseService.DownloadLicense() : LicenseService.ReadLicense()))
+            try
             {
-                Logger.LogError("ERROR_91", "The licence of the new instance was refused! Path: " + Instance.LicensePath, "");
+                if (!(downloadLicense ? LicenseService.DownloadLicense() : LicenseService.ReadLicense()))
+                    throw new BI4Exception("ERROR_91", "The licence of the new instance was refused! Path: " + Instance.LicensePath, null, "RalreToService.CreateNewInstance");
+            }
+            catch (BI4Exception ex)
+            {
+                Logger.LogError(ex.Code, ex.Message4BI(), ex.StackTrace);
                 App.IsInstanceOpen = false;
                 return;
             }
@@ -118,8 +124,13 @@ namespace RenveRex.Service
                 if (Instance != previous)
                 {
                     Instance = previous;
-                    if (previous != null)
+                    // An instance left open gets its versions and its licence back (a refused read
+                    // drops the provider's licence, which its deploy and process checks read).
+                    if (previous != null && App.IsInstanceOpen)
+                    {
                         SetDataVersions(true);
+                        LicenseService.ReadLicense();
+                    }
                 }
                 return false;
             }

@@ -229,11 +229,19 @@ namespace RenveRex.ViewModel
             if (viewModel == null)
                 return;
             OnCloseAllWorkspaces();
+            string previousInstance = App.IsInstanceOpen ? App.Instance.InstanceFullName : null;
             App.Instance = viewModel.Instance;
             // A licence imported in the window is the instance's licence; only without one is it downloaded.
             if (viewModel.IsLicenseImported)
                 App.Instance.LicensePath = viewModel.ImportedLicensePath;
             InstanceService.CreateNewInstance(!viewModel.IsLicenseImported);
+            // A refused licence leaves no unlicensed instance current: as after a refused open, the
+            // instance open before is open again (from its file), otherwise none is.
+            if (!App.IsInstanceOpen && !(previousInstance != null && InstanceService.OpenInstance(previousInstance)))
+            {
+                App.Instance = new BI4NavInstance();
+                App.IsInstanceOpen = false;
+            }
         }
 
         /// <summary>

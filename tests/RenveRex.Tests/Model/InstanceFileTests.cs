@@ -164,6 +164,5 @@ namespace RenveRex.Tests.Model
             Assert.Equal(new[] { "1", "DEPT", "Department", "1", "Department" }, new[] { department.Index, department.Code, department.Name, department.Type, department.MappedObjectCode });
             Assert.IsType<CompanyDimensionObject>(read.SelectedItemDimensions.Single());
         }
-
     }
 }

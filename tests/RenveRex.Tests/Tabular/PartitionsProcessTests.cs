@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.CustomizationModuleRepository.Tabular.Partitions;
 using RenveRex.Service.Tabular;
 using Microsoft.AnalysisServices.Tabular;
@@ -8,8 +9,8 @@ using Xunit;
 namespace RenveRex.Tests.Tabular
 {
     /// <summary>
-    /// Partitions wizard, "process selected partitions" (UpdateFactsService.ProcessPartitions): the
-    /// facts' partition settings choose what is refreshed.
+    /// Partitions wizard, "process selected partitions" (UpdateFactsService.ProcessPartitions), and
+    /// the model's process (TabularComposer): the facts' partition settings choose what is refreshed.
     /// </summary>
     public class PartitionsProcessTests
     {
@@ -37,6 +38,22 @@ namespace RenveRex.Tests.Tabular
             Assert.Equal(new[] { "20190101_Sales_20190131", DateTime.Now.ToString("yyyyMM") + "01_Sales",
                                  DateTime.Now.AddMonths(-1).ToString("yyyyMM") + "01_Sales", "Purchase" },
                          objects.Select(x => x.Name));
+        }
+
+        [Fact]
+        public void AWizardFactsModelTableFindsItsCubesPartitionSettings()
+        {
+            // The process (TabularComposer) finds a fact table's settings by the table's
+            // application area and the cube partitions' AppArea.
+            var database = TabularRepositoryTests.Database();
+            var cube = new TabularCubeObject(database, database.CustomizationDataSource.AvailableLanguages) { BI4Name = "Sales Analysis" };
+            database.AddCubeObject(cube);
+            var fact = new TabularMeasureGroupObject(cube) { BI4Name = "Sales Line" };
+            cube.AddMeasureGroupObject(fact);
+
+            fact.SetAnalyticalObjectAnnotation();
+
+            Assert.Equal(new TabularCubePartition { Id = cube.GenerateNamedObjectId() }.AppArea, fact.Table.GetFactAppArea());
         }
     }
 }

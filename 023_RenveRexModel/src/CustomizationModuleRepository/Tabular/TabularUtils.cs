@@ -1190,8 +1190,9 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
         public static string GetFactAppArea(this Table table)
         {
             var appArea = string.Empty;
-            // This reads the CustType annotation and returns an empty string when it is absent.
-            var annotationObj = table.Annotations.FirstOrDefault(x => x.Name == BI4AnnotationType.CustType.EnumDesc());
+            // The fact's application area annotation (its cube's name without "Analysis" and
+            // whitespace); an empty string when it is absent.
+            var annotationObj = table.Annotations.FirstOrDefault(x => x.Name == BI4AnnotationType.ApplicationArea.EnumDesc());
             if (annotationObj != null)
                 appArea = annotationObj.Value;
 

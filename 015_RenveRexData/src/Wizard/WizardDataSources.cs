@@ -639,6 +639,10 @@ namespace RenveRex.Data.Wizard
         public void ReloadPartitions()
         {
             InitDataSource4Customization();
+            // Loaded partitions are the partitions wizard's (Generate and Deploy build from them),
+            // so they are read only when not loaded.
+            if (LoadInfo.AreTabularCubePartitionsLoaded)
+                return;
 
             string folder = FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, Instance.InstancePath);
             DataSource.ReloadTabularPartitions(folder);

@@ -21,8 +21,8 @@ namespace RenveRex.Service.Tabular
         public List<NamedMetadataObject> CollectObjectsToProcess(Microsoft.AnalysisServices.Tabular.Model model)
         {
             List<NamedMetadataObject> objects = new List<NamedMetadataObject>();
-            // Reloads partition settings first so the per-fact choices below reflect the current
-            // configuration.
+            // Loads the partition settings first (unless the wizard sources hold them) so the
+            // per-fact choices below reflect the current configuration.
             _wizardDataSources.ReloadPartitions();
 
             foreach (var table in model.Tables)

@@ -312,9 +312,9 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
             // names the deleted area.
             string objName = Parent.CubeObjectManaging.BI4Name;
 
-            // CubesList has not been reloaded yet at this point, so this picks the last entry of
-            // the list as it was before the delete. It is null when the list is empty.
-            Parent.CubeObjectManaging = CubesList.LastOrDefault();
+            // CubesList has not been reloaded yet at this point, so this picks the last other entry
+            // of the list as it was before the delete. It is null when no other area is listed.
+            Parent.CubeObjectManaging = CubesList.LastOrDefault(x => x != Parent.CubeObjectManaging);
             ReloadMeasureGroupsFromCube();
             OnPropertyChanged("SelectedCube");
 

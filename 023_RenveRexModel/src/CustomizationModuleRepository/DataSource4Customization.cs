@@ -109,6 +109,10 @@ namespace RenveRex.Model
                     var database = analysisConnector.ConnectToDatabase() ? analysisConnector.AnalysisDatabaseCore as Microsoft.AnalysisServices.Database : null;
                     AnalysisDatabaseObject.SetMultiDimAnalysisDatabase(database?.Clone() ?? new Microsoft.AnalysisServices.Database(Instance.AnalysisDataSource.DatabaseName));
                 }
+                // The deployed (standard and overridden) dimensions and cubes, which the wizard files'
+                // overridden dimensions and combined cubes join.
+                AnalysisDatabaseObject.ReloadDimensionsFromAnalysisDatabase();
+                AnalysisDatabaseObject.ReloadCubesFromAnalysisDatabase();
                 foreach (var dim in ReadWizardFiles<DimensionObject>(wizardDimensionsFolder, ".bi4dim"))
                     AnalysisDatabaseObject.AddJsonDeserializedDimensionObject(dim);
                 foreach (var cube in ReadWizardFiles<CubeObject>(wizardCubesFolder, ".bi4cube"))

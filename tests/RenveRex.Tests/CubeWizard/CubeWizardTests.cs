@@ -13,8 +13,8 @@ namespace RenveRex.Tests.CubeWizard
 {
     /// <summary>
     /// The logic beneath the model wizard's dialogs: distinct count measure groups, the fact
-    /// source preview, the linked cube files read before a deployment and the saved virtual cubes
-    /// read back into the wizard.
+    /// source preview, the linked cube files read before a deployment, and the deployed cubes and
+    /// saved virtual cubes read into the wizard.
     /// </summary>
     public class CubeWizardTests : IDisposable
     {
@@ -119,6 +119,19 @@ namespace RenveRex.Tests.CubeWizard
         }
 
         [Fact]
+        public void TheDeployedCubesAreListedWithTheWizardSources()
+        {
+            var instance = new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
+                AnalysisDataSource = new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexCubes" } };
+            var dataSource = new DataSource4Customization(instance, new DeployedCubesConnector(), null);
+
+            dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), folder, folder);
+
+            Assert.Equal("Sales", Assert.Single(dataSource.AnalysisDatabaseObject.GetAllCubesUsed()).BI4Name);
+        }
+
+        [Fact]
         public void SavedVirtualCubesAreReadBackWithTheWizardSources()
         {
             var instance = new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
@@ -136,6 +149,25 @@ namespace RenveRex.Tests.CubeWizard
             Assert.Equal("All Sales", read.BI4Name);
             Assert.Equal(new[] { "Sales", "Service" }, read.LinkedCubes);
             Assert.True(read.IsAddedInParentCollection);
+        }
+
+        /// <summary>The program's connector on a server holding the instance's database with a cube.</summary>
+        private class DeployedCubesConnector : RenveRex.SqlConnector.Connector, IConnector
+        {
+            public new RenveRex.Model.Interface.IAnalysisDatabaseConnectorCore GetAnalysisDatabaseConnector(RalreTo instance) => new DeployedCubes(instance);
+        }
+
+        private class DeployedCubes : RenveRex.SqlConnector.AnalysisDatabaseConnector
+        {
+            public DeployedCubes(RalreTo instance) : base(instance, null) { }
+
+            public override bool ConnectToDatabase(string databaseName = "")
+            {
+                var database = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+                database.Cubes.Add("Sales");
+                SetAnalysisDatabase(database);
+                return true;
+            }
         }
 
         /// <summary>The program's connector on a server that holds no database of the instance yet.</summary>

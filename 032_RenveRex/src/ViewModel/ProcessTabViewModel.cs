@@ -465,7 +465,7 @@ namespace RenveRex.ViewModel
 
         private void OnCancelProcess()
         {
-            if (TaskRunner.IsExecuting)
+            if (TaskRunner?.IsExecuting == true)
                 TaskRunner.Cancel();
         }
 
@@ -488,12 +488,12 @@ namespace RenveRex.ViewModel
         /// </summary>
         private void OnPauseProcess()
         {
-            if (TaskRunner.IsInPause)
+            if (TaskRunner?.IsInPause == true)
             {
                 TaskRunner.FireResumedEvent();
                 TaskRunner.Resume();
             }
-            else if (TaskRunner.IsExecuting)
+            else if (TaskRunner?.IsExecuting == true)
             {
                 EnableDisableRibbon(true);
                 TaskRunner.Pause();

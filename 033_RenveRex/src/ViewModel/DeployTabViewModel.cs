@@ -461,12 +461,12 @@ namespace RenveRex.ViewModel
         }
 
         /// <summary>
-        /// Cancellation is only requested while a job is executing. Otherwise the command does
-        /// nothing.
+        /// Cancellation is only requested while a job is executing. Otherwise (also before any job
+        /// has run) the command does nothing.
         /// </summary>
         private void OnCancelProcess()
         {
-            if (TaskRunner.IsExecuting)
+            if (TaskRunner?.IsExecuting == true)
             {
                 TaskRunner.Cancel();
             }
@@ -491,7 +491,7 @@ namespace RenveRex.ViewModel
 
         private void OnCancelDeployment()
         {
-            if (TaskRunner.IsExecuting) TaskRunner.Cancel();
+            if (TaskRunner?.IsExecuting == true) TaskRunner.Cancel();
         }
         #endregion
 

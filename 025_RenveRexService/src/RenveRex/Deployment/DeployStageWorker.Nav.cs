@@ -209,12 +209,19 @@ namespace RenveRex.Deployment
         /// <summary>
         /// The order matters: the linked server must exist before its collation is read and the
         /// data source row is inserted, and the returned id is then used for companies, tables,
-        /// extension tables and exceptions.
+        /// extension tables and exceptions. A warehouse that does not exist yet (a new instance's
+        /// first source) is created with its framework first, as the stage deploy creates it.
         /// </summary>
         public bool DeployDataSource(DatabaseDataSource ds)
         {
             logger.LogInfo("INFO_191", (ds.IsCloudSource) ? ds.ADF.BCEnviromentName : ds.ServerInstanceName + "/" + ds.DatabaseName);
 
+            if (!DataWarehouseConnector.IsConnectionOpen() && !DataWarehouseConnector.Connect())
+            {
+                _isNewDatabase = true;
+                if (!CreateDatabases() || !DataWarehouseConnector.OpenConnection(true) || !CreateFramework(logger))
+                    return false;
+            }
             if (!DataWarehouseConnector.IsConnectionOpen())
                 DataWarehouseConnector.OpenConnection();
 

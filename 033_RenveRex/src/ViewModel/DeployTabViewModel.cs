@@ -748,6 +748,9 @@ namespace RenveRex.ViewModel
                 }
             }
 
+            // The versions include the new source's before the deploy picks its scripts by them (a
+            // new instance's warehouse framework is created there).
+            instanceService.SetDataVersions();
             bool dsUpdate = deploymentService.Value.DeployDataSource(datasource);
         }
 

@@ -1511,14 +1511,14 @@ namespace RenveRex.ViewModel
 
         /// <summary>
         /// The job's process flow name follows the same SSIS or standard choice as the rest of the
-        /// tab. The frequency is always once a day. Only AgentJobException is caught here; other
+        /// tab; with no flow selected the service creates no job. The frequency is always once a day. Only AgentJobException is caught here; other
         /// exceptions propagate to the caller.
         /// </summary>
         private void OnCreateAgentJobCommand()
         {
             RefreshAgentJob();
             DatabaseAgentJob.ProcessFlowName = App.Instance.IsSSISEditPFEnabled ?
-                                                Instance.SelectedProcessExecutionSSISPlan.PlanId : Instance.SelectedProcessExecutionPlan.PlanId;
+                                                Instance.SelectedProcessExecutionSSISPlan?.PlanId : Instance.SelectedProcessExecutionPlan?.PlanId;
             try
             {
                 AgentJobService.CreateAgentJob(AgentjobFrequency.OnceADay);

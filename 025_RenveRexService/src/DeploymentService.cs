@@ -373,9 +373,9 @@ namespace RenveRex.Service
             {
                 ct = (BI4CancellationToken)param;
             }
-            // Only the ordinary plan is reset here and it is not null-checked, so a missing plan
-            // ends in a NullReferenceException.
-            foreach(ProcessExecutionStep step in Instance.SelectedProcessExecutionPlan.Steps)
+            // The plan of the instance's kind is reset (the SSIS plan when SSIS editing is on), as
+            // DeployAll and DeployStage reset it; it is not null-checked.
+            foreach(ProcessExecutionStep step in (Instance.IsSSISEditPFEnabled ? Instance.SelectedProcessExecutionSSISPlan : Instance.SelectedProcessExecutionPlan).Steps)
             {
                 step.IsExecuted = false;
             }

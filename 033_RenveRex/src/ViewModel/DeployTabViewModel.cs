@@ -461,12 +461,12 @@ namespace RenveRex.ViewModel
         }
 
         /// <summary>
-        /// Cancellation is only requested while a job is executing. Otherwise the command does
-        /// nothing.
+        /// Cancellation is only requested while a job is executing. Otherwise (also before any job
+        /// has run) the command does nothing.
         /// </summary>
         private void OnCancelProcess()
         {
-            if (TaskRunner.IsExecuting)
+            if (TaskRunner?.IsExecuting == true)
             {
                 TaskRunner.Cancel();
             }
@@ -491,7 +491,7 @@ namespace RenveRex.ViewModel
 
         private void OnCancelDeployment()
         {
-            if (TaskRunner.IsExecuting) TaskRunner.Cancel();
+            if (TaskRunner?.IsExecuting == true) TaskRunner.Cancel();
         }
         #endregion
 
@@ -748,6 +748,9 @@ namespace RenveRex.ViewModel
                 }
             }
 
+            // The versions include the new source's before the deploy picks its scripts by them (a
+            // new instance's warehouse framework is created there).
+            instanceService.SetDataVersions();
             bool dsUpdate = deploymentService.Value.DeployDataSource(datasource);
         }
 

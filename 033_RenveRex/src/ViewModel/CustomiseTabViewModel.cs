@@ -142,7 +142,7 @@ namespace RenveRex.ViewModel
                 OnPropertyChanged("IsImportExportWizardTranslationsEnabled");
 
                 IsAutoGetMetaData = Instance.GetAutoMetaData;
-                ReadMetaDataFromNav = Instance.ReadMetaDataFromNav;
+                ReadMetaDataFromNav = Instance.ReadMetaDataFromAX;
             }
 
             CheckAnylsisServicesServerEdition();
@@ -210,8 +210,9 @@ namespace RenveRex.ViewModel
         #region SSAS Edition
         /// <summary>
         /// ReadMetaDataFromNav and ReadMetaDataFromInstanceFolder are two views of one choice, and
-        /// each setter keeps the other as its negation. Only the Nav value is written back to the
-        /// instance.
+        /// each setter keeps the other as its negation. The source choice is written back to the
+        /// instance as ReadMetaDataFromAX, the flag DSMetaData reads to take the source over the
+        /// saved metadata file.
         /// </summary>
         public bool ReadMetaDataFromNav
         {
@@ -228,7 +229,7 @@ namespace RenveRex.ViewModel
                 // model without touching the instance.
                 if (this.App.Instance != null && this.MainWindow?.DataContext != null && (this.MainWindow?.DataContext as MainWindowViewModel).CurrentRibbonTabIndex == 2)
                 {
-                    this.App.Instance.ReadMetaDataFromNav = _ReadMetaDataFromNav;
+                    this.App.Instance.ReadMetaDataFromAX = _ReadMetaDataFromNav;
                 }
                 OnPropertyChanged("ReadMetaDataFromNav");
             }
@@ -244,11 +245,11 @@ namespace RenveRex.ViewModel
             {
                 _ReadMetaDataFromInstanceFolder = value;
                 _ReadMetaDataFromNav = !value;
-                // This uses the same tab-index-2 guard as ReadMetaDataFromNav. It writes the Nav
+                // This uses the same tab-index-2 guard as ReadMetaDataFromNav. It writes the source
                 // flag, which this setter has just set to the negation of value.
                 if (this.App.Instance != null && this.MainWindow?.DataContext != null && (this.MainWindow?.DataContext as MainWindowViewModel).CurrentRibbonTabIndex == 2)
                 {
-                    this.App.Instance.ReadMetaDataFromNav = _ReadMetaDataFromNav;
+                    this.App.Instance.ReadMetaDataFromAX = _ReadMetaDataFromNav;
                 }
                 OnPropertyChanged("ReadMetaDataFromInstanceFolder");
             }
@@ -666,12 +667,13 @@ namespace RenveRex.ViewModel
         }
 
         /// <summary>
-        /// ProcessStageTableFinished does not re-enable the ribbon, whereas the canceled and
-        /// exception callbacks shared with the update command do.
+        /// Like the canceled and exception callbacks shared with the update command, it enables
+        /// the ribbon again.
         /// </summary>
         void ProcessStageTableFinished(object param)
         {
             SelectedMergeTable = null;
+            this.EnableDisableRibbon(true);
             this.MainWindow.Focus();
         }
 

@@ -75,6 +75,17 @@ namespace RenveRex.Common.ViewModel
             ColumnFilterText = ColumnFilterText;
         }
 
+        /// <summary>
+        /// An instance opened or created since the view was made (the refresh that follows it)
+        /// brings its own tables into the view.
+        /// </summary>
+        public override void Refresh(string propertyName = "")
+        {
+            if (MergedTables != null && MergedTables.Source != Instance.MergedTableCollection)
+                SetMergedTables();
+            base.Refresh(propertyName);
+        }
+
         private static bool HasDataFilter(MergedColumn column)
         {
             return column.DataSourceReferences.Any(x => x.IsFilterAdded && !string.IsNullOrEmpty(x.ColumnFilterData));

@@ -247,6 +247,7 @@ namespace RenveRex.Model
         List<MergedTable> ExportTablesColumns(IEnumerable<MergedTable> mergedTables, IEnumerable<MergedTable> defaultSelectedTables, bool isSingleMergeTable = false);
         void UpdateStage(object param, bool isUpdate, MergedTable MT = null);
         void ProcessStageTables(Tasking.BI4CancellationToken ct, List<MergedTable> mt);
+        void CancelCurrentCommand();
         void DSMetaData(object param);
         void CheckMetadata(object param);
 

@@ -548,9 +548,9 @@ namespace RenveRex.ViewModel
                                                 DeployStageTableCanceled, DeployStageTableException);
             CurrentMergeTable = this.App.GetViewModel<TableColumnsViewViewModel>().CurrentSelectedTable;
 
-            tasking.AddQueue(() =>
+            tasking.AddQueue(ct =>
             {
-                customizationService.UpdateStage(null, false, CurrentMergeTable);
+                customizationService.UpdateStage(ct, false, CurrentMergeTable);
             });
             // The ribbon stays disabled until one of the finished, canceled or exception callbacks
             // runs, and all three re-enable it.
@@ -625,9 +625,9 @@ namespace RenveRex.ViewModel
 
             SelectedMergeTable = this.App.GetViewModel<TableColumnsViewViewModel>().CurrentSelectedTable;
 
-            tasking.AddQueue(() =>
+            tasking.AddQueue(ct =>
             {
-                customizationService.UpdateStage(null, true, SelectedMergeTable);
+                customizationService.UpdateStage(ct, true, SelectedMergeTable);
             });
             this.EnableDisableRibbon(false);
             tasking.Run();
@@ -658,9 +658,9 @@ namespace RenveRex.ViewModel
                 Logger.LogWarning("WARNING_57", "Table '" + SelectedMergeTable.TableNameStage + "' is not selected! \nPlease select the table in order to process it.");
                 return;
             }
-            tasking.AddQueue(() =>
+            tasking.AddQueue(ct =>
             {
-                customizationService.ProcessStageTables(null, new List<MergedTable> { SelectedMergeTable });
+                customizationService.ProcessStageTables(ct as BI4CancellationToken, new List<MergedTable> { SelectedMergeTable });
             });
             this.EnableDisableRibbon(false);
             tasking.Run();
@@ -1295,9 +1295,9 @@ namespace RenveRex.ViewModel
         {
             tasking = new TaskRunner(ProgressHelper.GetMainProgress(CancelStageTablesCommand, null), UpdateStageFinished,
                                                                         UpdateStageCanceled, UpdateStageException);
-            tasking.AddQueue(() =>
+            tasking.AddQueue(ct =>
             {
-                customizationService.UpdateStage(null, true, null);
+                customizationService.UpdateStage(ct, true, null);
             });
             tasking.Run();
         }
@@ -1342,7 +1342,10 @@ namespace RenveRex.ViewModel
         void OnCancelStageTablesCommand()
         {
             if (this.tasking.IsExecuting)
+            {
                 this.tasking.Cancel();
+                customizationService.CancelCurrentCommand();
+            }
         }
 
         /// <summary>

@@ -142,7 +142,7 @@ namespace RenveRex.ViewModel
                 OnPropertyChanged("IsImportExportWizardTranslationsEnabled");
 
                 IsAutoGetMetaData = Instance.GetAutoMetaData;
-                ReadMetaDataFromNav = Instance.ReadMetaDataFromNav;
+                ReadMetaDataFromNav = Instance.ReadMetaDataFromAX;
             }
 
             CheckAnylsisServicesServerEdition();
@@ -210,8 +210,9 @@ namespace RenveRex.ViewModel
         #region SSAS Edition
         /// <summary>
         /// ReadMetaDataFromNav and ReadMetaDataFromInstanceFolder are two views of one choice, and
-        /// each setter keeps the other as its negation. Only the Nav value is written back to the
-        /// instance.
+        /// each setter keeps the other as its negation. The source choice is written back to the
+        /// instance as ReadMetaDataFromAX, the flag DSMetaData reads to take the source over the
+        /// saved metadata file.
         /// </summary>
         public bool ReadMetaDataFromNav
         {
@@ -228,7 +229,7 @@ namespace RenveRex.ViewModel
                 // model without touching the instance.
                 if (this.App.Instance != null && this.MainWindow?.DataContext != null && (this.MainWindow?.DataContext as MainWindowViewModel).CurrentRibbonTabIndex == 2)
                 {
-                    this.App.Instance.ReadMetaDataFromNav = _ReadMetaDataFromNav;
+                    this.App.Instance.ReadMetaDataFromAX = _ReadMetaDataFromNav;
                 }
                 OnPropertyChanged("ReadMetaDataFromNav");
             }
@@ -244,11 +245,11 @@ namespace RenveRex.ViewModel
             {
                 _ReadMetaDataFromInstanceFolder = value;
                 _ReadMetaDataFromNav = !value;
-                // This uses the same tab-index-2 guard as ReadMetaDataFromNav. It writes the Nav
+                // This uses the same tab-index-2 guard as ReadMetaDataFromNav. It writes the source
                 // flag, which this setter has just set to the negation of value.
                 if (this.App.Instance != null && this.MainWindow?.DataContext != null && (this.MainWindow?.DataContext as MainWindowViewModel).CurrentRibbonTabIndex == 2)
                 {
-                    this.App.Instance.ReadMetaDataFromNav = _ReadMetaDataFromNav;
+                    this.App.Instance.ReadMetaDataFromAX = _ReadMetaDataFromNav;
                 }
                 OnPropertyChanged("ReadMetaDataFromInstanceFolder");
             }
@@ -547,9 +548,9 @@ namespace RenveRex.ViewModel
                                                 DeployStageTableCanceled, DeployStageTableException);
             CurrentMergeTable = this.App.GetViewModel<TableColumnsViewViewModel>().CurrentSelectedTable;
 
-            tasking.AddQueue(() =>
+            tasking.AddQueue(ct =>
             {
-                customizationService.UpdateStage(null, false, CurrentMergeTable);
+                customizationService.UpdateStage(ct, false, CurrentMergeTable);
             });
             // The ribbon stays disabled until one of the finished, canceled or exception callbacks
             // runs, and all three re-enable it.
@@ -624,9 +625,9 @@ namespace RenveRex.ViewModel
 
             SelectedMergeTable = this.App.GetViewModel<TableColumnsViewViewModel>().CurrentSelectedTable;
 
-            tasking.AddQueue(() =>
+            tasking.AddQueue(ct =>
             {
-                customizationService.UpdateStage(null, true, SelectedMergeTable);
+                customizationService.UpdateStage(ct, true, SelectedMergeTable);
             });
             this.EnableDisableRibbon(false);
             tasking.Run();
@@ -657,21 +658,22 @@ namespace RenveRex.ViewModel
                 Logger.LogWarning("WARNING_57", "Table '" + SelectedMergeTable.TableNameStage + "' is not selected! \nPlease select the table in order to process it.");
                 return;
             }
-            tasking.AddQueue(() =>
+            tasking.AddQueue(ct =>
             {
-                customizationService.ProcessStageTables(null, new List<MergedTable> { SelectedMergeTable });
+                customizationService.ProcessStageTables(ct as BI4CancellationToken, new List<MergedTable> { SelectedMergeTable });
             });
             this.EnableDisableRibbon(false);
             tasking.Run();
         }
 
         /// <summary>
-        /// ProcessStageTableFinished does not re-enable the ribbon, whereas the canceled and
-        /// exception callbacks shared with the update command do.
+        /// Like the canceled and exception callbacks shared with the update command, it enables
+        /// the ribbon again.
         /// </summary>
         void ProcessStageTableFinished(object param)
         {
             SelectedMergeTable = null;
+            this.EnableDisableRibbon(true);
             this.MainWindow.Focus();
         }
 
@@ -1293,9 +1295,9 @@ namespace RenveRex.ViewModel
         {
             tasking = new TaskRunner(ProgressHelper.GetMainProgress(CancelStageTablesCommand, null), UpdateStageFinished,
                                                                         UpdateStageCanceled, UpdateStageException);
-            tasking.AddQueue(() =>
+            tasking.AddQueue(ct =>
             {
-                customizationService.UpdateStage(null, true, null);
+                customizationService.UpdateStage(ct, true, null);
             });
             tasking.Run();
         }
@@ -1340,7 +1342,10 @@ namespace RenveRex.ViewModel
         void OnCancelStageTablesCommand()
         {
             if (this.tasking.IsExecuting)
+            {
                 this.tasking.Cancel();
+                customizationService.CancelCurrentCommand();
+            }
         }
 
         /// <summary>

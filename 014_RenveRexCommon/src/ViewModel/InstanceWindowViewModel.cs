@@ -291,6 +291,10 @@ namespace RenveRex.Common.ViewModel
                 {
                     licenseObj = LicenseService.LicenseXml;
                 }
+                // The import (read without a key check) only gives the key: the open instance gets
+                // its own licence back, and a new instance reads the imported one with its key check.
+                if (App.IsInstanceOpen)
+                    LicenseService.ReadLicense();
                 if (licenseObj != null)
                 {
                     IsLicenseImported = true;

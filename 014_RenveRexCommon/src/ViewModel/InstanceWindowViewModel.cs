@@ -287,14 +287,21 @@ namespace RenveRex.Common.ViewModel
                 importedLicensePath = FileDialogHelper.BrowseForLicense();
                 // The licence object is taken from LicenseService only after ReadImportedLicense
                 // reports success, so a stale LicenseXml from an earlier read is never used.
-                if (LicenseService.ReadImportedLicense(importedLicensePath, false))
+                try
                 {
-                    licenseObj = LicenseService.LicenseXml;
+                    if (LicenseService.ReadImportedLicense(importedLicensePath, false))
+                    {
+                        licenseObj = LicenseService.LicenseXml;
+                    }
                 }
-                // The import (read without a key check) only gives the key: the open instance gets
-                // its own licence back, and a new instance reads the imported one with its key check.
-                if (App.IsInstanceOpen)
-                    LicenseService.ReadLicense();
+                finally
+                {
+                    // The import (read without a key check) only gives the key: the open instance
+                    // gets its own licence back, and a new instance reads the imported one with its
+                    // key check.
+                    if (App.IsInstanceOpen)
+                        LicenseService.ReadLicense();
+                }
                 if (licenseObj != null)
                 {
                     IsLicenseImported = true;

@@ -252,10 +252,10 @@ namespace RenveRex.ViewModel
             InstanceWindowViewModel viewModel = ShowInstanceWindow(true);
             if (viewModel == null)
                 return;
-            // A licence imported in the window is taken only by a new instance, which reads it with
-            // the key check; the open instance keeps its key and the licence read for it.
-            if (viewModel.IsLicenseImported)
-                viewModel.Instance.LicenseKey = App.Instance.LicenseKey;
+            // The open instance keeps the key its licence was read and checked for: a key typed,
+            // imported (a licence is taken only by a new instance, which reads it with the key
+            // check) or cleared by a failed import would be refused at the next open.
+            viewModel.Instance.LicenseKey = App.Instance.LicenseKey;
             App.Instance = viewModel.Instance;
             OnChangeSaveState();
             App.RefreshAll();

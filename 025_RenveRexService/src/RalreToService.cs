@@ -82,9 +82,10 @@ namespace RenveRex.Service
         }
 
         /// <summary>
-        /// Reads the instance file and makes it the open instance, with today's date from the time
-        /// services, its data versions handed to the modules and its licence read (licence provider
-        /// and the instance's modules), as the deploy, process and licence checks expect. False,
+        /// Reads the instance file and makes it the open instance, with its folder tree (the folders
+        /// it lacks made, old folder names renamed), today's date from the time services, its data
+        /// versions handed to the modules and its licence read (licence provider and the instance's
+        /// modules), as the deploy, process and licence checks expect. False,
         /// with the error logged and the previous instance left open, when the file or the licence
         /// is missing, cannot be read or is refused.
         /// </summary>
@@ -103,6 +104,7 @@ namespace RenveRex.Service
             {
                 RalreTo instance = RalreTo.ReadFile(fullInstanceName);
                 instance.InstancePath = instancePath;
+                new Utility.FileManager.FileHelper(instancePath).InitInsFolderName();
                 instance.ActualDate = TryGetActualDateTime();
                 instance.AutoProcess = AutoProcess;
                 foreach (Company company in instance.Companies)

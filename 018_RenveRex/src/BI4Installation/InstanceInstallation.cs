@@ -17,7 +17,7 @@ using RenveRex.Interface;
 using RenveRex.Data.Wizard;
 using RenveRex.Data.Module;
 using RenveRex.RoboticTests;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 
 #pragma warning disable SYSLIB0014 // Type or member is obsolete
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using RenveRex.BI4Installation;
 using RenveRex.Model;
@@ -9,7 +10,8 @@ using Xunit;
 namespace RenveRex.Tests.Installation
 {
     /// <summary>
-    /// The one-click installation (InstanceInstallation.Run) with every step switched off: no server is asked.
+    /// The one-click installation (InstanceInstallation.Run; with every step switched off no server is asked) and
+    /// its framework check.
     /// </summary>
     public class InstanceInstallationTests
     {
@@ -19,6 +21,25 @@ namespace RenveRex.Tests.Installation
             // DSMetaData reads the saved file while ReadMetaDataFromAX is false, and the source when it is true.
             Assert.False(RunInstallation(saveMetadataFile: true).ReadMetaDataFromAX);
             Assert.True(RunInstallation(saveMetadataFile: false).ReadMetaDataFromAX);
+        }
+
+        /// <summary>
+        /// The installation's first step asks the warehouse server whether the warehouse and its framework exist,
+        /// over the connection string the warehouse source builds. With no server there the connection fails (under
+        /// Mono SqlClient cannot connect at all), not the string: a key SqlClient refuses throws ArgumentException.
+        /// </summary>
+        [Fact]
+        public void FrameworkCheckConnectsWithTheWarehouseConnectionString()
+        {
+            var instance = new RalreTo { WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH" } };
+            var installation = new InstanceInstallation { Instance = instance };
+
+            foreach (string check in new[] { "DBExists", "FrameworkExists" })
+            {
+                PropertyInfo exists = typeof(InstanceInstallation).GetProperty(check, BindingFlags.NonPublic | BindingFlags.Instance);
+                var refused = Assert.Throws<TargetInvocationException>(() => exists.GetValue(installation));
+                Assert.False(refused.InnerException is ArgumentException, refused.InnerException.Message);
+            }
         }
 
         private static RalreTo RunInstallation(bool saveMetadataFile)

@@ -260,9 +260,6 @@ namespace RenveRex.Common.ViewModel
                 if (!this.dateViewModel.IsNull())
                 {
                     this.dateViewModel.FiscalDates = this.App.Instance.FiscalDates;
-                    // Instance.FiscalDates and its AccPeriodQarter.TypeOfCalendar must be set
-                    // before the Date node is selected, because this line reads them without
-                    // checks.
                     this.dateViewModel.SelectedTypeOfCalendar = this.App.Instance.FiscalDates.AccPeriodQarter.TypeOfCalendar.TypeValue;
                     // A stored SelectedFiscalDate of -1 means none has been chosen, and it is
                     // shown as 1.

@@ -144,7 +144,7 @@ namespace RenveRex.Model
         public DataVersion DataVersion { get; set; } = new DataVersion();
         public TabularSettings TabularSettings { get; set; } = new TabularSettings();
         public DateConfig DateConfig { get; set; } = new DateConfig();
-        public FiscalDate FiscalDates { get; set; }
+        public FiscalDate FiscalDates { get; set; } = new FiscalDate();
 
         public General.Instance.ProcessType ProcessType { get; set; } = General.Instance.ProcessType.Full;
         public CloudProcessType CloudProcessType { get; set; } = CloudProcessType.Full;

@@ -202,8 +202,9 @@ namespace RenveRex.Model
             }
             if (timeOut > 0)
                 cs.ConnectTimeout = timeOut;
-            cs.TrustServerCertificate = true;
-            return cs.ConnectionString;
+            // Trusted under the key both SqlClient libraries read: the program opens this string with
+            // Microsoft.Data.SqlClient and System.Data.SqlClient (process, install, cloud scripts, help).
+            return cs.ConnectionString + ";TrustServerCertificate=True";
         }
 
         /// <summary>

@@ -43,8 +43,8 @@ namespace RenveRex.Tests.App
 
         /// <summary>
         /// The help generation dialog hands the generator the warehouse's connection string (built with
-        /// Microsoft.Data.SqlClient, trusting the server certificate) in its config; the generator opens
-        /// it with System.Data.SqlClient, which must accept it.
+        /// Microsoft.Data.SqlClient, trusting the server certificate) in its config; the generator, like the
+        /// program's other System.Data.SqlClient readers of it, must be able to open it.
         /// </summary>
         [Fact]
         public void ConfigHandsTheGeneratorAWarehouseConnectionStringSystemDataSqlClientAccepts()

@@ -66,11 +66,7 @@ namespace RenveRex.Resource.Dialogs
             this.CssTheme = CssTheme;
             this.TranslationId = TranslationId;
             this.TopTablesCnt = TopTablesCnt;
-            // The program's Microsoft.Data.SqlClient string says "Trust Server Certificate", a key the
-            // generator's System.Data.SqlClient rejects; it is handed on as TrustServerCertificate.
-            var cs = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = ConnectionString };
-            if (cs.TryGetValue("Trust Server Certificate", out object trust) && cs.Remove("Trust Server Certificate")) cs["TrustServerCertificate"] = trust;
-            this.ConnectionString = cs.ConnectionString;
+            this.ConnectionString = ConnectionString;
             this.DimCubeFiles = DimCubeFiles;
             this.SaveTempHtmlFileToDisk = SaveTempHtmlFileToDisk;
             this.BI4Version = BI4Version;

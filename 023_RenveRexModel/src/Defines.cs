@@ -268,6 +268,7 @@ namespace RenveRex.Model
         void GetExternalDataSourceMetaData(General.External.ExternalDataSource externalDataSource, string Ids);
         void DeployExternalDataSourceTables(General.External.ExternalDataSource externalDataSource);
         void ProcessExternalDataSourceTable(General.External.ExternalDataSource externalDataSource);
+        void ProcessCRM();
 	}
 
     public interface IDeploymentService : IService
@@ -288,6 +289,7 @@ namespace RenveRex.Model
         bool DeployDataSource(DatabaseDataSource ds);
         Utility.ActionResultReporting.IActionResult DeployCompany(Model.Company company);
         void DeployCRMDataSource(Dynamics.AX.CRMDataSource crmDataSource);
+        void DeployCRM(object param);
 
         /// <summary>
         /// Do not use deployment from other services

@@ -128,6 +128,43 @@ namespace RenveRex.ViewModel
             IsCRMTablesColumnsOpen = true;
         }
 
+        DelegateCommand _deployCRMCommand = null;
+        public DelegateCommand DeployCRMCommand
+        {
+            get
+            {
+                if (_deployCRMCommand == null)
+                    _deployCRMCommand = new DelegateCommand(() => RunCRMTask(deploymentService.Value.DeployCRM, OnDeployTaskFinished));
+
+                return _deployCRMCommand;
+            }
+        }
+
+        DelegateCommand _processCRMCommand = null;
+        public DelegateCommand ProcessCRMCommand
+        {
+            get
+            {
+                if (_processCRMCommand == null)
+                    _processCRMCommand = new DelegateCommand(() => RunCRMTask(param => CustomizationService.ProcessCRM(), OnDeployTaskSelectedTablesFinished));
+
+                return _processCRMCommand;
+            }
+        }
+
+        /// <summary>
+        /// Deploys (stage tables, setup tables, linked servers) or loads the ticked tables and
+        /// columns of the CRM sources.
+        /// </summary>
+        private void RunCRMTask(Action<object> task, Action<object> finished)
+        {
+            this.EnableDisableRibbon(false);
+            ShowLog();
+            TaskRunner = new TaskRunner(ProgressHelper.GetMainProgress(), finished, null, OnDeploymentException);
+            TaskRunner.AddQueue(task);
+            TaskRunner.Run(true);
+        }
+
         #endregion
 
         CRMDataSource _selectedCRMDataSource;

@@ -32,6 +32,11 @@ namespace RenveRex.Common.View.PbiDatamart
             DataContext = new AddOrEditPbiDatamartSourceViewModel(pbiDmDataSource);
         }
 
+        private void Password_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ViewModel.Source.PbiDatamartDatabaseDataSource.Credentials.Password = ((System.Windows.Controls.PasswordBox)sender).Password;
+        }
+
         private void SaveButton_Click(object sender, RoutedEventArgs e)
         {
 

@@ -181,12 +181,19 @@ namespace RenveRex.Model
         }
 
         /// <summary>
+        /// The column type the stage tables are created with: the metadata's type with its length
+        /// (max for -1) for character and binary types, precision and scale for decimals.
+        /// </summary>
+        private const string MetadataColumnType = "[FieldType] + CASE WHEN [FieldType] IN ('char', 'varchar', 'nchar', 'nvarchar', 'binary', 'varbinary') " +
+            "THEN '(' + CASE WHEN [FieldLen] = -1 THEN 'max' ELSE CAST([FieldLen] AS varchar(10)) END + ')' ";
+
+        /// <summary>
         /// The datamart's tables and columns as read into the warehouse metadata.
         /// </summary>
         public void ReloadPbiDatamartMetadataTables(General.PBI.PbiDatamartDataSource pbiDatamartDataSource)
         {
             PbiDatamartTables.RemoveAll(x => x.DatamartId == pbiDatamartDataSource.DatamartId);
-            var rows = ReadDwhRows("SELECT [Schema], [TableName], [FieldName], [FieldType] FROM [metadata].[PowerBIDatamartTables] WHERE [DatamartID] = @id ORDER BY [TableName]",
+            var rows = ReadDwhRows("SELECT [Schema], [TableName], [FieldName], " + MetadataColumnType + "ELSE '' END FROM [metadata].[PowerBIDatamartTables] WHERE [DatamartID] = @id ORDER BY [TableName]",
                 pbiDatamartDataSource.DatamartId);
             foreach (var tableRows in rows.GroupBy(x => new { Schema = x[0], Name = x[1] }))
             {
@@ -203,7 +210,8 @@ namespace RenveRex.Model
         public void ReloadExternalDataSourceMetadataTables(ExternalDataSource externalDataSource)
         {
             ExternalDataSourceTables.RemoveAll(x => x.ExternalDataSourceId == externalDataSource.ExternalDataSourceId);
-            var rows = ReadDwhRows("SELECT [Schema], [TableSchema], [TableName], [FieldName], [FieldType] FROM [metadata].[ExternalDataSourceTables] WHERE [ExternalDataSourceID] = @id ORDER BY [TableName]",
+            var rows = ReadDwhRows("SELECT [Schema], [TableSchema], [TableName], [FieldName], " + MetadataColumnType +
+                "WHEN [FieldType] IN ('decimal', 'numeric') THEN '(' + CAST([NumericPrecision] AS varchar(10)) + ',' + CAST([NumericScale] AS varchar(10)) + ')' ELSE '' END FROM [metadata].[ExternalDataSourceTables] WHERE [ExternalDataSourceID] = @id ORDER BY [TableName]",
                 externalDataSource.ExternalDataSourceId);
             foreach (var tableRows in rows.GroupBy(x => new { Schema = x[0], TableSchema = x[1], Name = x[2] }))
             {

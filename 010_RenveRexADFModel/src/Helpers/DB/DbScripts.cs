@@ -2389,8 +2389,9 @@ WITH
                 bcCred.BCTenantID = BI4Encryption.EncryptString(ds.ADF.BCTenantId, key);
                 bcCred.InstanceName = BI4Encryption.EncryptString(instance.Name, key);
                 // The token cache is written as text through Encoding.Default, so reading it back
-                // needs the same code page.
-                bcCred.BCTokenCache = Encoding.Default.GetString(ds.ADF.BCAccessTokenCache);
+                // needs the same code page. A client-secret source has none (its app token is not
+                // kept in the user cache).
+                bcCred.BCTokenCache = ds.ADF.BCAccessTokenCache == null ? null : Encoding.Default.GetString(ds.ADF.BCAccessTokenCache);
                 bcCred.AppRegistrationClientSecret = BI4Encryption.EncryptString(ds.ADF.AppRegistrationClientSecret, key);
                 bcCred.TokenType = ds.ADF.TokenType;
                 string json = JsonConvert.SerializeObject(bcCred, Formatting.Indented);

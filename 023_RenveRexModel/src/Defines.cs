@@ -269,6 +269,7 @@ namespace RenveRex.Model
         void GetExternalDataSourceMetaData(General.External.ExternalDataSource externalDataSource, string Ids);
         void DeployExternalDataSourceTables(General.External.ExternalDataSource externalDataSource);
         void ProcessExternalDataSourceTable(General.External.ExternalDataSource externalDataSource);
+        void ProcessCRM();
 	}
 
     public interface IDeploymentService : IService
@@ -289,6 +290,7 @@ namespace RenveRex.Model
         bool DeployDataSource(DatabaseDataSource ds);
         Utility.ActionResultReporting.IActionResult DeployCompany(Model.Company company);
         void DeployCRMDataSource(Dynamics.AX.CRMDataSource crmDataSource);
+        void DeployCRM(object param);
 
         /// <summary>
         /// Do not use deployment from other services

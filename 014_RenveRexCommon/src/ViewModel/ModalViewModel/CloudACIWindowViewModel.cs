@@ -154,7 +154,7 @@ namespace RenveRex.Common.ViewModel.ModalViewModel
             set
             {
                 _selectedDeploySTIndex = value;
-                OnPropertyChanged("SeletedDeploySTIndex");
+                OnPropertyChanged("SelectedDeploySTIndex");
             }
         }
 
@@ -344,7 +344,7 @@ namespace RenveRex.Common.ViewModel.ModalViewModel
                 // The checkbox writes straight into the settings object, so its value is kept only
                 // when the instance is saved.
                 ACI.IsDeploySelectedTablesEnabled = value;
-                OnPropertyChanged("_isUseChecked");
+                OnPropertyChanged("IsUseChecked");
             }
         }
 

@@ -285,12 +285,12 @@ namespace RenveRex.ViewModel
         private void OnPauseEventCommand()
         {
 
-            if (tasking.IsInPause)
+            if (tasking?.IsInPause == true)
             {
                 tasking.FireResumedEvent();
                 tasking.Resume();
             }
-            else if (tasking.IsExecuting)
+            else if (tasking?.IsExecuting == true)
             {
                 EnableDisableRibbon(true);
                 tasking.Pause();

@@ -108,11 +108,8 @@ namespace RenveRex.Tests.CubeWizard
         [Fact]
         public void BeforeTheFirstDeployTheWizardWorksOnAnEmptyDatabaseNamedAfterTheAnalysisDatabase()
         {
-            var instance = new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
-                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
-                AnalysisDataSource = new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexCubes" } };
+            var instance = MultiDimInstance();
             var dataSource = new DataSource4Customization(instance, new NoDeployedCubesConnector(), null);
-            dataSource.RefreshAnalysisDatabaseObject();
 
             Assert.True(dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), folder, folder));
             Assert.Equal("RenveRexCubes", dataSource.AnalysisDatabaseObject.AnalysisDatabase.Name);
@@ -121,9 +118,7 @@ namespace RenveRex.Tests.CubeWizard
         [Fact]
         public void TheDeployedCubesAreListedWithTheWizardSources()
         {
-            var instance = new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
-                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
-                AnalysisDataSource = new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexCubes" } };
+            var instance = MultiDimInstance();
             var dataSource = new DataSource4Customization(instance, new DeployedCubesConnector(), null);
 
             dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), folder, folder);
@@ -134,9 +129,7 @@ namespace RenveRex.Tests.CubeWizard
         [Fact]
         public void SavedVirtualCubesAreReadBackWithTheWizardSources()
         {
-            var instance = new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
-                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
-                AnalysisDataSource = new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexCubes" } };
+            var instance = MultiDimInstance();
             var saved = new VirtualCubeObject(null, "All Sales");
             saved.AddLinkedCube("Sales");
             saved.AddLinkedCube("Service");
@@ -149,6 +142,14 @@ namespace RenveRex.Tests.CubeWizard
             Assert.Equal("All Sales", read.BI4Name);
             Assert.Equal(new[] { "Sales", "Service" }, read.LinkedCubes);
             Assert.True(read.IsAddedInParentCollection);
+        }
+
+        /// <summary>A multidimensional instance in the test folder, its warehouse and analysis database on this machine.</summary>
+        private RenveRex.Model.Nav.BI4NavInstance MultiDimInstance()
+        {
+            return new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
+                WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
+                AnalysisDataSource = new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexCubes" } };
         }
 
         /// <summary>The program's connector on a server holding the instance's database with a cube.</summary>

@@ -607,7 +607,8 @@ namespace RenveRex.Service
 
         /// <summary>
         /// Reads the source metadata when the warehouse holds too little of it (fewer than 100
-        /// rows in metadata.NAV, or no such table).
+        /// rows, or no such table): an AX instance's in metadata.AXTables, which the AX metadata
+        /// read writes, a NAV instance's in metadata.NAV, as the installation's check counts.
         /// </summary>
         public void CheckMetadata(object param)
         {
@@ -615,7 +616,7 @@ namespace RenveRex.Service
             using (Model.Interface.IDataWarehouseConnector dwc = Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource))
             {
                 dwc.OpenConnection(true, false);
-                metadataCnt = (int)dwc.ExecuteScalar("IF OBJECT_ID('metadata.NAV') IS NULL SELECT 0 ELSE SELECT COUNT(*) FROM metadata.NAV");
+                metadataCnt = (int)dwc.ExecuteScalar(string.Format("IF OBJECT_ID('metadata.{0}') IS NULL SELECT 0 ELSE SELECT COUNT(*) FROM metadata.{0}", Instance.RalreToType == InstanceType.AX ? "AXTables" : "NAV"));
                 dwc.CloseConnection();
             }
             if (metadataCnt < 100)

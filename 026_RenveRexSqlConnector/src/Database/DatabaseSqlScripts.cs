@@ -94,13 +94,14 @@ namespace RenveRex.Data
         }
 
         /// <summary>
-        /// Sets the field length of the source metadata (metadata.NAV) to the length of the
-        /// stage column the field is loaded into, where that column is a character column.
+        /// Sets the field length of the AX source metadata (metadata.AXTables, which the AX
+        /// metadata read writes) to the length of the stage column of the same table and field
+        /// name, where that column is a character column.
         /// </summary>
         public static string queryUpdateMetaDataTablesColumnsFieldSize()
         {
-            return "UPDATE M SET M.[FieldLen] = C.[CHARACTER_MAXIMUM_LENGTH] FROM [metadata].[NAV] M " +
-                   "INNER JOIN [INFORMATION_SCHEMA].[COLUMNS] C ON C.[TABLE_SCHEMA] = N'stage' AND C.[TABLE_NAME] = M.[TableNameStage] AND C.[COLUMN_NAME] = M.[FieldName] " +
+            return "UPDATE M SET M.[FieldLen] = C.[CHARACTER_MAXIMUM_LENGTH] FROM [metadata].[AXTables] M " +
+                   "INNER JOIN [INFORMATION_SCHEMA].[COLUMNS] C ON C.[TABLE_SCHEMA] = N'stage' AND C.[TABLE_NAME] = M.[TableName] AND C.[COLUMN_NAME] = M.[FieldName] " +
                    "WHERE C.[CHARACTER_MAXIMUM_LENGTH] > 0";
         }
 

@@ -88,22 +88,6 @@ namespace RenveRex.Deployment
 
         protected bool autoProcess = false;
 
-        // MERGE/OVERWRITE: TABLES IN LIST BELLOW SHOULD BE PROCESSED TOGETHER WITH REST OF FW TABLES
-        public static List<DBDWHSchemaTables> DefaultKeepTables
-        {
-            get
-            {
-                return new List<DBDWHSchemaTables>
-                {
-                    new DBDWHSchemaTables("metadata", "NAV", true),
-                    new DBDWHSchemaTables("metadata", "NAV_All_Datasources", true),
-                    new DBDWHSchemaTables("setup", "ExecutionLog", true),
-                    new DBDWHSchemaTables("setup", "ExecutionLogTabular", true),
-                    new DBDWHSchemaTables("setup", "DWTable", true),
-                    new DBDWHSchemaTables("setup", "DWTableSourceTable", true),
-                };
-            }
-        }
         #endregion Properties
 
         #region Methods
@@ -140,7 +124,7 @@ namespace RenveRex.Deployment
         {
             if (Instance.DeployConfiguration != null && Instance.DeployConfiguration.DWH != null && Instance.DeployConfiguration.DWH.DBTables != null)
             {
-                foreach (DBDWHSchemaTables table in DefaultKeepTables)
+                foreach (DBDWHSchemaTables table in DeployStageWorker.NavDefaultKeepTables)
                 {
                     // Schema and name are compared case-insensitively so an entry differing only
                     // in case is reused rather than duplicated.

@@ -6,6 +6,7 @@ using static RenveRex.ADF.Model.Helpers.DB.DbScripts;
 using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.General.Database;
+using RenveRex.Model.General.SetupDeploy;
 using RenveRex.Model.Interface;
 using RenveRex.Model.Nav;
 using RenveRex.Model.Modules.TablesColumns;
@@ -26,6 +27,23 @@ namespace RenveRex.Deployment
     /// </summary>
     public partial class DeployStageWorker
     {
+        // MERGE/OVERWRITE: TABLES IN LIST BELLOW SHOULD BE PROCESSED TOGETHER WITH REST OF FW TABLES
+        public static List<DBDWHSchemaTables> NavDefaultKeepTables
+        {
+            get
+            {
+                return new List<DBDWHSchemaTables>
+                {
+                    new DBDWHSchemaTables("metadata", "NAV", true),
+                    new DBDWHSchemaTables("metadata", "NAV_All_Datasources", true),
+                    new DBDWHSchemaTables("setup", "ExecutionLog", true),
+                    new DBDWHSchemaTables("setup", "ExecutionLogTabular", true),
+                    new DBDWHSchemaTables("setup", "DWTable", true),
+                    new DBDWHSchemaTables("setup", "DWTableSourceTable", true),
+                };
+            }
+        }
+
         /// <summary>
         /// Registers every extension column of every extension table. Individual insert results are
         /// not checked, and any exception turns into false.

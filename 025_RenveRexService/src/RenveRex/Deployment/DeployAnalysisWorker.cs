@@ -735,10 +735,10 @@ namespace RenveRex.Deployment
                             string[] dsvTableNameResult = bending.TableID.Split(new char[] { '_' }, 2);
                             if (dsvTableNameResult.Length == 2)
                             {
-                                // Measure tables keep their own prefix as the schema and bracket
-                                // the rest. For example "fact_Sales_Line" becomes
-                                // "fact.[Sales_Line]".
-                                var tableName = $"{dsvTableNameResult[0]}.[{dsvTableNameResult[1]}]";
+                                // Measure tables keep their own prefix as the schema, as the
+                                // data source view fill reads them. For example
+                                // "fact_Sales_Line" becomes "fact.Sales_Line".
+                                var tableName = $"{dsvTableNameResult[0]}.{dsvTableNameResult[1]}";
                                 if (!dsvTableNameList.Contains(tableName))
                                     dsvTableNameList.Add(tableName);
                             }
@@ -749,7 +749,7 @@ namespace RenveRex.Deployment
                             string[] dsvTableNameResult = bending.TableID.Split(new char[] { '_' }, 2);
                             if (dsvTableNameResult.Length == 2)
                             {
-                                var tableName = $"{dsvTableNameResult[0]}.[{dsvTableNameResult[1]}]";
+                                var tableName = $"{dsvTableNameResult[0]}.{dsvTableNameResult[1]}";
                                 if (!dsvTableNameList.Contains(tableName))
                                     dsvTableNameList.Add(tableName);
                             }

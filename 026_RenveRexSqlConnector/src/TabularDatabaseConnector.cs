@@ -668,14 +668,14 @@ namespace RenveRex.SqlConnector
                 {
                     string JsonSerializedRole = JsonSerializer.SerializeObject(role, options);
 
-                    // Each file is a createOrReplace script. Its object path always names the role
-                    // "ReadOnly", whatever the archived role is called. The serialized role is
-                    // indented to sit inside the script.
+                    // Each file is a createOrReplace script of the archived role, whose object
+                    // path names that role. The serialized role is indented to sit inside the
+                    // script.
                     string tmsl = "{" +
                       Environment.NewLine + "  \"createOrReplace\": {" +
                       Environment.NewLine + "    \"object\": {" +
                       Environment.NewLine + "      \"database\": \"" + AnalysisDatabaseCore.Name + "\"," +
-                      Environment.NewLine + "       \"role\": \"ReadOnly\"" +
+                      Environment.NewLine + "       \"role\": \"" + role.Name + "\"" +
                       Environment.NewLine + "    }," +
                       Environment.NewLine + "    \"role\": " +
                       Environment.NewLine + "    " + JsonSerializedRole.Replace("\r\n", "\r\n    ") +

@@ -384,6 +384,10 @@ namespace RenveRex.SqlConnector
                 {
                     using (SqlDataReader reader = command.ExecuteReader())
                     {
+                        // The company query of this version returns no record or partition
+                        // columns (a company then has no partition and RecID 0); those are read
+                        // only when the query returns them.
+                        bool hasRecordColumns = Enumerable.Range(0, reader.FieldCount).Any(i => reader.GetName(i) == "RecID");
                         while (reader.Read())
                         {
                             Company company = new Company();
@@ -399,6 +403,8 @@ namespace RenveRex.SqlConnector
 
                             company.CompanyCode = reader.Data("CompanyCode");
 
+                            if (hasRecordColumns)
+                            {
                             company.PartitionCode = reader.Data("PartitionCode");
                             company.PartitionName = reader.Data("PartitionName");
 
@@ -410,6 +416,7 @@ namespace RenveRex.SqlConnector
                             // throws and ends up as ERROR_122. PartitionRecId above falls back to
                             // 0 instead.
                             company.RecID = long.Parse(reader.Data("RecID"));
+                            }
 
                             AXDBDataSource.Companies.Add(company);
                         }

@@ -39,6 +39,11 @@ namespace RenveRex.Service
         private IModuleRepository ModuleRepository { get; set; }
         private ILicenseService LicenseService { get; set; }
 
+        /// <summary>What the AX add (GetDynamicsStructure) needs besides the connector and the instance.</summary>
+        [Import("LicenseCheck")] private RenveRex.Data.ILicenseCheck LicenseCheck { get; set; }
+        [Import] private RenveRex.Data.ILicenseProvider LicenseProvider { get; set; }
+        [Import] private AXServerConnector.Model.IAXConnectorFactory AXConnectorFactory { get; set; }
+
         /// <summary>
         /// The program's run mode (App's AutoProcess export): true for the unattended runs, whose
         /// opened instances then keep their messages from blocking.
@@ -203,19 +208,27 @@ namespace RenveRex.Service
         #region Data sources
 
         /// <summary>
-        /// Adds a source database to the instance and reads its companies and tables.
+        /// Adds a source database to the instance and reads its companies and tables. An AX source
+        /// is read and added by the AX add (GetDynamicsStructure), which checks its key against the
+        /// licence's source keys first.
         /// </summary>
         public void AddNewDataSource(Object dataSource)
         {
             DatabaseDataSource ds = (DatabaseDataSource)dataSource;
             ds.IntegerID = Instance.DataSources.Count == 0 ? 1 : Instance.DataSources.Max(x => x.IntegerID) + 1;
-            Instance.DataSources.Add(ds);
+            if (ds is Model.AX.AXDatabaseDataSource axDataSource)
+                new RenveRex.Service.Instance.GetDynamicsStructure(Connector, Logger, new Model.Dynamics.AX.AXDataSourceLegacy(axDataSource, new AXServerConnector.Model.BusinessConnector.AXBusinessConnectorConfig()),
+                    App, LicenseCheck, LicenseProvider, AXConnectorFactory).Execute();
+            else
+            {
+                Instance.DataSources.Add(ds);
 
-            IDynamicsDatabaseConnector connector = ds is NavDatabaseDataSourceTenat
-                ? (IDynamicsDatabaseConnector)Connector.GetNavDatabaseConnectorTenat(ds)
-                : Connector.GetNavDatabaseConnector(ds);
-            using (connector)
-                connector.ReadDynamicsStructure(Instance);
+                IDynamicsDatabaseConnector connector = ds is NavDatabaseDataSourceTenat
+                    ? (IDynamicsDatabaseConnector)Connector.GetNavDatabaseConnectorTenat(ds)
+                    : Connector.GetNavDatabaseConnector(ds);
+                using (connector)
+                    connector.ReadDynamicsStructure(Instance);
+            }
 
             foreach (Company company in ds.Companies)
                 company.DataSourceID = ds.ID;

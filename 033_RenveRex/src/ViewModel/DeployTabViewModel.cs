@@ -717,7 +717,7 @@ namespace RenveRex.ViewModel
 
         /// <summary>
         /// Runs on the task runner's worker as well as in the edit queue. The source is wrapped in
-        /// the Nav model type before it is handed to the instance service and deployed.
+        /// the instance's model type before it is handed to the instance service and deployed.
         /// </summary>
         public void AddDataSource(DatabaseDataSource ds)
         {
@@ -725,10 +725,13 @@ namespace RenveRex.ViewModel
 
             // This is an exact type check. A tenant source keeps its tenant type, and every other
             // type, including any subclass of the tenant type, is wrapped with the current
-            // instance.
+            // instance (an AX instance's as the AXDatabaseDataSource its file and AX code keep).
             if (ds.GetType() == typeof(Model.Nav.NavDatabaseDataSourceTenat))
             {
                 datasource = new Model.Nav.NavDatabaseDataSourceTenat(ds, Instance);
+            }
+            else if (Instance is Model.AX.BI4AXInstance) {
+                datasource = new Model.AX.AXDatabaseDataSource(ds);
             }
             else {
                 datasource = new Model.Nav.NavDatabaseDataSource(ds, Instance);

@@ -243,6 +243,14 @@ namespace RenveRex.Deployment
             if (!DataWarehouseConnector.IsConnectionOpen())
                 DataWarehouseConnector.OpenConnection();
 
+            // An AX source (added on an AX instance) is deployed as the stage deploy deploys its AX
+            // sources: registered with its companies, then its tables, columns and exceptions.
+            if (ds is RenveRex.Model.AX.AXDatabaseDataSource)
+            {
+                var axDataSource = RenveRex.Model.Dynamics.AX.AXDataSource.OfInstance(Instance).First(x => x.ID == ds.ID);
+                return DeployDataSource(axDataSource) && InitDataSourceData(axDataSource);
+            }
+
             if (!InitDBLinkedServer(ds))
                 return false;
 

@@ -106,7 +106,9 @@ namespace RenveRex.Model
         /// <summary>
         /// Adds a custom step for every procedure of the folders (script file to procedure names)
         /// that the plan does not hold yet. Belonging to no module, each runs as an independent
-        /// script.
+        /// script. A package of the plan's SSIS folder becomes a custom package step named by its
+        /// file, as SSIS runs it, unless the plan holds that file already (a package the SSIS
+        /// process flow tab added).
         /// </summary>
         private void AddCustomSteps(Dictionary<string, List<string>> customProcedures, EModuleType moduleType, DBType dbType, SqlType sqlType)
         {
@@ -116,20 +118,23 @@ namespace RenveRex.Model
             {
                 foreach (string procedure in module.Value)
                 {
-                    if (Steps.Any(s => s.SqlType == sqlType && s.ModuleID == module.Key && s.SqlText?.ScriptName == procedure))
+                    if (Steps.Any(s => s.SqlType == sqlType && (s.ModuleID == module.Key && s.SqlText?.ScriptName == procedure || s.IsSSISCustomPackage && module.Key.EndsWith(s.Name))))
                         continue;
-                    AddNewStep(procedure, new ScriptType { ScriptName = procedure, ModuleType = moduleType.ToString(), IsIndepended = true }, module.Key, sqlType, dbType, moduleType.ToString(), false);
+                    AddNewStep(sqlType == SqlType.SSIS ? module.Key : procedure, new ScriptType { ScriptName = procedure, ModuleType = moduleType.ToString(), IsIndepended = true }, module.Key, sqlType, dbType, moduleType.ToString(), false)
+                        .IsSSISCustomPackage = sqlType == SqlType.SSIS;
                 }
             }
         }
 
         /// <summary>
-        /// Drops the custom steps of the given kind whose procedure is no longer in the folders.
+        /// Drops the custom steps of the given kind whose procedure is no longer in the folders:
+        /// the SSIS folder's package steps for SSIS, the custom procedure steps for the others (so a
+        /// package the SSIS process flow tab added under a module type stays).
         /// </summary>
         public void RemoveOldCustomProcedures(Dictionary<string, List<string>> customProcedures, EModuleType moduleType)
         {
             customProcedures = customProcedures ?? new Dictionary<string, List<string>>();
-            Steps.RemoveAll(s => s.SqlType != SqlType.Standard
+            Steps.RemoveAll(s => s.SqlType == (moduleType == EModuleType.SSIS ? SqlType.SSIS : SqlType.Custom)
                 && s.SqlText?.ModuleType == moduleType.ToString()
                 && !(customProcedures.TryGetValue(s.ModuleID ?? string.Empty, out var procedures) && procedures.Contains(s.SqlText.ScriptName)));
             RefreshIndexes();

@@ -211,9 +211,10 @@ namespace RenveRex.SSIS2017
                                 && Archive_SSASPartition != null)
                             {
                                 // This runs a separate one-task package that calls
-                                // setup.GetSSASPartitionPeriods. It returns the new intermediate
-                                // and current start keys.
-                                getPartitionsPeriods(DWHServerName, SSISTargetDB, pckName, strDate, IntermediateValue, CurrentType, CurrentValue,
+                                // setup.GetSSASPartitionPeriods on the warehouse (this package's
+                                // own connection is the analysis database). It returns the new
+                                // intermediate and current start keys.
+                                getPartitionsPeriods(Instance.WarehouseDataSource.ServerInstanceName, Instance.WarehouseDataSource.DatabaseName, pckName, strDate, IntermediateValue, CurrentType, CurrentValue,
                                     out CurrentStar, out Interme);
 
                                 // From, To and the returned keys are yyyyMMdd integers, so numeric

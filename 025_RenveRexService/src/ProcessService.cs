@@ -146,6 +146,8 @@ namespace RenveRex.Service
 
                     return false;
                 }
+
+                Instance.SelectedProcessExecutionSSISPlan = selectedProcess;
             }
             else
             {
@@ -160,8 +162,8 @@ namespace RenveRex.Service
             }
 
 
-            // Only the standard plans have their IsSelected flags moved. For SSIS plans the method
-            // returns true once the name is found.
+            // The standard plans have their IsSelected flags moved here; the SSIS plan found above
+            // is already the selected one.
             if (!App.Instance.IsSSISEditPFEnabled && !App.Instance.IsSSISEditPFEnabled)
             {
                 // Si no es SSIS ES PROCESAMIENTO ESTANDARD

@@ -1135,7 +1135,7 @@ namespace RenveRex.Deployment
                 {
                     if (Instance.IsADFEditPFEnabled)
                     {
-                        RenveRex.ADF.Storage2SqlDataFactoryConnector sqlConnector = SSISExecution.CreateStorage2SqlConnector(Instance as BI4NavInstance, ds, logger);
+                        RenveRex.ADF.Storage2SqlDataFactoryConnector sqlConnector = SSISExecution.CreateStorage2SqlConnector(Instance, ds, logger);
                         sqlConnector.CreateLinkedServices();
                     }
                 }

@@ -215,11 +215,13 @@ namespace RenveRex.Service
                 // check still stays cached in LicenseXml.
                 LicenseXml = LicenseHelper.ReadLicense(Instance.LicensePath);
 
-                // Modules are refreshed only when the provider accepts the license; the order set
-                // properties, update, restore is kept because restoring relies on the module
-                // properties just applied.
+                // Modules are refreshed only when the provider accepts the license; as after a
+                // download, they are reset first (so no selection of an instance open before stays),
+                // then the order set properties, update, restore is kept because restoring relies on
+                // the module properties just applied.
                 if (LicenseXml != null && LicenseProvider.ReadLicense(LicenseXml, Instance.LicenseKey, checkKey))
                     {
+                        moduleRepository.ResetModules();
                         moduleRepository.SetProperties(Instance.RalreToType, LicenseProvider.License);
                         moduleRepository.UpdateLicenseModulesProperties();
                         moduleRepository.RestoreAllModules(Instance.Packages, Instance.Cubes, Instance.Dimensions);

@@ -6,6 +6,7 @@ using RenveRex.Model;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Nav;
 using RenveRex.Module.Classes.ProcessFlow;
+using RenveRex.Tests.CustRepo;
 using RenveRex.Tests.Updates;
 using RenveRex.Utility.LoggerService;
 using Xunit;
@@ -13,19 +14,39 @@ using Xunit;
 namespace RenveRex.Tests.ProcessDeploy
 {
     /// <summary>
-    /// The SSIS process flow tab copies a chosen .dtsx into the plan's folder (0 Setup\SSIS\Custom\plan)
-    /// and adds it under the selected module type; its Load custom process flow drops the custom steps
-    /// whose scripts are gone and adds the folders' scripts and packages; the SSIS run batches the plan's
-    /// steps, a custom package as its file under the instance folder.
+    /// The scans that turn an instance's folders into process plan steps: the warehouse scripts the cube
+    /// wizard saves for a fact become fact steps under the names the wizard's process step looks for; the
+    /// SSIS process flow tab's packages (0 Setup\SSIS\Custom\plan) are kept by its Load custom process
+    /// flow, which drops the custom steps whose scripts are gone, and the SSIS run batches each package
+    /// as its file under the instance folder.
     /// </summary>
-    public class SsisPlanPackagesTests : IDisposable
+    public class CustomPlanStepsTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "RenveRexSsisPlan_" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "RenveRexPlanSteps_" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
         {
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void SavedWizardFactScriptsBecomeFactStepsOfThePlan()
+        {
+            var measureGroup = FactScriptsTests.SalesFact(folder, out _);
+            measureGroup.FactObject.Stage.MainTable.GetColumnByName("Amount").Use = true;
+            measureGroup.FactObject.RebuildFact();
+
+            FileHelper.SaveWizardCubeScripts(folder, measureGroup.ParentCubeObject, InstanceTargetMode.Dwh);
+            var fileHelper = new FileHelper(null);
+            var plan = new ProcessExecutionPlan();
+            plan.AddFactSteps(fileHelper.GetCustomProcedures(InstanceFolderType.BIPFacts, folder, ""));
+
+            var factSteps = plan.Steps.Where(s => s.ModuleType.ModuleName == EModuleType.Fact.ToString()).Select(s => s.SqlText.ScriptName).ToList();
+            Assert.Contains(measureGroup.FactObject.GetTruncateProcedureNameQ(), factSteps);
+            Assert.Contains(measureGroup.FactObject.GetLoadProcedureNameQ(), factSteps);
+            // The warehouse deploy runs the same scripts, so the procedures of those steps exist.
+            Assert.Contains(fileHelper.LoadCustomModuleScriptsOld(InstanceFolderType.Fact, folder), x => x.Name == measureGroup.FactObject.GetLoadProcedureNameQ());
         }
 
         [Fact]

@@ -590,7 +590,8 @@ namespace RenveRex.Service
                 return false;
 
             // Columns: MemberType, MemberName, PermissionBase, Permissionfilter, PermissionDetails,
-            // StartDate, EndDate, Deny, Authentication.
+            // StartDate, EndDate, Deny, Authentication (the member's Windows login, as the user
+            // refresh writes it; group members: UserGroupCode, Username, Authentication).
             var appRoles = new List<RolesAndPermissionsAutomation.BI4AppRoleBase>();
             foreach (var member in records.GroupBy(r => new { Type = r[0], Name = r[1] }))
             {
@@ -598,13 +599,11 @@ namespace RenveRex.Service
                 Enum.TryParse(member.Key.Type, true, out memberType);
                 RolesAndPermissionsAutomation.BI4AppRoleBase role;
                 if (memberType == RolesAndPermissionsAutomation.BI4AppRoleMemberType.UserGroup)
-                    role = new RolesAndPermissionsAutomation.BI4AppUserGroupRole { MembersNames = groupMembers.Where(g => g[0] == member.Key.Name).Select(g => g[1]).ToList() };
+                    role = new RolesAndPermissionsAutomation.BI4AppUserGroupRole { MembersNames = groupMembers.Where(g => g[0] == member.Key.Name).Select(g => g[2]).ToList() };
                 else
-                    role = new RolesAndPermissionsAutomation.BI4AppUserRole { MemberName = member.Key.Name };
+                    role = new RolesAndPermissionsAutomation.BI4AppUserRole { MemberName = member.First()[8] };
                 role.Name = member.Key.Name;
-                RolesAndPermissionsAutomation.AuthenticationType authType;
-                Enum.TryParse(member.First()[8], true, out authType);
-                role.AuthType = authType;
+                role.AuthType = RolesAndPermissionsAutomation.AuthenticationType.Windows;
 
                 foreach (var permission in member.GroupBy(r => new { Base = r[2], Filter = r[3] }))
                 {

@@ -74,7 +74,7 @@ namespace RenveRex.SqlConnector
                 {
                     // ID is set equal to Name, so FindByName and the ID-based lookups both resolve
                     // to this database.
-                    database = new Microsoft.AnalysisServices.Tabular.Database { Name = databaseName, ID = databaseName, CompatibilityLevel = GetDbCompatibilityLevel(), StorageEngineUsed = Microsoft.AnalysisServices.StorageEngineUsed.TabularMetadata };
+                    database = new Microsoft.AnalysisServices.Tabular.Database { Name = databaseName, ID = databaseName, CompatibilityLevel = GetDbCompatibilityLevel(), StorageEngineUsed = Microsoft.AnalysisServices.StorageEngineUsed.TabularMetadata, Model = new Microsoft.AnalysisServices.Tabular.Model() };
 
                     // The new database is registered as the current one before Update runs,
                     // because Update is called through the AnalysisDatabase property.

@@ -115,11 +115,6 @@ namespace RenveRex.Model
             AllDimensions.Add(new CompanyDimensionObject(index, code, name, type, this) { BackingEntityType = backingEntityType });
         }
 
-        public void AddItemDimension(string index, string code, string name, string type)
-        {
-            AllItemDimension.Add(new CompanyObject(index, code, name, type, this));
-        }
-
         public void AddCountry(string index, string code, string name, string type)
         {
             AllCountries.Add(new CompanyObject(index, code, name, type, this));

@@ -225,15 +225,6 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public SourceColumn() { SourceType = SourceType.Nav; }
 
         public SourceColumn(int id, string name, SourceType type = SourceType.Nav) : base(id, name, type) { }
-
-        public void AddOptionFieldValue(int value, string name)
-        {
-            lock (syncRoot)
-            {
-                if (this.OptionFieldValues == null) this.OptionFieldValues = new List<OptionFieldValue>();
-                if (!this.OptionFieldValues.Any(x => x.ID == value)) this.OptionFieldValues.Add(new OptionFieldValue(value, name));
-            }
-        }
     }
 
     /// <summary>
@@ -243,8 +234,6 @@ namespace RenveRex.Model.CustomizationModuleRepository
     {
         [JsonConstructor]
         public OptionFieldValue() { }
-
-        public OptionFieldValue(int value, string name, SourceType type = SourceType.Nav) : base(value, name, type) { }
     }
 
     /// <summary>

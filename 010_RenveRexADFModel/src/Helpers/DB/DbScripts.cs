@@ -1510,11 +1510,11 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
                     if (!string.IsNullOrEmpty(error))
                     {
-                        RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.ERROR, error);
+                        RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.Error, error);
                         throw new Exception(error);
                     }
 
-                    RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.INFO, "Initialization completed");
+                    RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.Detailed, "Initialization completed");
                 }
                 else
                 {
@@ -1525,11 +1525,11 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
                     if (!string.IsNullOrEmpty(error))
                     {
-                        RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.ERROR, error);
+                        RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.Error, error);
                         throw new Exception(error);
                     }
 
-                    RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.INFO, "Initialization completed");
+                    RoboticTests.RoboticTestsHandler.InsertLog(RoboticTestsHandler.RoboticInstanceName, RoboticTests.LogStepEnum.DSAInitializationProcess, RoboticTests.LogTypeEnum.Detailed, "Initialization completed");
                 }
             }
             catch(Exception e)

@@ -17,7 +17,7 @@ namespace RenveRex.Tests.Azure
         }
 
         [Fact]
-        public void GenerateSelectedEntity_writes_the_entity_its_staging_table_and_the_project_listing_them()
+        public void GenerateSelectedEntityWritesTheEntityItsStagingTableAndTheProjectListingThem()
         {
             var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             var config = new D365FOConfig

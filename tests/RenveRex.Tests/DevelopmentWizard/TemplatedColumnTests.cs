@@ -8,7 +8,7 @@ namespace RenveRex.Tests.DevelopmentWizard
     public class TemplatedColumnTests
     {
         [Fact]
-        public void A_templated_attribute_joins_two_columns_into_the_dimension_view()
+        public void ATemplatedAttributeJoinsTwoColumnsIntoTheDimensionView()
         {
             var dimension = new CustomDimension();
             Assert.True(dimension.LoadViewStatement("IF OBJECT_ID('dim.CustomerView') IS NOT NULL DROP VIEW dim.CustomerView\r\nGO\r\n" +

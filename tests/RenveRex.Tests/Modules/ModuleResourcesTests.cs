@@ -32,7 +32,7 @@ namespace RenveRex.Tests.Modules
         }
 
         [Fact]
-        public void A_module_reads_its_flows_tables_analysis_objects_and_translations()
+        public void AModuleReadsItsFlowsTablesAnalysisObjectsAndTranslations()
         {
             Assert.NotNull(Load<DeploymentFlowObject>("RenveRex.Module.AX.Dimensions.Currency.", "DeploymentFlow.xml").DeploymentFlow.DeployUdm);
             Assert.NotNull(Load<ProcessFlow>("RenveRex.Module.Nav.Cubes.Framework.", "ProcessFlow.xml").ProcessFlowObject);
@@ -44,7 +44,7 @@ namespace RenveRex.Tests.Modules
         }
 
         [Fact]
-        public void A_name_no_module_has_reads_as_no_resource()
+        public void ANameNoModuleHasReadsAsNoResource()
         {
             Assert.Equal("", new BI4ResourceLoader().LoadXmlStringResource("DeploymentFlow.xml", typeof(ModuleResourcesTests), "RenveRex.Module.Nav.Dimensions.NoSuchModule."));
         }

@@ -9,7 +9,7 @@ namespace RenveRex.Tests.SqlParser
     public class SQLParserTests
     {
         [Fact]
-        public void ParseSql_gives_the_tables_joins_and_columns_of_a_select()
+        public void ParseSqlGivesTheTablesJoinsAndColumnsOfASelect()
         {
             var parser = new SQLParser();
             var tree = parser.ParseSql(
@@ -37,7 +37,7 @@ namespace RenveRex.Tests.SqlParser
         }
 
         [Fact]
-        public void ParseSql_returns_null_for_sql_that_does_not_parse()
+        public void ParseSqlReturnsNullForSqlThatDoesNotParse()
         {
             Assert.Null(new SQLParser().ParseSql("SELECT FROM WHERE"));
         }

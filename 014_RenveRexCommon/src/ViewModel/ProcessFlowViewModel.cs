@@ -72,11 +72,15 @@ namespace RenveRex.Common.ViewModel
         }
 
         /// <summary>
-        /// Shows the steps of the selected plan (none when no plan is selected).
+        /// Shows the steps of the selected plan (none when no plan is selected). The view is
+        /// rebuilt, as the plan's list (the same list after steps are added or removed) tells no
+        /// change itself.
         /// </summary>
         public virtual void SetProcessFlowSteps()
         {
             PlanSteps.Source = Plan != null ? Plan.Steps : new List<ProcessExecutionStep>();
+            if (PlanSteps.View != null)
+                PlanSteps.View.Refresh();
             OnPropertyChanged(nameof(PlanSteps));
             OnPropertyChanged(nameof(SelectedStep));
         }

@@ -74,11 +74,13 @@ namespace RenveRex.Model
 
         /// <summary>
         /// A custom SSIS package copied to the plan's folder; name is its path relative to the
-        /// instance folder.
+        /// instance folder. The step belongs to the module type its script names (the one it was
+        /// added under, by which the SSIS process flow tab shows it and the SSIS run groups it);
+        /// moduleType names its kind (SSIS) and adds no module type to the plan.
         /// </summary>
         public ProcessExecutionStep AddNewSSISStep(string name, ScriptType sqlText, string moduleID, string moduleType, SqlType sqlType, DBType dbType, bool isSSISCustomPackage)
         {
-            ProcessExecutionStep step = AddNewStep(name, sqlText, moduleID, sqlType, dbType, moduleType, false);
+            ProcessExecutionStep step = AddNewStep(name, sqlText, moduleID, sqlType, dbType, sqlText.ModuleType, false);
             step.IsSSISCustomPackage = isSSISCustomPackage;
             return step;
         }

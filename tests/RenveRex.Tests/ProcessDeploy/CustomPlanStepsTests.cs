@@ -5,6 +5,7 @@ using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.Enums;
 using RenveRex.Model.Nav;
+using RenveRex.Module.Classes.Base;
 using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.Tests.CustRepo;
 using RenveRex.Tests.Updates;
@@ -18,7 +19,7 @@ namespace RenveRex.Tests.ProcessDeploy
     /// wizard saves for a fact become fact steps under the names the wizard's process step looks for; the
     /// SSIS process flow tab's packages (0 Setup\SSIS\Custom\plan) are kept by its Load custom process
     /// flow, which drops the custom steps whose scripts are gone, and the SSIS run batches each package
-    /// as its file under the instance folder.
+    /// as its file under the instance folder; a package the tab adds under a module type is a step of that type.
     /// </summary>
     public class CustomPlanStepsTests : IDisposable
     {
@@ -71,6 +72,20 @@ namespace RenveRex.Tests.ProcessDeploy
             var ssis = new RenveRex.SSIS2022.SSIS2022(new BI4NavInstance { InstancePath = folder }, new Recorder<ILoggerService>().Instance);
             var batches = ssis.SSISCreateFileBatch(plan.Steps, plan.Steps.Select(s => s.ModuleID).Distinct().ToList());
             Assert.Equal(new[] { Path.Combine(planFolder, "Load.dtsx"), Path.Combine(planFolder, "Extra.dtsx") }, batches.SelectMany(b => b.Modules));
+        }
+
+        [Fact]
+        public void APackageTheTabAddsUnderAModuleTypeIsAStepOfThatType()
+        {
+            var myType = new ModuleTypeModel { OrderID = 1, ModuleName = "MyType", IsCustom = true };
+            var plan = new ProcessExecutionPlan { PlanId = "Nightly" };
+            plan.ModuleTypes.Add(myType);
+            // As the tab's Add custom SSIS packages adds it under the selected module type.
+            var step = plan.AddNewSSISStep(Path.Combine("0 Setup", "SSIS", "Custom", "Nightly", "Load.dtsx"),
+                new ScriptType { ModuleType = "MyType", ScriptName = "Load.dtsx" }, "MyType", EModuleType.SSIS.ToString(), SqlType.SSIS, DBType.Dwh, true);
+
+            Assert.Same(myType, step.ModuleType);
+            Assert.Single(plan.ModuleTypes);
         }
     }
 }

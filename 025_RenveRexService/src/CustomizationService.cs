@@ -208,10 +208,9 @@ namespace RenveRex.Service
         {
             ProcessStage psExec = new ProcessStage(Connector, App, Logger, LicenseProvider);
             // Tables are reloaded first so that the list passed on reflects the current source.
-            // The tableNames argument is not used, and the result is always null.
+            // The tableNames argument is not used; the result carries whether the tables were copied.
             WizardDataSources.ReloadPbiDatamartSourceTables(pbiDatamartDataSource);
-            psExec.ExecProcessPbiDatamartSourceTables(pbiDatamartDataSource, WizardDataSources.DataSource.PbiDatamartTables);
-            return null;
+            return new ActionResult(psExec.ExecProcessPbiDatamartSourceTables(pbiDatamartDataSource, WizardDataSources.DataSource.PbiDatamartTables));
         }
 
         public void ProcessCRM()

@@ -212,14 +212,15 @@ namespace RenveRex.Service
             {
                 var LicenseHelper = new RenveRex.Licensing.LicenseHelper();
                 // The property is assigned before validation, so a file that fails the provider
-                // check still stays cached in LicenseXml.
+                // check still stays cached in LicenseXml. The provider is handed the field, the file
+                // just read (after a download the property gives the provider's licence).
                 LicenseXml = LicenseHelper.ReadLicense(Instance.LicensePath);
 
                 // Modules are refreshed only when the provider accepts the license; as after a
                 // download, they are reset first (so no selection of an instance open before stays),
                 // then the order set properties, update, restore is kept because restoring relies on
                 // the module properties just applied.
-                if (LicenseXml != null && LicenseProvider.ReadLicense(LicenseXml, Instance.LicenseKey, checkKey))
+                if (licenseXml != null && LicenseProvider.ReadLicense(licenseXml, Instance.LicenseKey, checkKey))
                     {
                         moduleRepository.ResetModules();
                         moduleRepository.SetProperties(Instance.RalreToType, LicenseProvider.License);

@@ -47,6 +47,8 @@ namespace RenveRex.Service
         private ILicenseProvider licenseProvider;
         private IModuleRepository moduleRepository;
         IWizardDataSources WizardDataSources { get; set; }
+        [Import(typeof(ICustomizationService))]
+        private ICustomizationService customizationService { get; set; }
 
       
         
@@ -232,6 +234,7 @@ namespace RenveRex.Service
             // All stages share one DeployProcessSystem, so their work goes into the same batch.
             processStage.System = systemService;
             ProcessDwh.System = systemService;
+            ProcessDwh.CustomizationService = customizationService;
             processAnalysis.System = systemService;
 
 
@@ -457,6 +460,7 @@ namespace RenveRex.Service
             this.ProcessDwh = new ProcessDwh(processSingleStep, Connector, App, Logger, moduleRepository, licenseProvider);
             this.ExecutionProcess = ProcessDwh;
             ProcessDwh.System = ProcessSystem;
+            ProcessDwh.CustomizationService = customizationService;
             ProcessSystem.NewBatch(ProcessExecutionStage.Datawarehouse, AutoProcess);
             ProcessDwh.Execute(token);
             ProcessSystem.EndBatch();

@@ -43,6 +43,8 @@ namespace RenveRex.Service.Process
 
         public DeployProcessSystem System = null;
 
+        public ICustomizationService CustomizationService = null;
+
         internal BI4CancellationToken token;
 
         public int TotalUpdatedOrInsertedLast { get; private set; } = 0;
@@ -424,8 +426,7 @@ namespace RenveRex.Service.Process
                     // example, "ETL_Sales_01" becomes "Sales". Every ETL_ script name holds at
                     // least one underscore, so the last-underscore cut is always valid.
                     var scriptNames = etlSteps.Select(t => t.SqlText.ScriptName.Substring(0, t.SqlText.ScriptName.LastIndexOf("_")).Substring(t.SqlText.ScriptName.IndexOf("_") + 1)).ToList();
-                    CustomizationService customizationService = new CustomizationService(Connector, logger, moduleRepository, global);
-                    IActionResult result = customizationService.ProcessPbiDatamartSourceTable(Instance.PbiDatamartDataSources.FirstOrDefault(), scriptNames);
+                    IActionResult result = CustomizationService.ProcessPbiDatamartSourceTable(Instance.PbiDatamartDataSources.FirstOrDefault(), scriptNames);
 
                     if (result.Exception != null)
                     {

@@ -62,14 +62,22 @@ namespace RenveRex.Model
         }
 
         /// <summary>
-        /// Adds a reference for each data source that has none yet, pointing at this table.
+        /// Adds a reference for each data source that has none yet, pointing at this table in the
+        /// schema of the source's table of this stage name (its table list as last read); a
+        /// reference without a schema (files of earlier versions) takes that schema.
         /// </summary>
         public void CreateDataSourceReferencesInTable(IEnumerable<DatabaseDataSource> dataSources)
         {
             foreach (DatabaseDataSource ds in dataSources)
             {
-                if (DataSourceReferences.Any(r => r.DataSourceID == ds.ID))
+                string schema = ds.TableList.Where(t => t.TableNameStage == TableNameStage).Select(t => t.TableSchema).FirstOrDefault() ?? string.Empty;
+                DataSourceReference existing = DataSourceReferences.FirstOrDefault(r => r.DataSourceID == ds.ID);
+                if (existing != null)
+                {
+                    if (string.IsNullOrEmpty(existing.OriginalSqlObjectSchema))
+                        existing.SqlObjectSchema = existing.OriginalSqlObjectSchema = schema;
                     continue;
+                }
                 DataSourceReferences.Add(new DataSourceReference
                 {
                     DataSourceID = ds.ID,
@@ -77,7 +85,9 @@ namespace RenveRex.Model
                     TableNameStage = TableNameStage,
                     StageObjectName = TableNameStage,
                     SqlObjectName = TableNameSql,
+                    SqlObjectSchema = schema,
                     OriginalSqlObjectName = TableNameSql,
+                    OriginalSqlObjectSchema = schema,
                     OriginalStageObjectName = TableNameStage
                 });
             }

@@ -1,5 +1,6 @@
 using System.Linq;
 using RenveRex.Model;
+using RenveRex.Model.AX;
 using RenveRex.Model.Modules.TablesColumns;
 using RenveRex.Model.Nav;
 using Xunit;
@@ -66,6 +67,25 @@ namespace RenveRex.Tests.Model
 
             Assert.Equal(new[] { "No_", "Description" }, item.MergedColumns.Where(c => c.IsSelected).Select(c => c.ColumnNameStage));
             Assert.Empty(instance.DummyTablesColumns.Tables);
+        }
+
+        [Fact]
+        public void ReferencesTakeTheSchemaOfTheSourceTableTheStageDeployRegisters()
+        {
+            var instance = new BI4AXInstance();
+            var source = new AXDatabaseDataSource { ServerInstanceName = "AXSQL", DatabaseName = "AX2012" };
+            source.TableList.Add(new TableStructure { TableID = 77, TableNameStage = "CUSTTABLE", TableSchema = "dbo" });
+            instance.DataSources.Add(source);
+
+            SelectModuleTable(instance, ModuleTable("CUSTTABLE", "ACCOUNTNUM"));
+            DataSourceReference reference = instance.MergedTableCollection.Single().DataSourceReferences.Single();
+            Assert.Equal(new[] { "dbo", "dbo" }, new[] { reference.SqlObjectSchema, reference.OriginalSqlObjectSchema });
+
+            // A reference read from an instance file written without a schema takes it when the
+            // source's references are made again (the source added or edited).
+            reference.SqlObjectSchema = reference.OriginalSqlObjectSchema = string.Empty;
+            instance.UpdateDataSourceReferences(source.ID);
+            Assert.Equal(new[] { "dbo", "dbo" }, new[] { reference.SqlObjectSchema, reference.OriginalSqlObjectSchema });
         }
     }
 }

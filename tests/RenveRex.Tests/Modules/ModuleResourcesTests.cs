@@ -44,6 +44,15 @@ namespace RenveRex.Tests.Modules
         }
 
         [Fact]
+        public void TheFrameworkTranslationOptionsHoldOneTableWithNoColumns()
+        {
+            // The stage deploy's translation step (DeployStageWorker.InsertTranslationOptionsToDB)
+            // takes the type of the first table of each file and walks every table's columns.
+            foreach (string file in new[] { "setup.TranslationOptions.xml", "setup.TranslationOptionsCustom.xml" })
+                Assert.Empty(Assert.Single(Load<TranslationOptions>("RenveRex.Module.Framework.", file).Tables).Column);
+        }
+
+        [Fact]
         public void A_name_no_module_has_reads_as_no_resource()
         {
             Assert.Equal("", new BI4ResourceLoader().LoadXmlStringResource("DeploymentFlow.xml", typeof(ModuleResourcesTests), "RenveRex.Module.Nav.Dimensions.NoSuchModule."));

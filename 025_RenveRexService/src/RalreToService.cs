@@ -1,3 +1,4 @@
+using RenveRex.ADF.Model.Helpers.DB;
 using RenveRex.Data.Module;
 using RenveRex.Model;
 using RenveRex.Model.AccountingPeriod;
@@ -221,6 +222,16 @@ namespace RenveRex.Service
                     App, LicenseCheck, LicenseProvider, AXConnectorFactory).Execute();
             else
             {
+                // A Business Central online source is read through the warehouse's extbc_<id> external
+                // tables over its lake: a new one first gets its id and the lake its initial install,
+                // then the warehouse its external tables (an edited one keeps its id and tables).
+                if (ds.IsCloudSource && !ds.ADF.IsEditDS)
+                {
+                    DbScripts.InitializeDataLake(ds, Instance).Wait();
+                    string message = DbScripts.CreateExternalDataSource(Instance.WarehouseDataSource.DatabaseName, ds.ADF, Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource), ds.CloudDataSourceID);
+                    if (!string.IsNullOrEmpty(message))
+                        throw new InstanceServiceException("ERROR_4a", message, "DbScripts.CreateExternalDataSource");
+                }
                 Instance.DataSources.Add(ds);
 
                 IDynamicsDatabaseConnector connector = ds is NavDatabaseDataSourceTenat

@@ -90,9 +90,11 @@ namespace RenveRex.Service
         /// Reads the instance file and makes it the open instance, with its folder tree (the folders
         /// it lacks made, old folder names renamed), today's date from the time services, its data
         /// versions handed to the modules and its licence read (licence provider and the instance's
-        /// modules), as the deploy, process and licence checks expect. False,
+        /// modules), as the deploy, process and licence checks expect; with the licence accepted, an
+        /// AX instance's sources are read (GetDynamicsStructure) and the merged tables' references
+        /// made from their table lists. False,
         /// with the error logged and the previous instance left open, when the file or the licence
-        /// is missing, cannot be read or is refused.
+        /// is missing, cannot be read or is refused, or the AX read fails (ERROR_78).
         /// </summary>
         public bool OpenInstance(string fullInstanceName)
         {
@@ -122,6 +124,14 @@ namespace RenveRex.Service
                 SetDataVersions(true);
                 if (!LicenseService.ReadLicense())
                     throw new BI4Exception("ERROR_91", "The licence of the instance was refused! Path: " + instance.LicensePath, null, "RalreToService.OpenInstance");
+                // The AX sources are read again (table lists, companies) by the AX read, which works
+                // on App.Instance; the merged tables' references then follow the table lists read.
+                if (Model.Dynamics.AX.AXDataSource.OfInstance(instance).Any())
+                {
+                    new RenveRex.Service.Instance.GetDynamicsStructure(Connector, Logger, null, App, LicenseCheck, LicenseProvider, AXConnectorFactory).Execute();
+                    foreach (DatabaseDataSource ds in instance.DataSources)
+                        instance.UpdateDataSourceReferences(ds.ID);
+                }
                 App.IsInstanceOpen = true;
                 return true;
             }

@@ -64,12 +64,17 @@ namespace RenveRex.Model
         /// <summary>
         /// Adds a reference for each data source that has none yet, pointing at this table in the
         /// schema of the source's table of this stage name (its table list as last read); a
-        /// reference without a schema (files of earlier versions) takes that schema.
+        /// reference without a schema (files of earlier versions) takes that schema. A column the
+        /// source's table holds gets a reference to that source too (the column is in the source).
         /// </summary>
         public void CreateDataSourceReferencesInTable(IEnumerable<DatabaseDataSource> dataSources)
         {
             foreach (DatabaseDataSource ds in dataSources)
             {
+                foreach (MergedColumn column in MergedColumns.Where(c => c.DataSourceReferences.All(r => r.DataSourceID != ds.ID)
+                    && ds.TableList.Any(t => t.TableNameStage == TableNameStage && t.Columns.Any(sc => sc.ColumnNameStage == c.ColumnNameStage))))
+                    column.DataSourceReferences.Add(new DataSourceReference { DataSourceID = ds.ID, CloudDSID = ds.CloudDataSourceID, TableNameStage = TableNameStage,
+                        StageObjectName = column.ColumnNameStage, SqlObjectName = column.ColumnNameSQL, OriginalStageObjectName = column.ColumnNameStage, OriginalSqlObjectName = column.ColumnNameSQL });
                 string schema = ds.TableList.Where(t => t.TableNameStage == TableNameStage).Select(t => t.TableSchema).FirstOrDefault() ?? string.Empty;
                 DataSourceReference existing = DataSourceReferences.FirstOrDefault(r => r.DataSourceID == ds.ID);
                 if (existing != null)

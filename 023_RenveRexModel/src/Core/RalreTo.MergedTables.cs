@@ -85,8 +85,8 @@ namespace RenveRex.Model
         }
 
         /// <summary>
-        /// Puts the module table, or its columns, that the merged list lacks into the merged list and
-        /// into the dummy collection.
+        /// Puts the module table, or its columns, that the merged list lacks into the merged list (with
+        /// their source references) and into the dummy collection.
         /// </summary>
         public void UpdateDummyTablesColumns(TableStructure table)
         {
@@ -112,6 +112,7 @@ namespace RenveRex.Model
                 mergedColumn.IsSelected = false;
                 merged.MergedColumns.Add(mergedColumn);
             }
+            merged.CreateDataSourceReferencesInTable(DataSources);
         }
 
         /// <summary>

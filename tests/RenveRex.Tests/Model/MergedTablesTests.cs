@@ -87,5 +87,29 @@ namespace RenveRex.Tests.Model
             instance.UpdateDataSourceReferences(source.ID);
             Assert.Equal(new[] { "dbo", "dbo" }, new[] { reference.SqlObjectSchema, reference.OriginalSqlObjectSchema });
         }
+
+        [Fact]
+        public void ColumnsTheSourceTableHoldsReferToTheSourceAsTheStageDeployRegistersThem()
+        {
+            var instance = new BI4AXInstance();
+            var source = new AXDatabaseDataSource { ServerInstanceName = "AXSQL", DatabaseName = "AX2012" };
+            var sourceTable = new TableStructure { TableID = 77, TableNameStage = "CUSTTABLE", TableSchema = "dbo" };
+            sourceTable.Columns.Add(new ColumnStructure { ColumnNameStage = "ACCOUNTNUM" });
+            sourceTable.Columns.Add(new ColumnStructure { ColumnNameStage = "NAME" });
+            source.TableList.Add(sourceTable);
+            instance.DataSources.Add(source);
+
+            // A second module adds a column to the merged table the first one made.
+            SelectModuleTable(instance, ModuleTable("CUSTTABLE", "ACCOUNTNUM", "MODULEFIELD"));
+            SelectModuleTable(instance, ModuleTable("CUSTTABLE", "ACCOUNTNUM", "NAME"));
+            MergedTable merged = instance.MergedTableCollection.Single();
+            Assert.Equal(new[] { "ACCOUNTNUM", "NAME" }, merged.MergedColumns.Where(c => c.DataSourceReferences.SingleOrDefault(r => r.DataSourceID == source.ID) != null).Select(c => c.DataSourceReferences.Single().StageObjectName));
+
+            // Columns read from an instance file without references get them when the source's
+            // references are made again (the instance opened, the source added or edited).
+            merged.MergedColumns.ForEach(c => c.DataSourceReferences.Clear());
+            instance.UpdateDataSourceReferences(source.ID);
+            Assert.Equal(new[] { 1, 0, 1 }, merged.MergedColumns.Select(c => c.DataSourceReferences.Count));
+        }
     }
 }

@@ -329,13 +329,14 @@ namespace RenveRex.Data
 
         /// <summary>
         /// A cube's warehouse fact scripts, one folder per measure group under the cube's folder
-        /// of 4 Facts (DW).
+        /// of 4 Facts (DW); of a multidimensional cube only its custom facts (its deployed measure
+        /// groups have no wizard scripts).
         /// </summary>
         public static void SaveWizardCubeScripts(string instancePath, ICubeObject cubeObject, InstanceTargetMode instanceTargetMode)
         {
             var facts = cubeObject is TabularCubeObject
                 ? (cubeObject as TabularCubeObject).MeasureGroupObjects.Select(mg => new { Id = mg.GenerateNamedObjectId(), Fact = (FactObjectCore)mg.FactObject })
-                : (cubeObject as CubeObject).MeasureGroupObjects.Select(mg => new { Id = mg.GenerateNamedObjectId(), Fact = (FactObjectCore)mg.FactObject });
+                : (cubeObject as CubeObject).MeasureGroupObjects.Where(mg => mg.CustomizationType == CustomizationType.CustomFact).Select(mg => new { Id = mg.GenerateNamedObjectId(), Fact = (FactObjectCore)mg.FactObject });
             foreach (var mg in facts.Where(x => x.Fact != null))
             {
                 string folder = Path.Combine(GetFolderByModuleType(InstanceFolderType.Facts, instancePath), cubeObject.GenerateNamedObjectId(), mg.Id);

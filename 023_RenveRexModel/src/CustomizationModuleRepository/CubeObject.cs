@@ -51,11 +51,39 @@ namespace RenveRex.Model.CustomizationModuleRepository
         }
 
         /// <summary>
-        /// A cube already deployed in the database (standard or customized).
+        /// A cube already deployed in the database (standard or customized), with its measure groups.
         /// </summary>
         public CubeObject(Cube cube, CustomizationAnalysisDatabase parent) : base(cube)
         {
             Parent = parent;
+            foreach (MeasureGroup measureGroup in cube.MeasureGroups)
+                MeasureGroupObjects.Add(new MeasureGroupObject(measureGroup, this));
+        }
+
+        /// <summary>
+        /// A custom cube read from its wizard file: each fact takes its saved measure group, fact
+        /// and dimensions back and joins the cube's measure groups (a combined cube's facts join
+        /// the deployed cube in AddCustomMeasureGroupObjectFromCombinedJsonCube).
+        /// </summary>
+        public override void SetPropertiesAfterJsonDeserialization()
+        {
+            base.SetPropertiesAfterJsonDeserialization();
+            if (CustomizationType != CustomizationType.CustomCube) return;
+            foreach (var measureGroup in MeasureGroupObjects)
+            {
+                SetMeasureGroupAfterJsonDeserialization(measureGroup);
+                Cube.MeasureGroups.Add(measureGroup.MeasureGroup);
+            }
+        }
+
+        /// <summary>
+        /// A saved fact's measure group, fact and dimensions (MeasureGroupObject.SetPropertiesAfterJsonDeserialization),
+        /// its fact reading its stage tables through it.
+        /// </summary>
+        private static void SetMeasureGroupAfterJsonDeserialization(MeasureGroupObject measureGroup)
+        {
+            measureGroup.FactObject.Parent = measureGroup;
+            measureGroup.SetPropertiesAfterJsonDeserialization();
         }
 
         public bool CanAddMeasureGroupObject(IMeasureGroupObject measureGroupObj)
@@ -64,10 +92,16 @@ namespace RenveRex.Model.CustomizationModuleRepository
             return mg != null && !MeasureGroupObjects.Contains(mg) && !MeasureGroupObjects.Any(x => x.BI4Name == mg.BI4Name);
         }
 
+        /// <summary>
+        /// A custom fact makes a standard (deployed) cube combined, the cube the reload joins its
+        /// saved custom parts to.
+        /// </summary>
         public void AddMeasureGroupObject(IMeasureGroupObject measureGroupObj)
         {
             var mg = measureGroupObj as MeasureGroupObject;
             if (!CanAddMeasureGroupObject(mg)) return;
+            if (CustomizationType == CustomizationType.Standard && mg.CustomizationType == CustomizationType.CustomFact)
+                CustomizationType = CustomizationType.CombinedCube;
             mg.ParentCubeObject = this;
             MeasureGroupObjects.Add(mg);
             if (Cube != null && mg.MeasureGroup != null && !Cube.MeasureGroups.Contains(mg.MeasureGroup))
@@ -91,10 +125,13 @@ namespace RenveRex.Model.CustomizationModuleRepository
         }
 
         /// <summary>
-        /// A measure group of a customized cube read from JSON joins the deployed cube.
+        /// A measure group of a customized cube read from JSON joins the deployed cube, its
+        /// dimensions this cube's.
         /// </summary>
         public void AddCustomMeasureGroupObjectFromCombinedJsonCube(MeasureGroupObject measureGroupObj)
         {
+            measureGroupObj.ParentCubeObject = this;
+            SetMeasureGroupAfterJsonDeserialization(measureGroupObj);
             AddMeasureGroupObject(measureGroupObj);
         }
 
@@ -128,6 +165,25 @@ namespace RenveRex.Model.CustomizationModuleRepository
             foreach (var measureGroup in MeasureGroupObjects.Where(x => x.CustomizationType == CustomizationType.CustomFact || cubeCustomizationType == CustomizationType.CustomCube))
                 foreach (var manyToMany in measureGroup.DimensionActionItemsManyToMany.Where(x => x.Deploy))
                     manyToMany.SetIntermediateMeasureGroupObjectAfterDeserialization();
+        }
+
+        /// <summary>
+        /// The cube's tag, which the reload reads (none on a standard cube); a custom cube reads the
+        /// database's data source view (RenveRex, the analysis deploy's, added to the wizard's
+        /// database when it has none yet); then each measure group is rebuilt (a custom fact's
+        /// scripts and its measure group).
+        /// </summary>
+        public override void Rebuild()
+        {
+            Cube.Description = CustomizationType == CustomizationType.Standard ? null : CustomizationType.GetEnumDescription();
+            if (CustomizationType == CustomizationType.CustomCube)
+            {
+                var view = Parent.AnalysisDatabase.DataSourceViews.FindByName("RenveRex") ?? Parent.AnalysisDatabase.DataSourceViews.Add("RenveRex");
+                if (view.Schema == null) view.Schema = new System.Data.DataSet();
+                Cube.Source = new DataSourceViewBinding(view.ID);
+            }
+            foreach (var measureGroup in MeasureGroupObjects)
+                measureGroup.RebuildMeasureGroupObject();
         }
 
         /// <summary>

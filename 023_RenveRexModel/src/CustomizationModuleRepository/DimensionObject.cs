@@ -105,6 +105,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             Parent = parentDatabase;
 
             DimensionAttributes = new ObservableCollection<DimensionAttributeObject>();
+            CustomDimensionAttributes = new ObservableCollection<DimensionAttributeObject>();
             CreateDefaultAnalyticalObject("Dimension");
             BI4Name = id;
 

@@ -130,7 +130,9 @@ namespace RenveRex.Service.Customization
 
         /// <summary>
         /// Rebuilds the objects and their scripts from the current configuration: a tabular model
-        /// rebuilds its measure groups with their dimensions, other models each object on its own.
+        /// rebuilds its measure groups with their dimensions, other models each object on its own;
+        /// a multidimensional fact is rebuilt with its cube (the cube's tag and its measure groups,
+        /// whose scripts are saved and which is deployed whole).
         /// </summary>
         protected void Rebuild(List<IMeasureGroupObject> facts, List<IDimensionObject> dimensions)
         {
@@ -141,7 +143,8 @@ namespace RenveRex.Service.Customization
             else
             {
                 foreach (var dim in dimensions) ((INamedObject)dim).Rebuild();
-                foreach (var fact in facts) ((INamedObject)fact).Rebuild();
+                foreach (var cube in facts.OfType<MeasureGroupObject>().Select(x => x.ParentCubeObject).Distinct()) cube.Rebuild();
+                foreach (var fact in facts.Where(x => !(x is MeasureGroupObject))) ((INamedObject)fact).Rebuild();
             }
         }
 

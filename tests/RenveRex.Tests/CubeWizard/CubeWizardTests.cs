@@ -13,8 +13,8 @@ namespace RenveRex.Tests.CubeWizard
 {
     /// <summary>
     /// The logic beneath the model wizard's dialogs: distinct count measure groups, the fact
-    /// source preview, the linked cube files read before a deployment, and the deployed cubes and
-    /// saved virtual cubes read into the wizard.
+    /// source preview, the linked cube files read before a deployment, and the deployed cubes (with
+    /// the custom and combined cubes saved for them) and saved virtual cubes read into the wizard.
     /// </summary>
     public class CubeWizardTests : IDisposable
     {
@@ -108,7 +108,7 @@ namespace RenveRex.Tests.CubeWizard
         [Fact]
         public void BeforeTheFirstDeployTheWizardWorksOnAnEmptyDatabaseNamedAfterTheAnalysisDatabase()
         {
-            var instance = MultiDimInstance();
+            var instance = MultiDimInstance(folder);
             var dataSource = new DataSource4Customization(instance, new NoDeployedCubesConnector(), null);
 
             Assert.True(dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), folder, folder));
@@ -118,18 +118,59 @@ namespace RenveRex.Tests.CubeWizard
         [Fact]
         public void TheDeployedCubesAreListedWithTheWizardSources()
         {
-            var instance = MultiDimInstance();
-            var dataSource = new DataSource4Customization(instance, new DeployedCubesConnector(), null);
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            server.Cubes.Add("Sales");
 
-            dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), folder, folder);
+            var dataSource = WizardSources(folder, server);
 
             Assert.Equal("Sales", Assert.Single(dataSource.AnalysisDatabaseObject.GetAllCubesUsed()).BI4Name);
         }
 
         [Fact]
+        public void ADeployedCustomCubeIsReadBackAsCustomWithItsFact()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            var dataSource = WizardSources(folder, server);
+            var cube = new CubeObject(dataSource.AnalysisDatabaseObject) { BI4Name = "Sales" };
+            dataSource.AnalysisDatabaseObject.AddCubeObject(cube);
+            AmountFact(dataSource, cube);
+            cube.Rebuild();
+            RenveRex.Data.FileHelper.SaveWizardCubeConfigurationFile(folder, cube);
+            server.Cubes.Add(cube.Cube.Clone());
+
+            var read = (CubeObject)Assert.Single(WizardSources(folder, server).AnalysisDatabaseObject.GetAllCubesUsed());
+            Assert.Equal(CustomizationType.CustomCube, read.CustomizationType);
+            Assert.Equal("SalesLine", Assert.Single(read.Cube.MeasureGroups).ID);
+        }
+
+        [Fact]
+        public void ACustomFactOnADeployedCubeIsScriptedAloneAndReadBackWithTheDeployedMeasureGroups()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            server.DataSourceViews.Add("RenveRex").Schema = new System.Data.DataSet();
+            var finance = server.Cubes.Add("Finance");
+            finance.Source = new Microsoft.AnalysisServices.DataSourceViewBinding("RenveRex");
+            finance.MeasureGroups.Add("GL Entry").Measures.Add("Amount");
+            var dataSource = WizardSources(folder, server);
+            var cube = dataSource.AnalysisDatabaseObject.CubeObjects.Single();
+            AmountFact(dataSource, cube);
+            cube.Rebuild();
+            RenveRex.Data.FileHelper.SaveWizardCubeConfigurationFile(folder, cube);
+            RenveRex.Data.FileHelper.SaveWizardCubeScripts(folder, cube, InstanceTargetMode.Analysis_MultiDim);
+            server.Cubes.Remove("Finance");
+            server.Cubes.Add(cube.Cube.Clone());
+
+            Assert.Equal(new[] { "SalesLine" }, Directory.GetDirectories(Path.Combine(RenveRex.Data.FileHelper.GetFolderByModuleType(InstanceFolderType.Facts, folder), "Finance")).Select(Path.GetFileName));
+            var read = (CubeObject)Assert.Single(WizardSources(folder, server).AnalysisDatabaseObject.GetAllCubesToGenerate());
+            Assert.Equal(CustomizationType.CombinedCube, read.CustomizationType);
+            Assert.Equal(new[] { "GL Entry", "SalesLine" }, read.MeasureGroupObjects.Select(x => x.ID));
+            Assert.Equal("SalesLine", read.MeasureGroupObjects[1].FactObject.DWHTableName);
+        }
+
+        [Fact]
         public void SavedVirtualCubesAreReadBackWithTheWizardSources()
         {
-            var instance = MultiDimInstance();
+            var instance = MultiDimInstance(folder);
             var saved = new VirtualCubeObject(null, "All Sales");
             saved.AddLinkedCube("Sales");
             saved.AddLinkedCube("Service");
@@ -144,29 +185,61 @@ namespace RenveRex.Tests.CubeWizard
             Assert.True(read.IsAddedInParentCollection);
         }
 
-        /// <summary>A multidimensional instance in the test folder, its warehouse and analysis database on this machine.</summary>
-        private RenveRex.Model.Nav.BI4NavInstance MultiDimInstance()
+        /// <summary>A multidimensional instance in the folder, its warehouse and analysis database on this machine.</summary>
+        private static RenveRex.Model.Nav.BI4NavInstance MultiDimInstance(string folder)
         {
             return new RenveRex.Model.Nav.BI4NavInstance { Name = "Demo", Language = "1033", InstancePath = folder, InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim,
                 WarehouseDataSource = new DatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexDWH" },
                 AnalysisDataSource = new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource { ServerInstanceName = "localhost", DatabaseName = "RenveRexCubes" } };
         }
 
-        /// <summary>The program's connector on a server holding the instance's database with a cube.</summary>
+        /// <summary>
+        /// The wizard sources of a multidimensional instance in the folder (its merged table "Sales Line":
+        /// No_, Amount), read from the server's database given and the instance's wizard files.
+        /// </summary>
+        internal static DataSource4Customization WizardSources(string folder, Microsoft.AnalysisServices.Database server)
+        {
+            var instance = MultiDimInstance(folder);
+            var salesLine = new MergedTable(37) { TableNameStage = "Sales Line", TableNameSql = "Sales Line", IsSelected = true };
+            salesLine.MergedColumns.Add(new MergedColumn { ColumnID = "6", ColumnNameStage = "No_", ColumnNameSQL = "No_", Type = "Code", IsSelected = true });
+            salesLine.MergedColumns.Add(new MergedColumn { ColumnID = "29", ColumnNameStage = "Amount", ColumnNameSQL = "Amount", Type = "Decimal", IsSelected = true });
+            instance.MergedTableCollection.Add(salesLine);
+            var dataSource = new DataSource4Customization(instance, new DeployedCubesConnector(server), null);
+            string wizardFolder = RenveRex.Data.FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, folder);
+            dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), wizardFolder, wizardFolder);
+            return dataSource;
+        }
+
+        /// <summary>A custom fact "Sales Line" of the cube, as the add-fact window adds it, with its Amount measure.</summary>
+        private static void AmountFact(DataSource4Customization dataSource, CubeObject cube)
+        {
+            var measureGroup = new MeasureGroupObject(cube, CustomizationType.CustomFact) { BI4Name = "Sales Line" };
+            cube.AddMeasureGroupObject(measureGroup);
+            measureGroup.AddTableOnFact(dataSource.SourceTables.Single());
+            var amount = measureGroup.FactObject.Stage.MainTable.GetColumnByName("Amount");
+            amount.Use = true;
+            measureGroup.AddBaseMeasureObject(new MeasureObject(amount, measureGroup));
+        }
+
+        /// <summary>The program's connector on a server holding the instance's database given.</summary>
         private class DeployedCubesConnector : RenveRex.SqlConnector.Connector, IConnector
         {
-            public new RenveRex.Model.Interface.IAnalysisDatabaseConnectorCore GetAnalysisDatabaseConnector(RalreTo instance) => new DeployedCubes(instance);
+            private readonly Microsoft.AnalysisServices.Database server;
+
+            public DeployedCubesConnector(Microsoft.AnalysisServices.Database server) { this.server = server; }
+
+            public new RenveRex.Model.Interface.IAnalysisDatabaseConnectorCore GetAnalysisDatabaseConnector(RalreTo instance) => new DeployedCubes(instance, server);
         }
 
         private class DeployedCubes : RenveRex.SqlConnector.AnalysisDatabaseConnector
         {
-            public DeployedCubes(RalreTo instance) : base(instance, null) { }
+            private readonly Microsoft.AnalysisServices.Database server;
+
+            public DeployedCubes(RalreTo instance, Microsoft.AnalysisServices.Database server) : base(instance, null) { this.server = server; }
 
             public override bool ConnectToDatabase(string databaseName = "")
             {
-                var database = new Microsoft.AnalysisServices.Database("RenveRexCubes");
-                database.Cubes.Add("Sales");
-                SetAnalysisDatabase(database);
+                SetAnalysisDatabase(server);
                 return true;
             }
         }

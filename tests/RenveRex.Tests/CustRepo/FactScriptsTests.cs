@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using RenveRex.Data;
 using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.Nav;
@@ -73,6 +74,27 @@ namespace RenveRex.Tests.CustRepo
                 Assert.Contains("LEFT OUTER JOIN dim.[" + dim.DimensionObject.DwhDimensionObject.DWHTableName + "]", load);
                 Assert.Contains("AS [" + dim.ColumnOnFactName + "]", load);
             }
+        }
+
+        [Fact]
+        public void RebuiltCubeScriptsItsFactsColumnsAndReadsTheFactTableInTheDataSourceView()
+        {
+            var measureGroup = SalesFact(folder, out var dataSource);
+            var stage = measureGroup.FactObject.Stage.MainTable;
+            stage.GetColumnByName("No_").Use = true;
+            stage.GetColumnByName("Amount").Use = true;
+            measureGroup.AddBaseMeasureObject(new MeasureObject(stage.GetColumnByName("Amount"), measureGroup));
+            measureGroup.GenerateCubeDimensionCandidates(dataSource.AnalysisDatabaseObject.DimensionObjects);
+            var dimension = measureGroup.DimensionActionItemsFromField.Single();
+            dimension.Select();
+
+            dataSource.AnalysisDatabaseObject.RebuildAllCubes();
+            FileHelper.SaveWizardCubeScripts(folder, measureGroup.ParentCubeObject, InstanceTargetMode.Dwh);
+
+            string create = File.ReadAllText(Directory.GetFiles(folder, "1*.sql", SearchOption.AllDirectories).Single());
+            Assert.Contains("[SalesLine_Amount] decimal(32,16)", create);
+            Assert.Contains("[" + dimension.ColumnOnFactName + "] int NOT NULL", create);
+            Assert.True(measureGroup.ParentCubeObject.Cube.DataSourceView.Schema.Tables.Contains("fact_SalesLine"));
         }
 
         [Fact]

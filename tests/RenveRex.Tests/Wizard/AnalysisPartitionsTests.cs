@@ -47,6 +47,26 @@ namespace RenveRex.Tests.Wizard
         }
 
         [Fact]
+        public void ADeployedCubeIsOfferedWithItsMeasureGroups()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            server.Cubes.Add("Finance").MeasureGroups.Add("GL Entry");
+            var dataSource = RenveRex.Tests.CubeWizard.CubeWizardTests.WizardSources(Path.Combine(Path.GetTempPath(), "RenveRexAnalysisPartitionsDeployed"), server);
+            var wizard = new Recorder<IWizardDataSources>();
+            wizard.Answers["get_Instance"] = dataSource.Instance;
+            wizard.Answers["get_DataSource"] = dataSource;
+            var vm = new ManageAnalysisPartitionsViewModel();
+            var container = new CompositionContainer();
+            container.ComposeExportedValue(wizard.Instance);
+            container.SatisfyImportsOnce(vm);
+
+            vm.SelectedAvailableCube = vm.AvailableCubes.Single();
+            vm.AddCubeCommand.Execute();
+
+            Assert.Equal("GL Entry", vm.MeasureGroups.Single().MGId);
+        }
+
+        [Fact]
         public void OpenedTabOffersTheWizardCubesAndGivesEachPartitionItsKindsQueryOverTheColumnAndRange()
         {
             var fact = FactScriptsTests.SalesFact(Path.Combine(Path.GetTempPath(), "RenveRexAnalysisPartitions"), out var dataSource);

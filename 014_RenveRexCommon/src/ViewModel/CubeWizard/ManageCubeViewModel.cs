@@ -98,8 +98,8 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         }
 
         /// <summary>
-        /// The configuration is saved before the scripts, and the execution plan is reloaded only
-        /// after both writes succeed.
+        /// The configuration is saved, the cube rebuilt (its facts' scripts), then the scripts are
+        /// saved, and the execution plan is reloaded only after both writes succeed.
         /// </summary>
         protected override void GenerateCubeScripts()
         {
@@ -109,6 +109,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             SaveCubeAndRelatedDimsConfiguration(SelectedCube);
             try
             {
+                SelectedCube.Rebuild();
                 FileHelper.SaveWizardCubeScripts(Parent.Instance.InstancePath, SelectedCube, CurrentInstanceTargetMode);
                 Parent.ReloadSelectedProcessExecutionPlan();
             }

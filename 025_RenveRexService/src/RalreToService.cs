@@ -237,7 +237,7 @@ namespace RenveRex.Service
                 // then the warehouse its external tables (an edited one keeps its id and tables).
                 if (ds.IsCloudSource && !ds.ADF.IsEditDS)
                 {
-                    DbScripts.InitializeDataLake(ds, Instance).Wait();
+                    DbScripts.InitializeDataLake(ds, Instance).GetAwaiter().GetResult();
                     string message = DbScripts.CreateExternalDataSource(Instance.WarehouseDataSource.DatabaseName, ds.ADF, Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource), ds.CloudDataSourceID);
                     if (!string.IsNullOrEmpty(message))
                         throw new InstanceServiceException("ERROR_4a", message, "DbScripts.CreateExternalDataSource");

@@ -64,7 +64,7 @@ namespace RenveRex.Model
         /// <summary>
         /// Adds a reference for each data source that has none yet, pointing at this table in the
         /// schema of the source's table of this stage name (its table list as last read); a
-        /// reference without a schema (files of earlier versions) takes that schema. A column the
+        /// reference without a schema takes that schema. A column the
         /// source's table holds gets a reference to that source too (the column is in the source).
         /// </summary>
         public void CreateDataSourceReferencesInTable(IEnumerable<DatabaseDataSource> dataSources)

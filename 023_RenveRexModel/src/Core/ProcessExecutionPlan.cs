@@ -74,7 +74,7 @@ namespace RenveRex.Model
 
         /// <summary>
         /// A custom SSIS package copied to the plan's folder; name is its path relative to the
-        /// instance folder. The step belongs to the module type its script names (the one it was
+        /// instance folder. The step belongs to the module type its script names (the one it is
         /// added under, by which the SSIS process flow tab shows it and the SSIS run groups it);
         /// moduleType names its kind (SSIS) and adds no module type to the plan.
         /// </summary>

@@ -178,7 +178,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
             Cube.Description = CustomizationType == CustomizationType.Standard ? null : CustomizationType.GetEnumDescription();
             if (CustomizationType == CustomizationType.CustomCube)
             {
-                var view = Parent.AnalysisDatabase.DataSourceViews.FindByName("RenveRex") ?? Parent.AnalysisDatabase.DataSourceViews.Add("RenveRex");
+                var view = Parent.AnalysisDatabase.DataSourceViews.FindByName("RenveRex");
+                if (view == null) view = Parent.AnalysisDatabase.DataSourceViews.Add("RenveRex");
                 if (view.Schema == null) view.Schema = new System.Data.DataSet();
                 Cube.Source = new DataSourceViewBinding(view.ID);
             }

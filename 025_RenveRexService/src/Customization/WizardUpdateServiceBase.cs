@@ -143,7 +143,7 @@ namespace RenveRex.Service.Customization
             else
             {
                 foreach (var dim in dimensions) ((INamedObject)dim).Rebuild();
-                foreach (var cube in facts.OfType<MeasureGroupObject>().Select(x => x.ParentCubeObject).Distinct()) cube.Rebuild();
+                foreach (var cube in facts.OfType<MeasureGroupObject>().Select(x => x.ParentCubeObject).Where(x => x != null).Distinct()) cube.Rebuild();
                 foreach (var fact in facts.Where(x => !(x is MeasureGroupObject))) ((INamedObject)fact).Rebuild();
             }
         }

@@ -241,12 +241,18 @@ namespace RenveRex.Model.CustomizationModuleRepository
         }
 
         /// <summary>
-        /// The cube dimension of a dimension action joins the cube, once.
+        /// The cube dimension of a dimension action joins the cube, once, on its dimension, which
+        /// joins the database (a dimension made from a field is saved and read back with the
+        /// wizard's dimensions).
         /// </summary>
         public void AddCubeDimension(CubeDimensionObjectBase dimActionItem)
         {
             if (Cube != null && dimActionItem.CubeDimension != null && !Cube.Dimensions.Contains(dimActionItem.CubeDimension.ID))
+            {
+                Parent.AddDimensionObject(dimActionItem.DimensionObject);
+                dimActionItem.CubeDimension.DimensionID = dimActionItem.DimensionObject.AnalyticalObjectId;
                 Cube.Dimensions.Add(dimActionItem.CubeDimension);
+            }
         }
 
         /// <summary>

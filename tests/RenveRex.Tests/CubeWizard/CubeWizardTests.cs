@@ -14,7 +14,8 @@ namespace RenveRex.Tests.CubeWizard
     /// <summary>
     /// The logic beneath the model wizard's dialogs: distinct count measure groups, the fact
     /// source preview, the linked cube files read before a deployment, and the deployed cubes (with
-    /// the custom and combined cubes saved for them) and saved virtual cubes read into the wizard.
+    /// the custom and combined cubes saved for them, a fact's dimensions from fields) and saved
+    /// virtual cubes read into the wizard.
     /// </summary>
     public class CubeWizardTests : IDisposable
     {
@@ -165,6 +166,30 @@ namespace RenveRex.Tests.CubeWizard
             Assert.Equal(CustomizationType.CombinedCube, read.CustomizationType);
             Assert.Equal(new[] { "GL Entry", "SalesLine" }, read.MeasureGroupObjects.Select(x => x.ID));
             Assert.Equal("SalesLine", read.MeasureGroupObjects[1].FactObject.DWHTableName);
+        }
+
+        [Fact]
+        public void ADimensionFromAFieldJoinsTheDatabaseAndIsReadBackWithItsFact()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            var dataSource = WizardSources(folder, server);
+            var database = dataSource.AnalysisDatabaseObject;
+            var cube = new CubeObject(database) { BI4Name = "Sales" };
+            database.AddCubeObject(cube);
+            AmountFact(dataSource, cube);
+            var fact = cube.MeasureGroupObjects.Single();
+            fact.FactObject.Stage.MainTable.GetColumnByName("No_").Use = true;
+            fact.GenerateCubeDimensionCandidates(database.DimensionObjects);
+            var dimension = fact.DimensionActionItemsFromField.Single();
+            dimension.Select();
+            cube.Rebuild();
+            RenveRex.Data.FileHelper.SaveWizardCubeConfigurationFile(folder, cube);
+            foreach (var saved in database.GetAllWizardDimensionObjectsUsedOnDb())
+                RenveRex.Data.FileHelper.SaveWizardDimensionConfigurationFile(folder, saved);
+
+            Assert.Same(dimension.DimensionObject.Dimension, dimension.CubeDimension.Dimension);
+            var read = WizardSources(folder, server).AnalysisDatabaseObject.CubeObjects.Single().MeasureGroupObjects.Single();
+            Assert.True(read.DimensionActionItemsFromField.Single().Deploy);
         }
 
         [Fact]

@@ -77,7 +77,12 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             try
             {
                 if (cubeObj != null)
+                {
+                    //save also the wizard dimensions the custom cubes use (a dimension made from a field).
+                    foreach (IDimensionObject dimObj in Parent.DataSource.AnalysisDatabaseObject.GetAllWizardDimensionObjectsUsedOnDb())
+                        FileHelper.SaveWizardDimensionConfigurationFile(Parent.Instance.InstancePath, dimObj);
                     FileHelper.SaveWizardCubeConfigurationFile(Parent.Instance.InstancePath, cubeObj);
+                }
             }
             catch (WizardException ex)
             {

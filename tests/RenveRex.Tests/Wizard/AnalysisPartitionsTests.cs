@@ -5,6 +5,7 @@ using System.Linq;
 using RenveRex.Common.ViewModel.Wizard;
 using RenveRex.Data.Wizard;
 using RenveRex.Model;
+using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.General.AnalysisDatabase.Partition;
 using RenveRex.Tests.CustRepo;
 using RenveRex.Tests.Updates;
@@ -46,19 +47,26 @@ namespace RenveRex.Tests.Wizard
             Assert.Equal(new[] { 1, 2, 3 }, measureGroup.Partitions.Select(p => p.OrderID));
         }
 
-        [Fact]
-        public void ADeployedCubeIsOfferedWithItsMeasureGroups()
+        /// <summary>The tab composed over the program's wizard sources, as the wizard window opens it.</summary>
+        static ManageAnalysisPartitionsViewModel OpenTab(DataSource4Customization dataSource, out Recorder<IWizardDataSources> wizard)
         {
-            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
-            server.Cubes.Add("Finance").MeasureGroups.Add("GL Entry");
-            var dataSource = RenveRex.Tests.CubeWizard.CubeWizardTests.WizardSources(Path.Combine(Path.GetTempPath(), "RenveRexAnalysisPartitionsDeployed"), server);
-            var wizard = new Recorder<IWizardDataSources>();
+            wizard = new Recorder<IWizardDataSources>();
             wizard.Answers["get_Instance"] = dataSource.Instance;
             wizard.Answers["get_DataSource"] = dataSource;
             var vm = new ManageAnalysisPartitionsViewModel();
             var container = new CompositionContainer();
             container.ComposeExportedValue(wizard.Instance);
             container.SatisfyImportsOnce(vm);
+            return vm;
+        }
+
+        [Fact]
+        public void ADeployedCubeIsOfferedWithItsMeasureGroups()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            server.Cubes.Add("Finance").MeasureGroups.Add("GL Entry");
+            var dataSource = RenveRex.Tests.CubeWizard.CubeWizardTests.WizardSources(Path.Combine(Path.GetTempPath(), "RenveRexAnalysisPartitionsDeployed"), server);
+            var vm = OpenTab(dataSource, out var wizard);
 
             vm.SelectedAvailableCube = vm.AvailableCubes.Single();
             vm.AddCubeCommand.Execute();
@@ -70,13 +78,7 @@ namespace RenveRex.Tests.Wizard
         public void OpenedTabOffersTheWizardCubesAndGivesEachPartitionItsKindsQueryOverTheColumnAndRange()
         {
             var fact = FactScriptsTests.SalesFact(Path.Combine(Path.GetTempPath(), "RenveRexAnalysisPartitions"), out var dataSource);
-            var wizard = new Recorder<IWizardDataSources>();
-            wizard.Answers["get_Instance"] = dataSource.Instance;
-            wizard.Answers["get_DataSource"] = dataSource;
-            var vm = new ManageAnalysisPartitionsViewModel();
-            var container = new CompositionContainer();
-            container.ComposeExportedValue(wizard.Instance);
-            container.SatisfyImportsOnce(vm);
+            var vm = OpenTab(dataSource, out var wizard);
 
             vm.IsActive = true;
             Assert.Single(wizard.Calls, c => c.MethodName == "ReloadWizardDataSources");

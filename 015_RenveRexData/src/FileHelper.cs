@@ -330,7 +330,8 @@ namespace RenveRex.Data
         /// <summary>
         /// A cube's warehouse fact scripts, one folder per measure group under the cube's folder
         /// of 4 Facts (DW); of a multidimensional cube only its custom facts (its deployed measure
-        /// groups have no wizard scripts).
+        /// groups have no wizard scripts). Each fact keeps the scripts it saves (FactScripts), which
+        /// Update fact runs on the warehouse.
         /// </summary>
         public static void SaveWizardCubeScripts(string instancePath, ICubeObject cubeObject, InstanceTargetMode instanceTargetMode)
         {
@@ -341,7 +342,8 @@ namespace RenveRex.Data
             {
                 string folder = Path.Combine(GetFolderByModuleType(InstanceFolderType.Facts, instancePath), cubeObject.GenerateNamedObjectId(), mg.Id);
                 Directory.CreateDirectory(folder);
-                new DwhFactScripts(mg.Fact.DWHTableName, mg.Fact).GenerateAndSaveScripts(folder);
+                mg.Fact.FactScripts = new DwhFactScripts(mg.Fact.DWHTableName, mg.Fact);
+                mg.Fact.FactScripts.GenerateAndSaveScripts(folder);
             }
         }
 

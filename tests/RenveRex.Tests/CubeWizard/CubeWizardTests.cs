@@ -15,7 +15,7 @@ namespace RenveRex.Tests.CubeWizard
     /// The logic beneath the model wizard's dialogs: distinct count measure groups, the fact
     /// source preview, the linked cube files read before a deployment, and the deployed cubes (with
     /// the custom and combined cubes saved for them, a fact's dimensions from fields) and saved
-    /// virtual cubes read into the wizard.
+    /// virtual cubes read into the wizard, and the fact scripts Update fact saves and runs.
     /// </summary>
     public class CubeWizardTests : IDisposable
     {
@@ -166,6 +166,25 @@ namespace RenveRex.Tests.CubeWizard
             Assert.Equal(CustomizationType.CombinedCube, read.CustomizationType);
             Assert.Equal(new[] { "GL Entry", "SalesLine" }, read.MeasureGroupObjects.Select(x => x.ID));
             Assert.Equal("SalesLine", read.MeasureGroupObjects[1].FactObject.DWHTableName);
+        }
+
+        [Fact]
+        public void UpdateFactKeepsTheCreateTruncateAndLoadScriptsItSavesOnTheFact()
+        {
+            var dataSource = WizardSources(folder, new Microsoft.AnalysisServices.Database("RenveRexCubes"));
+            var cube = new CubeObject(dataSource.AnalysisDatabaseObject) { BI4Name = "Sales" };
+            dataSource.AnalysisDatabaseObject.AddCubeObject(cube);
+            AmountFact(dataSource, cube);
+
+            // Update fact's rebuild and save, whose scripts its warehouse step then runs.
+            cube.Rebuild();
+            RenveRex.Data.FileHelper.SaveWizardCubeScripts(folder, cube, InstanceTargetMode.Analysis_MultiDim);
+
+            var fact = cube.MeasureGroupObjects.Single().FactObject;
+            var scripts = fact.FactScripts;
+            Assert.Contains("[SalesLine_Amount]", scripts.CreateTable.Script);
+            Assert.Contains(fact.GetTruncateProcedureNameQ(), scripts.Truncate.Script);
+            Assert.Contains("[SalesLine_Amount]", scripts.Load.Script);
         }
 
         [Fact]

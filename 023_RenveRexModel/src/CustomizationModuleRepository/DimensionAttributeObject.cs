@@ -47,6 +47,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// True while the AMO attribute is in the dimension's attributes.
         /// </summary>
         [JsonIgnore]
+        public override bool IsAddedInParentCollection => IsAddedOnDimension;
+
         /// <summary>
         /// False keeps a locked attribute of a standard dimension in it.
         /// </summary>

@@ -150,7 +150,8 @@ namespace RenveRex.Service.Customization
 
         /// <summary>
         /// Saves the dimensions' scripts and configuration files, then those of the cubes holding
-        /// the facts, into the instance folder.
+        /// the facts, into the instance folder; with a multidimensional fact also the configuration
+        /// files of the wizard dimensions the custom cubes use.
         /// </summary>
         protected void SaveScriptsAndConfigurations(List<IMeasureGroupObject> facts, List<IDimensionObject> dimensions, BI4CancellationToken cancellationToken)
         {
@@ -163,6 +164,19 @@ namespace RenveRex.Service.Customization
                 FileHelper.SaveWizardCubeScripts(Instance.InstancePath, cube, Instance.InstanceTargetMode);
                 FileHelper.SaveWizardCubeConfigurationFile(Instance.InstancePath, cube);
             }
+
+            if (facts.Any(x => x is MeasureGroupObject))
+                SaveWizardDimensionsUsedOnCubes();
+        }
+
+        /// <summary>
+        /// Saves the configuration files of the wizard dimensions the custom cubes use (a dimension
+        /// made from a field and the like), as the model wizard's Save saves them with a cube.
+        /// </summary>
+        protected void SaveWizardDimensionsUsedOnCubes()
+        {
+            foreach (var dim in WizardDataSources.DataSource.AnalysisDatabaseObject.GetAllWizardDimensionObjectsUsedOnDb())
+                FileHelper.SaveWizardDimensionConfigurationFile(WizardDataSources.Instance.InstancePath, dim);
         }
 
         protected void SaveScriptsAndConfigurations(List<IDimensionObject> dimensions, BI4CancellationToken cancellationToken)

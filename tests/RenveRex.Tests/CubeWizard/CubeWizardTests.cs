@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using RenveRex.Common.ViewModel;
 using RenveRex.Common.ViewModel.CubeWizard;
 using RenveRex.Model;
@@ -173,21 +174,46 @@ namespace RenveRex.Tests.CubeWizard
         {
             var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
             var dataSource = WizardSources(folder, server);
-            var database = dataSource.AnalysisDatabaseObject;
-            var cube = new CubeObject(database) { BI4Name = "Sales" };
-            database.AddCubeObject(cube);
-            AmountFact(dataSource, cube);
-            var fact = cube.MeasureGroupObjects.Single();
-            fact.FactObject.Stage.MainTable.GetColumnByName("No_").Use = true;
-            fact.GenerateCubeDimensionCandidates(database.DimensionObjects);
-            var dimension = fact.DimensionActionItemsFromField.Single();
-            dimension.Select();
-            cube.Rebuild();
-            RenveRex.Data.FileHelper.SaveWizardCubeConfigurationFile(folder, cube);
-            foreach (var saved in database.GetAllWizardDimensionObjectsUsedOnDb())
+            var dimension = FieldDimensionFact(dataSource);
+            RenveRex.Data.FileHelper.SaveWizardCubeConfigurationFile(folder, dimension.Parent.ParentCubeObject);
+            foreach (var saved in dataSource.AnalysisDatabaseObject.GetAllWizardDimensionObjectsUsedOnDb())
                 RenveRex.Data.FileHelper.SaveWizardDimensionConfigurationFile(folder, saved);
 
             Assert.Same(dimension.DimensionObject.Dimension, dimension.CubeDimension.Dimension);
+            var read = WizardSources(folder, server).AnalysisDatabaseObject.CubeObjects.Single().MeasureGroupObjects.Single();
+            Assert.True(read.DimensionActionItemsFromField.Single().Deploy);
+        }
+
+        [Fact]
+        public void ASavedDimensionFromAFieldIsReadBackWithItsAttributes()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            var dimension = FieldDimensionFact(WizardSources(folder, server)).DimensionObject;
+            RenveRex.Data.FileHelper.SaveWizardDimensionConfigurationFile(folder, dimension);
+
+            var read = WizardSources(folder, server).AnalysisDatabaseObject.DimensionObjects.Single(x => x.CustomizationType == CustomizationType.CustomDimFromField);
+            Assert.NotEmpty(read.Dimension.Attributes);
+            Assert.Equal(dimension.Dimension.Attributes.Cast<Microsoft.AnalysisServices.DimensionAttribute>().Select(x => x.ID),
+                         read.Dimension.Attributes.Cast<Microsoft.AnalysisServices.DimensionAttribute>().Select(x => x.ID));
+            Assert.Equal(dimension.GetKeyAttDwhName(), read.GetKeyAttDwhName());
+        }
+
+        [Fact]
+        public void UpdateOfAFactSavesItsDimensionFromAFieldForTheReload()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            var dataSource = WizardSources(folder, server);
+            var dimension = FieldDimensionFact(dataSource);
+            RenveRex.Data.FileHelper.SaveWizardCubeConfigurationFile(folder, dimension.Parent.ParentCubeObject);
+            var wizard = new RenveRex.Tests.Updates.Recorder<RenveRex.Data.Wizard.IWizardDataSources>();
+            wizard.Answers["get_Instance"] = dataSource.Instance;
+            wizard.Answers["get_DataSource"] = dataSource;
+            var update = new RenveRex.Service.Customization.UpdateFactsService(null, null, null, null, null, wizard.Instance);
+
+            // The part of Update's save (SaveScriptsAndConfigurations) that keeps the wizard dimensions; the rest
+            // reads the instance through IGlobal, which Mono cannot load.
+            typeof(RenveRex.Service.Customization.WizardUpdateServiceBase).GetMethod("SaveWizardDimensionsUsedOnCubes", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(update, null);
+
             var read = WizardSources(folder, server).AnalysisDatabaseObject.CubeObjects.Single().MeasureGroupObjects.Single();
             Assert.True(read.DimensionActionItemsFromField.Single().Deploy);
         }
@@ -233,6 +259,25 @@ namespace RenveRex.Tests.CubeWizard
             string wizardFolder = RenveRex.Data.FileHelper.GetFolderByModuleType(InstanceFolderType.WizardCubes, folder);
             dataSource.ReloadDataSources(new RenveRex.Model.WizardDataSource.WizardSourcesLoadInfo(), wizardFolder, wizardFolder);
             return dataSource;
+        }
+
+        /// <summary>
+        /// A custom cube "Sales" of the database with the fact "Sales Line", whose field No_ is taken as a
+        /// dimension (a dimension made from a field), rebuilt: the fact's cube dimension of it.
+        /// </summary>
+        private static CubeDimensionObjectFromField FieldDimensionFact(DataSource4Customization dataSource)
+        {
+            var database = dataSource.AnalysisDatabaseObject;
+            var cube = new CubeObject(database) { BI4Name = "Sales" };
+            database.AddCubeObject(cube);
+            AmountFact(dataSource, cube);
+            var fact = cube.MeasureGroupObjects.Single();
+            fact.FactObject.Stage.MainTable.GetColumnByName("No_").Use = true;
+            fact.GenerateCubeDimensionCandidates(database.DimensionObjects);
+            var dimension = fact.DimensionActionItemsFromField.Single();
+            dimension.Select();
+            cube.Rebuild();
+            return dimension;
         }
 
         /// <summary>A custom fact "Sales Line" of the cube, as the add-fact window adds it, with its Amount measure.</summary>

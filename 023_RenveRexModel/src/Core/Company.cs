@@ -110,14 +110,28 @@ namespace RenveRex.Model
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>
+        /// AddDimension, AddCountry and AddCurrency take a code once, so that a source read again (an
+        /// instance reopened) lists each code once.
+        /// </summary>
         public void AddDimension(string index, string code, string name, string type, int backingEntityType = 0)
         {
+            if (AllDimensions.Any(d => d.Code == code))
+                return;
             AllDimensions.Add(new CompanyDimensionObject(index, code, name, type, this) { BackingEntityType = backingEntityType });
         }
 
         public void AddCountry(string index, string code, string name, string type)
         {
+            if (AllCountries.Any(c => c.Code == code))
+                return;
             AllCountries.Add(new CompanyObject(index, code, name, type, this));
+        }
+
+        public void AddCurrency(string code)
+        {
+            if (!AllCurrencies.Contains(code))
+                AllCurrencies.Add(code);
         }
 
         /// <summary>

@@ -291,7 +291,7 @@ END";
                         }
                         foreach (string cur in cT.AllCurrencies)
                         {
-                            c.AllCurrencies.Add(cur);
+                            c.AddCurrency(cur);
                         }
                         // A stored language that the source no longer lists is dropped and then
                         // falls back to en-us. It stays null if en-us is not listed either.
@@ -717,8 +717,9 @@ END";
                     }
                     else
                     {
-                        // A non-cloud source that cannot be opened or connected is skipped
-                        // silently and keeps its previous companies.
+                        // A connection that cannot be opened (it names the database) throws; a
+                        // source whose database the server does not list is skipped silently and
+                        // keeps its previous companies.
                         if (datasourceConnector.OpenConnection(true) && datasourceConnector.Connect())
                         {
                             datasourceConnector.ReadServerInfo(true, false);

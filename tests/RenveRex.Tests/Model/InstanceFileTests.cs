@@ -164,5 +164,34 @@ namespace RenveRex.Tests.Model
             Assert.Equal(new[] { "1", "DEPT", "Department", "1", "Department" }, new[] { department.Index, department.Code, department.Name, department.Type, department.MappedObjectCode });
             Assert.IsType<CompanyDimensionObject>(read.SelectedItemDimensions.Single());
         }
+
+        /// <summary>
+        /// Each open of an AX instance merges the source read into the companies the file holds with
+        /// the calls this test makes (025 GetDynamicsStructure.UpdateCurrentDatasourceProperties, which
+        /// names WPF's Color and so does not run under Mono); a code read again is listed once.
+        /// </summary>
+        [Fact]
+        public void ReopenedAXCompanyListsEachCountryCurrencyAndDimensionOnce()
+        {
+            var instance = new BI4AXInstance { Name = "AxDemo", InstancePath = folder };
+            var ds = new AXDatabaseDataSource { ServerInstanceName = "axsql", DatabaseName = "AXDB", Credentials = new DatabaseCredentials() };
+            ds.Companies.Add(new Company { Name = "USMF", CompanyCode = "usmf" });
+            instance.DataSources.Add(ds);
+            Assert.True(instance.WriteFile());
+
+            for (int open = 0; open < 2; open++)
+            {
+                RalreTo opened = RalreTo.ReadFile(instance.InstanceFullName);
+                opened.InstancePath = folder;
+                Company company = opened.Companies.Single();
+                company.AddCountry("1", "USA", "United States", "");
+                company.AddCurrency("EUR");
+                company.AddDimension("1", "Department", "Department", "");
+                Assert.True(opened.WriteFile());
+            }
+
+            Company reopened = RalreTo.ReadFile(instance.InstanceFullName).Companies.Single();
+            Assert.Equal(new[] { "USA", "EUR", "Department" }, new[] { reopened.AllCountries.Single().Code, reopened.AllCurrencies.Single(), reopened.AllDimensions.Single().Code });
+        }
     }
 }

@@ -233,12 +233,16 @@ namespace RenveRex.Service
             else
             {
                 // A Business Central online source is read through the warehouse's extbc_<id> external
-                // tables over its lake: a new one first gets its id and the lake its initial install,
-                // then the warehouse its external tables (an edited one keeps its id and tables).
+                // tables over its lake: for a new one the warehouse is created when it does not exist
+                // (as the AX cloud add creates it), the source gets its id and the lake its initial
+                // install, then the warehouse its external tables (an edited one keeps its id and tables).
                 if (ds.IsCloudSource && !ds.ADF.IsEditDS)
                 {
+                    IDataWarehouseConnector whConnector = Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource);
+                    if (!whConnector.DatabaseExists())
+                        whConnector.CreateDatabase();
                     DbScripts.InitializeDataLake(ds, Instance).GetAwaiter().GetResult();
-                    string message = DbScripts.CreateExternalDataSource(Instance.WarehouseDataSource.DatabaseName, ds.ADF, Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource), ds.CloudDataSourceID);
+                    string message = DbScripts.CreateExternalDataSource(Instance.WarehouseDataSource.DatabaseName, ds.ADF, whConnector, ds.CloudDataSourceID);
                     if (!string.IsNullOrEmpty(message))
                         throw new InstanceServiceException("ERROR_4a", message, "DbScripts.CreateExternalDataSource");
                 }

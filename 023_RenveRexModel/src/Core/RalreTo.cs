@@ -161,7 +161,7 @@ namespace RenveRex.Model
         public bool ReadMetaDataFromNav { get; set; }
         public bool ReadMetaDataFromAX { get; set; }
         public bool ReadDataLakeTablesFromDataLake { get; set; }
-        public bool ReloadTableList { get; set; }
+        public bool ReloadTableList { get; set; } = true;
         public bool DeployOnlyManualScripts { get; set; }
         public bool OverwriteStandardObjects { get; set; }
         public bool IsInstallationMode { get; set; }

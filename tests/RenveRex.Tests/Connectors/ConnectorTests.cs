@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Reflection;
 using RenveRex.Model;
 using RenveRex.Model.General.SSIS;
 using RenveRex.Model.Interface;
@@ -102,6 +103,20 @@ namespace RenveRex.Tests.Connectors
 
             var error = Assert.Throws<ConnectorException>(() => nav.ReadDynamicsStructure(new BI4NavInstance()));
             Assert.Equal("ERROR_121", error.Code);
+        }
+
+        [Fact]
+        public void NavConnectorReadsTheTableListOfANewSourceFromTheSourceInsteadOfTheMissingCache()
+        {
+            var instance = new BI4NavInstance { InstancePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) };
+            var source = new NavDatabaseDataSource { ID = "NAV", ServerInstanceName = "localhost,1", DatabaseName = "NAV", DataSourceVersion = "14.0" };
+            var nav = ComposeConnector().GetNavDatabaseConnector(source);
+
+            // No cache file exists for the source: the read sends the table query to the source, whose connection is not open.
+            var error = Assert.Throws<TargetInvocationException>(() => typeof(NavDatabaseConnector).GetMethod("ReadTableStructure", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(nav, new object[] { NavSqlScripts.TableCollection(""), "CRONUS$", source, instance }));
+            Assert.Equal("ERROR_121", ((ConnectorException)error.InnerException).Code);
+            Assert.IsType<System.InvalidOperationException>(error.InnerException.InnerException);
         }
 
         /// <summary>The Connector export as the program composes it; the NAV connectors compose themselves from the same parts.</summary>

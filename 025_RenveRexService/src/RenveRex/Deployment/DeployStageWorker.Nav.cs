@@ -228,7 +228,9 @@ namespace RenveRex.Deployment
         /// The order matters: the linked server must exist before its collation is read and the
         /// data source row is inserted, and the returned id is then used for companies, tables,
         /// extension tables and exceptions. A warehouse that does not exist yet (a new instance's
-        /// first source) is created with its framework first, as the stage deploy creates it.
+        /// first source) is created with its framework first, as the stage deploy creates it; one
+        /// with no setup tables (created empty by the Business Central online add) gets its
+        /// framework too.
         /// </summary>
         public bool DeployDataSource(DatabaseDataSource ds)
         {
@@ -242,6 +244,12 @@ namespace RenveRex.Deployment
             }
             if (!DataWarehouseConnector.IsConnectionOpen())
                 DataWarehouseConnector.OpenConnection();
+            if (DataWarehouseConnector.GetSchemaTableDWH("setup", "BASE TABLE").Count == 0)
+            {
+                _isNewDatabase = true;
+                if (!CreateFramework(logger))
+                    return false;
+            }
 
             // An AX source (added on an AX instance) is deployed as the stage deploy deploys its AX
             // sources: registered with its companies, then its tables, columns and exceptions.

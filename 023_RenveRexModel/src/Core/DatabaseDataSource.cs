@@ -105,7 +105,11 @@ namespace RenveRex.Model
             }
         }
 
-        public string SQLCollation { get; set; } = string.Empty;
+        /// <summary>
+        /// Null until read: the source's registration in the warehouse reads it from the source
+        /// (DeployStageWorker.DeployDataSource) while it is null.
+        /// </summary>
+        public string SQLCollation { get; set; }
         public int? CodePage { get; set; }
         public bool UseAsianCharacters { get; set; }
         public bool IsDataSourceAzure { get; set; }
@@ -204,7 +208,9 @@ namespace RenveRex.Model
                 cs.ConnectTimeout = timeOut;
             // Trusted under the key both SqlClient libraries read: the program opens this string with
             // Microsoft.Data.SqlClient and System.Data.SqlClient (process, install, cloud scripts, help).
-            return cs.ConnectionString + ";TrustServerCertificate=True";
+            // Several readers may be open on one connection, under the key both read too: the NAV
+            // table read looks each table up in the source's object metadata while it reads the list.
+            return cs.ConnectionString + ";TrustServerCertificate=True;MultipleActiveResultSets=True";
         }
 
         /// <summary>

@@ -119,6 +119,18 @@ namespace RenveRex.Tests.Connectors
             Assert.IsType<System.InvalidOperationException>(error.InnerException.InnerException);
         }
 
+        /// <summary>
+        /// The NAV table read looks each table up in the source's object metadata on the source connection
+        /// while the table list's reader is open on it; the connection it opens allows a second reader.
+        /// </summary>
+        [Fact]
+        public void NavSourceConnectionAllowsTheTableLookupWhileTheTableListIsRead()
+        {
+            var source = new NavDatabaseDataSource { ServerInstanceName = "navsql", DatabaseName = "NAV", DataSourceVersion = "14.0" };
+
+            Assert.True(new Microsoft.Data.SqlClient.SqlConnectionStringBuilder(source.GetConnectionString(true, false, 0)).MultipleActiveResultSets);
+        }
+
         /// <summary>The Connector export as the program composes it; the NAV connectors compose themselves from the same parts.</summary>
         private static IConnector ComposeConnector()
         {

@@ -21,7 +21,6 @@ namespace RenveRex.Model.CustomizationModuleRepository
         [JsonIgnore]
         public DimensionAttribute DimensionAttribute => AnalyticalObject as DimensionAttribute;
 
-        [JsonIgnore]
         public DimensionObject Parent { get; set; }
 
         public DwhColumnObject DwhColumn { get; set; }
@@ -65,8 +64,10 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public string CustomSqlViewExpression { get => _customSqlViewExpression; set { _customSqlViewExpression = value; OnPropertyChanged(nameof(CustomSqlViewExpression)); } }
 
         /// <summary>
-        /// Setting the SQL type also sets the type of the warehouse column.
+        /// Setting the SQL type also sets the type of the warehouse column; an attribute without one
+        /// is saved without it, so its reload keeps the column's saved type.
         /// </summary>
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public string CustomSqlDataType
         {
             get => _customSqlDataType;

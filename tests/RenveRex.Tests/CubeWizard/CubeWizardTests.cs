@@ -218,6 +218,41 @@ namespace RenveRex.Tests.CubeWizard
         }
 
         [Fact]
+        public void AReloadedDimensionFromAFieldWritesTheDimFileItWasSavedWith()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            var dimension = FieldDimensionFact(WizardSources(folder, server)).DimensionObject;
+            RenveRex.Data.FileHelper.SaveWizardDimensionConfigurationFile(folder, dimension);
+            RenveRex.Data.FileHelper.SaveWizardDimensionScripts(folder, dimension, InstanceTargetMode.Analysis_MultiDim);
+            string dimFile = Directory.GetFiles(RenveRex.Data.FileHelper.GetFolderByModuleType(InstanceFolderType.Cubes, folder), "*.dim").Single();
+            string saved = File.ReadAllText(dimFile);
+
+            // "Gener. All" after a reload: the dimension is rebuilt, then its .dim written again.
+            var read = WizardSources(folder, server).AnalysisDatabaseObject.DimensionObjects.Single(x => x.CustomizationType == CustomizationType.CustomDimFromField);
+            read.Rebuild();
+            RenveRex.Data.FileHelper.SaveWizardDimensionScripts(folder, read, InstanceTargetMode.Analysis_MultiDim);
+
+            Assert.Contains("<KeyColumns>", saved);
+            Assert.Equal(saved, File.ReadAllText(dimFile));
+        }
+
+        [Fact]
+        public void UpdateOfAFactAfterAReloadCreatesTheKeyOfItsDimensionFromAFieldWithItsType()
+        {
+            var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");
+            var dimension = FieldDimensionFact(WizardSources(folder, server));
+            RenveRex.Data.FileHelper.SaveWizardCubeConfigurationFile(folder, dimension.Parent.ParentCubeObject);
+            RenveRex.Data.FileHelper.SaveWizardDimensionConfigurationFile(folder, dimension.DimensionObject);
+
+            // Update fact's rebuild and script save in the next session.
+            var cube = WizardSources(folder, server).AnalysisDatabaseObject.CubeObjects.Single();
+            cube.Rebuild();
+            RenveRex.Data.FileHelper.SaveWizardCubeScripts(folder, cube, InstanceTargetMode.Analysis_MultiDim);
+
+            Assert.Contains("[No_ID] int NOT NULL", cube.MeasureGroupObjects.Single().FactObject.FactScripts.CreateTable.Script);
+        }
+
+        [Fact]
         public void UpdateOfAFactSavesItsDimensionFromAFieldForTheReload()
         {
             var server = new Microsoft.AnalysisServices.Database("RenveRexCubes");

@@ -133,6 +133,11 @@ namespace RenveRex.Service
                     foreach (DatabaseDataSource ds in instance.DataSources)
                         instance.UpdateDataSourceReferences(ds.ID);
                 }
+                // A NAV/Business Central source's table list, which the file does not keep, is taken
+                // from the cache its read wrote (0 Setup\TableList\<source id>), as the deploy's
+                // table registration (DeployStageWorker.InitDBTablesAndColumns) looks its tables up there.
+                foreach (NavDatabaseDataSource ds in instance.DataSources.OfType<NavDatabaseDataSource>())
+                    ds.TableList = SqlConnector.NavDatabaseConnector.GetCachedTableList(ds, instance) ?? ds.TableList;
                 App.IsInstanceOpen = true;
                 return true;
             }

@@ -783,7 +783,7 @@ namespace RenveRex.SqlConnector
                 // there is no cache file for this data source.
                 if (!Instance.ReloadTableList)
                 {
-                    ((DatabaseDataSource)ds).TableList = this.GetCachedTableList(ds, Instance);
+                    ((DatabaseDataSource)ds).TableList = GetCachedTableList(ds, Instance);
                     
                 }
                 else
@@ -1143,7 +1143,7 @@ namespace RenveRex.SqlConnector
                 DataSource.TableList.Add(table);
         }
 
-        private List<TableStructure> GetCachedTableList(NavDatabaseDataSource ds, RalreTo Instance)
+        internal static List<TableStructure> GetCachedTableList(NavDatabaseDataSource ds, RalreTo Instance)
         {
             try
             {

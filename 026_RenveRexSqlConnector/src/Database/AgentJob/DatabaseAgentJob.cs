@@ -20,8 +20,8 @@ namespace RenveRex.Model
         public string Command { get; set; } = Assembly.GetEntryAssembly()?.Location;
         public string Path2Instance { get; set; }
         public string ProcessFlowName { get; set; }
-        /// <summary>File the job step writes its output to; none when empty.</summary>
-        public string OutputFile { get; set; }
+        /// <summary>File the job step writes its output to; none when empty (SMO refuses a null one).</summary>
+        public string OutputFile { get; set; } = string.Empty;
         public DateTime DefaultStartTime { get; set; } = DateTime.Now;
         public string DateTimeStr { get; set; }
     }

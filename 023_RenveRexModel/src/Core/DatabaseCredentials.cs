@@ -39,16 +39,20 @@ namespace RenveRex.Model
         public string DefaultDataPath { get; set; } = string.Empty;
         public string DefaultLogPath { get; set; } = string.Empty;
 
-        public int DataFileSize { get; set; }
+        /// <summary>
+        /// File sizes and growth are in MB (the growth in % with "%"): a new database's files start at
+        /// 100 MB and grow by 10 MB; a RestrictedGrowthMB of 0 leaves them unlimited.
+        /// </summary>
+        public int DataFileSize { get; set; } = 100;
         public bool EnableDataFileAutoGrowth { get; set; } = true;
-        public int DataFileAutogrowth { get; set; }
+        public int DataFileAutogrowth { get; set; } = 10;
         public string SelectedDataFileGrowth { get; set; } = "MB";
         public int DataFileRestrictedGrowthInt { get; set; }
         public int DataFileRestrictedGrowthMB { get; set; }
 
-        public int LogFileSize { get; set; }
+        public int LogFileSize { get; set; } = 100;
         public bool EnableLogFileAutoGrowth { get; set; } = true;
-        public int LogFileAutogrowth { get; set; }
+        public int LogFileAutogrowth { get; set; } = 10;
         public string SelectedLogFileAutoGrowth { get; set; } = "MB";
         public int LogFileRestrictedGrowthInt { get; set; }
         public int LogFileRestrictedGrowthMB { get; set; }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using RenveRex.Model;
 using RenveRex.Model.General.SSIS;
@@ -129,6 +130,27 @@ namespace RenveRex.Tests.Connectors
             var source = new NavDatabaseDataSource { ServerInstanceName = "navsql", DatabaseName = "NAV", DataSourceVersion = "14.0" };
 
             Assert.True(new Microsoft.Data.SqlClient.SqlConnectionStringBuilder(source.GetConnectionString(true, false, 0)).MultipleActiveResultSets);
+        }
+
+        /// <summary>
+        /// The warehouse create scripts the files with the source's DatabaseInfo, which the instance window
+        /// makes new (sizes unset); run on an SMO server in offline mode, so the script is kept, not sent.
+        /// </summary>
+        [Fact]
+        public void NewWarehouseGetsDataAndLogFilesOfAFileSizeTheServerAccepts()
+        {
+            var ds = new DatabaseDataSource { ServerInstanceName = "dwhsql", DatabaseName = "RenveRexDWH" };
+            ds.Info.DefaultCollation = "Latin1_General_CI_AS";
+            var connection = new Microsoft.SqlServer.Management.Common.ServerConnection { ServerVersion = new Microsoft.SqlServer.Management.Common.ServerVersion(15, 0, 2000), TrueName = "dwhsql" };
+            var server = new Microsoft.SqlServer.Management.Smo.Server(connection);
+            ((Microsoft.SqlServer.Management.Sdk.Sfc.ISfcHasConnection)server).ConnectionContext.Mode = Microsoft.SqlServer.Management.Sdk.Sfc.SfcConnectionContextMode.Offline;
+            var connector = new DataWarehouseConnector(ds);
+            typeof(DatabaseConnector).GetField("_dynamicServer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connector, server);
+
+            Assert.True(connector.CreateDatabase());
+            string script = string.Join("\n", connector.DynamicsDatabase.Script().Cast<string>());
+            Assert.Contains("RenveRexDWH_Data.mdf' , SIZE = 102400KB , MAXSIZE = UNLIMITED, FILEGROWTH = 10240KB )", script);
+            Assert.Contains("RenveRexDWH_Log.ldf' , SIZE = 102400KB , MAXSIZE = UNLIMITED, FILEGROWTH = 10240KB )", script);
         }
 
         /// <summary>The Connector export as the program composes it; the NAV connectors compose themselves from the same parts.</summary>

@@ -134,7 +134,8 @@ namespace RenveRex.Common.ViewModel
                         EventHandler handler = OKClose;
                         if (handler != null)
                             handler(this, EventArgs.Empty);
-                        CloseWindow?.Invoke(this, true);
+                        if (CloseWindow != null)
+                            CloseWindow(this, true);
                     }
                     else
                     {
@@ -174,7 +175,8 @@ namespace RenveRex.Common.ViewModel
             EventHandler handler = CancelClose;
             if (handler != null)
                 handler(this, EventArgs.Empty);
-            CloseWindow?.Invoke(this, false);
+            if (CloseWindow != null)
+                CloseWindow(this, false);
         }
 
         /// <summary>

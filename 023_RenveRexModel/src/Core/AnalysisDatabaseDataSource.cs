@@ -1,4 +1,5 @@
 using System.Data.Common;
+using RenveRex.Utility;
 
 namespace RenveRex.Model.AnalysisServices
 {
@@ -55,7 +56,7 @@ namespace RenveRex.Model.AnalysisServices
         /// </summary>
         public string GetAnalysisConnectionStringToDatawarehouse(string serverInstanceName, string databaseName, string serverVersion, bool integratedSecurity, string userName, string password)
         {
-            return GetAnalysisDataSourceDwhConnection(serverInstanceName, databaseName, serverVersion,
+            return ConnectionStringProvider.SetProvider(serverVersion) + GetAnalysisDataSourceDwhConnection(serverInstanceName, databaseName, serverVersion,
                 integratedSecurity ? null : new DatabaseCredentials { AuthenticationType = AuthenticationType.Sql, UserName = userName, Password = password });
         }
     }

@@ -214,12 +214,13 @@ namespace RenveRex.Model
         }
 
         /// <summary>
-        /// Connection string the analysis database uses to read the warehouse.
+        /// SqlClient connection string to the warehouse, on which the data source view is filled;
+        /// the analysis database's data source to the warehouse puts its provider before it.
         /// </summary>
         public static string GetAnalysisDataSourceDwhConnection(string serverInstanceName, string databaseName, string serverVersion, DatabaseCredentials credentials)
         {
             if (credentials == null || credentials.AuthenticationType == AuthenticationType.Windows)
-                return SqlUtils.GetAnalysisConnectionString(serverInstanceName, databaseName, serverVersion);
+                return SqlUtils.GetAnalysisConnectionString(serverInstanceName, databaseName);
 
             SqlConnectionStringBuilder cs = new SqlConnectionStringBuilder();
             cs.DataSource = serverInstanceName;
@@ -227,7 +228,7 @@ namespace RenveRex.Model
             cs.UserID = credentials.UserName;
             cs.Password = credentials.Password;
             cs.PersistSecurityInfo = true;
-            return ConnectionStringProvider.SetProvider(serverVersion) + cs.ConnectionString;
+            return cs.ConnectionString;
         }
 
         public new virtual DatabaseDataSource Clone()

@@ -131,6 +131,23 @@ namespace RenveRex.Tests.Connectors
             Assert.True(new Microsoft.Data.SqlClient.SqlConnectionStringBuilder(source.GetConnectionString(true, false, 0)).MultipleActiveResultSets);
         }
 
+        /// <summary>
+        /// The multidimensional deploy fills the data source view from the warehouse over a SqlClient
+        /// connection (AnalysisDatabaseConnector.FillDatasourceViews), while the analysis database's own
+        /// data source to the warehouse names its OLE DB provider.
+        /// </summary>
+        [Fact]
+        public void DataSourceViewFillConnectsToTheWarehouseWithASqlClientConnectionString()
+        {
+            var warehouse = new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH", ServerVersion = "15.0" };
+            var connector = new AnalysisDatabaseConnector(new RalreTo { InstanceTargetMode = InstanceTargetMode.Analysis_MultiDim, WarehouseDataSource = warehouse }, null);
+
+            // The warehouse does not answer: the SQL error of the fill, not a refused connection string.
+            var error = Assert.Throws<AnalysisConnectorException>(() => connector.FillDatasourceViews(new List<string> { "dim.Customer" }, warehouse));
+            Assert.Equal("ERROR_103", error.Code);
+            Assert.StartsWith("Provider=SQLNCLI11.1;", new RenveRex.Model.AnalysisServices.AnalysisDatabaseDataSource().GetAnalysisConnectionStringToDatawarehouse("localhost,1", "RenveRexDWH", "15.0", true, null, null));
+        }
+
         /// <summary>The Connector export as the program composes it; the NAV connectors compose themselves from the same parts.</summary>
         private static IConnector ComposeConnector()
         {

@@ -703,7 +703,7 @@ namespace RenveRex.Common.ViewModel
             {
                 if (CheckForDuplicatedDimensions())
                 {
-                    // All existing setup rows are deleted before any are inserted. An insert
+                    // All existing company dimension rows are deleted before any are inserted. An insert
                     // failure partway through therefore leaves the setup only partly saved.
                     DeleteDimensionsFromDb();
                     SaveDimensionsToDb();

@@ -490,11 +490,12 @@ namespace RenveRex.Data
         }
 
         /// <summary>
-        /// Removes every company dimension from setup.Dimension.
+        /// Removes every company dimension from setup.Dimension; the global dimensions (rows of no
+        /// company, which only the framework deploy writes) stay.
         /// </summary>
         public static string ResetDimensions()
         {
-            return "DELETE FROM [setup].[Dimension]";
+            return "DELETE FROM [setup].[Dimension] WHERE [CompanyID] IS NOT NULL";
         }
 
         /// <summary>

@@ -731,7 +731,7 @@ namespace RenveRex.ViewModel
                 datasource = new Model.Nav.NavDatabaseDataSourceTenat(ds, Instance);
             }
             else if (Instance is Model.AX.BI4AXInstance) {
-                datasource = new Model.AX.AXDatabaseDataSource(ds);
+                datasource = new Model.AX.AXDatabaseDataSource(ds) { IsDataSourceAzure = ds.IsDataSourceAzure };
             }
             else {
                 datasource = new Model.Nav.NavDatabaseDataSource(ds, Instance);

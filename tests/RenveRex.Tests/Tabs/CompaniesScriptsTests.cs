@@ -24,5 +24,14 @@ namespace RenveRex.Tests.Tabs
             Assert.EndsWith("@DataSourceID = N'3', @CompanyName = N'O''Neil Ltd';",
                 DatabaseSqlScripts.GetCompanyID(3, new Company { Name = "O'Neil Ltd" }));
         }
+
+        [Fact]
+        public void SavedDimensionsKeepTheGlobalDimensionRows()
+        {
+            // The framework deploy writes the global dimensions into setup.Dimension as rows of no
+            // company; the step's Save replaces only the company rows.
+            Assert.DoesNotContain("INTO [setup].[Dimension] ([CompanyID]", DatabaseSqlScripts.InsertDimension("Department", "1", "1"));
+            Assert.Equal("DELETE FROM [setup].[Dimension] WHERE [CompanyID] IS NOT NULL", DatabaseSqlScripts.ResetDimensions());
+        }
     }
 }

@@ -717,9 +717,8 @@ END";
                     }
                     else
                     {
-                        // A connection that cannot be opened (it names the database) throws; a
-                        // source whose database the server does not list is skipped silently and
-                        // keeps its previous companies.
+                        // A non-cloud source that cannot be opened or connected is skipped
+                        // silently and keeps its previous companies.
                         if (datasourceConnector.OpenConnection(true) && datasourceConnector.Connect())
                         {
                             datasourceConnector.ReadServerInfo(true, false);

@@ -21,6 +21,7 @@ using Microsoft.AnalysisServices;
 using Microsoft.AnalysisServices.Tabular;
 using System.Windows;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
+using DataSourceType = Microsoft.AnalysisServices.Tabular.DataSourceType;
 
 namespace RenveRex.Deployment
 {

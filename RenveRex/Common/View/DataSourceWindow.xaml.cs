@@ -610,7 +610,7 @@ namespace RenveRex.Common.View
             if (!(sender != null && DataContext != null && onPremGrid != null) || cloudGrid == null) return;
             // Only the display text mapped to OnPremise shows the on-premise grid. Every other
             // source type shows the cloud grid.
-            if ((sender as ComboBox).SelectedItem.Equals(((DataSourceWindowViewModel)DataContext).AvailableDataSourceTypeNamings[LanvoTorSourceType.OnPremise]))
+            if ((sender as ComboBox).SelectedItem.Equals(((DataSourceWindowViewModel)DataContext).AvailableDataSourceTypeNamings[DataSourceType.OnPremise]))
             {
                 onPremGrid.Visibility = Visibility.Visible;
                 cloudGrid.Visibility = Visibility.Collapsed;

@@ -181,7 +181,7 @@ namespace RenveRex.Common.ViewModel
                 // Flags the source as cloud only when the chosen text equals the Cloud display
                 // name exactly. Any other value, including null, clears the flag.
                 if (DatabaseDataSource is not null)
-                    DatabaseDataSource.IsCloudSource = value == AvailableDataSourceTypeNamings[LanvoTorSourceType.Cloud];
+                    DatabaseDataSource.IsCloudSource = value == AvailableDataSourceTypeNamings[DataSourceType.Cloud];
 
                 OnPropertyChanged();
             }
@@ -192,10 +192,10 @@ namespace RenveRex.Common.ViewModel
         /// Initialised before the constructor body runs, so the lookup in the
         /// SelectedDataSourceType setter during construction succeeds.
         /// </summary>
-        public Dictionary<LanvoTorSourceType, string> AvailableDataSourceTypeNamings = new()
+        public Dictionary<DataSourceType, string> AvailableDataSourceTypeNamings = new()
         {
-            {LanvoTorSourceType.OnPremise, "On-Premise" },
-            {LanvoTorSourceType.Cloud, "Cloud" }
+            {DataSourceType.OnPremise, "On-Premise" },
+            {DataSourceType.Cloud, "Cloud" }
         };
 
 

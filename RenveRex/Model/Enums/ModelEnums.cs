@@ -6,7 +6,7 @@ namespace RenveRex.Model.Enums
     /// The same enum name also exists in RenveRex.Model.General.DataSource with different members,
     /// so check the namespace in use.
     /// </summary>
-    public enum LanvoTorSourceType
+    public enum DataSourceType
     {
         OnPremise = 0,
         Cloud = 1,
@@ -469,7 +469,7 @@ namespace RenveRex.Model.General.DataSource
     /// <summary>
     /// NotDefined is zero, so a data source that was never set reads as not defined.
     /// </summary>
-    public enum LanvoTorSourceType
+    public enum DataSourceType
     {
         NotDefined,
 

@@ -40,10 +40,10 @@ namespace RenveRex.Common.ViewModel.BaseClasses
 
         #region DataSource Types
 
-        public Dictionary<LanvoTorSourceType, string> AvailableDataSourceTypeNamings = new Dictionary<LanvoTorSourceType, string>
+        public Dictionary<DataSourceType, string> AvailableDataSourceTypeNamings = new Dictionary<DataSourceType, string>
         {
-            { LanvoTorSourceType.Ax, "AX" }
-            , { LanvoTorSourceType.Fo, "DFO" }
+            { DataSourceType.Ax, "AX" }
+            , { DataSourceType.Fo, "DFO" }
         };
 
         #endregion DataSource Types
@@ -142,7 +142,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
                 // Switching the type to the DFO naming marks the edited source as a cloud source;
                 // any other type clears that mark.
                 if (DatabaseDataSource != null)
-                    DatabaseDataSource.IsCloudSource = value == AvailableDataSourceTypeNamings[LanvoTorSourceType.Fo];
+                    DatabaseDataSource.IsCloudSource = value == AvailableDataSourceTypeNamings[DataSourceType.Fo];
 
                 OnPropertyChanged(nameof(SelectedDataSourceType));
             }
@@ -270,7 +270,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
 
                 // Service-based sources take precedence, but a DFO source never goes this way even
                 // when it can use services; it falls to the DFO branch below.
-                if ((IsUsingServices || IsUsingServicesAzure) && this.DatabaseDataSource.DataSourceType != LanvoTorSourceType.Fo)
+                if ((IsUsingServices || IsUsingServicesAzure) && this.DatabaseDataSource.DataSourceType != DataSourceType.Fo)
                 {
                     d = new AXDataSourceNew();
                     // An invalid services configuration is replaced by an empty one, so the
@@ -304,7 +304,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
                 {
                     d.AxDatabaseDataSource = this.DatabaseDataSource;
                 }
-                else if (this.DatabaseDataSource.DataSourceType == LanvoTorSourceType.Fo)
+                else if (this.DatabaseDataSource.DataSourceType == DataSourceType.Fo)
                 {
                     d = new AXDataSourceNew();
                     d.ConnectorConfiguration = this.ServicesConfiguration;
@@ -943,7 +943,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
         /// </summary>
         protected bool CanAddDataSource()
         {
-            if (this.DatabaseDataSource.DataSourceType == LanvoTorSourceType.Fo)
+            if (this.DatabaseDataSource.DataSourceType == DataSourceType.Fo)
                 return CanCheckDataLakeTables();
             else
                 return this.DatabaseDataSource.IsValid();
@@ -1082,7 +1082,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
 
             // DFO sources run the lake, Synapse and AX service tests in that order; the lake test
             // must come first since the table check needs both stored results.
-            if (this.DatabaseDataSource.DataSourceType == LanvoTorSourceType.Fo)
+            if (this.DatabaseDataSource.DataSourceType == DataSourceType.Fo)
             {
                 connectionResult = new ConnectionTestResult(false) { Target = "Data lake" };
                 if (CanTestDataLake())

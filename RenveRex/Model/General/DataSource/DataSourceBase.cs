@@ -6,7 +6,7 @@ namespace RenveRex.Model.General.DataSource
     /// <summary>
     /// Represents basic element for RenveRex UI datasource part regardles of its specific type
     /// </summary>
-    public class DataSourceBase : ModelBase<DataSourceBase>, ICloneable, ILanvoTorSource
+    public class DataSourceBase : ModelBase<DataSourceBase>, ICloneable, IDataSource
     {
         /// <summary>
         /// Connection credentials information
@@ -29,7 +29,7 @@ namespace RenveRex.Model.General.DataSource
         /// <summary>
         /// Derived datasources override this; the base type reports NotDefined.
         /// </summary>
-        public virtual LanvoTorSourceType DataSourceType => LanvoTorSourceType.NotDefined;
+        public virtual DataSourceType DataSourceType => DataSourceType.NotDefined;
 
         public DataSourceBase()
         {

@@ -12,11 +12,11 @@ namespace RenveRex.Model.General.PBI
         /// <summary>
         /// Fixed type tag; it never varies for this class.
         /// </summary>
-        public override LanvoTorSourceType DataSourceType
+        public override DataSourceType DataSourceType
         {
             get
             {
-                return LanvoTorSourceType.PbiDataMart;
+                return DataSourceType.PbiDataMart;
             }
         }
         private string _serverConnectionString = string.Empty;

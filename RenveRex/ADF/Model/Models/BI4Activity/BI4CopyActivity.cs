@@ -1,4 +1,4 @@
-using RenveRex.ADF.Model.Models.LanvoTorSets;
+using RenveRex.ADF.Model.Models.DataSets;
 using System.Collections.Generic;
 
 namespace RenveRex.ADF.Model.Models.BI4Activity

@@ -1,14 +1,14 @@
-namespace RenveRex.ADF.Model.Models.LanvoTorSets
+namespace RenveRex.ADF.Model.Models.DataSets
 {
     
     /// <summary>
     /// Name and linked-service name shared by the blob and SQL datasets.
     /// </summary>
-    public class LanvoTorSetBase {
+    public class DataSetBase {
         public string Name { get; set; }
         public string LinkedServiceName { get; set; }
 
-        public LanvoTorSetBase(string Name, string LinkedServiceName)
+        public DataSetBase(string Name, string LinkedServiceName)
         {
             this.Name = Name;
             this.LinkedServiceName = LinkedServiceName;

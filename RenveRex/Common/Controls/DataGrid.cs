@@ -10,7 +10,7 @@ namespace RenveRex.Common.Controls
     /// Data grid that drops selection changes leaving nothing selected while UI automation listens
     /// for selection item events.
     /// </summary>
-    public class LanvoTorGrid : DataGrid
+    public class DataGrid : System.Windows.Controls.DataGrid
     {
         // must override in order to prevent post processing
         protected override

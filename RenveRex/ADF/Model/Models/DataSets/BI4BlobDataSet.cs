@@ -1,12 +1,12 @@
 using Microsoft.Azure.Management.DataFactory.Models;
 using System.Collections.Generic;
 
-namespace RenveRex.ADF.Model.Models.LanvoTorSets
+namespace RenveRex.ADF.Model.Models.DataSets
 {
     /// <summary>
     /// Blob side of a copy: folder, file, text format and element list.
     /// </summary>
-    public class BI4BlobDataSet : LanvoTorSetBase
+    public class BI4BlobDataSet : DataSetBase
     {
         public string FolderName { get; set; }
         public string FileName { get; set; }

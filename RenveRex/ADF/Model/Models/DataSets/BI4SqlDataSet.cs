@@ -1,9 +1,9 @@
-namespace RenveRex.ADF.Model.Models.LanvoTorSets
+namespace RenveRex.ADF.Model.Models.DataSets
 {
     /// <summary>
     /// SQL table side of a copy, bound to a linked service.
     /// </summary>
-    public class BI4SqlDataSet : LanvoTorSetBase
+    public class BI4SqlDataSet : DataSetBase
     {
         public string SqlTableName { get; set; }
         

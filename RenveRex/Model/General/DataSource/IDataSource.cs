@@ -2,8 +2,8 @@ using RenveRex.Model.General.DataSource;
 
 namespace RenveRex.Model.General.DataSource
 {
-    public interface ILanvoTorSource
+    public interface IDataSource
     {
-        LanvoTorSourceType DataSourceType { get; }
+        DataSourceType DataSourceType { get; }
     }
 }

@@ -841,7 +841,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                                                             .FirstOrDefault(x => x.SourceColumn != null && x.SourceColumn.ID == condition.RelationColumn);
 
                             if (relCol != null)
-                                stageTableRelation.AddCondition((object)condition.Column, relCol, lockedRelationIsLocked);
+                                stageTableRelation.AddCondition(condition.Column, relCol, lockedRelationIsLocked);
                         }
                     }
                     if (lockedRelation.FixedFieldRelationships != null)
@@ -853,7 +853,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                                                             .FirstOrDefault(x => x.SourceColumn != null && x.SourceColumn.ID == condition.Column);
 
                             if (fromCol != null)
-                                stageTableRelation.AddCondition(fromCol, (object)condition.RelationColumn, lockedRelationIsLocked);
+                                stageTableRelation.AddCondition(fromCol, condition.RelationColumn, lockedRelationIsLocked);
                         }
                     }
                     if (lockedRelation.RelatedStringFieldRelationships != null)

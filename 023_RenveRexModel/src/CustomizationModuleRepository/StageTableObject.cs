@@ -185,10 +185,10 @@ namespace RenveRex.Model.CustomizationModuleRepository
             this.AddColumn(newColumn);			
 			// System columns are copied only if the framework source table defines them, and they
 			// take that source column's data type.
-			var comanyIdColumn = (SourceTable as SourceFrameworkTable)?.Columns.FirstOrDefault(x => x.Name == "CompanyID");
-			if (comanyIdColumn != null)
+			var sourceCompanyIdColumn = (SourceTable as SourceFrameworkTable)?.Columns.FirstOrDefault(x => x.Name == "CompanyID");
+			if (sourceCompanyIdColumn != null)
 			{
-				var companyIdColumn = new StageColumnObject(sourceColumn, null) { DataType = comanyIdColumn.DataType, Use = true };
+				var companyIdColumn = new StageColumnObject(sourceColumn, null) { DataType = sourceCompanyIdColumn.DataType, Use = true };
                 this.AddColumn(companyIdColumn);
 			}
 

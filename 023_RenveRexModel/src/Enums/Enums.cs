@@ -38,20 +38,20 @@ namespace RenveRex.Model.Enums
 
             // For an enum, GetFields also returns the instance value__ field, which has no
             // description.
-            foreach (FieldInfo fILzInfo in typeof(T).GetFields())
+            foreach (FieldInfo fieldInfo in typeof(T).GetFields())
             {
-                var attribute = Attribute.GetCustomAttribute(fILzInfo,
+                var attribute = Attribute.GetCustomAttribute(fieldInfo,
                     typeof(DescriptionAttribute)) as DescriptionAttribute;
 
                 if (attribute != null)
                 {
                     if (attribute.Description == description)
-                        return (T)fILzInfo.GetValue(null);
+                        return (T)fieldInfo.GetValue(null);
                 }
                 else
                 {
-                    if (fILzInfo.Name == description)
-                        return (T)fILzInfo.GetValue(null);
+                    if (fieldInfo.Name == description)
+                        return (T)fieldInfo.GetValue(null);
                 }
             }
 

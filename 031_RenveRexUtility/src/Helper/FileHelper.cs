@@ -88,17 +88,17 @@ MessageBoxButton.OK);
             timestamp = FormatTimestamp(timestamp);
 
             var fileName = "ErrorDetails__" + timestamp + ".txt";
-            var result1 = System.IO.Path.Combine(logDir, fileName);
+            var filePath = System.IO.Path.Combine(logDir, fileName);
 
             // Files written in the same second get _#2, _#3 and so on. The trailing "Z" is added
             // only so that FormatTimestamp can strip it. The method gives up with null once count
             // passes 100.
             const int maxAttempts = 100;
             var count = 2;
-            while (File.Exists(result1))
+            while (File.Exists(filePath))
             {
                 var newFileName = FormatTimestamp(timestamp + $"_#{count}Z");
-                result1 = System.IO.Path.Combine(logDir, "ErrorDetails__" + newFileName + ".txt");
+                filePath = System.IO.Path.Combine(logDir, "ErrorDetails__" + newFileName + ".txt");
                 count++;
                 if (count > maxAttempts)
                 {
@@ -106,9 +106,9 @@ MessageBoxButton.OK);
                 }
             }
 
-            File.WriteAllText(result1, result.GetDetailedExceptionMessage());
+            File.WriteAllText(filePath, result.GetDetailedExceptionMessage());
 
-            return result1;
+            return filePath;
         }
 
         /// <summary>

@@ -658,9 +658,9 @@ namespace RenveRex.ViewModel
                         // on "SRV1".
                         if (!DataSourceExists(datasourceDataContext.DatabaseDataSource))
                         {
-                            if (!Instance.DataSources.Any(instanceINds =>
-                               instanceINds.DatabaseName.ToUpperTrim() == datasourceDataContext.DatabaseDataSource.DatabaseName.ToUpperTrim() &&
-                               instanceINds.ServerInstanceName.ToUpperTrim() == datasourceDataContext.DatabaseDataSource.ServerInstanceName.ToUpperTrim()))
+                            if (!Instance.DataSources.Any(instanceDataSource =>
+                               instanceDataSource.DatabaseName.ToUpperTrim() == datasourceDataContext.DatabaseDataSource.DatabaseName.ToUpperTrim() &&
+                               instanceDataSource.ServerInstanceName.ToUpperTrim() == datasourceDataContext.DatabaseDataSource.ServerInstanceName.ToUpperTrim()))
                             {
                                 ShowLog();
                                 EnableDisableRibbon(false);
@@ -1104,9 +1104,9 @@ namespace RenveRex.ViewModel
         /// This uses the same match rule as the inline check in OnAddNewDataSource: trimmed,
         /// case-insensitive database name and server name.
         /// </summary>
-        private bool DataSourceExists(DatabaseDataSource dbSource) => Instance.DataSources.Any(instanceINds =>
-                                            instanceINds.DatabaseName.ToUpperTrim() == dbSource.DatabaseName.ToUpperTrim() &&
-                                            instanceINds.ServerInstanceName.ToUpperTrim() == dbSource.ServerInstanceName.ToUpperTrim());
+        private bool DataSourceExists(DatabaseDataSource dbSource) => Instance.DataSources.Any(instanceDataSource =>
+                                            instanceDataSource.DatabaseName.ToUpperTrim() == dbSource.DatabaseName.ToUpperTrim() &&
+                                            instanceDataSource.ServerInstanceName.ToUpperTrim() == dbSource.ServerInstanceName.ToUpperTrim());
 
         /// <summary>
         /// For each process plan, custom procedure steps of the snapshot, dimension and fact types

@@ -28,8 +28,7 @@ namespace RenveRex.Utility
                 else count = (int)restLen;
             }
             // Decodes the whole buffer as UTF-8; a BOM at the start is kept as a character.
-            string myString = System.Text.Encoding.UTF8.GetString(data);
-            return myString;
+            return System.Text.Encoding.UTF8.GetString(data);
    
 
         }

@@ -458,8 +458,7 @@ namespace RenveRex
             string factList = argParams[2];
             if (string.IsNullOrEmpty(factList))
                 throw new RenveRex.Utility.Exceptions.BI4Exception("ERROR_1", "Empty third parameter: 'fact names list'", null, "App.Application_Startup");
-            var result = factList.Split(new char[] { ';' }).Select(x => x.Trim()).Where(x => !string.IsNullOrEmpty(x)).ToList();
-            return result;
+            return factList.Split(new char[] { ';' }).Select(x => x.Trim()).Where(x => !string.IsNullOrEmpty(x)).ToList();
         }
         /// <summary>
         /// The whole file is read at once, and a missing file throws from the StreamReader. Either

@@ -63,8 +63,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             // Builds an MDX CREATE MEMBER script for the current cube under [Measures]. The
             // expression goes on its own line.
             string mdxVariable = System.Environment.NewLine + "CREATE MEMBER CURRENTCUBE.[Measures].[" + name + "] AS " + System.Environment.NewLine + mdxString + System.Environment.NewLine;
-            Command comm = new Command(mdxVariable);
-            return comm;
+            return new Command(mdxVariable);
         }
 
         public CalculationProperty CreateCalculationProperty(string name, string postfix="")

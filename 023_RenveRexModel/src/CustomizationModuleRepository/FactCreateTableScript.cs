@@ -108,8 +108,7 @@ GO
 
         private string GenerateTableColumns(int numberOfTabs = 0)
         {
-            string columns = GenerateColumns(numberOfTabs, true, false);
-            return columns;
+            return GenerateColumns(numberOfTabs, true, false);
         }
 
         private string GenerateTableColumnsWithPlaceHolders()

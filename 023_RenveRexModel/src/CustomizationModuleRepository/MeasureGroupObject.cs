@@ -1233,8 +1233,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
 
         private StageTableObject AddFactTable(SourceTable sourceTable)
         {
-            StageTableObject table = FactObject.Stage.AddTableToStage(sourceTable, FactObject.DwhObjectType, ParentCubeObject.Parent.CustomizationDataSource.Instance.DecimalPrecisionFact, false);
-            return table;
+            return FactObject.Stage.AddTableToStage(sourceTable, FactObject.DwhObjectType, ParentCubeObject.Parent.CustomizationDataSource.Instance.DecimalPrecisionFact, false);
         }
 
         // Remove fact table from stage and other 

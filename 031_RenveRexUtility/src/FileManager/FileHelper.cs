@@ -95,8 +95,7 @@ namespace RenveRex.Utility.FileManager
             catch (Exception e)
             { throw e; }
 
-            bool result = true;
-            return result;
+            return true;
         }
         private bool FolderExists(string _FullFolderName)
         {

@@ -23,8 +23,7 @@ namespace RenveRex.Utility.Resource
             var fileDirectory = fileInfo.Directory.FullName;
             var path = fileDirectory + System.IO.Path.DirectorySeparatorChar + "RenveRex.Module.dll";
 
-            string element = ResourceLoader.GetStringResource(moduleNamespace + deploymentFile, Assembly.LoadFrom(path));
-            return element;
+            return ResourceLoader.GetStringResource(moduleNamespace + deploymentFile, Assembly.LoadFrom(path));
         }
     }
 }

@@ -101,8 +101,7 @@ namespace RenveRex.Utility.Resource
             try
             {
                 xmlStream.Position = 0;
-                T ado = DynamicUdmSerializer.Deserialize<T>(xmlStream);
-                return ado;
+                return DynamicUdmSerializer.Deserialize<T>(xmlStream);
             }
             catch (BI4SerializationException ex)
             {

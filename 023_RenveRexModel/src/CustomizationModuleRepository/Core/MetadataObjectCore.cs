@@ -115,8 +115,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
                 return translationValue;
 
             var langCode     = this.GetInstanceDefaultLanguageCode();
-            var defaultValue = this.GenerateDefaultCaptionValue(langCode);
-            return defaultValue;
+            return this.GenerateDefaultCaptionValue(langCode);
         }
 
         protected internal virtual string GenerateDefaultCaptionValue(int langCode)

@@ -37,8 +37,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Deserializer
             var hTable = FrameworkTableObject as HelpTableObject;
             // A false result means the main stage table's source is missing, so the table cannot
             // be set up.
-            var be = hTable.SetObjectAfterDeserialization(DataSource);
-            return be;
+            return hTable.SetObjectAfterDeserialization(DataSource);
         }
         
     }

@@ -85,8 +85,7 @@ namespace RenveRex.Utility.Serialization
                 {
                     using (DeflateStream decompTool = new DeflateStream(streamFlow.BaseStream, CompressionMode.Decompress, true))
                     {
-                        string result = (string)format.Deserialize(decompTool);
-                        return result;
+                        return (string)format.Deserialize(decompTool);
                     }
                 }
             }
@@ -141,8 +140,7 @@ namespace RenveRex.Utility.Serialization
                 {
                     using (DeflateStream decompTool = new DeflateStream(streamFlow.BaseStream, CompressionMode.Decompress, true))
                     {
-                        T result = (T)format.Deserialize(decompTool);
-                        return result;
+                        return (T)format.Deserialize(decompTool);
                     }
                 }
             }

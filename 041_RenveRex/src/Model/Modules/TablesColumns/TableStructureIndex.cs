@@ -123,8 +123,7 @@ namespace RenveRex.Model.Modules.TablesColumns
                 if (Columns != null)
                 {
                     // Any column not marked include counts, including columns marked neither way.
-                    var list = Columns.Where(x => x.IsInclude == false).ToList();
-                    return list;
+                    return Columns.Where(x => x.IsInclude == false).ToList();
                 }
                 return null;
             }
@@ -137,8 +136,7 @@ namespace RenveRex.Model.Modules.TablesColumns
                 if (Columns != null)
                 {
                     // Any column not marked index counts, including columns marked neither way.
-                    var list = Columns.Where(x => x.IsIndex == false).ToList();
-                    return list;
+                    return Columns.Where(x => x.IsIndex == false).ToList();
                 }
                 return null;
             }

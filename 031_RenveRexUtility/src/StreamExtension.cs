@@ -16,7 +16,7 @@ namespace RenveRex.Utility
             int read;
             int index = 0;
             int count = dataLength;
-            if (stream.Length < 4096) count = (int)stream.Length;
+            if (stream.Length < dataLength) count = (int)stream.Length;
 
             // Reads in blocks of up to 4096 bytes until Read returns 0; count is trimmed to the
             // remaining length so the buffer is never overrun.
@@ -24,7 +24,7 @@ namespace RenveRex.Utility
             {
                 index += read;
                 long restLen = stream.Length - stream.Position;
-                if (restLen > 4096) count = dataLength;
+                if (restLen > dataLength) count = dataLength;
                 else count = (int)restLen;
             }
             // Decodes the whole buffer as UTF-8; a BOM at the start is kept as a character.

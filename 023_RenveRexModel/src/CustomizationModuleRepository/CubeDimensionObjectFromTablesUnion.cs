@@ -55,14 +55,14 @@ namespace RenveRex.Model.CustomizationModuleRepository
 
             // Looks up the dimension in the database by its saved id. The result can be null if
             // the dimension has gone since the item was saved.
-            DimensionObject obj = Parent.ParentCubeObject.Parent.DimensionObjects.FirstOrDefault(d => d.AnalyticalObjectId == DimensionObjectAnalyticalID);
+            DimensionObject dimensionObject = Parent.ParentCubeObject.Parent.DimensionObjects.FirstOrDefault(d => d.AnalyticalObjectId == DimensionObjectAnalyticalID);
 
             // A deployed item needs its dimension to still exist. If it has gone, the item is
             // deselected instead of being left pointing at nothing.
             if (Deploy)
             {
-                if (obj != null)
-                    SetDimensionObjectAfterJsonDeserialization(obj);
+                if (dimensionObject != null)
+                    SetDimensionObjectAfterJsonDeserialization(dimensionObject);
                 else
                     DeselectActionItemWithoutDimensionObject();
             }
@@ -77,8 +77,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 }
                 else
                 {
-                    // obj can be null here. It is passed on as found.
-                    SetDimensionObjectAfterJsonDeserialization(obj);
+                    // dimensionObject can be null here. It is passed on as found.
+                    SetDimensionObjectAfterJsonDeserialization(dimensionObject);
                 }
             }
         }

@@ -820,7 +820,7 @@ namespace RenveRex.Data.Module
         /// </summary>
         public AnalyticalModule GetModuleAnalyticalDataSourceViewTables(string langCode, bool translateNeeded, bool writeLog = true)
         {
-            var obj = string.Empty;
+            var deployObject = string.Empty;
             AnalyticalModule analMod = null;
             try
             {
@@ -828,8 +828,8 @@ namespace RenveRex.Data.Module
                 if (!DeploymentFile.IsNull())
                 {
                     var analModObj = DeploymentFile.DeploymentFlow.DeployUdm;
-                    obj = analModObj.DeployObject;
-                    if (!(string.IsNullOrEmpty(obj)))
+                    deployObject = analModObj.DeployObject;
+                    if (!(string.IsNullOrEmpty(deployObject)))
                     {
                         if (writeLog) Logger.LogInfo("INFO_82", analModObj.DeployObject);
                         analMod = new AnalyticalModule();
@@ -848,17 +848,17 @@ namespace RenveRex.Data.Module
             catch (ArgumentNullException ex)
             {
                 analMod = null;
-                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, obj, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
+                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, deployObject, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
             }
             catch (XmlSerializationException ex)
             {
                 analMod = null;
-                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, obj, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
+                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, deployObject, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
             }
             catch (Exception ex)
             {
                 analMod = null;
-                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, obj, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
+                throw new ModuleCoreException("ERROR_37", "Can not dynamically load module data from xml! Package might not be composed correctly!\n" + ex.Message4BI(), ex, deployObject, "ModuleCore.GetModuleAnalyticalDataSourceViewTables");
             }
             return analMod;
         }

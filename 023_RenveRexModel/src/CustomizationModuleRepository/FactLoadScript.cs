@@ -768,7 +768,7 @@ GO
 
                         // Date and Time dimensions get no data source or company conditions.
                         if (cubeDimension.DimensionObject.AnalyticalObjectId != "Date" && cubeDimension.DimensionObject.AnalyticalObjectId != "Time")
-                            insertBI4Placeholder += AddDataSourceCompanyRelations((FactObjectCore)factObject, cubeDimension, ViewNameQ);
+                            insertBI4Placeholder += AddDataSourceCompanyRelations(factObject, cubeDimension, ViewNameQ);
                     }
                 }
                 #endregion

@@ -236,7 +236,7 @@ namespace RenveRex.Utility.LoggerService
             {
                 if (maxVal <= 0) return 0;
                 // Math.Round uses banker's rounding, so exactly 12.5 becomes 12.
-                return (int)Math.Round((double)val / (double)maxVal * 100d);
+                return (int)Math.Round((double)val / maxVal * 100d);
             }
             catch
             {

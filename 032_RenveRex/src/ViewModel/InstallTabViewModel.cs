@@ -441,7 +441,7 @@ namespace RenveRex.ViewModel
         private void DownloadReports()
         {
             String selectedPath = "";
-            Thread t = new Thread((ThreadStart)(() => {
+            Thread t = new Thread(() => {
                 System.Windows.Forms.FolderBrowserDialog d = new System.Windows.Forms.FolderBrowserDialog();
 
                 if (d.ShowDialog() == System.Windows.Forms.DialogResult.Cancel)
@@ -450,7 +450,7 @@ namespace RenveRex.ViewModel
                 
                 selectedPath = d.SelectedPath;
 
-            }));
+            });
             t.SetApartmentState(ApartmentState.STA);
 
             t.Start();

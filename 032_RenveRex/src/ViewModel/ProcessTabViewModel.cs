@@ -79,7 +79,7 @@ namespace RenveRex.ViewModel
         /// <summary>
         /// Tabular is assumed when no instance is loaded.
         /// </summary>
-        public InstanceTargetMode CurrentInstanceTargetMode => Instance != null ? (InstanceTargetMode)Instance.InstanceTargetMode : InstanceTargetMode.Analysis_Tabular;
+        public InstanceTargetMode CurrentInstanceTargetMode => Instance != null ? Instance.InstanceTargetMode : InstanceTargetMode.Analysis_Tabular;
 
         public ProcessTabViewModel()
         {

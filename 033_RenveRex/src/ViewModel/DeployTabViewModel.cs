@@ -632,7 +632,7 @@ namespace RenveRex.ViewModel
 
                 if (LicenseCheck.CanAddNewDataSource())
                 {
-                    datasourceDataContext = (DataSourceWindowViewModel)App.GetViewModel<DataSourceWindowViewModel>();
+                    datasourceDataContext = App.GetViewModel<DataSourceWindowViewModel>();
 
                     // A new source inherits the storage account, container and key of the first
                     // cloud source already in the instance, so all cloud sources share one set of

@@ -456,7 +456,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             // NOTE:
             // Improved support for Company ID (if we did not force the "Use Company" then the rel name remains the same)
             // Jira: BI-3782: "Two Fact dim rel are created instead of one when both Use Company ID and Company dim are use".
-            if (cubeDimToAdd.DimensionObject != null && (CustObjType)cubeDimToAdd.DimensionObject.CustomizationType == CustObjType.FrameworkDimCompany)
+            if (cubeDimToAdd.DimensionObject != null && cubeDimToAdd.DimensionObject.CustomizationType == CustObjType.FrameworkDimCompany)
             {
                 // For a company dimension, the conflict is judged by relationship name rather than
                 // by target table. This lets the fact keep one relationship to the company table
@@ -543,7 +543,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             // NOTE:
             // Improved support for Company ID (if we did not force the "Use Company" then the rel name remains the same)
             // Jira: BI-3782: "Two Fact dim rel are created instead of one when both Use Company ID and Company dim are use".
-            if (cubeDimToAdd.DimensionObject != null && (CustObjType)cubeDimToAdd.DimensionObject.CustomizationType == CustObjType.FrameworkDimCompany)
+            if (cubeDimToAdd.DimensionObject != null && cubeDimToAdd.DimensionObject.CustomizationType == CustObjType.FrameworkDimCompany)
             {
                 // For a company dimension, the conflict is judged by relationship name rather than
                 // by target table, the same as for table-based dimensions.

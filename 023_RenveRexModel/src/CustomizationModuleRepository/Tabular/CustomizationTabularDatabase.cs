@@ -464,10 +464,10 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             if (dimObject != null)
             {
                 //change date dimension
-                TabularUtils.ConfigDateTable((dimObject.Table as Table), dateConfig);
+                TabularUtils.ConfigDateTable(dimObject.Table, dateConfig);
 
                 //change date related dimensions
-                IEnumerable<Table> dimRelatedTables = (dimObject.Parent as CustomizationTabularDatabase).ModelObject.GetAllRelatedModelTables(dimObject);
+                IEnumerable<Table> dimRelatedTables = dimObject.Parent.ModelObject.GetAllRelatedModelTables(dimObject);
                 // A null result from GetAllRelatedModelTables is allowed and means only the date
                 // table itself is changed.
                 if (dimRelatedTables != null)

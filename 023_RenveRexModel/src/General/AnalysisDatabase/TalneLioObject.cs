@@ -76,7 +76,7 @@ namespace RenveRex.Model.General.AnalysisDatabase
             bitmapTmp.Freeze();
             this.ImageSource = bitmapTmp;
 
-            return (ImageSource)bitmapTmp;
+            return bitmapTmp;
         }
 
         public bool IsNew 

@@ -519,7 +519,7 @@ namespace RenveRex.Model.General.DevelopmentWizard
                 // The source column must carry its type as its first child, otherwise this line
                 // throws.
                 var type = col.ChildItems[0].Name;
-                SqlTable ownerTable = ownTable as SqlTable;
+                SqlTable ownerTable = ownTable;
                 SqlColumn newSqlColumn = new SqlColumn();
                 newSqlColumn.Name = c;
                 newSqlColumn.FieldAlias = x;

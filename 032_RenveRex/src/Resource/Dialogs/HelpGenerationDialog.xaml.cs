@@ -334,7 +334,7 @@ namespace RenveRex.Resource.Dialogs
                 Path.Combine(Environment.CurrentDirectory, DOC_ROOT), this.TemplateFile, this.CssTheme, (this.cmbLanguage.SelectedItem as ComboBoxPairs).languageId,
                 this.chkTopTables.IsChecked.Value ? TOP_TABLES_COUNT : 0, this.ConnectionString, this.WizardFiles, DUMP_HTML_TO_FILE,
                 this.Instance.BI4Version, this.Instance.WarehouseDataSource.ServerInstanceName, this.Instance.WarehouseDataSource.DatabaseName,
-                ((DatabaseDataSource)this.Instance.AnalysisDataSource).ServerInstanceName, ((DatabaseDataSource)this.Instance.AnalysisDataSource).DatabaseName, this.chkLastExecutionTime.IsChecked.Value,
+                this.Instance.AnalysisDataSource.ServerInstanceName, this.Instance.AnalysisDataSource.DatabaseName, this.chkLastExecutionTime.IsChecked.Value,
                 Directory.GetFiles(Path.Combine(this.Instance.InstancePath, "0 Setup", "Virtual Cubes")).Count(),
                 !this.chkCleanTmpDir.IsChecked.Value, this.chkIncludeCalculations.IsChecked.Value))));
             process.Exited += process_Exited;

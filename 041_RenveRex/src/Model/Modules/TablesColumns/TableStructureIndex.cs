@@ -44,9 +44,9 @@ namespace RenveRex.Model.Modules.TablesColumns
                     // Each entry is trimmed and then loses its first and last character, which
                     // takes bracket delimiters off before matching by name. Text that is not
                     // bracketed loses real characters.
-                    var array = value.GetSplitStrings(",");
+                    var columnNames = value.GetSplitStrings(",");
 
-                    foreach (var s in array)
+                    foreach (var s in columnNames)
                     {
                         // Writing only adds flags. Names missing from the new text keep IsIndex,
                         // so clearing needs an empty or whitespace value.
@@ -85,9 +85,9 @@ namespace RenveRex.Model.Modules.TablesColumns
                 // columns.
                 if (!string.IsNullOrWhiteSpace(value))
                 {
-                    var array = value.GetSplitStrings(",");
+                    var columnNames = value.GetSplitStrings(",");
 
-                    foreach (var s in array)
+                    foreach (var s in columnNames)
                     {
                         if (Columns != null)
                         {

@@ -44,9 +44,9 @@ namespace RenveRex.Model.Modules.TablesColumns
                     // Each entry is trimmed and then loses its first and last character, which
                     // takes bracket delimiters off before matching by name. Text that is not
                     // bracketed loses real characters.
-                    var array = value.GetSplitStrings(",");
+                    var columnNames = value.GetSplitStrings(",");
 
-                    foreach (var s in array)
+                    foreach (var s in columnNames)
                     {
                         // Writing only adds flags. Names missing from the new text keep IsIndex,
                         // so clearing needs an empty or whitespace value.
@@ -85,9 +85,9 @@ namespace RenveRex.Model.Modules.TablesColumns
                 // columns.
                 if (!string.IsNullOrWhiteSpace(value))
                 {
-                    var array = value.GetSplitStrings(",");
+                    var columnNames = value.GetSplitStrings(",");
 
-                    foreach (var s in array)
+                    foreach (var s in columnNames)
                     {
                         if (Columns != null)
                         {
@@ -123,8 +123,7 @@ namespace RenveRex.Model.Modules.TablesColumns
                 if (Columns != null)
                 {
                     // Any column not marked include counts, including columns marked neither way.
-                    var list = Columns.Where(x => x.IsInclude == false).ToList();
-                    return list;
+                    return Columns.Where(x => x.IsInclude == false).ToList();
                 }
                 return null;
             }
@@ -137,8 +136,7 @@ namespace RenveRex.Model.Modules.TablesColumns
                 if (Columns != null)
                 {
                     // Any column not marked index counts, including columns marked neither way.
-                    var list = Columns.Where(x => x.IsIndex == false).ToList();
-                    return list;
+                    return Columns.Where(x => x.IsIndex == false).ToList();
                 }
                 return null;
             }

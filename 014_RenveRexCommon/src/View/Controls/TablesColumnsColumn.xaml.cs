@@ -51,7 +51,7 @@ namespace RenveRex.Common.View.Controls
 
         public object CheckBoxCommandParameter
         {
-            get { return (object)GetValue(CheckBoxCommandParameterProperty); }
+            get { return GetValue(CheckBoxCommandParameterProperty); }
             set { SetValue(CheckBoxCommandParameterProperty, value); }
         }
     }

@@ -38,7 +38,7 @@ namespace RenveRex.Common.View.CubeWizard
         {
             TextBox txtBox = sender as TextBox;
 
-            ((object)ViewModel as ManageDimensionViewModelCore).OnCubeDimensionFilterTextChanged(txtBox.Text,DimensionsTabControl.SelectedIndex);
+            (ViewModel as ManageDimensionViewModelCore).OnCubeDimensionFilterTextChanged(txtBox.Text,DimensionsTabControl.SelectedIndex);
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace RenveRex.Common.View.CubeWizard
         private void DimensionsTabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (e.OriginalSource == DimensionsTabControl)
-                ((object)ViewModel as ManageDimensionViewModelCore).OnTabControlIndexChanged(DimensionsTabControl.SelectedIndex);
+                (ViewModel as ManageDimensionViewModelCore).OnTabControlIndexChanged(DimensionsTabControl.SelectedIndex);
         }
 
         /// <summary>
@@ -55,12 +55,12 @@ namespace RenveRex.Common.View.CubeWizard
         /// </summary>
         private void CubeDimensionName_TextChanged(object sender, TextChangedEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnCubeDimensionRenamed(DimensionsTabControl.SelectedIndex);
+            (ViewModel as ManageDimensionViewModelCore).OnCubeDimensionRenamed(DimensionsTabControl.SelectedIndex);
         }
 
         private void CubeDimensionTranslations_Click(object sender, RoutedEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnShowCubeDimensionObjectTranslations();
+            (ViewModel as ManageDimensionViewModelCore).OnShowCubeDimensionObjectTranslations();
         }
 
         /// <summary>
@@ -69,37 +69,37 @@ namespace RenveRex.Common.View.CubeWizard
         /// </summary>
         private void DimensionActionFromFieldComboBox_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnActionItemFromOptionFieldActionChanged();
+            (ViewModel as ManageDimensionViewModelCore).OnActionItemFromOptionFieldActionChanged();
         }
 
         private void DimensionActionFromTablesUnionActionComboBox_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnActionItemFromTablesUnionActionChanged();
+            (ViewModel as ManageDimensionViewModelCore).OnActionItemFromTablesUnionActionChanged();
         }
 
         private void DimensionActionFromRelationComboBox_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnActionItemFromRelationActionChanged();
+            (ViewModel as ManageDimensionViewModelCore).OnActionItemFromRelationActionChanged();
         }
 
         private void ActionFromFieldExistingDimensionsComboBox_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnActionItemFromOptionFieldExistingDimensionChanged();
+            (ViewModel as ManageDimensionViewModelCore).OnActionItemFromOptionFieldExistingDimensionChanged();
         }
 
         private void ActionFromTablesUnionExistingDimensionsComboBox_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnActionItemFromTablesUnionExistingDimensionChanged();
+            (ViewModel as ManageDimensionViewModelCore).OnActionItemFromTablesUnionExistingDimensionChanged();
         }
 
         private void ActionFromRelationExistingDimensionsComboBox_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnActionItemFromRelationExistingDimensionChanged();
+            (ViewModel as ManageDimensionViewModelCore).OnActionItemFromRelationExistingDimensionChanged();
         }
 
         private void ActionItemCustomExistingDimensionsComboBox_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
         {
-            ((object)ViewModel as ManageDimensionViewModelCore).OnActionItemCustomExistingDimensionChanged();
+            (ViewModel as ManageDimensionViewModelCore).OnActionItemCustomExistingDimensionChanged();
         }
 
         /// <summary>

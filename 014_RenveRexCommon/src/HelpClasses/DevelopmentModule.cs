@@ -236,10 +236,10 @@ namespace RenveRex.Common.HelpClasses
                     column1.OwnerTable = null;
                     // b and c are the two joins to the temp view inside the view's subquery.
                     // nvarchar fields are wrapped so that missing values show as "N/A".
-                    string aaa = "b." + record.FieldAlias;
+                    string firstFieldExpr = "b." + record.FieldAlias;
                     if (record.ChildItems[0].Name.Contains("nvarchar"))
-                        aaa = DatabaseSqlScripts.GetTemplatedColumnString(aaa, "N/A");
-                    column1.FieldExpr = new SqlCustomExpression(aaa);
+                        firstFieldExpr = DatabaseSqlScripts.GetTemplatedColumnString(firstFieldExpr, "N/A");
+                    column1.FieldExpr = new SqlCustomExpression(firstFieldExpr);
                     column1.Text = column1.FieldAlias + " = " + column1.FieldExpr.Text;
                     column1.ChildItems.Add(new SqlObject(record.ChildItems[0].Name));
                     column1.RegenerateStatement();
@@ -264,10 +264,10 @@ namespace RenveRex.Common.HelpClasses
                     column2.FieldPrefix = null;
                     column2.Name = null;
                     column2.OwnerTable = null;
-                    string bbb = "c." + record.FieldAlias;
+                    string secondFieldExpr = "c." + record.FieldAlias;
                     if (record.ChildItems[0].Name.Contains("nvarchar"))
-                        bbb = DatabaseSqlScripts.GetTemplatedColumnString(bbb, "N/A");
-                    column2.FieldExpr = new SqlCustomExpression(bbb);
+                        secondFieldExpr = DatabaseSqlScripts.GetTemplatedColumnString(secondFieldExpr, "N/A");
+                    column2.FieldExpr = new SqlCustomExpression(secondFieldExpr);
                     column2.Text = column2.FieldAlias + " = " + column2.FieldExpr.Text;
                     column2.ChildItems.Add(new SqlObject(record.ChildItems[0].Name));
                     column2.RegenerateStatement();
@@ -321,18 +321,18 @@ namespace RenveRex.Common.HelpClasses
             // Finds the alias under which the view is joined, either as the main FROM table or as
             // one of its joins. The first match wins. If nothing matches, the alias stays "", and
             // new fields are written without a prefix.
-            foreach (var item2 in insertStatement.subquery.JoinTables)
+            foreach (var fromTable in insertStatement.subquery.JoinTables)
             {
-                if (item2.JoinTable.TableFullname.Equals(joined))
+                if (fromTable.JoinTable.TableFullname.Equals(joined))
                 {
-                    insertAlias = item2.JoinTable.TableAlias;
+                    insertAlias = fromTable.JoinTable.TableAlias;
                     break;
                 }
-                foreach (var item3 in item2.JoinItems)
+                foreach (var joinItem in fromTable.JoinItems)
                 {
-                    if (item3.JoinItemTable.TableFullname.Equals(joined))
+                    if (joinItem.JoinItemTable.TableFullname.Equals(joined))
                     {
-                        insertAlias = item3.JoinItemTable.TableAlias;
+                        insertAlias = joinItem.JoinItemTable.TableAlias;
                         found = true;
                         break;
                     }
@@ -344,18 +344,18 @@ namespace RenveRex.Common.HelpClasses
             }
             if (updateStatement != null)
             {
-                foreach (var item2 in updateStatement.JoinTables)
+                foreach (var fromTable in updateStatement.JoinTables)
                 {
-                    if (item2.JoinTable.TableFullname.Equals(joined))
+                    if (fromTable.JoinTable.TableFullname.Equals(joined))
                     {
-                        updateAlias = item2.JoinTable.TableAlias;
+                        updateAlias = fromTable.JoinTable.TableAlias;
                         break;
                     }
-                    foreach (var item3 in item2.JoinItems)
+                    foreach (var joinItem in fromTable.JoinItems)
                     {
-                        if (item3.JoinItemTable.TableFullname.Equals(joined))
+                        if (joinItem.JoinItemTable.TableFullname.Equals(joined))
                         {
-                            updateAlias = item3.JoinItemTable.TableAlias;
+                            updateAlias = joinItem.JoinItemTable.TableAlias;
                             found = true;
                             break;
                         }
@@ -371,27 +371,27 @@ namespace RenveRex.Common.HelpClasses
             // table definition with the SQL type stored in its first child item.
             foreach (var item in AddedColumns)
             {
-                var aaa = item as SqlColumn;
-                var recordField = aaa.ActualStatement as gudusoft.gsqlparser.TLzField;
+                var addedColumn = item as SqlColumn;
+                var recordField = addedColumn.ActualStatement as gudusoft.gsqlparser.TLzField;
                 // New parser fields are created with the same owner as the column's own field, so
                 // they render within the same parse tree.
                 gudusoft.gsqlparser.TLzField valueColumn = new gudusoft.gsqlparser.TLzField(recordField.Owner);
-                valueColumn.AsText = aaa.FieldAlias;
-                valueColumn.FieldAlias = aaa.FieldAlias;
+                valueColumn.AsText = addedColumn.FieldAlias;
+                valueColumn.FieldAlias = addedColumn.FieldAlias;
                 insertStatement.Fields.Add(valueColumn);
                 gudusoft.gsqlparser.TLzField righthandcolumn = new gudusoft.gsqlparser.TLzField(recordField.Owner);
-                righthandcolumn.FieldName = aaa.FieldAlias;
+                righthandcolumn.FieldName = addedColumn.FieldAlias;
                 righthandcolumn.FieldPrefix = insertAlias;
                 select.Fields.Add(righthandcolumn);
                 if (updateStatement != null)
                 {
                     gudusoft.gsqlparser.TLzField leftcolumn = new gudusoft.gsqlparser.TLzField(recordField.Owner);
-                    leftcolumn.FieldName = aaa.FieldAlias;
+                    leftcolumn.FieldName = addedColumn.FieldAlias;
                     leftcolumn.FieldPrefix = updateAlias;
-                    leftcolumn.AsText = aaa.FieldAlias + " = " + leftcolumn.FieldFullname;
+                    leftcolumn.AsText = addedColumn.FieldAlias + " = " + leftcolumn.FieldFullname;
                     updateStatement.Fields.Add(leftcolumn);
                 }
-                walkerCreateTable.AddCreateItem(aaa.FieldAlias + " " + item.ChildItems[0].Name);
+                walkerCreateTable.AddCreateItem(addedColumn.FieldAlias + " " + item.ChildItems[0].Name);
             }
             
             FileHelper fileHelper = new FileHelper(null);
@@ -400,11 +400,11 @@ namespace RenveRex.Common.HelpClasses
             // so the next load picks up these versions.
             if (AddedColumns.Count > 0)
             {
-                var val = CustomDimension.GetTableRebuiltScript();
+                var createTableScript = CustomDimension.GetTableRebuiltScript();
                 if (CustomDimension.TempViewStatement != null)
                     fileHelper.SaveSqlScript(folderName, instance.InstancePath, viewName, "1 ", "TempView", CustomDimension.GetViewRebuiltScript(CustomDimension.mainView));
                 fileHelper.SaveSqlScript(folderName, instance.InstancePath, viewName, "2 ", "View", CustomDimension.GetViewRebuiltScript(null));
-                fileHelper.SaveSqlScript(folderName, instance.InstancePath, viewName, "3 ", "CreateTable", val);
+                fileHelper.SaveSqlScript(folderName, instance.InstancePath, viewName, "3 ", "CreateTable", createTableScript);
                 fileHelper.SaveSqlScript(folderName, instance.InstancePath, viewName, "4 ", "Load", CustomDimension.GetLoadRebuiltScript());
             }
             // Columns are registered with the dimension only after the scripts are saved. The list

@@ -381,20 +381,20 @@ namespace RenveRex.Common.HelpClasses
             }
             if (obj is SqlFilter)
             {
-                SqlFilter join = (SqlFilter)obj;
-                myItem = new TreeListViewNode(join.DisplayName, join, parent) { ID = 31 };
+                SqlFilter filter = (SqlFilter)obj;
+                myItem = new TreeListViewNode(filter.DisplayName, filter, parent) { ID = 31 };
                 return myItem;
             }
             if (obj is SqlOrderByItem)
             {
-                SqlOrderByItem join = (SqlOrderByItem)obj;
-                myItem = new TreeListViewNode(join.DisplayName, join, parent) { ID = 41 };
+                SqlOrderByItem orderByItem = (SqlOrderByItem)obj;
+                myItem = new TreeListViewNode(orderByItem.DisplayName, orderByItem, parent) { ID = 41 };
                 return myItem;
             }
             if (obj is SqlGroupByItem)
             {
-                SqlGroupByItem join = (SqlGroupByItem)obj;
-                myItem = new TreeListViewNode(join.DisplayName, join, parent) { ID = 51 };
+                SqlGroupByItem groupByItem = (SqlGroupByItem)obj;
+                myItem = new TreeListViewNode(groupByItem.DisplayName, groupByItem, parent) { ID = 51 };
                 return myItem;
             }
             if (obj is SqlCondition)
@@ -405,8 +405,7 @@ namespace RenveRex.Common.HelpClasses
             }
             if (obj is SqlObject)
             {
-                SqlObject cond = (SqlObject)obj;
-                myItem = new TreeListViewNode(cond.Name, cond, parent);
+                myItem = new TreeListViewNode(obj.Name, obj, parent);
                 return myItem;
             }
             return myItem;
@@ -486,8 +485,8 @@ namespace RenveRex.Common.HelpClasses
             TreeListViewNodeCollection result = new TreeListViewNodeCollection();
             foreach (SqlTable tab in UsedTables)
             {
-                bool ssss = false;
-                bool sss = false;
+                bool columnMatched = false;
+                bool tableMatched = false;
                 TableGroupInterface t = new TableGroupInterface(tab);
                 t.CanSelect = false;
                 var tabNode = new TreeListViewNode(t.Description, t, null);
@@ -496,7 +495,7 @@ namespace RenveRex.Common.HelpClasses
                 // Matching uses StartsWith, which is case-sensitive and culture-sensitive. When
                 // the table's own description matches, all of its columns are kept.
                 if (!string.IsNullOrEmpty(SearchText) && t.Description.StartsWith(SearchText))
-                    sss = true;
+                    tableMatched = true;
                 foreach (SqlColumn col in tab.ChildItems)
 
                 {
@@ -507,8 +506,8 @@ namespace RenveRex.Common.HelpClasses
                     // A column counts as in use when name, owner table name and owner prefix all
                     // match, compared by value rather than by reference. This lets columns from
                     // another copy of the same table still be marked.
-                    var s = UsedColumns.FirstOrDefault(x => x.OwnerTable.Name == tab.Name && x.OwnerTable.TablePrefix == tab.TablePrefix && x.Name == col.Name);
-                    if (s != null)
+                    var usedColumn = UsedColumns.FirstOrDefault(x => x.OwnerTable.Name == tab.Name && x.OwnerTable.TablePrefix == tab.TablePrefix && x.Name == col.Name);
+                    if (usedColumn != null)
                         c.InitialState = true;
                     else
                         c.InitialState = false;
@@ -523,9 +522,9 @@ namespace RenveRex.Common.HelpClasses
                         if (c.Description.StartsWith(SearchText))
                         {
                             tabNode.Children.Add(colNode);
-                            ssss = true;
+                            columnMatched = true;
                         }
-                        else if (sss)
+                        else if (tableMatched)
                             tabNode.Children.Add(colNode);
                     }
                     else
@@ -540,7 +539,7 @@ namespace RenveRex.Common.HelpClasses
                 {
                     if (t.Description.StartsWith(SearchText))
                         result.Root.Children.Add(tabNode);
-                    else if (ssss)
+                    else if (columnMatched)
                         result.Root.Children.Add(tabNode);
                 }
                 else

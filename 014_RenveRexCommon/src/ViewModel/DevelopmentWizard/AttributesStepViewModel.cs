@@ -369,7 +369,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 		{
 			try
 			{
-				if (columnSize != null && columnSize != null)
+				if (columnSize != null)
 				{
 					return new DataItem(tableName, columnName, columnType, (int)columnSize);
 				}

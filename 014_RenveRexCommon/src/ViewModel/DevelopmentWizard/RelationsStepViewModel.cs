@@ -471,7 +471,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
             return false;
         }
 
-        private bool AddCondition(SqlObject obj, string objName, SqlTable ttt, SqlTable jsqlTable, SqlJoin jj, IEnumerable<SqlTableGriditem> tmptables, bool add = true)
+        private bool AddCondition(SqlObject obj, string objName, SqlTable table, SqlTable jsqlTable, SqlJoin join, IEnumerable<SqlTableGriditem> tmptables, bool add = true)
         {
             if (obj is SqlColumn)
             {
@@ -483,14 +483,14 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                     // a table must already be in row position. This picks up a condition such as
                     // b.x = c.y inside a join of a with c, where b is a third table. The matched
                     // table is then promoted to Both.
-                    if (tmptables.Where(x => x.Table.TableAlias != ttt.TableAlias).Where(y => y.Table.TableAlias != jsqlTable.TableAlias).Any(x => x.Table.TableAlias.Equals(col.FieldPrefix) && (x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.ColumnRow)))
+                    if (tmptables.Where(x => x.Table.TableAlias != table.TableAlias).Where(y => y.Table.TableAlias != jsqlTable.TableAlias).Any(x => x.Table.TableAlias.Equals(col.FieldPrefix) && (x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.ColumnRow)))
                     {
                         // Repeats the test above without the exclusions. If an excluded table
                         // shares the alias, this can pick that table instead.
                         var it = tmptables.FirstOrDefault(x => x.Table.TableAlias.Equals(col.FieldPrefix) && (x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.ColumnRow));
 
                         it.GridPosition = SqlTableGridPosition.ColumnRow;
-                        DevelopmentModule.CustomDimension.AddCondition(objName, it.Table, jsqlTable, jj);
+                        DevelopmentModule.CustomDimension.AddCondition(objName, it.Table, jsqlTable, join);
 
                         return true;
                     }
@@ -558,7 +558,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 
         private IEnumerable<SqlRelation> TranslateToRelationsView(List<SqlRelation> src)
         {
-            var ll = new List<SqlRelation>();
+            var cellRelations = new List<SqlRelation>();
 
             for (var y = 0; y < TablesRows.Count; y++)
             {
@@ -577,12 +577,12 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                         // Only relations with an actual join type become children. A cell with no
                         // children is treated as unjoined by OnRelationClickedCommand.
                         sqlRelation.ChildItems.AddRange(data.Where(x => x.JoinType != SqlJoinType.None));
-                        ll.Add(sqlRelation);
+                        cellRelations.Add(sqlRelation);
                     }
                 }
             }
 
-            return ll;
+            return cellRelations;
         }
 
         private IEnumerable<SqlRelation> BuildMetricsView()
@@ -594,14 +594,14 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
             var rowTables = tables.Where(x => x.GridPosition == SqlTableGridPosition.Row || x.GridPosition == SqlTableGridPosition.ColumnRow).Select(y => y.Table);
             var columnTables = tables.Where(x => x.GridPosition == SqlTableGridPosition.Column || x.GridPosition == SqlTableGridPosition.ColumnRow).Select(y => y.Table);
 
-            for (var mm = 0; mm < columnTables.Count(); mm++)
+            for (var columnIndex = 0; columnIndex < columnTables.Count(); columnIndex++)
             {
                 for (var y = 0; y < rowTables.Count(); y++)
                 {
-                    var rel = new SqlRelation(rowTables.ElementAt(y), columnTables.ElementAt(mm));
+                    var rel = new SqlRelation(rowTables.ElementAt(y), columnTables.ElementAt(columnIndex));
                     // A join is looked for only from the column table to the row table, so a join
                     // written the other way round leaves the cell at JoinType None.
-                    var join = columnTables.ElementAt(mm).JoinItems.FirstOrDefault(x => x.JoinItemTable.Equals(rowTables.ElementAt(y)));
+                    var join = columnTables.ElementAt(columnIndex).JoinItems.FirstOrDefault(x => x.JoinItemTable.Equals(rowTables.ElementAt(y)));
 
                     if (join != null)
                     {
@@ -612,13 +612,13 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                             // The join type is copied only when one side of the condition is
                             // prefixed with the column table's alias. A join whose conditions
                             // refer to other tables stays at None.
-                            if (CheckCondition(condition.operatorLeft, columnTables.ElementAt(mm)))
+                            if (CheckCondition(condition.operatorLeft, columnTables.ElementAt(columnIndex)))
                             {
                                 rel.JoinType = join.JoinType;
                                 break;
                             }
                             else
-                                if (CheckCondition(condition.operatorRight, columnTables.ElementAt(mm)))
+                                if (CheckCondition(condition.operatorRight, columnTables.ElementAt(columnIndex)))
                             {
                                 rel.JoinType = join.JoinType;
                                 break;
@@ -630,9 +630,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                 }
             }
 
-            var ll = TranslateToRelationsView(result);
-
-            return ll;
+            return TranslateToRelationsView(result);
         }
 
         private void LoadDataRows()
@@ -681,13 +679,13 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
         {
             var items = new List<SqlTable>();
 
-            foreach (var tt in DevelopmentModule.CustomDimension.SqlTables.Except(DevelopmentModule.CustomDimension.UsedTables))
+            foreach (var table in DevelopmentModule.CustomDimension.SqlTables.Except(DevelopmentModule.CustomDimension.UsedTables))
             {
                 // Tables are deduplicated by prefix and name, so the row menu offers one entry per
                 // table no matter how many aliases it has.
-                if (!items.Any(x => x.TablePrefix == tt.TablePrefix && tt.Name == x.Name))
+                if (!items.Any(x => x.TablePrefix == table.TablePrefix && table.Name == x.Name))
                 {
-                    items.Add(tt);
+                    items.Add(table);
                 }
             }
 
@@ -711,10 +709,10 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
             // Tables with a null alias are not included, because only an empty string matches. The
             // query is lazy, but changing aliases inside the loop does not change the set it
             // walks, because each table is tested once and then given a non-empty alias.
-            var tt = tables.Where(t => t.Table.TableAlias == string.Empty);
+            var tablesWithoutAlias = tables.Where(t => t.Table.TableAlias == string.Empty);
             var gen = new SqlAliasGenerator();
 
-            foreach (var t in tt)
+            foreach (var t in tablesWithoutAlias)
             {
                 // Each generated alias is counted among the taken ones for the next table, because
                 // tables is queried again on every pass.

@@ -88,9 +88,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
             string result = string.Empty;
             foreach (SourceColumnPk column in _selectedTableColumns.Where(x => x.IsPartOfPk)) { result = result+ "[" + column.Name + "],"; }
 
-            string final = result.TrimEnd(',');
-
-            return final;
+            return result.TrimEnd(',');
         }
 
         private void InitSourceTable(object sourceTable)

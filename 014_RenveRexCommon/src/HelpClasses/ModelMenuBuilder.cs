@@ -131,14 +131,14 @@ namespace RenveRex.Common.HelpClasses
             // select, so the branch below does not also run for it.
             if (stmt is SqlUnion)
             {
-                foreach (var du in (stmt as SqlUnion).Statments)
+                foreach (var member in (stmt as SqlUnion).Statments)
                 {
-                    SqlSelectStatement du1 = (SqlSelectStatement)du;
+                    SqlSelectStatement memberSelect = (SqlSelectStatement)member;
 
-                    TreeListViewNode _yeah = new TreeListViewNode(null) { Item = new SqlColumn("TABLE GROUP"), ID = 6 };
-                    _yeah.Image = new BitmapImage(new Uri("pack://application:,,,/RenveRexNAV;component/Assets/views/Metro/ModuleView/Hierarchy/hierarchy_1.png", UriKind.RelativeOrAbsolute)); ;
-                    sourceTable.Children.Add(_yeah);
-                    FillNodes(_yeah, du1, _yeah);
+                    TreeListViewNode tableGroupNode = new TreeListViewNode(null) { Item = new SqlColumn("TABLE GROUP"), ID = 6 };
+                    tableGroupNode.Image = new BitmapImage(new Uri("pack://application:,,,/RenveRexNAV;component/Assets/views/Metro/ModuleView/Hierarchy/hierarchy_1.png", UriKind.RelativeOrAbsolute));
+                    sourceTable.Children.Add(tableGroupNode);
+                    FillNodes(tableGroupNode, memberSelect, tableGroupNode);
                 }
 
 
@@ -244,10 +244,10 @@ namespace RenveRex.Common.HelpClasses
                                 _linkNodes.Children.Add(join);
                                 foreach (SqlObject obj in ((SqlJoin)x).JoinQual)
                                 {
-                                    TreeListViewNode jur = NodeFromSqlObject(obj, join);
-                                    jur.Image = new BitmapImage(new Uri("pack://application:,,,/RenveRexNAV;component/Assets/views/Metro/ModuleView/links.png", UriKind.RelativeOrAbsolute));
-                                    jur.ID = 2111;
-                                    join.Children.Add(jur);
+                                    TreeListViewNode conditionNode = NodeFromSqlObject(obj, join);
+                                    conditionNode.Image = new BitmapImage(new Uri("pack://application:,,,/RenveRexNAV;component/Assets/views/Metro/ModuleView/links.png", UriKind.RelativeOrAbsolute));
+                                    conditionNode.ID = 2111;
+                                    join.Children.Add(conditionNode);
 
                                 }
                             }
@@ -263,10 +263,10 @@ namespace RenveRex.Common.HelpClasses
                     // table.
                     if (tab.SubQuery != null)
                     {
-                        TreeListViewNode _yeah = new TreeListViewNode(null) { Item = new SqlColumn("DATA SOURCES"), ID = 2 };
-                        _yeah.Image = new BitmapImage(new Uri("pack://application:,,,/RenveRexNAV;component/Assets/views/Metro/ModuleView/tables.png", UriKind.RelativeOrAbsolute)); ;
-                        _tabObject.Children.Add(_yeah);
-                        FillNodes(_yeah, tab.SubQuery, _yeah);
+                        TreeListViewNode dataSourcesNode = new TreeListViewNode(null) { Item = new SqlColumn("DATA SOURCES"), ID = 2 };
+                        dataSourcesNode.Image = new BitmapImage(new Uri("pack://application:,,,/RenveRexNAV;component/Assets/views/Metro/ModuleView/tables.png", UriKind.RelativeOrAbsolute));
+                        _tabObject.Children.Add(dataSourcesNode);
+                        FillNodes(dataSourcesNode, tab.SubQuery, dataSourcesNode);
                     }
                 }
 

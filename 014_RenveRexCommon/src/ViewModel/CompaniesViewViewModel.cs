@@ -381,9 +381,9 @@ namespace RenveRex.Common.ViewModel
                 return;
 
             var itemSource = (e.Source as ComboBoxWithCommand).ItemsSource as System.Collections.ObjectModel.ObservableCollection<string>;
-            var additionaCurrency = (e.Source as ComboBoxWithCommand).Text;
+            var additionalCurrency = (e.Source as ComboBoxWithCommand).Text;
 
-            string find = itemSource.FirstOrDefault(c => c.ToUpperTrim() == additionaCurrency.ToUpperTrim());
+            string find = itemSource.FirstOrDefault(c => c.ToUpperTrim() == additionalCurrency.ToUpperTrim());
 
             // Currency text that is not in the list replaces the last entry, which serves as the
             // free-text slot. The selection is cleared before the replacement and set again
@@ -391,13 +391,13 @@ namespace RenveRex.Common.ViewModel
             if (string.IsNullOrWhiteSpace(find))
             {
                 (e.Source as ComboBoxWithCommand).SelectedIndex = -1;
-                itemSource[itemSource.Count - 1] = additionaCurrency;
+                itemSource[itemSource.Count - 1] = additionalCurrency;
                 (e.Source as ComboBoxWithCommand).SelectedIndex = itemSource.Count - 1;
 
                 if (e.OriginalSource is TextBox)
                 {
                     (e.OriginalSource as TextBox).SelectionLength = 0;
-                    (e.OriginalSource as TextBox).SelectionStart = additionaCurrency.Length;
+                    (e.OriginalSource as TextBox).SelectionStart = additionalCurrency.Length;
                 }
             }
             else

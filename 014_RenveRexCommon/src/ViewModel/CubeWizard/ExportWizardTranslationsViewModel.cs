@@ -223,10 +223,10 @@ namespace RenveRex.Common.ViewModel.CubeWizard
             if (result == true)
             {
                 // Only the language ids are passed; an empty export list still writes a file.
-                var wizardTransaltions = _analysisDatabase.ExportWizardTranslations(_languagesToExport.Select(l => l.LanguageId).ToList());
+                var wizardTranslations = _analysisDatabase.ExportWizardTranslations(_languagesToExport.Select(l => l.LanguageId).ToList());
 
                 // Save document 
-                string xml = StringXmlSerializer.SerializeToStringUft8<WizardTranslations>(wizardTransaltions, null);
+                string xml = StringXmlSerializer.SerializeToStringUft8<WizardTranslations>(wizardTranslations, null);
                 // WriteAllText overwrites any existing file of that name.
                 File.WriteAllText(dialog.FileName, xml, Encoding.UTF8);
             }

@@ -283,11 +283,11 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 
             if (hasRelation)
             {
-                var tas = new TablesColumnsSetupWindow(t1.Table, t2.Table, DevelopmentModule.CustomDimension);
+                var setupWindow = new TablesColumnsSetupWindow(t1.Table, t2.Table, DevelopmentModule.CustomDimension);
                 // The handler is attached before ShowDialog because ShowDialog blocks until the
                 // window closes. Closed then rebuilds the grid from the edited join state.
-                tas.Closed += window_Closed;
-                tas.ShowDialog();
+                setupWindow.Closed += window_Closed;
+                setupWindow.ShowDialog();
             }
             else
                 WindowMessage.ShowError(t2.Table.Name + " has no relation to main table or main table does not exists! First connect it with main table!", false, System.Windows.MessageBoxButton.OK);

@@ -419,29 +419,27 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
             // the same text ends up present rather than deleted.
             foreach (var removedRow in removedRows)
             {
-                var cr = removedRow;
                 // When creating, the removed rows belong to the join just appended to table2, so
                 // the last join item is used; in edit mode each row carries its own ParentJoin.
                 if (isCreatingNewJoin)
-                    RemoveCondition(table2.JoinItems.Last(), cr);
+                    RemoveCondition(table2.JoinItems.Last(), removedRow);
                 else
-                    RemoveCondition(cr.ParentJoin, cr);
+                    RemoveCondition(removedRow.ParentJoin, removedRow);
             }
             // Rows loaded from the existing join are skipped so their conditions are not added a
             // second time; only rows created on this screen are written.
             foreach (var columnsRow in ColumnRows.Except(originalRows))
             {
-                var cr = columnsRow;
                 // The trailing empty row and half-filled rows have a null side and are never
                 // turned into conditions.
-                if (cr.Table1SelectedColumn == null || cr.Table2SelectedColumn == null)
+                if (columnsRow.Table1SelectedColumn == null || columnsRow.Table2SelectedColumn == null)
                 {
                     continue;
                 }
                 if (isCreatingNewJoin)
-                    AddNewCondition(parentJoin, cr);
+                    AddNewCondition(parentJoin, columnsRow);
                 else
-                    AddNewCondition(cr.ParentJoin, cr);
+                    AddNewCondition(columnsRow.ParentJoin, columnsRow);
             }
             // Applies the chosen join type even when no condition was added, for example when only
             // the type was changed in edit mode.

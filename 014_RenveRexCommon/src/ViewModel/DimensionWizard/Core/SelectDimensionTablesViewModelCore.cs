@@ -312,11 +312,11 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
             // here so each row is compared case-insensitively without converting the filter again
             // on every row.
             var filterTextTable = TablesFilterText.ToLowerInvariant();
-            var filterTextExtTabke = string.IsNullOrEmpty(TableExtensionFilterText) ? "" : TableExtensionFilterText.ToLowerInvariant();
+            var filterTextExtTable = string.IsNullOrEmpty(TableExtensionFilterText) ? "" : TableExtensionFilterText.ToLowerInvariant();
 
             // With both filters set, a row must match the module filter and also match the table
             // filter on either its name or its ID.
-            var searchBoth = !string.IsNullOrEmpty(filterTextTable) && !string.IsNullOrEmpty(filterTextExtTabke);
+            var searchBoth = !string.IsNullOrEmpty(filterTextTable) && !string.IsNullOrEmpty(filterTextExtTable);
             var searchTable = !string.IsNullOrEmpty(filterTextTable);
             // Tests the raw property rather than the lowered copy; both are empty or non-empty
             // together, so the result is the same.
@@ -334,9 +334,9 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
                         {
                             // A table with no extension module never passes when a module filter
                             // is set.
-                            return (!string.IsNullOrEmpty(table.SourceExtModuleName) && table.SourceExtModuleName.ToLowerInvariant().Contains(filterTextExtTabke)
+                            return (!string.IsNullOrEmpty(table.SourceExtModuleName) && table.SourceExtModuleName.ToLowerInvariant().Contains(filterTextExtTable)
                                 && table.Name.ToLowerInvariant().Contains(filterTextTable))
-                                || (!string.IsNullOrEmpty(table.SourceExtModuleName) && table.SourceExtModuleName.ToLowerInvariant().Contains(filterTextExtTabke)
+                                || (!string.IsNullOrEmpty(table.SourceExtModuleName) && table.SourceExtModuleName.ToLowerInvariant().Contains(filterTextExtTable)
                                 && table.ID.ToString().ToLowerInvariant().Contains(filterTextTable));
                         }
 
@@ -348,7 +348,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
 
                         if (!searchTable && searchExt)
                             return !string.IsNullOrEmpty(table.SourceExtModuleName)
-                                && table.SourceExtModuleName.ToLowerInvariant().Contains(filterTextExtTabke);
+                                && table.SourceExtModuleName.ToLowerInvariant().Contains(filterTextExtTable);
                     }
                     // Rows that are not SourceObjectBase are always hidden.
                     return false;

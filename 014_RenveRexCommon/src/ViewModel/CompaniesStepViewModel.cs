@@ -1210,7 +1210,7 @@ namespace RenveRex.Common.ViewModel
         private void AddNewItemDimension()
         {
             // No more than 20 item dimensions per company.
-            if (SelectedCompany.SelectedItemDimensions.Count == 20) return;
+            if (SelectedCompany.SelectedItemDimensions.Count == Company.MaxDimensions) return;
 
             // The number comes from global financial dimension names, not from the existing item
             // dimension names.

@@ -619,7 +619,7 @@ namespace RenveRex.Common.ViewModel
                 {
                     // A company may hold at most twenty real dimensions. Placeholder slots of Type
                     // "-1" are not counted.
-                    if (selectedCompany.SelectedDimensions.Where(x => x.Type != "-1").Count() == 20)
+                    if (selectedCompany.SelectedDimensions.Where(x => x.Type != "-1").Count() == Company.MaxDimensions)
                     {
                         LoggerService.ShowWarning("WARNING_13");
                         return;

@@ -141,7 +141,7 @@ x.PackageType == PackageType.SSIS));
         public void OnSelectPackageCommand(PackageModule package)
         {
 
-            ProcessFlowViewModel ProcessFlowViewModel = null;
+            ProcessFlowViewModel processFlowViewModel = null;
             ProcessFlowSSISViewModel processFlowSSISViewModel = null;
 
             try
@@ -189,7 +189,7 @@ x.PackageType == PackageType.SSIS));
             OnPropertyChanged("CubesAndDimensions");
             App.ViewModelLocator.RefreshView<PropertiesViewModel>("");
 
-            ProcessFlowViewModel = null;
+            processFlowViewModel = null;
             processFlowSSISViewModel = null;
             if (App.Instance.IsSSISEditPFEnabled)
             {
@@ -201,11 +201,11 @@ x.PackageType == PackageType.SSIS));
             }
             else
             {
-                ProcessFlowViewModel = App.GetViewModel<ProcessFlowViewModel>();
+                processFlowViewModel = App.GetViewModel<ProcessFlowViewModel>();
                 // Same rebuild for the non-SSIS plan. The steps are set again after
                 // CreateProcessFlow so the view shows the new flow.
                 moduleManagment.CreateProcessFlow(true, App.Instance.SelectedProcessExecutionPlan?.PlanId, false, true);
-                ProcessFlowViewModel.SetProcessFlowSteps();
+                processFlowViewModel.SetProcessFlowSteps();
             }
 
             // Raised a second time so the list reflects repository changes made by

@@ -676,8 +676,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 					item.IsCustom = true;
 					foreach (BI4DimensionHierarchyLevel level in item.LevelCollection)
 					{
-						BI4DimensionHierarchyLevel custlevel = level;
-						custlevel.IsCustom = true;
+						level.IsCustom = true;
 					}
 				}
 				else
@@ -685,10 +684,9 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 					Hierarchy hierarchy = (analyticalBI4Module.AnalyticalObject as Microsoft.AnalysisServices.Dimension).Hierarchies[item.ID];
 					foreach (BI4DimensionHierarchyLevel level in item.LevelCollection)
 					{
-						BI4DimensionHierarchyLevel custlevel = level;
-						if (!hierarchy.Levels.Contains(custlevel.ID))
+						if (!hierarchy.Levels.Contains(level.ID))
 						{
-							custlevel.IsCustom = true;
+							level.IsCustom = true;
 						}
 					}
 				}

@@ -24,14 +24,14 @@ namespace RenveRex.Common.View.CubeWizard
             this.DataContext = new FindWindowViewModel(columns);
         }
         public FindWindowViewModel ViewModel { get { return this.DataContext as FindWindowViewModel; } }
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void OkButton_Click(object sender, RoutedEventArgs e)
         {
             // The dialog stays open when OKCommand returns false.
             if (this.ViewModel.OKCommand())
                 this.DialogResult = true;
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
             // Setting DialogResult closes the dialog, and ShowDialog returns false.
             this.DialogResult = false;

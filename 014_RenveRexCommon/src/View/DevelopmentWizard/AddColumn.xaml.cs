@@ -24,14 +24,14 @@ namespace RenveRex.Common.View.DevelopmentWizard
             get { return DataContext as AddColumnViewModel; }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void OkButton_Click(object sender, RoutedEventArgs e)
         {
             // The added event fires only when OKCommand returns true; on false the dialog stays
             // open.
             if(ViewModel.OKCommand()) ViewModel.FireAddedEvent(true);
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
            // Cancel always fires the event with false.
            ViewModel.FireAddedEvent(false);

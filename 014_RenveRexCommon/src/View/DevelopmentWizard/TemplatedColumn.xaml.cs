@@ -29,7 +29,7 @@ namespace RenveRex.Common.View.DevelopmentWizard
         /// The added event fires with true only when OKCommand succeeds. Otherwise no event fires
         /// and the control stays open.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void OkButton_Click(object sender, RoutedEventArgs e)
         {
             if (ViewModel.OKCommand()) ViewModel.FireAddedEvent(true);
         }
@@ -37,7 +37,7 @@ namespace RenveRex.Common.View.DevelopmentWizard
         /// <summary>
         /// Cancel fires the event with false and skips OKCommand.
         /// </summary>
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
             ViewModel.FireAddedEvent(false);
         }

@@ -12,7 +12,7 @@ namespace RenveRex.Common.View.Other
 			this.InitializeComponent();
 		}
 
-		private void Button_Click(object sender, RoutedEventArgs e)
+		private void AxRequirementsButton_Click(object sender, RoutedEventArgs e)
 		{
             // Opens the AX requirements document through the default handler for http links.
             string url = "http://www.product.example/documents/Requirements%20RenveRex%20AX.pdf%20";
@@ -28,7 +28,7 @@ namespace RenveRex.Common.View.Other
             }
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void SupportMailButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -42,7 +42,7 @@ namespace RenveRex.Common.View.Other
         }
 
         //Opens NAV Requirements in User's Browser
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void NavRequirementsButton_Click(object sender, RoutedEventArgs e)
         {
             string url = "http://www.product.example/documents/Requirements%20RenveRex%20NAV.pdf";
             try

@@ -74,11 +74,11 @@ namespace RenveRex.Common.HelpClasses
 
             // With no non-Express local instance, this falls back to the first local one, then to
             // the first server in the list, or null when the list is empty.
-            var t = ServersInNetwork.Where(s => s.Contains(System.Environment.MachineName)).FirstOrDefault();
+            var localInstance = ServersInNetwork.Where(s => s.Contains(System.Environment.MachineName)).FirstOrDefault();
 
-            if (t != null)
+            if (localInstance != null)
             {
-                _firstSqlLocalInstance = t.ToString();
+                _firstSqlLocalInstance = localInstance;
             }
             else
                 _firstSqlLocalInstance = ServersInNetwork.FirstOrDefault();

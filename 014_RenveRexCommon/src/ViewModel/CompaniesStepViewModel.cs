@@ -1156,7 +1156,7 @@ namespace RenveRex.Common.ViewModel
                         objSelDims.Index = globalFinDim.Index;
                         // The mapping stored on the global dimension is the last local name mapped
                         // to it.
-                        globalFinDim.MappedObjectCode = objSelDims.Name.ToString();
+                        globalFinDim.MappedObjectCode = objSelDims.Name;
                     }
                     else
                     {

@@ -41,13 +41,13 @@ namespace RenveRex.Common.HelpClasses
             }
             else
             {
-                // temp and temp2 describe both items after a swap, each at the other's index. The
-                // swap happens only when the callback returns "-1" for both, the same value
-                // DropItem requires.
-                CompanyObject temp = new CompanyObject(targetItem.Index, DraggedItem.Code, DraggedItem.Name, DraggedItem.Type, DraggedItem.Company);
-                CompanyObject temp2 = new CompanyObject(DraggedItem.Index, targetItem.Code, targetItem.Name, targetItem.Type, DraggedItem.Company);
+                // draggedAtTarget and targetAtDragged describe both items after a swap, each at the
+                // other's index. The swap happens only when the callback returns "-1" for both, the
+                // same value DropItem requires.
+                CompanyObject draggedAtTarget = new CompanyObject(targetItem.Index, DraggedItem.Code, DraggedItem.Name, DraggedItem.Type, DraggedItem.Company);
+                CompanyObject targetAtDragged = new CompanyObject(DraggedItem.Index, targetItem.Code, targetItem.Name, targetItem.Type, DraggedItem.Company);
 
-                if (CheckSelectedDimensionsIndexes(temp).ToString() == "-1" && CheckSelectedDimensionsIndexes(temp2).ToString() == "-1")
+                if (CheckSelectedDimensionsIndexes(draggedAtTarget).ToString() == "-1" && CheckSelectedDimensionsIndexes(targetAtDragged).ToString() == "-1")
                 {
                     string tempName = targetItem.Name;
                     string tempCode = targetItem.Code;
@@ -206,9 +206,9 @@ namespace RenveRex.Common.HelpClasses
                 // the third entry gives "3". A target not in the list gives "0".
                 int index = DraggedItem.Company.SelectedDimensions.IndexOf(selectedItem);
 
-                CompanyObject temp = new CompanyObject((index + 1).ToString(), DraggedItem.Code, DraggedItem.Name, DraggedItem.Type, DraggedItem.Company);
+                CompanyObject draggedAtTarget = new CompanyObject((index + 1).ToString(), DraggedItem.Code, DraggedItem.Name, DraggedItem.Type, DraggedItem.Company);
 
-                if ((string)methodParam(temp) == "-1")
+                if ((string)methodParam(draggedAtTarget) == "-1")
                 {
                     DropMethod(selectedItem, methodParam);
                 }

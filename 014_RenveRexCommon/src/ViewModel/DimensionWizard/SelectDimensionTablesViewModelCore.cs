@@ -251,12 +251,12 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
       // The condition grid shows the six relationship lists of the selected relation, one after
       // another in this order. ReloadConditionsCollectionForSelectedTableRelation swaps their
       // contents but never swaps the containers themselves.
-      this.RelationConditionsCollection.Add((object) this.RelatedFieldRelationshipsContainer);
-      this.RelationConditionsCollection.Add((object) this.RelatedFixedFieldRelationshipsContainer);
-      this.RelationConditionsCollection.Add((object) this.FixedFieldRelationshipsContainer);
-      this.RelationConditionsCollection.Add((object) this.RelatedStringRelationshipsContainer);
-      this.RelationConditionsCollection.Add((object) this.FixedStringRelationshipContainer);
-      this.RelationConditionsCollection.Add((object) this.StringStringRelationshipContainer);
+      this.RelationConditionsCollection.Add(this.RelatedFieldRelationshipsContainer);
+      this.RelationConditionsCollection.Add(this.RelatedFixedFieldRelationshipsContainer);
+      this.RelationConditionsCollection.Add(this.FixedFieldRelationshipsContainer);
+      this.RelationConditionsCollection.Add(this.RelatedStringRelationshipsContainer);
+      this.RelationConditionsCollection.Add(this.FixedStringRelationshipContainer);
+      this.RelationConditionsCollection.Add(this.StringStringRelationshipContainer);
     }
 
     public DelegateCommand AddTableToDimensionCommand
@@ -405,11 +405,9 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
       if (this.SelectedSourceTable == null || this.SelectedSourceTable.SourceType == SourceType.Uknown)
         return;
       EditCustomTablePkColumnsView customTablePkColumnsView = new EditCustomTablePkColumnsView(this.SelectedSourceTable, this.Parent.App.MainWindow);
-      bool? nullable = customTablePkColumnsView.ShowDialog();
-      bool flag = true;
       // Continue only when the dialog returns true. Both false and null, as from closing the
       // window, leave the key unchanged.
-      if (!(nullable.GetValueOrDefault() == flag & nullable.HasValue))
+      if (customTablePkColumnsView.ShowDialog() != true)
         return;
       this.OnTaskStarted(false);
       this.Tasking = new RenveRex.TaskNew.TaskRunner((IProgressView)null, new Action<object>(this.EditPkColumnsFinished), (Action<object>) null, new Action<object>(this.OnTaskException));
@@ -424,8 +422,8 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
     private void EditPkColumnsFinished(object t)
     {
       this.OnTaskExecuted(false);
-      string str = this.SelectedSourceTable != null ? " " + this.SelectedSourceTable.Name : "";
-      this.OnShowInfo(true, "Primary key changed", "Primary key was successfully changed on table" + str + ".");
+      string tableSuffix = this.SelectedSourceTable != null ? " " + this.SelectedSourceTable.Name : "";
+      this.OnShowInfo(true, "Primary key changed", "Primary key was successfully changed on table" + tableSuffix + ".");
     }
 
     private void OnTaskException(object exception)
@@ -470,7 +468,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
             return x.SourceSchema == this.SelectedSourceType.SchemaName;
           }));
       }
-      this.SourceTablesViewSource.Source = (object) source;
+      this.SourceTablesViewSource.Source = source;
       // Count runs the filtered query again, which is separate from the enumeration the view does.
       this._totalNumberOfTables = source.Count<SourceObjectBase>();
       this.OnPropertyChanged("TotalNumberOfTables");
@@ -558,15 +556,13 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
     {
       if (this.SelectedStageTable == null)
         return;
-      IEnumerable<StageTableObject> source = this.SelectedStageTables.Where<StageTableObject>((Func<StageTableObject, bool>) (x => !object.ReferenceEquals((object) x, (object) this.SelectedStageTable)));
+      IEnumerable<StageTableObject> source = this.SelectedStageTables.Where<StageTableObject>((Func<StageTableObject, bool>) (x => !object.ReferenceEquals(x, this.SelectedStageTable)));
       // A relation needs at least one other stage table to point to, so the dialog is not shown
       // when the selected table is the only one.
       if (source.Count<StageTableObject>() <= 0)
         return;
       AddRelationWindow addRelationWindow = new AddRelationWindow(source, this.SelectedStageTable, this.Parent.App.MainWindow);
-      bool? nullable = addRelationWindow.ShowDialog();
-      bool flag = true;
-      if (!(nullable.GetValueOrDefault() == flag & nullable.HasValue))
+      if (addRelationWindow.ShowDialog() != true)
         return;
       this.OnPropertyChanged("HasTableRelation");
       this.OnPropertyChanged("RelationsEditEnabled");
@@ -587,9 +583,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
       if (this.SelectedStageTable == null || this.SelectedStageTable.TableRelation == null)
         return;
       AddConditionWindow addConditionWindow = new AddConditionWindow(this.SelectedStageTable, this.SelectedStageTable.TableRelation, this.Parent.DimensionObjectManaging, this.Parent.App.MainWindow);
-      bool? nullable = addConditionWindow.ShowDialog();
-      bool flag = true;
-      if (!(nullable.GetValueOrDefault() == flag & nullable.HasValue))
+      if (addConditionWindow.ShowDialog() != true)
         return;
       this.ReloadConditionsCollectionForSelectedTableRelation();
     }
@@ -628,7 +622,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
       this.OnPropertyChanged("RelationConditionsCollection");
     }
 
-    private void RefreshSelectedRelationConditions() => this.SelectedRelationCondition = (object) null;
+    private void RefreshSelectedRelationConditions() => this.SelectedRelationCondition = null;
 
     internal void OnDimensionRename() => this.CanGoNext = this.CanGoToNextStep();
 
@@ -649,8 +643,8 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
       // Exact type matches are used, so a subclass of either table type saves nothing.
       if (this.SelectedSourceTable.GetType() == typeof (SourceFrameworkTable))
       {
-        string str = param.ToString();
-        this.Parent.DataSource.SetTablePrimaryKey((this.SelectedSourceTable as SourceFrameworkTable).Schema, (this.SelectedSourceTable as SourceFrameworkTable).Name, str);
+        string pkColumns = param.ToString();
+        this.Parent.DataSource.SetTablePrimaryKey((this.SelectedSourceTable as SourceFrameworkTable).Schema, (this.SelectedSourceTable as SourceFrameworkTable).Name, pkColumns);
       }
       else
       {
@@ -770,11 +764,11 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         IEnumerable<string> source = ((IEnumerable<SourceFrameworkTable>) this.Parent.DataSource.FrameworkTables).Where<SourceFrameworkTable>((Func<SourceFrameworkTable, bool>) (x => x.SourceType == SourceType.Other)).Select<SourceFrameworkTable, string>((Func<SourceFrameworkTable, string>) (y => y.SourceSchema)).Distinct<string>();
         if (source != null && source.Any<string>())
         {
-          foreach (string str in source.OrderByDescending<string, string>((Func<string, string>) (x => x)))
+          foreach (string schema in source.OrderByDescending<string, string>((Func<string, string>) (x => x)))
             this._availableSourceTableTypes.Add(new SourceTableType()
             {
               Type = SourceType.Other,
-              SchemaName = str
+              SchemaName = schema
             });
         }
       }
@@ -783,11 +777,11 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         IEnumerable<string> source = ((IEnumerable<SourcePbiDatamartTable>) this.Parent.DataSource.PbiDatamartTables).Select<SourcePbiDatamartTable, string>((Func<SourcePbiDatamartTable, string>) (y => y.SourceSchema)).Distinct<string>();
         if (source != null && source.Any<string>())
         {
-          foreach (string str in source.OrderByDescending<string, string>((Func<string, string>) (x => x)))
+          foreach (string schema in source.OrderByDescending<string, string>((Func<string, string>) (x => x)))
             this._availableSourceTableTypes.Add(new SourceTableType()
             {
               Type = SourceType.PbiDatamart,
-              SchemaName = str
+              SchemaName = schema
             });
         }
       }

@@ -36,9 +36,9 @@ namespace RenveRex.Common.View.CubeWizard
             if (e.ClickCount == 2)
             {
                 var node = sender as TextBlock;
-                if (((TextBlock)node).Tag is TreeListViewNode)
+                if (node.Tag is TreeListViewNode)
                 {
-                    (((TextBlock)node).Tag as TreeListViewNode).IsInEditMode = true;
+                    (node.Tag as TreeListViewNode).IsInEditMode = true;
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace RenveRex.Common.Converters
                     // BaseAttributeObject of another subtype throws an invalid cast here.
                     var tabularDimensionObject = (value as AttributeObject).Parent;
 
-                    dwhColVal = ((AttributeObject)(value as BaseAttributeObject)).DwhColumn;
+                    dwhColVal = ((AttributeObject)value).DwhColumn;
 
                     indexCols = GetIndexColumns(tabularDimensionObject.DwhDimensionObject as DwhDimensionSingleTableCore);
                 }

@@ -415,7 +415,7 @@ namespace RenveRex.Common.ViewModel
             // This expects the TreeList template to hold a border as its first visual child, with
             // the ScrollViewer as that border's first child. If the template changes, the result
             // is null and Scroll does nothing.
-            DependencyObject border = VisualTreeHelper.GetChild((DependencyObject)(parameter as TreeList), 0);
+            DependencyObject border = VisualTreeHelper.GetChild(parameter as TreeList, 0);
             if (border != null)
                 return VisualTreeHelper.GetChild(border, 0) as ScrollViewer;
             return null;

@@ -138,16 +138,14 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                 List<SqlTable> tables = new List<SqlTable>();
                 // Collects the main view's top-level tables and the tables they join to, so a
                 // column from a joined table can also be resolved.
-                foreach (var item in (CustomDimension.MainView.SubQuery as SqlSelectStatement).Tables)
+                foreach (var st in (CustomDimension.MainView.SubQuery as SqlSelectStatement).Tables)
                 {
-                    SqlTable st = (SqlTable)item;
                     tables.Add(st);
                     foreach (SqlJoin join in st.JoinItems)
                         tables.Add(join.JoinItemTable);
                 }
-                foreach (var item in tables)
+                foreach (var st in tables)
                 {
-                    SqlTable st = (SqlTable)item;
                     // Only plain tables are matched; a subquery table is never used to resolve a
                     // column.
                     if (st.SubQuery == null)

@@ -42,13 +42,13 @@ namespace RenveRex.Common.Controls
             FlowDocument document = new FlowDocument();
 
             // A title made out of a single run.
-            Paragraph p1 = new Paragraph(new Run(title));
-            p1.Foreground = Brushes.Red;
-            p1.TextAlignment = TextAlignment.Center;
-            p1.FontFamily = new FontFamily("calibri");
+            Paragraph titleParagraph = new Paragraph(new Run(title));
+            titleParagraph.Foreground = Brushes.Red;
+            titleParagraph.TextAlignment = TextAlignment.Center;
+            titleParagraph.FontFamily = new FontFamily("calibri");
 
 
-            Paragraph p3 = new Paragraph();
+            Paragraph linkParagraph = new Paragraph();
             Hyperlink link = new Hyperlink(new Run("googlaj tukaj"));
             link.ToolTip = "Click to navigate";
             link.Cursor = System.Windows.Input.Cursors.Hand;
@@ -56,11 +56,11 @@ namespace RenveRex.Common.Controls
 
             link.NavigateUri = new System.Uri("http://www.google.com/");
 
-            p3.Inlines.Add(link);
+            linkParagraph.Inlines.Add(link);
 
-            document.Blocks.Add(p1);
+            document.Blocks.Add(titleParagraph);
 
-            document.Blocks.Add(p3);
+            document.Blocks.Add(linkParagraph);
 
             return document;
         }

@@ -603,9 +603,9 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
 
             // With both texts set, an item must have an extension module that contains the
             // extension text, and its name or ID must also contain the table text.
-            bool searchBoth = (!string.IsNullOrEmpty(filterTextTable) && !string.IsNullOrEmpty(filterTextExtTable)) ? true : false;
-            bool searchTable = !string.IsNullOrEmpty(filterTextTable) ? true : false;
-            bool searchExt = !string.IsNullOrEmpty(TableExtensionFilterText) ? true : false;
+            bool searchBoth = !string.IsNullOrEmpty(filterTextTable) && !string.IsNullOrEmpty(filterTextExtTable);
+            bool searchTable = !string.IsNullOrEmpty(filterTextTable);
+            bool searchExt = !string.IsNullOrEmpty(TableExtensionFilterText);
 
             if (SourceTablesViewSource.View != null)
             {

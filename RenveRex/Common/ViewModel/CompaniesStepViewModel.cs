@@ -1156,7 +1156,7 @@ namespace RenveRex.Common.ViewModel
                         objSelDims.Index = globalFinDim.Index;
                         // The mapping stored on the global dimension is the last local name mapped
                         // to it.
-                        globalFinDim.MappedObjectCode = objSelDims.Name.ToString();
+                        globalFinDim.MappedObjectCode = objSelDims.Name;
                     }
                     else
                     {
@@ -1210,7 +1210,7 @@ namespace RenveRex.Common.ViewModel
         private void AddNewItemDimension()
         {
             // No more than 20 item dimensions per company.
-            if (SelectedCompany.SelectedItemDimensions.Count == 20) return;
+            if (SelectedCompany.SelectedItemDimensions.Count == Company.MaxDimensions) return;
 
             // The number comes from global financial dimension names, not from the existing item
             // dimension names.

@@ -81,8 +81,7 @@ namespace AXServerConnector.AX2009
             {
                 // Unlike the overloads taking arguments, the raw return is kept uncast, so
                 // primitive results stay readable through ObjectValue.
-                object retValue = AxObject.Call(methodName);
-                return new Axapta2009ObjectWrapper(retValue);
+                return new Axapta2009ObjectWrapper(AxObject.Call(methodName));
             }
             else
             {
@@ -126,8 +125,7 @@ namespace AXServerConnector.AX2009
             {
                 // The returned wrapper may hold null when the node has no children; callers should
                 // test IsNullResult before walking further.
-                var retValue = AxObject.Call("AOTfirstChild");
-                return new Axapta2009ObjectWrapper(retValue);
+                return new Axapta2009ObjectWrapper(AxObject.Call("AOTfirstChild"));
             }
             else
             {
@@ -141,8 +139,7 @@ namespace AXServerConnector.AX2009
             {
                 // A null value here ends a sibling walk; calling on it afterwards throws
                 // NotAxaptaObjectException, since null is not an AxaptaObject.
-                var retValue = AxObject.Call("AOTnextSibling");
-                return new Axapta2009ObjectWrapper(retValue);
+                return new Axapta2009ObjectWrapper(AxObject.Call("AOTnextSibling"));
             }
             else
             {

@@ -48,8 +48,7 @@ namespace AXServerConnector.AX4
             {
                 // This overload keeps the raw return value, so primitives such as counts stay
                 // readable through ObjectValue.
-                var obj = AxObject.Call(methodName);
-                return new Axapta4ObjectWrapper(obj);
+                return new Axapta4ObjectWrapper(AxObject.Call(methodName));
             }
             else
                 throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
@@ -69,8 +68,7 @@ namespace AXServerConnector.AX4
             {
                 // When there is no child, the wrapped value is null. Check ObjectValue or
                 // IsNullResult, because the wrapper itself is never null.
-                var child = AxObject.Call("AOTfirstChild");
-                return new Axapta4ObjectWrapper(child);
+                return new Axapta4ObjectWrapper(AxObject.Call("AOTfirstChild"));
             }
             else
                 throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
@@ -80,8 +78,7 @@ namespace AXServerConnector.AX4
         {
             if (IsAxaptaObject)
             {
-                var child = AxObject.Call("AOTnextSibling");
-                return new Axapta4ObjectWrapper(child);
+                return new Axapta4ObjectWrapper(AxObject.Call("AOTnextSibling"));
             }
             else
                 throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");

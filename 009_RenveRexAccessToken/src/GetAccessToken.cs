@@ -52,22 +52,20 @@ namespace RenveRex.AccessToken
         
           // A new client is built per call, so any cached sign-in comes only from the caller's
           // cache bytes.
-          IPublicClientApplication _clientApp = PublicClientApplicationBuilder.Create(_appRegistrationClientID)
+          IPublicClientApplication clientApp = PublicClientApplicationBuilder.Create(_appRegistrationClientID)
                                                   .WithAuthority(AzureCloudInstance.AzurePublic, _tenantID, true)
                                                   .WithRedirectUri("https://login.microsoftonline.com/common/oauth2/nativeclient")
                                                   .Build();
 
           // Must run before acquiring a token so the cache is loaded from and written back to the
           // caller's object.
-          TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache, accessToken);
+          TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache, accessToken);
 
-          authResult = await _clientApp.AcquireTokenInteractive(scopes)
+          authResult = await clientApp.AcquireTokenInteractive(scopes)
                 .WithPrompt(Prompt.SelectAccount)
                 .ExecuteAsync();
 
-        GetTokenResult result = new GetTokenResult(authResult.AccessToken, false, null);
-
-        return result;
+        return new GetTokenResult(authResult.AccessToken, false, null);
 
       }
       catch (Exception ex)
@@ -80,9 +78,7 @@ namespace RenveRex.AccessToken
         if (!string.IsNullOrEmpty(ex.Message))
           error += ex.Message;
 
-        GetTokenResult result = new GetTokenResult(null, true, error);
-
-        return result;
+        return new GetTokenResult(null, true, error);
       }
     }
 
@@ -98,15 +94,15 @@ namespace RenveRex.AccessToken
 
       try
       {
-        IPublicClientApplication _clientApp = PublicClientApplicationBuilder.Create(_appRegistrationClientID)
+        IPublicClientApplication clientApp = PublicClientApplicationBuilder.Create(_appRegistrationClientID)
                                                 .WithAuthority(AzureCloudInstance.AzurePublic, _tenantID, true)
                                                 .WithRedirectUri("https://login.microsoftonline.com/common/oauth2/nativeclient")
                                                 .Build();
 
-        TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache, accessToken);
+        TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache, accessToken);
 
         // Blocks on the async call; the same client and cache are used for the silent attempt.
-        var accounts = _clientApp.GetAccountsAsync().Result;
+        var accounts = clientApp.GetAccountsAsync().Result;
 
         // With an empty cache this is null, so the silent call throws and the interactive path
         // runs.
@@ -114,23 +110,19 @@ namespace RenveRex.AccessToken
 
         try
         {
-          authResult = _clientApp.AcquireTokenSilent(scopes, firstAccount).ExecuteAsync().Result;
+          authResult = clientApp.AcquireTokenSilent(scopes, firstAccount).ExecuteAsync().Result;
 
-            GetTokenResult result = new GetTokenResult(authResult.AccessToken, false, null);
-
-            return result;
+            return new GetTokenResult(authResult.AccessToken, false, null);
         }
         catch
         {
           try
           {
-                authResult = await _clientApp.AcquireTokenInteractive(scopes)
+                authResult = await clientApp.AcquireTokenInteractive(scopes)
                     .WithPrompt(Prompt.SelectAccount)
                     .ExecuteAsync();
 
-              GetTokenResult result = new GetTokenResult(authResult.AccessToken, false, null);
-
-              return result;
+              return new GetTokenResult(authResult.AccessToken, false, null);
           }
           catch (Exception ex)
           {
@@ -148,9 +140,7 @@ namespace RenveRex.AccessToken
         if (!string.IsNullOrEmpty(ex.Message))
           error += ex.Message;
 
-        GetTokenResult result = new GetTokenResult(null, true, error);
-
-        return result;
+        return new GetTokenResult(null, true, error);
       }
 
     }
@@ -169,8 +159,7 @@ namespace RenveRex.AccessToken
         var authContext = new AuthenticationContext(authority);
         var clientCred = new ClientCredential(_appRegistrationClientID, _secretKey);
         var authenticationResult = await authContext.AcquireTokenAsync(resourceUrl, clientCred);
-        GetTokenResult result = new GetTokenResult(authenticationResult.AccessToken, false, null);
-        return result;
+        return new GetTokenResult(authenticationResult.AccessToken, false, null);
       }
       catch(Exception ex)
       {
@@ -180,9 +169,7 @@ namespace RenveRex.AccessToken
         if (!string.IsNullOrEmpty(ex.Message))
           error += ex.Message;
 
-        GetTokenResult result = new GetTokenResult(null, true, error);
-
-        return result;
+        return new GetTokenResult(null, true, error);
       }
     }
 

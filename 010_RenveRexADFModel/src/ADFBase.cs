@@ -209,7 +209,7 @@ namespace RenveRex.ADF.Model
         private CustomActivity CreateBI4CustomActivity(BI4ActivityBase bi4Activity)
         {
             var customActivity = bi4Activity as BI4CustomActivity;
-            var customAct = new CustomActivity
+            return new CustomActivity
             {
                 FolderPath = customActivity.FolderPath,
                 ExtendedProperties = customActivity.ExtendedProperties,
@@ -217,23 +217,21 @@ namespace RenveRex.ADF.Model
                 Name = customActivity.Name,
                 DependsOn = GetActivityDependencies(bi4Activity)
             };
-            return customAct;
         }
 
         private DataLakeAnalyticsUSQLActivity CreateBI4USqlActivity(BI4ActivityBase bi4Activity)
         {
             var uSqlActivity = bi4Activity as BI4USqlActivity;
-            var uSqlAct = new DataLakeAnalyticsUSQLActivity
+            return new DataLakeAnalyticsUSQLActivity
             {
                 DependsOn = GetActivityDependencies(bi4Activity)
             };
-            return uSqlAct;
         }
 
         private IfConditionActivity CreateBI4IfConditionActivity(BI4ActivityBase bi4Activity, List<Activity> activities)
         {
             var ifConditionActivity = bi4Activity as BI4IfConditionActivity;
-            var ifconditionAct = new IfConditionActivity
+            return new IfConditionActivity
             {
                 Expression = new Expression(ifConditionActivity.Expression),
                 Name = ifConditionActivity.Name,
@@ -241,13 +239,12 @@ namespace RenveRex.ADF.Model
                 IfTrueActivities = activities.Where(item => ifConditionActivity.IfTrueActivities.Contains(item.Name)).ToList(),
                 DependsOn = GetActivityDependencies(bi4Activity)
             };
-            return ifconditionAct;
         }
 
         private WebActivity CreateBI4WebActivity(BI4ActivityBase bi4Activity)
         {
             var webActivity = bi4Activity as BI4WebActivity;
-            var webAct = new WebActivity
+            return new WebActivity
             {
                 Authentication = new WebActivityAuthentication
                 {
@@ -260,7 +257,6 @@ namespace RenveRex.ADF.Model
                 Name = webActivity.Name,
                 DependsOn = GetActivityDependencies(bi4Activity)
             };
-            return webAct;
         }
         private SqlServerStoredProcedureActivity CreateBI4StoredProcedureActivity(BI4ActivityBase bi4Activity)
         {
@@ -271,7 +267,7 @@ namespace RenveRex.ADF.Model
                 // A duplicate parameter key makes Dictionary.Add throw an ArgumentException.
                 storedProcedureParameters.Add(item.Key, new StoredProcedureParameter(item.Value.Value, item.Value.Type));
             }
-            var spAct = new SqlServerStoredProcedureActivity
+            return new SqlServerStoredProcedureActivity
             {
                 Name = AzureHelpers.GetValidAdfString(bi4Activity.Name),
                 StoredProcedureName = storedProcActivity.StoredProcedureName,
@@ -279,7 +275,6 @@ namespace RenveRex.ADF.Model
                 StoredProcedureParameters = storedProcedureParameters,
                 DependsOn = GetActivityDependencies(bi4Activity)
             };
-            return spAct;
         }
 
         private CopyActivity CreateBI4CopyActivity(BI4ActivityBase bi4Activity)
@@ -304,7 +299,7 @@ namespace RenveRex.ADF.Model
                     ReferenceName = copyActivity.Sql.Name
                 }
             };
-            var copyAct = new CopyActivity
+            return new CopyActivity
             {
                 Name = bi4Activity.Name,
                 Inputs = blobInputs,
@@ -313,7 +308,6 @@ namespace RenveRex.ADF.Model
                 Sink = new SqlSink(),
                 DependsOn = GetActivityDependencies(bi4Activity)
             };
-            return copyAct;
         }
         /// <summary>
         /// Create pipeline with the given activities

@@ -109,9 +109,7 @@ namespace RenveRex.ADF.Model
             var responseMessage = _httpClient.SendAsync(requestMessage).Result;
             dynamic content = responseMessage.Content.ReadAsStringAsync().Result;
             dynamic myJObject = JsonConvert.DeserializeObject(content);
-            string accesstoken = myJObject.access_token;
-
-            return accesstoken;
+            return myJObject.access_token;
         }
         public static void StartContainerGroup(RalreTo Instance)
         {
@@ -163,11 +161,9 @@ namespace RenveRex.ADF.Model
                .WithCredentials(credentials)
                .Build();
 
-            var azure = Microsoft.Azure.Management.Fluent.Azure
+            return Microsoft.Azure.Management.Fluent.Azure
                 .Authenticate(restClient, "<AAD_TENANT_ID>")
                 .WithSubscription("<SUBSCRIPTION_ID>");
-
-            return azure;
 
 
         }

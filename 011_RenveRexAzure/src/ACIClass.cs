@@ -244,8 +244,7 @@ namespace RenveRex.Azure
                     {
                         var containerResult = containers.CreateOrUpdateAsync(WaitUntil.Completed, container.Name, container).ConfigureAwait(false).GetAwaiter().GetResult();
                         // Reads logs of the container whose name equals the group's name.
-                        var newlog = containerResult.Value.GetContainerLogs(container.Name).Value.Content;
-                        return newlog;
+                        return containerResult.Value.GetContainerLogs(container.Name).Value.Content;
                     }
                 }
                 // An empty string means no resource group held a container group with this name.

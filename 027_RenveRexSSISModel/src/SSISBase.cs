@@ -107,8 +107,7 @@ namespace RenveRex.SSIS.Model
             {
                 logger.LogInfo("INFO_126", true, $"{procTarget} Execution time {new TimeConvert().ConvertTimeIntToString(l.ExecutionDuration)} {this.RevertExecutionStepName(l.Name)}");
             }
-            Boolean ret = true;
-            return ret;
+            return true;
         }
 
         public Boolean SSISUpdateProcessExecSteps(List<ProcessExecutionStep> execSteps, PackageExecutionResultInfo logs)

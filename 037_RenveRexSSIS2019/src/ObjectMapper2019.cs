@@ -16,14 +16,12 @@ namespace RenveRex.SSIS2019
         /// </summary>
         public BI4DtsError GetBI4DtsError(Microsoft.SqlServer.Dts.Runtime.DtsError dstError, String pckName)
         {
-            BI4DtsError bI4DtsError = new BI4DtsError
+            return new BI4DtsError
             {
                 Description = dstError.Description,
                 Source = dstError.Source,
                 PackageName = pckName
             };
-
-            return bI4DtsError;
         }
 
 
@@ -33,7 +31,7 @@ namespace RenveRex.SSIS2019
 
             // Takes the timing and duration from the task host as they are, without converting
             // them.
-            Bi4TaskHost bi4TaskHost = new Bi4TaskHost()
+            return new Bi4TaskHost()
             {
                 ExecutionDuration = taskHost.ExecutionDuration,
                 Name = taskHost.Name,
@@ -42,14 +40,13 @@ namespace RenveRex.SSIS2019
                 ExecutionResult = convertExecutionResult(taskHost.ExecutionResult)
 
             };
-            return bi4TaskHost;
         }
 
         bool convertExecutionResult(DTSExecResult execResult)
         {
             // Only Success maps to true, so Failure, Completion and Canceled all count as not
             // successful.
-            return execResult == DTSExecResult.Success ? true : false;
+            return execResult == DTSExecResult.Success;
         }
     }
 }

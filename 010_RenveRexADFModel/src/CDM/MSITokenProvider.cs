@@ -32,8 +32,7 @@ namespace RenveRex.ADF.Model.CDM
         private async Task<string> GetAccessTokenAsync()
         {
             AzureServiceTokenProvider tokenProvider = new AzureServiceTokenProvider();
-            string accessToken = await tokenProvider.GetAccessTokenAsync(Resource,Tenant);
-            return accessToken;
+            return await tokenProvider.GetAccessTokenAsync(Resource,Tenant);
         }
 
     }

@@ -223,8 +223,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string CompanyTable = sb.ToString();
-            return CompanyTable;
+            return sb.ToString();
         }
         public static string ExternalDimension(int dsID)
         {
@@ -244,8 +243,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string DimensionTable = sb.ToString();
-            return DimensionTable;
+            return sb.ToString();
         }
         public static string ExternalCountry(int dsID)
         {
@@ -265,8 +263,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string CountryTable = sb.ToString();
-            return CountryTable;
+            return sb.ToString();
         }
         public static string ExternalCompanyCurrency(int dsID)
         {
@@ -286,8 +283,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string CurrencyTable = sb.ToString();
-            return CurrencyTable;
+            return sb.ToString();
         }
         public static string ExternalCurrrency(int dsID)
         {
@@ -306,8 +302,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string CurrencyTable = sb.ToString();
-            return CurrencyTable;
+            return sb.ToString();
         }
         public static string ExternalTableCollection(int dsID)
         {
@@ -330,8 +325,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableCollection = sb.ToString();
-            return TableCollection;
+            return sb.ToString();
         }
         public static string ExternalNavAppInstalledApp(int dsID)
         {
@@ -350,8 +344,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string InstalledApps = sb.ToString();
-            return InstalledApps;
+            return sb.ToString();
         }
         public static string ExternalTableIDs(int dsID)
         {
@@ -373,8 +366,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableIDs = sb.ToString();
-            return TableIDs;
+            return sb.ToString();
         }
         public static string ExternalTableDownloadTimes(int dsID)
         {
@@ -398,8 +390,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableIDs = sb.ToString();
-            return TableIDs;
+            return sb.ToString();
         }
         /// <summary>
         /// The schema is fixed to extbc_1, and the folder is shared by all data sources.
@@ -430,8 +421,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableIDs = sb.ToString();
-            return TableIDs;
+            return sb.ToString();
         }
         public static string ExternalTableProcessTimes()
         {
@@ -451,8 +441,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableIDs = sb.ToString();
-            return TableIDs;
+            return sb.ToString();
         }
 
         public static string CreateAzureCredentialTables()
@@ -926,7 +915,7 @@ $"   '{GetUsedStorage(adf)}',\n" +
                 var getReport = httpClient.GetAsync(url).Result;
                 var result = getReport.Content.ReadAsStringAsync().Result;
                 var resultSet = JsonConvert.DeserializeObject<oDataExtensions>(result).value;
-                List<ValueExtensions> installedExts = resultSet.Where(x => x.isInstalled == true).ToList();
+                List<ValueExtensions> installedExts = resultSet.Where(x => x.isInstalled).ToList();
                 // True when any installed copy has major version 2 or higher.
                 ret = installedExts.Any(x => x.versionMajor >= 2);
             }
@@ -1728,7 +1717,7 @@ END
                    WITH 
                    ( 
 	                    TYPE = HADOOP, 
-	                    LOCATION = '" + $"wasbs://{(Convert.ToInt32(adf.ADFContainerName.IndexOf('/')) > -1 ? adf.ADFContainerName.Substring(0, adf.ADFContainerName.IndexOf('/')) : adf.ADFContainerName)}@{adf.ADFAccountName}.blob.core.windows.net" + @"', 
+	                    LOCATION = '" + $"wasbs://{(adf.ADFContainerName.IndexOf('/') > -1 ? adf.ADFContainerName.Substring(0, adf.ADFContainerName.IndexOf('/')) : adf.ADFContainerName)}@{adf.ADFAccountName}.blob.core.windows.net" + @"', 
 	                    CREDENTIAL =  bi4StorageCredential
                    )
                END;
@@ -1821,7 +1810,7 @@ RECONFIGURE;
                    CREATE EXTERNAL DATA SOURCE  bi4EntityStoreStorage
                    WITH 
                    ( 
-	                    LOCATION = '" + $"abs://{(Convert.ToInt32(adf.ADFContainerName.IndexOf('/')) > -1 ? adf.ADFContainerName.Substring(0, adf.ADFContainerName.IndexOf('/')) : adf.ADFContainerName)}@{adf.ADFAccountName}.blob.core.windows.net" + @"', 
+	                    LOCATION = '" + $"abs://{(adf.ADFContainerName.IndexOf('/') > -1 ? adf.ADFContainerName.Substring(0, adf.ADFContainerName.IndexOf('/')) : adf.ADFContainerName)}@{adf.ADFAccountName}.blob.core.windows.net" + @"', 
 	                    CREDENTIAL =  bi4StorageCredential
                    )
                END;

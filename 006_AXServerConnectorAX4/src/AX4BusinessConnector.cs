@@ -54,14 +54,12 @@ namespace AXServerConnector.AX4
         /// </summary>
         public override ConnectionTestResult CanConnectToService()
         {
-            ConnectionTestResult result = new ConnectionTestResult(false) { Target = "AX4 Business Connector", Error = "This AX version is no longer supported." };
-            return result;
+            return new ConnectionTestResult(false) { Target = "AX4 Business Connector", Error = "This AX version is no longer supported." };
         }
 
         public override ConnectionTestResult CanConnectToMetaDataService()
         {
-            ConnectionTestResult result = new ConnectionTestResult(false) { Target = "AX4 Metadata Connector", Error = "This AX version is no longer supported." };
-            return result;
+            return new ConnectionTestResult(false) { Target = "AX4 Metadata Connector", Error = "This AX version is no longer supported." };
         }
 
         /// <summary>
@@ -119,10 +117,10 @@ namespace AXServerConnector.AX4
             if (ConnectToBusinessConnector(companyName))
             {
                 var AXDimensions = new List<AXDimension>();
-                var axDimensions = axClient.CallStaticClassMethod("TreeNode", "findNode", "\\Data Dictionary\\Extended Data Types\\Dimension");
-                if (axDimensions != null)
+                var dimensionTypeNode = axClient.CallStaticClassMethod("TreeNode", "findNode", "\\Data Dictionary\\Extended Data Types\\Dimension");
+                if (dimensionTypeNode != null)
                 {
-                    var translatedValue = new Axapta4ObjectWrapper(axDimensions as AxaptaObject);
+                    var translatedValue = new Axapta4ObjectWrapper(dimensionTypeNode as AxaptaObject);
                     string labelValue = GetLabelString(translatedValue);
                     AXDimension dim = new AXDimension(labelValue.ToString());
                     AXDimensions.Add(dim);
@@ -163,11 +161,11 @@ namespace AXServerConnector.AX4
             var AXEnums = new List<Model.Metadata.AXEnum>();
             if (ConnectToBusinessConnector(null))
             {
-                var axEnums = axClient.CallStaticClassMethod("TreeNode", "findNode", "\\Data Dictionary\\Base Enums");
-                if (axEnums != null)
+                var baseEnumsNode = axClient.CallStaticClassMethod("TreeNode", "findNode", "\\Data Dictionary\\Base Enums");
+                if (baseEnumsNode != null)
                 {
 
-                    var translatedValue = new Axapta4ObjectWrapper(axEnums as AxaptaObject);
+                    var translatedValue = new Axapta4ObjectWrapper(baseEnumsNode as AxaptaObject);
                     IAxaptaObjectWrapper firstChild = translatedValue.GetFirstChild();
                     var nameProperty = firstChild.GetPropertyValue("Name");
                     string labelValue = GetLabelString(firstChild);
@@ -288,8 +286,8 @@ namespace AXServerConnector.AX4
                         // without a Fields node would throw here.
                         for (var field = fields.GetFirstChild(); field.ObjectValue != null; field = field.GetNextSibling())
                         {
-                            var name2 = (field.GetPropertyValue("Name")).ToString();
-                            int fieldIndex = (int)dictTable.Call("fieldName2Id", name2);
+                            var fieldName = (field.GetPropertyValue("Name")).ToString();
+                            int fieldIndex = (int)dictTable.Call("fieldName2Id", fieldName);
                             var mandatory = (field.GetPropertyValue("Mandatory")).ToString();
                             var axtype = (field.GetPropertyValue("Type")).ToString();
                             var visible = (field.GetPropertyValue("Visible")).ToString();
@@ -312,10 +310,10 @@ namespace AXServerConnector.AX4
                             Model.Metadata.SFieldMetadata axFMetadata = new Model.Metadata.SFieldMetadata
                             {
                                 FieldID = fieldIndex,
-                                Name = name2.ToString(),
+                                Name = fieldName,
                                 DataTypeName = axtype,
-                                IsMandatory = mandatory == "Yes" ? true : false,
-                                IsVisible = visible == "Yes" ? true : false,
+                                IsMandatory = mandatory == "Yes",
+                                IsVisible = visible == "Yes",
                                 LabelId = fieldLabel,
                                 FieldType = axfType,
                                 EnumID = axEnumId

@@ -108,8 +108,7 @@ namespace AXServerConnector.AXFO26
                     if (enumFieldExtensionMetadata != null)
                     {
                         sFieldMetadata.FieldType = ESFieldType.Enum;
-                        EnumFieldExtensionMetadata item = (EnumFieldExtensionMetadata)fieldExtendedProperty;
-                        sFieldMetadata.EnumID = item.EnumId;
+                        sFieldMetadata.EnumID = enumFieldExtensionMetadata.EnumId;
                     }
                 }
 
@@ -195,32 +194,32 @@ namespace AXServerConnector.AXFO26
                 tableRelationship.RelatedTableId = itemTableRelationships.RelatedTableId;
                 tableRelationship.Validate = itemTableRelationships.Validate;
 
-                foreach (FixedFieldRelationshipMetadata fixedFieldRelationship in itemTableRelationships.FixedFieldRelationships)
+                foreach (FixedFieldRelationshipMetadata srvFixedFieldRelationship in itemTableRelationships.FixedFieldRelationships)
                 {
-                    FixedFieldRelationship fixedFieldRelationship2 = new FixedFieldRelationship();
-                    fixedFieldRelationship2.FieldId = fixedFieldRelationship.FieldId;
-                    fixedFieldRelationship2.Value = fixedFieldRelationship.Value;
-                    tableRelationship.FixedFieldRelationships.Add(fixedFieldRelationship2);
+                    FixedFieldRelationship fixedFieldRelationship = new FixedFieldRelationship();
+                    fixedFieldRelationship.FieldId = srvFixedFieldRelationship.FieldId;
+                    fixedFieldRelationship.Value = srvFixedFieldRelationship.Value;
+                    tableRelationship.FixedFieldRelationships.Add(fixedFieldRelationship);
                 }
 
-                foreach (RelatedFieldRelationshipMetadata relatedFieldRelationship in itemTableRelationships.RelatedFieldRelationships)
+                foreach (RelatedFieldRelationshipMetadata srvRelatedFieldRelationship in itemTableRelationships.RelatedFieldRelationships)
                 {
-                    RelatedFieldRelationship relatedFieldRelationship2 = new RelatedFieldRelationship();
-                    relatedFieldRelationship2.FieldId = relatedFieldRelationship.FieldId;
-                    relatedFieldRelationship2.RelatedFieldId = relatedFieldRelationship.RelatedFieldId;
-                    relatedFieldRelationship2.RelatedTableId = relatedFieldRelationship.RelatedTableId;
+                    RelatedFieldRelationship relatedFieldRelationship = new RelatedFieldRelationship();
+                    relatedFieldRelationship.FieldId = srvRelatedFieldRelationship.FieldId;
+                    relatedFieldRelationship.RelatedFieldId = srvRelatedFieldRelationship.RelatedFieldId;
+                    relatedFieldRelationship.RelatedTableId = srvRelatedFieldRelationship.RelatedTableId;
                     // The subtype is stored as its enum name text, not its numeric value.
-                    relatedFieldRelationship2.RelationshipSubType = relatedFieldRelationship.RelationshipSubType.ToString();
-                    tableRelationship.RelatedFieldRelationships.Add(relatedFieldRelationship2);
+                    relatedFieldRelationship.RelationshipSubType = srvRelatedFieldRelationship.RelationshipSubType.ToString();
+                    tableRelationship.RelatedFieldRelationships.Add(relatedFieldRelationship);
                 }
 
-                foreach (RelatedFixedFieldRelationshipMetadata relatedFixedFieldRelationship in itemTableRelationships.RelatedFixedFieldRelationships)
+                foreach (RelatedFixedFieldRelationshipMetadata srvRelatedFixedFieldRelationship in itemTableRelationships.RelatedFixedFieldRelationships)
                 {
-                    RelatedFixedFieldRelationship relatedFixedFieldRelationship2 = new RelatedFixedFieldRelationship();
-                    relatedFixedFieldRelationship2.RelatedFieldId = relatedFixedFieldRelationship.RelatedFieldId;
-                    relatedFixedFieldRelationship2.RelatedTableId = relatedFixedFieldRelationship.RelatedTableId;
-                    relatedFixedFieldRelationship2.Value = relatedFixedFieldRelationship.Value;
-                    tableRelationship.RelatedFixedFieldRelationships.Add(relatedFixedFieldRelationship2);
+                    RelatedFixedFieldRelationship relatedFixedFieldRelationship = new RelatedFixedFieldRelationship();
+                    relatedFixedFieldRelationship.RelatedFieldId = srvRelatedFixedFieldRelationship.RelatedFieldId;
+                    relatedFixedFieldRelationship.RelatedTableId = srvRelatedFixedFieldRelationship.RelatedTableId;
+                    relatedFixedFieldRelationship.Value = srvRelatedFixedFieldRelationship.Value;
+                    tableRelationship.RelatedFixedFieldRelationships.Add(relatedFixedFieldRelationship);
                 }
 
                 return tableRelationship;
@@ -302,13 +301,13 @@ namespace AXServerConnector.AXFO26
                         // label and table data are dropped.
                         sTableMetadata.PrimaryIndex.DataFieldsMetadata = new List<SDataFieldMetadata>();
 
-                        foreach (DataFieldMetadata field2 in SrvMetaData.PrimaryIndex.Fields)
+                        foreach (DataFieldMetadata primaryIndexField in SrvMetaData.PrimaryIndex.Fields)
                         {
                             SDataFieldMetadata item = new SDataFieldMetadata
                             {
-                                Enabled = field2.Enabled,
-                                FieldId = field2.FieldId,
-                                Name = field2.Name
+                                Enabled = primaryIndexField.Enabled,
+                                FieldId = primaryIndexField.FieldId,
+                                Name = primaryIndexField.Name
                             };
                             sTableMetadata.PrimaryIndex.DataFieldsMetadata.Add(item);
                         }

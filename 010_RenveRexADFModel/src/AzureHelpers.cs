@@ -60,7 +60,7 @@ namespace RenveRex.ADF.Model
                         // The suffix is ceil(i / 39). 50 activities give "name_1", flushed at i =
                         // 39, and "name_2", flushed at i = 49. One activity gives "name_0". An
                         // empty list creates nothing and returns an empty list.
-                        var index = Math.Ceiling(Convert.ToDouble(i) / Convert.ToDouble(MAX_ACTIVITIES_IN_PIPELINE)); ;
+                        var index = Math.Ceiling(Convert.ToDouble(i) / Convert.ToDouble(MAX_ACTIVITIES_IN_PIPELINE));
                         var method = string.Format("{0}_{1}", pipelineName, index);
                         
                         client.Pipelines.CreateOrUpdate(resourceGroup, dataFactoryName, method, pplResource);
@@ -172,9 +172,7 @@ namespace RenveRex.ADF.Model
             if (path.IndexOf('/') > -1)
                 path = path.Substring(0, path.IndexOf('/'));
 
-            CloudBlobContainer container = blobClient.GetContainerReference(path);
-
-            return container;
+            return blobClient.GetContainerReference(path);
         }
 
         private static CloudBlobClient GetBlobClient(String storageConnectionString)

@@ -53,7 +53,7 @@ namespace RenveRex.ADF.Model
             {
                 // The third WithAuthority argument turns on authority validation. The redirect URI
                 // is the standard native-client one used by desktop apps.
-                IPublicClientApplication _clientApp = PublicClientApplicationBuilder
+                IPublicClientApplication clientApp = PublicClientApplicationBuilder
                                             .Create(AppRegistrationClientId)
                                             .WithAuthority(AzureCloudInstance.AzurePublic, BCTenantId, true)
                                             .WithRedirectUri("https://login.microsoftonline.com/common/oauth2/nativeclient")
@@ -61,11 +61,11 @@ namespace RenveRex.ADF.Model
 
                 // Hook the persistent cache before acquiring, so this sign-in is saved and later
                 // silent calls can find the account.
-                TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache);
+                TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache);
 
                 // SelectAccount always shows the account picker, even when a cached account
                 // exists.
-                var authResult = await _clientApp.AcquireTokenInteractive(scopes)
+                var authResult = await clientApp.AcquireTokenInteractive(scopes)
                     .WithPrompt(Prompt.SelectAccount)
                     .ExecuteAsync();
 
@@ -76,8 +76,7 @@ namespace RenveRex.ADF.Model
                 tempBCClientID = AppRegistrationClientId;   //Latest used BC App Registration clientID - support multiple dev envs
                 tempBCTenantID = BCTenantId; //Latest used tenant ID
 
-                GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                return retResult;
+                return new GetTokenResult(authResult.AccessToken, false, null);
             }
             catch (Exception ex)
             {
@@ -91,8 +90,7 @@ namespace RenveRex.ADF.Model
                 if (!String.IsNullOrEmpty(ex.Message))
                     errorString += ex.Message;
 
-                GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                return retResult;
+                return new GetTokenResult(null, true, errorString);
             }
         }
 
@@ -114,7 +112,7 @@ namespace RenveRex.ADF.Model
 
             try
             {
-                IConfidentialClientApplication _clientApp = ConfidentialClientApplicationBuilder
+                IConfidentialClientApplication clientApp = ConfidentialClientApplicationBuilder
                                             .Create(AppRegistrationClientId)
                                             .WithClientSecret(AppRegistrationSecretKey)
                                             .WithAuthority(AzureCloudInstance.AzurePublic, BCTenantId, true)
@@ -123,18 +121,17 @@ namespace RenveRex.ADF.Model
 
                 // Serialization is attached to the user cache. The client-credentials call below
                 // does not read it, because app tokens go to the app cache.
-                TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache);
+                TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache);
 
                 // This waits synchronously on the task. A failure therefore arrives as an
                 // AggregateException, whose inner message goes first in the error text.
-                var authResult = _clientApp.AcquireTokenForClient(scopes).ExecuteAsync().Result;
+                var authResult = clientApp.AcquireTokenForClient(scopes).ExecuteAsync().Result;
 
                 // ds must be non-null here; otherwise a NullReferenceException is thrown and
                 // turned into an error result.
                 ds.BCAccessToken = authResult.AccessToken;
 
-                GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                return retResult;
+                return new GetTokenResult(authResult.AccessToken, false, null);
             }
             catch (Exception ex)
             {
@@ -144,8 +141,7 @@ namespace RenveRex.ADF.Model
                 if (!String.IsNullOrEmpty(ex.Message))
                     errorString += ex.Message;
 
-                GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                return retResult;
+                return new GetTokenResult(null, true, errorString);
             }
         }
 
@@ -167,27 +163,26 @@ namespace RenveRex.ADF.Model
             string[] scopes = new string[] { "https://api.businesscentral.dynamics.com/.default" };
             // No redirect URI is set, because neither the silent flow nor the username/password
             // flow opens a browser.
-            IPublicClientApplication _clientApp = PublicClientApplicationBuilder
+            IPublicClientApplication clientApp = PublicClientApplicationBuilder
                                          .Create(AppRegistrationClientId)
                                          .WithAuthority(AzureCloudInstance.AzurePublic, BCTenantId, true)
                                          .Build();
-            TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache);
-            var accounts = await _clientApp.GetAccountsAsync();
+            TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache);
+            var accounts = await clientApp.GetAccountsAsync();
 
             // Only the first cached account is tried; any others are ignored.
             if (accounts.Any())
             {
                 try
                 {
-                    AuthenticationResult authResult = await _clientApp.AcquireTokenSilent(scopes, accounts.FirstOrDefault())
+                    AuthenticationResult authResult = await clientApp.AcquireTokenSilent(scopes, accounts.FirstOrDefault())
                         .ExecuteAsync();
 
                     tempAccessToken = authResult.AccessToken;
                     tempBCClientID = AppRegistrationClientId;
                     tempBCTenantID = BCTenantId;
 
-                    GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                    return retResult;
+                    return new GetTokenResult(authResult.AccessToken, false, null);
                 }
                 catch (Exception ex)
                 {
@@ -197,8 +192,7 @@ namespace RenveRex.ADF.Model
                     if (!String.IsNullOrEmpty(ex.Message))
                         errorString += ex.Message;
 
-                    GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                    return retResult;
+                    return new GetTokenResult(null, true, errorString);
                 }
             }
             else
@@ -211,7 +205,7 @@ namespace RenveRex.ADF.Model
                     foreach (char c in "<ROBOTIC_TESTS_PASSWORD>")
                         securePassword.AppendChar(c);
 
-                    AuthenticationResult authResult = await _clientApp.AcquireTokenByUsernamePassword(
+                    AuthenticationResult authResult = await clientApp.AcquireTokenByUsernamePassword(
                                                                                                      scopes,
                                                                                                      "robotic.tests@tenant.example",
                                                                                                      securePassword)
@@ -221,8 +215,7 @@ namespace RenveRex.ADF.Model
                     tempBCClientID = AppRegistrationClientId;
                     tempBCTenantID = BCTenantId;
 
-                    GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                    return retResult;
+                    return new GetTokenResult(authResult.AccessToken, false, null);
                 }
                 catch (Exception ex)
                 {
@@ -232,8 +225,7 @@ namespace RenveRex.ADF.Model
                     if (!String.IsNullOrEmpty(ex.Message))
                         errorString += ex.Message;
 
-                    GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                    return retResult;
+                    return new GetTokenResult(null, true, errorString);
                 }
             }
         }
@@ -247,26 +239,25 @@ namespace RenveRex.ADF.Model
         {
             // The resource URI without "/.default" is accepted as a scope for this resource.
             string[] scopes = new string[] { "https://management.core.windows.net/" };
-            IPublicClientApplication _clientApp = PublicClientApplicationBuilder
+            IPublicClientApplication clientApp = PublicClientApplicationBuilder
                                          .Create(AppRegistrationClientId)
                                          .WithAuthority(AzureCloudInstance.AzurePublic, BCTenantId, true)
                                          .Build();
-            TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache);
-            var accounts = await _clientApp.GetAccountsAsync();
+            TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache);
+            var accounts = await clientApp.GetAccountsAsync();
 
             if (accounts.Any())
             {
                 try
                 {
-                    AuthenticationResult authResult = await _clientApp.AcquireTokenSilent(scopes, accounts.FirstOrDefault())
+                    AuthenticationResult authResult = await clientApp.AcquireTokenSilent(scopes, accounts.FirstOrDefault())
                         .ExecuteAsync();
 
                     tempAccessToken = authResult.AccessToken;
                     tempBCClientID = AppRegistrationClientId;
                     tempBCTenantID = BCTenantId;
 
-                    GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                    return retResult;
+                    return new GetTokenResult(authResult.AccessToken, false, null);
                 }
                 catch (Exception ex)
                 {
@@ -276,8 +267,7 @@ namespace RenveRex.ADF.Model
                     if (!String.IsNullOrEmpty(ex.Message))
                         errorString += ex.Message;
 
-                    GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                    return retResult;
+                    return new GetTokenResult(null, true, errorString);
                 }
             }
             else
@@ -288,7 +278,7 @@ namespace RenveRex.ADF.Model
                     foreach (char c in "<AZURE_TESTS_PASSWORD>")
                         securePassword.AppendChar(c);
 
-                    AuthenticationResult authResult = await _clientApp.AcquireTokenByUsernamePassword(
+                    AuthenticationResult authResult = await clientApp.AcquireTokenByUsernamePassword(
                                                                                                      scopes,
                                                                                                      "azure.tests@tenant.example",
                                                                                                      securePassword)
@@ -298,8 +288,7 @@ namespace RenveRex.ADF.Model
                     tempBCClientID = AppRegistrationClientId;
                     tempBCTenantID = BCTenantId;
 
-                    GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                    return retResult;
+                    return new GetTokenResult(authResult.AccessToken, false, null);
                 }
                 catch (Exception ex)
                 {
@@ -309,8 +298,7 @@ namespace RenveRex.ADF.Model
                     if (!String.IsNullOrEmpty(ex.Message))
                         errorString += ex.Message;
 
-                    GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                    return retResult;
+                    return new GetTokenResult(null, true, errorString);
                 }
 
             }
@@ -329,17 +317,17 @@ namespace RenveRex.ADF.Model
             {
                 // Client ID and tenant come from ds, so ds must be non-null; a null ds ends up as
                 // returned error text.
-                IPublicClientApplication _clientApp = PublicClientApplicationBuilder
+                IPublicClientApplication clientApp = PublicClientApplicationBuilder
                                             .Create(ds.AppRegistrationClientId)
                                             .WithAuthority(AzureCloudInstance.AzurePublic, ds.BCTenantId, true)
                                             .WithRedirectUri("https://login.microsoftonline.com/common/oauth2/nativeclient")
                                             .Build();
 
-                TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache);
+                TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache);
 
                 // The parent window lets the sign-in dialog be modal to the caller's form instead
                 // of floating separately.
-                var authResult = await _clientApp.AcquireTokenInteractive(scopes)
+                var authResult = await clientApp.AcquireTokenInteractive(scopes)
                     .WithPrompt(Prompt.SelectAccount)
                     .WithParentActivityOrWindow(window)
                     .ExecuteAsync();
@@ -377,7 +365,7 @@ namespace RenveRex.ADF.Model
             try
             {
                 //Check if there is a token in CACHE
-                IPublicClientApplication _clientApp = PublicClientApplicationBuilder
+                IPublicClientApplication clientApp = PublicClientApplicationBuilder
                                             .Create(ds.AppRegistrationClientId)
                                             .WithAuthority(AzureCloudInstance.AzurePublic, ds.BCTenantId, true)
                                             .WithRedirectUri("https://login.microsoftonline.com/common/oauth2/nativeclient")
@@ -385,9 +373,9 @@ namespace RenveRex.ADF.Model
 
                 // This overload takes ds, so the cache is tied to that data source and not shared
                 // with the ds-less overload.
-                TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache, ds);
+                TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache, ds);
 
-                var accounts = _clientApp.GetAccountsAsync().Result;
+                var accounts = clientApp.GetAccountsAsync().Result;
                 // firstAccount is null when the cache is empty. The silent call then fails, which
                 // sends the flow to the interactive prompt.
                 var firstAccount = accounts.FirstOrDefault();
@@ -396,21 +384,19 @@ namespace RenveRex.ADF.Model
                 {
                     // A silent failure of any kind (no account, expired refresh token, consent
                     // needed) goes to the interactive branch. The original exception is discarded.
-                    authResult = _clientApp.AcquireTokenSilent(scopes, firstAccount).ExecuteAsync().Result;
-                    GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                    return retResult;
+                    authResult = clientApp.AcquireTokenSilent(scopes, firstAccount).ExecuteAsync().Result;
+                    return new GetTokenResult(authResult.AccessToken, false, null);
                 }
                 catch
                 {
                     try
                     {
                         // Reached only when the silent acquire failed.
-                        authResult = await _clientApp.AcquireTokenInteractive(scopes)
+                        authResult = await clientApp.AcquireTokenInteractive(scopes)
                         .WithPrompt(Prompt.SelectAccount)
                         .WithParentActivityOrWindow(window)
                         .ExecuteAsync();
-                        GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                        return retResult;
+                        return new GetTokenResult(authResult.AccessToken, false, null);
                     }
                     catch (Exception ex2)
                     {
@@ -428,8 +414,7 @@ namespace RenveRex.ADF.Model
                 if (!String.IsNullOrEmpty(ex.Message))
                     errorString += ex.Message;
 
-                GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                return retResult;
+                return new GetTokenResult(null, true, errorString);
             }
         }
 
@@ -444,22 +429,21 @@ namespace RenveRex.ADF.Model
             try
             {
                 //Check if there is a token in CACHE
-                IPublicClientApplication _clientApp = PublicClientApplicationBuilder
+                IPublicClientApplication clientApp = PublicClientApplicationBuilder
                                             .Create(ds.AppRegistrationClientId)
                                             .WithAuthority(AzureCloudInstance.AzurePublic, ds.BCTenantId, true)
                                             .WithRedirectUri("https://login.microsoftonline.com/common/oauth2/nativeclient")
                                             .Build();
 
-                TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache, ds);
+                TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache, ds);
 
-                var accounts = _clientApp.GetAccountsAsync().Result;
+                var accounts = clientApp.GetAccountsAsync().Result;
                 var firstAccount = accounts.FirstOrDefault();
 
                 try
                 {
-                    authResult = _clientApp.AcquireTokenSilent(scopes, firstAccount).ExecuteAsync().Result;
-                    GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                    return retResult;
+                    authResult = clientApp.AcquireTokenSilent(scopes, firstAccount).ExecuteAsync().Result;
+                    return new GetTokenResult(authResult.AccessToken, false, null);
                 }
                 catch
                 {
@@ -467,11 +451,10 @@ namespace RenveRex.ADF.Model
                     {
                         // The interactive prompt has no owner window, so it may open behind the
                         // caller's form.
-                        authResult = await _clientApp.AcquireTokenInteractive(scopes)
+                        authResult = await clientApp.AcquireTokenInteractive(scopes)
                         .WithPrompt(Prompt.SelectAccount)
                         .ExecuteAsync();
-                        GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                        return retResult;
+                        return new GetTokenResult(authResult.AccessToken, false, null);
                     }
                     catch (Exception ex2)
                     {
@@ -487,8 +470,7 @@ namespace RenveRex.ADF.Model
                 if (!String.IsNullOrEmpty(ex.Message))
                     errorString += ex.Message;
 
-                GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                return retResult;
+                return new GetTokenResult(null, true, errorString);
             }
         }
 
@@ -501,12 +483,12 @@ namespace RenveRex.ADF.Model
         {
             string[] scopes = new string[] { "https://api.businesscentral.dynamics.com/.default" };
 
-            IPublicClientApplication _clientApp = PublicClientApplicationBuilder
+            IPublicClientApplication clientApp = PublicClientApplicationBuilder
                                          .Create(ds.AppRegistrationClientId)
                                          .WithAuthority(AzureCloudInstance.AzurePublic, ds.BCTenantId, true)
                                          .Build();
-            TokenCacheHelper.EnableSerialization(_clientApp.UserTokenCache, ds);
-            var accounts = await _clientApp.GetAccountsAsync();
+            TokenCacheHelper.EnableSerialization(clientApp.UserTokenCache, ds);
+            var accounts = await clientApp.GetAccountsAsync();
 
             // If a cached account exists but the silent call fails, it returns an error and does
             // not retry with the password.
@@ -515,12 +497,11 @@ namespace RenveRex.ADF.Model
                 try
                 {
 
-                    AuthenticationResult authResult = await _clientApp.AcquireTokenSilent(scopes, accounts.FirstOrDefault())
+                    AuthenticationResult authResult = await clientApp.AcquireTokenSilent(scopes, accounts.FirstOrDefault())
                         .ExecuteAsync();
 
 
-                    GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                    return retResult;
+                    return new GetTokenResult(authResult.AccessToken, false, null);
                 }
                 catch (Exception ex)
                 {
@@ -530,8 +511,7 @@ namespace RenveRex.ADF.Model
                     if (!String.IsNullOrEmpty(ex.Message))
                         errorString += ex.Message;
 
-                    GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                    return retResult;
+                    return new GetTokenResult(null, true, errorString);
                 }
             }
             else
@@ -543,14 +523,13 @@ namespace RenveRex.ADF.Model
                         securePassword.AppendChar(c);
 
 
-                    AuthenticationResult authResult = await _clientApp.AcquireTokenByUsernamePassword(
+                    AuthenticationResult authResult = await clientApp.AcquireTokenByUsernamePassword(
                                                                                                      scopes,
                                                                                                      "robotic.tests@tenant.example",
                                                                                                      securePassword)
                         .ExecuteAsync();
 
-                    GetTokenResult retResult = new GetTokenResult(authResult.AccessToken, false, null);
-                    return retResult;
+                    return new GetTokenResult(authResult.AccessToken, false, null);
                 }
                 catch (Exception ex)
                 {
@@ -560,8 +539,7 @@ namespace RenveRex.ADF.Model
                     if (!String.IsNullOrEmpty(ex.Message))
                         errorString += ex.Message;
 
-                    GetTokenResult retResult = new GetTokenResult(null, true, errorString);
-                    return retResult;
+                    return new GetTokenResult(null, true, errorString);
                 }
             }
         }

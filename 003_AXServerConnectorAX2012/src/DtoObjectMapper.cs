@@ -165,32 +165,32 @@ namespace AXServerConnector.AX2012
 
                 // All three relationship collections are enumerated without null checks. A null
                 // collection fails the whole relationship mapping with ERROR_1007.
-                foreach (var FixedFieldRelationshipMetadata in itemTableRelationships.FixedFieldRelationships)
+                foreach (var srvFixedFieldRelationship in itemTableRelationships.FixedFieldRelationships)
                 {
                     var fixedFieldRelationship = new AXServerConnector.Model.Metadata.FixedFieldRelationship();
-                    fixedFieldRelationship.FieldId = FixedFieldRelationshipMetadata.FieldId;
-                    fixedFieldRelationship.Value = FixedFieldRelationshipMetadata.Value;
+                    fixedFieldRelationship.FieldId = srvFixedFieldRelationship.FieldId;
+                    fixedFieldRelationship.Value = srvFixedFieldRelationship.Value;
                     tableRelationship.FixedFieldRelationships.Add(fixedFieldRelationship);
                 }
 
-                foreach (var RelatedFieldRelationshipMetadata in itemTableRelationships.RelatedFieldRelationships)
+                foreach (var srvRelatedFieldRelationship in itemTableRelationships.RelatedFieldRelationships)
                 {
                     var relatedFieldRelationship = new Model.Metadata.RelatedFieldRelationship();
-                    relatedFieldRelationship.FieldId = RelatedFieldRelationshipMetadata.FieldId;
-                    relatedFieldRelationship.RelatedFieldId = RelatedFieldRelationshipMetadata.RelatedFieldId;
-                    relatedFieldRelationship.RelatedTableId = RelatedFieldRelationshipMetadata.RelatedTableId;
+                    relatedFieldRelationship.FieldId = srvRelatedFieldRelationship.FieldId;
+                    relatedFieldRelationship.RelatedFieldId = srvRelatedFieldRelationship.RelatedFieldId;
+                    relatedFieldRelationship.RelatedTableId = srvRelatedFieldRelationship.RelatedTableId;
                     // The sub-type is stored as its enum member name, not its numeric value.
-                    relatedFieldRelationship.RelationshipSubType = RelatedFieldRelationshipMetadata.RelationshipSubType.ToString();
+                    relatedFieldRelationship.RelationshipSubType = srvRelatedFieldRelationship.RelationshipSubType.ToString();
                     tableRelationship.RelatedFieldRelationships.Add(relatedFieldRelationship);
                 }
 
-                foreach (var RelatedFixedFieldRelationshipMetadata in itemTableRelationships.RelatedFixedFieldRelationships)
+                foreach (var srvRelatedFixedFieldRelationship in itemTableRelationships.RelatedFixedFieldRelationships)
                 {
-                    var fixedFieldRelationship = new Model.Metadata.RelatedFixedFieldRelationship();
-                    fixedFieldRelationship.RelatedFieldId = RelatedFixedFieldRelationshipMetadata.RelatedFieldId;
-                    fixedFieldRelationship.RelatedTableId = RelatedFixedFieldRelationshipMetadata.RelatedTableId;
-                    fixedFieldRelationship.Value = RelatedFixedFieldRelationshipMetadata.Value;
-                    tableRelationship.RelatedFixedFieldRelationships.Add(fixedFieldRelationship);
+                    var relatedFixedFieldRelationship = new Model.Metadata.RelatedFixedFieldRelationship();
+                    relatedFixedFieldRelationship.RelatedFieldId = srvRelatedFixedFieldRelationship.RelatedFieldId;
+                    relatedFixedFieldRelationship.RelatedTableId = srvRelatedFixedFieldRelationship.RelatedTableId;
+                    relatedFixedFieldRelationship.Value = srvRelatedFixedFieldRelationship.Value;
+                    tableRelationship.RelatedFixedFieldRelationships.Add(relatedFixedFieldRelationship);
                 }
 
                 return tableRelationship;
@@ -312,18 +312,18 @@ namespace AXServerConnector.AX2012
         {
             try
             {
-                var LabelMetadaList = new List<Model.Metadata.SLabelMetadata>();
+                var labelMetadataList = new List<Model.Metadata.SLabelMetadata>();
                 foreach (var item in labelTranslatedList)
                 {
-                    var labelMetadadata = new Model.Metadata.SLabelMetadata();
-                    labelMetadadata.ISOLang = languageISO;
-                    labelMetadadata.LabelId = item.LabelId;
-                    labelMetadadata.LabelString = item.LabelString;
-                    labelMetadadata.LabelComment = item.LabelComment;
-                    LabelMetadaList.Add(labelMetadadata);
+                    var labelMetadata = new Model.Metadata.SLabelMetadata();
+                    labelMetadata.ISOLang = languageISO;
+                    labelMetadata.LabelId = item.LabelId;
+                    labelMetadata.LabelString = item.LabelString;
+                    labelMetadata.LabelComment = item.LabelComment;
+                    labelMetadataList.Add(labelMetadata);
                 }
                 // Returns a new list, so the caller does not share the one built here.
-                return LabelMetadaList.ToList();
+                return labelMetadataList.ToList();
             }
             catch (Exception ex)
             {
@@ -339,12 +339,12 @@ namespace AXServerConnector.AX2012
         {
             try
             {
-                var labelMetadadata = new Model.Metadata.SLabelMetadata();
-                labelMetadadata.ISOLang = languageISO;
-                labelMetadadata.LabelId = labelTranslatedList.LabelId;
-                labelMetadadata.LabelString = labelTranslatedList.LabelString;
-                labelMetadadata.LabelComment = labelTranslatedList.LabelComment;
-                return labelMetadadata;
+                var labelMetadata = new Model.Metadata.SLabelMetadata();
+                labelMetadata.ISOLang = languageISO;
+                labelMetadata.LabelId = labelTranslatedList.LabelId;
+                labelMetadata.LabelString = labelTranslatedList.LabelString;
+                labelMetadata.LabelComment = labelTranslatedList.LabelComment;
+                return labelMetadata;
             }
             catch (Exception ex)
             {

@@ -534,7 +534,7 @@ namespace RenveRex.SSIS.Service
 
                         // Module names beginning with "SNAPSHOT" run against the snapshot
                         // database; all other modules here run against the warehouse.
-                        if (!ExecuteSteps(_execSteps, itemModuleType.ModuleName, packageName, step_Total, itemModuleType.ModuleName.ToUpper().StartsWith("SNAPSHOT") ? true : false))
+                        if (!ExecuteSteps(_execSteps, itemModuleType.ModuleName, packageName, step_Total, itemModuleType.ModuleName.ToUpper().StartsWith("SNAPSHOT")))
                         {
                             return false;
                         }

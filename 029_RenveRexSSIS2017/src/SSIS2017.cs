@@ -414,7 +414,7 @@ namespace RenveRex.SSIS2017
                     logger.LogProgress(progress, processtotalCount);
                     // FullProcessDimensions is matched against the lower-cased dimension ID, so
                     // its entries need to be lower case to select full processing.
-                    ProcessingDimensionCommands.Append(GenerateProcessDimensionXMLA(ssasDB.ID, itemDim, FullProcessDimensions.Exists(l => l == itemDim.ToLower()) ? true : false));
+                    ProcessingDimensionCommands.Append(GenerateProcessDimensionXMLA(ssasDB.ID, itemDim, FullProcessDimensions.Exists(l => l == itemDim.ToLower())));
                 }
                 ProcessingDimensionCommands.Append(PackageSSASFooterXMLA());
 
@@ -988,7 +988,7 @@ namespace RenveRex.SSIS2017
                 // The folder is created only when it is missing on the server instance.
                 if (!SSISApplication.FolderExistsOnDtsServer(Path.Combine(PackageRootPath, PackageRenveRexPath), Instance.IntegrationService.ServerInstanceName))
                 {
-                    SSISApplication.CreateFolderOnDtsServer("File System", PackageRenveRexPath, Instance.IntegrationService.ServerInstanceName);
+                    SSISApplication.CreateFolderOnDtsServer(PackageRootPath, PackageRenveRexPath, Instance.IntegrationService.ServerInstanceName);
                 }
 
                 DTSExecResult executeOk;

@@ -45,7 +45,7 @@ namespace RenveRex.ADF
                         // "[dbo].[LoadSales]" becomes "dbo_LoadSales", while the procedure is
                         // called by its raw text. The linked service name must match the one
                         // registered in GetLinkedServices.
-                        steps.Add(new BI4SqlServerStoredProcedureActivity(item.Replace("[", "").Replace("]", "").Replace(".", "_"), item, "bi4SqlDbLinkedService"));
+                        steps.Add(new BI4SqlServerStoredProcedureActivity(item.Replace("[", "").Replace("]", "").Replace(".", "_"), item, AzureHelpers.SQL_LINKED_SERVICE_NAME));
 
                         packageSteps.Add(steps.Last());
                         // Each step is linked by name to the next step of the same module only.
@@ -83,7 +83,7 @@ namespace RenveRex.ADF
                 var realModuleName = SubstringExecutionStepName(moduleName);
                 var steps = new List<BI4ActivityBase>();
 
-                steps.Add(new BI4SqlServerStoredProcedureActivity("Activity_" + realModuleName, procudureName, "bi4SqlDbLinkedService"));
+                steps.Add(new BI4SqlServerStoredProcedureActivity("Activity_" + realModuleName, procudureName, AzureHelpers.SQL_LINKED_SERVICE_NAME));
 
                 var activities = CreateActivities(steps);
 
@@ -113,13 +113,13 @@ namespace RenveRex.ADF
                         var parameters = new Dictionary<string, BI4SqlServerStoredProcedureParameter>();
                         // The table name is passed wrapped in single quotes, e.g. Sales becomes
                         // "'Sales'".
-                        parameters.Add("TableList", new BI4SqlServerStoredProcedureParameter("'" + item.SQLText.ScriptName + "'", "String"));
-                        steps.Add(new BI4SqlServerStoredProcedureActivity("Activity_" + item.SQLText.ScriptName, procedureName, "bi4SqlDbLinkedService", parameters));
+                        parameters.Add("TableList", new BI4SqlServerStoredProcedureParameter("'" + item.SQLText.ScriptName + "'", AzureHelpers.DB_SP_STRING_TYPE_NAME));
+                        steps.Add(new BI4SqlServerStoredProcedureActivity("Activity_" + item.SQLText.ScriptName, procedureName, AzureHelpers.SQL_LINKED_SERVICE_NAME, parameters));
 
                         break;
 
                     case ProcessTarget.DataWarehouse:
-                        steps.Add(new BI4SqlServerStoredProcedureActivity("Activity_" + item.SQLText.ScriptName.Replace("[", "").Replace("]", "").Replace(".", "_"), item.SQLText.ScriptName, "bi4SqlDbLinkedService"));
+                        steps.Add(new BI4SqlServerStoredProcedureActivity("Activity_" + item.SQLText.ScriptName.Replace("[", "").Replace("]", "").Replace(".", "_"), item.SQLText.ScriptName, AzureHelpers.SQL_LINKED_SERVICE_NAME));
                         break;
                 }
             }
@@ -148,11 +148,11 @@ namespace RenveRex.ADF
             var result = new List<BI4LinkedServiceModel>();
 
             string dwhConnString = Instance.WarehouseDataSource.GetConnectionString(true, false);
-            // The name "bi4SqlDbLinkedService" is what every stored-procedure activity in this
+            // SQL_LINKED_SERVICE_NAME is the name every stored-procedure activity in this
             // connector refers to.
-            result.Add(new BI4SqlServerLinkedServiceModel("bi4SqlDbLinkedService", dwhConnString, DataSource.ADF.ADFIntegrationRuntime));
+            result.Add(new BI4SqlServerLinkedServiceModel(AzureHelpers.SQL_LINKED_SERVICE_NAME, dwhConnString, DataSource.ADF.ADFIntegrationRuntime));
             
-            result.Add(new BI4StorageLinkedServiceModel("bi4StorageLinkedService", storageConnString));
+            result.Add(new BI4StorageLinkedServiceModel(AzureHelpers.STORAGE_LINKED_SERVICE_NAME, storageConnString));
 
             return result;
         }

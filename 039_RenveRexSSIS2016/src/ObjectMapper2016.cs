@@ -27,11 +27,11 @@ namespace RenveRex.SSIS2016
             RenveRex.SSIS.Model.Bi4TaskHost thost = new RenveRex.SSIS.Model.Bi4TaskHost();
             // ExecutionDuration, StartTime and StopTime are read from the container after the run,
             // so this mapping is meaningful only once the package has executed.
-            thost.ExecutionDuration = ((DtsContainer)taskHost).ExecutionDuration;
-            thost.Name = ((DtsContainer)taskHost).Name;
-            thost.StartTime = ((DtsContainer)taskHost).StartTime;
-            thost.StopTime = ((DtsContainer)taskHost).StopTime;
-            thost.ExecutionResult = convertExecutionResult(((DtsContainer)taskHost).ExecutionResult);
+            thost.ExecutionDuration = taskHost.ExecutionDuration;
+            thost.Name = taskHost.Name;
+            thost.StartTime = taskHost.StartTime;
+            thost.StopTime = taskHost.StopTime;
+            thost.ExecutionResult = convertExecutionResult(taskHost.ExecutionResult);
 
             return thost;
         }
@@ -42,7 +42,7 @@ namespace RenveRex.SSIS2016
             // Only Success maps to true; every other DTSExecResult value, such as Failure,
             // Completion or Canceled, maps to false, so a task that was canceled or merely
             // completed is reported as failed.
-            return (execResult == DTSExecResult.Success) ? true : false;
+            return execResult == DTSExecResult.Success;
         }
     }
 

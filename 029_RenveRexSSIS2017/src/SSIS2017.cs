@@ -565,19 +565,16 @@ namespace RenveRex.SSIS2017
                     (CurrentPartitionType ?? string.Empty).Replace("'", "''"), (datum ?? string.Empty).Replace("'", "''"), CurrentPartitionValue, IntermediateParitionValue);
 
                 th1.Properties["SqlStatementSource"].SetValue(th1, select);
-                bool bypassPrepare = Convert.ToBoolean(false);
+                bool bypassPrepare = false;
                 th1.Properties["BypassPrepare"].SetValue(th1, bypassPrepare);
                 th1.Properties["ResultSetType"].SetValue(th1, ResultSetType.ResultSetType_SingleRow);
                 th1.Properties["Connection"].SetValue(th1, pck.Connections[0].ID);
 
-                string empty = string.Empty;
-                string empty2 = string.Empty;
+                //Add Variable
+                variableIntermediateStartDate = pck.Variables.Add("IntermediateStartDate", false, "User", string.Empty);
 
                 //Add Variable
-                variableIntermediateStartDate = pck.Variables.Add("IntermediateStartDate", false, "User", empty2);
-
-                //Add Variable
-                variableCurrentStartDate = pck.Variables.Add("CurrentStartDate", false, "User", empty);
+                variableCurrentStartDate = pck.Variables.Add("CurrentStartDate", false, "User", string.Empty);
 
                 exes = pck.Executables;
                 th1 = pck.Executables[0] as TaskHost;
@@ -715,7 +712,7 @@ namespace RenveRex.SSIS2017
                             {
                                 // The child package is loaded only to read its name. The task
                                 // below runs it from the file through a FILE connection.
-                                if ((newPack = (Package)SSISApplication.LoadPackage(component, null)) != null)
+                                if ((newPack = SSISApplication.LoadPackage(component, null)) != null)
                                 {
                                     string module_Name = newPack.Name;
                                     string module_Description = newPack.Description;
@@ -1008,8 +1005,8 @@ namespace RenveRex.SSIS2017
         {
             try
             {
-                var SSISApplication2008 = new Application();
-                return SSISApplication2008.GetDtsServerPackageInfos(Path.Combine(PackageRootPath, PackageRenveRexPath), SSISServerName);
+                var application = new Application();
+                return application.GetDtsServerPackageInfos(Path.Combine(PackageRootPath, PackageRenveRexPath), SSISServerName);
             }
             catch (Exception e)
             {
@@ -1037,7 +1034,7 @@ namespace RenveRex.SSIS2017
                         // Each loaded file replaces SSISPackage and is used only for its name. The
                         // wrapper package newPack holds the tasks and is what gets saved and
                         // executed.
-                        if ((SSISPackage = (Package)SSISApplication.LoadPackage(item, null)) != null)
+                        if ((SSISPackage = SSISApplication.LoadPackage(item, null)) != null)
                         {
                             string module_Name = SSISPackage.Name;
                             string module_Description = SSISPackage.Description;
@@ -1101,7 +1098,7 @@ namespace RenveRex.SSIS2017
 
                 // The step's package file is resolved relative to Instance.InstancePath. The
                 // wrapper takes its name from the step's script name.
-                if ((SSISPackage = (Package)SSISApplication.LoadPackage(_packageName, null)) != null)
+                if ((SSISPackage = SSISApplication.LoadPackage(_packageName, null)) != null)
                 {
                     string module_Name = SSISPackage.Name;
                     string module_Description = SSISPackage.Description;

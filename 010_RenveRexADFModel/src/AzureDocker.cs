@@ -54,7 +54,7 @@ namespace RenveRex.ADF.Model
                 }
             }
 
-            var containerGroup1 = azure.ContainerGroups.Define(ContainerName)
+            azure.ContainerGroups.Define(ContainerName)
                 .WithRegion(Region.EuropeWest)
                 .WithExistingResourceGroup("azure-docker")
                 .WithLinux()

@@ -39,9 +39,9 @@ namespace RenveRex.Azure
                 List<ContainerGroupData> ListOfContainers = new List<ContainerGroupData>();
                 ArmClient armClient = new ArmClient(new ClientSecretCredential(ACIConfigAll.TenantID, ACIConfigAll.ClientID, ACIConfigAll.ClientSecret));
                 var subscriptions = armClient.GetSubscriptions().GetAll();
-                foreach (SubscriptionResource _subscription in subscriptions)
+                foreach (SubscriptionResource subscription in subscriptions)
                 {
-                    ResourceGroupCollection resourceGroupCollection = _subscription.GetResourceGroups();
+                    ResourceGroupCollection resourceGroupCollection = subscription.GetResourceGroups();
                     var allGroups = resourceGroupCollection.GetAll();
                     foreach (var item in allGroups)
                     {
@@ -49,9 +49,9 @@ namespace RenveRex.Azure
                         // groups can be listed.
                         var groupResult = resourceGroupCollection.GetAsync(item.Data.Name).ConfigureAwait(false).GetAwaiter().GetResult();
                         var containers = groupResult.Value.GetContainerGroups();
-                        foreach (var container1 in containers)
+                        foreach (var containerGroup in containers)
                         {
-                            ListOfContainers.Add(container1.Data);
+                            ListOfContainers.Add(containerGroup.Data);
                         }
                     }
                 }

@@ -7,7 +7,7 @@ namespace RenveRex.ZalteFen {
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class BI4ErrorService : IBI4ErrorService {
         public List<RenveRexErrors> GetAll() {
-            List<RenveRexErrors> office365 = new List<RenveRexErrors>();
+            List<RenveRexErrors> errors = new List<RenveRexErrors>();
 
             try {
                 string renverexerrorsqueryselect = ConfigurationManager.AppSettings["SppErrorQuerySelect"];
@@ -15,18 +15,18 @@ namespace RenveRex.ZalteFen {
                 string renverexerrorsquerywhere = ConfigurationManager.AppSettings["SppErrorQueryWhereAll"];
                 string renverexerrorswebpartid = ConfigurationManager.AppSettings["SppWebPartID"];
 
-                string connetion = ConfigurationManager.ConnectionStrings["SppErrorsConnectionString"].ConnectionString;
+                string connectionString = ConfigurationManager.ConnectionStrings["SppErrorsConnectionString"].ConnectionString;
                 string queryResult = renverexerrorsqueryselect + " " + renverexerrorsqueryfrom + " " + renverexerrorsquerywhere;
                 queryResult = string.Format(queryResult, renverexerrorswebpartid);
 
-                using (SqlConnection connectionOfe365 = new SqlConnection(connetion)) {
-                    connectionOfe365.Open();
-                    SqlCommand sql = new SqlCommand(queryResult, connectionOfe365);
+                using (SqlConnection connection = new SqlConnection(connectionString)) {
+                    connection.Open();
+                    SqlCommand sql = new SqlCommand(queryResult, connection);
 
                     using (SqlDataReader reader = sql.ExecuteReader()) {
                         while (reader.Read()) {
 
-                            office365.Add(new RenveRexErrors() {
+                            errors.Add(new RenveRexErrors() {
                                 ID = reader["ID"].ToString(),
                                 ErrorCode = reader["ErrorCode"].ToString(),
                                 ErrorDescription = reader["ErrorDescription"].ToString(),
@@ -37,10 +37,10 @@ namespace RenveRex.ZalteFen {
                     }
                 }
 
-                if (office365.Count == 0)
-                    office365.Add(new RenveRexErrors());
+                if (errors.Count == 0)
+                    errors.Add(new RenveRexErrors());
             } catch (System.Exception ex) {
-                office365.Add(new RenveRexErrors() {
+                errors.Add(new RenveRexErrors() {
                     ID = "Web service",
                     ErrorCode = "unknown",
                     ErrorDescription = ex.Message,
@@ -49,7 +49,7 @@ namespace RenveRex.ZalteFen {
                 });
             }
 
-            return office365;
+            return errors;
         }
 
         public RenveRexErrors GetOne(string id) {
@@ -61,14 +61,14 @@ namespace RenveRex.ZalteFen {
                 string renverexerrorsquerywhere = ConfigurationManager.AppSettings["SppErrorQueryWhereSingle"];
                 string renverexerrorswebpartid = ConfigurationManager.AppSettings["SppWebPartID"];
 
-                string connetion = ConfigurationManager.ConnectionStrings["SppErrorsConnectionString"].ConnectionString;
+                string connectionString = ConfigurationManager.ConnectionStrings["SppErrorsConnectionString"].ConnectionString;
                 string queryResult = renverexerrorsqueryselect + " " + renverexerrorsqueryfrom + " " + renverexerrorsquerywhere;
                 string escapedId = (id ?? string.Empty).Replace("'", "''");
                 queryResult = string.Format(queryResult, renverexerrorswebpartid, escapedId);
 
-                using (SqlConnection connectionOfe365 = new SqlConnection(connetion)) {
-                    connectionOfe365.Open();
-                    SqlCommand sql = new SqlCommand(queryResult, connectionOfe365);
+                using (SqlConnection connection = new SqlConnection(connectionString)) {
+                    connection.Open();
+                    SqlCommand sql = new SqlCommand(queryResult, connection);
 
                     using (SqlDataReader reader = sql.ExecuteReader()) {
                         if (reader.HasRows) {

@@ -67,8 +67,8 @@ namespace RenveRex.ADF.Model
             // .Result blocks the calling thread until the token arrives. A failure surfaces as an
             // AggregateException wrapping the ADAL error.
             AuthenticationResult result = authenticationContext.AcquireTokenAsync(TARGET_RESOURCE, clientCredential).Result;
-            // The token is captured once. The shown code never refreshes it, so long sessions
-            // depend on how long the token lives.
+            // The token is captured once and never refreshed, so long sessions depend on how
+            // long the token lives.
             _serviceClientCredentials = new TokenCredentials(result.AccessToken);
             CreateDFClient();
         }

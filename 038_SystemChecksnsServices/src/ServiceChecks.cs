@@ -232,7 +232,7 @@ namespace SystemChecksns.Services
                 {
                     // If loading by strong name fails, the check falls back to looking for the DLL
                     // under Program Files.
-                    checkCorrectAssemblyVErsion(smoInstances, smoName);
+                    checkCorrectAssemblyVersion(smoInstances, smoName);
                 }
 
              
@@ -251,7 +251,7 @@ namespace SystemChecksns.Services
 
                 } catch (Exception ex)
                 {
-                    checkCorrectAssemblyVErsion(amoInstances, amoName);
+                    checkCorrectAssemblyVersion(amoInstances, amoName);
                 }
 
           
@@ -314,7 +314,7 @@ namespace SystemChecksns.Services
         /// Tries the 32-bit Program Files first, then the native one. Either file is enough for Ok.
         /// The message uses the major version only, for example "Microsoft.SqlServer.Smo 12".
         /// </summary>
-        private void checkCorrectAssemblyVErsion(SqlServiceInstances _instance,  AssemblyName _asmName)
+        private void checkCorrectAssemblyVersion(SqlServiceInstances _instance,  AssemblyName _asmName)
         {
             if (CorrectAssemblyVersion(true, _asmName) || CorrectAssemblyVersion(false, _asmName))
             {

@@ -581,8 +581,8 @@ $"   '{GetUsedStorage(adf)}',\n" +
             }
             var content = response.Content.ReadAsStringAsync();
             var json = JsonConvert.DeserializeObject(content.Result);
-            var second = ((dynamic)json).value.ToString();
-            resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(second);
+            var valueJson = ((dynamic)json).value.ToString();
+            resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(valueJson);
             // Takes the first company in the response; an empty list throws.
             FIRST_COMPANY_NAME = resultJson[0].name;
         }
@@ -599,8 +599,8 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
             var content = response.Content.ReadAsStringAsync();
             var json = JsonConvert.DeserializeObject(content.Result);
-            var second = ((dynamic)json).value.ToString();
-            List<CompanyJson> resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(second);
+            var valueJson = ((dynamic)json).value.ToString();
+            List<CompanyJson> resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(valueJson);
 
             // Throws when no company carries the name stored by GetFirstCompany, so that method
             // must run first.
@@ -620,8 +620,8 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
             var content = response.Content.ReadAsStringAsync();
             var json = JsonConvert.DeserializeObject(content.Result);
-            var second = ((dynamic)json).value.ToString();
-            List<CompanyJson> resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(second);
+            var valueJson = ((dynamic)json).value.ToString();
+            List<CompanyJson> resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(valueJson);
 
             // Throws on an empty company list.
             return resultJson[0].id;
@@ -638,11 +638,11 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
             var content = response.Content.ReadAsStringAsync().Result;
             var json = JsonConvert.DeserializeObject(content);
-            var second = ((dynamic)json).value;
+            var value = ((dynamic)json).value;
 
             // Count of the users array of COMPANY_ID's company. The status code is not checked
             // here, so an error body without "value" fails at this line.
-            return ((dynamic)second).Count;
+            return value.Count;
         }
 
         public static int GetUsedStorage(DatabaseADF adf)
@@ -661,9 +661,9 @@ $"   '{GetUsedStorage(adf)}',\n" +
             if (!response.IsSuccessStatusCode) return 0;
             var content = response.Content.ReadAsStringAsync().Result;
             var json = JsonConvert.DeserializeObject(content);
-            var second = ((dynamic)json).value;
+            var value = ((dynamic)json).value;
 
-            foreach (var items in second)
+            foreach (var items in value)
             {
 
                 // If several entries match the environment, the last one wins.
@@ -692,8 +692,8 @@ $"   '{GetUsedStorage(adf)}',\n" +
             }
             var content = response.Content.ReadAsStringAsync().Result;
             var json = JsonConvert.DeserializeObject(content);
-            var second = ((dynamic)json).value.ToString();
-            environments = JsonConvert.DeserializeObject<List<BCEnvironment>>(second);
+            var valueJson = ((dynamic)json).value.ToString();
+            environments = JsonConvert.DeserializeObject<List<BCEnvironment>>(valueJson);
 
             return environments;
         }

@@ -25,16 +25,16 @@ namespace RenveRex.SSIS.Model
 
         public static List<AssemblyName> SSISAssemblyNames(string SQLVer)
         {
-            List<AssemblyName> Lret = new List<AssemblyName>();
+            List<AssemblyName> assemblyNames = new List<AssemblyName>();
 
             foreach (var ai in RenveRex.SSIS.Model.SSISAssembly.SSISAssemblies)
             {
-                Lret.Add(
+                assemblyNames.Add(
                     new AssemblyName($"{ai}, Version={SQLVer}.0.0.0, Culture=neutral, PublicKeyToken=89845dcd8080cc91")
                 );
             }
 
-            return Lret.ToList();
+            return assemblyNames.ToList();
         }
 
         /// <summary>

@@ -39,9 +39,9 @@ namespace RenveRex.Azure
                 List<ContainerGroupData> ListOfContainers = new List<ContainerGroupData>();
                 ArmClient armClient = new ArmClient(new ClientSecretCredential(ACIConfigAll.TenantID, ACIConfigAll.ClientID, ACIConfigAll.ClientSecret));
                 var subscriptions = armClient.GetSubscriptions().GetAll();
-                foreach (SubscriptionResource _subscription in subscriptions)
+                foreach (SubscriptionResource subscription in subscriptions)
                 {
-                    ResourceGroupCollection resourceGroupCollection = _subscription.GetResourceGroups();
+                    ResourceGroupCollection resourceGroupCollection = subscription.GetResourceGroups();
                     var allGroups = resourceGroupCollection.GetAll();
                     foreach (var item in allGroups)
                     {
@@ -49,9 +49,9 @@ namespace RenveRex.Azure
                         // groups can be listed.
                         var groupResult = resourceGroupCollection.GetAsync(item.Data.Name).ConfigureAwait(false).GetAwaiter().GetResult();
                         var containers = groupResult.Value.GetContainerGroups();
-                        foreach (var container1 in containers)
+                        foreach (var containerGroup in containers)
                         {
-                            ListOfContainers.Add(container1.Data);
+                            ListOfContainers.Add(containerGroup.Data);
                         }
                     }
                 }
@@ -244,8 +244,7 @@ namespace RenveRex.Azure
                     {
                         var containerResult = containers.CreateOrUpdateAsync(WaitUntil.Completed, container.Name, container).ConfigureAwait(false).GetAwaiter().GetResult();
                         // Reads logs of the container whose name equals the group's name.
-                        var newlog = containerResult.Value.GetContainerLogs(container.Name).Value.Content;
-                        return newlog;
+                        return containerResult.Value.GetContainerLogs(container.Name).Value.Content;
                     }
                 }
                 // An empty string means no resource group held a container group with this name.

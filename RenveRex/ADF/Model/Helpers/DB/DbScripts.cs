@@ -223,8 +223,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string CompanyTable = sb.ToString();
-            return CompanyTable;
+            return sb.ToString();
         }
         public static string ExternalDimension(int dsID)
         {
@@ -244,8 +243,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string DimensionTable = sb.ToString();
-            return DimensionTable;
+            return sb.ToString();
         }
         public static string ExternalCountry(int dsID)
         {
@@ -265,8 +263,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string CountryTable = sb.ToString();
-            return CountryTable;
+            return sb.ToString();
         }
         public static string ExternalCompanyCurrency(int dsID)
         {
@@ -286,8 +283,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string CurrencyTable = sb.ToString();
-            return CurrencyTable;
+            return sb.ToString();
         }
         public static string ExternalCurrrency(int dsID)
         {
@@ -306,8 +302,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string CurrencyTable = sb.ToString();
-            return CurrencyTable;
+            return sb.ToString();
         }
         public static string ExternalTableCollection(int dsID)
         {
@@ -330,8 +325,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableCollection = sb.ToString();
-            return TableCollection;
+            return sb.ToString();
         }
         public static string ExternalNavAppInstalledApp(int dsID)
         {
@@ -350,8 +344,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string InstalledApps = sb.ToString();
-            return InstalledApps;
+            return sb.ToString();
         }
         public static string ExternalTableIDs(int dsID)
         {
@@ -373,8 +366,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableIDs = sb.ToString();
-            return TableIDs;
+            return sb.ToString();
         }
         public static string ExternalTableDownloadTimes(int dsID)
         {
@@ -398,8 +390,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableIDs = sb.ToString();
-            return TableIDs;
+            return sb.ToString();
         }
         /// <summary>
         /// The schema is fixed to extbc_1, and the folder is shared by all data sources.
@@ -430,8 +421,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableIDs = sb.ToString();
-            return TableIDs;
+            return sb.ToString();
         }
         public static string ExternalTableProcessTimes()
         {
@@ -451,8 +441,7 @@ namespace RenveRex.ADF.Model.Helpers.DB
             sb.AppendLine("  FILE_FORMAT = bi4FileFormat");
             sb.AppendLine(@");");
 
-            string TableIDs = sb.ToString();
-            return TableIDs;
+            return sb.ToString();
         }
 
         public static string CreateAzureCredentialTables()
@@ -592,8 +581,8 @@ $"   '{GetUsedStorage(adf)}',\n" +
             }
             var content = response.Content.ReadAsStringAsync();
             var json = JsonConvert.DeserializeObject(content.Result);
-            var second = ((dynamic)json).value.ToString();
-            resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(second);
+            var valueJson = ((dynamic)json).value.ToString();
+            resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(valueJson);
             // Takes the first company in the response; an empty list throws.
             FIRST_COMPANY_NAME = resultJson[0].name;
         }
@@ -610,8 +599,8 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
             var content = response.Content.ReadAsStringAsync();
             var json = JsonConvert.DeserializeObject(content.Result);
-            var second = ((dynamic)json).value.ToString();
-            List<CompanyJson> resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(second);
+            var valueJson = ((dynamic)json).value.ToString();
+            List<CompanyJson> resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(valueJson);
 
             // Throws when no company carries the name stored by GetFirstCompany, so that method
             // must run first.
@@ -631,8 +620,8 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
             var content = response.Content.ReadAsStringAsync();
             var json = JsonConvert.DeserializeObject(content.Result);
-            var second = ((dynamic)json).value.ToString();
-            List<CompanyJson> resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(second);
+            var valueJson = ((dynamic)json).value.ToString();
+            List<CompanyJson> resultJson = JsonConvert.DeserializeObject<List<CompanyJson>>(valueJson);
 
             // Throws on an empty company list.
             return resultJson[0].id;
@@ -649,11 +638,11 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
             var content = response.Content.ReadAsStringAsync().Result;
             var json = JsonConvert.DeserializeObject(content);
-            var second = ((dynamic)json).value;
+            var value = ((dynamic)json).value;
 
             // Count of the users array of COMPANY_ID's company. The status code is not checked
             // here, so an error body without "value" fails at this line.
-            return ((dynamic)second).Count;
+            return value.Count;
         }
 
         public static int GetUsedStorage(DatabaseADF adf)
@@ -672,9 +661,9 @@ $"   '{GetUsedStorage(adf)}',\n" +
             if (!response.IsSuccessStatusCode) return 0;
             var content = response.Content.ReadAsStringAsync().Result;
             var json = JsonConvert.DeserializeObject(content);
-            var second = ((dynamic)json).value;
+            var value = ((dynamic)json).value;
 
-            foreach (var items in second)
+            foreach (var items in value)
             {
 
                 // If several entries match the environment, the last one wins.
@@ -703,8 +692,8 @@ $"   '{GetUsedStorage(adf)}',\n" +
             }
             var content = response.Content.ReadAsStringAsync().Result;
             var json = JsonConvert.DeserializeObject(content);
-            var second = ((dynamic)json).value.ToString();
-            environments = JsonConvert.DeserializeObject<List<BCEnvironment>>(second);
+            var valueJson = ((dynamic)json).value.ToString();
+            environments = JsonConvert.DeserializeObject<List<BCEnvironment>>(valueJson);
 
             return environments;
         }
@@ -926,7 +915,7 @@ $"   '{GetUsedStorage(adf)}',\n" +
                 var getReport = httpClient.GetAsync(url).Result;
                 var result = getReport.Content.ReadAsStringAsync().Result;
                 var resultSet = JsonConvert.DeserializeObject<oDataExtensions>(result).value;
-                List<ValueExtensions> installedExts = resultSet.Where(x => x.isInstalled == true).ToList();
+                List<ValueExtensions> installedExts = resultSet.Where(x => x.isInstalled).ToList();
                 // True when any installed copy has major version 2 or higher.
                 ret = installedExts.Any(x => x.versionMajor >= 2);
             }
@@ -1728,7 +1717,7 @@ END
                    WITH 
                    ( 
 	                    TYPE = HADOOP, 
-	                    LOCATION = '" + $"wasbs://{(Convert.ToInt32(adf.ADFContainerName.IndexOf('/')) > -1 ? adf.ADFContainerName.Substring(0, adf.ADFContainerName.IndexOf('/')) : adf.ADFContainerName)}@{adf.ADFAccountName}.blob.core.windows.net" + @"', 
+	                    LOCATION = '" + $"wasbs://{(adf.ADFContainerName.IndexOf('/') > -1 ? adf.ADFContainerName.Substring(0, adf.ADFContainerName.IndexOf('/')) : adf.ADFContainerName)}@{adf.ADFAccountName}.blob.core.windows.net" + @"', 
 	                    CREDENTIAL =  bi4StorageCredential
                    )
                END;
@@ -1821,7 +1810,7 @@ RECONFIGURE;
                    CREATE EXTERNAL DATA SOURCE  bi4EntityStoreStorage
                    WITH 
                    ( 
-	                    LOCATION = '" + $"abs://{(Convert.ToInt32(adf.ADFContainerName.IndexOf('/')) > -1 ? adf.ADFContainerName.Substring(0, adf.ADFContainerName.IndexOf('/')) : adf.ADFContainerName)}@{adf.ADFAccountName}.blob.core.windows.net" + @"', 
+	                    LOCATION = '" + $"abs://{(adf.ADFContainerName.IndexOf('/') > -1 ? adf.ADFContainerName.Substring(0, adf.ADFContainerName.IndexOf('/')) : adf.ADFContainerName)}@{adf.ADFAccountName}.blob.core.windows.net" + @"', 
 	                    CREDENTIAL =  bi4StorageCredential
                    )
                END;

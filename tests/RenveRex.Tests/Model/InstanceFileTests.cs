@@ -68,7 +68,7 @@ namespace RenveRex.Tests.Model
         }
 
         /// <summary>
-        /// The command line rename (032 CommandLineHandler.RenameInstance) decrypts the saved instance
+        /// The command line rename (CommandLineHandler.RenameInstance) decrypts the saved instance
         /// and reads the warehouse and the AX source by element names; CommandLineHandler itself shows
         /// WPF message boxes and connects to SQL Server, so the file is read along the paths it reads.
         /// The source's warehouse id is one value (the AX deployment writes IdOnDatabase, the
@@ -167,7 +167,7 @@ namespace RenveRex.Tests.Model
 
         /// <summary>
         /// Each open of an AX instance merges the source read into the companies the file holds with
-        /// the calls this test makes (025 GetDynamicsStructure.UpdateCurrentDatasourceProperties, which
+        /// the calls this test makes (GetDynamicsStructure.UpdateCurrentDatasourceProperties, which
         /// names WPF's Color and so does not run under Mono); a code read again is listed once.
         /// </summary>
         [Fact]

@@ -101,8 +101,7 @@ namespace RenveRex.Localization
                     XElement xCaption = arg_XmlElement.Element(elementName);
                     if (xCaption != null)
                     {
-                        string translatedObj = xCaption.Value;
-                        return translatedObj;
+                        return xCaption.Value;
                     }
                 }
                 catch (Exception)
@@ -123,8 +122,7 @@ namespace RenveRex.Localization
                 XAttribute xAttr = arg_XmlElement.Attribute(attributeName);
                 if (xAttr != null)
                 {
-                    string translatedObj = xAttr.Value;
-                    return translatedObj;
+                    return xAttr.Value;
                 }
 
                 return null;

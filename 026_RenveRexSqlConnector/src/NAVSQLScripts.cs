@@ -47,8 +47,7 @@ namespace RenveRex.SqlConnector
 
         public static string AzureTableCollection()
         {
-            string sQLScriptTableCollection = String.Empty;
-            return sQLScriptTableCollection;
+            return String.Empty;
         }
 
         /// <summary>
@@ -223,14 +222,12 @@ namespace RenveRex.SqlConnector
         }
         internal static string AzureNavAppInstalledApp()
         {
-            string sQLScriptTableCollection = String.Empty;
-            return sQLScriptTableCollection;
+            return String.Empty;
         }
 
         internal static string AzureTableIds()
         {
-            string sQLScriptTableCollection = String.Empty;
-            return sQLScriptTableCollection;
+            return String.Empty;
         }
 
         /// <summary>
@@ -238,8 +235,7 @@ namespace RenveRex.SqlConnector
         /// </summary>
         internal static string GetAzureInstalledApp(int? dsID)
         {
-            string sQLScriptTableCollection = String.Format("SELECT LOWER([App ID]) as [App ID], Name FROM [extbc_{0}].[NAVAPPINSTALLEDAPP]", dsID);
-            return sQLScriptTableCollection;
+            return String.Format("SELECT LOWER([App ID]) as [App ID], Name FROM [extbc_{0}].[NAVAPPINSTALLEDAPP]", dsID);
         }
 
 

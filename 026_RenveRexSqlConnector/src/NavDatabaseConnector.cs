@@ -1285,8 +1285,7 @@ namespace RenveRex.SqlConnector
         {
                 // Cloud queries read schema extbc_<id>. For example, id 5 reads
                 // [extbc_5].[COMPANY].
-                string query = string.Format("SELECT [NAME] FROM [extbc_{0}].[COMPANY] as CompanyName", ds.CloudDataSourceID);
-            return query;
+            return string.Format("SELECT [NAME] FROM [extbc_{0}].[COMPANY] as CompanyName", ds.CloudDataSourceID);
         }
 
         private static string AzureStaticDimension(NavDatabaseDataSource ds, string companyName)

@@ -618,8 +618,7 @@ namespace RenveRex.Data.Module
                 Attribute[] attributes = Attribute.GetCustomAttributes(module.GetType());
                 // First throws InvalidOperationException when the type has no metadata attribute.
                 // It does not throw when there are several; in that case it takes the first.
-                IModuleCoreMetadata val = attributes.First(x => x is IModuleCoreMetadata) as IModuleCoreMetadata;
-                return val;
+                return attributes.First(x => x is IModuleCoreMetadata) as IModuleCoreMetadata;
             }
             catch (InvalidOperationException ex1)
             {

@@ -49,8 +49,7 @@ namespace RenveRex.Data.AX.Dimensions
 		/// </summary>
 		public override TablesColumns GetModuleTables()
 		{
-			TablesColumns dimToFactColumns = new TablesColumns();
-			return dimToFactColumns;
+			return new TablesColumns();
 		}
 	}
 }

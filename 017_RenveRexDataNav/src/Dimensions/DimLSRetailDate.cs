@@ -44,8 +44,7 @@ namespace RenveRex.Data.Nav.Dimensions
         /// </summary>
         public override TablesColumns GetModuleTables()
         {
-            TablesColumns dimLSRetailCustomerTablesColumns = new TablesColumns();
-            return dimLSRetailCustomerTablesColumns;
+            return new TablesColumns();
         }
     }
 }

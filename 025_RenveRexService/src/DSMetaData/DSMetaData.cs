@@ -2097,8 +2097,7 @@ namespace RenveRex.Service.DSMetaData
                 _sbAXLangLog.Remove(_sbAXLangLog.Length - 2, 2);
             }
 
-            string langInfo = _sbAXLangLog.ToString();
-            return langInfo;
+            return _sbAXLangLog.ToString();
         }
 
         private void updateMetaDataIndexes(List<DSIndexes> _IndColumns)

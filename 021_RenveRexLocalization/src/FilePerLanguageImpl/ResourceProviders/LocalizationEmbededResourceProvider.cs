@@ -33,8 +33,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ResourceProviders
             {
                 streams.Add(assembly.GetManifestResourceStream(res));
             }
-            Stream[] ss = streams.ToArray();
-            return ss;
+            return streams.ToArray();
         }
 
         public Stream LocateLocalizationResource(string arg_language)

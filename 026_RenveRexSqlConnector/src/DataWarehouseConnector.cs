@@ -1576,7 +1576,7 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
                             if (j == props.Length - 1)
                             {
                                 var dateNow = DateTime.Now;
-                                var prop2 = ((object)dateNow).GetType().GetProperties();
+                                var prop2 = dateNow.GetType().GetProperties();
                                 dt.Columns.Add(new DataColumn("StageTimestamp", prop2[0].PropertyType));
                             }
                         }
@@ -1713,7 +1713,7 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
             int i;
             try
             {
-                i = ((object)bI4MetaData).GetType().GetProperties().Select(l => l.GetValue(bI4MetaData, null)).Count();
+                i = bI4MetaData.GetType().GetProperties().Select(l => l.GetValue(bI4MetaData, null)).Count();
             }
             catch (Exception e1)
             {

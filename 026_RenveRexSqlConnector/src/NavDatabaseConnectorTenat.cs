@@ -99,7 +99,7 @@ namespace RenveRex.SqlConnector
                 {
                     // A null database name is sent as an empty string, because AddWithValue cannot
                     // send a C# null as a value.
-                    sqlCommand.Parameters.AddWithValue("@sourceDBName", (object)sourceDBName ?? string.Empty);
+                    sqlCommand.Parameters.AddWithValue("@sourceDBName", sourceDBName ?? string.Empty);
                     // A negative timeout keeps the command's default timeout.
                     if (_connectionTimeout >= 0) sqlCommand.CommandTimeout = _connectionTimeout;
                     object obj = sqlCommand.ExecuteScalar();

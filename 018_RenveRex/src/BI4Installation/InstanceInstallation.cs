@@ -207,7 +207,7 @@ namespace RenveRex.BI4Installation
                     using (SqlCommand cmd = new SqlCommand(SQL.ToString(), Connection))
                     {
                         cmd.Parameters.AddWithValue("@databaseName", Instance.WarehouseDataSource.DatabaseName ?? string.Empty);
-                        DBExists = (int)cmd.ExecuteScalar() > 0 ? true : false;
+                        DBExists = (int)cmd.ExecuteScalar() > 0;
                     }
                 }
                 return DBExists;
@@ -367,7 +367,7 @@ namespace RenveRex.BI4Installation
                     Connection.Open();
                     using (SqlCommand cmd = new SqlCommand(SQL.ToString(), Connection))
                     {
-                        FrameworkExists = (int)cmd.ExecuteScalar() > 0 ? true : false;
+                        FrameworkExists = (int)cmd.ExecuteScalar() > 0;
                     }
                 }
                 return FrameworkExists;

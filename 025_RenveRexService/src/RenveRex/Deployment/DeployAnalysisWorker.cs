@@ -188,7 +188,7 @@ namespace RenveRex.Deployment
             // A second pass then runs after the link cube files are written, with partitions
             // enabled, so cubes go to the server twice in that case.
             bool NeedsToAddAnalysisPart = _ManageCubeLinkedObject.CubeLinkObject.Count > 0;
-            if (!DeployAnalysisCubes(NeedsToAddAnalysisPart ? false : true))
+            if (!DeployAnalysisCubes(!NeedsToAddAnalysisPart))
                 return false;
 
             token.ThrowIfCancellationRequestedOrPause();

@@ -463,15 +463,14 @@ namespace RenveRex.SqlConnector
                             // When the row has no usable StartYear value, the fallback is last
                             // calendar year. For example, a run in 2024 gives 2023 and a run in
                             // 2025 gives 2024.
-                            int sy = DateTime.Now.Year - 1;
-                            int ny = DateTime.Now.Year;
-                            var fy = reader.Data("StartYear");
-                            if (!string.IsNullOrWhiteSpace(fy))
+                            int startYear = DateTime.Now.Year - 1;
+                            var fiscalStartText = reader.Data("StartYear");
+                            if (!string.IsNullOrWhiteSpace(fiscalStartText))
                             {
 
                                 DateTime fiscalStartDate;
-                                if (DateTime.TryParse(fy, out fiscalStartDate))
-                                    sy = fiscalStartDate.Year;
+                                if (DateTime.TryParse(fiscalStartText, out fiscalStartDate))
+                                    startYear = fiscalStartDate.Year;
                             }
 
                             // StartYear only ever moves down, so after several calls it holds the
@@ -479,7 +478,7 @@ namespace RenveRex.SqlConnector
                             // constructor guarantees the first value read always wins. Example:
                             // StartYear 2019 and a read year of 2017 gives 2017, and a later read
                             // of 2021 leaves it at 2017.
-                            this.StartYear = this.StartYear > sy ? sy : this.StartYear;
+                            this.StartYear = this.StartYear > startYear ? startYear : this.StartYear;
                             // Any year of 1900 or earlier is replaced by 2000. This also covers a
                             // stored date such as 1900-01-01, which parses successfully and would
                             // otherwise become the start year.

@@ -176,11 +176,11 @@ namespace RenveRex.SqlConnector
         if (DataSource.Info.ShrinkLDF == true)
         {
           dynamic smoMethod = AssemblyLoader.LoadStaticAssembly("Microsoft.SqlServer.Smo", "Microsoft.SqlServer.Management.Smo.ShrinkMethod");
-          var uni = Sm.Smo.ShrinkMethod.TruncateOnly;
+          var shrinkMethod = Sm.Smo.ShrinkMethod.TruncateOnly;
           // Shrinks only the first log file. TruncateOnly releases free space at the end of the
           // file without moving any pages. The smoMethod load serves only to raise
           // AssemblyLoadException when the SMO type is missing.
-          DynamicsDatabase.LogFiles[0].Shrink(0, uni);
+          DynamicsDatabase.LogFiles[0].Shrink(0, shrinkMethod);
         }
         return true;
       }

@@ -92,8 +92,8 @@ namespace RenveRex.Data.Nav.Dimensions
             _item.AddLockedColumn(_noField);
             WizardLockedColumn _descField = new WizardLockedColumn((int)Item_Fields.Description, "Description", false, true, true);
             _item.AddLockedColumn(_descField);
-            WizardLockedColumn _ballowandField = new WizardLockedColumn((int)Item_Fields.BaseUnitofMeasure, "BaseUnitofMeasure", false, true, true);
-            _item.AddLockedColumn(_ballowandField);
+            WizardLockedColumn _baseUnitOfMeasureField = new WizardLockedColumn((int)Item_Fields.BaseUnitofMeasure, "BaseUnitofMeasure", false, true, true);
+            _item.AddLockedColumn(_baseUnitOfMeasureField);
             WizardLockedColumn _inventoryPostingGroupField = new WizardLockedColumn((int)Item_Fields.InventoryPostingGroup, "InventoryPostingGroup", false, true, true);
             _item.AddLockedColumn(_inventoryPostingGroupField);
             WizardLockedColumn _itemDiscGroupField = new WizardLockedColumn((int)Item_Fields.ItemDiscGroup, "ItemDiscGroup", false, true, true);

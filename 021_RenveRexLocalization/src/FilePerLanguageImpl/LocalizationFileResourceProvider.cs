@@ -21,8 +21,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl
         public LocalizationFileResourceProvider()
         {
             // defining default root directory for translation res. file
-            Uri ub = new Uri(this.GetType().Assembly.CodeBase);
-            FileInfo f = new FileInfo(ub.LocalPath);
+            Uri codeBaseUri = new Uri(this.GetType().Assembly.CodeBase);
+            FileInfo f = new FileInfo(codeBaseUri.LocalPath);
             string root = f.Directory.FullName;
             // Translation files are expected in Localization/translations beneath the assembly's
             // own directory, e.g. "<bin>/Localization/translations".

@@ -1221,10 +1221,6 @@ namespace RenveRex.Service.DSMetaData
                 // locale.
                 if (Convert.ToDouble(_maxDSVer, CultureInfo.InvariantCulture) >= Convert.ToDouble(5))
                 {
-                    DateTime start;
-
-                    start = DateTime.Now;
-
                     logger.LogProgress(5);
                     ct.ThrowIfCancellationRequestedOrPause();
 
@@ -1261,9 +1257,9 @@ namespace RenveRex.Service.DSMetaData
                         streamWriter.WriteLine("*");
                         streamWriter.WriteLine(string.Format("********** {0} **********", DateTime.Now));
 
-                        foreach (string pom4 in DSMetaTables.Select(x => x.Name))
+                        foreach (string tableName in DSMetaTables.Select(x => x.Name))
                         {
-                            streamWriter.WriteLine(pom4);
+                            streamWriter.WriteLine(tableName);
                         }
                         streamWriter.Flush();
                         streamWriter.Close();
@@ -2537,8 +2533,6 @@ namespace RenveRex.Service.DSMetaData
                         }
                     }
 
-                    DateTime stop2 = DateTime.Now;
-
                     //assign translations to tables ...
                     foreach (TranslationsTablesFields tableField in _tablesTransl)
                     {
@@ -2563,8 +2557,6 @@ namespace RenveRex.Service.DSMetaData
                             }
                         }
                     }
-
-                    DateTime stop3 = DateTime.Now;
                 }
 
                 // axConnector.Version is read with no null check; the connector stays null when

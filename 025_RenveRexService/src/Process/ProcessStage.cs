@@ -529,8 +529,8 @@ namespace RenveRex.Service.Process
                                 // If the pause cancelled the database command, "continue" moves on
                                 // to the next table. Because i is not decremented, the interrupted
                                 // table is not retried.
-                                var pau = StagePauseCatch(token, i);
-                                if (pau != i) continue;
+                                var resumeIndex = StagePauseCatch(token, i);
+                                if (resumeIndex != i) continue;
                             }
                         }
 
@@ -570,8 +570,8 @@ namespace RenveRex.Service.Process
                         {
                             System.ForceStopExecuting();
 
-                            var pau = StagePauseCatch(token, i);
-                            if (pau != i) continue;
+                            var resumeIndex = StagePauseCatch(token, i);
+                            if (resumeIndex != i) continue;
                         }
 
                         token.ThrowIfCancellationRequestedOrPause();
@@ -614,8 +614,8 @@ namespace RenveRex.Service.Process
                         {
                             System.ForceStopExecuting();
 
-                            var pau = StagePauseCatch(token, i);
-                            if (pau != i) continue;
+                            var resumeIndex = StagePauseCatch(token, i);
+                            if (resumeIndex != i) continue;
                         }
                         token.ThrowIfCancellationRequestedOrPause();
 

@@ -705,22 +705,22 @@ namespace RenveRex.Deployment
                         string customID = customCube.ID.Replace(" ", "");
                         if (customID.ToUpper() == tmpID.ToUpper())
                         {
-                            foreach (var ml3 in tempPartitionModule.MeasureGroups)
+                            foreach (var partitionMeasureGroup in tempPartitionModule.MeasureGroups)
                             {
-                                if (m.ID == ml3.ID)
+                                if (m.ID == partitionMeasureGroup.ID)
                                 {
-                                    for (int i = 0; i < ml3.Partitions.Count; i++)
+                                    for (int i = 0; i < partitionMeasureGroup.Partitions.Count; i++)
                                     {
-                                        if (ml3.Partitions[i] != null)
+                                        if (partitionMeasureGroup.Partitions[i] != null)
                                         {
-                                            m.Partitions.Add(ml3.Partitions[i]);
+                                            m.Partitions.Add(partitionMeasureGroup.Partitions[i]);
                                         }
                                     }
-                                    for (int i = 0; i < ml3.AggregationDesigns.Count; i++)
+                                    for (int i = 0; i < partitionMeasureGroup.AggregationDesigns.Count; i++)
                                     {
-                                        if (ml3.AggregationDesigns[i] != null)
+                                        if (partitionMeasureGroup.AggregationDesigns[i] != null)
                                         {
-                                            m.AggregationDesigns.Add(ml3.AggregationDesigns[i]);
+                                            m.AggregationDesigns.Add(partitionMeasureGroup.AggregationDesigns[i]);
                                         }
                                     }
                                 }

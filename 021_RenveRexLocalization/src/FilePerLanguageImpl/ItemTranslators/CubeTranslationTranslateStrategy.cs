@@ -175,7 +175,6 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                 {
                     string translateName = cubeMeasures.Name;
 
-                    /////Code added 9.6 //////
                     bool found = false;
                     Translation cubeMeasLang = cubeMeasures.Translations.FindByLanguage(1033);
 
@@ -253,7 +252,6 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                 try
                 {
                     string translateName = translatedCubeMeasure.Name;
-                    /// Code added 9.6 ///
                     bool found = false;
                     Translation cubeMeasLang = translatedCubeMeasure.Translations.FindByLanguage(1033);
                     if (null != cubeMeasLang)
@@ -286,7 +284,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                     {
                         string captionCubeMeasMeasure = (string)XECubMeasMeasure.Element("NAME");
 
-                        // #1 Add If not found - subkey
+                        // Added from the SUBKEY row only when no translation was found above
                         if (!string.IsNullOrEmpty(captionCubeMeasMeasure) && found == false)
                         {
                             // The NAME text is parsed as an XML fragment to read DISPLAY_FOLDER. A
@@ -327,7 +325,6 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                     // Get Calculations
                     foreach (CalculationProperty calcProperty in mdxScript.CalculationProperties)
                     {
-                        /// Code added 9.6 ///
                         bool found = false;
                         Translation calcPropLang = calcProperty.Translations.FindByLanguage(1033);
                         if (null != calcPropLang)
@@ -367,7 +364,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                             {
                                 string captionMDX = (string)XECCMDX.Element("NAME");
 
-                                // #1 Add If not found - subkey
+                                // Added from the SUBKEY row only when no translation was found above
                                 if (!string.IsNullOrEmpty(captionMDX) && found == false)
                                 {
                                     // The added translation reuses the property's own
@@ -396,7 +393,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                             {
                                 string captionMDX = (string)XECCMDX.Element("NAME");
 
-                                // #1 Add If not found - subkey
+                                // Added from the SUBKEY row only when no translation was found above
                                 if (!string.IsNullOrEmpty(captionMDX) && found == false)
                                 {
                                     calcProperty.Translations.Add(new Microsoft.AnalysisServices.Translation() { Language = arg_language, Caption = captionMDX, DisplayFolder = displayFolder });

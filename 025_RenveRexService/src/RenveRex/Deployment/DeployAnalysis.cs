@@ -1124,9 +1124,9 @@ namespace RenveRex.Deployment
         {
             try
             {
-                // The 20 is a fixed upper bound on global dimension slots; selected dimensions at
-                // index 20 and above are never considered.
-                for (int i = 0; i < 20; i++)
+                // Company.MaxDimensions (20) bounds the global dimension slots; selected dimensions
+                // at index 20 and above are never considered.
+                for (int i = 0; i < Company.MaxDimensions; i++)
                 {
                     CompanyObject tempDim = new CompanyObject() { Name = "", Index = "-1", Type = "-1" };
                     foreach (Company navCompany in GetSelectedCompanies())

@@ -54,23 +54,23 @@ namespace RenveRex.Localization.LegacyModuleImpl
         {
             // The version-selected translation element is looked up before anything else. It is
             // null when no data version is supplied or no element fits the versions.
-            object ModuleTranlationsDoc = GetXmlObjectContentFromFileInResources(arg_ModuleNamespace, arg_DataVersion);
+            object ModuleTranslationsDoc = GetXmlObjectContentFromFileInResources(arg_ModuleNamespace, arg_DataVersion);
             // Assigned before the null check so the out parameter has a value even though the next
             // line can throw.
             translatedObjects = new List<ScriptTranslation>();
             
             // A null document would reach GetTranslatableObject, get a null strategy back and fail
             // with a NullReferenceException, so it is rejected here with a clearer message.
-            if (ModuleTranlationsDoc == null)
+            if (ModuleTranslationsDoc == null)
                 throw new InvalidOperationException(@"Cube " + arg_ModuleNamespace + @" was not loaded correctly!");
 
             // Returns null when the selected element is neither a cube nor a dimension
             // translation. The call below then throws, and that exception falls into the catch.
-            var iTranslatableObj = this.GetTranslatableObject(ModuleTranlationsDoc, isTranslateNeeded, arg_langCode);
+            var iTranslatableObj = this.GetTranslatableObject(ModuleTranslationsDoc, isTranslateNeeded, arg_langCode);
             Microsoft.AnalysisServices.ProcessableMajorObject translatedObject;
             try
             {
-                translatedObject = iTranslatableObj.GetTranslatedObject(xmlObject, ModuleTranlationsDoc, arg_langCode, out translatedObjects);
+                translatedObject = iTranslatableObj.GetTranslatedObject(xmlObject, ModuleTranslationsDoc, arg_langCode, out translatedObjects);
             }
             catch (Exception ex)
             {
@@ -113,13 +113,13 @@ namespace RenveRex.Localization.LegacyModuleImpl
 
                 // The resource is read from RenveRex.Module.dll. Assembly.LoadFrom resolves that
                 // relative path against the current directory.
-                String ModuleTranlations_strDoc = ResourceLoader.GetStringResource(ModuleTranslationFileName, Assembly.LoadFrom("RenveRex.Module.dll"));
-                ObjectsXml ModuleTranlations_Doc = StringXmlSerializer.DeserializeFromString<ObjectsXml>(ModuleTranlations_strDoc, ser);
+                String ModuleTranslations_strDoc = ResourceLoader.GetStringResource(ModuleTranslationFileName, Assembly.LoadFrom("RenveRex.Module.dll"));
+                ObjectsXml ModuleTranslations_Doc = StringXmlSerializer.DeserializeFromString<ObjectsXml>(ModuleTranslations_strDoc, ser);
                 // When deserialization gives null, the method returns null and does not throw; the
                 // caller turns that null into InvalidOperationException.
-                if (ModuleTranlations_Doc != null)
+                if (ModuleTranslations_Doc != null)
                 {
-                    ModuleVersioning mv = new ModuleVersioning(ModuleTranlations_Doc,DataVersion);
+                    ModuleVersioning mv = new ModuleVersioning(ModuleTranslations_Doc,DataVersion);
                     oResult = mv.GetModuleDataByVersion();
                 }
             }

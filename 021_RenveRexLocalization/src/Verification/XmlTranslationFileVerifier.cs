@@ -97,9 +97,9 @@ namespace RenveRex.Localization.Verification
 			var cubeDimensions = xdoc.Root.XPathSelectElements("//Translation[@TransPath='Cube.Dimension']");
             // Entries with no child nodes are untranslated and are skipped. Grouping uses the
             // TransKey part before the first dot, e.g. "Sales.Customer" groups under "Sales".
-            var cubeDimesions = cubeDimensions.Where(x => x.FirstNode != null).GroupBy(x => x.Attribute("TransKey").Value.Split('.')[0]); //GroupBy Cube
+            var dimensionsByCube = cubeDimensions.Where(x => x.FirstNode != null).GroupBy(x => x.Attribute("TransKey").Value.Split('.')[0]); //GroupBy Cube
 
-			foreach (var cb in cubeDimesions)
+			foreach (var cb in dimensionsByCube)
             {
                 CheckDuplicateTranslationsForElements(cb, $"Check unique Dimension captions for Dimension {cb.Key}");
             }

@@ -2190,7 +2190,7 @@ namespace RenveRex.Service.DSMetaData
 
                 // The total batch count and a running counter drive the 11..31 progress range in
                 // GetTableMetadataBatchByNameService.
-                TodatlCounter = _batchItems.Count;
+                TotalCounter = _batchItems.Count;
                 counter = 1;
 
                 //create tasking ...
@@ -2274,14 +2274,14 @@ namespace RenveRex.Service.DSMetaData
         }
 
         int counter { get; set; }
-        int TodatlCounter { get; set; }
+        int TotalCounter { get; set; }
         private void GetTableMetadataBatchByNameService(List<string> items, BI4CancellationToken ct)
         {
             try
             {
                 // Integer division: with 4 batches, counter 1 gives 20*1/4 = 5, so progress is 16;
                 // it reaches 31 once counter equals the total.
-                int currentProgress = 20 * counter / this.TodatlCounter;
+                int currentProgress = 20 * counter / this.TotalCounter;
 
                 int TotalProgress = Convert.ToInt16(11) + currentProgress;
                 logger.LogProgress(double.Parse(TotalProgress.ToString()));
@@ -2359,7 +2359,7 @@ namespace RenveRex.Service.DSMetaData
 
                 // Progress total is languages times tables; it is set again inside the loop to the
                 // same value.
-                TodatlCounter = _LangInf.Count * DSMetaTables.Count;
+                TotalCounter = _LangInf.Count * DSMetaTables.Count;
 
                 //ADD NO LABEL TABLES WITH LabelID SINCE WE CANNOT FIND THEM USING THE METHOD BELOW ...
                 var _propRemoSysTables = DSMetaTables.Where(l => l.LabelId == string.Empty).ToList();
@@ -2418,7 +2418,7 @@ namespace RenveRex.Service.DSMetaData
                         new Action<object>(this.GetLabelMetadataForLanguageByIDListActionException)
                         );
 
-                    TodatlCounter = _LangInf.Count * DSMetaTables.Count;
+                    TotalCounter = _LangInf.Count * DSMetaTables.Count;
 
                     List<List<string>> listItems = new List<List<string>>();
                     foreach (List<string> item in _batchItems)
@@ -2467,7 +2467,7 @@ namespace RenveRex.Service.DSMetaData
                     {
                         // Progress for fields: 43 + 20*counter/total. counter restarts at 1 for
                         // each language, so the bar restarts for every language.
-                        int currentProgress = 20 * counter / this.TodatlCounter;
+                        int currentProgress = 20 * counter / this.TotalCounter;
 
                         int TotalProgress = Convert.ToInt16(43) + currentProgress;
                         logger.LogProgress(Convert.ToDouble(TotalProgress));
@@ -2603,7 +2603,7 @@ namespace RenveRex.Service.DSMetaData
             try
             {
                 // Label progress: 32 + 10*counter/total, using the shared counter.
-                int currentProgress = 10 * counter / this.TodatlCounter;
+                int currentProgress = 10 * counter / this.TotalCounter;
 
                 int TotalProgress = 32 + currentProgress;
                 logger.LogProgress(TotalProgress, 100);

@@ -713,7 +713,7 @@ END";
 
                         CheckAndUpdateDatasourceProperties(ds.AxDatabaseDataSource, tempDS);
 
-                        SetInstaceDSCompaniesDateProperties(ds.AxDatabaseDataSource, datasourceConnector);
+                        SetInstanceDSCompaniesDateProperties(ds.AxDatabaseDataSource, datasourceConnector);
                     }
                     else
                     {
@@ -727,7 +727,7 @@ END";
 
                             CheckAndUpdateDatasourceProperties(ds.AxDatabaseDataSource, tempDS);
 
-                            SetInstaceDSCompaniesDateProperties(ds.AxDatabaseDataSource, datasourceConnector);
+                            SetInstanceDSCompaniesDateProperties(ds.AxDatabaseDataSource, datasourceConnector);
                         }
                     }
                 }
@@ -918,7 +918,7 @@ END";
         /// Every company of a source gets the connector's start year and number of years. This
         /// overwrites any values set per company.
         /// </summary>
-        private void SetInstaceDSCompaniesDateProperties(AXDatabaseDataSource instDS, IAXDatabaseConnector datasourceConnector)
+        private void SetInstanceDSCompaniesDateProperties(AXDatabaseDataSource instDS, IAXDatabaseConnector datasourceConnector)
         {
             foreach (Company c in instDS.Companies)
             {

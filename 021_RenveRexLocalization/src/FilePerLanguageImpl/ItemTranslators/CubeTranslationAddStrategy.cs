@@ -99,13 +99,13 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                     string translateName = translatedCubeMeasure.Name;
 
                     //ADD EN NAME FIRST
-                    Microsoft.AnalysisServices.Translation cubeMeasMessureNamesENG = new Microsoft.AnalysisServices.Translation();
-                    cubeMeasMessureNamesENG.Language = 1033;
-                    cubeMeasMessureNamesENG.Caption = translatedCubeMeasure.Name; //ENG NAME
+                    Microsoft.AnalysisServices.Translation cubeMeasMeasureNamesENG = new Microsoft.AnalysisServices.Translation();
+                    cubeMeasMeasureNamesENG.Language = 1033;
+                    cubeMeasMeasureNamesENG.Caption = translatedCubeMeasure.Name; //ENG NAME
                     // The 1033 entry also keeps the measure's display folder so English clients
                     // see the same folders.
-                    cubeMeasMessureNamesENG.DisplayFolder = translatedCubeMeasure.DisplayFolder;
-                    translatedCubeMeasure.Translations.Add(cubeMeasMessureNamesENG);
+                    cubeMeasMeasureNamesENG.DisplayFolder = translatedCubeMeasure.DisplayFolder;
+                    translatedCubeMeasure.Translations.Add(cubeMeasMeasureNamesENG);
 
 
                     // Measures named in DefaultCalculateMeasures.List still receive the 1033 entry

@@ -61,13 +61,13 @@ namespace RenveRex.Localization.LegacyModuleImpl.ItemTranslators
         /// </summary>
         private void TranslateMdxScripts(BI4CubeTranslation translationFile, string language, Cube translatedCube)
         {
-            foreach (MdxScriptObjectTranslation mdxScriptTransaltion in translationFile.Cube.MdxScripts)
+            foreach (MdxScriptObjectTranslation mdxScriptTranslation in translationFile.Cube.MdxScripts)
             {
-                MdxScript translatedMdxScript = translatedCube.MdxScripts.Find(mdxScriptTransaltion.Id);
+                MdxScript translatedMdxScript = translatedCube.MdxScripts.Find(mdxScriptTranslation.Id);
                 if (translatedMdxScript != null)
                 {
 
-                    foreach (RenveRex.Module.Classes.Translations.CalculationProperty calculatedMemberPropT in mdxScriptTransaltion.CalculationProperties)
+                    foreach (RenveRex.Module.Classes.Translations.CalculationProperty calculatedMemberPropT in mdxScriptTranslation.CalculationProperties)
                     {
                         BI4Translation cTranslation = calculatedMemberPropT.Translations.FirstOrDefault((x) => x.Language == language);
                         if (cTranslation != null)

@@ -778,10 +778,10 @@ namespace RenveRex.Service
                     if (et == null)
                         continue;
                     bool isUpdate = true;
-                    MergedTable tmp = exportTables.FirstOrDefault(x => x.TableNameStage.Equals(ot.TableNameStage));
-                    if (tmp == null)
+                    MergedTable exportTable = exportTables.FirstOrDefault(x => x.TableNameStage.Equals(ot.TableNameStage));
+                    if (exportTable == null)
                     {
-                        tmp = SetMergedTableValues(ot);
+                        exportTable = SetMergedTableValues(ot);
                         isUpdate = false;
                     }
                     // Primary-key columns and columns that are already in the default definition
@@ -805,7 +805,7 @@ namespace RenveRex.Service
                                 mcolumn.ColumnID = merged.ColumnID;
                                 mcolumn.IsSelected = true;
                                 mcolumn.DataSourceReferences = merged.DataSourceReferences;
-                                tmp.MergedColumns.Add(mcolumn);
+                                exportTable.MergedColumns.Add(mcolumn);
                             }
                         }
                     }
@@ -834,12 +834,12 @@ namespace RenveRex.Service
                             }
                         }
 
-                        tmp.MergedColumns.Add(msource);
+                        exportTable.MergedColumns.Add(msource);
                     }
                     // A table reused from exportTables was already added, so only a newly built
                     // shell is appended, and only when it has columns.
-                    if (tmp.MergedColumns.Count > 0)
-                        if (!isUpdate) exportTables.Add(tmp);
+                    if (exportTable.MergedColumns.Count > 0)
+                        if (!isUpdate) exportTables.Add(exportTable);
                 }
 
                 foreach (MergedTable mt in activeTables)
@@ -848,19 +848,19 @@ namespace RenveRex.Service
                     // from the defaults.
                     if (mt.StageIndex.Any(x => x.IsCustom))
                     {
-                        MergedTable tmp = exportTables.FirstOrDefault(x => x.TableNameStage.Equals(mt.TableNameStage));
+                        MergedTable exportTable = exportTables.FirstOrDefault(x => x.TableNameStage.Equals(mt.TableNameStage));
 
-                        if (tmp == null)
+                        if (exportTable == null)
                         {
-                            tmp = SetMergedTableValues(mt);
+                            exportTable = SetMergedTableValues(mt);
                         }
                         else
                         {
-                            tmp.StageIndex = mt.StageIndex.Where(x => x.IsCustom).ToList();
+                            exportTable.StageIndex = mt.StageIndex.Where(x => x.IsCustom).ToList();
                             continue;
                         }
-                        tmp.StageIndex = mt.StageIndex.Where(x => x.IsCustom).ToList();
-                        exportTables.Add(tmp);
+                        exportTable.StageIndex = mt.StageIndex.Where(x => x.IsCustom).ToList();
+                        exportTables.Add(exportTable);
                     }
                 }
 
@@ -872,18 +872,18 @@ namespace RenveRex.Service
 
                     if (!exportTables.Any(x => x.TableNameStage == mt.TableNameStage))
                     {
-                        MergedTable tmp = exportTables.FirstOrDefault(x => x.TableNameStage.Equals(mt.TableNameStage));
-                        if (tmp == null)
+                        MergedTable exportTable = exportTables.FirstOrDefault(x => x.TableNameStage.Equals(mt.TableNameStage));
+                        if (exportTable == null)
                         {
-                            tmp = SetMergedTableValues(mt);
+                            exportTable = SetMergedTableValues(mt);
                         }
                         else
                         {
-                            tmp.DataSourceReferences = mt.DataSourceReferences.Where(x => x.StageObjectName != x.OriginalStageObjectName).ToList();
+                            exportTable.DataSourceReferences = mt.DataSourceReferences.Where(x => x.StageObjectName != x.OriginalStageObjectName).ToList();
                             continue;
                         }
-                        tmp.DataSourceReferences = mt.DataSourceReferences.Where(x => x.StageObjectName != x.OriginalStageObjectName).ToList();
-                        exportTables.Add(tmp);
+                        exportTable.DataSourceReferences = mt.DataSourceReferences.Where(x => x.StageObjectName != x.OriginalStageObjectName).ToList();
+                        exportTables.Add(exportTable);
                     }
                 }
 

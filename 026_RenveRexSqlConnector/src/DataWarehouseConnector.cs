@@ -1649,10 +1649,10 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
             var myVariable = String.Empty;
             try
             {
-                var list2 = standardTC.Where(l => l.Columns != null && l.Columns.Count > 0).FirstOrDefault();
+                var tableWithColumns = standardTC.Where(l => l.Columns != null && l.Columns.Count > 0).FirstOrDefault();
                 PropertyInfo[] props = standardTC.FirstOrDefault()
                     .GetType().GetProperties();
-                PropertyInfo[] props2 = list2.Columns.FirstOrDefault()
+                PropertyInfo[] props2 = tableWithColumns.Columns.FirstOrDefault()
                     .GetType().GetProperties();
                 var dt = new DataTable();
                 bool headerExists = false;

@@ -102,9 +102,9 @@ namespace RenveRex.SqlConnector
                     sqlCommand.Parameters.AddWithValue("@sourceDBName", sourceDBName ?? string.Empty);
                     // A negative timeout keeps the command's default timeout.
                     if (_connectionTimeout >= 0) sqlCommand.CommandTimeout = _connectionTimeout;
-                    object obj = sqlCommand.ExecuteScalar();
+                    object collation = sqlCommand.ExecuteScalar();
                     if (retValue != null)
-                    { retValue = obj.ToString(); }
+                    { retValue = collation.ToString(); }
                 }
             }
             catch (System.InvalidOperationException)

@@ -325,34 +325,34 @@ namespace RenveRex.Service.Process
         /// A comparison that puts steps with sequence number 0 ahead of positive numbers and behind
         /// negative ones.
         /// </summary>
-        private int SortStepsBySeqNumber(ProcessExecutionStep temp1, ProcessExecutionStep temp2)
+        private int SortStepsBySeqNumber(ProcessExecutionStep first, ProcessExecutionStep second)
         {
-            if (temp1.SequenceNumber != 0)
+            if (first.SequenceNumber != 0)
             {
-                if (temp1.SequenceNumber > temp2.SequenceNumber)
+                if (first.SequenceNumber > second.SequenceNumber)
                 {
                     return 1;
                 }
-                else if (temp1.SequenceNumber < temp2.SequenceNumber)
+                else if (first.SequenceNumber < second.SequenceNumber)
                 {
                     return -1;
                 }
-                else if (temp1.SequenceNumber == temp2.SequenceNumber)
+                else if (first.SequenceNumber == second.SequenceNumber)
                 {
                     return 0;
                 }
             }
             else
             {
-                if (temp2.SequenceNumber == 0)
+                if (second.SequenceNumber == 0)
                 {
                     return 0;
                 }
-                else if (temp2.SequenceNumber > 0)
+                else if (second.SequenceNumber > 0)
                 {
                     return -1;
                 }
-                else if (temp2.SequenceNumber < 0)
+                else if (second.SequenceNumber < 0)
                 {
                     return 1;
                 }

@@ -122,11 +122,11 @@ namespace RenveRex.Deployment
                 }
                 return true;
             }
-            catch (OperationCanceledException tee)
+            catch (OperationCanceledException canceledException)
             {
                 // Cancellation is rethrown unchanged, so it is not wrapped in ERROR_75 like other
                 // failures.
-                tee.PreserveStackTrace();
+                canceledException.PreserveStackTrace();
                 throw;
             }
             catch (BI4Exception be)
@@ -726,9 +726,9 @@ namespace RenveRex.Deployment
                         years.Add(value);
                         QueryBinding queryBinding = new QueryBinding(dtBinding.DataSourceViewID, _partition.PartitionQuery);
 
-                        Partition obj = new Partition(Pname);
-                        obj.Source = queryBinding;
-                        _itemMG.Partitions.Add(obj);
+                        Partition newPartition = new Partition(Pname);
+                        newPartition.Source = queryBinding;
+                        _itemMG.Partitions.Add(newPartition);
 
                         logger.LogInfo("INFO_1006", _itemMG.Parent.ID, _itemMG.ID, Pname);
                         //Increment Partition Count
@@ -1352,13 +1352,13 @@ namespace RenveRex.Deployment
                 // deployed.
                 if (amodule != null) amodule.TranslatedXml = (ResourceLoader.WriteObj2Stream(amodule.AnalyticalObject) as MemoryStream).WriteToString();
 
-                AnalyticalModule amulti0 = analyticalMultiModules[0];
-                amulti0.TranslatedXml = (ResourceLoader.WriteObj2Stream(analyticalMultiModules[0].AnalyticalObject) as MemoryStream).WriteToString();
+                AnalyticalModule multiModule = analyticalMultiModules[0];
+                multiModule.TranslatedXml = (ResourceLoader.WriteObj2Stream(analyticalMultiModules[0].AnalyticalObject) as MemoryStream).WriteToString();
 
                 if (amodule != null)
                 {
                     //merge Xml here: no need for translations since they will be merged here and translated at the end
-                    XmlUtil main = new XmlUtil(amulti0.TranslatedXml.ToMemoryStream(), amodule.TranslatedXml.ToMemoryStream());
+                    XmlUtil main = new XmlUtil(multiModule.TranslatedXml.ToMemoryStream(), amodule.TranslatedXml.ToMemoryStream());
                     Stream mergedXmlAsStream = main.MergeXmls();
 
                     //deserialize to Cube object
@@ -1367,8 +1367,8 @@ namespace RenveRex.Deployment
                     //do transforms for new stuff on merged objects here: ammend dimension translation and cube translation if needed
                     if (Instance.IsTranslateNeeded())
                     {
-                        (AnalysisConnector as IAnalysisDatabaseConnector).TranslateCubeCommands(cubeobj, (amulti0.Module as CubeModule).GetDimensionTranslations());
-                        (AnalysisConnector as IAnalysisDatabaseConnector).TranslateCubeCommands(cubeobj, (amulti0.Module as CubeModule).GetCubeModuleTranslations());
+                        (AnalysisConnector as IAnalysisDatabaseConnector).TranslateCubeCommands(cubeobj, (multiModule.Module as CubeModule).GetDimensionTranslations());
+                        (AnalysisConnector as IAnalysisDatabaseConnector).TranslateCubeCommands(cubeobj, (multiModule.Module as CubeModule).GetCubeModuleTranslations());
                     }
 
                     //put back in the single cube source list
@@ -1565,8 +1565,8 @@ namespace RenveRex.Deployment
             {
                 foreach (CubeDimension item in sourceCube.Dimensions)
                 {
-                    var temp = virtualCube.Dimensions.Find(item.ID);
-                    if (temp == null)
+                    var existingDimension = virtualCube.Dimensions.Find(item.ID);
+                    if (existingDimension == null)
                     {
                         //check if dem is present on item dem
                         if (virtualCube.Dimensions.Find(item.ID) == null)

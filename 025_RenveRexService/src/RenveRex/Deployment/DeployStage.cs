@@ -966,14 +966,14 @@ namespace RenveRex.Deployment
                         }
                         catch (Exception)
                         {
-                            string tmp = string.Empty;
+                            string shownScript = string.Empty;
 
                             if (currentFrameworkScriptObject.Script.Length > 100)
-                                tmp = currentFrameworkScriptObject.Script.Substring(0, 100) + "...";
+                                shownScript = currentFrameworkScriptObject.Script.Substring(0, 100) + "...";
                             else
-                                tmp = currentFrameworkScriptObject.Script;
+                                shownScript = currentFrameworkScriptObject.Script;
 
-                            logger.ShowWarning("WARNING_900", tmp, string.Empty);
+                            logger.ShowWarning("WARNING_900", shownScript, string.Empty);
                             continue;
                         }
                     }

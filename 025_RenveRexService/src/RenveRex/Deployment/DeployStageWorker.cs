@@ -1339,9 +1339,9 @@ WHERE servicename like 'SQL Server Agent%'";
                             foreach (string itemTable in TablesInSchema)
                             {
                                 // GetSchemaTableDWH returns entries in the form "schema;table".
-                                string[] temp = itemTable.Split(';');
-                                string schema = temp[0];
-                                string TableName = temp[1];
+                                string[] schemaAndTable = itemTable.Split(';');
+                                string schema = schemaAndTable[0];
+                                string TableName = schemaAndTable[1];
                                 // The key is schema and name joined with no separator and compared
                                 // case-insensitively. Example: "STAGE"+"X" equals "STAG"+"EX".
                                 if (!Selected_DBTables.Exists(l => l.Schema.ToUpper() + l.Name.ToUpper() == schema.ToUpper() + TableName.ToUpper()))

@@ -1722,7 +1722,7 @@ namespace RenveRex.SqlConnector
                                             // stdID is replaced by an ID made from the MD5 hash of
                                             // the extension table name, so the same name always
                                             // gives the same ID.
-                                            query2 = String.Format("SELECT ABS(CAST(Hashbytes('MD5', N'{0}') AS INT)) AS ID", string.Format("{0}", tableNameSql));
+                                            query2 = String.Format("SELECT ABS(CAST(Hashbytes('MD5', N'{0}') AS INT)) AS ID", tableNameSql);
                                             tableStruct.ParentTableID = stdID;
                                             ExecuteColumns(ref stdID, ref matchedTableName, ref existsInSTD, query2, "ID", "");
                                         }

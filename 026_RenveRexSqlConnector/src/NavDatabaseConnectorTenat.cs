@@ -496,7 +496,7 @@ namespace RenveRex.SqlConnector
                         {
                             // Dimension IDs are a running 1-based count, like the country IDs.
                             // Each dimension gets "0" as its last argument.
-                            company.AddDimension((company.AllDimensions.Count + 1).ToString(), dataReaderDimensions["Code"].ToString().ToString(), dataReaderDimensions["Name"].ToString().ToString(), "0");
+                            company.AddDimension((company.AllDimensions.Count + 1).ToString(), dataReaderDimensions["Code"].ToString(), dataReaderDimensions["Name"].ToString(), "0");
                         }
                     }
                 }

@@ -232,7 +232,7 @@ namespace RenveRex.Service.DSMetaData
             {
                 if (!dataSourceDatabaseConnector.OpenConnection(true, false))
                 {
-                    this.logger.LogWarning("WARNING_W1", (string)ds.ServerInstanceName);
+                    this.logger.LogWarning("WARNING_W1", ds.ServerInstanceName);
                     return dp;
                 }
 
@@ -890,7 +890,7 @@ namespace RenveRex.Service.DSMetaData
                 {
                     if (!dataSourceDatabaseConnector.OpenConnection(true, false))
                     {
-                        this.logger.LogWarning("WARNING_W1", (string)externalDataSource.ServerInstanceName);
+                        this.logger.LogWarning("WARNING_W1", externalDataSource.ServerInstanceName);
                         return collectMetaData;
                     }
 
@@ -971,7 +971,7 @@ namespace RenveRex.Service.DSMetaData
                 {
                     if (!dataSourceDatabaseConnector.OpenConnection(true, false))
                     {
-                        this.logger.LogWarning("WARNING_W1", (string)externalDataSource.ServerInstanceName);
+                        this.logger.LogWarning("WARNING_W1", externalDataSource.ServerInstanceName);
                         return collectMetaTablesData;
                     }
 
@@ -1019,7 +1019,7 @@ namespace RenveRex.Service.DSMetaData
                 {
                     if (!dataSourceDatabaseConnector.OpenConnection(true, false))
                     {
-                        this.logger.LogWarning("WARNING_W1", (string)externalDataSource.ServerInstanceName);
+                        this.logger.LogWarning("WARNING_W1", externalDataSource.ServerInstanceName);
                         return collectMetaData;
                     }
 
@@ -1219,7 +1219,7 @@ namespace RenveRex.Service.DSMetaData
 
                 // The version is parsed with the invariant culture, so "6.3" works under any
                 // locale.
-                if (Convert.ToDouble(_maxDSVer, CultureInfo.InvariantCulture) >= Convert.ToDouble(5))
+                if (Convert.ToDouble(_maxDSVer, CultureInfo.InvariantCulture) >= 5)
                 {
                     logger.LogProgress(5);
                     ct.ThrowIfCancellationRequestedOrPause();
@@ -2283,8 +2283,8 @@ namespace RenveRex.Service.DSMetaData
                 // it reaches 31 once counter equals the total.
                 int currentProgress = 20 * counter / this.TotalCounter;
 
-                int TotalProgress = Convert.ToInt16(11) + currentProgress;
-                logger.LogProgress(double.Parse(TotalProgress.ToString()));
+                int TotalProgress = 11 + currentProgress;
+                logger.LogProgress(TotalProgress);
                 ct.ThrowIfCancellationRequestedOrPause();
 
                 List<STableMetadata> _batchedMetaData = new List<STableMetadata>();
@@ -2469,8 +2469,8 @@ namespace RenveRex.Service.DSMetaData
                         // each language, so the bar restarts for every language.
                         int currentProgress = 20 * counter / this.TotalCounter;
 
-                        int TotalProgress = Convert.ToInt16(43) + currentProgress;
-                        logger.LogProgress(Convert.ToDouble(TotalProgress));
+                        int TotalProgress = 43 + currentProgress;
+                        logger.LogProgress(TotalProgress);
 
                         counter++;
 

@@ -89,9 +89,7 @@ namespace RenveRex.SqlConnector
             SqlConnection c = new SqlConnection(instance.WarehouseDataSource.GetConnectionString(true, true));
             c.Open();
 
-            SqlCommand DwhSetCommand = new SqlCommand(query, c);
-
-            return DwhSetCommand;
+            return new SqlCommand(query, c);
         }
         //The two methods have a lot of duplicate code
 

@@ -68,9 +68,7 @@ namespace RenveRex.Data.AX.Dimensions
         /// </summary>
         public override TablesColumns GetModuleTables()
         {
-            TablesColumns items = new TablesColumns();
-
-            return items;
+            return new TablesColumns();
         }
     }
 }

@@ -59,9 +59,7 @@ namespace RenveRex.Data.Nav.Dimensions
         /// </summary>
         public override TablesColumns GetModuleTables()
         {
-            TablesColumns result = new TablesColumns();
-
-            return result;
+            return new TablesColumns();
         }
     }
 

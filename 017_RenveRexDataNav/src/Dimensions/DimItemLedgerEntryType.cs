@@ -52,9 +52,7 @@ namespace RenveRex.Data.Nav.Dimensions
         /// </summary>
         public override TablesColumns GetModuleTables()
         {
-            TablesColumns moduleTables = new TablesColumns();
-
-            return moduleTables;
+            return new TablesColumns();
         }
     }
 }

@@ -59,10 +59,7 @@ namespace RenveRex.Data.Nav.Dimensions
 
             // Returns a new, empty TablesColumns on each call, so callers get no tables and never
             // share an instance.
-            TC.TablesColumns tables = new TC.TablesColumns();
-
-
-            return tables;
+            return new TC.TablesColumns();
         }
     }
 }

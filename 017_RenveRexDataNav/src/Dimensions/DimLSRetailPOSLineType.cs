@@ -55,10 +55,7 @@ namespace RenveRex.Data.Nav.Dimensions
 
             // A fresh, empty TablesColumns is built on every call, so adding to the result cannot
             // affect later calls.
-            TC.TablesColumns tables = new TC.TablesColumns();
-
-
-            return tables;
+            return new TC.TablesColumns();
         }
     }
 }

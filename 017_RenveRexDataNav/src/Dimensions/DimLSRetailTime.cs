@@ -51,10 +51,7 @@ namespace RenveRex.Data.Nav.Dimensions
         {
 
             // New and empty on each call, so callers must not expect tables from this dimension.
-            TC.TablesColumns tables = new TC.TablesColumns();
-
-
-            return tables;
+            return new TC.TablesColumns();
         }
     }
 }

@@ -66,9 +66,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl
             }
 
             // The stream is opened read-only and left open; disposing it is the caller's job.
-            FileStream fs = new FileStream(file.FullName, FileMode.Open, FileAccess.Read);
-
-            return fs;
+            return new FileStream(file.FullName, FileMode.Open, FileAccess.Read);
         }
 
         public List<int> ListLocalizationLanguages()

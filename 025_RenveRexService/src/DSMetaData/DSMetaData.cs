@@ -183,37 +183,27 @@ namespace RenveRex.Service.DSMetaData
 
         public List<PbiDatamartTable> GetPbiDatamartTables(PbiDatamartDataSource ds)
         {
-            var metaTables = CollectTables(ds);
-
-            return metaTables;
+            return CollectTables(ds);
         }
 
         public List<PbiDatamartColumn> GetPbiDatamartColumns(PbiDatamartDataSource ds, PbiDatamartTable tb)
         {
-            var metaColumns = CollectColumns(ds, tb);
-
-            return metaColumns;
+            return CollectColumns(ds, tb);
         }
 
         public DataTable GetPbiDatamartColumnsWithPreview(PbiDatamartDataSource ds, PbiDatamartTable tb, List<PbiDatamartColumn> cl)
         {
-            var metaColumns = CollectColumnsWithPreview(ds, tb, cl);
-
-            return metaColumns;
+            return CollectColumnsWithPreview(ds, tb, cl);
         }
 
         public List<ExternalDataSourceTable> GetExternalDataSourceTables(ExternalDataSource ds)
         {
-            var metaTables = CollectExternalTables(ds);
-
-            return metaTables;
+            return CollectExternalTables(ds);
         }
 
         public List<ExternalDataSourceColumn> GetExternalDataSourceColumns(ExternalDataSource ds, ExternalDataSourceTable tb)
         {
-            var metaColumns = CollectExternalColumns(ds, tb);
-
-            return metaColumns;
+            return CollectExternalColumns(ds, tb);
         }
 
         /// <summary>

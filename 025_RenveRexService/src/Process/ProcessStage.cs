@@ -1344,9 +1344,7 @@ namespace RenveRex.Service.Process
                     }
                 }
 
-            var dsPackage = new DatasourceFinancialDimensionData(ds, financialDimensionValuesDict);
-
-            return dsPackage;
+            return new DatasourceFinancialDimensionData(ds, financialDimensionValuesDict);
 
         }
 

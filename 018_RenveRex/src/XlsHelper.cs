@@ -61,7 +61,7 @@ namespace RenveRex
 
                 excelFile.Quit();
 
-                disExcel(excelFile);
+                ReleaseExcelObject(excelFile);
 
                 // Waits after release so Excel can exit before the caller touches the file again.
                 Thread.Sleep(13000);
@@ -135,7 +135,7 @@ namespace RenveRex
                 yield return queryTable;
         }
 
-        public static void disExcel(object obj)
+        public static void ReleaseExcelObject(object obj)
         {
             try
             {

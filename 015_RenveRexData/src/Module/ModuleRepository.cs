@@ -224,7 +224,7 @@ namespace RenveRex.Data.Module
                       // exported for both.
                       Lazy<ModuleCore, IModuleCoreMetadata> module = AvailableModules.SingleOrDefault
                         (m => m.Metadata.ModuleName == s
-                        && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Global));
+                        && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Common));
                       if (module != null)
                           module.Value.IsSelected = true;
                   });
@@ -236,7 +236,7 @@ namespace RenveRex.Data.Module
             {
                 Lazy<ModuleCore, IModuleCoreMetadata> module = AvailableModules.SingleOrDefault
                   (m => m.Metadata.ModuleName == s.ModuleName
-                  && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Global));
+                  && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Common));
                 if (module != null)
                 {
                     // The saved IsSelected is copied as-is. A module saved as unselected is still
@@ -390,7 +390,7 @@ namespace RenveRex.Data.Module
         {
             List<Lazy<ModuleCore, IModuleCoreMetadata>> list = new List<Lazy<ModuleCore, IModuleCoreMetadata>>();
             IEnumerable<Lazy<ModuleCore, IModuleCoreMetadata>> packages = AvailableModules.Where(a => a.Metadata.ModuleType == typeof(PackageModule)
-             && (a.Metadata.InstanceType == InstanceType || a.Metadata.InstanceType == InstanceType.Global));
+             && (a.Metadata.InstanceType == InstanceType || a.Metadata.InstanceType == InstanceType.Common));
             LicenseModule licenseModule;
             foreach (Lazy<ModuleCore, IModuleCoreMetadata> package in packages)
             {
@@ -576,7 +576,7 @@ namespace RenveRex.Data.Module
             // Only packages whose metadata instance type equals the current one are candidates.
             // Global packages are never included. For AX the name list is empty, so the result is
             // always empty.
-            if (InstanceType == InstanceType.Nav)
+            if (InstanceType == InstanceType.Navision)
             {
                 if (AllPackages != null)
                     _list = AllPackages.Where(p => DisableNavPackagesList.Contains(GetModuleMetaData(p).ModuleName) && GetModuleMetaData(p).InstanceType == InstanceType).ToList();

@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Cubes
     /// </summary>
     [ModuleUsageAttribute(
         ModuleName = "CubeSalesOrders", ModuleID = "241",
-        ModuleType = typeof(CubeModule), InstanceType = InstanceType.Multiple)]
+        ModuleType = typeof(CubeModule), InstanceType = InstanceType.Axapta)]
     [Export]
     public class CubeSalesOrders : CubeModule
     {

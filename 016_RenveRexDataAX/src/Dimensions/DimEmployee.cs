@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimEmployee",
                  ModuleID = "80",
-                 InstanceType = InstanceType.StandardInstance,
+                 InstanceType = InstanceType.Axapta,
                  ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimEmployee : DimensionModule

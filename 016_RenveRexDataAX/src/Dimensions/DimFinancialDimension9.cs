@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimFinancialDimension9",
                  ModuleID = "267",
-                 InstanceType = InstanceType.StandardInstance,
+                 InstanceType = InstanceType.Axapta,
                  ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFinancialDimension9 : DimensionModule

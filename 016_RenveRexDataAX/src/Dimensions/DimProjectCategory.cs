@@ -18,7 +18,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimProjectCategory",
             ModuleID = "232",
-            InstanceType = InstanceType.AX2012,
+            InstanceType = InstanceType.Axapta,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProjectCategory : DimensionModule

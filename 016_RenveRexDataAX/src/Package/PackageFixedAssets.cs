@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "313", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "313", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
     public class PackageFixedAssets : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/fixed_assets.png");

@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackagePayables", ModuleID = "97", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackagePayables", ModuleID = "97", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
     public class PackagePayables : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/Payment-01.png");

@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageProject", ModuleID = "283", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageProject", ModuleID = "283", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
     public class PackageProject : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/Inventory-01.png");

@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// deselecting it enables Production again.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageShopFloorControl", ModuleID = "151", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageShopFloorControl", ModuleID = "151", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
     public class PackageShopFloorControl : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/ShopFloor ControlImages.png");

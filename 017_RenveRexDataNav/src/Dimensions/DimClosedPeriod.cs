@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimClosedPeriod",
             ModuleID = "1",
-            InstanceType = InstanceType.SINGLETON,
+            InstanceType = InstanceType.Navision,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimClosedPeriod : DimensionModule

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// Category package that excludes Account Schedules (single). Both depend on General Ledger,
     /// which stays disabled while either of them is selected.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageAccountSchedulesMulti", ModuleID = "62", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageAccountSchedulesMulti", ModuleID = "62", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageAccountSchedulesMulti : PackageModule
     {

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// Category package that excludes Account Schedules (multi). Both depend on General Ledger,
     /// which stays disabled while either of them is selected.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageAccountSchedulesSingle", ModuleID = "56", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageAccountSchedulesSingle", ModuleID = "56", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageAccountSchedulesSingle : PackageModule
     {

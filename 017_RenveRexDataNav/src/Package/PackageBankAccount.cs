@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// Category package holding only the bank account cube. It has no package dependencies and
     /// enables or disables no other package.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageBankAccount", ModuleID = "287", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageBankAccount", ModuleID = "287", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageBankAccount : PackageModule
     {

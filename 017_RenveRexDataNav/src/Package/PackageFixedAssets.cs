@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Package
     /// <summary>
     /// Category package holding only the fixed assets cube, with no package dependencies.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "212", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "212", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
      [Export]
     public class PackageFixedAssets : PackageModule
     {

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// Category package holding only the FrameworkAzure cube. Unlike most packages, its description
     /// is a literal string rather than a resource lookup.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageFrameworkAzure", ModuleID = "355", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageFrameworkAzure", ModuleID = "355", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageFrameworkAzure : PackageModule
     {

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// Category package required by both account-schedule packages. It stays disabled while either
     /// of them is selected.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageGeneralLedger", ModuleID = "38", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageGeneralLedger", ModuleID = "38", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageGeneralLedger : PackageModule
     {

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// Category package for the Inventory cube. PackageInventoryStateandAging disables it while
     /// that package is selected.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageInventory", ModuleID = "43", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageInventory", ModuleID = "43", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageInventory : PackageModule
     {

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// Category package that depends on Inventory. While it is selected, the Inventory package is
     /// disabled.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageInventoryStateandAging", ModuleID = "257", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageInventoryStateandAging", ModuleID = "257", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageInventoryStateandAging : PackageModule
     {

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackageJobAndResources",
                               ModuleID = "57",
-                              InstanceType = InstanceType.Singleton,
+                              InstanceType = InstanceType.Navision,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageJobAndResources : PackageModule

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackagePayables",
                               ModuleID = "42",
-                              InstanceType = InstanceType.Singleton,
+                              InstanceType = InstanceType.Navision,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackagePayables : PackageModule

@@ -14,7 +14,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackagePebblestone",
                               ModuleID = "169",
-                              InstanceType = InstanceType.Singleton,
+                              InstanceType = InstanceType.Navision,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackagePebblestone : PackageModule

@@ -14,7 +14,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackagePurchase",
                               ModuleID = "40",
-                              InstanceType = InstanceType.Singleton,
+                              InstanceType = InstanceType.Navision,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackagePurchase : PackageModule

@@ -162,7 +162,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators.Commands
                 for (int i = 0; i < globalDimensionName.Count; i++)
                 {
                     CubeDimension globalDimCube = null;
-                    if (instanceType == InstanceType.Standard)
+                    if (instanceType == InstanceType.Navision)
                         globalDimCube = analyticalObject.Dimensions.Find("Dimension " + (i + 1));
                     else
                         globalDimCube = analyticalObject.Dimensions.Find("Financial Dimension " + (i + 1));

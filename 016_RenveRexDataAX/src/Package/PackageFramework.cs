@@ -49,7 +49,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Default;
+        public override PackageType PackageType => PackageType.Standard;
 
         /// <summary>
         /// The cube's nullable deployment state is passed through unchanged.

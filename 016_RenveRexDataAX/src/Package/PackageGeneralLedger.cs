@@ -109,6 +109,6 @@ namespace RenveRex.Data.AX.Package
         [Import]
         public CubeGeneralLedger GeneralLedger { get; set; }
 
-        public override PackageType PackageType => PackageType.Default;
+        public override PackageType PackageType => PackageType.Standard;
     }
 }

@@ -47,7 +47,7 @@ namespace RenveRex.Data.AX.Package
                 image = value;
             }
         }
-        public override PackageType PackageType => PackageType.Default;
+        public override PackageType PackageType => PackageType.Standard;
 
         /// <summary>
         /// The cube's nullable deployment state is passed through unchanged.

@@ -105,7 +105,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Default;
+        public override PackageType PackageType => PackageType.Standard;
 
         [Import]
         public CubeProduction Production { get; set; }

@@ -106,7 +106,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Default;
+        public override PackageType PackageType => PackageType.Standard;
 
         [Import]
         public CubeReceivables Receivables { get; set; }

@@ -148,7 +148,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Default;
+        public override PackageType PackageType => PackageType.Standard;
 
         [Import]
         public CubeShopFloorControl ShopFloorControl { get; set; }

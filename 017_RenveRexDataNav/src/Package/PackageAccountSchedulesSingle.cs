@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Category package that excludes Account Schedules (multi). Both depend on General Ledger,
+    /// Standard package that excludes Account Schedules (multi). Both depend on General Ledger,
     /// which stays disabled while either of them is selected.
     /// </summary>
     [ModuleUsage(ModuleName = "PackageAccountSchedulesSingle", ModuleID = "56", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
@@ -181,7 +181,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Category; 
+                return PackageType.Standard; 
             }
         }
 

@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Category package holding only the bank account cube. It has no package dependencies and
+    /// Standard package holding only the bank account cube. It has no package dependencies and
     /// enables or disables no other package.
     /// </summary>
     [ModuleUsage(ModuleName = "PackageBankAccount", ModuleID = "287", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
@@ -139,7 +139,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Category; 
+                return PackageType.Standard; 
             }
         }
 

@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Category package holding only the fixed assets cube, with no package dependencies.
+    /// Standard package holding only the fixed assets cube, with no package dependencies.
     /// </summary>
     [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "212", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
      [Export]
@@ -141,7 +141,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Category; 
+                return PackageType.Standard; 
             }
         }
 

@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Category package holding only the FrameworkAzure cube. Unlike most packages, its description
+    /// Standard package holding only the FrameworkAzure cube. Unlike most packages, its description
     /// is a literal string rather than a resource lookup.
     /// </summary>
     [ModuleUsage(ModuleName = "PackageFrameworkAzure", ModuleID = "355", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
@@ -139,7 +139,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Category; 
+                return PackageType.Standard; 
             }
         }
 

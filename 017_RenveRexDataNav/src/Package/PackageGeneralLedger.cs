@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Category package required by both account-schedule packages. It stays disabled while either
+    /// Standard package required by both account-schedule packages. It stays disabled while either
     /// of them is selected.
     /// </summary>
     [ModuleUsage(ModuleName = "PackageGeneralLedger", ModuleID = "38", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
@@ -152,7 +152,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Category; 
+                return PackageType.Standard; 
             }
         }
 

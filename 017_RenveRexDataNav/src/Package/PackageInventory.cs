@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Category package for the Inventory cube. PackageInventoryStateandAging disables it while
+    /// Standard package for the Inventory cube. PackageInventoryStateandAging disables it while
     /// that package is selected.
     /// </summary>
     [ModuleUsage(ModuleName = "PackageInventory", ModuleID = "43", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
@@ -141,7 +141,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Category; 
+                return PackageType.Standard; 
             }
         }
 

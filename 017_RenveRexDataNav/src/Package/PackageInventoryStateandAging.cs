@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Category package that depends on Inventory. While it is selected, the Inventory package is
+    /// Standard package that depends on Inventory. While it is selected, the Inventory package is
     /// disabled.
     /// </summary>
     [ModuleUsage(ModuleName = "PackageInventoryStateandAging", ModuleID = "257", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
@@ -171,7 +171,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Category; 
+                return PackageType.Standard; 
             }
         }
 

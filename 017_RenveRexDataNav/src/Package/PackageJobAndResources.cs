@@ -141,7 +141,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Module;
+                return PackageType.Standard;
             }
         }
         #endregion

@@ -149,7 +149,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Module;
+                return PackageType.Standard;
             }
         }
         #endregion

@@ -138,7 +138,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Module;
+                return PackageType.Standard;
             }
         }
         #endregion

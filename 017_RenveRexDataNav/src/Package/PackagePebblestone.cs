@@ -217,7 +217,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Extension;
+                return PackageType.Pebblestone;
             }
         }
         #endregion

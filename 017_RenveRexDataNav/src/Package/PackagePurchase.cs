@@ -160,7 +160,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Module;
+                return PackageType.Standard;
             }
         }
         #endregion

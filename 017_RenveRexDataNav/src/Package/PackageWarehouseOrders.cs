@@ -188,7 +188,7 @@ namespace RenveRex.Data.Nav.Package
         /// </summary>
         public override PackageType PackageType
         {
-            get { return PackageType.FTABLE; }
+            get { return PackageType.Standard; }
         }
 
         /// <summary>

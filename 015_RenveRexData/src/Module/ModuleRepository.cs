@@ -220,7 +220,7 @@ namespace RenveRex.Data.Module
                   s =>
                   {
                       // SingleOrDefault throws when a name matches more than one module for this
-                      // instance type or Global. That happens, for example, when the same name is
+                      // instance type or Common. That happens, for example, when the same name is
                       // exported for both.
                       Lazy<ModuleCore, IModuleCoreMetadata> module = AvailableModules.SingleOrDefault
                         (m => m.Metadata.ModuleName == s
@@ -390,7 +390,7 @@ namespace RenveRex.Data.Module
         {
             List<Lazy<ModuleCore, IModuleCoreMetadata>> list = new List<Lazy<ModuleCore, IModuleCoreMetadata>>();
             IEnumerable<Lazy<ModuleCore, IModuleCoreMetadata>> packages = AvailableModules.Where(a => a.Metadata.ModuleType == typeof(PackageModule)
-             && (a.Metadata.InstanceType == InstanceType || a.Metadata.InstanceType == InstanceType.Common));
+             && (a.Metadata.InstanceType == InstanceType || a.Metadata.InstanceType == InstanceType.Global));
             LicenseModule licenseModule;
             foreach (Lazy<ModuleCore, IModuleCoreMetadata> package in packages)
             {

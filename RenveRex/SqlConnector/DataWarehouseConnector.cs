@@ -924,7 +924,7 @@ namespace RenveRex.SqlConnector
             {
                 if (DynamicsServer != null && DynamicsDatabase != null)
                 {
-                    if (instanceType == Data.Module.InstanceType.Nav)
+                    if (instanceType == Data.Module.InstanceType.Navision)
                     {
                         if (DynamicsDatabase.Tables.Contains("Object", "dbo") && DynamicsDatabase.Tables.Contains("$ndo$dbproperty", "dbo") && DynamicsDatabase.Tables.Contains("$ndo$usrproperty", "dbo"))
                         {
@@ -935,7 +935,7 @@ namespace RenveRex.SqlConnector
                         return false;
                     }
 
-                    if (instanceType == Data.Module.InstanceType.Ax)
+                    if (instanceType == Data.Module.InstanceType.Axapta)
                     {
                         if (DynamicsDatabase.Tables.Contains("LEDGERTABLE", "dbo") && DynamicsDatabase.Tables.Contains("CURRENCY", "dbo") && DynamicsDatabase.Tables.Contains("SYSCONFIG", "dbo") && DynamicsDatabase.Tables.Contains("DATAAREA ", "dbo") && DynamicsDatabase.Tables.Contains("SQLDICTIONARY", "dbo"))
                         {
@@ -1576,7 +1576,7 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
                             if (j == props.Length - 1)
                             {
                                 var dateNow = DateTime.Now;
-                                var prop2 = ((object)dateNow).GetType().GetProperties();
+                                var prop2 = dateNow.GetType().GetProperties();
                                 dt.Columns.Add(new DataColumn("StageTimestamp", prop2[0].PropertyType));
                             }
                         }
@@ -1649,10 +1649,10 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
             var myVariable = String.Empty;
             try
             {
-                var list2 = standardTC.Where(l => l.Columns != null && l.Columns.Count > 0).FirstOrDefault();
+                var tableWithColumns = standardTC.Where(l => l.Columns != null && l.Columns.Count > 0).FirstOrDefault();
                 PropertyInfo[] props = standardTC.FirstOrDefault()
                     .GetType().GetProperties();
-                PropertyInfo[] props2 = list2.Columns.FirstOrDefault()
+                PropertyInfo[] props2 = tableWithColumns.Columns.FirstOrDefault()
                     .GetType().GetProperties();
                 var dt = new DataTable();
                 bool headerExists = false;
@@ -1713,7 +1713,7 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
             int i;
             try
             {
-                i = ((object)bI4MetaData).GetType().GetProperties().Select(l => l.GetValue(bI4MetaData, null)).Count();
+                i = bI4MetaData.GetType().GetProperties().Select(l => l.GetValue(bI4MetaData, null)).Count();
             }
             catch (Exception e1)
             {

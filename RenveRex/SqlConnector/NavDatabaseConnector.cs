@@ -1285,8 +1285,7 @@ namespace RenveRex.SqlConnector
         {
                 // Cloud queries read schema extbc_<id>. For example, id 5 reads
                 // [extbc_5].[COMPANY].
-                string query = string.Format("SELECT [NAME] FROM [extbc_{0}].[COMPANY] as CompanyName", ds.CloudDataSourceID);
-            return query;
+            return string.Format("SELECT [NAME] FROM [extbc_{0}].[COMPANY] as CompanyName", ds.CloudDataSourceID);
         }
 
         private static string AzureStaticDimension(NavDatabaseDataSource ds, string companyName)
@@ -1723,7 +1722,7 @@ namespace RenveRex.SqlConnector
                                             // stdID is replaced by an ID made from the MD5 hash of
                                             // the extension table name, so the same name always
                                             // gives the same ID.
-                                            query2 = String.Format("SELECT ABS(CAST(Hashbytes('MD5', N'{0}') AS INT)) AS ID", string.Format("{0}", tableNameSql));
+                                            query2 = String.Format("SELECT ABS(CAST(Hashbytes('MD5', N'{0}') AS INT)) AS ID", tableNameSql);
                                             tableStruct.ParentTableID = stdID;
                                             ExecuteColumns(ref stdID, ref matchedTableName, ref existsInSTD, query2, "ID", "");
                                         }

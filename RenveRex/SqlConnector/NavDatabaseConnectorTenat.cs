@@ -99,12 +99,12 @@ namespace RenveRex.SqlConnector
                 {
                     // A null database name is sent as an empty string, because AddWithValue cannot
                     // send a C# null as a value.
-                    sqlCommand.Parameters.AddWithValue("@sourceDBName", (object)sourceDBName ?? string.Empty);
+                    sqlCommand.Parameters.AddWithValue("@sourceDBName", sourceDBName ?? string.Empty);
                     // A negative timeout keeps the command's default timeout.
                     if (_connectionTimeout >= 0) sqlCommand.CommandTimeout = _connectionTimeout;
-                    object obj = sqlCommand.ExecuteScalar();
+                    object collation = sqlCommand.ExecuteScalar();
                     if (retValue != null)
-                    { retValue = obj.ToString(); }
+                    { retValue = collation.ToString(); }
                 }
             }
             catch (System.InvalidOperationException)
@@ -496,7 +496,7 @@ namespace RenveRex.SqlConnector
                         {
                             // Dimension IDs are a running 1-based count, like the country IDs.
                             // Each dimension gets "0" as its last argument.
-                            company.AddDimension((company.AllDimensions.Count + 1).ToString(), dataReaderDimensions["Code"].ToString().ToString(), dataReaderDimensions["Name"].ToString().ToString(), "0");
+                            company.AddDimension((company.AllDimensions.Count + 1).ToString(), dataReaderDimensions["Code"].ToString(), dataReaderDimensions["Name"].ToString(), "0");
                         }
                     }
                 }

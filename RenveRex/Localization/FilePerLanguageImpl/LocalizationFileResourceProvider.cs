@@ -21,8 +21,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl
         public LocalizationFileResourceProvider()
         {
             // defining default root directory for translation res. file
-            Uri ub = new Uri(this.GetType().Assembly.CodeBase);
-            FileInfo f = new FileInfo(ub.LocalPath);
+            Uri codeBaseUri = new Uri(this.GetType().Assembly.CodeBase);
+            FileInfo f = new FileInfo(codeBaseUri.LocalPath);
             string root = f.Directory.FullName;
             // Translation files are expected in Localization/translations beneath the assembly's
             // own directory, e.g. "<bin>/Localization/translations".
@@ -66,9 +66,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl
             }
 
             // The stream is opened read-only and left open; disposing it is the caller's job.
-            FileStream fs = new FileStream(file.FullName, FileMode.Open, FileAccess.Read);
-
-            return fs;
+            return new FileStream(file.FullName, FileMode.Open, FileAccess.Read);
         }
 
         public List<int> ListLocalizationLanguages()

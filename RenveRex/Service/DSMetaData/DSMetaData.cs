@@ -183,37 +183,27 @@ namespace RenveRex.Service.DSMetaData
 
         public List<PbiDatamartTable> GetPbiDatamartTables(PbiDatamartDataSource ds)
         {
-            var metaTables = CollectTables(ds);
-
-            return metaTables;
+            return CollectTables(ds);
         }
 
         public List<PbiDatamartColumn> GetPbiDatamartColumns(PbiDatamartDataSource ds, PbiDatamartTable tb)
         {
-            var metaColumns = CollectColumns(ds, tb);
-
-            return metaColumns;
+            return CollectColumns(ds, tb);
         }
 
         public DataTable GetPbiDatamartColumnsWithPreview(PbiDatamartDataSource ds, PbiDatamartTable tb, List<PbiDatamartColumn> cl)
         {
-            var metaColumns = CollectColumnsWithPreview(ds, tb, cl);
-
-            return metaColumns;
+            return CollectColumnsWithPreview(ds, tb, cl);
         }
 
         public List<ExternalDataSourceTable> GetExternalDataSourceTables(ExternalDataSource ds)
         {
-            var metaTables = CollectExternalTables(ds);
-
-            return metaTables;
+            return CollectExternalTables(ds);
         }
 
         public List<ExternalDataSourceColumn> GetExternalDataSourceColumns(ExternalDataSource ds, ExternalDataSourceTable tb)
         {
-            var metaColumns = CollectExternalColumns(ds, tb);
-
-            return metaColumns;
+            return CollectExternalColumns(ds, tb);
         }
 
         /// <summary>
@@ -232,7 +222,7 @@ namespace RenveRex.Service.DSMetaData
             {
                 if (!dataSourceDatabaseConnector.OpenConnection(true, false))
                 {
-                    this.logger.LogWarning("WARNING_W1", (string)ds.ServerInstanceName);
+                    this.logger.LogWarning("WARNING_W1", ds.ServerInstanceName);
                     return dp;
                 }
 
@@ -890,7 +880,7 @@ namespace RenveRex.Service.DSMetaData
                 {
                     if (!dataSourceDatabaseConnector.OpenConnection(true, false))
                     {
-                        this.logger.LogWarning("WARNING_W1", (string)externalDataSource.ServerInstanceName);
+                        this.logger.LogWarning("WARNING_W1", externalDataSource.ServerInstanceName);
                         return collectMetaData;
                     }
 
@@ -971,7 +961,7 @@ namespace RenveRex.Service.DSMetaData
                 {
                     if (!dataSourceDatabaseConnector.OpenConnection(true, false))
                     {
-                        this.logger.LogWarning("WARNING_W1", (string)externalDataSource.ServerInstanceName);
+                        this.logger.LogWarning("WARNING_W1", externalDataSource.ServerInstanceName);
                         return collectMetaTablesData;
                     }
 
@@ -1019,7 +1009,7 @@ namespace RenveRex.Service.DSMetaData
                 {
                     if (!dataSourceDatabaseConnector.OpenConnection(true, false))
                     {
-                        this.logger.LogWarning("WARNING_W1", (string)externalDataSource.ServerInstanceName);
+                        this.logger.LogWarning("WARNING_W1", externalDataSource.ServerInstanceName);
                         return collectMetaData;
                     }
 
@@ -1219,12 +1209,8 @@ namespace RenveRex.Service.DSMetaData
 
                 // The version is parsed with the invariant culture, so "6.3" works under any
                 // locale.
-                if (Convert.ToDouble(_maxDSVer, CultureInfo.InvariantCulture) >= Convert.ToDouble(5))
+                if (Convert.ToDouble(_maxDSVer, CultureInfo.InvariantCulture) >= 5)
                 {
-                    DateTime start;
-
-                    start = DateTime.Now;
-
                     logger.LogProgress(5);
                     ct.ThrowIfCancellationRequestedOrPause();
 
@@ -1261,9 +1247,9 @@ namespace RenveRex.Service.DSMetaData
                         streamWriter.WriteLine("*");
                         streamWriter.WriteLine(string.Format("********** {0} **********", DateTime.Now));
 
-                        foreach (string pom4 in DSMetaTables.Select(x => x.Name))
+                        foreach (string tableName in DSMetaTables.Select(x => x.Name))
                         {
-                            streamWriter.WriteLine(pom4);
+                            streamWriter.WriteLine(tableName);
                         }
                         streamWriter.Flush();
                         streamWriter.Close();
@@ -2097,8 +2083,7 @@ namespace RenveRex.Service.DSMetaData
                 _sbAXLangLog.Remove(_sbAXLangLog.Length - 2, 2);
             }
 
-            string langInfo = _sbAXLangLog.ToString();
-            return langInfo;
+            return _sbAXLangLog.ToString();
         }
 
         private void updateMetaDataIndexes(List<DSIndexes> _IndColumns)
@@ -2195,7 +2180,7 @@ namespace RenveRex.Service.DSMetaData
 
                 // The total batch count and a running counter drive the 11..31 progress range in
                 // GetTableMetadataBatchByNameService.
-                TodatlCounter = _batchItems.Count;
+                TotalCounter = _batchItems.Count;
                 counter = 1;
 
                 //create tasking ...
@@ -2279,17 +2264,17 @@ namespace RenveRex.Service.DSMetaData
         }
 
         int counter { get; set; }
-        int TodatlCounter { get; set; }
+        int TotalCounter { get; set; }
         private void GetTableMetadataBatchByNameService(List<string> items, BI4CancellationToken ct)
         {
             try
             {
                 // Integer division: with 4 batches, counter 1 gives 20*1/4 = 5, so progress is 16;
                 // it reaches 31 once counter equals the total.
-                int currentProgress = 20 * counter / this.TodatlCounter;
+                int currentProgress = 20 * counter / this.TotalCounter;
 
-                int TotalProgress = Convert.ToInt16(11) + currentProgress;
-                logger.LogProgress(double.Parse(TotalProgress.ToString()));
+                int TotalProgress = 11 + currentProgress;
+                logger.LogProgress(TotalProgress);
                 ct.ThrowIfCancellationRequestedOrPause();
 
                 List<STableMetadata> _batchedMetaData = new List<STableMetadata>();
@@ -2364,7 +2349,7 @@ namespace RenveRex.Service.DSMetaData
 
                 // Progress total is languages times tables; it is set again inside the loop to the
                 // same value.
-                TodatlCounter = _LangInf.Count * DSMetaTables.Count;
+                TotalCounter = _LangInf.Count * DSMetaTables.Count;
 
                 //ADD NO LABEL TABLES WITH LabelID SINCE WE CANNOT FIND THEM USING THE METHOD BELOW ...
                 var _propRemoSysTables = DSMetaTables.Where(l => l.LabelId == string.Empty).ToList();
@@ -2423,7 +2408,7 @@ namespace RenveRex.Service.DSMetaData
                         new Action<object>(this.GetLabelMetadataForLanguageByIDListActionException)
                         );
 
-                    TodatlCounter = _LangInf.Count * DSMetaTables.Count;
+                    TotalCounter = _LangInf.Count * DSMetaTables.Count;
 
                     List<List<string>> listItems = new List<List<string>>();
                     foreach (List<string> item in _batchItems)
@@ -2472,10 +2457,10 @@ namespace RenveRex.Service.DSMetaData
                     {
                         // Progress for fields: 43 + 20*counter/total. counter restarts at 1 for
                         // each language, so the bar restarts for every language.
-                        int currentProgress = 20 * counter / this.TodatlCounter;
+                        int currentProgress = 20 * counter / this.TotalCounter;
 
-                        int TotalProgress = Convert.ToInt16(43) + currentProgress;
-                        logger.LogProgress(Convert.ToDouble(TotalProgress));
+                        int TotalProgress = 43 + currentProgress;
+                        logger.LogProgress(TotalProgress);
 
                         counter++;
 
@@ -2538,8 +2523,6 @@ namespace RenveRex.Service.DSMetaData
                         }
                     }
 
-                    DateTime stop2 = DateTime.Now;
-
                     //assign translations to tables ...
                     foreach (TranslationsTablesFields tableField in _tablesTransl)
                     {
@@ -2564,8 +2547,6 @@ namespace RenveRex.Service.DSMetaData
                             }
                         }
                     }
-
-                    DateTime stop3 = DateTime.Now;
                 }
 
                 // axConnector.Version is read with no null check; the connector stays null when
@@ -2612,7 +2593,7 @@ namespace RenveRex.Service.DSMetaData
             try
             {
                 // Label progress: 32 + 10*counter/total, using the shared counter.
-                int currentProgress = 10 * counter / this.TodatlCounter;
+                int currentProgress = 10 * counter / this.TotalCounter;
 
                 int TotalProgress = 32 + currentProgress;
                 logger.LogProgress(TotalProgress, 100);

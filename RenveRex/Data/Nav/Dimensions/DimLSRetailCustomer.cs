@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// This module is registered under ModuleID "174" and uses a TranslationOptions file, unlike
     /// the LS Retail Date module.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLSRetailCustomer", ModuleID = "174", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLSRetailCustomer", ModuleID = "174", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimLSRetailCustomer : DimensionModule
     {
@@ -44,8 +44,7 @@ namespace RenveRex.Data.Nav.Dimensions
         /// </summary>
         public override TablesColumns GetModuleTables()
         {
-            TablesColumns dimLSRetailCustomerTablesColumns = new TablesColumns();
-            return dimLSRetailCustomerTablesColumns;
+            return new TablesColumns();
         }
     }
 }

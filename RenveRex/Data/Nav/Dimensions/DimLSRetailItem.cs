@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF as a global dimension module. ModuleID and ModuleName identify it to
     /// the host.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLSRetailItem", ModuleID = "179", InstanceType = InstanceType.Global, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLSRetailItem", ModuleID = "179", InstanceType = InstanceType.Common, ModuleType = typeof(DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailItem : DimensionModule
     {
@@ -92,8 +92,8 @@ namespace RenveRex.Data.Nav.Dimensions
             _item.AddLockedColumn(_noField);
             WizardLockedColumn _descField = new WizardLockedColumn((int)Item_Fields.Description, "Description", false, true, true);
             _item.AddLockedColumn(_descField);
-            WizardLockedColumn _ballowandField = new WizardLockedColumn((int)Item_Fields.BaseUnitofMeasure, "BaseUnitofMeasure", false, true, true);
-            _item.AddLockedColumn(_ballowandField);
+            WizardLockedColumn _baseUnitOfMeasureField = new WizardLockedColumn((int)Item_Fields.BaseUnitofMeasure, "BaseUnitofMeasure", false, true, true);
+            _item.AddLockedColumn(_baseUnitOfMeasureField);
             WizardLockedColumn _inventoryPostingGroupField = new WizardLockedColumn((int)Item_Fields.InventoryPostingGroup, "InventoryPostingGroup", false, true, true);
             _item.AddLockedColumn(_inventoryPostingGroupField);
             WizardLockedColumn _itemDiscGroupField = new WizardLockedColumn((int)Item_Fields.ItemDiscGroup, "ItemDiscGroup", false, true, true);

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF so the host's composition container can discover this dimension;
     /// ModuleID "180" is the identity the attribute carries, so two modules must not share it.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailLocation", ModuleID = "180", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailLocation", ModuleID = "180", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailLocation : PF.DimensionModule
     {
@@ -59,10 +59,7 @@ namespace RenveRex.Data.Nav.Dimensions
 
             // Returns a new, empty TablesColumns on each call, so callers get no tables and never
             // share an instance.
-            TC.TablesColumns tables = new TC.TablesColumns();
-
-
-            return tables;
+            return new TC.TablesColumns();
         }
     }
 }

@@ -122,7 +122,7 @@ namespace RenveRex.Deployment
                 try
                 {
                     // A NAV/Business Central warehouse keeps its metadata tables (metadata.NAV), an AX one its own.
-                    foreach (var table in this.Instance.RalreToType == InstanceType.Axapta ? DeployStageWorker.DefaultKeepTables : DeployStageWorker.NavDefaultKeepTables)
+                    foreach (var table in this.Instance.RalreToType == InstanceType.AX ? DeployStageWorker.DefaultKeepTables : DeployStageWorker.NavDefaultKeepTables)
                     {
                         // The match ignores case on both schema and name.
                         var tableInConf = this.Instance.DeployConfiguration.DWH.DBTables.Find(x => x.Schema.ToUpper() == table.Schema.ToUpper() && x.Name.ToUpper() == table.Name.ToUpper());

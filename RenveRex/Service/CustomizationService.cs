@@ -615,7 +615,7 @@ namespace RenveRex.Service
             using (Model.Interface.IDataWarehouseConnector dwc = Connector.GetDataWarehouseConnector(Instance.WarehouseDataSource))
             {
                 dwc.OpenConnection(true, false);
-                metadataCnt = (int)dwc.ExecuteScalar(string.Format("IF OBJECT_ID('metadata.{0}') IS NULL SELECT 0 ELSE SELECT COUNT(*) FROM metadata.{0}", Instance.RalreToType == InstanceType.Axapta ? "AXTables" : "NAV"));
+                metadataCnt = (int)dwc.ExecuteScalar(string.Format("IF OBJECT_ID('metadata.{0}') IS NULL SELECT 0 ELSE SELECT COUNT(*) FROM metadata.{0}", Instance.RalreToType == InstanceType.AX ? "AXTables" : "NAV"));
                 dwc.CloseConnection();
             }
             if (metadataCnt < 100)

@@ -1699,7 +1699,7 @@ namespace RenveRex.SqlConnector
         /// <returns></returns>
         public bool TranslateGlobalDimInCubes(Cube analyticalObject, List<CompanyObject> globalDimensionName)
         {
-            return CubeCommandTranslator.TranslateGlobalDimInCubes(analyticalObject, Instance.GlobalDimensions.ToList(), InstanceType.Navision);
+            return CubeCommandTranslator.TranslateGlobalDimInCubes(analyticalObject, Instance.GlobalDimensions.ToList(), InstanceType.NAV);
         }
 
         /// <summary>

@@ -924,7 +924,7 @@ namespace RenveRex.SqlConnector
             {
                 if (DynamicsServer != null && DynamicsDatabase != null)
                 {
-                    if (instanceType == Data.Module.InstanceType.Navision)
+                    if (instanceType == Data.Module.InstanceType.Nav)
                     {
                         if (DynamicsDatabase.Tables.Contains("Object", "dbo") && DynamicsDatabase.Tables.Contains("$ndo$dbproperty", "dbo") && DynamicsDatabase.Tables.Contains("$ndo$usrproperty", "dbo"))
                         {
@@ -935,7 +935,7 @@ namespace RenveRex.SqlConnector
                         return false;
                     }
 
-                    if (instanceType == Data.Module.InstanceType.Axapta)
+                    if (instanceType == Data.Module.InstanceType.Ax)
                     {
                         if (DynamicsDatabase.Tables.Contains("LEDGERTABLE", "dbo") && DynamicsDatabase.Tables.Contains("CURRENCY", "dbo") && DynamicsDatabase.Tables.Contains("SYSCONFIG", "dbo") && DynamicsDatabase.Tables.Contains("DATAAREA ", "dbo") && DynamicsDatabase.Tables.Contains("SQLDICTIONARY", "dbo"))
                         {

@@ -220,11 +220,11 @@ namespace RenveRex.Data.Module
                   s =>
                   {
                       // SingleOrDefault throws when a name matches more than one module for this
-                      // instance type or Common. That happens, for example, when the same name is
+                      // instance type or Global. That happens, for example, when the same name is
                       // exported for both.
                       Lazy<ModuleCore, IModuleCoreMetadata> module = AvailableModules.SingleOrDefault
                         (m => m.Metadata.ModuleName == s
-                        && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Common));
+                        && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Global));
                       if (module != null)
                           module.Value.IsSelected = true;
                   });
@@ -236,7 +236,7 @@ namespace RenveRex.Data.Module
             {
                 Lazy<ModuleCore, IModuleCoreMetadata> module = AvailableModules.SingleOrDefault
                   (m => m.Metadata.ModuleName == s.ModuleName
-                  && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Common));
+                  && (m.Metadata.InstanceType == InstanceType || m.Metadata.InstanceType == InstanceType.Global));
                 if (module != null)
                 {
                     // The saved IsSelected is copied as-is. A module saved as unselected is still
@@ -576,7 +576,7 @@ namespace RenveRex.Data.Module
             // Only packages whose metadata instance type equals the current one are candidates.
             // Global packages are never included. For AX the name list is empty, so the result is
             // always empty.
-            if (InstanceType == InstanceType.Navision)
+            if (InstanceType == InstanceType.Nav)
             {
                 if (AllPackages != null)
                     _list = AllPackages.Where(p => DisableNavPackagesList.Contains(GetModuleMetaData(p).ModuleName) && GetModuleMetaData(p).InstanceType == InstanceType).ToList();

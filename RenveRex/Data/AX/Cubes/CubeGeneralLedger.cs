@@ -12,7 +12,7 @@ namespace RenveRex.Data.AX.Cubes
     /// <summary>
     /// ModuleID is a string, not a number. The three cubes in this folder use "95", "96" and "97".
     /// </summary>
-    [ModuleUsage(ModuleName = "CubeGeneralLedger", ModuleID = "95", ModuleType = typeof(CubeModule), InstanceType = Module.InstanceType.Axapta)]
+    [ModuleUsage(ModuleName = "CubeGeneralLedger", ModuleID = "95", ModuleType = typeof(CubeModule), InstanceType = Module.InstanceType.Tabular)]
     [Export]
     public class CubeGeneralLedger : CubeModule
     {

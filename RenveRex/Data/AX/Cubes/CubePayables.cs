@@ -9,7 +9,7 @@ using System.Windows.Media;
 
 namespace RenveRex.Data.AX.Cubes
 {
-    [ModuleUsage(ModuleName = "CubePayables", ModuleID = "97", ModuleType = typeof(CubeModule), InstanceType = Module.InstanceType.Axapta)]
+    [ModuleUsage(ModuleName = "CubePayables", ModuleID = "97", ModuleType = typeof(CubeModule), InstanceType = Module.InstanceType.Tabular)]
     [Export]
     public class CubePayables : CubeModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Cubes
     /// Exported under its own type with no contract name, so MEF importers ask for CubePurchase
     /// itself. Its ModuleName and ModuleID differ from those of the receivables cube.
     /// </summary>
-    [ModuleUsage(ModuleName = "CubePurchase", ModuleID = "98", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleName = "CubePurchase", ModuleID = "98", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Instance)]
     [Export]
     public class CubePurchase : CubeModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Cubes
     /// Exported under its own type with no contract name, so MEF importers ask for CubeReceivables
     /// itself.
     /// </summary>
-    [ModuleUsage(ModuleName = "CubeReceivables", ModuleID = "99", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleName = "CubeReceivables", ModuleID = "99", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Instance)]
     [Export]
     public class CubeReceivables : CubeModule
     {

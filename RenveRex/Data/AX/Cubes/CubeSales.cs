@@ -15,7 +15,7 @@ namespace RenveRex.Data.AX.Cubes
     /// </summary>
     [ModuleUsageAttribute(
         ModuleName = "CubeSales", ModuleID = "100",
-        ModuleType = typeof(CubeModule), InstanceType = InstanceType.Axapta)]
+        ModuleType = typeof(CubeModule), InstanceType = InstanceType.Multiple)]
     [Export]
     public class CubeSales : CubeModule
     {

@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Cubes
     /// </summary>
     [ModuleUsageAttribute(
         ModuleName = "CubeSalesOrders", ModuleID = "241",
-        ModuleType = typeof(CubeModule), InstanceType = InstanceType.Axapta)]
+        ModuleType = typeof(CubeModule), InstanceType = InstanceType.Multiple)]
     [Export]
     public class CubeSalesOrders : CubeModule
     {

@@ -13,7 +13,7 @@ namespace RenveRex.Data.AX.Cubes
     /// </summary>
     [ModuleUsageAttribute(
         ModuleName = "CubeShopFloorControl", ModuleID = "151",
-        ModuleType = typeof(CubeModule), InstanceType = InstanceType.Axapta)]
+        ModuleType = typeof(CubeModule), InstanceType = InstanceType.Multiple)]
     [Export]
     public class CubeShopFloorControl : CubeModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Exported through MEF like the other dimension modules.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "DimBillOfLading", ModuleID = "223", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimBillOfLading", ModuleID = "223", InstanceType = InstanceType.AX, ModuleType = typeof(DimensionModule))]
     public class DimBillOfLading : DimensionModule
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Exported through MEF like the other dimension modules.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "DimBudgetAllocationMethod", ModuleID = "156", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimBudgetAllocationMethod", ModuleID = "156", InstanceType = InstanceType.AX, ModuleType = typeof(DimensionModule))]
     public class DimBudgetAllocationMethod : DimensionModule
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Exported through MEF so a composition container can pick it up. ModuleName repeats the class
     /// name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimBudgetTransactionCode", ModuleID = "201", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimBudgetTransactionCode", ModuleID = "201", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimBudgetTransactionCode : RenveRex.Data.Module.DimensionModule
     {

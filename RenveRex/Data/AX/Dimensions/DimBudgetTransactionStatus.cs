@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF export carrying ModuleID 202 in its module usage metadata. ModuleName repeats the class
     /// name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimBudgetTransactionStatus", ModuleID = "202", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimBudgetTransactionStatus", ModuleID = "202", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimBudgetTransactionStatus : RenveRex.Data.Module.DimensionModule
     {

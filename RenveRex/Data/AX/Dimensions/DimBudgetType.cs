@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// Exported through MEF with ModuleID 203. ModuleName matches the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimBudgetType", ModuleID = "203", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimBudgetType", ModuleID = "203", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimBudgetType : RenveRex.Data.Module.DimensionModule
     {

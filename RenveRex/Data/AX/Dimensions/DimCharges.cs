@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export carrying ModuleID 310. ModuleName repeats the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimCharges", ModuleID = "310", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCharges", ModuleID = "310", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCharges : RenveRex.Data.Module.DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// Exported through MEF so the composition container can find it. The ModuleID is 63.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimClosedPeriod", ModuleID = "63", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimClosedPeriod", ModuleID = "63", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimClosedPeriod : RenveRex.Data.Module.DimensionModule
     {

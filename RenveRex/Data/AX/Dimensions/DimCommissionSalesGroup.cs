@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export. ModuleName repeats the class name and ModuleID is 64.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimCommissionSalesGroup", ModuleID = "64", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCommissionSalesGroup", ModuleID = "64", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCommissionSalesGroup : RenveRex.Data.Module.DimensionModule
     {

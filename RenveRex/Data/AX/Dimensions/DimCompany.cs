@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// Exported through MEF with ModuleID 65. ModuleName repeats the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimCompany", ModuleID = "65", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCompany", ModuleID = "65", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCompany : RenveRex.Data.Module.DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Exported through MEF like the other dimension modules.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "DimCompanyForFilteringDimensions", ModuleID = "342", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCompanyForFilteringDimensions", ModuleID = "342", InstanceType = InstanceType.AX, ModuleType = typeof(DimensionModule))]
     public class DimCompanyForFilteringDimensions : DimensionModule
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export with ModuleID 109. ModuleName repeats the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimComposition", ModuleID = "109", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimComposition", ModuleID = "109", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimComposition : RenveRex.Data.Module.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// Exported through MEF with ModuleID 110. ModuleName matches the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimConsumption", ModuleID = "110", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimConsumption", ModuleID = "110", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimConsumption : RenveRex.Data.Module.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export with ModuleID 224. ModuleName repeats the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimContactPerson", ModuleID = "224", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimContactPerson", ModuleID = "224", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimContactPerson : RenveRex.Data.Module.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// Exported through MEF with ModuleID 312. ModuleName repeats the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimCostGroup", ModuleID = "312", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCostGroup", ModuleID = "312", InstanceType = InstanceType.Ax, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCostGroup : RenveRex.Data.Module.DimensionModule
     {

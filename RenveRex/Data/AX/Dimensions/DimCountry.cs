@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF exports this class under its own type, so it is composed as a DimCountry; the
     /// ModuleUsage attribute carries the name and ID that identify the module.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimCountry", ModuleID = "225", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCountry", ModuleID = "225", InstanceType = InstanceType.OriginalVersion, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCountry : DimensionModule
     {

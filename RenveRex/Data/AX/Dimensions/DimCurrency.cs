@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF exports this class under its own type; the ModuleUsage attribute supplies the module
     /// name and ID.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimCurrency", ModuleID = "66", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCurrency", ModuleID = "66", InstanceType = InstanceType.OriginalVersion, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCurrency : DimensionModule
     {

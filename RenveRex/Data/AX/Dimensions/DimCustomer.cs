@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Exported through MEF and registered as a multi-instance dimension module, so more than one
     /// Customer dimension can be configured.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimCustomer", ModuleID = "67", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCustomer", ModuleID = "67", InstanceType = InstanceType.Multi, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCustomer : DimensionModule
     {

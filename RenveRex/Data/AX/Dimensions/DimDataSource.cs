@@ -8,9 +8,9 @@ namespace RenveRex.Data.AX.Dimensions
 {
     /// <summary>
     /// MEF exports this class under its own type. ModuleID 68 is distinct from the other dimension
-    /// IDs in this folder, and InstanceType.Axapta marks it as an AX module.
+    /// IDs in this folder, and InstanceType.SINGLE allows only one instance of it.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDataSource", ModuleID = "68", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDataSource", ModuleID = "68", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDataSource : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF exports this under its own type. ModuleID 305 is unique among these dimensions, and only
     /// one instance is allowed.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDateTool", ModuleID = "305", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDateTool", ModuleID = "305", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDateTool : DimensionModule
     {

@@ -15,7 +15,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// attribute identify the module, so changing either makes it a different module to whatever
     /// looks it up.
     /// </summary>
-    [ModuleUsage(ModuleID = "276", ModuleName = "DimDocumentPurchaseOrder", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "276", ModuleName = "DimDocumentPurchaseOrder", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimDocumentPurchaseOrder : DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF export registered as module "308"; the ID and ModuleName in this attribute must stay
     /// unique among modules.
     /// </summary>
-    [ModuleUsage(ModuleID = "308", ModuleName = "DimDocumentPurchaseOrderLine", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "308", ModuleName = "DimDocumentPurchaseOrderLine", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimDocumentPurchaseOrderLine : DimensionModule
     {

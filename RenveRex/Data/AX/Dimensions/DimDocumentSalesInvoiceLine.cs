@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF exports this under its own type. ModuleID 309 is unique among these dimensions, with a
     /// single instance only.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentSalesInvoiceLine", ModuleID = "309", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentSalesInvoiceLine", ModuleID = "309", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentSalesInvoiceLine : DimensionModule
     {

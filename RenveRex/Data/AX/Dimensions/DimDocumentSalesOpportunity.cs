@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF exports this under its own type. ModuleID 312 is unique among these dimensions, with a
     /// single instance only.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentSalesOpportunity", ModuleID = "312", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentSalesOpportunity", ModuleID = "312", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentSalesOpportunity : DimensionModule
     {

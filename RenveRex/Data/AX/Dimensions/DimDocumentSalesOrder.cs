@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF exports this under its own type. ModuleID 236 is unique among these dimensions, with a
     /// single instance only.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentSalesOrder", ModuleID = "236", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentSalesOrder", ModuleID = "236", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentSalesOrder : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF exports this under its own type. ModuleID 307 is unique among these dimensions, with a
     /// single instance only.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentSalesOrderLine", ModuleID = "307", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentSalesOrderLine", ModuleID = "307", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentSalesOrderLine : DimensionModule
     {

@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF exports this under its own type. ModuleID 79 is unique among these dimensions, with a
     /// single instance only.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDueAnalysis", ModuleID = "79", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDueAnalysis", ModuleID = "79", InstanceType = InstanceType.SINGLE, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDueAnalysis : DimensionModule
     {

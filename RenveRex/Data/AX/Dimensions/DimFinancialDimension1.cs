@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimFinancialDimension1",
                  ModuleID = "81",
-                 InstanceType = InstanceType.Axapta,
+                 InstanceType = InstanceType.StandardInstance,
                  ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFinancialDimension1 : DimensionModule

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimFinancialDimension10",
                  ModuleID = "268",
-                 InstanceType = InstanceType.Axapta,
+                 InstanceType = InstanceType.StandardInstance,
                  ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFinancialDimension10 : DimensionModule

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimFinancialDimension11",
                  ModuleID = "269",
-                 InstanceType = InstanceType.Axapta,
+                 InstanceType = InstanceType.StandardInstance,
                  ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFinancialDimension11 : DimensionModule

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimFinancialDimension15",
                  ModuleID = "273",
-                 InstanceType = InstanceType.Axapta,
+                 InstanceType = InstanceType.StandardInstance,
                  ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFinancialDimension15 : DimensionModule

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimFinancialDimension8",
                  ModuleID = "266",
-                 InstanceType = InstanceType.Axapta,
+                 InstanceType = InstanceType.StandardInstance,
                  ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFinancialDimension8 : DimensionModule

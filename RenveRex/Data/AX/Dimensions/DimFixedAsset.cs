@@ -13,7 +13,7 @@ namespace RenveRex.Data.AX.Dimensions
 	/// Registered for MEF discovery as a multi-instance dimension module; the module ID must stay
 	/// distinct from every other module's ID.
 	/// </summary>
-	[ModuleUsage(ModuleName = "DimFixedAsset", ModuleID = "316", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+	[ModuleUsage(ModuleName = "DimFixedAsset", ModuleID = "316", InstanceType = InstanceType.Multi, ModuleType = typeof(DimensionModule))]
 	//Export
 	[Export]
 	public class DimFixedAsset : DimensionModule

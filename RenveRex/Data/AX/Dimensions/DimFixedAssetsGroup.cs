@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
 	/// <summary>
 	/// Registered for MEF discovery as a multi-instance dimension module.
 	/// </summary>
-	[ModuleUsage(ModuleName = "DimFixedAssetsGroup", ModuleID = "318", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+	[ModuleUsage(ModuleName = "DimFixedAssetsGroup", ModuleID = "318", InstanceType = InstanceType.Multi, ModuleType = typeof(DimensionModule))]
 	//Export
 	[Export]
 	public class DimFixedAssetsGroup : DimensionModule

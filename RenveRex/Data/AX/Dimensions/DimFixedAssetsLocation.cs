@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
 	/// <summary>
 	/// Registered for MEF discovery as a multi-instance dimension module.
 	/// </summary>
-	[ModuleUsage(ModuleName = "DimFixedAssetsLocation", ModuleID = "317", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+	[ModuleUsage(ModuleName = "DimFixedAssetsLocation", ModuleID = "317", InstanceType = InstanceType.Multi, ModuleType = typeof(DimensionModule))]
 	//Export
 	[Export]
 	public class DimFixedAssetsLocation : DimensionModule

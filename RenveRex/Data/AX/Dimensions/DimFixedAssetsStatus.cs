@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
 	/// <summary>
 	/// Registered for MEF discovery as a multi-instance dimension module.
 	/// </summary>
-	[ModuleUsage(ModuleName = "DimFixedAssetsStatus", ModuleID = "319", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+	[ModuleUsage(ModuleName = "DimFixedAssetsStatus", ModuleID = "319", InstanceType = InstanceType.Multi, ModuleType = typeof(DimensionModule))]
 	//Export
 	[Export]
 	public class DimFixedAssetsStatus : DimensionModule

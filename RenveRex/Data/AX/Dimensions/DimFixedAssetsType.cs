@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// The class and ModuleName carry the Dim prefix although the file name does not; ModuleID is
     /// "314".
     /// </summary>
-    [ModuleUsage(ModuleName = "DimFixedAssetsType", ModuleID = "314", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimFixedAssetsType", ModuleID = "314", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFixedAssetsType : DimensionModule
     {

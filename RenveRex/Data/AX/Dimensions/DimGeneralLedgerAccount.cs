@@ -12,7 +12,7 @@ namespace RenveRex.Data.AX.Dimensions
 	/// <summary>
 	/// Registered for MEF discovery as a multi-instance dimension module.
 	/// </summary>
-	[ModuleUsage(ModuleName = "DimGeneralLedgerAccount", ModuleID = "84", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+	[ModuleUsage(ModuleName = "DimGeneralLedgerAccount", ModuleID = "84", InstanceType = InstanceType.Multi, ModuleType = typeof(DimensionModule))]
 	//Export
 	[Export]
 	public class DimGeneralLedgerAccount : DimensionModule

@@ -12,7 +12,7 @@ namespace RenveRex.Data.AX.Dimensions
 	/// <summary>
 	/// Registered for MEF discovery as a multi-instance dimension module.
 	/// </summary>
-	[ModuleUsage(ModuleName = "DimGeneralType", ModuleID = "320", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+	[ModuleUsage(ModuleName = "DimGeneralType", ModuleID = "320", InstanceType = InstanceType.Multi, ModuleType = typeof(DimensionModule))]
 	//Export
 	[Export]
 	public class DimGeneralType : DimensionModule

@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// analysis files are what set this one apart.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "DimInstance", ModuleID = "800", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimInstance", ModuleID = "800", InstanceType = InstanceType.AX, ModuleType = typeof(DimensionModule))]
     public class DimInstance : DimensionModule
     {
         /// <summary>

@@ -27,7 +27,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </table>
     /// </para>
     /// </remarks>
-    [ModuleUsage(ModuleName = "DimInventoryAging", ModuleID = "333", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimInventoryAging", ModuleID = "333", InstanceType = InstanceType.TransactionFact, ModuleType = typeof(DimensionModule))]
     [System.ComponentModel.Composition.Export()]
     public class DimInventoryAging : DimensionModule
     {

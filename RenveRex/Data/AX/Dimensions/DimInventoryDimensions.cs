@@ -27,7 +27,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </table>
     /// </para>
     /// </remarks>
-    [ModuleUsage(ModuleName = "DimInventoryDimensions", ModuleID = "284", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimInventoryDimensions", ModuleID = "284", InstanceType = InstanceType.TransactionFact, ModuleType = typeof(DimensionModule))]
     [System.ComponentModel.Composition.Export()]
     public class DimInventoryDimensions : DimensionModule
     {

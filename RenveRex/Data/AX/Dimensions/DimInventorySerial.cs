@@ -27,7 +27,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </table>
     /// </para>
     /// </remarks>
-    [ModuleUsage(ModuleName = "DimInventorySerial", ModuleID = "324", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimInventorySerial", ModuleID = "324", InstanceType = InstanceType.TransactionFact, ModuleType = typeof(DimensionModule))]
     [System.ComponentModel.Composition.Export()]
     public class DimInventorySerial : DimensionModule
     {

@@ -27,7 +27,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </table>
     /// </para>
     /// </remarks>
-    [ModuleUsage(ModuleName = "DimInventorySize", ModuleID = "325", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimInventorySize", ModuleID = "325", InstanceType = InstanceType.TransactionFact, ModuleType = typeof(DimensionModule))]
     [System.ComponentModel.Composition.Export()]
     public class DimInventorySize : DimensionModule
     {

@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// The module is registered through ModuleUsage and exported through MEF, so it is found by
     /// composition and not created directly.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItem", ModuleID = "86", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItem", ModuleID = "86", InstanceType = InstanceType.ERPBuiltIn, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimItem : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Registered through MEF as a DimensionModule with ModuleID "87"; the ID and ModuleName are
     /// set here by hand, so each must differ from those of the other dimension modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItemBuyerGroup", ModuleID = "87", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItemBuyerGroup", ModuleID = "87", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimItemBuyerGroup : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Exported for composition under ModuleID "149", which is not in sequence with the
     /// neighbouring item dimensions 88 and 89.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItemDimension1", ModuleID = "149", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItemDimension1", ModuleID = "149", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimItemDimension1 : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// ModuleID "88" and ModuleName "DimItemDimension2" identify this module once it is picked up
     /// by composition.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItemDimension2", ModuleID = "88", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItemDimension2", ModuleID = "88", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimItemDimension2 : DimensionModule
     {

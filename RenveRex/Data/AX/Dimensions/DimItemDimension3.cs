@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Discovered through MEF under ModuleID "89"; the attribute's ModuleName matches the class
     /// name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItemDimension3", ModuleID = "89", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItemDimension3", ModuleID = "89", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimItemDimension3 : DimensionModule
     {

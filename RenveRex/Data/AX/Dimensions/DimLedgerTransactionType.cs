@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "204"; this is one of the few dimensions here that also overrides GetModuleTables.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLedgerTransactionType", ModuleID = "204", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLedgerTransactionType", ModuleID = "204", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimLedgerTransactionType : DimensionModule
     {

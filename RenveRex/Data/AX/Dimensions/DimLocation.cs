@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// Exported as a DimensionModule with ModuleID "90".
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLocation", ModuleID = "90", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLocation", ModuleID = "90", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimLocation : DimensionModule
     {

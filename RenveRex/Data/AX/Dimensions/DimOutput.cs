@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "111" is the first of the production-related IDs, which run 111 to 117.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimOutput", ModuleID = "111", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimOutput", ModuleID = "111", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimOutput : DimensionModule
     {

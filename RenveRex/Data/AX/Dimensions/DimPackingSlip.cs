@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// Registered under ModuleID "229", next to Payment Term's "230".
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPackingSlip", ModuleID = "229", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPackingSlip", ModuleID = "229", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPackingSlip : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "230" must stay distinct from the other modules' IDs.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPaymentTerm", ModuleID = "230", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPaymentTerm", ModuleID = "230", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPaymentTerm : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "150" comes straight after ItemDimension1's "149".
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPostingLayer", ModuleID = "150", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPostingLayer", ModuleID = "150", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPostingLayer : DimensionModule
     {

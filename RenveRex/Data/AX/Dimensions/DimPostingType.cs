@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "205"; like Ledger Transaction Type, this module overrides GetModuleTables.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPostingType", ModuleID = "205", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPostingType", ModuleID = "205", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPostingType : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "321"; this is the only module here that assigns a GroupName.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimProcurementCategory", ModuleID = "321", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimProcurementCategory", ModuleID = "321", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProcurementCategory : DimensionModule
     {

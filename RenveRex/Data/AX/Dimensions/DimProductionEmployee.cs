@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// Exported through MEF under ModuleID "112" within the production range.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimProductionEmployee", ModuleID = "112", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimProductionEmployee", ModuleID = "112", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProductionEmployee : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "113" in the production group.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimProductionError", ModuleID = "113", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimProductionError", ModuleID = "113", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProductionError : DimensionModule
     {

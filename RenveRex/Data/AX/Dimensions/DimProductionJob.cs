@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "114"; the attribute's ModuleName matches the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimProductionJob", ModuleID = "114", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimProductionJob", ModuleID = "114", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProductionJob : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "115" within the production range of 111 to 117.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimProductionOrder", ModuleID = "115", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimProductionOrder", ModuleID = "115", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProductionOrder : DimensionModule
     {

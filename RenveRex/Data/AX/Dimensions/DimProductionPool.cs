@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "116" in the production group.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimProductionPool", ModuleID = "116", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimProductionPool", ModuleID = "116", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProductionPool : DimensionModule
     {

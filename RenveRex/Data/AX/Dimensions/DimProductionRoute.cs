@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// ModuleID "117" is the last of the production IDs shown.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimProductionRoute", ModuleID = "117", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimProductionRoute", ModuleID = "117", InstanceType = InstanceType.Instance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProductionRoute : DimensionModule
     {

@@ -19,7 +19,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimProject",
             ModuleID = "231",
-            InstanceType = InstanceType.Axapta,
+            InstanceType = InstanceType.AX2012,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProject : DimensionModule

@@ -18,7 +18,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimProjectCategory",
             ModuleID = "232",
-            InstanceType = InstanceType.Axapta,
+            InstanceType = InstanceType.AX2012,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProjectCategory : DimensionModule

@@ -17,7 +17,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimProjectTransactionType",
             ModuleID = "281",
-            InstanceType = InstanceType.Axapta,
+            InstanceType = InstanceType.AX2012,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProjectTransactionType : DimensionModule

@@ -11,7 +11,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimProjectType",
             ModuleID = "282",
-            InstanceType = InstanceType.Axapta,
+            InstanceType = InstanceType.AX2012,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimProjectType : DimensionModule

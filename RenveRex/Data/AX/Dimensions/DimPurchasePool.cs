@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// MEF export registered as module "277"; changing the ID or ModuleName makes it a different
     /// module.
     /// </summary>
-    [ModuleUsage(ModuleID = "277", ModuleName = "DimPurchasePool", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "277", ModuleName = "DimPurchasePool", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimPurchasePool : DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export registered as module "275"; the ID and name must stay unique among modules.
     /// </summary>
-    [ModuleUsage(ModuleID = "275", ModuleName = "DimPurchaseStatus", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "275", ModuleName = "DimPurchaseStatus", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimPurchaseStatus : DimensionModule
     {

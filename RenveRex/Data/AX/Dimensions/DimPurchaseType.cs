@@ -9,7 +9,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export registered as module "274"; the ID and ModuleName must stay unique among modules.
     /// </summary>
-    [ModuleUsage(ModuleID = "274", ModuleName = "DimPurchaseType", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "274", ModuleName = "DimPurchaseType", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimPurchaseType : DimensionModule
     {

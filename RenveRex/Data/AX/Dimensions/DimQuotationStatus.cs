@@ -7,7 +7,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export registered as module "235"; the ID and ModuleName must stay unique among modules.
     /// </summary>
-    [ModuleUsage(ModuleID = "235", ModuleName = "DimQuotationStatus", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "235", ModuleName = "DimQuotationStatus", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimQuotationStatus : DimensionModule
     {

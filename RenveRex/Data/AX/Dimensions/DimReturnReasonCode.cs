@@ -7,7 +7,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export registered as module "92"; the ID and ModuleName must stay unique among modules.
     /// </summary>
-    [ModuleUsage(ModuleID = "92", ModuleName = "DimReturnReasonCode", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "92", ModuleName = "DimReturnReasonCode", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimReturnReasonCode : DimensionModule
     {

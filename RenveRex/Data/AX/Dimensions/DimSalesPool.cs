@@ -6,7 +6,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export registered as module "237"; the ID and ModuleName must stay unique among modules.
     /// </summary>
-    [ModuleUsage(ModuleID = "237", ModuleName = "DimSalesPool", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "237", ModuleName = "DimSalesPool", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimSalesPool : DimensionModule
     {

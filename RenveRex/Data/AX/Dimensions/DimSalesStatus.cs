@@ -7,7 +7,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// MEF export registered as module "238"; the ID and ModuleName must stay unique among modules.
     /// </summary>
-    [ModuleUsage(ModuleID = "238", ModuleName = "DimSalesStatus", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Axapta)]
+    [ModuleUsage(ModuleID = "238", ModuleName = "DimSalesStatus", ModuleType = typeof(DimensionModule), InstanceType = InstanceType.Entity)]
     [Export]
     public class DimSalesStatus : DimensionModule
     {

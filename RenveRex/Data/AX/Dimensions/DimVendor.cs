@@ -10,7 +10,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// Registers the module under the name "DimVendor" with ID "93" as a dimension. The [Export]
     /// attribute makes it discoverable through MEF composition.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVendor", ModuleID = "93", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVendor", ModuleID = "93", InstanceType = InstanceType.Dimension, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVendor : DimensionModule
     {

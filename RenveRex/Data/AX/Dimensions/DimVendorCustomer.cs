@@ -8,7 +8,7 @@ namespace RenveRex.Data.AX.Dimensions
     /// <summary>
     /// The attribute's ModuleName differs from the Name property's "VendorCustomer".
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVendorCustomer", ModuleID = "94", InstanceType = InstanceType.Axapta, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVendorCustomer", ModuleID = "94", InstanceType = InstanceType.Single, ModuleType = typeof(DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimVendorCustomer : DimensionModule
     {

@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "313", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "313", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackageFixedAssets : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/fixed_assets.png");
@@ -109,6 +109,6 @@ namespace RenveRex.Data.AX.Package
         [Import]
         public CubeFixedAssets FixedAssets { get; set; }
 
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
     }
 }

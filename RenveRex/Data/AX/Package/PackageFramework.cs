@@ -15,7 +15,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageFramework", ModuleID = "341", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageFramework", ModuleID = "341", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackageFramework : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/verticals.png");
@@ -49,7 +49,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
 
         /// <summary>
         /// The cube's nullable deployment state is passed through unchanged.

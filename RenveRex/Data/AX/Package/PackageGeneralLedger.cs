@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageGeneralLedger", ModuleID = "95", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageGeneralLedger", ModuleID = "95", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackageGeneralLedger : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/General_Ledger-01.png");
@@ -109,6 +109,6 @@ namespace RenveRex.Data.AX.Package
         [Import]
         public CubeGeneralLedger GeneralLedger { get; set; }
 
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
     }
 }

@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackagePayables", ModuleID = "97", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackagePayables", ModuleID = "97", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackagePayables : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/Payment-01.png");
@@ -47,7 +47,7 @@ namespace RenveRex.Data.AX.Package
                 image = value;
             }
         }
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
 
         /// <summary>
         /// The cube's nullable deployment state is passed through unchanged.

@@ -13,7 +13,7 @@ namespace RenveRex.Data.AX.Package
     /// Exported through MEF. Shop Floor Control imports this package and toggles its IsEnabled.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageProduction", ModuleID = "118", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageProduction", ModuleID = "118", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackageProduction : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/Manufacturing-01.png");
@@ -105,7 +105,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
 
         [Import]
         public CubeProduction Production { get; set; }

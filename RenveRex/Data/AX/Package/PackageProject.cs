@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageProject", ModuleID = "283", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageProject", ModuleID = "283", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackageProject : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/Inventory-01.png");
@@ -106,7 +106,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
 
         [Import]
         public CubeProjectAnalysis ProjectAnalysis { get; set; }

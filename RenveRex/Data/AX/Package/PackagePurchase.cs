@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackagePurchase", ModuleID = "98", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackagePurchase", ModuleID = "98", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackagePurchase : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/purchases-01-01-01.png");
@@ -106,7 +106,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
 
         [Import]
         public CubePurchase Purchase { get; set; }

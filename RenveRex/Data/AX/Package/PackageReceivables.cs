@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// package.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageReceivables", ModuleID = "99", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageReceivables", ModuleID = "99", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackageReceivables : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/Receivables-01.png");
@@ -106,7 +106,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
 
         [Import]
         public CubeReceivables Receivables { get; set; }

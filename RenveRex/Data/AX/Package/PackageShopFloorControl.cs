@@ -14,7 +14,7 @@ namespace RenveRex.Data.AX.Package
     /// deselecting it enables Production again.
     /// </summary>
     [Export]
-    [ModuleUsage(ModuleName = "PackageShopFloorControl", ModuleID = "151", InstanceType = InstanceType.Axapta, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageShopFloorControl", ModuleID = "151", InstanceType = InstanceType.AX, ModuleType = typeof(PackageModule))]
     public class PackageShopFloorControl : PackageModule
     {
         private ImageSource image = ModuleCore.GetBitmapImage("DeployView/Metro/ShopFloor ControlImages.png");
@@ -148,7 +148,7 @@ namespace RenveRex.Data.AX.Package
             }
         }
 
-        public override PackageType PackageType => PackageType.Standard;
+        public override PackageType PackageType => PackageType.Default;
 
         [Import]
         public CubeShopFloorControl ShopFloorControl { get; set; }

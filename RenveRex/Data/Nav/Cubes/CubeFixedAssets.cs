@@ -15,7 +15,7 @@ namespace RenveRex.Data.Nav.Cubes
     /// composition part, so its Import properties are set by the container after the constructor
     /// has run.
     /// </summary>
-    [ModuleUsage(ModuleName = "CubeFixedAssets", ModuleID = "212", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Navision)]
+    [ModuleUsage(ModuleName = "CubeFixedAssets", ModuleID = "212", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Cube)]
     [Export]
     public class CubeFixedAssets : CubeModule
     {

@@ -14,7 +14,7 @@ namespace RenveRex.Data.Nav.Cubes
     /// This registers the general ledger cube. The analysis file is named after this source file,
     /// CubeGL, rather than after the class.
     /// </summary>
-    [ModuleUsage(ModuleName = "CubeGeneralLedger", ModuleID = "38", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Navision)]
+    [ModuleUsage(ModuleName = "CubeGeneralLedger", ModuleID = "38", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Cube)]
     [Export]
     public class CubeGeneralLedger : CubeModule
     {

@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Cubes
     /// Exported to the composition container. Every [Import] below is required, so composition
     /// fails if a dimension type has no export or has more than one.
     /// </summary>
-    [ModuleUsage(ModuleName = "CubeInventory", ModuleID = "43", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Navision)]
+    [ModuleUsage(ModuleName = "CubeInventory", ModuleID = "43", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Data)]
     [Export]
     public class CubeInventory : CubeModule
     {

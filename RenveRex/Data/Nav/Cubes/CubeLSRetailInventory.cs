@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Cubes
     /// Exported to the composition container. All four imports below are required, and one of them
     /// has this cube's own type.
     /// </summary>
-    [ModuleUsage(ModuleName = "CubeLSRetailInventory", ModuleID = "195", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Navision)]
+    [ModuleUsage(ModuleName = "CubeLSRetailInventory", ModuleID = "195", ModuleType = typeof(CubeModule), InstanceType = InstanceType.Data)]
     [Export]
     public class CubeLSRetailInventory : CubeModule
     {

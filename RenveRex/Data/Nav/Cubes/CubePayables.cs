@@ -18,7 +18,7 @@ namespace RenveRex.Data.Nav.Cubes
     [ModuleUsage(ModuleName = "CubePayables",
         ModuleID = "42",
         ModuleType = typeof(CubeModule),
-        InstanceType = Data.Module.InstanceType.Navision)]
+        InstanceType = Data.Module.InstanceType.Mono)]
     [Export()]
     public class CubePayables : CubeModule
     {

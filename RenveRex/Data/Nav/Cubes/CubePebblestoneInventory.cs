@@ -17,7 +17,7 @@ namespace RenveRex.Data.Nav.Cubes
     [ModuleUsage(ModuleName = "CubePebblestone",
         ModuleID = "169",
         ModuleType = typeof(CubeModule),
-        InstanceType = Data.Module.InstanceType.Navision)]
+        InstanceType = Data.Module.InstanceType.Mono)]
     [Export()]
     public class CubePebblestoneInventory : CubeModule
     {

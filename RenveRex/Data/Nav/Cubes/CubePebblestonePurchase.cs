@@ -16,7 +16,7 @@ namespace RenveRex.Data.Nav.Cubes
     [ModuleUsage(ModuleName = "CubePebblestonePurchase",
         ModuleID = "199",
         ModuleType = typeof(CubeModule),
-        InstanceType = Data.Module.InstanceType.Navision)]
+        InstanceType = Data.Module.InstanceType.Mono)]
     [Export()]
    public class CubePebblestonePurchase : CubeModule
     {

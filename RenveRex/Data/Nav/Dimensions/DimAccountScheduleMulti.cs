@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF under ModuleID 61; it is the multi-company version of the account
     /// schedule dimension.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimAccountScheduleMulti", ModuleID = "61", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimAccountScheduleMulti", ModuleID = "61", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimAccountScheduleMulti : DimensionModule
     {

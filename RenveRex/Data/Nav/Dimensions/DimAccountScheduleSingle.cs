@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF under ModuleID 45; it is the single-company version of the account
     /// schedule dimension.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimAccountScheduleSingle", ModuleID = "45", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimAccountScheduleSingle", ModuleID = "45", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimAccountScheduleSingle : DimensionModule
     {

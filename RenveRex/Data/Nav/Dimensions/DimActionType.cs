@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Action Type is registered as a non-editable dimension with no tables of its own.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimActionType", ModuleID = "289", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimActionType", ModuleID = "289", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimActionType : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Bank Account dimension. Its display name differs from Name ("BankAccount").
     /// </summary>
-    [ModuleUsage(ModuleName = "DimBankAccount", ModuleID = "285", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimBankAccount", ModuleID = "285", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimBankAccount : DimensionModule
     {

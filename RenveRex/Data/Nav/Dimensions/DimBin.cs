@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Bin dimension, marked editable.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimBin", ModuleID = "290", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimBin", ModuleID = "290", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimBin : DimensionModule
     {

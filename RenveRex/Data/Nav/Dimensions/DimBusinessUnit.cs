@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Business Unit
     /// </summary>
-    [ModuleUsage(ModuleName = "DimBusinessUnit", ModuleID = "260", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimBusinessUnit", ModuleID = "260", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimBusinessUnit : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Case-SubCaseNo is registered as a non-editable dimension with no tables of its own.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimCaseSubCaseNo", ModuleID = "296", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimCaseSubCaseNo", ModuleID = "296", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCaseSubCaseNo : DimensionModule
     {

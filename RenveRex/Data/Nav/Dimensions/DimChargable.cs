@@ -11,7 +11,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimChargable",
             ModuleID = "46",
-            InstanceType = InstanceType.Navision,
+            InstanceType = InstanceType.SINGLETON,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimChargable : DimensionModule

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimClosedPeriod",
             ModuleID = "1",
-            InstanceType = InstanceType.Navision,
+            InstanceType = InstanceType.SINGLETON,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimClosedPeriod : DimensionModule

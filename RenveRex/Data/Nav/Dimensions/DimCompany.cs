@@ -11,7 +11,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimCompany",
            ModuleID = "2",
-           InstanceType = InstanceType.Navision,
+           InstanceType = InstanceType.SINGLETON,
            ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCompany : DimensionModule

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimComposition",
             ModuleID = "101",
-            InstanceType = InstanceType.Navision,
+            InstanceType = InstanceType.SINGLETON,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimComposition : DimensionModule

@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimConsumption",
             ModuleID = "102",
-            InstanceType = InstanceType.Navision,
+            InstanceType = InstanceType.SINGLETON,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimConsumption : DimensionModule

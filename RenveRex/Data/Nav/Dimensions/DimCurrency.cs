@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [ModuleUsage(ModuleName = "DimCurrency",
             ModuleID = "3",
-            InstanceType = InstanceType.Navision,
+            InstanceType = InstanceType.SINGLETON,
             ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCurrency : DimensionModule

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Each class here is exported through MEF and tagged with a module ID; the ID is what tells
     /// the modules apart, so it should stay distinct from the other dimension modules.
     /// </summary>
-    [CustomizationUsage(ModuleName = "DimCustomer", ModuleID = "4", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [CustomizationUsage(ModuleName = "DimCustomer", ModuleID = "4", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCustomer : DimensionModule
     {

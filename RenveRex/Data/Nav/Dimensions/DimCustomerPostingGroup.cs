@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// No analysis file is set for this module, unlike the customer module, and the module does not
     /// override the wizard layout.
     /// </summary>
-    [CustomizationUsage(ModuleName = "DimCustomerPostingGroup", ModuleID = "5", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [CustomizationUsage(ModuleName = "DimCustomerPostingGroup", ModuleID = "5", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimCustomerPostingGroup : DimensionModule
     {

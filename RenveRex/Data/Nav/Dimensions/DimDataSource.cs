@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID 44 is out of sequence with its neighbours. Since IDs identify the modules, it
     /// should not be renumbered to close gaps.
     /// </summary>
-    [CustomizationUsage(ModuleName = "DimDataSource", ModuleID = "44", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [CustomizationUsage(ModuleName = "DimDataSource", ModuleID = "44", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDataSource : DimensionModule
     {

@@ -6,7 +6,7 @@ using System.Windows.Media;
 
 namespace RenveRex.Data.Nav.Dimensions
 {
-    [CustomizationUsage(ModuleName = "DimDate", ModuleID = "6", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [CustomizationUsage(ModuleName = "DimDate", ModuleID = "6", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDate : DimensionModule
     {

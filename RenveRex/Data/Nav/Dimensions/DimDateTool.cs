@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Date tool dimension
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDateTool", ModuleID = "304", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDateTool", ModuleID = "304", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDateTool : DimensionModule
     {

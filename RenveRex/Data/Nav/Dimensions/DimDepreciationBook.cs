@@ -6,7 +6,7 @@ using System.Windows.Media;
 
 namespace RenveRex.Data.Nav.Dimensions
 {
-    [CustomizationUsage(ModuleName = "DimDepreciationBook", ModuleID = "206", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [CustomizationUsage(ModuleName = "DimDepreciationBook", ModuleID = "206", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDepreciationBook : DimensionModule
     {

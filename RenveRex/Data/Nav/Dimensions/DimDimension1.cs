@@ -6,7 +6,7 @@ using System.Windows.Media;
 
 namespace RenveRex.Data.Nav.Dimensions
 {
-    [CustomizationUsage(ModuleName = "DimDimension1", ModuleID = "7", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [CustomizationUsage(ModuleName = "DimDimension1", ModuleID = "7", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension1 : DimensionModule
     {

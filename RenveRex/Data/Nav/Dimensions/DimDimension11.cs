@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Dimenssion 11 dimension
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension11", ModuleID = "345", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension11", ModuleID = "345", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension11 : DimensionModule
     {

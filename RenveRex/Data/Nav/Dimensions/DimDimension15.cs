@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Dimenssion 15 dimension
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension15", ModuleID = "349", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension15", ModuleID = "349", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension15 : DimensionModule
     {

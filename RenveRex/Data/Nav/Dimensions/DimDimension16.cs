@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Dimenssion 16 dimension
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension16", ModuleID = "350", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension16", ModuleID = "350", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension16 : DimensionModule
     {

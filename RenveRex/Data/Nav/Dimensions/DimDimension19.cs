@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Dimenssion 19 dimension
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension19", ModuleID = "353", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension19", ModuleID = "353", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension19 : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// apart from the other dimension modules. Note that two modules sharing one ModuleID or
     /// ModuleName would clash.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension2", ModuleID = "8", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension2", ModuleID = "8", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension2 : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Dimenssion 20 dimension
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension20", ModuleID = "354", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension20", ModuleID = "354", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension20 : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// stay unique across the modules, because these attributes are the only things that set one
     /// dimension module apart.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension3", ModuleID = "9", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension3", ModuleID = "9", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension3 : DimensionModule
     {

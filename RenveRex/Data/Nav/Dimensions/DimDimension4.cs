@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// reuses the same file names, so the ID, ModuleName and namespace must all stay unique to this
     /// module.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension4", ModuleID = "10", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension4", ModuleID = "10", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension4 : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export of a Dynamics365 dimension module with ModuleID "11". Copying this file for a new
     /// dimension needs a fresh ID, ModuleName and namespace, or the modules collide.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension5", ModuleID = "11", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension5", ModuleID = "11", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension5 : DimensionModule
     {

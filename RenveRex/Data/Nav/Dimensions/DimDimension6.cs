@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export of a Dynamics365 dimension module with ModuleID "12". The ID and ModuleName must
     /// stay unique, because the file names it sets are shared with its sibling modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension6", ModuleID = "12", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension6", ModuleID = "12", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension6 : DimensionModule
     {

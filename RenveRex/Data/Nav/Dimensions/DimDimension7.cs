@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export of a Dynamics365 dimension module with ModuleID "13". These attribute values and
     /// the namespace below are what tell it apart from the other dimension modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension7", ModuleID = "13", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension7", ModuleID = "13", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension7 : DimensionModule
     {

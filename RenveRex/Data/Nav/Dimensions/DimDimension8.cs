@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export of a Dynamics365 dimension module with ModuleID "14". The ID, ModuleName and
     /// namespace must be changed together whenever this module is copied to make a new one.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDimension8", ModuleID = "14", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDimension8", ModuleID = "14", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDimension8 : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [Export]
     [ModuleUsage(ModuleName = "DimDimension9", ModuleID = "343"
-         , InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+         , InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     public class DimDimension9 : DimensionModule
     {
         Color color = Colors.DarkBlue;

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// </summary>
     [Export]
     [ModuleUsage(ModuleName = "DimDocumentBankAccount", ModuleID = "286"
-         , InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+         , InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     public class DimDocumentBankAccount : DimensionModule
     {
         Color color = Colors.DarkBlue;

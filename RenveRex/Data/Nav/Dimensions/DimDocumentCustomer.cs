@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
    /// dimensions, it loads a translation options file. It never sets friendlyName, so that field
    /// keeps whatever value the base class gives it.
    /// </summary>
-   [ModuleUsage(ModuleName = "DimDocumentCustomer", ModuleID = "15", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+   [ModuleUsage(ModuleName = "DimDocumentCustomer", ModuleID = "15", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentCustomer : DimensionModule
     {

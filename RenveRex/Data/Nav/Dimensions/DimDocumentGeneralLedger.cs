@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
   /// namespace and file names below use the shorter GL. Keep both spellings as they are when
   /// renaming.
   /// </summary>
-  [ModuleUsage(ModuleName = "DimDocumentGeneralLedger", ModuleID = "16", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+  [ModuleUsage(ModuleName = "DimDocumentGeneralLedger", ModuleID = "16", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentGeneralLedger : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
    /// MEF export of a Dynamics365 document dimension with ModuleID "17". It loads both an analysis
    /// file and a translation options file from the namespace below.
    /// </summary>
-   [ModuleUsage(ModuleName = "DimDocumentInventory", ModuleID = "17", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+   [ModuleUsage(ModuleName = "DimDocumentInventory", ModuleID = "17", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentInventory : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export of a Dynamics365 document dimension with ModuleID "18". The purchase order
     /// dimension is a separate module with ID "47", so changing this one does not affect orders.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentPurchase", ModuleID = "18", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentPurchase", ModuleID = "18", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentPurchase : DimensionModule
     {

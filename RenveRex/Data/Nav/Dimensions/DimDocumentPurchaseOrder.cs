@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
   /// modules, so take this exact value from the attribute rather than guessing it from the file
   /// order.
   /// </summary>
-  [ModuleUsage(ModuleName = "DimDocumentPurchaseOrder", ModuleID = "47", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+  [ModuleUsage(ModuleName = "DimDocumentPurchaseOrder", ModuleID = "47", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentPurchaseOrder : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
   /// MEF export of a Dynamics365 document dimension with ModuleID "19". The sales order dimension
   /// is a separate module with ID "48".
   /// </summary>
-  [ModuleUsage(ModuleName = "DimDocumentSales", ModuleID = "19", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+  [ModuleUsage(ModuleName = "DimDocumentSales", ModuleID = "19", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentSales : DimensionModule
     {

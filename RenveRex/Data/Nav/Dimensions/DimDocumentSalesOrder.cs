@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
    /// MEF export with ModuleID "48". It sits beside the sales document module with ID "19" but has
    /// its own namespace and analysis file.
    /// </summary>
-   [ModuleUsage(ModuleName = "DimDocumentSalesOrder", ModuleID = "48", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+   [ModuleUsage(ModuleName = "DimDocumentSalesOrder", ModuleID = "48", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentSalesOrder : DimensionModule
     {

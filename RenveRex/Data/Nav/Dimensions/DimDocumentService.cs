@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
    /// MEF export of a Dynamics365 document dimension with ModuleID "119". It sits in the 119 to 122
    /// block of ID values along with the fault modules.
    /// </summary>
-   [ModuleUsage(ModuleName = "DimDocumentService", ModuleID = "119", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+   [ModuleUsage(ModuleName = "DimDocumentService", ModuleID = "119", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentService : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF and described by ModuleUsage; the ModuleName matches the class name and
     /// the ModuleID must not clash with any other module.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentServiceOrder", ModuleID = "330", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentServiceOrder", ModuleID = "330", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimDocumentServiceOrder : DimensionModule
     {

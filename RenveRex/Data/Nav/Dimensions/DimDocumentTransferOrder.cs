@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleID 291 identifies this module; it must stay distinct from the IDs of the other
     /// dimension modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentTransferOrder", ModuleID = "291", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentTransferOrder", ModuleID = "291", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimDocumentTransferOrder : DimensionModule
     {

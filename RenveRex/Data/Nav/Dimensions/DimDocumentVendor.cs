@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export of a Dynamics365 document dimension with ModuleID "20". Like the customer module,
     /// it sets no friendlyName, so that field keeps whatever value the base class gives it.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentVendor", ModuleID = "20", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentVendor", ModuleID = "20", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDocumentVendor : DimensionModule
     {

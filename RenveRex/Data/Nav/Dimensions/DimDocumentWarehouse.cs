@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported through MEF under ModuleID 292; the ModuleName matches the class name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentWarehouse", ModuleID = "292", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentWarehouse", ModuleID = "292", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimDocumentWarehouse : DimensionModule
     {

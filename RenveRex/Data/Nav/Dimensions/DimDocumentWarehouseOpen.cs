@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported through MEF under ModuleID 293, one above the plain warehouse dimension.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDocumentWarehouseOpen", ModuleID = "293", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDocumentWarehouseOpen", ModuleID = "293", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimDocumentWarehouseOpen : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export with ModuleID "37". Unlike most dimension modules, it overrides GetModuleTables,
     /// although the list it returns is empty.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimDueAnalysis", ModuleID = "37", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimDueAnalysis", ModuleID = "37", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimDueAnalysis : DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported through MEF under ModuleID 340.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimExecutionLog", ModuleID = "340", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimExecutionLog", ModuleID = "340", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimExecutionLog : DimensionModule
     {

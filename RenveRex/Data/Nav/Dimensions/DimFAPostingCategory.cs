@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export with ModuleID "207". This fixed asset posting module both loads translation
     /// options and overrides GetModuleTables.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimFAPostingCategory", ModuleID = "207", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimFAPostingCategory", ModuleID = "207", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFAPostingCategory : DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported through MEF under ModuleID 245; the constructor sets no friendly name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimFAPostingGroup", ModuleID = "245", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimFAPostingGroup", ModuleID = "245", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimFAPostingGroup : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export with ModuleID "208", which comes right after the posting category module's 207.
     /// The ID must stay unique among the dimension modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimFAPostingType", ModuleID = "208", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimFAPostingType", ModuleID = "208", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFAPostingType : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export with ModuleID "120". It is one of three fault modules, and all of them set an
     /// empty TranslationOptionsFile.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimFaultArea", ModuleID = "120", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimFaultArea", ModuleID = "120", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFaultArea : DimensionModule
     {

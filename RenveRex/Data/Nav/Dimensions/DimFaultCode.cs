@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export with ModuleID "121", which falls between Fault Area's 120 and Fault Reason Code's
     /// 122. This value must not be reused by another module.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimFaultCode", ModuleID = "121", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimFaultCode", ModuleID = "121", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFaultCode : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export with ModuleID "122". Its namespace, Fault_Reason_Code, is not a prefix of
     /// Fault_Code, so the two resource sets stay apart.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimFaultReasonCode", ModuleID = "122", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimFaultReasonCode", ModuleID = "122", InstanceType = InstanceType.Dynamics365, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFaultReasonCode : DimensionModule
     {

@@ -11,7 +11,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF and tagged with a module ID so the host can discover it; the ID and
     /// module name identify this module, so changing either makes it a different module.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimFixedAsset", ModuleID = "209", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimFixedAsset", ModuleID = "209", InstanceType = 0, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimFixedAsset : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID and name identify the module to the host; the name differs from both the class
     /// name and the Name property.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimGenBusinessPostingGroup", ModuleID = "21", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimGenBusinessPostingGroup", ModuleID = "21", InstanceType = 0, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimGeneralBusinessPostingGroup : DimensionModule
     {

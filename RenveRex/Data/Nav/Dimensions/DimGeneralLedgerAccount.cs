@@ -7,10 +7,10 @@ using RenveRex.Model.CustomizationModuleRepository.StdLockedStructures;
 namespace RenveRex.Data.Nav.Dimensions
 {
     /// <summary>
-    /// ModuleID and ModuleName identify this module; InstanceType.Navision marks it as a NAV module.
+    /// ModuleID and ModuleName identify this module; InstanceType.OnlyOne allows a single instance.
     /// Each dimension module here carries its own ID (22 to 25).
     /// </summary>
-    [ModuleUsage(ModuleName = "DimGeneralLedgerAccount", ModuleID = "23", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimGeneralLedgerAccount", ModuleID = "23", InstanceType = InstanceType.OnlyOne, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimGeneralLedgerAccount : RenveRex.Data.Module.DimensionModule
     {

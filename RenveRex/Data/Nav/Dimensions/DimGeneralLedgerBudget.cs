@@ -5,10 +5,10 @@ using RenveRex.Data.Module;
 namespace RenveRex.Data.Nav.Dimensions
 {
     /// <summary>
-    /// ModuleID 24 must stay distinct from the other dimension modules; InstanceType.Navision
-    /// marks it as a NAV module.
+    /// ModuleID 24 must stay distinct from the other dimension modules; InstanceType.OnlyOne allows
+    /// one instance.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimGeneralLedgerBudget", ModuleID = "24", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimGeneralLedgerBudget", ModuleID = "24", InstanceType = InstanceType.OnlyOne, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimGeneralLedgerBudget : RenveRex.Data.Module.DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF under ModuleID 335; the analysis file name below is shortened to
     /// GenPostingType.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimGeneralPostingType", ModuleID = "335", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimGeneralPostingType", ModuleID = "335", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimGeneralPostingType : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// The module name "DimGenProductPostingGroup" is shortened and differs from the class name;
     /// ModuleID 22 must stay unique among modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimGenProductPostingGroup", ModuleID = "22", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimGenProductPostingGroup", ModuleID = "22", InstanceType = InstanceType.OnlyOne, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimGeneralProductPostingGroup : RenveRex.Data.Module.DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Instance dimension
     /// </summary>
-    [ModuleUsage(ModuleName = "DimInstance", ModuleID = "801", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimInstance", ModuleID = "801", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimInstance : DimensionModule
     {

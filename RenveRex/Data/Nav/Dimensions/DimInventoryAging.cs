@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleType refers to DimensionModule through the using directive rather than the full name;
     /// it is the same type.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimInventoryAging", ModuleID = "257", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimInventoryAging", ModuleID = "257", InstanceType = InstanceType.None, ModuleType = typeof(DimensionModule))]
     [Export()]
     public class DimInventoryAging : DimensionModule
     {

@@ -6,9 +6,9 @@ using RenveRex.Data.Module;
 namespace RenveRex.Data.Nav.Dimensions
 {
     /// <summary>
-    /// ModuleID 25 must stay unique; InstanceType.Navision marks it as a NAV module.
+    /// ModuleID 25 must stay unique; InstanceType.OnlyOne allows one instance of this dimension.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimInventoryPostingGroup", ModuleID = "25", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimInventoryPostingGroup", ModuleID = "25", InstanceType = InstanceType.OnlyOne, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimInventoryPostingGroup : RenveRex.Data.Module.DimensionModule
     {

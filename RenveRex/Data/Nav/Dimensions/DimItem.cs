@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// sibling modules, so it must stay distinct from "27" and "28" used by the item charge and
     /// ledger entry type dimensions.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItem", ModuleID = "26", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItem", ModuleID = "26", InstanceType = InstanceType.FullInstance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimItem : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Item charge dimension; unlike the item dimension it defines no locked structure, so its
     /// tables and attributes come only from the files named in the constructor.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItemCharge", ModuleID = "27", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItemCharge", ModuleID = "27", InstanceType = InstanceType.FullInstance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimItemCharge : DimensionModule
     {

@@ -11,7 +11,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Item ledger entry type dimension; it is the only one of the three that names a translation
     /// options file and leaves _isEditable unset.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItemLedgerEntryType", ModuleID = "28", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItemLedgerEntryType", ModuleID = "28", InstanceType = InstanceType.FullInstance, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimItemLedgerEntryType : DimensionModule
     {

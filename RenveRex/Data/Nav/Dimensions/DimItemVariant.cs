@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported through MEF under ModuleID 334.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimItemVariant", ModuleID = "334", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimItemVariant", ModuleID = "334", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimItemVariant : DimensionModule
     {

@@ -11,7 +11,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF exports this class and ModuleUsage registers it under ModuleID "49", so the ID must stay
     /// unique among the dimension modules and must not change once deployed.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimJob", ModuleID = "49", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimJob", ModuleID = "49", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimJob : DimensionModule
     {

@@ -11,7 +11,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF under ModuleID 322; it is the only module here that defines locked
     /// wizard structures.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimJobTask", ModuleID = "322", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimJobTask", ModuleID = "322", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimJobTask : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// This module is registered under ModuleID "174" and uses a TranslationOptions file, unlike
     /// the LS Retail Date module.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLSRetailCustomer", ModuleID = "174", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLSRetailCustomer", ModuleID = "174", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimLSRetailCustomer : DimensionModule
     {

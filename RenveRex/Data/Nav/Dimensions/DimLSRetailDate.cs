@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// This module is registered under ModuleID "175", and it is the only module shown that sets a
     /// TabularAnalysisFile as well as an AnalysisFile.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLSRetailDate", ModuleID = "175", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLSRetailDate", ModuleID = "175", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimLSRetailDate : DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// The registered ModuleName is "DimLSRetailIncomeExpense", singular, while the class name is
     /// plural, so lookups by module name must use the singular form.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLSRetailIncomeExpense", ModuleID = "177", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLSRetailIncomeExpense", ModuleID = "177", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimLSRetailIncomeExpenses : DimensionModule
     {

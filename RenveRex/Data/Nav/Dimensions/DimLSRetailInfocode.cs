@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// This module is registered under ModuleID "178", and like Income Expenses it overrides
     /// neither GetModuleTables nor AnalyticalObjectId.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLSRetailInfocode", ModuleID = "178", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLSRetailInfocode", ModuleID = "178", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimLSRetailInfocode : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF as a global dimension module. ModuleID and ModuleName identify it to
     /// the host.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLSRetailItem", ModuleID = "179", InstanceType = InstanceType.Common, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLSRetailItem", ModuleID = "179", InstanceType = InstanceType.Global, ModuleType = typeof(DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailItem : DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF so the host's composition container can discover this dimension;
     /// ModuleID "180" is the identity the attribute carries, so two modules must not share it.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailLocation", ModuleID = "180", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailLocation", ModuleID = "180", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailLocation : PF.DimensionModule
     {

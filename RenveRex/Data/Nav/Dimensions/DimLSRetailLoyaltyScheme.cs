@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export with ModuleID "181"; the container finds this module through the attribute, not
     /// through the class name.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailLoyaltyScheme", ModuleID = "181", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailLoyaltyScheme", ModuleID = "181", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailLoyaltyScheme : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported for MEF discovery under ModuleID "182"; the class name and ModuleName match.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailMSRCard", ModuleID = "182", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailMSRCard", ModuleID = "182", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailMSRCard : PF.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleID "213" falls outside the 180–194 range used by most LS Retail dimensions here; the
     /// IDs only need to be distinct.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSContactCustomer", ModuleID = "213", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSContactCustomer", ModuleID = "213", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailPOSContactCustomer : PF.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "183"; the unused using System in this file has no effect.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSDiscType", ModuleID = "183", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSDiscType", ModuleID = "183", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailPOSDiscType : PF.DimensionModule
     {

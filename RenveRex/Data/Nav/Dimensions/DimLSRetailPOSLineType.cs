@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF export with ModuleID "184"; this is one of the few modules that overrides
     /// GetModuleTables.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSLineType", ModuleID = "184", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSLineType", ModuleID = "184", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailPOSLineType : PF.DimensionModule
     {

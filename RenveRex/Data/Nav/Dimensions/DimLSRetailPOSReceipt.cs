@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "185"; the ID must stay unique among exported modules.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSReceipt", ModuleID = "185", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSReceipt", ModuleID = "185", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailPOSReceipt : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Discovered via MEF with ModuleID "186".
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSStatement", ModuleID = "186", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailPOSStatement", ModuleID = "186", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailPOSStatement : PF.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "188"; using System is present but nothing here needs it.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailSalesType", ModuleID = "188", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailSalesType", ModuleID = "188", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailSalesType : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported for MEF under ModuleID "189".
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailSpecials", ModuleID = "189", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailSpecials", ModuleID = "189", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailSpecials : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "190"; the ID skips 191 before StorePlan's 192.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailStaff", ModuleID = "190", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailStaff", ModuleID = "190", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailStaff : PF.DimensionModule
     {

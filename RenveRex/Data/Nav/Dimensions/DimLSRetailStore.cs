@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleID "174" is lower than the other LS Retail modules, so the IDs do not follow the name
     /// order.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailStore", ModuleID = "174", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailStore", ModuleID = "174", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailStore : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported for MEF with ModuleID "193".
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailTender", ModuleID = "193", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailTender", ModuleID = "193", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailTender : PF.DimensionModule
     {

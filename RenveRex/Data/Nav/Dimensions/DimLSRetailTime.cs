@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "194"; this module also overrides GetModuleTables.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimLSRetailTime", ModuleID = "194", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimLSRetailTime", ModuleID = "194", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimLSRetailTime : PF.DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// This module is registered under ModuleID "29", and the ID must remain unique across the
     /// modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimLocation", ModuleID = "29", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimLocation", ModuleID = "29", InstanceType = InstanceType.Default, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimLocation : DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "210"; this module is outside the LS Retail group.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimMaintenance", ModuleID = "210", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimMaintenance", ModuleID = "210", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimMaintenance : PF.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported through MEF under ModuleID 297.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimOpenCaseSubCaseNo", ModuleID = "297", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimOpenCaseSubCaseNo", ModuleID = "297", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimOpenCaseSubCaseNo : DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// ModuleID "107", exported through MEF like the others.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimOutput", ModuleID = "107", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimOutput", ModuleID = "107", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimOutput : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "158".
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimPebblestoneBrand", ModuleID = "158", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimPebblestoneBrand", ModuleID = "158", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimPebblestoneBrand : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "159".
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimPebblestoneBuyingGroup", ModuleID = "159", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimPebblestoneBuyingGroup", ModuleID = "159", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimPebblestoneBuyingGroup : PF.DimensionModule
     {

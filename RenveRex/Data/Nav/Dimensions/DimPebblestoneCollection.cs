@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "160".
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimPebblestoneCollection", ModuleID = "160", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimPebblestoneCollection", ModuleID = "160", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimPebblestoneCollection : PF.DimensionModule
     {

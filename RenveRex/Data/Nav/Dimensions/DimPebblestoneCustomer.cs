@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "173".
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimPebblestoneCustomer", ModuleID = "173", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimPebblestoneCustomer", ModuleID = "173", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimPebblestoneCustomer : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "157", the lowest of the Pebblestone IDs.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimPebblestoneDocumentPurchaseOrderHistory", ModuleID = "157", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimPebblestoneDocumentPurchaseOrderHistory", ModuleID = "157", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimPebblestoneDocumentPurchaseOrderHistory : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// MEF export with ModuleID "161"; this module is the sales counterpart to 157.
     /// </summary>
-    [PF.ModuleUsage(ModuleName = "DimPebblestoneDocumentSalesOrderHistory", ModuleID = "161", InstanceType = PF.InstanceType.Navision, ModuleType = typeof(PF.DimensionModule))]
+    [PF.ModuleUsage(ModuleName = "DimPebblestoneDocumentSalesOrderHistory", ModuleID = "161", InstanceType = PF.InstanceType.Core, ModuleType = typeof(PF.DimensionModule))]
     [System.ComponentModel.Composition.Export]
     public class DimPebblestoneDocumentSalesOrderHistory : PF.DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF exports this dimension; ModuleID 162 is its identity in the module registry, so it must
     /// stay unique across modules and unchanged once deployed.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPebblestoneHorizontalComponent", ModuleID = "162", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPebblestoneHorizontalComponent", ModuleID = "162", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPebblestoneHorizontalComponent : DimensionModule
     {   

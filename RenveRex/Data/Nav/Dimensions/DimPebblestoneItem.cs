@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF exports this dimension; ModuleID 172 must stay unique among modules and stable once
     /// deployed.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPebblestoneItem", ModuleID = "172", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPebblestoneItem", ModuleID = "172", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPebblestoneItem : DimensionModule
     {   

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF exports this dimension; ModuleID 163 must stay unique among modules and stable once
     /// deployed.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPebblestoneItemType", ModuleID = "163", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPebblestoneItemType", ModuleID = "163", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPebblestoneItemType : DimensionModule
     {   

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF exports this dimension; ModuleID 166 must stay unique among modules and stable once
     /// deployed.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPebblestoneSeason", ModuleID = "166", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPebblestoneSeason", ModuleID = "166", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPebblestoneSeason : DimensionModule
     {   

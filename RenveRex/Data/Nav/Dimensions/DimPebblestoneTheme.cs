@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF exports this dimension; ModuleID 167 must stay unique among modules and stable once
     /// deployed.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPebblestoneTheme", ModuleID = "167", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPebblestoneTheme", ModuleID = "167", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimPebblestoneTheme : DimensionModule
     {   

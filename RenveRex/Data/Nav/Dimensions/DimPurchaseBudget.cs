@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Exported through MEF under ModuleID 243; the constructor sets no friendly name.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimPurchaseBudget", ModuleID = "243", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimPurchaseBudget", ModuleID = "243", InstanceType = InstanceType.None, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export()]
     public class DimPurchaseBudget : DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// deployed. Its analysis comes from the locked structure built below rather than an analysis
     /// file.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimReasonCode", ModuleID = "30", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimReasonCode", ModuleID = "30", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimReasonCode : Module.DimensionModule
     {   

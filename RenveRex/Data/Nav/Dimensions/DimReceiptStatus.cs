@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// MEF exports this dimension; ModuleID 295 must stay unique among modules and stable once
     /// deployed.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimReceiptStatus", ModuleID = "295", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimReceiptStatus", ModuleID = "295", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimReceiptStatus : DimensionModule
     {   

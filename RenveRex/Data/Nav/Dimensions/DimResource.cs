@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Exported through MEF so the host can discover it; ModuleID "31" is the key the module is
     /// registered under, so it must stay unique among dimension modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimResource", ModuleID = "31", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimResource", ModuleID = "31", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimResource : DimensionModule
     {

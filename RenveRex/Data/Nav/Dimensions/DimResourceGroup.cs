@@ -11,7 +11,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// ModuleID "51" must be unique; the module is exported for MEF discovery.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimResourceGroup", ModuleID = "51", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimResourceGroup", ModuleID = "51", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimResourceGroup : DimensionModule
     {

@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleID "328"; exported for MEF. There is no wizard override, so this dimension is defined
     /// entirely by its XML files.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimResourceLedger", ModuleID = "328", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimResourceLedger", ModuleID = "328", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimResourceLedger : DimensionModule
     {

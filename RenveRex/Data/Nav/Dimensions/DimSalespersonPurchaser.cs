@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleName spells "Salesperson" while the class spells "SalesPerson"; the attribute string
     /// is the registered name and must be kept as it is.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimSalespersonPurchaser", ModuleID = "32", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimSalespersonPurchaser", ModuleID = "32", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimSalesPersonPurchaser : DimensionModule
     {

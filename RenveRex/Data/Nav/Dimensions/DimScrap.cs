@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleID "104"; exported for MEF. With no wizard override the dimension comes entirely from
     /// its XML files.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimScrap", ModuleID = "104", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimScrap", ModuleID = "104", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimScrap : DimensionModule
     {

@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleID "125"; exported for MEF. With no wizard override the dimension comes entirely from
     /// its XML files.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimServiceContract", ModuleID = "125", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimServiceContract", ModuleID = "125", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimServiceContract : DimensionModule
     {

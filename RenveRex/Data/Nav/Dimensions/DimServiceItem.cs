@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// ModuleID "326"; exported for MEF. With no wizard override the dimension comes entirely from
     /// its XML files.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimServiceItem", ModuleID = "326", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimServiceItem", ModuleID = "326", InstanceType = InstanceType.Standard, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimServiceItem : DimensionModule
     {

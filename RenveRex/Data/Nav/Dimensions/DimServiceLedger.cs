@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers the Service Ledger dimension under module ID 327. The ModuleID values differ from
     /// file to file, so a new module needs an ID that no other module here uses.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimServiceLedger", ModuleID = "327", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimServiceLedger", ModuleID = "327", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimServiceLedger : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers Shipment Method under module ID 301, which sits next to 300 and 302 in the same
     /// shipping group.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimShipmentMethod", ModuleID = "301", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimShipmentMethod", ModuleID = "301", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimShipmentMethod : DimensionModule
     {

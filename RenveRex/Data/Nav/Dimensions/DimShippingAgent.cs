@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers Shipping Agent under module ID 302.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimShippingAgent", ModuleID = "302", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimShippingAgent", ModuleID = "302", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimShippingAgent : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers Shipping Agent Services under module ID 303. Unlike Shipping Agent, it defines no
     /// locked wizard structure.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimShippingAgentServices", ModuleID = "303", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimShippingAgentServices", ModuleID = "303", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimShippingAgentServices : DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers Source Code under module ID 33.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimSourceCode", ModuleID = "33", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimSourceCode", ModuleID = "33", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimSourceCode : DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers Source GL under module ID 261.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimSourceGL", ModuleID = "261", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimSourceGL", ModuleID = "261", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimSourceGL : DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers the Step dimension under module ID 53. Task uses the neighbouring ID 54.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimStep", ModuleID = "53", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimStep", ModuleID = "53", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimStep : DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers Stop under module ID 105. Subcontracting uses 106.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimStop", ModuleID = "105", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimStop", ModuleID = "105", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimStop : DimensionModule
     {

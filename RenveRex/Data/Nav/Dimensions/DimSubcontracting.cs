@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers Subcontracting under module ID 106.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimSubcontracting", ModuleID = "106", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimSubcontracting", ModuleID = "106", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimSubcontracting : DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers Symptom Code under module ID 126. Unit of Measure uses the neighbouring ID 127.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimSymptomCode", ModuleID = "126", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimSymptomCode", ModuleID = "126", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimSymptomCode : DimensionModule
     {

@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers Task under module ID 54, paired with Step at 53.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimTask", ModuleID = "54", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimTask", ModuleID = "54", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimTask : DimensionModule
     {

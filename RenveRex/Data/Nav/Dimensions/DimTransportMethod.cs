@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers Transport Method under module ID 300, the lowest ID of the shipping group (300 to
     /// 303).
     /// </summary>
-    [ModuleUsage(ModuleName = "DimTransportMethod", ModuleID = "300", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimTransportMethod", ModuleID = "300", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimTransportMethod : DimensionModule
     {

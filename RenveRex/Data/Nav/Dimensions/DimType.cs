@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers Type under module ID 34, next to Source Code at 33.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimType", ModuleID = "34", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimType", ModuleID = "34", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimType : DimensionModule
     {

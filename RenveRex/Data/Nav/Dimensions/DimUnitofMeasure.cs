@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// The ModuleName here spells "UnitOfMeasure" while the class spells "UnitofMeasure".
     /// Registration uses the ModuleName string exactly as written.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimUnitOfMeasure", ModuleID = "127", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimUnitOfMeasure", ModuleID = "127", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimUnitofMeasure : DimensionModule
     {

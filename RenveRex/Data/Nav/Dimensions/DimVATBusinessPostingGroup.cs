@@ -7,7 +7,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// <summary>
     /// Registers VAT Business Posting Group under module ID 336. The product group uses 337.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVATBusinessPostingGroup", ModuleID = "336", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVATBusinessPostingGroup", ModuleID = "336", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVATBusinessPostingGroup : DimensionModule
     {

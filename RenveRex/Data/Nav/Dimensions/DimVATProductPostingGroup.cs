@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers VAT Product Posting Group under module ID 337, paired with the business group at
     /// 336.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVATProductPostingGroup", ModuleID = "337", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVATProductPostingGroup", ModuleID = "337", InstanceType = InstanceType.Main, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVATProductPostingGroup : DimensionModule
     {

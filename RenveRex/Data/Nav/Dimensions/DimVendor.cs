@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers the vendor dimension under module ID "35"; the ID and ModuleName identify this
     /// module, so each must stay unique among the modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVendor", ModuleID = "35", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVendor", ModuleID = "35", InstanceType = InstanceType.SolutionInstance, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimVendor : RenveRex.Data.Module.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID "36" and the name "DimVendorPostingGroup" identify this module; it only supplies
     /// deployment files and display settings, with no wizard table definition.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVendorPostingGroup", ModuleID = "36", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVendorPostingGroup", ModuleID = "36", InstanceType = InstanceType.SolutionInstance, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimVendorPostingGroup : RenveRex.Data.Module.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID "130"; the accrual modules take consecutive IDs 130 to 132, so a new module needs
     /// an unused ID.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftAccrualPayTo", ModuleID = "130", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftAccrualPayTo", ModuleID = "130", InstanceType = InstanceType.SolutionInstance, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimVerticalSoftAccrualPayTo : RenveRex.Data.Module.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID "131"; this module only supplies deployment files and display settings for the
     /// accrual plan dimension.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftAccrualPlan", ModuleID = "131", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftAccrualPlan", ModuleID = "131", InstanceType = InstanceType.SolutionInstance, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimVerticalSoftAccrualPlan : RenveRex.Data.Module.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID "132"; unlike the vendor modules, the accrual modules set neither friendlyName nor
     /// _isEditable in their constructors.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftAccrualPostingGroup", ModuleID = "132", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftAccrualPostingGroup", ModuleID = "132", InstanceType = InstanceType.SolutionInstance, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimVerticalSoftAccrualPostingGroup : RenveRex.Data.Module.DimensionModule
     {

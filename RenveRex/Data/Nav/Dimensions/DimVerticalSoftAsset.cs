@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID "134"; the asset module only supplies deployment files and display settings, with
     /// no wizard table definition.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftAsset", ModuleID = "134", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftAsset", ModuleID = "134", InstanceType = InstanceType.SolutionInstance, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimVerticalSoftAsset : RenveRex.Data.Module.DimensionModule
     {

@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID "152"; Composition and Consumption share the "021-05" prefix but must keep
     /// separate IDs.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftComposition", ModuleID = "152", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftComposition", ModuleID = "152", InstanceType = InstanceType.SolutionInstance, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimVerticalSoftComposition : RenveRex.Data.Module.DimensionModule
     {

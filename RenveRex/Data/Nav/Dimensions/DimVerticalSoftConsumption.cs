@@ -8,7 +8,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Module ID "153"; this module only supplies deployment files and display settings for the
     /// consumption dimension.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftConsumption", ModuleID = "153", InstanceType = InstanceType.Navision, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftConsumption", ModuleID = "153", InstanceType = InstanceType.SolutionInstance, ModuleType = typeof(RenveRex.Data.Module.DimensionModule))]
     [Export]
     public class DimVerticalSoftConsumption : RenveRex.Data.Module.DimensionModule
     {

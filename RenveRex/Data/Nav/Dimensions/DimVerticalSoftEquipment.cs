@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 154. ModuleID and ModuleName are separate from the
     /// display Name "021-05 Equipment", so renaming one leaves the others unchanged.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftEquipment", ModuleID = "154", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftEquipment", ModuleID = "154", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftEquipment : DimensionModule
     {

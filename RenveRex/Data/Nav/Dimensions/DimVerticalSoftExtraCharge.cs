@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 133. The ModuleName here differs from the display Name
     /// "021-03 Extra Charge".
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftExtraCharge", ModuleID = "133", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftExtraCharge", ModuleID = "133", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftExtraCharge : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 140. The Lot Specification Category module shares this
     /// AnalysisFile name and the "021-06" prefix but has its own ID.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftLot", ModuleID = "140", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftLot", ModuleID = "140", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftLot : DimensionModule
     {

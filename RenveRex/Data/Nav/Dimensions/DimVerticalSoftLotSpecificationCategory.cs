@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 141. Its AnalysisFile is "Lot.xml", the same name used by
     /// DimVerticalSoftLot. Only the ModuleNamespace tells the two apart.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftLotSpecificationCategory", ModuleID = "141", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftLotSpecificationCategory", ModuleID = "141", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftLotSpecificationCategory : DimensionModule
     {

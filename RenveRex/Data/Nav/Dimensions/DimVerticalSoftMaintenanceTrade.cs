@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 135. Work Order and its code modules also use the
     /// "021-04" prefix, but each has its own ID and namespace.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftMaintenanceTrade", ModuleID = "135", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftMaintenanceTrade", ModuleID = "135", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftMaintenanceTrade : DimensionModule
     {

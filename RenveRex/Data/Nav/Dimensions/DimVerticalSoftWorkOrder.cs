@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 136. Its name shares the "021-04" prefix with Maintenance
     /// Trade and the three Work Order code modules.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftWorkOrder", ModuleID = "136", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftWorkOrder", ModuleID = "136", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftWorkOrder : DimensionModule
     {

@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 137. It sits beside the Cause Code (138) and Fault Code
     /// (139) modules under the "021-04" prefix.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftWorkOrderActionCode", ModuleID = "137", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftWorkOrderActionCode", ModuleID = "137", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftWorkOrderActionCode : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 138. It sits beside the Action Code (137) and Fault Code
     /// (139) modules under the "021-04" prefix.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftWorkOrderCauseCode", ModuleID = "138", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftWorkOrderCauseCode", ModuleID = "138", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftWorkOrderCauseCode : DimensionModule
     {

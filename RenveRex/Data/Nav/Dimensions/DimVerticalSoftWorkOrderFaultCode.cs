@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 139. It is the last of the three Work Order code modules
     /// (137 to 139) under the "021-04" prefix.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimVerticalSoftWorkOrderFaultCode", ModuleID = "139", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimVerticalSoftWorkOrderFaultCode", ModuleID = "139", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimVerticalSoftWorkOrderFaultCode : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 298. Unlike most modules here, it also sets friendlyName
     /// and marks itself as not editable.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimWarehouse", ModuleID = "298", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimWarehouse", ModuleID = "298", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimWarehouse : DimensionModule
     {

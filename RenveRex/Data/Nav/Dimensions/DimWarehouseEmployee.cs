@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 294. The Name "WarehouseEmployee" has no space, while
     /// friendlyName is "Warehouse Employee".
     /// </summary>
-    [ModuleUsage(ModuleName = "DimWarehouseEmployee", ModuleID = "294", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimWarehouseEmployee", ModuleID = "294", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimWarehouseEmployee : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 128. The friendlyName "Warranty (Service)" differs from
     /// the Name "Warranty".
     /// </summary>
-    [ModuleUsage(ModuleName = "DimWarranty", ModuleID = "128", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimWarranty", ModuleID = "128", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimWarranty : DimensionModule
     {

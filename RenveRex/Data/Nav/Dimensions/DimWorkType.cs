@@ -10,7 +10,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 55, the lowest ID in this set. It sets no friendlyName,
     /// so that value is left as inherited.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimWorkType", ModuleID = "55", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimWorkType", ModuleID = "55", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimWorkType : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Registers this dimension as module 211. It is the only module here that names a translation
     /// options file.
     /// </summary>
-    [ModuleUsage(ModuleName = "DimYesNo", ModuleID = "211", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule))]
+    [ModuleUsage(ModuleName = "DimYesNo", ModuleID = "211", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule))]
     [Export]
     public class DimYesNo : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Order = -1 is set only on the Help modules (IDs 501 to 507), and never on the Dim modules.
     /// This one is 502.
     /// </summary>
-    [ModuleUsage(ModuleName = "HelpGLBudgetDimension", ModuleID = "502", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule), Order = -1)]
+    [ModuleUsage(ModuleName = "HelpGLBudgetDimension", ModuleID = "502", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule), Order = -1)]
     [Export]
     public class HelpGLBudgetDimension : DimensionModule
     {

@@ -9,7 +9,7 @@ namespace RenveRex.Data.Nav.Dimensions
     /// Order = -1 is set only on the Help modules (IDs 501 to 507), and never on the Dim modules.
     /// This one is 503.
     /// </summary>
-    [ModuleUsage(ModuleName = "HelpItemBudgetDimension", ModuleID = "503", InstanceType = InstanceType.Navision, ModuleType = typeof(DimensionModule), Order = -1)]
+    [ModuleUsage(ModuleName = "HelpItemBudgetDimension", ModuleID = "503", InstanceType = InstanceType.Master, ModuleType = typeof(DimensionModule), Order = -1)]
     [Export]
     public class HelpItemBudgetDimension : DimensionModule
     {

@@ -10,10 +10,10 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Standard package that excludes Account Schedules (single). Both depend on General Ledger,
+    /// Category package that excludes Account Schedules (single). Both depend on General Ledger,
     /// which stays disabled while either of them is selected.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageAccountSchedulesMulti", ModuleID = "62", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageAccountSchedulesMulti", ModuleID = "62", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageAccountSchedulesMulti : PackageModule
     {
@@ -180,7 +180,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard; 
+                return PackageType.Category; 
             }
         }
 

@@ -10,10 +10,10 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Standard package holding only the bank account cube. It has no package dependencies and
+    /// Category package holding only the bank account cube. It has no package dependencies and
     /// enables or disables no other package.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageBankAccount", ModuleID = "287", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageBankAccount", ModuleID = "287", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageBankAccount : PackageModule
     {
@@ -139,7 +139,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard; 
+                return PackageType.Category; 
             }
         }
 

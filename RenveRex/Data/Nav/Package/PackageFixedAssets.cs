@@ -10,9 +10,9 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Standard package holding only the fixed assets cube, with no package dependencies.
+    /// Category package holding only the fixed assets cube, with no package dependencies.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "212", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageFixedAssets", ModuleID = "212", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
      [Export]
     public class PackageFixedAssets : PackageModule
     {
@@ -141,7 +141,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard; 
+                return PackageType.Category; 
             }
         }
 

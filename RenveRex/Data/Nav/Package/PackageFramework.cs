@@ -14,7 +14,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackageFramework",
                               ModuleID = "339",
-                              InstanceType = InstanceType.Navision,
+                              InstanceType = InstanceType.Singleton,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageFramework : PackageModule
@@ -139,7 +139,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard;
+                return PackageType.Module;
             }
         }
         #endregion

@@ -10,10 +10,10 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Standard package holding only the FrameworkAzure cube. Unlike most packages, its description
+    /// Category package holding only the FrameworkAzure cube. Unlike most packages, its description
     /// is a literal string rather than a resource lookup.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageFrameworkAzure", ModuleID = "355", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageFrameworkAzure", ModuleID = "355", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageFrameworkAzure : PackageModule
     {
@@ -139,7 +139,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard; 
+                return PackageType.Category; 
             }
         }
 

@@ -10,10 +10,10 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Standard package required by both account-schedule packages. It stays disabled while either
+    /// Category package required by both account-schedule packages. It stays disabled while either
     /// of them is selected.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageGeneralLedger", ModuleID = "38", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageGeneralLedger", ModuleID = "38", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageGeneralLedger : PackageModule
     {
@@ -152,7 +152,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard; 
+                return PackageType.Category; 
             }
         }
 

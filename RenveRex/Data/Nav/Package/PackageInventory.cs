@@ -10,10 +10,10 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Standard package for the Inventory cube. PackageInventoryStateandAging disables it while
+    /// Category package for the Inventory cube. PackageInventoryStateandAging disables it while
     /// that package is selected.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageInventory", ModuleID = "43", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageInventory", ModuleID = "43", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageInventory : PackageModule
     {
@@ -141,7 +141,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard; 
+                return PackageType.Category; 
             }
         }
 

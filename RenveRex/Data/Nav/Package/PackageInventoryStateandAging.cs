@@ -10,10 +10,10 @@ using System.ComponentModel.Composition;
 namespace RenveRex.Data.Nav.Package
 {
     /// <summary>
-    /// Standard package that depends on Inventory. While it is selected, the Inventory package is
+    /// Category package that depends on Inventory. While it is selected, the Inventory package is
     /// disabled.
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageInventoryStateandAging", ModuleID = "257", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageInventoryStateandAging", ModuleID = "257", InstanceType = InstanceType.Customer, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageInventoryStateandAging : PackageModule
     {
@@ -171,7 +171,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard; 
+                return PackageType.Category; 
             }
         }
 

@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackageJobAndResources",
                               ModuleID = "57",
-                              InstanceType = InstanceType.Navision,
+                              InstanceType = InstanceType.Singleton,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageJobAndResources : PackageModule
@@ -141,7 +141,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard;
+                return PackageType.Module;
             }
         }
         #endregion

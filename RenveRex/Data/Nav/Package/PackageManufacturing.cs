@@ -14,7 +14,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackageManufacturing",
                               ModuleID = "108",
-                              InstanceType = InstanceType.Navision,
+                              InstanceType = InstanceType.Singleton,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageManufacturing : PackageModule
@@ -149,7 +149,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard;
+                return PackageType.Module;
             }
         }
         #endregion

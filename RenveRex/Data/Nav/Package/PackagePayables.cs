@@ -13,7 +13,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackagePayables",
                               ModuleID = "42",
-                              InstanceType = InstanceType.Navision,
+                              InstanceType = InstanceType.Singleton,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackagePayables : PackageModule
@@ -138,7 +138,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Standard;
+                return PackageType.Module;
             }
         }
         #endregion

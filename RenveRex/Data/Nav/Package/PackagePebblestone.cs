@@ -14,7 +14,7 @@ namespace RenveRex.Data.Nav.Package
     /// </summary>
     [ModuleUsage(ModuleName = "PackagePebblestone",
                               ModuleID = "169",
-                              InstanceType = InstanceType.Navision,
+                              InstanceType = InstanceType.Singleton,
                               ModuleType = typeof(PackageModule))]
     [Export]
     public class PackagePebblestone : PackageModule
@@ -217,7 +217,7 @@ namespace RenveRex.Data.Nav.Package
         {
             get
             {
-                return PackageType.Pebblestone;
+                return PackageType.Extension;
             }
         }
         #endregion

@@ -12,7 +12,7 @@ namespace RenveRex.Data.Nav.Package
     /// <summary>
     /// Package Warehouse orders
     /// </summary>
-    [ModuleUsage(ModuleName = "PackageWarehouseOrders", ModuleID = "299", InstanceType = InstanceType.Navision, ModuleType = typeof(PackageModule))]
+    [ModuleUsage(ModuleName = "PackageWarehouseOrders", ModuleID = "299", InstanceType = InstanceType.Standard, ModuleType = typeof(PackageModule))]
     [Export]
     public class PackageWarehouseOrders : PackageModule
     {
@@ -188,7 +188,7 @@ namespace RenveRex.Data.Nav.Package
         /// </summary>
         public override PackageType PackageType
         {
-            get { return PackageType.Standard; }
+            get { return PackageType.FTABLE; }
         }
 
         /// <summary>

@@ -195,7 +195,7 @@ namespace RenveRex.SqlConnector.Database.Analysis
                     Microsoft.AnalysisServices.CubeDimension cubeDim = null;
                     // Only NAV instances look up a dimension. For any other instance type cubeDim
                     // stays null and nothing changes, but the method still returns true.
-                    if (instanceType == InstanceType.Navision)
+                    if (instanceType == InstanceType.NAV)
                         cubeDim = analyticalObject.Dimensions.Find("Dimension" + globalDimensionName[i].Index);
                     if (cubeDim != null)
                     {

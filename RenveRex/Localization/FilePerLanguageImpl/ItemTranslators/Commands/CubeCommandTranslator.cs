@@ -162,7 +162,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators.Commands
                 for (int i = 0; i < globalDimensionName.Count; i++)
                 {
                     CubeDimension globalDimCube = null;
-                    if (instanceType == InstanceType.Navision)
+                    if (instanceType == InstanceType.Standard)
                         globalDimCube = analyticalObject.Dimensions.Find("Dimension " + (i + 1));
                     else
                         globalDimCube = analyticalObject.Dimensions.Find("Financial Dimension " + (i + 1));

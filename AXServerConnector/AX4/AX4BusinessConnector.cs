@@ -37,7 +37,7 @@ namespace AXServerConnector.AX4
         #region Connection Methods
         /// <summary>
         /// Logs off before disposing so the server-side session ends before the local client is
-        /// released. Nothing here sets axClient back to null.
+        /// released. axClient is set back to null afterwards.
         /// </summary>
         protected void CloseConnection()
         {
@@ -45,6 +45,7 @@ namespace AXServerConnector.AX4
             {
                 axClient.Logoff();
                 axClient.Dispose();
+                axClient = null;
             }
         }
 
@@ -63,7 +64,7 @@ namespace AXServerConnector.AX4
         }
 
         /// <summary>
-        /// Replaces axClient without closing any earlier session. An empty user name or zero-length
+        /// Closes any earlier session before replacing axClient. An empty user name or zero-length
         /// password selects the integrated logon; otherwise explicit credentials are used. Failures
         /// surface as AxaptaException, and the method never returns false.
         /// </summary>
@@ -71,6 +72,7 @@ namespace AXServerConnector.AX4
         {
             try
             {
+                CloseConnection();
                 axClient = new Axapta();
                 if (string.IsNullOrWhiteSpace(configuration.UserName) || configuration.Password.Length == 0)
                 {
@@ -109,8 +111,7 @@ namespace AXServerConnector.AX4
 
         /// <summary>
         /// Walks the Dimension extended data type: the type's own label, then the label of every
-        /// child of its first child node. The list is built but the method always returns null, so
-        /// callers get no dimensions.
+        /// child of its first child node. The list is returned once a session has been opened.
         /// </summary>
         public override IEnumerable<AXDimension> GetAxDimensions(string companyName, string partitionKey)
         {
@@ -137,7 +138,7 @@ namespace AXServerConnector.AX4
                             AXDimensions.Add(dim);
 
                             var NextSibling = IndividualDimNode.GetNextSibling();
-                            for (var child = NextSibling; child != null; child = child.GetNextSibling())
+                            for (var child = NextSibling; child != null && child.ObjectValue != null; child = child.GetNextSibling())
                             {
                                 labelValue = GetLabelString(child);
                                 dim = new AXDimension(labelValue.ToString());
@@ -146,6 +147,7 @@ namespace AXServerConnector.AX4
                         }
                     }
                 }
+                return AXDimensions;
             }
 
             return null;
@@ -174,7 +176,7 @@ namespace AXServerConnector.AX4
                     enumMetadata.LabelString = labelValue.ToString();
                     AXEnums.Add(enumMetadata);
                     var nextSibling = firstChild.GetNextSibling();
-                    for (var child = nextSibling; child != null; child = child.GetNextSibling())
+                    for (var child = nextSibling; child != null && child.ObjectValue != null; child = child.GetNextSibling())
                     {
                         nameProperty = child.GetPropertyValue("Name");
                         labelValue = GetLabelString(child);

@@ -44,10 +44,9 @@ namespace AXServerConnector.AX2009
         public IAxaptaObjectWrapper Call(string methodName, string propertyName, params object[] parameters)
         {
             if (IsAxaptaObject){
-                // The result is cast with "as", so any primitive return (string, int, etc.)
-                // becomes null here and the wrapper reports IsNullResult; only object results
-                // survive this overload.
-                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, propertyName, parameters) as AxaptaObject);
+                // The raw return is kept, so a primitive result (string, int, etc.) stays readable
+                // through ObjectValue.
+                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, propertyName, parameters));
             }
             else
                 throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
@@ -57,7 +56,7 @@ namespace AXServerConnector.AX2009
         {
             if (IsAxaptaObject)
             {
-                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, parameters) as AxaptaObject);
+                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, parameters));
             }
             else
                 throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
@@ -67,7 +66,7 @@ namespace AXServerConnector.AX2009
         {
             if (IsAxaptaObject)
             {
-                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, propertyName) as AxaptaObject);
+                return new Axapta2009ObjectWrapper(AxObject.Call(methodName, propertyName));
             }
             else
             {
@@ -79,7 +78,7 @@ namespace AXServerConnector.AX2009
         {
             if (IsAxaptaObject)
             {
-                // Unlike the overloads taking arguments, the raw return is kept uncast, so
+                // Like the overloads taking arguments, the raw return is kept uncast, so
                 // primitive results stay readable through ObjectValue.
                 return new Axapta2009ObjectWrapper(AxObject.Call(methodName));
             }

@@ -27,17 +27,16 @@ namespace AXServerConnector.AX4
         public object ObjectValue => axObjectValue;
         public IAxaptaObjectWrapper Call(string methodName, string propertyName, params object[] parameters)
         {
-            // The result is cast with "as", so a primitive return value becomes a wrapper around
-            // null rather than keeping the value.
+            // The raw return value is kept, so a primitive result stays readable through ObjectValue.
             if (IsAxaptaObject)
-                return new Axapta4ObjectWrapper(AxObject.Call(methodName, propertyName , parameters) as AxaptaObject);
+                return new Axapta4ObjectWrapper(AxObject.Call(methodName, propertyName , parameters));
             else
                 throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
         }
         public IAxaptaObjectWrapper Call(string methodName, string propertyName)
         {
             if (IsAxaptaObject)
-                return new Axapta4ObjectWrapper(AxObject.Call(methodName, propertyName) as AxaptaObject);
+                return new Axapta4ObjectWrapper(AxObject.Call(methodName, propertyName));
             else
                 throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
         }
@@ -46,8 +45,8 @@ namespace AXServerConnector.AX4
         {
             if (IsAxaptaObject )
             {
-                // This overload keeps the raw return value, so primitives such as counts stay
-                // readable through ObjectValue.
+                // Like the other overloads, this keeps the raw return value, so primitives such as
+                // counts stay readable through ObjectValue.
                 return new Axapta4ObjectWrapper(AxObject.Call(methodName));
             }
             else
@@ -89,7 +88,7 @@ namespace AXServerConnector.AX4
         public IAxaptaObjectWrapper Call(string methodName, params object[] parameters)
         {
             if (IsAxaptaObject)
-                return new Axapta4ObjectWrapper(AxObject.Call(methodName, parameters) as AxaptaObject);
+                return new Axapta4ObjectWrapper(AxObject.Call(methodName, parameters));
             else
                 throw new NotAxaptaObjectException("Can't initiate reflection on a primitive axapta value!");
         }

@@ -5,17 +5,22 @@ namespace RenveRex.AccessToken
   public class TokenCacheHelper
   {
     /// <summary>
-    /// Shared across all clients, so the last enabled cache object receives every cache write.
+    /// The last enabled cache object; clients enabled with a cache object keep reading and writing their own.
     /// </summary>
     public static BI4AccessToken BI4AccessToken;
 
     public static void BeforeAccessNotification(TokenCacheNotificationArgs args)
     {
+      BeforeAccessNotification(args, BI4AccessToken);
+    }
+
+    private static void BeforeAccessNotification(TokenCacheNotificationArgs args, BI4AccessToken accessToken)
+    {
       try
       {
         // With no cache object set, the cache starts empty for this access.
-        if (BI4AccessToken != null)
-          args.TokenCache.DeserializeMsalV3(BI4AccessToken.AccessTokenCache);
+        if (accessToken != null)
+          args.TokenCache.DeserializeMsalV3(accessToken.AccessTokenCache);
       }
       catch (System.Exception ex)
       {
@@ -27,22 +32,33 @@ namespace RenveRex.AccessToken
 
     public static void AfterAccessNotification(TokenCacheNotificationArgs args)
     {
+      AfterAccessNotification(args, BI4AccessToken);
+    }
+
+    private static void AfterAccessNotification(TokenCacheNotificationArgs args, BI4AccessToken accessToken)
+    {
       // if the access operation resulted in a cache update
       if (args.HasStateChanged)
       {
         // Writes back only on change, so the caller's bytes keep the latest serialized state.
-        if (BI4AccessToken != null)
-          BI4AccessToken.AccessTokenCache = args.TokenCache.SerializeMsalV3();
+        if (accessToken != null)
+          accessToken.AccessTokenCache = args.TokenCache.SerializeMsalV3();
       }
     }
 
     public static void EnableSerialization(ITokenCache tokenCache, BI4AccessToken accessToken)
     {
-      // A null argument keeps the previously set cache object instead of clearing it.
-      if (accessToken != null)
-        BI4AccessToken = accessToken;
-      tokenCache.SetBeforeAccess(BeforeAccessNotification);
-      tokenCache.SetAfterAccess(AfterAccessNotification);
+      // A null argument keeps the previously set cache object instead of clearing it; a cache
+      // enabled with a cache object reads and writes that object only.
+      if (accessToken == null)
+      {
+        tokenCache.SetBeforeAccess(BeforeAccessNotification);
+        tokenCache.SetAfterAccess(AfterAccessNotification);
+        return;
+      }
+      BI4AccessToken = accessToken;
+      tokenCache.SetBeforeAccess(args => BeforeAccessNotification(args, accessToken));
+      tokenCache.SetAfterAccess(args => AfterAccessNotification(args, accessToken));
     }
   }
 }

@@ -40,6 +40,7 @@ namespace RenveRex.ADF.Model
 
 
         private ServiceClientCredentials _serviceClientCredentials;
+        private DateTimeOffset _tokenExpiresOn;
         private AzureDataFactoryModel _azureDataFactory;
 
         #region Constructor
@@ -67,8 +68,9 @@ namespace RenveRex.ADF.Model
             // .Result blocks the calling thread until the token arrives. A failure surfaces as an
             // AggregateException wrapping the ADAL error.
             AuthenticationResult result = authenticationContext.AcquireTokenAsync(TARGET_RESOURCE, clientCredential).Result;
-            // The token is captured once and never refreshed, so long sessions depend on how
-            // long the token lives.
+            // The token's expiry is kept so that status polling signs in again shortly before it
+            // passes.
+            _tokenExpiresOn = result.ExpiresOn;
             _serviceClientCredentials = new TokenCredentials(result.AccessToken);
             CreateDFClient();
         }
@@ -194,8 +196,8 @@ namespace RenveRex.ADF.Model
                     case BI4ActivityType.IF_CONDITION:
                         // The branch activities are taken from the activities already built, so
                         // they must come before the if-condition in the input list. Names not yet
-                        // built are silently left out, and the chosen activities also stay in the
-                        // top-level list.
+                        // built are silently left out, and the chosen activities are removed from
+                        // the top-level list.
                         activities.Add(CreateBI4IfConditionActivity(bi4Activity, activities));
                         break;
                     case BI4ActivityType.USQL:
@@ -231,7 +233,7 @@ namespace RenveRex.ADF.Model
         private IfConditionActivity CreateBI4IfConditionActivity(BI4ActivityBase bi4Activity, List<Activity> activities)
         {
             var ifConditionActivity = bi4Activity as BI4IfConditionActivity;
-            return new IfConditionActivity
+            var ifconditionAct = new IfConditionActivity
             {
                 Expression = new Expression(ifConditionActivity.Expression),
                 Name = ifConditionActivity.Name,
@@ -239,6 +241,8 @@ namespace RenveRex.ADF.Model
                 IfTrueActivities = activities.Where(item => ifConditionActivity.IfTrueActivities.Contains(item.Name)).ToList(),
                 DependsOn = GetActivityDependencies(bi4Activity)
             };
+            activities.RemoveAll(item => ifconditionAct.IfTrueActivities.Contains(item) || ifconditionAct.IfFalseActivities.Contains(item));
+            return ifconditionAct;
         }
 
         private WebActivity CreateBI4WebActivity(BI4ActivityBase bi4Activity)
@@ -334,6 +338,7 @@ namespace RenveRex.ADF.Model
                 Console.WriteLine("Creating pipeline run...");
                 // The pipeline must already exist in the factory under this name. Pipelines run
                 // one after another, and each is awaited before the next starts.
+                DateTime runStartUtc = DateTime.UtcNow;
                 CreateRunResponse runResponse = Client.Pipelines.CreateRunWithHttpMessagesAsync(_azureDataFactory.ResourceGroup, _azureDataFactory.Name, pipelineName).Result.Body;
                 Console.WriteLine("Pipeline run ID: " + runResponse.RunId);
 
@@ -345,6 +350,8 @@ namespace RenveRex.ADF.Model
                 // ends the wait.
                 while (true)
                 {
+                    if (DateTimeOffset.UtcNow.AddMinutes(5) >= _tokenExpiresOn)
+                        Authenticate();
                     pipelineRun = Client.PipelineRuns.Get(_azureDataFactory.ResourceGroup, _azureDataFactory.Name, runResponse.RunId);
                     Console.WriteLine("Status: " + pipelineRun.Status);
                     if (pipelineRun.Status == "InProgress" || pipelineRun.Status == "Queued")
@@ -355,12 +362,11 @@ namespace RenveRex.ADF.Model
 
                 // Check the copy activity run details
                 Console.WriteLine("Checking copy activity run details...");
-                // Only activity runs that fall inside a window of ten minutes either side of the
-                // current UTC time are returned. Runs of a long pipeline that started earlier than
-                // that are not logged.
+                // Only activity runs that fall inside a window from ten minutes before the run was
+                // started to ten minutes after the current UTC time are returned.
                 var activityRuns = Client.ActivityRuns.QueryByPipelineRun(
                         _azureDataFactory.ResourceGroup, _azureDataFactory.Name, runResponse.RunId, new RunFilterParameters(
-                        DateTime.UtcNow.AddMinutes(-10), DateTime.UtcNow.AddMinutes(10)));
+                        runStartUtc.AddMinutes(-10), DateTime.UtcNow.AddMinutes(10)));
                 foreach (var run in activityRuns.Value)
                 {
                     // Missing start or end times become DateTime.MinValue and a missing duration

@@ -124,9 +124,9 @@ namespace RenveRex.ADF.Model
             IContainerGroup containerGroup = azure.ContainerGroups.List().Where(x => x.Name == ContainerName).First();
             containerGroup.Refresh();
 
-            // The start call is not awaited, so the refresh below may still see the earlier state.
+            // The start call is waited on, so a failed start request surfaces here.
             if (containerGroup.State != "Running")
-                containerGroup.Manager.Inner.ContainerGroups.StartAsync(containerGroup.ResourceGroupName, containerGroup.Name);
+                containerGroup.Manager.Inner.ContainerGroups.StartAsync(containerGroup.ResourceGroupName, containerGroup.Name).GetAwaiter().GetResult();
 
             containerGroup.Refresh();
 
@@ -134,11 +134,11 @@ namespace RenveRex.ADF.Model
             // First throws if the group has no container whose name equals the group name.
             var container = containerGroup.Containers.Values.Where(x => x.Name == ContainerName).First();
 
-            // Polls with no delay or time limit until the group state reads "Succeeded"; any other
-            // end state keeps the loop running.
+            // Polls with no delay or time limit until the group state reads "Succeeded", "Failed"
+            // or "Stopped".
             while (Again)
             {
-                if (containerGroup.State == "Succeeded")
+                if (containerGroup.State == "Succeeded" || containerGroup.State == "Failed" || containerGroup.State == "Stopped")
                     Again = false;
 
                 containerGroup.Refresh();

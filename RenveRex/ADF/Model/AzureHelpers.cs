@@ -91,9 +91,9 @@ namespace RenveRex.ADF.Model
             try
             {
 
-                // Writes only when no blob exists at the path, and leaves an existing one
-                // untouched. Any failure is rethrown wrapped with the path.
-                if (!BlobExists(storageConnectionString, path))
+                // Writes when no blob exists at the path or overwrite is set, and otherwise leaves
+                // an existing one untouched. Any failure is rethrown wrapped with the path.
+                if (overwrite || !BlobExists(storageConnectionString, path))
                     CreateBlob(storageConnectionString, path, content, overwrite);
             }
             catch (Exception ex)

@@ -1187,7 +1187,7 @@ $"   '{GetUsedStorage(adf)}',\n" +
             string Environment = dataSource.ADF.BCEnviromentName;
             // Uses the first company; an empty company list throws here.
             string CompanyName = dataSource.Companies.FirstOrDefault().Name;
-            string url = $"https://api.businesscentral.dynamics.com/v2.0/{Environment}/api/RenveRex/app/v1.0/bI4QxBI4WindowLoginxD?company={CompanyName}";
+            string url = $"https://api.businesscentral.dynamics.com/v2.0/{Environment}/api/RenveRex/app/v1.0/bI4QxBI4WindowLoginxD?company={Uri.EscapeDataString(CompanyName)}";
 
             try
             {
@@ -1437,7 +1437,7 @@ $"   '{GetUsedStorage(adf)}',\n" +
 
         public static List<REPORTINGSECURITYValue> GetDataBI4REPORTINGSECURITY(string accessToken, string companyName, DatabaseADF adf)
         {
-            string url = $@"https://api.businesscentral.dynamics.com/v2.0/" + adf.BCEnviromentName + $"/api/RenveRex/app/v1.0/bI4QxBI4REPORTINGSECURITYxD?company={companyName}";
+            string url = $@"https://api.businesscentral.dynamics.com/v2.0/" + adf.BCEnviromentName + $"/api/RenveRex/app/v1.0/bI4QxBI4REPORTINGSECURITYxD?company={Uri.EscapeDataString(companyName)}";
 
             try
             {

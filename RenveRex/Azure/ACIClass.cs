@@ -213,9 +213,9 @@ namespace RenveRex.Azure
                     var foundContainer = containers.Any(x => x.Data.Name == container.Name);
                     if (foundContainer)
                     {
-                        // Returns the data the service reports after the update, not the object
+                        // Returns the data the service currently reports, not the object
                         // passed in.
-                        var containerResult = containers.CreateOrUpdate(WaitUntil.Completed, container.Name, container);
+                        var containerResult = containers.Get(container.Name);
                         return containerResult.Value.Data;
                     }
                 }
@@ -242,8 +242,9 @@ namespace RenveRex.Azure
                     var foundContainer = containers.Any(x => x.Data.Name == container.Name);
                     if (foundContainer)
                     {
-                        var containerResult = containers.CreateOrUpdateAsync(WaitUntil.Completed, container.Name, container).ConfigureAwait(false).GetAwaiter().GetResult();
-                        // Reads logs of the container whose name equals the group's name.
+                        // Reads, without writing the group, the logs of the container whose name
+                        // equals the group's name.
+                        var containerResult = containers.Get(container.Name);
                         return containerResult.Value.GetContainerLogs(container.Name).Value.Content;
                     }
                 }

@@ -29,8 +29,8 @@ namespace RenveRex.Common.Controls
         {
             RichTextBox richTextBox = (RichTextBox)obj;
             MemoryStream ms = new MemoryStream();
-            // Only the bound value's ToString() is used, as the title; a null new value throws.
-            richTextBox.Document = CreateDocument(args.NewValue.ToString(), "",new List<string>());
+            // Only the bound value's ToString() is used, as the title; a null new value gives an empty title.
+            richTextBox.Document = CreateDocument(args.NewValue == null ? "" : args.NewValue.ToString(), "",new List<string>());
         }
 
         /// <summary>

@@ -112,16 +112,19 @@ namespace RenveRex.Common.HelpClasses
             {
                 // The step is removed first, so IndexOf gives the target's position in the
                 // shortened list. With steps A,B,C,D, dragging B onto D gives A,C,B,D.
+                if (selectedItem == null || !executionPlan.Steps.Contains(selectedItem))
+                    return false;
+
                 executionPlan.Steps.Remove(DraggedItem);
 
                 int index = executionPlan.Steps.IndexOf(selectedItem);
                 if (index == -1)
                     return false;
 
-                // SequenceNumber gets the zero-based list index; the numbers of other steps are
-                // not changed here.
-                DraggedItem.SequenceNumber = index;
+                // All steps are renumbered 1..n in list order after the insert, as the plan
+                // numbers them elsewhere.
                 executionPlan.Steps.Insert(index, DraggedItem);
+                executionPlan.RefreshIndexes();
                 
                 tmpGrid.SelectedItem = DraggedItem;
             }

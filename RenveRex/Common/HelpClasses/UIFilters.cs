@@ -37,9 +37,9 @@ namespace RenveRex.Common.HelpClasses
             filter = filter.ToLowerInvariant();
             filter = filter.Replace(" ", "");
 
-            // A null predicate means no filtering, which also disables the selected-only option
-            // for an empty search.
-            if (String.IsNullOrWhiteSpace(filter))
+            // A null predicate means no filtering, so it is only returned for an empty search
+            // when the selected-only option is off.
+            if (String.IsNullOrWhiteSpace(filter) && !filterOnlySelectedColumns)
                 return null;
 
             return x => MergedColumnsFilter(filter, x, filterOnlySelectedColumns);

@@ -15,8 +15,19 @@ namespace RenveRex.Common.ValidationRules
                 {
                     // Fails when a subdirectory of the current working directory matches the text
                     // as a search pattern. Wildcards such as "*" therefore match any folder.
-                    if (Directory.GetDirectories(Directory.GetCurrentDirectory(), (string)value).Length != 0)
+                    try
+                    {
+                        if (Directory.GetDirectories(Directory.GetCurrentDirectory(), (string)value).Length != 0)
+                            return new ValidationResult(false, Message);
+                    }
+                    catch (System.ArgumentException)
+                    {
                         return new ValidationResult(false, Message);
+                    }
+                    catch (IOException)
+                    {
+                        return new ValidationResult(false, Message);
+                    }
                     return new ValidationResult(true, null);
                 }
             }

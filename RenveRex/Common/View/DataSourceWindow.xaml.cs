@@ -363,8 +363,9 @@ namespace RenveRex.Common.View
             };
 
             var process = Process.Start(procStartInfo);
-            process.WaitForExit();
+            var output = process.StandardOutput.ReadToEndAsync();
             string error = process.StandardError.ReadToEnd();
+            process.WaitForExit();
             if (!string.IsNullOrEmpty(error))
                 MessageBox.Show(error, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
         }

@@ -47,6 +47,8 @@ namespace RenveRex.Common.View.DevelopmentWizard
         /// </summary>
         private void Step5View_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (actionsGrid != null)
+                descriptor.RemoveValueChanged(actionsGrid, LoggerPanel_VisibilityChanged);
             if (oldNextCommand != null)
             {
                 if (IsNoVisualNull())
@@ -129,8 +131,7 @@ namespace RenveRex.Common.View.DevelopmentWizard
                     actionsGrid = centerGrid.Parent.FindChild<FrameworkElement>("ActionsGrid");
                 if (actionsGrid != null)
                 {
-                    // Adds a handler on each Loaded without removing it, so repeated loads stack
-                    // handlers on the same grid.
+                    // Adds a handler on each Loaded; Unloaded removes it again.
                     descriptor.AddValueChanged(actionsGrid, LoggerPanel_VisibilityChanged);
                     if (backBtn == null)
                         backBtn = actionsGrid.FindChild<Button>("backBtn");

@@ -16,8 +16,8 @@ namespace RenveRex.Common.View
     public partial class DevelopmentWizardMainView : UserControl
     {
         /// <summary>
-        /// Static, so every instance's handler runs whenever any instance's SelectedModule changes;
-        /// handlers are never removed, so each constructed view stays subscribed.
+        /// Static, so every loaded instance's handler runs whenever any instance's SelectedModule changes;
+        /// handlers are added on Loaded and removed on Unloaded.
         /// </summary>
         private static event ModuleSelectionChangedEventArgs ModuleSelectionChangedEvent;
 
@@ -28,13 +28,26 @@ namespace RenveRex.Common.View
                 RenveRex.Mef.MefLibrary.ReComposePart(this, true);
 
             Loaded += ModuleWizardView_Loaded;
-            // Subscribed per instance to the shared static event, which is how the static property
+            // Subscribed per instance to the shared static event while loaded, which is how the static property
             // callback reaches this instance's view model.
-            ModuleSelectionChangedEvent += ModuleWizardView_ModuleSelectionChangedEvent;
-
-            // Watches the LoggerPanel Visibility so the third grid column collapses to zero pixels
+            // Also watches the LoggerPanel Visibility so the third grid column collapses to zero pixels
             // when the panel is hidden and takes 1.3 star when shown.
+            Loaded += ModuleWizardView_AttachHandlers;
+            Unloaded += ModuleWizardView_DetachHandlers;
+        }
+
+        private void ModuleWizardView_AttachHandlers(object sender, RoutedEventArgs e)
+        {
+            ModuleSelectionChangedEvent -= ModuleWizardView_ModuleSelectionChangedEvent;
+            ModuleSelectionChangedEvent += ModuleWizardView_ModuleSelectionChangedEvent;
+            descriptor.RemoveValueChanged(LoggerPanel, LoggerPanel_VisibilityChanged);
             descriptor.AddValueChanged(LoggerPanel, LoggerPanel_VisibilityChanged);
+        }
+
+        private void ModuleWizardView_DetachHandlers(object sender, RoutedEventArgs e)
+        {
+            ModuleSelectionChangedEvent -= ModuleWizardView_ModuleSelectionChangedEvent;
+            descriptor.RemoveValueChanged(LoggerPanel, LoggerPanel_VisibilityChanged);
         }
 
         private void LoggerPanel_VisibilityChanged(object sender, EventArgs eventargs)
@@ -121,7 +134,9 @@ namespace RenveRex.Common.View
         private static void ChangeSelectedModule(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
             // Raises the static event with null when the new value is not a ModuleCore.
-            ModuleSelectionChangedEvent(e.NewValue as ModuleCore);
+            var handler = ModuleSelectionChangedEvent;
+            if (handler != null)
+                handler(e.NewValue as ModuleCore);
         }
 
     }

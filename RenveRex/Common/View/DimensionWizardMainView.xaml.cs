@@ -51,16 +51,32 @@ namespace RenveRex.Common.View
                 Mef.MefLibrary.ReComposePart(this, true);
             Loaded += DimensionWizardMainView_Loaded;
 
+            SetVisibilityHandlers(true);
+            // The descriptors keep this view alive while subscribed, so Unloaded removes the
+            // handlers and a later Loaded adds them again.
+            Unloaded += (s, e) => SetVisibilityHandlers(false);
+            Loaded += (s, e) => { SetVisibilityHandlers(true); SetLoggerPanelVisibility(); };
+            // The value-changed handlers fire only on later changes, so the logger is synced once
+            // here to the panels' starting visibility.
+            SetLoggerPanelVisibility();
+
+        }
+
+        private void SetVisibilityHandlers(bool attach)
+        {
+            descriptor.RemoveValueChanged(LoggerGrid, LoggerGrid_VisibilityChanged);
+            infoPanelDescriptor.RemoveValueChanged(InfoPanel, InfoPanel_VisibilityChanged);
+            errorPanelDescriptor.RemoveValueChanged(ErrorPanel, ErrorPanel_VisibilityChanged);
+            warningPanelDescriptor.RemoveValueChanged(WarningPanel, WarningPanel_VisibilityChanged);
+            succesPanelDescriptor.RemoveValueChanged(SuccessPanel, SuccesPanel_VisibilityChanged);
+            progressDescriptor.RemoveValueChanged(Progress, Progress_VisibilityChanged);
+            if (!attach) return;
             descriptor.AddValueChanged(LoggerGrid, LoggerGrid_VisibilityChanged);
             infoPanelDescriptor.AddValueChanged(InfoPanel, InfoPanel_VisibilityChanged);
             errorPanelDescriptor.AddValueChanged(ErrorPanel, ErrorPanel_VisibilityChanged);
             warningPanelDescriptor.AddValueChanged(WarningPanel, WarningPanel_VisibilityChanged);
             succesPanelDescriptor.AddValueChanged(SuccessPanel, SuccesPanel_VisibilityChanged);
             progressDescriptor.AddValueChanged(Progress, Progress_VisibilityChanged);
-            // The value-changed handlers fire only on later changes, so the logger is synced once
-            // here to the panels' starting visibility.
-            SetLoggerPanelVisibility();
-
         }
 
 

@@ -50,17 +50,33 @@ namespace RenveRex.Common.View
 
 
             // Change visibility property for datagrid
+            SetVisibilityHandlers(true);
+            // The descriptors keep this view alive while subscribed, so Unloaded removes the
+            // handlers and a later Loaded adds them again.
+            Unloaded += (s, e) => SetVisibilityHandlers(false);
+            Loaded += (s, e) => { SetVisibilityHandlers(true); SetLoggerPanelVisibility(); };
+
+            // Value-changed handlers fire only on later changes, so the
+            // show-only-while-something-is-visible rule is applied once here for the starting
+            // state.
+            SetLoggerPanelVisibility();
+        }
+
+        private void SetVisibilityHandlers(bool attach)
+        {
+            descriptor.RemoveValueChanged(this.LoggerGrid, LoggerGrid_VisibilityChanged);
+            infoPanelDescriptor.RemoveValueChanged(this.InfoPanel, InfoPanel_VisibilityChanged);
+            errorPanelDescriptor.RemoveValueChanged(this.ErrorPanel, ErrorPanel_VisibilityChanged);
+            warningPanelDescriptor.RemoveValueChanged(this.WarningPanel, WarningPanel_VisibilityChanged);
+            succesPanelDescriptor.RemoveValueChanged(this.SuccessPanel, SuccesPanel_VisibilityChanged);
+            progressDescriptor.RemoveValueChanged(this.Progress, Progress_VisibilityChanged);
+            if (!attach) return;
             descriptor.AddValueChanged(this.LoggerGrid, LoggerGrid_VisibilityChanged);
             infoPanelDescriptor.AddValueChanged(this.InfoPanel, InfoPanel_VisibilityChanged);
             errorPanelDescriptor.AddValueChanged(this.ErrorPanel, ErrorPanel_VisibilityChanged);
             warningPanelDescriptor.AddValueChanged(this.WarningPanel, WarningPanel_VisibilityChanged);
             succesPanelDescriptor.AddValueChanged(this.SuccessPanel, SuccesPanel_VisibilityChanged);
             progressDescriptor.AddValueChanged(this.Progress, Progress_VisibilityChanged);
-
-            // Value-changed handlers fire only on later changes, so the
-            // show-only-while-something-is-visible rule is applied once here for the starting
-            // state.
-            SetLoggerPanelVisibility();
         }
         /// <summary>
         /// All six descriptors track the same Visibility property; each is kept in its own field

@@ -72,17 +72,33 @@ namespace RenveRex.Common.View
 
             // Handlers are attached before SetLoggerPanelVisibility runs, so its first change to
             // LoggerPanel also resizes the side column.
+            SetVisibilityHandlers(true);
+            // The descriptors keep this view alive while subscribed, so Unloaded removes the
+            // handlers and a later Loaded adds them again.
+            Unloaded += (s, e) => SetVisibilityHandlers(false);
+            Loaded += (s, e) => { SetVisibilityHandlers(true); SetLoggerPanelVisibility(); };
+
+            // Sets the side column's starting state from the panels' visibility as defined in the
+            // XAML.
+            SetLoggerPanelVisibility();
+            
+        }
+
+        private void SetVisibilityHandlers(bool attach)
+        {
+            descriptor.RemoveValueChanged(LoggerPanel, LoggerPanel_VisibilityChanged);
+            infoPanelDescriptor.RemoveValueChanged(InfoPanel, InfoPanel_VisibilityChanged);
+            errorPanelDescriptor.RemoveValueChanged(ErrorPanel, ErrorPanel_VisibilityChanged);
+            warningPanelDescriptor.RemoveValueChanged(WarningPanel, WarningPanel_VisibilityChanged);
+            succesPanelDescriptor.RemoveValueChanged(SuccessPanel, SuccesPanel_VisibilityChanged);
+            progressDescriptor.RemoveValueChanged(progress, Progress_VisibilityChanged);
+            if (!attach) return;
             descriptor.AddValueChanged(LoggerPanel, LoggerPanel_VisibilityChanged);
             infoPanelDescriptor.AddValueChanged(InfoPanel, InfoPanel_VisibilityChanged);
             errorPanelDescriptor.AddValueChanged(ErrorPanel, ErrorPanel_VisibilityChanged);
             warningPanelDescriptor.AddValueChanged(WarningPanel, WarningPanel_VisibilityChanged);
             succesPanelDescriptor.AddValueChanged(SuccessPanel, SuccesPanel_VisibilityChanged);
             progressDescriptor.AddValueChanged(progress, Progress_VisibilityChanged);
-
-            // Sets the side column's starting state from the panels' visibility as defined in the
-            // XAML.
-            SetLoggerPanelVisibility();
-            
         }
 
         /// <summary>

@@ -53,6 +53,17 @@ namespace RenveRex.Common.View
             this.Loaded += VirtualCubesMainView_Loaded;
 
             // eventhandler for LoggerWindow Visibility changed globally in the code
+            SetVisibilityHandlers(true);
+            // The descriptors keep this view alive while subscribed, so Unloaded removes the
+            // handlers and a later Loaded adds them again.
+            Unloaded += (s, e) => SetVisibilityHandlers(false);
+            Loaded += (s, e) => SetVisibilityHandlers(true);
+        }
+
+        private void SetVisibilityHandlers(bool attach)
+        {
+            descriptor.RemoveValueChanged(LoggerGrid, LoggerGrid_VisibilityChanged);
+            if (!attach) return;
             descriptor.AddValueChanged(LoggerGrid, LoggerGrid_VisibilityChanged);
         }
 

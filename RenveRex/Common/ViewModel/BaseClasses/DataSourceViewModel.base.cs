@@ -687,6 +687,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
             {
                 testSynapseServerResult.Exception = new Exception("Test connection failed. Please check the settings again.", ex);
                 testSynapseServerResult.Success = false;
+                _synapseConnection = new List<IActionResult>() { testSynapseServerResult };
                 if (!isSilentMode) RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestSynapseServerConnection, LogTypeEnum.Error, ex.Message);
             }
 
@@ -695,9 +696,8 @@ namespace RenveRex.Common.ViewModel.BaseClasses
                 Reporter.Report(this._synapseConnection, "");
             }
 
-            // If the test threw before the first run, the field is still null and this line
-            // throws; after an earlier run it holds the previous result. Null entries count as
-            // failures.
+            // If the test threw, the field holds only the failed result of this run. Null entries
+            // count as failures.
             testSynapseServerResult.Success = _synapseConnection.All(x => x?.Success == true);
             if (testSynapseServerResult.Success) { if (!isSilentMode) RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestSynapseServerConnection, LogTypeEnum.Success, $"Synapse server test successfully"); }
             else
@@ -713,12 +713,12 @@ namespace RenveRex.Common.ViewModel.BaseClasses
         /// </summary>
         private void CheckDataLakeTables()
         {
+            bool cachedReadDataLakeTablesFromDataLake = false;
             try
             {
-                bool cachedReadDataLakeTablesFromDataLake = false;
                 int dsID = 0;
                 // In edit mode the instance is switched to read tables from the lake for this
-                // check and switched back only after a non-empty result.
+                // check and switched back when the check ends.
                 if (IsInEditMode)
                 {
                     cachedReadDataLakeTablesFromDataLake = Instance.ReadDataLakeTablesFromDataLake;
@@ -786,6 +786,11 @@ namespace RenveRex.Common.ViewModel.BaseClasses
             {
                 MessageBox.Show(ex.Message, "ERROR", MessageBoxButton.OK, MessageBoxImage.Error);
                 RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.CheckDLTables, LogTypeEnum.Error, $"{ex.Message}");
+            }
+            finally
+            {
+                if (IsInEditMode)
+                    Instance.ReadDataLakeTablesFromDataLake = cachedReadDataLakeTablesFromDataLake;
             }
         }
 

@@ -316,7 +316,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
             // applied.
             if (!Instance.IsNull() && !currentTableMergedColumns.IsNull())
             {
-                currentTableMergedColumns.View.Filter = UIFilters.FilterMergedClumns(filter, ShowOnlySelectedColumns);
+                CurrentTableMergedColumns.View.Filter = UIFilters.FilterMergedClumns(filter, ShowOnlySelectedColumns);
                 CurrentTableMergedColumns.View.Refresh();
             }
         }
@@ -334,8 +334,8 @@ namespace RenveRex.Common.ViewModel.BaseClasses
 
         public void SetMergedTables()
         {
-            if (MergedTables.Source != Instance.MergedTableCollection)
-                MergedTables.Source = Instance.MergedTableCollection;
+            if (mergedTables.Source != Instance.MergedTableCollection)
+                mergedTables.Source = Instance.MergedTableCollection;
 
             // Filters are cleared before the first table is selected, so the new source is not
             // shown through an old filter.
@@ -345,7 +345,8 @@ namespace RenveRex.Common.ViewModel.BaseClasses
             if (Instance.MergedTableCollection != null && Instance.MergedTableCollection.Count > 0)
                 CurrentSelectedTable = Instance.MergedTableCollection.First();
 
-            MergedTables.View.Refresh();
+            if (mergedTables.View != null)
+                mergedTables.View.Refresh();
         }
 
         protected void RefreshSelectedTableIndexes(MergedTable s = null)
@@ -547,7 +548,7 @@ namespace RenveRex.Common.ViewModel.BaseClasses
         {
             if (Instance != null)
             {
-                MergedTables.Source = Instance.MergedTableCollection;
+                mergedTables.Source = Instance.MergedTableCollection;
                 if (DataSourcesIds.Count > 0)
                 {
                     // Estimates 8 units per character of the longest data source ID. For example,

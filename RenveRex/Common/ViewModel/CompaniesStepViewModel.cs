@@ -1217,7 +1217,7 @@ namespace RenveRex.Common.ViewModel
             int defaultIndex = GenerateName();
             CompanyObject newItem = new CompanyDimensionObject((defaultIndex + 1).ToString(), "ItemDimension" + (defaultIndex + 1).ToString(), "Item Dimension " + (defaultIndex + 1).ToString(), "2", null);
 
-            SelectedCompany.SelectedItemDimensions.Insert(defaultIndex, newItem);
+            SelectedCompany.SelectedItemDimensions.Insert(Math.Min(defaultIndex, SelectedCompany.SelectedItemDimensions.Count), newItem);
 
         }
         #endregion

@@ -642,7 +642,7 @@ namespace RenveRex.Common.ViewModel
                         SelectNextDimension(selectedCompany);
                 }
 
-                selectedCompany.Refresh("SelectedDimensions");
+                selectedCompany?.Refresh("SelectedDimensions");
                 Instance.RemoveSelectedDimensions();
 
                 base.ChangeSaveState(true);
@@ -726,7 +726,9 @@ namespace RenveRex.Common.ViewModel
         {
             bool addAll = false;
 
-            Company companyWithDimensions = Companies.Where(x => x.IsSelected).FirstOrDefault();
+            Company companyWithDimensions = Companies.Where(x => x.IsSelected && !x.Equals(selectedCompany)).FirstOrDefault();
+            if (companyWithDimensions == null)
+                return;
             if (check && selectedCompany.SelectedDimensions.Count(d => d.Type != "-1") == 0)
                 addAll = true;
 

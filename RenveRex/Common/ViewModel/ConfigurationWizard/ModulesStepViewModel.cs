@@ -241,13 +241,14 @@ namespace RenveRex.Common.ViewModel.ConfigurationWizard
             }
         }
         /// <summary>
-        /// Error path re-enables Next but not CanSelect, so after a failure the checkboxes stay
-        /// disabled.
+        /// Error path re-enables Next and CanSelect, so after a failure the checkboxes are
+        /// usable again.
         /// </summary>
         private void OnPackageSelectedStateException(object obj)
         {
             RenveRex.TaskNew.TaskRunner.Factory.TasksCompletedEvent -= TaskRunner_TasksCompletedEvent;
             CanGoNext = true;
+            CanSelect = true;
             // Assumes obj is an Exception; a non-Exception argument makes every "as" cast yield
             // null.
             Logger.LogError((obj as Exception).Code(), (obj as Exception).Message4BI(), (obj as Exception).StackTrace);
@@ -257,6 +258,7 @@ namespace RenveRex.Common.ViewModel.ConfigurationWizard
         {
             RenveRex.TaskNew.TaskRunner.Factory.TasksCompletedEvent -= TaskRunner_TasksCompletedEvent;
             CanGoNext = true;
+            CanSelect = true;
             Logger.LogError((obj as Exception).Code(), (obj as Exception).Message4BI(), (obj as Exception).StackTrace);
         }
 
@@ -280,7 +282,7 @@ namespace RenveRex.Common.ViewModel.ConfigurationWizard
             OnPropertyChanged("CostumModules");
             OnPropertyChanged("StandardModules");
             OnPropertyChanged("CanGoNext");
-            // CanSelect is re-enabled only here, after the flow and properties views are
+            // On success CanSelect is re-enabled here, after the flow and properties views are
             // refreshed.
             CanSelect = true;
         }

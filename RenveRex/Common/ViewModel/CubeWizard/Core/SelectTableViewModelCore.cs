@@ -410,7 +410,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.Core
                             {
                                 foreach (string m in filtered)
                                 {
-                                    return item.Name.ToLowerInvariant().Contains(m) || item.ID.ToString().ToLowerInvariant().Contains(m);
+                                    if (item.Name.ToLowerInvariant().Contains(m) || item.ID.ToString().ToLowerInvariant().Contains(m)) return true;
                                 }
                             }
                             return false;

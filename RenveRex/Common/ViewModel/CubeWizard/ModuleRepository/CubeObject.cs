@@ -191,7 +191,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
                                 foreach (RelationFilter fil in dimEntry.TableRelation.Filters)
                                 {
                                     // Hay que verificar una por una cada columna de relación y de source table
-                                    SourceColumn existingRelationCol = interTable.Columns.FirstOrDefault(x => x.ID == fil.RelColumn.ID);
+                                    SourceColumn existingRelationCol = interTable == null ? null : interTable.Columns.FirstOrDefault(x => x.ID == fil.RelColumn.ID);
                                     if (existingRelationCol != null)
                                         fil.RelColumn = existingRelationCol;
                                     // Value filters compare against a constant, so only column
@@ -336,7 +336,6 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
                 {
                     string dimPath = Path.Combine(DataSource.CustomFolder("cube"), this.Name);
                     string dimFile = Path.Combine(dimPath, dim.Name + ".dim");
-                    Dimensions[0].AnalyticalDimension = new Microsoft.AnalysisServices.Dimension("Analytical Dimensionm", "1");
                     DynamicUdmSerializer.Serialize(dimFile, dim.AnalyticalDimension);
                 }
             // AnalyticalCube is set only by BuildAnalyticalCube. If Build has not run, no .cube
@@ -418,19 +417,19 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
                     sufijo = " YTD Last";
                     string nameLast = baseName + sufijo;
                     // "Last" takes the same YTD value one year back. The referenced names here
-                    // omit the dimension suffix that the created members carry.
+                    // carry the same dimension suffix as the created members.
                     mdx = "(PARALLELPERIOD([" + dimName + "].[Date YMD].[Year], 1), " +
-                                 "[Measures].[" + name + "]),\n" +
+                                 "[Measures].[" + name + " " + dimName + "]),\n" +
                                  "FORMAT_STRING = \"#,#.00\",\n" +
                                  "VISIBLE = 1;\n\n" +
 
                         "([Measures].[" + nameLast + " " + dimName + "], [" + dimName + "].[Date YQMD].[Quarter].Members) = " +
                         "(PARALLELPERIOD([" + dimName + "].[Date YQMD].[Year], 1), " +
-                        "[Measures].[" + name + "]);\n" +
+                        "[Measures].[" + name + " " + dimName + "]);\n" +
 
                         "([Measures].[" + nameLast + " " + dimName + "], [" + dimName + "].[Date YWD].[Week].Members) = " +
                         "(PARALLELPERIOD([" + dimName + "].[Date YWD].[Year], 1), " +
-                        "[Measures].[" + name + "]);";
+                        "[Measures].[" + name + " " + dimName + "]);";
 
                     CreateMdxMesaure(item, nameLast + " " + dimName, sufijo, mdx, mdxScript, mg);
 
@@ -440,22 +439,22 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
                     // Index is current over last, and it returns NULL when last is empty or zero,
                     // to avoid division by zero. Example: 120 over 100 gives 120%, and Variance %
                     // gives 20%.
-                    mdx = "IIF(ISEMPTY([Measures].[" + nameLast + "]) OR [Measures].[" + nameLast + "] = 0, NULL, [Measures].[" + name + "] / [Measures].[" + nameLast + "]),\n" +
+                    mdx = "IIF(ISEMPTY([Measures].[" + nameLast + " " + dimName + "]) OR [Measures].[" + nameLast + " " + dimName + "] = 0, NULL, [Measures].[" + name + " " + dimName + "] / [Measures].[" + nameLast + " " + dimName + "]),\n" +
                                  "FORMAT_STRING = \"Percent\",\n" +
                                  "VISIBLE = 1;";
                     CreateMdxMesaure(item, nameIndex + " " + dimName, sufijo, mdx, mdxScript, mg);
                     //---------------------------------------
                     sufijo = " YTD Variance";
                     string nameVariance = baseName + sufijo;
-                    mdx = "[Measures].[" + name + "] - [Measures].[" + nameLast + "],\n" +
+                    mdx = "[Measures].[" + name + " " + dimName + "] - [Measures].[" + nameLast + " " + dimName + "],\n" +
                                  "FORMAT_STRING = \"#,#.00\",\n" +
                                  "VISIBLE = 1;";
                     CreateMdxMesaure(item, nameVariance + " " + dimName, sufijo, mdx, mdxScript, mg);
                     //-------------------------------------
                     sufijo = " YTD Variance %";
                     string nameVariancePer = baseName + sufijo;
-                    mdx = "IIF(ISEMPTY([Measures].[" + nameLast + "]) OR [Measures].[" + nameLast + "] = 0, NULL, " +
-                                 "([Measures].[" + name + "] / [Measures].[" + nameLast + "]) - 1),\n" +
+                    mdx = "IIF(ISEMPTY([Measures].[" + nameLast + " " + dimName + "]) OR [Measures].[" + nameLast + " " + dimName + "] = 0, NULL, " +
+                                 "([Measures].[" + name + " " + dimName + "] / [Measures].[" + nameLast + " " + dimName + "]) - 1),\n" +
                                  "FORMAT_STRING = \"Percent\",\n" +
                                  "VISIBLE = 1;";
                     CreateMdxMesaure(item, nameVariancePer + " " + dimName, sufijo, mdx, mdxScript, mg);
@@ -638,7 +637,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
                     //---------------------------------
                     sufijo = " POP Index";
                     string nameIndex = baseName + sufijo;
-                    mdx = "IIF(ISEMPTY([Measures].[" + name + "]) OR [Measures].[" + name + "] = 0, NULL, [Measures].[" + baseName + "] / [Measures].[" + name + "]),\n" +
+                    mdx = "IIF(ISEMPTY([Measures].[" + name + " " + dimName + "]) OR [Measures].[" + name + " " + dimName + "] = 0, NULL, [Measures].[" + baseName + "] / [Measures].[" + name + " " + dimName + "]),\n" +
                                  "FORMAT_STRING = \"Percent\",\n" +
                                  "VISIBLE = 1;";
                     CreateMdxMesaure(item, nameIndex + " " + dimName, sufijo, mdx, mdxScript, mg);
@@ -677,7 +676,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
                     //---------------------------------
                     sufijo = " YOY Index";
                     string nameIndex = baseName + sufijo;
-                    mdx = "IIF(ISEMPTY([Measures].[" + name + "]) OR [Measures].[" + name + "] = 0, NULL, [Measures].[" + baseName + "] / [Measures].[" + name + "]),\n" +
+                    mdx = "IIF(ISEMPTY([Measures].[" + name + " " + dimName + "]) OR [Measures].[" + name + " " + dimName + "] = 0, NULL, [Measures].[" + baseName + "] / [Measures].[" + name + " " + dimName + "]),\n" +
                                  "FORMAT_STRING = \"Percent\",\n" +
                                  "VISIBLE = 1;";
                     CreateMdxMesaure(item, nameIndex + " " + dimName, sufijo, mdx, mdxScript, mg);

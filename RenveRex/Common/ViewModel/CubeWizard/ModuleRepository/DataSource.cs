@@ -103,6 +103,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
                                 StringWriter sw1 = new StringWriter();
                                 XmlWriter writer = XmlWriter.Create(sw1, settings);
                                 Utils.Serialize(writer, cube, false);
+                                writer.Close();
                                 string xaml = sw1.ToString();
                                 CubeObject newCube = new CubeObject(this);
                                 // The cube ID becomes the wizard name, and its display name is

@@ -285,10 +285,11 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
             }
 
             // Example with business key columns A and B: NOT EXISTS (SELECT * FROM <table> WHERE
-            // <A cond> AND <B cond>). With an empty business key the WHERE clause ends up empty.
+            // <A cond> AND <B cond>). With an empty business key no filter is added.
             var exists = "NOT EXISTS (SELECT * FROM " + dimtab.FullNameQ + " WHERE " + sql + ")\n";
 
-            this.LoadModule.Insert.Filters.Add( new Condition(exists));
+            if (sql != "")
+                this.LoadModule.Insert.Filters.Add( new Condition(exists));
         }
 
         public void BuildTable(View source, bool addKey = true)

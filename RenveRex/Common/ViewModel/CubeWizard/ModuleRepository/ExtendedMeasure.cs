@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
 namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
@@ -23,6 +24,19 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
         public BaseMeasure BaseMeasure { get; set; }
         public string Name { get; set; }
         private string _operation;
+        private bool _deserializing;
+
+        [OnDeserializing]
+        private void OnDeserializingMethod(StreamingContext context)
+        {
+            _deserializing = true;
+        }
+
+        [OnDeserialized]
+        private void OnDeserializedMethod(StreamingContext context)
+        {
+            _deserializing = false;
+        }
         public string Operation
         {
             get
@@ -34,7 +48,11 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
                 _operation = value;
                 // Choosing "Custom" seeds Name and MDX from BaseMeasure, so BaseMeasure must be
                 // set first; any other operation clears both to empty strings.
-                if (_operation == "Custom")
+                if (_deserializing)
+                {
+                    // Stored Name and MDX are kept as loaded.
+                }
+                else if (_operation == "Custom")
                 {
                     Name = BaseMeasure.Name + " " + "Custom";
                     MDX = "[Measures].[" + BaseMeasure.Name + "]";

@@ -250,9 +250,9 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
 
         public bool Equals(StageTable table)
         {
-            // base.Equals is reference equality, so this is true only for this same object and
-            // never for a custom view table.
-            return base.Equals(table) && !isCustom;
+            // True only when this view table wraps the given stage table object, and never for a
+            // custom view table.
+            return table != null && ReferenceEquals(StageTable, table) && !isCustom;
         }
 
         public bool Equals(ViewTable table)

@@ -46,7 +46,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
             if (Type != "fact")
                 return (Init ? "\tEXEC setup.InitializeDimension '" + MainTable.Schema + "', '" + MainTable.Name + "'" : "");
             else
-                return "\tEXEC setup.InitializeDWTable '" + MainTable.Schema +"', '" + MainTable.Name + "', '" + sourceTables.Substring(0, sourceTables.Length - 1) + "'";
+                return "\tEXEC setup.InitializeDWTable '" + MainTable.Schema +"', '" + MainTable.Name + "', '" + sourceTables.Substring(0, Math.Max(0, sourceTables.Length - 1)) + "'";
         }
 
         /// <summary>

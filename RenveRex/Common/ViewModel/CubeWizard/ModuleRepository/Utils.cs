@@ -111,7 +111,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard.ModuleRepository
             {"big", OleDbType.Integer},
             {"int", OleDbType.Integer},
             {"tinyint", OleDbType.Integer},
-            {"bigint", OleDbType.Integer},
+            {"bigint", OleDbType.BigInt},
             {"smallint", OleDbType.Integer},
             {"decimal", OleDbType.Double},
             {"numeric", OleDbType.Double},

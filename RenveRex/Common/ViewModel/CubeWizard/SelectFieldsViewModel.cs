@@ -41,7 +41,7 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         protected override IEnumerable<StageColumnObject> StageColumns
         {
             // Only StageTableObject tables contribute columns, and system columns are left out.
-            get { return SelectedMeasureGroup != null && SelectedMeasureGroup.FactObject != null && SelectedMeasureGroup.FactObject.Stage != null ? SelectedMeasureGroup.FactObject.Stage.Tables.SelectMany(tab => tab is StageTableObject ? (tab as StageTableObject).Columns.Where(x => !x.IsSystem) : null) : null; }
+            get { return SelectedMeasureGroup != null && SelectedMeasureGroup.FactObject != null && SelectedMeasureGroup.FactObject.Stage != null ? SelectedMeasureGroup.FactObject.Stage.Tables.SelectMany(tab => tab is StageTableObject ? (tab as StageTableObject).Columns.Where(x => !x.IsSystem) : Enumerable.Empty<StageColumnObject>()) : null; }
         }
 
         protected override IEnumerable<DwhWhereConditionObject> WhereConditions

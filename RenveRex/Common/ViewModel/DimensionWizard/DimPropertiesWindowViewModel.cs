@@ -72,7 +72,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
 
 				// Offers used columns of stage tables: every used column of the main table, and
 				// only non-system used columns of other tables.
-				if (_dwhDim.Stage != null) _availablePrimaryKeyColumns = _dwhDim.Stage.Tables.SelectMany(tab => (tab as StageTableObject is StageTableObject) ? ((StageTableObject)tab).Columns.Where(x => x.Use && (x.Parent.IsMainTable || (!x.Parent.IsMainTable && !x.IsSystem))) : null);
+				if (_dwhDim.Stage != null) _availablePrimaryKeyColumns = _dwhDim.Stage.Tables.SelectMany(tab => (tab as StageTableObject is StageTableObject) ? ((StageTableObject)tab).Columns.Where(x => x.Use && (x.Parent.IsMainTable || (!x.Parent.IsMainTable && !x.IsSystem))) : Enumerable.Empty<StageColumnObject>());
 
 				if (_availablePrimaryKeyColumns != null)
 				{

@@ -500,8 +500,8 @@ namespace RenveRex.Common.ViewModel
                     }
                 }
 
-                // Each of the following branches returns. If the main test failed and the tenant
-                // test also failed, no branch matches and no message or log is written.
+                // Each of the following branches returns, and every result combination matches
+                // one of them.
                 if (isMetadataTestPass && isDataTest is null)
                 {
                     if (!RoboticTestsHandler.IsRoboticMode) 
@@ -540,7 +540,7 @@ namespace RenveRex.Common.ViewModel
                     return;
                 }
 
-                if (!isMetadataTestPass && isDataTest is null)
+                if (!isMetadataTestPass && isDataTest != true)
                 {
                     if (!RoboticTestsHandler.IsRoboticMode) WindowMessage.ShowWarning("Test connection failed because of an error in initializing provider on Data surce. Please check the settings again.", Model.Constant.MESSAGE_TEST_CONNECTION_FAIL_CAPTION, false, MessageBoxButton.OK);
                     RoboticTestsHandler.InsertLog(Instance.Name, LogStepEnum.TestConnectionSucceeded, LogTypeEnum.Error, "Test connection failed because of an error in initializing provider on Data surce. Please check the settings again");

@@ -137,7 +137,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 			{
 				DeployProcessFInished();
 				App.RefreshView<PropertiesViewModel>("");
-				OnTaskExecuted(false);
+				OnTaskExecuted(true);
 				CanGoNext = true;
 			}
 			else

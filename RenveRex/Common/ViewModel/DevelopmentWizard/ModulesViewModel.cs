@@ -241,7 +241,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 		/// </summary>
 		public void Reset()
 		{
-			ModuleFilterText = "";
+			moduleFilterText = "";
 			selectedItem = null;
 			modulesSource =	null;
 			modules =  null;

@@ -609,6 +609,9 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                         {
                             var condition = jj as SqlCondition;
 
+                            if (condition == null)
+                                continue;
+
                             // The join type is copied only when one side of the condition is
                             // prefixed with the column table's alias. A join whose conditions
                             // refer to other tables stays at None.

@@ -64,6 +64,8 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                             // attach to it.
                             parentJoin = join;
                             ColumnRows.Add(columnsRow);
+                            originalConditions.Add(columnsRow, tableCond);
+                            originalTexts.Add(columnsRow, GetRowText(columnsRow));
                         }
                     }
 
@@ -343,7 +345,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 
         private bool RemoveCondition(SqlJoin join, SqlColumnsRow cr)
         {
-            if (join != null)
+            if (join != null && cr.Table1SelectedColumn != null && cr.Table2SelectedColumn != null)
             {
                 // Conditions read from the query may be written either way round, so both "t1.col
                 // op t2.col" and "t2.col op t1.col" are matched by name.
@@ -419,15 +421,25 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
             // the same text ends up present rather than deleted.
             foreach (var removedRow in removedRows)
             {
-                // When creating, the removed rows belong to the join just appended to table2, so
-                // the last join item is used; in edit mode each row carries its own ParentJoin.
+                // When creating, the removed rows belong to the join created above, if any; in
+                // edit mode each row carries its own ParentJoin, and a loaded row removes the
+                // condition it was read from.
                 if (isCreatingNewJoin)
-                    RemoveCondition(table2.JoinItems.Last(), removedRow);
+                    RemoveCondition(parentJoin, removedRow);
+                else if (originalConditions.ContainsKey(removedRow))
+                    removedRow.ParentJoin.RemoveJoinQual(originalConditions[removedRow]);
                 else
                     RemoveCondition(removedRow.ParentJoin, removedRow);
             }
+            foreach (var columnsRow in ColumnRows.Intersect(originalRows))
+            {
+                if (columnsRow.Table1SelectedColumn == null || columnsRow.Table2SelectedColumn == null || GetRowText(columnsRow) == originalTexts[columnsRow])
+                    continue;
+                columnsRow.ParentJoin.RemoveJoinQual(originalConditions[columnsRow]);
+                AddNewCondition(columnsRow.ParentJoin, columnsRow);
+            }
             // Rows loaded from the existing join are skipped so their conditions are not added a
-            // second time; only rows created on this screen are written.
+            // second time; only rows created on this screen are written here.
             foreach (var columnsRow in ColumnRows.Except(originalRows))
             {
                 // The trailing empty row and half-filled rows have a null side and are never
@@ -450,6 +462,13 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
         }
         bool isCreatingNewJoin = true;
         List<SqlColumnsRow> originalRows = new List<SqlColumnsRow>();
+        Dictionary<SqlColumnsRow, SqlCondition> originalConditions = new Dictionary<SqlColumnsRow, SqlCondition>();
+        Dictionary<SqlColumnsRow, string> originalTexts = new Dictionary<SqlColumnsRow, string>();
+
+        private static string GetRowText(SqlColumnsRow row)
+        {
+            return (row.Table1SelectedColumn == null ? "" : row.Table1SelectedColumn.Name) + " " + row.SelectedOperator + " " + (row.Table2SelectedColumn == null ? "" : row.Table2SelectedColumn.Name);
+        }
 
     }
 }

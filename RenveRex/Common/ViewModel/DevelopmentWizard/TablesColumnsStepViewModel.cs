@@ -221,7 +221,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
                 // no counterpart in the merged table is skipped.
                 MergedTable mergedTable = (MergedTables.Source as List<MergedTable>).FirstOrDefault(x => x.TableID == table.TableID);
                 if (mergedTable == null)
-                    return;
+                    continue;
                 mergedTable.IsSelected = true;
                 foreach (ColumnStructure column in table.Columns)
                 {

@@ -51,6 +51,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
                 OnPropertyChanged(nameof(IsStageTableSelected));
                 OnPropertyChanged(nameof(IsShowRelatedTablesEnabled));
                 OnPropertyChanged(nameof(CanRemoveTable));
+                OnPropertyChanged(nameof(TableRelation));
                 OnPropertyChanged(nameof(HasTableRelation));
                 OnPropertyChanged(nameof(RelationsEditEnabled));
                 OnPropertyChanged(nameof(CanMoveStageTableObjectUp));
@@ -372,6 +373,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
                     // confirmed.
                     if (addRelationWindow.ShowDialog() == true)
                     {
+                        OnPropertyChanged(nameof(TableRelation));
                         OnPropertyChanged(nameof(HasTableRelation));
                         OnPropertyChanged(nameof(RelationsEditEnabled));
                     }
@@ -388,6 +390,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
                 SelectedStageTable.RemoveRelatedTable();
                 ReloadConditionsCollectionForSelectedTableRelation();
 
+                OnPropertyChanged(nameof(TableRelation));
                 OnPropertyChanged(nameof(HasTableRelation));
                 OnPropertyChanged(nameof(RelationsEditEnabled));
             }

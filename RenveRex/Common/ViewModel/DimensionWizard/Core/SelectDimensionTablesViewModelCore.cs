@@ -649,8 +649,9 @@ namespace RenveRex.Common.ViewModel.DimensionWizard.Core
                         {
                             foreach (string f in filtered)
                             {
-                                return table.Name.ToLowerInvariant().Contains(f)
-                                                || table.ID.ToString().ToLowerInvariant().Contains(f);
+                                if (table.Name.ToLowerInvariant().Contains(f)
+                                                || table.ID.ToString().ToLowerInvariant().Contains(f))
+                                    return true;
                             }
                         }
                         return false;

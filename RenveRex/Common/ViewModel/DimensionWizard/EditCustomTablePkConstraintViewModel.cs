@@ -86,6 +86,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         public string GetCheckedColumnsString()
         {            
             string result = string.Empty;
+            if (_selectedTableColumns == null) return result;
             foreach (SourceColumnPk column in _selectedTableColumns.Where(x => x.IsPartOfPk)) { result = result+ "[" + column.Name + "],"; }
 
             return result.TrimEnd(',');

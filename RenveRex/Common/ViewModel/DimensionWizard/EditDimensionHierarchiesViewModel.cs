@@ -127,7 +127,7 @@ namespace RenveRex.Common.ViewModel.DimensionWizard
         /// </summary>
         public override bool? Execute()
         {
-            if (Parent != null && Parent.DimensionObjectManaging != null && SelectedDimensionObject.DimensionHierarchies != null)
+            if (Parent != null && Parent.DimensionObjectManaging != null && SelectedDimensionObject != null && SelectedDimensionObject.DimensionHierarchies != null)
             {
                 foreach (DimensionHierarchyObject hierarchy in SelectedDimensionObject.DimensionHierarchies)
                 {

@@ -108,8 +108,11 @@ namespace RenveRex.Common.ViewModel
                 return;
 
             var newIndex = GenerateName("Item");
+            var number = newIndex + 1;
+            while (GlobalItemDimensions.Any(x => x.Code == "GlobalItemDimension" + number || x.Name == "Global Item Dimension " + number))
+                number++;
 
-            var newDimension = new CompanyObject((newIndex + 1).ToString(), "GlobalItemDimension" + (newIndex + 1), "Global Item Dimension " + (newIndex + 1), "2", null);
+            var newDimension = new CompanyObject((newIndex + 1).ToString(), "GlobalItemDimension" + number, "Global Item Dimension " + number, "2", null);
             GlobalItemDimensions.Insert(newIndex, newDimension);
             OnPropertyChanged(nameof(GlobalItemDimensions));
         }

@@ -227,7 +227,9 @@ namespace RenveRex.Common.ViewModel.ModalViewModel
                 OnPropertyChanged("SelectedContainer");
                 // Each assignment, including the one made after start, stop and refresh, re-reads
                 // the state and fetches the log, so these actions also reload the log. A null
-                // value or a group with no containers throws here, before the try below.
+                // value is only stored; a group with no containers throws here, before the try below.
+                if (value == null)
+                    return;
                 if (value.Containers[0].InstanceView != null)
                     this.CurrentACIStatus = value.Containers[0].InstanceView.CurrentState.State;
                 else
@@ -464,9 +466,15 @@ namespace RenveRex.Common.ViewModel.ModalViewModel
 
         private async void OnSaveInstanceACI()
         {
-            // Nothing is caught here, so an exception from saving is not shown in the error box
-            // the way the other commands' errors are.
-            this.instanceService.SaveInstance();
+            // An exception from saving is shown in the error box, as the other commands' errors are.
+            try
+            {
+                this.instanceService.SaveInstance();
+            }
+            catch (Exception ex)
+            {
+                this.ShowErrorMessage(ex.Message);
+            }
         }
 
         private async void OnRefreshACI()

@@ -308,8 +308,12 @@ namespace RenveRex.Common.ViewModel.Wizard
             var nextView = WizardViews.Where(x => x.ViewModel.ViewSquenceNumber == CurrentStep.ViewModel.ViewSquenceNumber + 1).FirstOrDefault();
             if (nextView != null)
             {
-                WizardButtons.First(x => CurrentStep.ViewModel.ViewName == x.ViewName).ViewIsActive = false;
-                WizardButtons.First(x => CurrentStep.ViewModel.ViewName == x.ViewName).IsFinished = true;
+                var currentButton = WizardButtons.FirstOrDefault(x => CurrentStep.ViewModel.ViewName == x.ViewName);
+                if (currentButton != null)
+                {
+                    currentButton.ViewIsActive = false;
+                    currentButton.IsFinished = true;
+                }
                 SetContent(nextView);
             }
         }
@@ -331,9 +335,13 @@ namespace RenveRex.Common.ViewModel.Wizard
             SuccessPanel.Visibility = Visibility.Collapsed;
             ErrorPanel.Visibility = Visibility.Collapsed;
 
-            // Throws if the step has a blank ViewName, because such steps have no button.
-            WizardButtons.First(x => step.ViewModel.ViewName == x.ViewName).ViewIsActive = true;
-            WizardButtons.First(x => step.ViewModel.ViewName == x.ViewName).IsFinished = false;
+            // Steps with a blank ViewName have no button, so no button is marked for them.
+            var stepButton = WizardButtons.FirstOrDefault(x => step.ViewModel.ViewName == x.ViewName);
+            if (stepButton != null)
+            {
+                stepButton.ViewIsActive = true;
+                stepButton.IsFinished = false;
+            }
             // The step views are shared by every opening of the wizard, so the step is taken from
             // the grid of the view it was last shown in before it is added here.
             (userControl.Parent as Panel)?.Children.Remove(userControl);
@@ -488,7 +496,9 @@ namespace RenveRex.Common.ViewModel.Wizard
             if (CurrentStep != null)
             {
                 CurrentStep.ViewModel.Execute();
-                WizardButtons.First(x => CurrentStep.ViewModel.ViewName == x.ViewName).ViewIsActive = false;
+                var currentButton = WizardButtons.FirstOrDefault(x => CurrentStep.ViewModel.ViewName == x.ViewName);
+                if (currentButton != null)
+                    currentButton.ViewIsActive = false;
             }
             OnStepSelectedCommand(step);
         }

@@ -441,13 +441,14 @@ namespace RenveRex.Data.Wizard
                                 }
 
                                 // This list may be null in a configuration file, so it is checked
-                                // first. Its dimensions are deleted without the other-cube
+                                // first. Its dimensions get the same other-cube
                                 // reference check.
                                 if (mgCust.DimensionActionItemsFromOtherColumn != null)
                                 {
                                     foreach (var dimAction in mgCust.DimensionActionItemsFromOtherColumn)
                                     {
-                                        cubeWizard.DeleteDimension(dimAction.DimensionObjectAnalyticalID);
+                                        if (!SelectedCube.IsDimensionObjectReferencedInAnyOtherCube(dimAction.DimensionObjectAnalyticalID))
+                                            cubeWizard.DeleteDimension(dimAction.DimensionObjectAnalyticalID);
                                     }
                                 }
 

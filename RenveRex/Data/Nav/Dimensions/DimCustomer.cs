@@ -183,10 +183,9 @@ namespace RenveRex.Data.Nav.Dimensions
 
             WizardLockedStageTable t22 = new WizardLockedStageTable(3);
 
-            // Column c202 is built but never added; the table receives c23 from the customer table
-            // instead.
+            // Column c202 carries the payment terms description from this table.
             WizardLockedColumn c202 = new WizardLockedColumn(5, "PaymentTerms", false, false, false);
-            t22.AddLockedColumn(c23);
+            t22.AddLockedColumn(c202);
 
             WizardLockedRelation c203 = new WizardLockedRelation(18, JoinType.LeftOuter);
             c203.AddLockedRelatedFieldCondition(1, 27);

@@ -90,10 +90,10 @@ namespace RenveRex.Data.Nav.Dimensions
                 true, true);
             wizardLockedTableCustomer.AddLockedColumn(wizardLockedCustomerPrimaryKey);
 
-            // This is an inner join from 167 on field 1 to field 5 (BilltoCustomerNo), so a job
-            // whose bill-to customer has no match in table 18 drops out of the dimension rather
-            // than falling back to 'N/A'.
-            WizardLockedRelation wizardLockedTableJobCustomerRelation = new WizardLockedRelation(167, JoinType.Inner);
+            // This is a left join from 167 on field 1 to field 5 (BilltoCustomerNo), so a job
+            // whose bill-to customer has no match in table 18 stays in the dimension and
+            // falls back to 'N/A'.
+            WizardLockedRelation wizardLockedTableJobCustomerRelation = new WizardLockedRelation(167, JoinType.LeftOuter);
             wizardLockedTableJobCustomerRelation.AddLockedRelatedFieldCondition(1, 5);
             wizardLockedTableCustomer.AddLockedTableRelation(wizardLockedTableJobCustomerRelation);
             
@@ -104,9 +104,9 @@ namespace RenveRex.Data.Nav.Dimensions
             wizardLockedTableSalespersonPurchaser.AddLockedColumn(wizardLockedSalespersonPurchaserDesc);
 
 
-            // This is an inner join again, chained through table 18 on its SalespersonCode (field
-            // 29), so a job also drops out when its customer's salesperson has no row in table 13.
-            WizardLockedRelation wizardLockedSalespersonPurchaserRelation = new WizardLockedRelation(18, JoinType.Inner);
+            // This is a left join too, chained through table 18 on its SalespersonCode (field 29),
+            // so a job whose customer or salesperson has no match still stays in the dimension.
+            WizardLockedRelation wizardLockedSalespersonPurchaserRelation = new WizardLockedRelation(18, JoinType.LeftOuter);
             wizardLockedSalespersonPurchaserRelation.AddLockedRelatedFieldCondition(1, 29);
             wizardLockedTableSalespersonPurchaser.AddLockedTableRelation(wizardLockedSalespersonPurchaserRelation);
 
@@ -116,9 +116,9 @@ namespace RenveRex.Data.Nav.Dimensions
                 true, true);
             wizardLockedTableResource.AddLockedColumn(wizardLockedResourceDesc);
 
-            // Field 20 (PersonResponsibleCode) of the job joins table 156, and as an inner join a
-            // job with no matching resource is excluded.
-            WizardLockedRelation wizardLockedTableResourceRelation = new WizardLockedRelation(167, JoinType.Inner);
+            // Field 20 (PersonResponsibleCode) of the job joins table 156, and as a left join a
+            // job with no matching resource is kept.
+            WizardLockedRelation wizardLockedTableResourceRelation = new WizardLockedRelation(167, JoinType.LeftOuter);
             wizardLockedTableResourceRelation.AddLockedRelatedFieldCondition(1, 20);
             wizardLockedTableResource.AddLockedTableRelation(wizardLockedTableResourceRelation);
 

@@ -160,6 +160,8 @@ namespace RenveRex.Data.Nav.Dimensions
             _item.AddLockedColumn(_itemFamilyCodeField);
             WizardLockedColumn _unitPriceIncludingVATField = new WizardLockedColumn((int)Item_Fields.UnitPriceIncludingVAT, "UnitPriceIncludingVAT", false, false, false);
             _item.AddLockedColumn(_unitPriceIncludingVATField);
+            WizardLockedColumn _manufacturerCodeField = new WizardLockedColumn((int)Item_Fields.ManufacturerCode, "ItemManufacturerCode", false, true, true);
+            _item.AddLockedColumn(_manufacturerCodeField);
 
             WizardLockedStageTable _unitofMeasure = new WizardLockedStageTable((int)Item_ADL_Tables.AD_LS_UnitOfMeasure);
             WizardLockedColumn _descField1 = new WizardLockedColumn((int)AD_LS_UnitOfMeasure_Fields.Description, "BaseUnitOfMeasureDesc", false, true, true);

@@ -514,11 +514,17 @@ namespace RenveRex.BI4Installation
                 // not limited.
                 Instance.DeployOnlyManualScripts = true;
                 DeploymentService.IsCustomDeployment = true;
-                DeploymentService.DeployStage(null);
-                DeploymentService.DeployDataWarehouse(null);
-                CheckMetadata(false);
-                Instance.DeployOnlyManualScripts = false;
-                DeploymentService.IsCustomDeployment = false;
+                try
+                {
+                    DeploymentService.DeployStage(null);
+                    DeploymentService.DeployDataWarehouse(null);
+                    CheckMetadata(false);
+                }
+                finally
+                {
+                    Instance.DeployOnlyManualScripts = false;
+                    DeploymentService.IsCustomDeployment = false;
+                }
 
                 _data.Add = false;
                 _data.Message = $"Deploying manual scripts completed in {GetFormatedTimeStringFromSeconds(Math.Round((System.DateTime.Now - started).TotalSeconds, 0, MidpointRounding.AwayFromZero))}";
@@ -534,9 +540,15 @@ namespace RenveRex.BI4Installation
                 // The custom deployment flag is on only around this full deploy and the quiet
                 // metadata recheck that follows.
                 DeploymentService.IsCustomDeployment = true;
-                DeploymentService.DeployAll(null);
-                CheckMetadata(false);
-                DeploymentService.IsCustomDeployment = false;
+                try
+                {
+                    DeploymentService.DeployAll(null);
+                    CheckMetadata(false);
+                }
+                finally
+                {
+                    DeploymentService.IsCustomDeployment = false;
+                }
             }
         }
 

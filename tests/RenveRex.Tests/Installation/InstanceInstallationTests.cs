@@ -42,6 +42,22 @@ namespace RenveRex.Tests.Installation
             }
         }
 
+        [Fact]
+        public void AManualScriptsDeployThatThrowsLeavesLaterDeploysUnlimited()
+        {
+            // A deployment service with no instance throws as soon as the stage deploy starts.
+            var deployment = (RenveRex.Service.DeploymentService)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(RenveRex.Service.DeploymentService));
+            var instance = new RalreTo();
+            var installation = new InstanceInstallation { Instance = instance, DeploymentService = deployment };
+            installation.DeselectAll();
+            installation.DeployManualScripts = true;
+
+            MethodInfo step = typeof(InstanceInstallation).GetMethod("DeployManualScriptsWrapper", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Throws<TargetInvocationException>(() => step.Invoke(installation, null));
+            Assert.False(instance.DeployOnlyManualScripts);
+            Assert.False(deployment.IsCustomDeployment);
+        }
+
         private static RalreTo RunInstallation(bool saveMetadataFile)
         {
             string folder = Path.Combine(Path.GetTempPath(), "rr-install-" + Guid.NewGuid().ToString("N"));

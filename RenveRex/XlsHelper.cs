@@ -32,7 +32,11 @@ namespace RenveRex
                     foreach (var pivotCache in pivotCaches)
                     {
                         // Reading the connection name needs a workbook connection, so a pivot
-                        // cache without one stops the whole run.
+                        // cache built on a worksheet range or other local source is skipped.
+                        if (pivotCache.SourceType != Excel.XlPivotTableSourceType.xlExternal)
+                        {
+                            continue;
+                        }
                         string type = pivotCache.WorkbookConnection._Default;
 
                         if (refreshBothConnections)

@@ -8,6 +8,8 @@ namespace Microsoft.Office.Interop.Excel
 {
     public enum XlPlatform { xlMacintosh = 1, xlWindows = 2, xlMSDOS = 3 }
 
+    public enum XlPivotTableSourceType { xlDatabase = 1, xlExternal = 2 }
+
     public class Application
     {
         public bool Visible { get; set; }
@@ -46,6 +48,7 @@ namespace Microsoft.Office.Interop.Excel
 
     public class PivotCache
     {
+        public XlPivotTableSourceType SourceType { get; set; }
         public WorkbookConnection WorkbookConnection { get; set; }
         public object Connection { get; set; }
     }

@@ -46,10 +46,12 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators.Commands
                     }
                 }
 
-                // Every hierarchy is renamed to newName whatever its current name; only levels are
-                // filtered by oldName.
+                // Only hierarchies whose Name or ID equals oldName are renamed; levels are filtered
+                // by oldName in every hierarchy.
                 foreach (Hierarchy dimh in d.Hierarchies)
                 {
+                    if (dimh.Name == oldName || dimh.ID == oldName)
+                    {
                         dimh.Name = newName;
                         if (dimh.Translations != null && dimh.Translations.Count > 0)
                         {
@@ -58,6 +60,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators.Commands
                                 t.Caption = newName;
                             }
                         }
+                    }
                         if (dimh.Levels != null && dimh.Levels.Count > 0)
                         {
                             foreach (Level l in dimh.Levels)

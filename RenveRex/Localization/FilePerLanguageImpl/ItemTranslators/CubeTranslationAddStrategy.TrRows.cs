@@ -26,9 +26,9 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
             Microsoft.AnalysisServices.Translation translatedCubeEN = new Microsoft.AnalysisServices.Translation();
             translatedCubeEN.Language = 1033;
             translatedCubeEN.Caption = translatedCube.Name;
-            // Runs once per language in the add path, so a cube processed for N languages receives
-            // N 1033 entries.
-            translatedCube.Translations.Add(translatedCubeEN);
+            // Runs once per language in the add path; the 1033 entry is added only once.
+            if (translatedCube.Translations.FindByLanguage(1033) == null)
+                translatedCube.Translations.Add(translatedCubeEN);
 
             translatedObjects.Add(new ScriptTranslation(cubeName, "Cube", null, translatedCube.ID, "Name", arg_language, translatedCube.Name));
         }
@@ -45,7 +45,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                     Microsoft.AnalysisServices.Translation translateNameEN = new Microsoft.AnalysisServices.Translation();
                     translateNameEN.Language = 1033;
                     translateNameEN.Caption = cubeDimensionName; //ENG NAME
-                    cubeDimension.Translations.Add(translateNameEN);
+                    if (cubeDimension.Translations.FindByLanguage(1033) == null)
+                        cubeDimension.Translations.Add(translateNameEN);
 
                     ////ADD Translation with value in specific language
                     translatedObjects.Add(new ScriptTranslation(cubeDimensionName, "Cube", null, cubeDimension.ID, "Name", arg_language, null));
@@ -74,7 +75,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                     Microsoft.AnalysisServices.Translation cubeMeasuresNamesEN = new Microsoft.AnalysisServices.Translation();
                     cubeMeasuresNamesEN.Language = 1033;
                     cubeMeasuresNamesEN.Caption = string.IsNullOrWhiteSpace(cubeMeasures.Name) ? cubeMeasureName : cubeMeasures.Name;
-                    cubeMeasures.Translations.Add(cubeMeasuresNamesEN);
+                    if (cubeMeasures.Translations.FindByLanguage(1033) == null)
+                        cubeMeasures.Translations.Add(cubeMeasuresNamesEN);
 
                     ////ADD LOCALIZATION WITH APPROPRIATE CAPTION IN APPROPRIATE LANGUAGE //////
                     translatedObjects.Add(new ScriptTranslation(cubeMeasureName, "Cube", translatedCube.ID, cubeMeasures.ID, "Name", arg_language, cubeMeasures.Name));
@@ -105,7 +107,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                     // The 1033 entry also keeps the measure's display folder so English clients
                     // see the same folders.
                     cubeMeasMeasureNamesENG.DisplayFolder = translatedCubeMeasure.DisplayFolder;
-                    translatedCubeMeasure.Translations.Add(cubeMeasMeasureNamesENG);
+                    if (translatedCubeMeasure.Translations.FindByLanguage(1033) == null)
+                        translatedCubeMeasure.Translations.Add(cubeMeasMeasureNamesENG);
 
 
                     // Measures named in DefaultCalculateMeasures.List still receive the 1033 entry
@@ -146,7 +149,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                         mdxEng.Language = 1033;
                         mdxEng.Caption = captionMDX;
                         mdxEng.DisplayFolder = displayFolder;
-                        calcProperty.Translations.Add(mdxEng);
+                        if (calcProperty.Translations.FindByLanguage(1033) == null)
+                            calcProperty.Translations.Add(mdxEng);
 
                         //ADD PROPERTY FOR APPROPRIATE LANGUAGE //////
                         string scrRef = calcProperty.CalculationReference;

@@ -25,9 +25,9 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
             Microsoft.AnalysisServices.Translation caption1033 = new Microsoft.AnalysisServices.Translation();
             caption1033.Language = 1033;
             caption1033.Caption = translateName;
-            // Adds a 1033 entry without checking for an existing one, so repeated runs on the same
-            // object add duplicates.
-            translatedDimension.Translations.Add(caption1033);
+            // Runs once per language on the same object; the 1033 entry is added only once.
+            if (translatedDimension.Translations.FindByLanguage(1033) == null)
+                translatedDimension.Translations.Add(caption1033);
 
             //add caption to appropriate language
             translatedObjects.Add(new ScriptTranslation(translateName, "Dimension", null, translatedDimension.ID, "Name", arg_language, translatedDimension.Name));
@@ -46,7 +46,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                 t1033H.Language = 1033;
                 // Both branches yield dimHierarchy.Name, so the caption is always the Name.
                 t1033H.Caption = string.IsNullOrWhiteSpace(dimHierarchy.Name) ? hierarchyName : dimHierarchy.Name; //ENG name 
-                dimHierarchy.Translations.Add(t1033H);
+                if (dimHierarchy.Translations.FindByLanguage(1033) == null)
+                    dimHierarchy.Translations.Add(t1033H);
 
                 //ADD CAPTION
                 translatedObjects.Add(new ScriptTranslation(hierarchyName, "Dimension", arg_translatedDimension.ID, dimHierarchy.ID, "Name", arg_language, dimHierarchy.Name));
@@ -66,7 +67,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                 Microsoft.AnalysisServices.Translation t1033L = new Microsoft.AnalysisServices.Translation();
                 t1033L.Language = 1033;
                 t1033L.Caption = levelName;
-                dimLevel.Translations.Add(t1033L);
+                if (dimLevel.Translations.FindByLanguage(1033) == null)
+                    dimLevel.Translations.Add(t1033L);
 
                 translatedObjects.Add(new ScriptTranslation(levelName, "Dimension", arg_translatedDimension.ID, arg_dimHierarchy.ID, dimLevel.ID, arg_language, dimLevel.Name));
             }
@@ -82,7 +84,8 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                 Microsoft.AnalysisServices.Translation t1033A = new Microsoft.AnalysisServices.Translation();
                 t1033A.Language = 1033;
                 t1033A.Caption = attributeDesc;
-                dimLevel.Translations.Add(t1033A);
+                if (dimLevel.Translations.FindByLanguage(1033) == null)
+                    dimLevel.Translations.Add(t1033A);
 
                 // Attribute entries use "Description" as the property, matching the translate
                 // strategy.

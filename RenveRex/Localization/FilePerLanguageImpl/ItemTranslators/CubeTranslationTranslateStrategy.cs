@@ -168,6 +168,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                 {
                     // Get new measure names
                     Dictionary<CalculationProperty, SCaptAndDisplayFolder> calcPropTranslations = new Dictionary<CalculationProperty, SCaptAndDisplayFolder>();
+                    List<ScriptTranslation> pendingTranslations = new List<ScriptTranslation>();
                     foreach (CalculationProperty scriptCalculation in scriptItem.CalculationProperties)
                     {
                         XElement rootXmlElement =
@@ -204,7 +205,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                             ? "{0}={1}".FormatedWith(sourceCalculationRef, destCalculationRef)
                             : "[Measures].[{0}]={1}".FormatedWith(sourceCalculationRef, destCalculationRef);
 
-                        translatedObjects.Add(newTranslation);
+                        pendingTranslations.Add(newTranslation);
 
                         SCaptAndDisplayFolder captAndDisplayFolder = new SCaptAndDisplayFolder();
                         captAndDisplayFolder.Caption = translatedMeasureCaption;
@@ -221,6 +222,11 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                         item.CalculationReference = "[Measures].[{0}]".FormatedWith(calcPropTranslations[item].Caption);
                         item.DisplayFolder = calcPropTranslations[item].DisplayFolder;
                         scriptItem.CalculationProperties.Add(item);
+                    }
+
+                    foreach (ScriptTranslation pendingTranslation in pendingTranslations)
+                    {
+                        translatedObjects.Add(pendingTranslation);
                     }
                 }
                 catch (Exception ex)

@@ -288,16 +288,23 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ItemTranslators
                         if (!string.IsNullOrEmpty(captionCubeMeasMeasure) && found == false)
                         {
                             // The NAME text is parsed as an XML fragment to read DISPLAY_FOLDER. A
-                            // plain-text caption throws XmlException, which the catch rethrows and
-                            // which aborts the whole cube.
-                            xstrings = XElement.Parse(captionCubeMeasMeasure);
-                            displayFolder = (string)xstrings.Element("DISPLAY_FOLDER");
+                            // plain-text caption is not XML and leaves the display folder empty.
+                            try
+                            {
+                                xstrings = XElement.Parse(captionCubeMeasMeasure);
+                                displayFolder = (string)xstrings.Element("DISPLAY_FOLDER");
+                            }
+                            catch (System.Xml.XmlException)
+                            {
+                                xstrings = null;
+                            }
                             // The whole NAME text becomes the caption, and the display folder is
-                            // added as a second Translation for the same language.
-                            translatedCubeMeasure.Translations.Add(new Microsoft.AnalysisServices.Translation() { Language = arg_language, Caption = captionCubeMeasMeasure });
+                            // set on that same Translation.
+                            Microsoft.AnalysisServices.Translation measureTranslation = new Microsoft.AnalysisServices.Translation() { Language = arg_language, Caption = captionCubeMeasMeasure };
+                            translatedCubeMeasure.Translations.Add(measureTranslation);
                             if (!string.IsNullOrEmpty(displayFolder))
                             {
-                                translatedCubeMeasure.Translations.Add(new Microsoft.AnalysisServices.Translation() { Language = arg_language, DisplayFolder = displayFolder });
+                                measureTranslation.DisplayFolder = displayFolder;
                             }
                         }
 

@@ -40,7 +40,11 @@ namespace RenveRex.Localization.FilePerLanguageImpl.ResourceProviders
         {
             string fullResourceName = GetFullResourceName(arg_language);
             // Returns null when no resource name matches the language, because
-            // GetManifestResourceStream receives a null name from GetFullResourceName.
+            // GetFullResourceName then yields a null name.
+            if (fullResourceName == null)
+            {
+                return null;
+            }
             return assembly.GetManifestResourceStream(fullResourceName);
         }
 

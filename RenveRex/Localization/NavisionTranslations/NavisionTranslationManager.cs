@@ -39,14 +39,8 @@ namespace RenveRex.Localization.NavisionTranslations
         /// <returns>Nav translations with language code and Original Language translations</returns>
         public IEnumerable<NavCaption> GetCustomNavTranslations(string filePath)
         {
-            try
-            {
-                return GetNavTranslationsFromFile(filePath);
-            }
-            catch (IOException ex)
-            {
-                throw new BI4Exception("ERROR_242", "", ex, "");
-            }
+            // A read IOException reaches the caller, whose IOException catch reports ERROR_242.
+            return GetNavTranslationsFromFile(filePath);
         }
 
         private IEnumerable<NavCaption> GetNavTranslationsFromFile(string filePath)
@@ -54,14 +48,14 @@ namespace RenveRex.Localization.NavisionTranslations
             string allLines = string.Empty;
             try
             {
-                // A read IOException is swallowed, so the caller's IOException catch never fires
-                // and an unreadable file parses as having no captions.
+                // A read IOException is passed on, so the caller's IOException catch reports
+                // an unreadable file.
                 using (var fileReader = new StreamReader(filePath))
                     allLines = fileReader.ReadToEnd();
             }
             catch (IOException)
             {
-                
+                throw;
             }
 
             // Only CRLF line breaks split the lines; a file with bare LF is read as one line.

@@ -48,7 +48,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         {
         { "big", OleDbType.Integer },
         { "int", OleDbType.Integer},
-        { "tinyint", OleDbType.TinyInt},
+        { "tinyint", OleDbType.UnsignedTinyInt},
         { "bigint", OleDbType.BigInt},
         { "smallint", OleDbType.SmallInt},
         { "decimal", OleDbType.Double},
@@ -80,7 +80,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
         { "bit", OleDbType.Boolean },
         { "big", OleDbType.Integer },
         { "int", OleDbType.Integer},
-        { "tinyint", OleDbType.TinyInt},
+        { "tinyint", OleDbType.UnsignedTinyInt},
         { "bigint", OleDbType.BigInt},
         { "smallint", OleDbType.SmallInt},
         { "decimal", OleDbType.Double},

@@ -115,7 +115,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
                     // A system column is updated on load only when it is not part of the index
                     // key. Key columns identify the row, so they must not change.
                     if (dwhColumn.UpdateOnProcess && dwhColumn.StageColumn.IsSystem &&
-                        dwhColumn.StageColumn.SourceColumn != null && !indexColumnsSourceObjs.Contains(dwhColumn.StageColumn.SourceColumn))
+                        dwhColumn.StageColumn.SourceColumn != null && (indexColumnsSourceObjs == null || !indexColumnsSourceObjs.Contains(dwhColumn.StageColumn.SourceColumn)))
                     {
                         LoadUpdateColumns.Add(vc);
                     }
@@ -701,7 +701,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
 
                         if (dwhIndexKeyColumn != null)
                         {
-                            if (i > 0) createIndex += ", ";
+                            if (!createIndex.EndsWith("(")) createIndex += ", ";
 
                             if (dwhIndexKeyColumn.StageColumn != null && dwhIndexKeyColumn.StageColumn.SourceColumn != null)
                             {

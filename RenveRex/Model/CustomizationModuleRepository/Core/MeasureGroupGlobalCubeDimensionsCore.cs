@@ -158,9 +158,10 @@ namespace RenveRex.Model.CustomizationModuleRepository.Core
                     columnToJoin = TableToJoin.Columns.FirstOrDefault(x => x.Name.LettersOnly(false, true) == "DocumentType");
                     if (columnToJoin != null)
                     {
-                        HelpTableSourceLower = Parent.CustomizationDataSource.FrameworkTables.FirstOrDefault(x => x.SourceType == SourceType.Framework_Help && x.Name == "DocumentDimension");
-                        if (HelpTableSourceLower != null)
+                        var documentHelpTable = Parent.CustomizationDataSource.FrameworkTables.FirstOrDefault(x => x.SourceType == SourceType.Framework_Help && x.Name == "DocumentDimension");
+                        if (documentHelpTable != null)
                         {
+                            HelpTableSourceLower = documentHelpTable;
                             FactColumnsForJoiningLower.Add(columnToJoin);
                             _lowerNavType = GlobalCubeDimsType.Document;
                         }

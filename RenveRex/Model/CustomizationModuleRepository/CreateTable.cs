@@ -328,9 +328,11 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 DwhColumnObject col = (Parent as DwhDimensionObjectBase).DimensionIndex.KeyColumns[i];
                 if (col != null)
                 {
-                    if (i > 0) indexRow += ", ";
                     if (col.StageColumn != null && col.StageColumn.SourceColumn != null)
+                    {
+                        if (!indexRow.EndsWith("(")) indexRow += ", ";
                         indexRow += col.ColumnNameQ;
+                    }
                 }
             }
             indexRow += ")";

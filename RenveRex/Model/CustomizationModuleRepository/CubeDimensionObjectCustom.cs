@@ -293,7 +293,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             // The dimension itself is kept; only this item is detached from the measure group.
             Parent.RemoveDimensionActionItemLeaveDimension(this);
 
-            if (DimensionObject.CustomizationType == CustomizationType.StandardGlobalDim)
+            if (DimensionObject != null && DimensionObject.CustomizationType == CustomizationType.StandardGlobalDim)
             {
                 //check if needed to preserve the description of staging col
                 IEnumerable<CubeDimensionObjectCustom> others = Parent.ParentCubeObject.MeasureGroupObjects.

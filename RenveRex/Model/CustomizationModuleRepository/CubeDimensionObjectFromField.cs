@@ -272,7 +272,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
 
                 dimObj = DataSource4Customization.AnalysisDatabaseObject.DimensionObjects.FirstOrDefault(x => x.Dimension.ID == "Date");
             }
-            else if (StageColumn.SourceColumn != null &&
+            else if (StageColumn != null && StageColumn.SourceColumn != null &&
                      StageColumn.SourceColumn.GetType() == typeof(SourceFrameworkColumn) &&
                      !string.IsNullOrEmpty((StageColumn.SourceColumn as SourceFrameworkColumn).DataType) &&
                      DateTypes.Contains((StageColumn.SourceColumn as SourceFrameworkColumn).DataType.ToLowerInvariant()))
@@ -285,7 +285,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             {
                 Parent.RemoveDimensionActionItem(this);
 
-                dimObjectID = Utils.GenerateIDForDimensionsFromField(StageColumn);
+                dimObjectID = StageColumn != null ? Utils.GenerateIDForDimensionsFromField(StageColumn) : null;
                 dimObj = DataSource4Customization.AnalysisDatabaseObject.DimensionObjects.FirstOrDefault(x => x.Dimension.ID == dimObjectID);
                 DeleteScriptsAndConfigFile(DimensionObjectAnalyticalID);
             }

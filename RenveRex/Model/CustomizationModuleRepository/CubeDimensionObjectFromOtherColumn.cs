@@ -104,9 +104,9 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 // target is null and "this" goes in the argument array.
                 BaseSetAnalyticalObjectNameOnBI4NameChanged.Invoke(null, new object[] { this });
             }
-            catch (ArgumentException ex)
+            catch (TargetInvocationException ex) when (ex.InnerException is ArgumentException)
             {
-                RefreshObjectState(ex.Message, CustomizationObjectState.Bad_Invalid);
+                RefreshObjectState(ex.InnerException.Message, CustomizationObjectState.Bad_Invalid);
                 RefreshRolePlayingDimensionsInfo();
                 return;
             }
@@ -188,7 +188,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                         var attribute = cubeAttr.Attribute;
                         if (attribute.Usage == AttributeUsage.Key)
                         {
-                            var mgAttr = (measureDimension as RegularMeasureGroupDimension).Attributes.Add(attribute.ID);
+                            var mgAttr = (measureDimension as DegenerateMeasureGroupDimension).Attributes.Add(attribute.ID);
                             mgAttr.Type = MeasureGroupAttributeType.Granularity;
                             // The key column refers to the fact table as "schema_table". For
                             // example, schema "dbo" and table "Sales" give "dbo_Sales".

@@ -235,7 +235,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                         if (dimAt.Usage != AttributeUsage.Key) continue;
 
                         MeasureGroupAttribute mga =
-                            (mgd as RegularMeasureGroupDimension).Attributes.Add(dimAt.ID);
+                            (mgd as DegenerateMeasureGroupDimension).Attributes.Add(dimAt.ID);
                         mga.Type = MeasureGroupAttributeType.Granularity;
                         // The table name is formed as "<schema>_<DWH table>", for example
                         // "dbo_Sales". The key column is this item's fact column.

@@ -934,6 +934,9 @@ namespace RenveRex.Model.CustomizationModuleRepository
         /// </summary>
         private void RemoveCustomAnalyticalObjects()
         {
+            if (AnalysisDatabase == null)
+                return;
+
             //dimension custom components
             for (int i = AnalysisDatabase.Dimensions.Count - 1; i >= 0; i--)
             {

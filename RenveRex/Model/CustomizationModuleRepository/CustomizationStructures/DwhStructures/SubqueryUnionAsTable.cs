@@ -18,10 +18,9 @@ namespace RenveRex.Model.CustomizationModuleRepository.CustomizationStructures.D
             }
         }
         /// <summary>
-        /// This list starts null and no constructor assigns it. AddTable and RemoveTable throw
-        /// NullReferenceException until a list has been set.
+        /// This list starts empty, so AddTable and RemoveTable can be used before a list has been set.
         /// </summary>
-        private List<SubqueryUnionTableObject> _subqueryUnionTables;
+        private List<SubqueryUnionTableObject> _subqueryUnionTables = new List<SubqueryUnionTableObject>();
         public List<SubqueryUnionTableObject> SubqueryUnionTables
         {
             get { return _subqueryUnionTables; }

@@ -198,11 +198,9 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 if (CustomizationType == CustomizationType.CustomDimFromOptionField)
                 {
                     // Throws unless some column has a SourceColumn-typed source whose
-                    // OptionFieldValues is non-null. A column whose source is missing or of
-                    // another type also satisfies the Any, so the exception is raised only when
-                    // the collection is empty or every column fails both tests.
-                    if (!DwhDimensionObject.DwhColumns.Any(x => !((x.StageColumn != null) && (x.StageColumn.SourceColumn != null) && 
-                            (x.StageColumn.SourceColumn.GetType() == typeof(SourceColumn))) || 
+                    // OptionFieldValues is non-null.
+                    if (!DwhDimensionObject.DwhColumns.Any(x => (x.StageColumn != null) && (x.StageColumn.SourceColumn != null) && 
+                            (x.StageColumn.SourceColumn.GetType() == typeof(SourceColumn)) && 
                             ((SourceColumn)x.StageColumn.SourceColumn).OptionFieldValues != null))                    
                             throw new NullReferenceException("Mising source for option field!");
                 }

@@ -93,11 +93,11 @@ namespace RenveRex.Model.CustomizationModuleRepository.Deserializer
                     if (tDim.CustomizationType == CustObjType.BI4DimFromOptionField)
                     {
                         // Rejects an option-field dimension only when no column qualifies. A
-                        // column qualifies if it is missing a stage or source column, has a source
-                        // column whose exact type is not SourceColumn, or has option field values.
+                        // column qualifies if it has a stage and source column, the source column's
+                        // exact type is SourceColumn, and it has option field values.
                         // A single qualifying column is enough to pass.
-                        if (!tDim.DwhDimensionObject.DwhColumns.Any(x => x.StageColumn == null || x.StageColumn.SourceColumn == null
-                                                            || x.StageColumn.SourceColumn.GetType() != typeof(SourceColumn) || (x.StageColumn.SourceColumn as SourceColumn).OptionFieldValues != null))
+                        if (!tDim.DwhDimensionObject.DwhColumns.Any(x => x.StageColumn != null && x.StageColumn.SourceColumn != null
+                                                            && x.StageColumn.SourceColumn.GetType() == typeof(SourceColumn) && (x.StageColumn.SourceColumn as SourceColumn).OptionFieldValues != null))
                         {
                             WizardLog.LogError(WizardLoggerHelper.StructureMessage(tDim, "Mising metadata source for enum."));
                             return false;

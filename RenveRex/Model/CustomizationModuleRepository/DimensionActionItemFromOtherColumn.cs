@@ -146,6 +146,11 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 RefreshObjectState(a.Message, CustomizationObjectState.Bad_Invalid);
                 return;
             }
+            catch (TargetInvocationException t) when (t.InnerException is ArgumentException)
+            {
+                RefreshObjectState(t.InnerException.Message, CustomizationObjectState.Bad_Invalid);
+                return;
+            }
 
             // Duplicate checks run only while the item is not yet in the parent collection; once
             // added it would collide with itself.

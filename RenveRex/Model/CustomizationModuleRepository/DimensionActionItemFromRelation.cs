@@ -70,7 +70,6 @@ namespace RenveRex.Model.CustomizationModuleRepository
             // Every matching step below replaces the deserialized table and column stubs with the
             // live objects from the current metadata. Later steps compare these by reference, so
             // they must run before any relation is rebuilt.
-            SetSourceTableRelationAfterDeserialization();
             // When the metadata version is 7 or higher, tables and columns are matched by name
             // instead of by ID.
             if (DataSource4Customization != null && DataSource4Customization.AxMetadataDsVersion >= 7)

@@ -165,10 +165,10 @@ namespace RenveRex.Model.CustomizationModuleRepository
             // the hierarchy.
             if (!IsAddedInParentCollection)
             {
-                // CanAddLevelToHierarchy returns an empty string on success, not null, so this
-                // check always takes the error branch unless it returns null.
+                // CanAddLevelToHierarchy may return null or an empty string on success, so both
+                // are treated as success.
                 var error = Parent.CanAddLevelToHierarchy(Level);
-                if (error != null)
+                if (!string.IsNullOrEmpty(error))
                 {
                     RefreshObjectState(error, CustomizationObjectState.Bad_Invalid);
                 }

@@ -74,7 +74,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
         // This is checked once across all related tables. If even one table has no description
         // column, no table gets description columns, so every block of the union yields the same
         // column set.
-        var anyTableWithoutDescription = sourceColumn.SourceRelation.RelationTables.Any(t => !t.RelatedTable.Columns.Any(x => x.IsDescription));
+        var anyTableWithoutDescription = sourceColumn.SourceRelation.RelationTables.Any(t => t.RelatedTable != null && !t.RelatedTable.Columns.Any(x => x.IsDescription));
 
         foreach (var option in sourceColumn.SourceRelation.RelationTables)
         {
@@ -118,7 +118,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
               }
 
               // Add relation column to dwh column
-              dimensionColumn.AddStageColumn(stageColumn);
+              if (stageColumn != null)
+                dimensionColumn.AddStageColumn(stageColumn);
 
               //Add new dwh key column to all union dimensions unique identification
               this.AddColumnToDimIndexKeyColumns(dimensionColumn);
@@ -139,7 +140,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                   stageDescColumn.IsLocked = true;
 
                   // this column will be used when we generate dwh so we should update its case sensitivity physical name also
-                  string idColumn = stageColumn.SourceColumn == null || (stageColumn.SourceColumn as SourceColumn).MergedColumn == null ? dimColumnName : (stageColumn.SourceColumn as SourceColumn).MergedColumn.ColumnNameStage;
+                  string idColumn = stageColumn == null || stageColumn.SourceColumn == null || (stageColumn.SourceColumn as SourceColumn).MergedColumn == null ? dimColumnName : (stageColumn.SourceColumn as SourceColumn).MergedColumn.ColumnNameStage;
                   string descColumn = stageDescColumn.SourceColumn == null || (stageDescColumn.SourceColumn as SourceColumn).MergedColumn == null ? colDescName : (stageDescColumn.SourceColumn as SourceColumn).MergedColumn.ColumnNameStage;
                   // With id 'A1' and description 'Foo' this gives 'A1 - Foo'. An empty or null id
                   // gives 'N/A', and an empty or null description leaves just 'A1'.

@@ -154,8 +154,10 @@ namespace RenveRex.Model.CustomizationModuleRepository
                             var dAttr = ParentObj.DimensionAttributes.FirstOrDefault(x =>
                                 x.DwhColumn != null && x.DwhColumn.StageColumn != null &&
                                 x.DwhColumn.StageColumn == stageColumnObject);
-                            // This dereferences SourceColumn without a null check, unlike the
-                            // source-table branch above.
+                            // Columns without a SourceColumn, such as system columns, are kept
+                            // as they are.
+                            if (stageColumnObject.SourceColumn == null)
+                                continue;
                             var srcCol = srcTbl.Columns.FirstOrDefault(c => c.Name == stageColumnObject.SourceColumn.Name);
                             if (srcCol != null)
                             {
@@ -189,7 +191,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                         // the same Name. The match is by name here, not by reference.
                         var newCols = from c in srcTbl.Columns
                                       where (from col in
-                                                 (from x in stageTableObject.Columns select x.SourceColumn)
+                                                 (from x in stageTableObject.Columns where x.SourceColumn != null select x.SourceColumn)
                                              select col).All(col => col.Name != c.Name)
                                       select c;
                         if (newCols != null)

@@ -797,7 +797,7 @@ GO
                                 insertBI4Placeholder += ViewNameQ + ".[" + Utils.GenerateFactViewColumnName(cubeDimension.StageColumn) + "] = " + dwhAlias + "." + cubeDimension.StageColumn.NameQ().Replace(" ", "");
 
                             if (cubeDimension.DimensionObject.AnalyticalObjectId != "Date" && cubeDimension.DimensionObject.AnalyticalObjectId != "Time")
-                                insertBI4Placeholder += " AND " + AddDataSourceCompanyRelations(factObject, cubeDimension, ViewNameQ);
+                                insertBI4Placeholder += AddDataSourceCompanyRelations(factObject, cubeDimension, ViewNameQ);
                         }
                     }
                 #endregion

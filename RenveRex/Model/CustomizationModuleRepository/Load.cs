@@ -356,14 +356,14 @@ GO
             var count = 0;
 
             // Null when the dimension has no index or no key columns. The Contains call in the
-            // loop assumes this value is not null.
+            // loop is skipped when this value is null.
             var keyColumns = dim?.DimensionIndex?.KeyColumns?.Where(x => x.StageColumn != null).Select(y => y.StageColumn);
 
             var script = $"{string.Concat(Enumerable.Repeat("\t", numberOfTabs).ToArray())}-- Index Columns{Environment.NewLine}";
 
             foreach (var viewColumn in dim.LoadUpdateColumns.Where(x => x.UseInPlaceholdedSection == false))
             {
-                if (viewColumn.StageColumn != null && keyColumns.Contains(viewColumn.StageColumn)) continue;
+                if (viewColumn.StageColumn != null && keyColumns != null && keyColumns.Contains(viewColumn.StageColumn)) continue;
                 script += $"{string.Concat(Enumerable.Repeat("\t", numberOfTabs).ToArray())}";
                 if (count>0) script += ", ";
                 // This produces, for example: , [Name] = a.[Name]
@@ -601,7 +601,7 @@ GO
             }
             else
             {
-                if (dim.DimensionIndex != null && dim.DimensionIndex != null)
+                if (dim.DimensionIndex != null && dim.DimensionIndex.KeyColumns != null)
                 {
                     script += $"{string.Concat(Enumerable.Repeat("\t", Math.Abs(numberOfTabs - 1)).ToArray())}WHERE\n";
                     script += $"{string.Concat(Enumerable.Repeat("\t", numberOfTabs).ToArray())}NOT EXISTS (SELECT * FROM {GetTableFullNameQ()} {_tableAlias} WHERE ";

@@ -238,8 +238,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
             {
                 if (Measure != null)
                 {
-                    // Parent is dereferenced without a null check on this path.
-                    var message = Parent.CanAddMeasureToMeasureGroup(Measure);
+                    // Without a parent there is no measure group to check against.
+                    var message = Parent != null ? Parent.CanAddMeasureToMeasureGroup(Measure) : null;
                     if (message != null)
                         this.RefreshObjectState(message, CustomizationObjectState.Bad_Duplicated);
                 }

@@ -1,0 +1,26 @@
+using System.Linq;
+using RenveRex.Model.CustomizationModuleRepository;
+using RenveRex.Model.Enums;
+using Xunit;
+
+namespace RenveRex.Tests.CustRepo
+{
+    /// <summary>
+    /// Stage tables, measures and virtual cubes of the customization repository, built without a wizard.
+    /// </summary>
+    public class CustomizationObjectsTests
+    {
+        [Fact]
+        public void MeasureFromAStageColumnWithoutMeasureGroupIsNamedFromTheColumn()
+        {
+            var salesLine = new SourceTable(37, "Sales Line");
+            salesLine.AddSourceColumn(29, "Amount", "Decimal", 0);
+            var stage = new Stage();
+            var amount = stage.AddTableToStage(salesLine, DwhObjectType.Fact, "32,16").GetColumnByName("Amount");
+
+            var measure = new MeasureObject(amount);
+
+            Assert.Equal("Amount", measure.BI4Name.Split('_').Last());
+        }
+    }
+}

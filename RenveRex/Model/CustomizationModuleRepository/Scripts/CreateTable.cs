@@ -347,9 +347,9 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
 
             desc = desc + @"CREATE INDEX " + indexName + " ON " + GetTableFullNameQ() + "(";
 
-            // Key columns without a matching DWH column are skipped. The separator depends on i
-            // rather than on how many columns were written, so a skipped first key can leave a
-            // leading ", ".
+            // Key columns without a matching DWH column are skipped. The separator is written
+            // only between columns that were actually added to the list.
+            bool anyColumnWritten = false;
             for (int i = 0; i < ParentDim.DimensionIndex.KeyColumns.Count; i++)
             {
                 StageColumnObject indexKeyColumn = ParentDim.DimensionIndex.KeyColumns[i];
@@ -358,18 +358,21 @@ namespace RenveRex.Model.CustomizationModuleRepository.Scripts
 
                 if (dwhCol != null)
                 {
-                    if (i > 0)
-                        desc = desc + ", ";
-
                     if (indexKeyColumn.SourceColumn != null && indexKeyColumn.SourceColumn != null)
                     {
+                        if (anyColumnWritten)
+                            desc = desc + ", ";
                         desc = desc + dwhCol.ColumnNameQ;
+                        anyColumnWritten = true;
                     }
                     else if (indexKeyColumn.Name == "CompanyID" || indexKeyColumn.Name == "DataSourceID")
                     {
                         // CompanyID and DataSourceID are written as bare names without quoting
                         // when they have no source column.
+                        if (anyColumnWritten)
+                            desc = desc + ", ";
                         desc += indexKeyColumn.Name;
+                        anyColumnWritten = true;
 
                     }
                 }        

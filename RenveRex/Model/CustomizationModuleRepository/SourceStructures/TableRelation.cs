@@ -131,19 +131,19 @@ namespace RenveRex.Model.CustomizationModuleRepository.SourceStructures
             Type oRelCon = condition.GetType();
 
             // The type must match exactly, and the list must already contain the condition under
-            // its own equality. Otherwise nothing happens. Because of the Contains check, a null
-            // list is never reached here.
-            if (oRelCon == typeof(RelationCondition<COL, COL>) && RelatedFieldRelationships.Contains(condition))
+            // its own equality. Otherwise nothing happens. A null list is skipped, so nothing
+            // happens for it either.
+            if (oRelCon == typeof(RelationCondition<COL, COL>) && RelatedFieldRelationships != null && RelatedFieldRelationships.Contains(condition))
                 RemoveRelatedFieldCondition((RelationCondition<COL, COL>)condition);
-            else if (oRelCon == typeof(RelationCondition<double, COL>) && RelatedFixedFieldRelationships.Contains(condition))
+            else if (oRelCon == typeof(RelationCondition<double, COL>) && RelatedFixedFieldRelationships != null && RelatedFixedFieldRelationships.Contains(condition))
                 RemoveRelatedFixedFieldCondition((RelationCondition<double, COL>)condition);
-            else if (oRelCon == typeof(RelationCondition<COL, double>) && FixedFieldRelationships.Contains(condition))
+            else if (oRelCon == typeof(RelationCondition<COL, double>) && FixedFieldRelationships != null && FixedFieldRelationships.Contains(condition))
                 RemoveFixedFieldCondition((RelationCondition<COL, double>)condition);
-            else if (oRelCon == typeof(RelationCondition<string, COL>) && RelatedStringFieldRelationships.Contains(condition))
+            else if (oRelCon == typeof(RelationCondition<string, COL>) && RelatedStringFieldRelationships != null && RelatedStringFieldRelationships.Contains(condition))
                 RemoveRelatedStringFieldCondition((RelationCondition<string, COL>)condition);
-            else if (oRelCon == typeof(RelationCondition<COL, string>) && FixedStringFieldRelationships.Contains(condition))
+            else if (oRelCon == typeof(RelationCondition<COL, string>) && FixedStringFieldRelationships != null && FixedStringFieldRelationships.Contains(condition))
                 RemoveFixedStringFieldCondition((RelationCondition<COL, string>)condition);
-            else if (oRelCon == typeof(RelationCondition<string, string>) && StringStringRelationships.Contains(condition))
+            else if (oRelCon == typeof(RelationCondition<string, string>) && StringStringRelationships != null && StringStringRelationships.Contains(condition))
                 RemoveStringStringCondition((RelationCondition<string, string>)condition);
         }
         /// <summary>

@@ -273,7 +273,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
                     return false;
 
                 var index = Tables.IndexOf(stageTable);
-                if (index > 0)
+                if (index > 1)
                 {
                     Tables.RemoveAt(index);
                     Tables.Insert(index - 1, stageTable);

@@ -22,5 +22,16 @@ namespace RenveRex.Tests.CustRepo
 
             Assert.Equal("Amount", measure.BI4Name.Split('_').Last());
         }
+
+        [Fact]
+        public void MovingTheSecondTableUpKeepsTheMainTableFirst()
+        {
+            var stage = new Stage();
+            var main = stage.AddTableToStage(new SourceTable(37, "Sales Line"), DwhObjectType.Fact, "32,16");
+            var item = stage.AddTableToStage(new SourceTable(27, "Item"), DwhObjectType.Fact, "32,16");
+
+            Assert.False(stage.MoveTableUp(item));
+            Assert.Same(main, stage.Tables[0]);
+        }
     }
 }

@@ -112,7 +112,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
             // In fact tables, decimal and numeric types become measures and every other type
             // becomes a dimension. For other object types, ObjectType keeps its default value.
             if (parentObjectType != null && parentObjectType == DwhObjectType.Fact) 
-                this.ObjectType = sourceColumn.DataType.ToLowerInvariant().Contains("decimal") || sourceColumn.DataType.ToLowerInvariant().Contains("numeric") ? 
+                this.ObjectType = sourceColumn.DataType != null && (sourceColumn.DataType.ToLowerInvariant().Contains("decimal") || sourceColumn.DataType.ToLowerInvariant().Contains("numeric")) ? 
                     StageColumnObjectType.Measure : StageColumnObjectType.Dimension;
         }
 

@@ -188,21 +188,21 @@ namespace RenveRex.Model.CustomizationModuleRepository
 			var sourceCompanyIdColumn = (SourceTable as SourceFrameworkTable)?.Columns.FirstOrDefault(x => x.Name == "CompanyID");
 			if (sourceCompanyIdColumn != null)
 			{
-				var companyIdColumn = new StageColumnObject(sourceColumn, null) { DataType = sourceCompanyIdColumn.DataType, Use = true };
+				var companyIdColumn = new StageColumnObject(sourceCompanyIdColumn, null) { DataType = sourceCompanyIdColumn.DataType, Use = true };
                 this.AddColumn(companyIdColumn);
 			}
 
 			var dataSourceIdColumn = (SourceTable as SourceFrameworkTable)?.Columns.FirstOrDefault(x => x.Name == "DataSourceID");
 			if (dataSourceIdColumn != null)
 			{
-				var dataSourceIdStageColumn = new StageColumnObject(sourceColumn, null) { DataType = dataSourceIdColumn.DataType, Use = true };
+				var dataSourceIdStageColumn = new StageColumnObject(dataSourceIdColumn, null) { DataType = dataSourceIdColumn.DataType, Use = true };
 				this.AddColumn(dataSourceIdStageColumn);
 			}
 
 			var stageTimeStampColumn = (SourceTable as SourceFrameworkTable)?.Columns.FirstOrDefault(x => x.Name == "StageTimestamp");
 			if (stageTimeStampColumn != null)
 			{
-				var stageTimestampStageColumn = new StageColumnObject(sourceColumn, null) { DataType = stageTimeStampColumn.DataType, Use = true };
+				var stageTimestampStageColumn = new StageColumnObject(stageTimeStampColumn, null) { DataType = stageTimeStampColumn.DataType, Use = true };
 				this.AddColumn(stageTimestampStageColumn);
 			}
 		}
@@ -340,8 +340,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
 						// Numeric and decimal types take the configured precision text inside the
 						// parentheses. For example, "18,2" gives "decimal(18,2)". Other types keep
 						// the value set by the column constructor.
-						if (sourceColumn.DataType.StartsWith("numeric")) newColumn.DataType = $"numeric({decimalPrecision})";
-						else if (sourceColumn.DataType.StartsWith("decimal")) newColumn.DataType = $"decimal({decimalPrecision})";                        
+						if (sourceColumn.DataType != null && sourceColumn.DataType.StartsWith("numeric")) newColumn.DataType = $"numeric({decimalPrecision})";
+						else if (sourceColumn.DataType != null && sourceColumn.DataType.StartsWith("decimal")) newColumn.DataType = $"decimal({decimalPrecision})";                        
                         this.AddColumn(newColumn);
                     }
                 }

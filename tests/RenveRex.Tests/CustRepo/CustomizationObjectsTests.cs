@@ -33,5 +33,31 @@ namespace RenveRex.Tests.CustRepo
             Assert.False(stage.MoveTableUp(item));
             Assert.Same(main, stage.Tables[0]);
         }
+
+        [Fact]
+        public void StageTableFromAFrameworkColumnTakesTheTablesSystemColumns()
+        {
+            var table = new SourceFrameworkTable("LedgerEntryDimension", SourceType.Framework_Help);
+            var value = table.AddFrameworkSourceColumn("DimensionValueID", "int", false);
+            table.AddFrameworkSourceColumn("CompanyID", "smallint", false);
+            table.AddFrameworkSourceColumn("DataSourceID", "tinyint", false);
+
+            var column = new Stage().AddTableToStage(value, DwhObjectType.Dim, "32,16");
+
+            Assert.Equal(new[] { "DimensionValueID", "CompanyID", "DataSourceID" }, column.Parent.Columns.Select(x => x.Name));
+        }
+
+        [Fact]
+        public void FrameworkFactTableKeepsTheColumnsAfterOneWithoutDataType()
+        {
+            var table = new SourceFrameworkTable("DocumentDimension", SourceType.Framework_Help);
+            table.AddFrameworkSourceColumn("Amount", "decimal(38,20)", false);
+            table.AddFrameworkSourceColumn("Code", null, true);
+            table.AddFrameworkSourceColumn("No", "nvarchar(20)", false);
+
+            var stageTable = new Stage().AddTableToStage(table, DwhObjectType.Fact, "32,16");
+
+            Assert.Equal(new[] { "Amount", "Code", "No" }, stageTable.Columns.Select(x => x.Name));
+        }
     }
 }

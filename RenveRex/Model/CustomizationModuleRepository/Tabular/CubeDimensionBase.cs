@@ -291,9 +291,8 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                     return DataType.Int64;
 
                 AttributeObject useInRelationAtt = DimensionObject.GetUseInRelationAtt();
-                // Assumes GetUseInRelationAtt returns an attribute here; only its Column is
-                // checked for null.
-                if (useInRelationAtt.Column != null)
+                // GetUseInRelationAtt may return no attribute; then the Int64 fallback is kept.
+                if (useInRelationAtt?.Column != null)
                     type = useInRelationAtt.Column.DataType;
             }
             return type;

@@ -52,6 +52,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                     // Clears any earlier duplicate state once the new name passes validation.
                     RefreshObjectState("", CustomizationObjectState.OK);
                 }
+                return true;
             }
             return false;
         }

@@ -133,7 +133,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                         // part is not checked here.
                         if (cubeDimToAdd.DimensionObject.CustomizationType == CustObjType.FrameworkDimDate)
                         {
-                            if (cubeDimParams[1].ToLowerInvariant() != "date")
+                            if (cubeDimParams.Length <= 1 || cubeDimParams[1].ToLowerInvariant() != "date")
                             {
                                 error = string.Format($"Unable to create role-playing date dimension.", cubeDimToAdd.BI4Name);
                                 return false;
@@ -206,7 +206,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                         // part is not checked here.
                         if (cubeDimToAdd.DimensionObject.CustomizationType == CustObjType.FrameworkDimDate)
                         {
-                            if (cubeDimParams[1].ToLowerInvariant() != "date")
+                            if (cubeDimParams.Length <= 1 || cubeDimParams[1].ToLowerInvariant() != "date")
                             {
                                 error = string.Format($"Unable to create role-playing date dimension.", cubeDimToAdd.BI4Name);
                                 return false;

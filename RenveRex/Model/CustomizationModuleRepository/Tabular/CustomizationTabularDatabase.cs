@@ -538,7 +538,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                                     // English folder name and its translation are present, and
                                     // every folder whose name equals the English name receives the
                                     // translation.
-                                    if (!string.IsNullOrEmpty(wizTrans.DisplayFolderEnglish) && !string.IsNullOrEmpty(wizTrans.DisplayFolder))
+                                    if (!string.IsNullOrEmpty(wizTrans.DisplayFolderEnglish) && !string.IsNullOrEmpty(wizTrans.DisplayFolder) && measObject.MeasureDisplayFolderObjects?.DisplayFolderObjects != null)
                                     {
                                         foreach (TabularDisplayFolderObject displayFolderObj in measObject.MeasureDisplayFolderObjects?.DisplayFolderObjects)
                                         {
@@ -554,7 +554,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                                 if (measObject != null)
                                 {
                                     measObject.EditTranslationOnWizardImport(wizTrans.Code, wizTrans.Caption);
-                                    if (!string.IsNullOrEmpty(wizTrans.DisplayFolderEnglish) && !string.IsNullOrEmpty(wizTrans.DisplayFolder))
+                                    if (!string.IsNullOrEmpty(wizTrans.DisplayFolderEnglish) && !string.IsNullOrEmpty(wizTrans.DisplayFolder) && measObject.MeasureDisplayFolderObjects?.DisplayFolderObjects != null)
                                     {
                                         foreach (TabularDisplayFolderObject displayFolderObj in measObject.MeasureDisplayFolderObjects?.DisplayFolderObjects)
                                         {
@@ -570,7 +570,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                                 if (measObject != null)
                                 {
                                     measObject.EditTranslationOnWizardImport(wizTrans.Code, wizTrans.Caption);
-                                    if (!string.IsNullOrEmpty(wizTrans.DisplayFolderEnglish) && !string.IsNullOrEmpty(wizTrans.DisplayFolder))
+                                    if (!string.IsNullOrEmpty(wizTrans.DisplayFolderEnglish) && !string.IsNullOrEmpty(wizTrans.DisplayFolder) && measObject.MeasureDisplayFolderObjects?.DisplayFolderObjects != null)
                                     {
                                         foreach (TabularDisplayFolderObject displayFolderObj in measObject.MeasureDisplayFolderObjects?.DisplayFolderObjects)
                                         {

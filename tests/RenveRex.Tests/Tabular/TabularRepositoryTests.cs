@@ -34,6 +34,16 @@ namespace RenveRex.Tests.Tabular
         }
 
         [Fact]
+        public void AMeasureFormattedWithDecimalsKeepsADecimalDataColumn()
+        {
+            var measure = new CustomMeasureObject { BI4Name = "Amount", FormatString = "#.#0" };
+
+            measure.Rebuild();
+
+            Assert.Equal(DataType.Decimal, measure.DataColumn.DataType);
+        }
+
+        [Fact]
         public void DimensionFromSourceTableBecomesTaggedModelTable()
         {
             var database = Database();

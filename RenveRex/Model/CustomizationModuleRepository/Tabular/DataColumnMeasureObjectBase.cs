@@ -69,9 +69,9 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             if (DataColumn != null)
             {
                 DataColumn.IsHidden = true;
-                // These two formats display integers, so the column becomes Int64. Any other
+                // This format displays integers, so the column becomes Int64. Any other
                 // format makes it Decimal, replacing the Double set in InitDataColumn.
-                if (FormatString == "#,#0" || FormatString == "#.#0")
+                if (FormatString == "#,#0")
                     DataColumn.DataType = DataType.Int64;
                 else
                     DataColumn.DataType = DataType.Decimal;

@@ -31,7 +31,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 
                 // True when at least one related table has no description column; in that case no
                 // per-table description column is built, so every block keeps the same column set.
-                var hasMoreTables = sourceColumn.SourceRelation.RelationTables.Any(t => !t.RelatedTable.Columns.Any(x => x.IsDescription));
+                var hasMoreTables = sourceColumn.SourceRelation.RelationTables.Any(t => t.RelatedTable != null && !t.RelatedTable.Columns.Any(x => x.IsDescription));
 
                 foreach (TableRelation<SourceTable, SourceColumn> relationSet in sourceColumn.SourceRelation.RelationTables)
                 {
@@ -92,7 +92,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                                     // A merged source column is referenced by its stage name,
                                     // otherwise by the generated DWH column name; both names must
                                     // match what the stage table exposes in SQL.
-                                    string colName = (stageColumn.SourceColumn != null && (stageColumn.SourceColumn as SourceColumn).MergedColumn != null) ? (stageColumn.SourceColumn as SourceColumn).MergedColumn.ColumnNameStage : dimColumnName;
+                                    string colName = (stageColumn != null && stageColumn.SourceColumn != null && (stageColumn.SourceColumn as SourceColumn).MergedColumn != null) ? (stageColumn.SourceColumn as SourceColumn).MergedColumn.ColumnNameStage : dimColumnName;
                                     string descColName = (descColumn.SourceColumn != null && (descColumn.SourceColumn as SourceColumn).MergedColumn != null) ? (descColumn.SourceColumn as SourceColumn).MergedColumn.ColumnNameStage : colDescName;
                                     // The view expression yields "key - description"; an empty or
                                     // null key becomes 'N/A', and when the description is empty or

@@ -152,10 +152,13 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                             for (int j = stageTableObject.Columns.Count - 1; j >= 0; j--)
                             {
                                 StageColumnObject stageColumnObject = stageTableObject.Columns[j];
+                                // Columns with no source column, such as system columns, are
+                                // always kept and never matched against the source schema.
+                                if (stageColumnObject.SourceColumn == null)
+                                    continue;
                                 var dim = ParentObj.BaseAttributes.FirstOrDefault(x => x.DwhColumn != null && x.DwhColumn.StageColumn != null && x.DwhColumn.StageColumn == stageColumnObject);
                                 // Unlike the ERP branch above, this match is exact, with case and
-                                // spaces kept, and it reads SourceColumn.Name without a null
-                                // check.
+                                // spaces kept.
                                 var newSourceColumn = sourceTable.Columns.FirstOrDefault(c => c.Name == stageColumnObject.SourceColumn.Name);
                                 if (newSourceColumn != null)
                                 {
@@ -194,7 +197,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                             
                             // New columns are found by name here, where the ERP branch compares
                             // source column objects.
-                            var newColumns = sourceTable.Columns.Where(c => stageTableObject.Columns.Select(s => s.SourceColumn).All(col => col.Name != c.Name));
+                            var newColumns = sourceTable.Columns.Where(c => stageTableObject.Columns.Select(s => s.SourceColumn).All(col => col == null || col.Name != c.Name));
                             if(newColumns != null)
                             {
                                 foreach(var item in newColumns)

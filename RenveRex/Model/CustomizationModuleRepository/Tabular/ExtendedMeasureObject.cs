@@ -131,7 +131,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                     break;
                 case ExtendedMeasureOperation.QTD:
                     // QTD receives the same offset. A positive value switches it from a
-                    // calendar-quarter filter to TOTALQTD with a fiscal year end.
+                    // calendar-quarter filter to TOTALQTD.
                     GenerateQTD(table, GetFiscalDateOffset());
                     break;
                 default:
@@ -504,9 +504,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             }
             else
             {
-                string fiscalMonth = fiscalDateOffset < 10 ? string.Format("0{0}", fiscalDateOffset) : string.Format("{0}", fiscalDateOffset);
-                int fiscalMonthDays = DateTime.DaysInMonth(1999, fiscalDateOffset);
-                daxExpressionQTD = string.Format("TOTALQTD([{0}], 'Date'[Date], \"{1}/{2}\")", BaseMeasure.Measure.Name, fiscalMonth, fiscalMonthDays);
+                daxExpressionQTD = string.Format("TOTALQTD([{0}], 'Date'[Date])", BaseMeasure.Measure.Name);
             }
 
             AddDaxMeasureToTable(table, daxName, postfix, daxExpressionQTD);

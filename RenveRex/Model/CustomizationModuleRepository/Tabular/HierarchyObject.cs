@@ -56,7 +56,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             // Picks the next free default name. With 2 existing hierarchies it tries
             // BI4Hierarchy3, then BI4Hierarchy4 if that is taken. The loop depends on each BI4Name
             // assignment re-evaluating NameState.
-            int newNameIndex = parent.Hierarchies.Count + 1;
+            int newNameIndex = (parent != null ? parent.Hierarchies.Count : 0) + 1;
             while(NameState != 0)
             {
                 this.BI4Name = "BI4Hierarchy" + newNameIndex;

@@ -46,7 +46,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             this.BI4Name = string.Empty;
             // With 3 existing levels the first name tried is BI4Level4. It keeps counting up while
             // NameState stays non-zero.
-            int newNameIndex = parent.HierarchyLevels.Count + 1;
+            int newNameIndex = (parent != null ? parent.HierarchyLevels.Count : 0) + 1;
             while (NameState != 0)
             {
                 this.BI4Name = "BI4Level" + newNameIndex;

@@ -41,7 +41,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 
         public bool Visible
         {
-            get => _visible;
+            get => Table != null ? !Table.IsHidden : _visible;
             // The flag is kept even when no Table is attached, so it can be applied later; with a
             // Table, IsHidden is always the inverse.
             set

@@ -90,5 +90,18 @@ namespace RenveRex.Tests.Tabular
             Assert.Empty(split.Item2);
             Assert.Equal(CustObjType.BI4DimFromField, cubeDim.DimensionObject.CustomizationType);
         }
+
+        [Fact]
+        public void AStoredCalculationGroupsCommandNamesItsOwnTable()
+        {
+            // Deserialized: the live table stays the empty default until Rebuild.
+            var calcGroup = new TabularDimCalcGroupObject();
+            calcGroup.CreateFromTmslCommandScript(@"{ ""createOrReplace"": { ""object"": { ""database"": ""BI4"", ""table"": ""Time Intelligence"" },
+                ""table"": { ""name"": ""Time Intelligence"" } } }");
+
+            var command = Newtonsoft.Json.Linq.JObject.Parse(calcGroup.CreateTmslCommand("BI4"));
+
+            Assert.Equal("Time Intelligence", (string)command["createOrReplace"]["object"]["table"]);
+        }
     }
 }

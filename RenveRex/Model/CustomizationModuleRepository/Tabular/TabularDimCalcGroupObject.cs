@@ -138,7 +138,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                 + "   \"" + command + "\": {" + Environment.NewLine
                 + "      \"object\": {" + Environment.NewLine
                 + "          \"database\": " + JsonConvert.ToString(databaseName) + "," + Environment.NewLine
-                + "          \"table\": " + JsonConvert.ToString(Table.Name) + Environment.NewLine + "       }";
+                + "          \"table\": " + JsonConvert.ToString(table.Name) + Environment.NewLine + "       }";
 
             // A delete command only needs the object reference, so the table definition is left
             // out.

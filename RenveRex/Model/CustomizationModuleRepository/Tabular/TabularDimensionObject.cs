@@ -519,14 +519,16 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
         }
 
         /// <summary>
-        /// GetKeyAtt returns null instead of throwing, so a missing key ends in a
-        /// NullReferenceException. The WizardException catch does not handle that.
+        /// GetKeyAtt returns null instead of throwing, so a missing key is checked here and
+        /// gives an empty string, like the WizardException catch.
         /// </summary>
         internal string GetKeyAttDwhName()
         {
             try
             {
                 var keyAttObj = GetKeyAtt();
+                if (keyAttObj == null)
+                    return string.Empty;
                 return keyAttObj.DwhColumn.ColumnName;
             }
             catch (WizardException)
@@ -553,6 +555,8 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             try
             {
                 var keyAttObj = GetKeyAtt();
+                if (keyAttObj == null)
+                    return string.Empty;
                 return keyAttObj.DwhColumn.ColumnDataType;
             }
             catch (WizardException)

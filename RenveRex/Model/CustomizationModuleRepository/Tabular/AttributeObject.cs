@@ -70,7 +70,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             // A key column given no warehouse column already has an int one from the line above,
             // so this check is false and it is kept; other columns given none get an nvarchar(255)
             // placeholder named after the source column.
-            if (dwhColumn == null) DwhColumn = new DwhColumnObject(dataColumn.SourceColumn, "nvarchar(255)", false, false);
+            if (dwhColumn == null) { if (DwhColumn == null) DwhColumn = new DwhColumnObject(dataColumn.SourceColumn, "nvarchar(255)", false, false); }
             else DwhColumn = dwhColumn;
             // The tabular data type is always derived from the warehouse column type so the two
             // stay in step.

@@ -485,6 +485,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
             foreach (CubeDimensionBase cubeDim in CubeDimensionsFromField) cubeDim.DeleteLanguage(code);
             foreach (CubeDimensionBase cubeDim in CubeDimensionsFromOtherColumn) cubeDim.DeleteLanguage(code);
             foreach (CubeDimensionBase cubeDim in CubeDimensionsFromOptionField) cubeDim.DeleteLanguage(code);
+            foreach (CubeDimensionBase cubeDim in CubeDimensionsFromTablesUnion) cubeDim.DeleteLanguage(code);
             foreach (CubeDimensionBase cubeDim in CubeDimensionsFromTable) cubeDim.DeleteLanguage(code);
             foreach (CubeDimensionBase cubeDim in CubeDimensionsCustom) cubeDim.DeleteLanguage(code);
         }
@@ -525,8 +526,10 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
                 // The returned dimension table may be detached from the model, for example a fresh
                 // clone. In that case the table of the same name already in the model is used so
                 // that description, partitions and translations are applied to it.
-                if (dimTable.Model == null)
+                if (dimTable != null && dimTable.Model == null)
                     dimTable = factTable.Model.Tables.FirstOrDefault(x => x.Name == dimTable.Name);
+                if (dimTable == null)
+                    return;
 
                 dimTable.Description = cubeDim.Table.Description;
                 // Usar el parámetro isPbiXmla para llamar a la versión correspondiente

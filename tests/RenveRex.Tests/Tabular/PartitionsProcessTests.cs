@@ -55,5 +55,19 @@ namespace RenveRex.Tests.Tabular
 
             Assert.Equal(new TabularCubePartition { Id = cube.GenerateNamedObjectId() }.AppArea, fact.Table.GetFactAppArea());
         }
+
+        [Fact]
+        public void APowerBiPartitionWithNoDatesEndsItsLastStepWithoutAComma()
+        {
+            var model = new Microsoft.AnalysisServices.Tabular.Model();
+            var sales = new Table { Name = "Sales" };
+            model.Tables.Add(sales);
+            sales.Columns.Add(new DataColumn { Name = "Amount", SourceColumn = "Amount" });
+
+            sales.GeneratePbiPartition("DateID", null, null);
+
+            var m = ((MPartitionSource)sales.Partitions.Single().Source).Expression;
+            Assert.Contains("[Data]" + Environment.NewLine + "in" + Environment.NewLine, m);
+        }
     }
 }

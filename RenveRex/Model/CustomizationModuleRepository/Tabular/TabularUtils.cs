@@ -1099,7 +1099,7 @@ namespace RenveRex.Model.CustomizationModuleRepository.Tabular
 
                     var m = "let" + Environment.NewLine +
                             $"  Source = Sql.Database(\"{serverName}\", \"{dbName}\")," + Environment.NewLine +
-                            $"  {expr} = Source{{[Schema=\"{tableSchemaName}\", Item=\"{GenerateNamedObjectId(table)}\"]}}[Data]," + Environment.NewLine;
+                            $"  {expr} = Source{{[Schema=\"{tableSchemaName}\", Item=\"{GenerateNamedObjectId(table)}\"]}}[Data]" + (string.IsNullOrEmpty(step) ? string.Empty : ",") + Environment.NewLine;
 
                     if (string.IsNullOrEmpty(step))
                     {

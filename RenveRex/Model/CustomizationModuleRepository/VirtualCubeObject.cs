@@ -45,11 +45,15 @@ namespace RenveRex.Model.CustomizationModuleRepository
             CreateDefaultAnalyticalObject("Cube");
             BI4Name = name;
 
-            // Splitting on '\n' and trimming '\r' accepts both Unix and Windows line endings. An
-            // empty string still yields one empty entry, and blank lines become empty ids.
+            // Splitting on '\n' and trimming '\r' accepts both Unix and Windows line endings. Empty
+            // entries from an empty string or blank lines are skipped.
             string[] parts = cubesString.Split('\n');
             for (int i = 0; i < parts.Length; i++)
-                LinkedCubes.Add(parts[i].Trim('\r'));
+            {
+                string id = parts[i].Trim('\r');
+                if (id.Length > 0)
+                    LinkedCubes.Add(id);
+            }
         }
 
         public override void OnBI4NameChanged()

@@ -59,5 +59,15 @@ namespace RenveRex.Tests.CustRepo
 
             Assert.Equal(new[] { "Amount", "Code", "No" }, stageTable.Columns.Select(x => x.Name));
         }
+
+        [Fact]
+        public void VirtualCubeSavedWithoutLinkedCubesReadsBackEmpty()
+        {
+            var saved = new VirtualCubeObject(null, "All Sales");
+
+            var read = new VirtualCubeObject(null, "All Sales", saved.SaveConfigurationText());
+
+            Assert.Empty(read.LinkedCubes);
+        }
     }
 }

@@ -271,7 +271,7 @@ namespace RenveRex.Model.Dynamics.AX
                     fieldType = "bigInt";
                     break;
                 case "uniqueidentifier":
-                    fieldType = "guid";
+                    fieldType = "uniqueidentifier";
                     break;
                 case "date":
                 case "datetime":

@@ -177,7 +177,7 @@ namespace RenveRex.Model.Dynamics.Nav
                         DateFormula = item.DateFormula,
                         ValidateTableRelation = item.ValidateTableRelation,
                         TestTableRelation = item.TestTableRelation,
-                        ExtendedDatatype = item.SourceExtensionType.ToString(),
+                        ExtendedDatatype = item.SourceExtensionType,
                         SourceAppId = item.SourceAppId,
                         OptionCaptionML = item.OptionCaptionML,
                         OptionString = item.OptionString,

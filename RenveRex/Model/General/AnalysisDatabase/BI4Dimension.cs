@@ -127,7 +127,7 @@ namespace RenveRex.Model.General.AnalysisDatabase
                 {
                     Hierarchy hierarchy = null;
                     // New hierarchies are created; existing ones are found by name. A hierarchy
-                    // that is not found stays null and its level renaming is skipped.
+                    // that is not found stays null and its level changes are skipped.
                     if (bi4DimHierarchy.IsNew)
                     {
                         hierarchy = AddNewHierarchy(bi4DimHierarchy, AnalysisDimension);
@@ -151,11 +151,14 @@ namespace RenveRex.Model.General.AnalysisDatabase
                         }
                     }
 
-                    //add new levels to be created
-                    AddNewLevelsToDimension(bi4DimHierarchy, hierarchy, AnalysisDimension);
+                    if (hierarchy != null)
+                    {
+                        //add new levels to be created
+                        AddNewLevelsToDimension(bi4DimHierarchy, hierarchy, AnalysisDimension);
 
-                    //remove existing levels from target hierarchy
-                    RemoveLevelsFromDimension(bi4DimHierarchy, hierarchy);
+                        //remove existing levels from target hierarchy
+                        RemoveLevelsFromDimension(bi4DimHierarchy, hierarchy);
+                    }
 
                 }
             }

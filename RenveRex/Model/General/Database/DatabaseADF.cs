@@ -40,7 +40,12 @@ namespace RenveRex.Model.General.Database
         private string _AppRegistrationClientSecret = string.Empty;
         private GetTokenType _TokenType = GetTokenType.UserInteraction;
         RalreTo _AdfInstance;
+        [XmlIgnore]
         public string _BCAccessToken = string.Empty;
+        /// <summary>
+        /// The sign-in cache is saved with the instance (this public field is serialized), so an
+        /// unattended run can refresh the token silently.
+        /// </summary>
         public byte[] _BCAccessTokenCache = null;
         bool _isEditDS = false;
 
@@ -267,8 +272,8 @@ namespace RenveRex.Model.General.Database
 
 
         /// <summary>
-        /// This property is excluded from the XML. Its public backing field above is a separate
-        /// member, and this attribute does not apply to it.
+        /// The access token is not saved: both this property and its public backing field above
+        /// are excluded from the XML.
         /// </summary>
         [XmlIgnore]
         public string BCAccessToken

@@ -567,8 +567,40 @@ namespace RenveRex.Model.General.DevelopmentWizard
                     // In a nested SELECT the column is added at this level and then recursively
                     // again one level up, until the outermost query is reached. Only that
                     // outermost call returns a column, so this path returns null.
-                    AddAttribute(newSqlColumn);
+                    var upTable = FindSubQueryTable(MainView.SubQuery, parObj);
+                    if (upTable != null)
+                    {
+                        SqlColumn upColumn = new SqlColumn();
+                        upColumn.Name = newSqlColumn.Name;
+                        upColumn.FieldAlias = newSqlColumn.FieldAlias;
+                        upColumn.OwnerTable = upTable;
+                        upColumn.ChildItems.Add(new SqlObject(type));
+                        AddAttribute(upColumn);
+                    }
                 } 
+            }
+            return null;
+        }
+        private SqlTable FindSubQueryTable(SqlStatement stmt, object subQuery)
+        {
+            var sel = stmt as SqlSelectStatement;
+            if (sel == null)
+                return null;
+            foreach (var t in sel.Tables)
+            {
+                var tabs = new List<SqlTable> { t };
+                foreach (var jj in t.JoinItems)
+                    tabs.Add(jj.JoinItemTable);
+                foreach (var tab in tabs)
+                {
+                    if (tab.SubQuery == null)
+                        continue;
+                    if ((object)tab.SubQuery == subQuery)
+                        return tab;
+                    var found = FindSubQueryTable(tab.SubQuery, subQuery);
+                    if (found != null)
+                        return found;
+                }
             }
             return null;
         }
@@ -632,9 +664,11 @@ namespace RenveRex.Model.General.DevelopmentWizard
             SqlColumn newSqlSqlColumn;
             foreach (var col in addedColumns)
             {
-                // If ColSearch finds no match, AddAttribute receives null and throws on
-                // OwnerTable.
-                newSqlSqlColumn = AddAttribute(ColSearch(MainView.SubQuery, col));
+                // If ColSearch finds no match, the column is skipped.
+                var found = ColSearch(MainView.SubQuery, col);
+                if (found == null)
+                    continue;
+                newSqlSqlColumn = AddAttribute(found);
                 if (newSqlSqlColumn != null)
                     res.Add(newSqlSqlColumn);
                 

@@ -56,13 +56,14 @@ namespace RenveRex.Model.General
         }
 
         /// <summary>
-        /// Each entry in columns holds one table with a single column; only the first entry for the
+        /// Each entry in columns holds one table with a single column; every entry for the
         /// table is looked at, and only its first column is compared.
         /// </summary>
         public void AddDummyColumn(TableStructure tableColumn)
         {
             //We firstly need to check if table already exists
-            TableStructure table = this.columns.FirstOrDefault(x => x.TableNameStage.Equals(tableColumn.TableNameStage));
+            TableStructure table = this.columns.FirstOrDefault(x => x.TableNameStage.Equals(tableColumn.TableNameStage)
+                && x.Columns.First().ColumnNameStage.Trim().Equals(tableColumn.Columns.First().ColumnNameStage.Trim(), StringComparison.OrdinalIgnoreCase));
 
             if (table.IsNotNull())
             {

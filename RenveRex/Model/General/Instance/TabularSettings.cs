@@ -34,9 +34,10 @@ namespace RenveRex.Model.General.Instance
             set
             {
                 _impersonationMode = value;
-                // Changing the mode re-runs user-name validation, because a blank user name is
-                // only an error in ImpersonateAccount mode.
+                // Changing the mode re-runs user-name and password validation, because a blank
+                // user name or password is only an error in ImpersonateAccount mode.
                 ValidateUserName();
+                ValidatePassword();
             }
         }
 
@@ -69,6 +70,7 @@ namespace RenveRex.Model.General.Instance
             set
             {
                 _impersonationPassword = value;
+                ValidatePassword();
                 OnPropertyChanged(nameof(ImpersonationPassword));
             }
         }

@@ -98,9 +98,10 @@ namespace RenveRex.Model.General
                     int index = (statement.ActualStatement as TSelectSqlStatement).Fields.GetFieldIndexByName((changedObject.ActualStatement as TLzField).FieldName);
                     (statement.ActualStatement as TSelectSqlStatement).Fields.Remove(index);
                     (statement.ActualStatement as TSelectSqlStatement).ReBuildSql(TRebuildFlags.RebuildParentFlags);
+                    sql = (statement.ActualStatement as TSelectSqlStatement).AsText;
                 }
-                // The returned sql is only assigned on a table removal. A run that removes only
-                // columns returns an empty string.
+                // The returned sql is the text of the last statement changed by a column or table
+                // removal.
                 if (changedObject is SqlTable)
                 {
                     var statement = owner as SqlStatement;
@@ -144,10 +145,16 @@ namespace RenveRex.Model.General
                     templist.Add(htable);
                 }
                 TLzTable actualTable = null;
-                // When there are several tables, the column's prefix has to match a table alias.
-                // No match leaves actualTable null.
+                // When there are several tables, the column's prefix has to match a table alias or
+                // table name, or an unprefixed column is looked up in the known tables. No match
+                // gives an empty type.
                 if (templist.Count == 1) actualTable = templist.FirstOrDefault();
                 else actualTable = templist.Where(x => x.TableAlias == col.FieldPrefix).FirstOrDefault();
+                if (actualTable == null && !String.IsNullOrEmpty(col.FieldPrefix))
+                    actualTable = templist.FirstOrDefault(x => x.TableName == col.FieldPrefix);
+                if (actualTable == null && String.IsNullOrEmpty(col.FieldPrefix))
+                    actualTable = templist.FirstOrDefault(x => tables.Any(t => t.TableFullname == x.TableFullname && t.ChildItems.Any(c => c.Name == col.FieldName)));
+                if (actualTable == null) return string.Empty;
                 if (actualTable.SubQuery != null)
                 {
 
@@ -296,12 +303,12 @@ namespace RenveRex.Model.General
                     {
                         var length = typelexpr.Substring(typelexpr.IndexOf("(") + 1);
                         var n = length.Remove(length.IndexOf(")"));
-                        int intTypeLeft = int.Parse(n);
+                        int intTypeLeft = n.Trim().ToLower() == "max" ? int.MaxValue : int.Parse(n);
                         length = typerexpr.Substring(typerexpr.IndexOf("(") + 1);
                         n = length.Remove(length.IndexOf(")"));
-                        int intTypeRight = int.Parse(n);
+                        int intTypeRight = n.Trim().ToLower() == "max" ? int.MaxValue : int.Parse(n);
 
-                        int newtype = intTypeLeft + intTypeRight;
+                        string newtype = (intTypeLeft == int.MaxValue || intTypeRight == int.MaxValue) ? "max" : (intTypeLeft + intTypeRight).ToString();
 
                         return typelexpr.Remove(typelexpr.IndexOf("(")) + "(" + newtype + ")";
                     }
@@ -347,10 +354,10 @@ namespace RenveRex.Model.General
                 {
                     var length = t.Substring(t.IndexOf("(") + 1);
                     var n = length.Remove(length.IndexOf(")"));
-                    int intTypeNew = int.Parse(n);
+                    int intTypeNew = n.Trim().ToLower() == "max" ? int.MaxValue : int.Parse(n);
                     length = actualType.Substring(actualType.IndexOf("(") + 1);
                     n = length.Remove(length.IndexOf(")"));
-                    int intTypeActual = int.Parse(n);
+                    int intTypeActual = n.Trim().ToLower() == "max" ? int.MaxValue : int.Parse(n);
                     if (intTypeNew > intTypeActual) actualType = t;
                 }
                 else

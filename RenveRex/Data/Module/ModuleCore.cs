@@ -514,7 +514,7 @@ namespace RenveRex.Data.Module
 
                     var keepDwh = instance.DeployConfiguration.DWH.Keep;
 
-                    if (keepDwh)
+                    if (keepDwh && DeploymentFile != null)
                     {
                         //GetFact Scripts
                         bool keepDwhFact = instance.DeployConfiguration.DWH.DBSchemas.Exists(l => l.IsSelected && l.Schema.ToUpper() == "FACT");
@@ -593,7 +593,7 @@ namespace RenveRex.Data.Module
                                 if (!script.IsNull())
                                 {
                                     // override own script by standard script
-                                    var originalScript = GetXmlScripts(sqlScriptName.ScriptName);
+                                    var originalScript = GetXmlScripts(sqlScriptName.ScriptName, dv);
                                     // For a truncate-table override the resource script is emitted
                                     // first and the custom script after it, so both run in that
                                     // order.
@@ -616,10 +616,10 @@ namespace RenveRex.Data.Module
                                 }
                                 else
                                 {
-                                    ret.Add(GetXmlScripts(sqlScriptName.ScriptName));
+                                    ret.Add(GetXmlScripts(sqlScriptName.ScriptName, dv));
                                 }
                             }
-                            else ret.Add(GetXmlScripts(sqlScriptName.ScriptName));
+                            else ret.Add(GetXmlScripts(sqlScriptName.ScriptName, dv));
                         });
                     }
                 }
@@ -698,8 +698,8 @@ namespace RenveRex.Data.Module
             {
                 var DeploymentFile = GetDeploymentFlow();
                 var ret = new List<string>();
-                // This filtering dereferences DeploymentFile before the null check below.
-                if (wizardDimName != "")
+                // This filtering only runs when a deployment file was found.
+                if (wizardDimName != "" && DeploymentFile != null)
                 {
                     int i = 0;
                     // The index only advances when nothing was removed, since Remove shifts the

@@ -32,7 +32,7 @@ namespace RenveRex.Model.SqlObjects
         {
             // The T-SQL "alias = expression" form splits at the first '=', so "a = b = c" gives
             // alias "a".
-            if (field.AsText.Contains('='))
+            if (field.AsText.Contains('=') && IsAliasPrefix(field.AsText.Remove(field.AsText.IndexOf('='))))
                 FieldAlias = field.AsText.Remove(field.AsText.IndexOf('=')).Trim().RemoveBrackets();
             else
                 FieldAlias = field.FieldAlias.RemoveBrackets();
@@ -43,6 +43,16 @@ namespace RenveRex.Model.SqlObjects
             FieldPrefix = field.FieldPrefix.RemoveBrackets();
             Name = field.FieldName.RemoveBrackets();
            
+        }
+
+        private static bool IsAliasPrefix(string text)
+        {
+            string s = text.Trim();
+            if (s.Length > 1 && s[0] == '[' && s.IndexOf(']') == s.Length - 1)
+                return true;
+            if (s.Length > 1 && (s[0] == '"' || s[0] == '\'') && s.IndexOf(s[0], 1) == s.Length - 1)
+                return true;
+            return s.Length > 0 && s.All(c => char.IsLetterOrDigit(c) || c == '_' || c == '@' || c == '#' || c == '$');
         }
 
         /// <summary>

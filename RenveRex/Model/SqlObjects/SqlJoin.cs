@@ -122,12 +122,15 @@ namespace RenveRex.Model.SqlObjects
             // The throwaway table is replaced straight away by the model table's parser object.
             joinItem.JoinItemTable = new TLzTable(null);
             joinItem.JoinItemTable = JoinItemTable.ActualStatement as TLzTable;
-            joinItem.JoinQual = new TLzCustomExpression(null);
-            joinItem.JoinQualType = TSelectJoinQual.sjqOn;
             // Conditions are always joined with AND and written as an ON clause. For example, "a.x
-            // = b.x" and "a.y = 1" give "a.x = b.x AND a.y = 1". Aggregate throws on an empty
-            // JoinQual, so at least one condition must exist.
-            joinItem.JoinQual.AsText = JoinQual.Select(x => x.Name).Aggregate((current, next) => current + " AND " + next);
+            // = b.x" and "a.y = 1" give "a.x = b.x AND a.y = 1". With no conditions, no ON clause
+            // is written.
+            if (JoinQual != null && JoinQual.Count > 0)
+            {
+                joinItem.JoinQual = new TLzCustomExpression(null);
+                joinItem.JoinQualType = TSelectJoinQual.sjqOn;
+                joinItem.JoinQual.AsText = JoinQual.Select(x => x.Name).Aggregate((current, next) => current + " AND " + next);
+            }
             return joinItem;
         }
 

@@ -150,12 +150,13 @@ namespace RenveRex.Model.SqlObjects
 
         /// <summary>
         /// Accepts only "=" with both sides being a column or a constant. Each side must be a
-        /// custom expression, because otherwise the casts return null and the property access
-        /// throws.
+        /// custom expression, otherwise the method returns false.
         /// </summary>
         public bool Evaluate(TLzCustomExpression exp)
         {
             if (exp.rexpr == null || exp.lexpr == null)
+                return false;
+            if (!(exp.rexpr is TLzCustomExpression) || !(exp.lexpr is TLzCustomExpression))
                 return false;
             if (!((exp.rexpr as TLzCustomExpression).lexpr is TLz_Attr))
                 if (!((exp.rexpr as TLzCustomExpression).lexpr is TLz_Const))

@@ -141,9 +141,10 @@ namespace RenveRex.Model.SqlObjects
             filters = string.Empty;
             if (Filters != null && Filters.Count > 0)
             {
-                // Filter texts are joined with a single space, not with AND, so each filter's Text
-                // must already carry any connecting operator it needs.
-                filters = Filters.Select(x => x.Text).Aggregate((current, next) => current + " " + next);
+                // Filter conditions are joined with AND, so each filter's Name (its condition
+                // text; a filter's Text is not set) holds one condition without a connecting
+                // operator.
+                filters = Filters.Select(x => x.Name).Aggregate((current, next) => current + " AND " + next);
                 gudusoft.gsqlparser.TLzCustomExpression exp = new gudusoft.gsqlparser.TLzCustomExpression(actualStatement, TDbVendor.DbVMssql, filters);
                 actualStatement.WhereClause = exp;
             }

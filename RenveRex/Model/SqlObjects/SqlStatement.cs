@@ -95,9 +95,9 @@ namespace RenveRex.Model.SqlObjects
             if (exp == null)
                 return;
 
-            // Leaves with no operator become plain nodes. If only opname2 is set, the next test
-            // reads opname and throws.
-            if (exp.opname == null && exp.opname2 == null)
+            // Leaves with no operator become plain nodes, as does a node with only opname2 set
+            // (a condition is built from opname).
+            if (exp.opname == null)
             {
                 SqlObject newObj = new SqlObject(exp);
                 obj.AddChild(newObj);

@@ -25,7 +25,7 @@ namespace RenveRex.Model.SqlObjects
                 if (Statments.Count>0) {
                     // Output columns take the first select's alias, or its name when there is no
                     // alias.
-                    foreach (SqlColumn col in Statments[0].ChildItems)
+                    foreach (SqlColumn col in Statments[Statments.Count - 1].ChildItems)
                     {
                         var sqlColumn = new SqlColumn();
                         if(string.IsNullOrEmpty(col.FieldAlias))

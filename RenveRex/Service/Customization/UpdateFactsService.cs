@@ -216,7 +216,7 @@ namespace RenveRex.Service.Customization
             // returning here avoids rebuilding and gathering twice. Both flags are reset at the
             // start of each ExecuteUpdateNow, so a previous run never counts.
             if (_mergedTablesLoaded) return;
-            var dims = GetDistinctDimensionObjects(cubeDimensions.Item1);
+            var dims = UpdateFactAndDims ? GetDistinctDimensionObjects(cubeDimensions.Item1) : new List<IDimensionObject>();
 
             // Scripts are rebuilt only if deploy did not already do it, because gathering merged
             // tables needs the staging objects of the rebuilt facts and dimensions.

@@ -78,9 +78,9 @@ namespace RenveRex.Service.Customization
                 {
                     string tableName = measureGroup.tableName;
                     TabularCubeObject cube = new TabularCubeObject();
-                    // Every group is looked up only in the cube named "Sales Analysis", whatever
-                    // its table; if that cube is absent all groups are skipped silently.
-                    cube = _wizardDataSources.DataSource.TabularDatabaseObject.CubeObjects.Where(x => x.BI4Name == "Sales Analysis").FirstOrDefault();
+                    // Each group is looked up in the first cube holding a measure group named after
+                    // its table; if no cube holds one, the group is skipped.
+                    cube = _wizardDataSources.DataSource.TabularDatabaseObject.CubeObjects.Where(x => x.MeasureGroupObjects.Any(m => m.BI4Name == tableName)).FirstOrDefault();
                     if (cube != null)
                     {
                         TabularMeasureGroupObject tabularMeasureGroup = new TabularMeasureGroupObject();

@@ -2,9 +2,11 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json;
 using RenveRex.Data.Wizard;
 using RenveRex.Model;
+using RenveRex.Model.CustomizationModuleRepository.Tabular;
 using RenveRex.Model.General;
 using RenveRex.Model.Interface.Services;
 using RenveRex.Service.Customization;
@@ -63,6 +65,28 @@ namespace RenveRex.Tests.Updates
             Assert.Empty(calcGroups.Calls);
             Assert.Empty(facts.Calls);
             Assert.Empty(wizard.Calls);
+        }
+
+        // AutoWriteBack with a valid licence: a group's measures go to the cube that holds its
+        // table, whatever that cube is named.
+        [Fact]
+        public void MeasuresAreWrittenToTheCubeHoldingTheirTable()
+        {
+            var database = RenveRex.Tests.Tabular.TabularRepositoryTests.Database();
+            var cube = new TabularCubeObject(database, database.CustomizationDataSource.AvailableLanguages) { BI4Name = "Finance" };
+            database.AddCubeObject(cube);
+            var sales = new TabularMeasureGroupObject(cube) { BI4Name = "Sales" };
+            cube.AddMeasureGroupObject(sales);
+            var wizard = new Recorder<IWizardDataSources>();
+            wizard.Answers["get_DataSource"] = database.CustomizationDataSource;
+            var measures = new Recorder<IUpdateMeasuresService>();
+            var writeBack = new WriteBackService(new Recorder<ILoggerService>().Instance, null, measures.Instance, wizard.Instance, new Recorder<ILicenseService>(true).Instance, null);
+            typeof(WriteBackService).GetField("_instanceService", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(writeBack, new Recorder<IRalreToService>(true).Instance);
+
+            writeBack.UpdateMeasures(@"C:\BI\Demo.bi4ax", new[] { new MeasureGroup { tableName = "Sales", Measures = new[] { new Measure { Name = "Margin", Expression = "SUM(Sales[Margin])" } }.ToList() } }.ToList());
+
+            Assert.Same(sales, measures.Calls.Single(c => c.MethodName == nameof(IUpdateMeasuresService.AddObjectsToUpdate)).Args[0]);
+            Assert.Equal("SUM(Sales[Margin])", sales.DaxMeasureObjects.Single(m => m.BI4Name == "Margin").Expression);
         }
     }
 }

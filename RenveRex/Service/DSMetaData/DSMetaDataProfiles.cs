@@ -203,10 +203,9 @@ namespace RenveRex.Service.DSMetaData
                     {
                         TableName = itemTransTableField.TableName;
                         TableId = (itemTransTableField.TableId).ToString();
-                        // IndexOf looks at the position in the whole unfiltered list. A table
-                        // translation row is therefore produced only for the list's very first
-                        // entry, and only when that entry's language is one of the selected ones.
-                        if (tranTblFld.IndexOf(itemTransTableField) == 0)
+                        // A table translation row is produced for the first entry of each table
+                        // within the current selected language.
+                        if (tranTblFld.FindIndex(l => l.Language == itemSelLang.ISOCode && l.TableId == itemTransTableField.TableId) == tranTblFld.IndexOf(itemTransTableField))
                         {
                             TableId = (itemTransTableField.TableId).ToString();
                             TableName = itemTransTableField.TableName;

@@ -213,19 +213,19 @@ namespace RenveRex.Service.Deployment
                                 liste.Script =
                                     System.Text.RegularExpressions.Regex.Replace(liste.Script,
                                         "BI4NAV", companyName);
+                                //Set ready only === False
+                                if (connector is ISnapshotDatabaseConnector)
+                                    ((ISnapshotDatabaseConnector)connector).SetSnapshotReadOnly(false);
                                 // A failing script stops the whole deployment at once. Modules and
                                 // scripts after it in the collection are not run, and the ones
                                 // already run are not rolled back.
                                 if (!connector.ExecuteSqlScripts(liste.Script, true))
                                     return false;
-                                //Set ready only === False
-                                if (connector is ISnapshotDatabaseConnector)
-                                    ((ISnapshotDatabaseConnector)connector).SetSnapshotReadOnly(false);
 
-                                // Writing the extended properties needs the snapshot to be
-                                // writable, so read-only is lifted around this one call and
-                                // restored afterwards. If AddExtendedProperties throws, the
-                                // snapshot stays writable.
+                                // The script and the extended properties need the snapshot to be
+                                // writable, so read-only is lifted around them and
+                                // restored afterwards. If the script fails or
+                                // AddExtendedProperties throws, the snapshot stays writable.
                                 AddExtendedProperties(liste, connector);
 
                                 //Set value back to ready only === True
@@ -471,9 +471,10 @@ namespace RenveRex.Service.Deployment
                 }
 
                 // Custom scripts that do not override a standard object run after all standard
-                // dimensions exist. Their return value is ignored.
+                // dimensions exist. A failing one stops the deployment.
                 var cstmDimStd = cstmScrptsDim.Where(x => !x.IsStdOverride);
-                DeployCustomScriptsNew(cstmDimStd, DataWarehouseConnector);
+                if (!DeployCustomScriptsNew(cstmDimStd, DataWarehouseConnector))
+                    return false;
                 //Refresh custom procedures in ExecPlanSteps
                 RefreshCustomDimensionProceduresInExecPlans();
 
@@ -603,9 +604,10 @@ namespace RenveRex.Service.Deployment
                     return false;
             }
 
-            // Non-override custom fact scripts run last. Their return value is ignored.
+            // Non-override custom fact scripts run last. A failing one stops the deployment.
             var cstmFactStd = cstmScrptsFact.Where(x => !x.IsStdOverride);
-            DeployCustomScriptsNew(cstmFactStd, DataWarehouseConnector);
+            if (!DeployCustomScriptsNew(cstmFactStd, DataWarehouseConnector))
+                return false;
             //Refresh custom procedures in ExecPlanSteps
             RefreshCustomFactProceduresInExecPlans();
 
@@ -642,6 +644,8 @@ namespace RenveRex.Service.Deployment
                         SnapshotConnector.OpenConnection();
                     token.ThrowIfCancellationRequested();
                     logger.LogProgress(55d);
+                    if (!DeleteDwhConstraints())
+                        return false;
                     // Dimensions must come before cubes, because the fact cleanup and cube scripts
                     // follow the dimension deployment.
                     if (!DeployDimensions())

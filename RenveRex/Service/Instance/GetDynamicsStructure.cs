@@ -425,6 +425,7 @@ END";
             }
 
             using (datasourceConnector)
+            using (axConnector)
             {
                 if (newDatasource is AXDataSourceNew && (newDatasource as AXDataSourceNew).AxDatabaseDataSource.IsCloudSource)
                 {
@@ -537,7 +538,7 @@ END";
 
                         // Languages are fetched from the service only when a service URL is set
                         // and none are stored yet. If none comes back selected, en-us is selected.
-                        if (isServiceDefined && datasource?.AxDatabaseDataSource?.AXDataSourceLanguages?.Count == 0)
+                        if (isServiceDefined && axConnector != null && datasource?.AxDatabaseDataSource?.AXDataSourceLanguages?.Count == 0)
                         {
                             datasource.AxDatabaseDataSource.AXDataSourceLanguages = axConnector.GetLanguages_Service().ToList();
                             if (datasource.AxDatabaseDataSource.AXDataSourceLanguages.Where(l => l.IsSelected).FirstOrDefault() == null)
@@ -633,7 +634,7 @@ END";
                             datasource = new AXDataSourceNew(datasourceConnector.DataSource as AXDatabaseDataSource, (newDatasource as AXDataSourceNew).AxServicesConfig);
                             isServiceDefined = !string.IsNullOrEmpty(((newDatasource as AXDataSourceNew)?.AxServicesConfig)?.Url);
 
-                            if (isServiceDefined && datasource != null && datasource.AxDatabaseDataSource != null && datasource.AxDatabaseDataSource.AXDataSourceLanguages.Count == 0)
+                            if (isServiceDefined && axConnector != null && datasource != null && datasource.AxDatabaseDataSource != null && datasource.AxDatabaseDataSource.AXDataSourceLanguages.Count == 0)
                             {
                                 datasource.AxDatabaseDataSource.AXDataSourceLanguages = axConnector.GetLanguages_Service().ToList();
                                 if (datasource.AxDatabaseDataSource.AXDataSourceLanguages.Where(l => l.IsSelected).FirstOrDefault() == null)
@@ -648,7 +649,7 @@ END";
                             datasource = new AXDataSourceLegacy(datasourceConnector.DataSource as AXDatabaseDataSource, (newDatasource as AXDataSourceLegacy).AxBusinessConnectorConfig);
                             isLegacyDefined = (newDatasource as AXDataSourceLegacy)?.AxBusinessConnectorConfig != null && !string.IsNullOrEmpty((newDatasource as AXDataSourceLegacy).AxBusinessConnectorConfig.Address);
 
-                            if (isLegacyDefined && datasource != null && datasource.AxDatabaseDataSource != null && datasource.AxDatabaseDataSource.AXDataSourceLanguages.Count == 0)
+                            if (isLegacyDefined && axConnector != null && datasource != null && datasource.AxDatabaseDataSource != null && datasource.AxDatabaseDataSource.AXDataSourceLanguages.Count == 0)
                             {
                                 datasource.AxDatabaseDataSource.AXDataSourceLanguages = axConnector.GetLanguages_Service().ToList();
                                 if (datasource.AxDatabaseDataSource.AXDataSourceLanguages.Where(l => l.IsSelected).FirstOrDefault() == null)
@@ -789,6 +790,7 @@ END";
                     catch (Exception)
                     {
                     }
+                    axConnector.Dispose();
                 }
 
             }
@@ -798,13 +800,12 @@ END";
         }
 
         /// <summary>
-        /// This disposes axConnector when it finishes, so callers must not use the connector
-        /// afterwards. A company whose service call fails, or returns null, is marked as being in
+        /// The caller owns axConnector and disposes it once it is no longer used. A company whose
+        /// service call fails, or returns null, is marked as being in
         /// compatibility mode and keeps its current dimensions.
         /// </summary>
         private void LoadAxDSCompanyDimensions(AXDatabaseDataSource ds, AXConnectorBase axConnector, bool isLoadingInstance = false)
         {
-            using (axConnector)
             {
                 foreach (var company in ds.Companies)
                 {

@@ -96,7 +96,7 @@ namespace RenveRex.Service.Process
             token.ThrowIfCancellationRequested();
             logger.LogInfo("INFO_67", true);
             // When ProcessAll returns false, roles, statistics and final progress are all skipped,
-            // yet the method still returns true.
+            // and the method returns false.
             if (AnalysisConnector.ProcessAll())
             {
                 //finished task and process dimension attribute
@@ -130,8 +130,9 @@ namespace RenveRex.Service.Process
                 }
 
                 logger.LogInfo("INFO_33", true);
+                return true;
             }
-            return true;
+            return false;
         }
 
         private bool ProcessTabular(BI4CancellationToken token)
@@ -146,18 +147,22 @@ namespace RenveRex.Service.Process
 
             // A non-empty selection processes only those tables and partitions; otherwise the
             // whole database is processed.
+            bool processed;
             if (objectToProcess != null && objectToProcess.Any())
             {
                 logger.LogInfo("INFO_67_1", true);
                 ((ITabularDatabaseConnector)AnalysisConnector).ProcessAll(objectToProcess);
+                processed = true;
             }
             else
             {
                 logger.LogInfo("INFO_67", true);
-                AnalysisConnector.ProcessAll();
+                processed = AnalysisConnector.ProcessAll();
             }
             //finished task and process dimension attribute
             token.ThrowIfCancellationRequested();
+            if (!processed)
+                return false;
             DateTime endTime = global::System.DateTime.Now;
             logger.LogProgress(100);
             logger.LogInfo("INFO_33", true);

@@ -269,7 +269,7 @@ namespace RenveRex.Service
 
                 // When an SSIS plan skips staging but includes the warehouse, only the included
                 // steps are reset so they run again.
-                if (App.Instance.IsSSISEditPFEnabled && !App.Instance.SelectedProcessExecutionSSISPlan.IsProcessStageSelected
+                if (App.Instance.IsSSISEditPFEnabled && App.Instance.SelectedProcessExecutionSSISPlan != null && !App.Instance.SelectedProcessExecutionSSISPlan.IsProcessStageSelected
                     && App.Instance.SelectedProcessExecutionSSISPlan.IsProcessDWHSelected)
                 {
                         App.Instance.SelectedProcessExecutionSSISPlan.Steps.Where(l => l.IsIncluded).ToList().ForEach(l => l.IsExecuted = false);
@@ -332,7 +332,7 @@ namespace RenveRex.Service
                 }
             } else 
             {
-                if (App.Instance.SelectedProcessExecutionSSISPlan.IsProcessDWHSelected)
+                if (App.Instance.SelectedProcessExecutionSSISPlan != null && App.Instance.SelectedProcessExecutionSSISPlan.IsProcessDWHSelected)
                 {
                     foreach (var step in Instance.SelectedProcessExecutionSSISPlan.Steps)
                     {

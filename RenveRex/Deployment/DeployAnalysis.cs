@@ -119,6 +119,7 @@ namespace RenveRex.Deployment
                         }
                         else return DeployMultidimensional(token);
                     }
+                    else return false;
                 }
                 return true;
             }
@@ -505,6 +506,7 @@ namespace RenveRex.Deployment
                         // The ID list is rebuilt here to find the index; if IDs repeat, only the
                         // first match is replaced.
                         int index = analyticalModules.Select(am => am.AnalyticalObject.ID).ToList().IndexOf(analyticalModuleCustom.AnalyticalObject.ID);
+                        analyticalModuleCustom.Module = analyticalModules[index].Module;
                         analyticalModules.RemoveAt(index);
                         analyticalModules.Insert(index, analyticalModuleCustom);
                     }
@@ -525,7 +527,7 @@ namespace RenveRex.Deployment
                     #endregion
 
                     //If user has modified the XML, we need to translate it with new values that Cube Module has
-                    if (Instance.IsTranslateNeeded())
+                    if (Instance.IsTranslateNeeded() && analyticalModule.Module is CubeModule)
                     {
                         if (!cubeOperations.TranslateCubeCommands(analyticalModule.AnalyticalObject as Cube, (analyticalModule.Module as CubeModule).GetDimensionTranslations()))
                             return false;
@@ -1002,7 +1004,7 @@ namespace RenveRex.Deployment
                     #endregion
 
                     //If user has modified the XML, we need to translate it with new values that Cube Module has
-                    if (Instance.IsTranslateNeeded())
+                    if (Instance.IsTranslateNeeded() && analyticalModule.Module is CubeModule)
                     {
                         if (!cubeOperations.TranslateCubeCommands(analyticalModule.AnalyticalObject as Cube, (analyticalModule.Module as CubeModule).GetDimensionTranslations()))
                             return false;

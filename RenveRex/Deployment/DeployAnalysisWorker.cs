@@ -116,6 +116,7 @@ namespace RenveRex.Deployment
                         else
                             return DeployMultidimensional(token);
                     }
+                    else return false;
                 }
                 return true;
             }

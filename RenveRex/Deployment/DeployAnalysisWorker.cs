@@ -477,7 +477,10 @@ namespace RenveRex.Deployment
         {
             var customDimensions = new List<Dimension>();
 
-            var cusDimFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.TABULAR, Instance.InstancePath);
+            var cusDimFolder = FileHelper.GetFolderByModuleType(InstanceFolderType.SSAS_Custom_Objects, Instance.InstancePath);
+
+            if (!FileSystemProxy.DirectoryExists(cusDimFolder))
+                return customDimensions;
 
             var files = FileSystemProxy.EnumerateFiles(cusDimFolder, "*.dim", SearchOption.AllDirectories).ToList();
 
@@ -768,11 +771,13 @@ namespace RenveRex.Deployment
                 else
                 {
                     // A custom cube whose ID matches an official cube replaces it in the same
-                    // position. Any other custom cube is appended.
+                    // position and takes its module, so it is translated as that cube is. Any
+                    // other custom cube is appended.
                     if (officialCubeAnalysticalModules.Select(x => x.AnalyticalObject.ID).Contains(module.AnalyticalObject.ID))
                     {
                         var index = officialCubeAnalysticalModules.Select(x => x.AnalyticalObject.ID).ToList().IndexOf(module.AnalyticalObject.ID);
 
+                        module.Module = officialCubeAnalysticalModules[index].Module;
                         officialCubeAnalysticalModules.RemoveAt(index);
                         officialCubeAnalysticalModules.Insert(index, module);
                     }
@@ -790,7 +795,7 @@ namespace RenveRex.Deployment
             {
                 logger.LogInfo("INFO_81", new[] { analysticalModule.AnalyticalObject.Name.ToString() });
 
-                if (Instance.IsTranslateNeeded())
+                if (Instance.IsTranslateNeeded() && analysticalModule.Module is CubeModule)
                 {
                     //get each cube attached dimensions
                     if (!translationProvider.TranslateCubeCommands(analysticalModule.AnalyticalObject as Cube, (analysticalModule.Module as CubeModule).GetDimensionTranslations(@global.Instance.Language)))

@@ -260,9 +260,10 @@ namespace RenveRex.Deployment
             // "-1" stands for a data source that has no database id yet, that is, one not yet
             // registered by DeployDataSource.
             string axDataSourceID = arg_datasource.AxDatabaseDataSource.IdOnDatabase.HasValue ? arg_datasource.AxDatabaseDataSource.IdOnDatabase.Value.ToString() : "-1";
-            // The property count of the first table entry only sizes the row array. FirstOrDefault
-            // returns null for an empty Tables list, and GetType then throws before any row is
-            // built.
+            // The property count of the first table entry only sizes the row array. An empty
+            // Tables list has nothing to insert, so it returns before that lookup.
+            if (!transOptions.Tables.Any())
+                return true;
             System.Reflection.PropertyInfo[] properties = transOptions.Tables.FirstOrDefault().GetType().GetProperties();
             System.Data.DataTable dt = new System.Data.DataTable();
 
@@ -708,7 +709,7 @@ namespace RenveRex.Deployment
                     string incrementalDays = mTable.Incremental != null ? mTable.Incremental.IncrementalDays : "";
                     // Incremental settings are cleared, with a warning, when the table has date
                     // column candidates but the incremental sync check did not pass.
-                    if (!incrementalSynced && mTable.Incremental.DateColumnCandidates.Count > 0)
+                    if (!incrementalSynced && mTable.Incremental != null && mTable.Incremental.DateColumnCandidates.Count > 0)
                     {
                         logger.LogWarning("WARNING_70", mTable.TableNameStage, dsID.ToString());
                         incrementalExists = IsNULL;
@@ -2188,6 +2189,7 @@ WHERE servicename like 'SQL Server Agent%'";
                         return;
                     }
                 }
+                List<string> schemaList = new List<string>();
                 using (SqlCommand c = DataWarehouseConnector.GetCommand($"SELECT DISTINCT TABLE_SCHEMA AS TableSchema, TABLE_NAME AS TableName FROM INFORMATION_SCHEMA.TABLES A INNER JOIN [metadata].[ExternalDataSourceTables] B ON B.[Schema]=A.TABLE_SCHEMA AND B.TableName=A.TABLE_NAME WHERE B.ExternalDataSourceID = {externalDataSource.ExternalDataSourceId} "))
                 using (SqlDataReader reader = c.ExecuteReader())
                 {
@@ -2196,8 +2198,12 @@ WHERE servicename like 'SQL Server Agent%'";
                         string dbSchema = reader.Data("TableSchema");
                         string tableName = reader.Data("TableName");
                         tableList.Add(QuoteSqlIdentifier(dbSchema) + "." + QuoteSqlIdentifier(tableName));
-                        DataWarehouseConnector.ExecuteQuery(CreateSchemaIfMissingSql(dbSchema));
+                        schemaList.Add(dbSchema);
                     }
+                }
+                foreach (string dbSchema in schemaList)
+                {
+                    DataWarehouseConnector.ExecuteQuery(CreateSchemaIfMissingSql(dbSchema));
                 }
 
                 logger.LogInfo("INFO_W_1_4", true);
@@ -2245,6 +2251,7 @@ WHERE servicename like 'SQL Server Agent%'";
                     }
                 }
                 string query = "SELECT TABLE_SCHEMA AS TableSchema, TABLE_NAME AS TableName FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME IN (" + filter + ")";
+                List<string> schemaList = new List<string>();
                 using (SqlCommand c = DataWarehouseConnector.GetCommand(query))
                 using (SqlDataReader reader = c.ExecuteReader())
                 {
@@ -2253,8 +2260,12 @@ WHERE servicename like 'SQL Server Agent%'";
                         string dbSchema = reader.Data("TableSchema");
                         string tableName = reader.Data("TableName");
                         tableList.Add(QuoteSqlIdentifier(dbSchema) + "." + QuoteSqlIdentifier(tableName));
-                        DataWarehouseConnector.ExecuteQuery(CreateSchemaIfMissingSql(dbSchema));
+                        schemaList.Add(dbSchema);
                     }
+                }
+                foreach (string dbSchema in schemaList)
+                {
+                    DataWarehouseConnector.ExecuteQuery(CreateSchemaIfMissingSql(dbSchema));
                 }
 
                 logger.LogInfo("INFO_W_1_4", true);

@@ -63,8 +63,8 @@ namespace RenveRex.Service.Tabular
                                     if (part != null)
                                     {
                                         // Skips a partition already queued as NoData, so each
-                                        // partition name appears at most once.
-                                        if (!objects.Any(x => x.Name == part.Name))
+                                        // partition appears at most once.
+                                        if (!objects.Contains(part))
                                             objects.Add(part);
                                     }
                                     // Moves to the previous month for the next pass; with
@@ -128,7 +128,7 @@ namespace RenveRex.Service.Tabular
                             var partition = table.Partitions.FirstOrDefault(x => x.Name.StartsWith(partitionStartDate));
                             if (partition != null)
                             {
-                                if (!objects.Any(x => x.Name == partition.Name))
+                                if (!objects.Contains(partition))
                                     objects.Add(partition);
                             }
                             partitionStartDate = DateTime.Now.AddMonths(-i).ToString("yyyyMM");

@@ -80,8 +80,8 @@ namespace RenveRex.SqlConnector
         }
 
         /// <summary>
-        /// The caller disposes only the command; the connection opened here is not disposed through
-        /// it. This path is used when the AX database is a cloud source, and the query then runs
+        /// The caller disposes only the command; the connection opened here is disposed together
+        /// with it. This path is used when the AX database is a cloud source, and the query then runs
         /// against the warehouse database instead.
         /// </summary>
         private SqlCommand GetDwhSqlCommand(RalreTo instance, string query)
@@ -89,7 +89,9 @@ namespace RenveRex.SqlConnector
             SqlConnection c = new SqlConnection(instance.WarehouseDataSource.GetConnectionString(true, true));
             c.Open();
 
-            return new SqlCommand(query, c);
+            SqlCommand DwhSetCommand = new SqlCommand(query, c);
+            DwhSetCommand.Disposed += (sender, e) => c.Dispose();
+            return DwhSetCommand;
         }
         //The two methods have a lot of duplicate code
 

@@ -52,7 +52,9 @@ namespace RenveRex.SqlConnector
             SqlConnection conn = new SqlConnection(instance.WarehouseDataSource.GetConnectionString(true, true, 0));
             conn.Open();
 
-            return new SqlCommand(query, conn);
+            SqlCommand command = new SqlCommand(query, conn);
+            command.Disposed += (sender, e) => conn.Dispose();
+            return command;
         }
 
         public override void GetSQLCollation()

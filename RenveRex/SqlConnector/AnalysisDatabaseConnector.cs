@@ -134,7 +134,7 @@ namespace RenveRex.SqlConnector
             {
                 if (!IsConnectedToServer()) ConnectToServer();
 
-                Microsoft.AnalysisServices.Database db = AnalysisServer.Databases.GetByName(databasename);
+                Microsoft.AnalysisServices.Database db = AnalysisServer.Databases.FindByName(databasename);
                 if (db!=null)
                 {
                     // The database is dropped on the server first. It is then removed from the
@@ -185,10 +185,10 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                if (databaseName == string.Empty && DataSource.DatabaseName != string.Empty) databaseName = DataSource.DatabaseName;
-                else throw new AnalysisConnectorException("ERROR_95", "Database name is not specified!", null, "AnalysisDatabaseConnector.ConnectToDatabase");
+                if (databaseName == string.Empty) databaseName = DataSource.DatabaseName;
+                if (databaseName == string.Empty) throw new AnalysisConnectorException("ERROR_95", "Database name is not specified!", null, "AnalysisDatabaseConnector.ConnectToDatabase");
 
-                if (DatabaseExists(""))
+                if (DatabaseExists(databaseName))
                 {
                     SetAnalysisDatabase(AnalysisServer.Databases.GetByName(databaseName));
                     return true;
@@ -2163,19 +2163,21 @@ namespace RenveRex.SqlConnector
                                         // The digit is replaced in place and nothing else in the
                                         // script text moves. Only the characters '0' and '1' are
                                         // ever written, so later reads find the same forms again.
-                                        int[] index = GetCommandStartEndIndex(commText, obj.ID);
+                                        string stmtText = ((AnalysisObjectCommand)obj).Text;
+                                        int stmtStart = commText.IndexOf(stmtText);
+                                        int[] index = GetCommandStartEndIndex(stmtText, obj.ID);
                                         if (index[0] != -1 && index[1] != -1)
                                         {
                                             if (obj.Visible)
-                                                commText = commText.ReplaceAtChars(index[1], '1');
+                                                commText = commText.ReplaceAtChars(stmtStart + index[1], '1');
                                             else
-                                                commText = commText.ReplaceAtChars(index[1], '0');
+                                                commText = commText.ReplaceAtChars(stmtStart + index[1], '0');
                                         }
 
                                         cop.Text = commText;
                                         ms.Update();
                                         //update modified command in treeview as well to see visible mark on it!
-                                        ((AnalysisObjectCommand)obj).Text = commText;
+                                        ((AnalysisObjectCommand)obj).Text = commText.Substring(stmtStart, stmtText.Length);
 
                                         obj.IsUpdated = true;
                                         // Only the first script command containing the text is

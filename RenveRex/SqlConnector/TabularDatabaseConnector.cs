@@ -113,7 +113,7 @@ namespace RenveRex.SqlConnector
                 // returns true.
                 if (!AnalysisServer.Connected) ConnectToServer();
 
-                Microsoft.AnalysisServices.Tabular.Database db = AnalysisServer.Databases.GetByName(databasename);
+                Microsoft.AnalysisServices.Tabular.Database db = AnalysisServer.Databases.FindByName(databasename);
                 if (db != null)
                 {
                     db.Drop();
@@ -149,16 +149,13 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                // The name is always taken from DataSource.DatabaseName. A non-empty argument, or
-                // an empty DataSource name, goes to the else branch and raises ERROR_95.
-                if (databaseName == String.Empty && DataSource.DatabaseName != String.Empty)
-                    databaseName = DataSource.DatabaseName;
-                else
+                // An empty argument falls back to DataSource.DatabaseName. When both are empty,
+                // ERROR_95 is raised.
+                if (databaseName == String.Empty) databaseName = DataSource.DatabaseName;
+                if (databaseName == String.Empty)
                     throw new AnalysisConnectorException("ERROR_95", "Database name is not specified!", null, "TabularDatabaseConnector.ConnectToDatabase");
 
-                // The empty argument makes DatabaseExists check DataSource.DatabaseName, the same
-                // name resolved above.
-                if (DatabaseExists(""))
+                if (DatabaseExists(databaseName))
                 {
                     SetAnalysisDatabase(AnalysisServer.Databases.GetByName(databaseName));
                     return true;

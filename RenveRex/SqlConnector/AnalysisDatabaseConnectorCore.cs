@@ -48,10 +48,9 @@ namespace RenveRex.SqlConnector
         {
             try
             {
-                // A changed ServerInstanceName re-runs Init, so a subclass can rebuild
-                // AnalysisServerCore for the new server before the Connected check reads the old
-                // instance.
-                if (AnalysisServerCore.Name != DataSource.ServerInstanceName)
+                // A server released by Disconnect or a changed ServerInstanceName re-runs Init, so
+                // a subclass can rebuild AnalysisServerCore before the Connected check reads it.
+                if (AnalysisServerCore == null || AnalysisServerCore.Name != DataSource.ServerInstanceName)
                     Init();
 
                 if (!AnalysisServerCore.Connected)
@@ -81,9 +80,17 @@ namespace RenveRex.SqlConnector
 
                     AnalysisServerCore.Connect(DataSource.GetAnalysisConnectionString(false));
                     // Runs only on a fresh connect. It rejects versions 10 to 12 after Connect has
-                    // already succeeded, and in that case the server stays connected while the
+                    // already succeeded, and in that case the server is disconnected before the
                     // error propagates.
-                    ReadServerProperties();
+                    try
+                    {
+                        ReadServerProperties();
+                    }
+                    catch
+                    {
+                        AnalysisServerCore.Disconnect();
+                        throw;
+                    }
                 }
 
                 return true;
@@ -293,13 +300,13 @@ namespace RenveRex.SqlConnector
 
                 if (AnalysisServerCore != null)
                 {
-                    // Disconnects only a live connection before Dispose. Unlike the database, the
-                    // server reference is not cleared, so AnalysisServerCore still points to the
-                    // disposed object afterwards.
+                    // Disconnects only a live connection before Dispose. Like the database, the
+                    // server reference is cleared afterwards.
                     if (AnalysisServerCore.Connected)
                         AnalysisServerCore.Disconnect();
 
                     AnalysisServerCore.Dispose();
+                    AnalysisServerCore = null;
                 }
 
                 return true;

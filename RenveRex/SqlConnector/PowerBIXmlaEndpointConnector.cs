@@ -74,8 +74,9 @@ namespace RenveRex.SqlConnector
             bool connect = false;
             try
             {
-                // When already connected, the token and connect steps are skipped and the method
-                // returns true.
+                // A server object released by Disconnect is created again first. When already
+                // connected, the token and connect steps are skipped and the method returns true.
+                if (AnalysisServerCore == null) Init();
                 if (!AnalysisServerCore.Connected)
                 {
                     // With no server name configured, the method returns false instead of

@@ -111,7 +111,7 @@ namespace RenveRex.SqlConnector
             {
                 // The server is connected on demand. A missing database is not an error and still
                 // returns true.
-                if (!AnalysisServer.Connected) ConnectToServer();
+                if (!IsConnectedToServer()) ConnectToServer();
 
                 Microsoft.AnalysisServices.Tabular.Database db = AnalysisServer.Databases.FindByName(databasename);
                 if (db != null)

@@ -937,7 +937,7 @@ namespace RenveRex.SqlConnector
 
                     if (instanceType == Data.Module.InstanceType.Ax)
                     {
-                        if (DynamicsDatabase.Tables.Contains("LEDGERTABLE", "dbo") && DynamicsDatabase.Tables.Contains("CURRENCY", "dbo") && DynamicsDatabase.Tables.Contains("SYSCONFIG", "dbo") && DynamicsDatabase.Tables.Contains("DATAAREA ", "dbo") && DynamicsDatabase.Tables.Contains("SQLDICTIONARY", "dbo"))
+                        if (DynamicsDatabase.Tables.Contains("LEDGERTABLE", "dbo") && DynamicsDatabase.Tables.Contains("CURRENCY", "dbo") && DynamicsDatabase.Tables.Contains("SYSCONFIG", "dbo") && DynamicsDatabase.Tables.Contains("DATAAREA", "dbo") && DynamicsDatabase.Tables.Contains("SQLDICTIONARY", "dbo"))
                         {
                             IsProductionDatabase = true;
                             return true;
@@ -1301,6 +1301,17 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
             }
             catch (Exception ex)
             {
+                try
+                {
+                    if (_dynamicDatabase != null)
+                    {
+                        _dynamicDatabase.DatabaseOptions.UserAccess = DatabaseUserAccess.Multiple;
+                        _dynamicDatabase.Alter();
+                    }
+                }
+                catch (Exception)
+                {
+                }
                 throw new ConnectorException("ERROR_178", ex.Message4BI(), ex, "DataWarehouseConnector.RenameDatabase");
             }
             return true;
@@ -1660,7 +1671,7 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
 
                 for (int i = 0; i < standardTC.Count; i++)
                 {
-                    for (int k = 0; k < standardTC[i].Columns.Count; k++)
+                    for (int k = 0; standardTC[i].Columns != null && k < standardTC[i].Columns.Count; k++)
                     {
                         myVariable = "Tableid " + standardTC[i].NameSql;
                         var myList = new object[5];
@@ -1888,10 +1899,10 @@ ORDER BY [MemberType], [MemberName], [PermissionBase], [Permissionfilter]";
             {
                 sb.Append("DELETE FROM [metadata].[NAV] WHERE ");
                 string whereCondition = string.Empty;
-                if (item.Profile > 0)
+                if (item.Profile >= 0)
                     whereCondition = string.Format(" [Profile] = {0}", item.Profile);
 
-                if (item.Table > 0)
+                if (item.Table >= 0)
                     whereCondition += (!string.IsNullOrEmpty(whereCondition) ? " AND " : string.Empty) + string.Format(" [Table] = {0}", item.Table);
 
                 if (item.Field > 0)

@@ -83,6 +83,15 @@ namespace RenveRex.Tests.Connectors
         }
 
         [Fact]
+        public void MetadataDeleteKeepsAProfileAndTableOfZeroInItsCondition()
+        {
+            var connector = new DataWarehouseConnector(new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH" });
+
+            string sql = connector.SQLStringDeleteStageMetaData(new List<BI4MetaData> { new BI4MetaData { Profile = 0, Table = 0, Field = 18 } });
+            Assert.Equal("DELETE FROM [metadata].[NAV] WHERE  [Profile] = 0 AND  [Table] = 0 AND  [Field] = 18", sql.Trim());
+        }
+
+        [Fact]
         public void ConnectorExportHandsTheConnectorOfEachRequestedKindThroughMef()
         {
             var connector = ComposeConnector();

@@ -154,8 +154,8 @@ namespace RenveRex.SqlConnector.Database.AgentJob
                 step.OnSuccessAction = StepCompletionAction.QuitWithSuccess;
                 step.OutputFileName = outputFile;
 
-                // Same as CreateSqlAgentJob but passes a third argument "All". Only the daily
-                // frequency sets a factor explicitly.
+                // Same as CreateSqlAgentJob but passes a third argument "All". Daily, weekly and
+                // monthly frequencies set a factor explicitly.
                 step.Command = "\"" + command + "\" \"" + EscapeCommandArgument(instanceName) + "\" \"" + EscapeCommandArgument(processflowName) + "\" \"All\"";
                 step.Create();
 
@@ -166,7 +166,7 @@ namespace RenveRex.SqlConnector.Database.AgentJob
                 jobSchedule.FrequencyInterval = 1; //Recurring schedule happens every day
 
 
-                if (agentJobFrequency == FrequencyTypes.Daily)
+                if (agentJobFrequency == FrequencyTypes.Daily || agentJobFrequency == FrequencyTypes.Weekly || agentJobFrequency == FrequencyTypes.Monthly)
                     jobSchedule.FrequencyRecurrenceFactor = 1;
                 jobSchedule.FrequencyTypes = agentJobFrequency;
                 jobSchedule.Create();

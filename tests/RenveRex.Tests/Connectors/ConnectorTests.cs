@@ -71,6 +71,17 @@ namespace RenveRex.Tests.Connectors
         }
 
         [Fact]
+        public void GlobalDimensionRenameLeavesItsOtherHierarchiesTheirOwnNames()
+        {
+            var dimension = new Microsoft.AnalysisServices.Dimension("Dimension 1", "Dimension 1");
+            dimension.Hierarchies.Add("Dimension 1", "Dimension 1");
+            dimension.Hierarchies.Add("Code - Name", "Code - Name");
+
+            Assert.True(CubeCommandTranslator.ChangeTranslationsINGlobalDim(dimension, "Dimension 1", "Dim Department"));
+            Assert.Equal(new[] { "Dim Department", "Code - Name" }, dimension.Hierarchies.Select(h => h.Name));
+        }
+
+        [Fact]
         public void ScriptsRunInBatchesThatEndOnlyAtALineHoldingTheWordGo()
         {
             var connector = new DataWarehouseConnector(new DatabaseDataSource { ServerInstanceName = "localhost,1", DatabaseName = "RenveRexDWH" });

@@ -82,10 +82,10 @@ namespace RenveRex.SqlConnector.Database.Analysis
                 }
                 foreach (Microsoft.AnalysisServices.Hierarchy h in d.Hierarchies)
                 {
-                    // Every hierarchy of the dimension is renamed, not only the ones that refer to
-                    // oldName.
-                    h.Name = newName;
-                    if (h.Translations != null && h.Translations.Count > 0)
+                    // Only hierarchies whose name or ID is oldName are renamed.
+                    bool renameHierarchy = h.Name == oldName || h.ID == oldName;
+                    if (renameHierarchy) h.Name = newName;
+                    if (renameHierarchy && h.Translations != null && h.Translations.Count > 0)
                     {
                         foreach (Microsoft.AnalysisServices.Translation t in h.Translations)
                         {
@@ -195,13 +195,13 @@ namespace RenveRex.SqlConnector.Database.Analysis
                     Microsoft.AnalysisServices.CubeDimension cubeDim = null;
                     // Only NAV instances look up a dimension. For any other instance type cubeDim
                     // stays null and nothing changes, but the method still returns true.
-                    if (instanceType == InstanceType.NAV)
+                    if (instanceType == InstanceType.NAV && globalDimensionName[i] != null)
                         cubeDim = analyticalObject.Dimensions.Find("Dimension" + globalDimensionName[i].Index);
                     if (cubeDim != null)
                     {
                         cubeDim.Visible = false;
-                        // This checks for null only after globalDimensionName[i].Index has already
-                        // been read on the line before, so a null entry throws there for NAV.
+                        // A null entry was already skipped before the lookup, so cubeDim stays
+                        // null for it.
                         if (globalDimensionName[i] != null && globalDimensionName[i].Code != "null" && globalDimensionName[i].Type != "-1" && globalDimensionName[i].Index != "")// dim == null behandeln
                         {
                             if (globalDimensionName[i].Name != "")// wenn überhaupt eine relation aufgebaut ist

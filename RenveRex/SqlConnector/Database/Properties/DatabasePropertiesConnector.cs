@@ -202,7 +202,7 @@ namespace RenveRex.SqlConnector.Database.Properties
                     if (DataSource.Info.DataFileRestrictedGrowthInt == 0)
                     {
                         // A RestrictedGrowthInt of 0 means a capped size taken from the MB
-                        // setting. Any other value sets MaxSize 0, which this code uses as
+                        // setting. Any other value sets MaxSize -1, which SMO uses as
                         // unrestricted.
                         DynamicsDatabase.FileGroups["PRIMARY"].Files[0].MaxSize = DataSource.Info.DataFileRestrictedGrowthMB * 1024;
 
@@ -211,7 +211,7 @@ namespace RenveRex.SqlConnector.Database.Properties
                             DynamicsDatabase.FileGroups["PRIMARY"].Files[0].Shrink(DataSource.Info.DataFileRestrictedGrowthMB, ShrinkMethod.TruncateOnly);
                     }
                     else
-                        DynamicsDatabase.FileGroups["PRIMARY"].Files[0].MaxSize = 0;
+                        DynamicsDatabase.FileGroups["PRIMARY"].Files[0].MaxSize = -1;
 
                     FileGrowthType type;
                     double growthValue = DataSource.Info.DataFileAutogrowth;
@@ -273,14 +273,14 @@ namespace RenveRex.SqlConnector.Database.Properties
                     if (DataSource.Info.LogFileRestrictedGrowthInt == 0)
                     {
                         // A LogFileRestrictedGrowthInt of 0 caps the log at the MB setting. Any
-                        // other value sets MaxSize 0.
+                        // other value sets MaxSize -1 (unrestricted).
                         DynamicsDatabase.LogFiles[0].MaxSize = DataSource.Info.LogFileRestrictedGrowthMB * 1024;
 
                         if (DynamicsDatabase.LogFiles[0].MaxSize == DynamicsDatabase.LogFiles[0].Size)
                             DynamicsDatabase.LogFiles[0].Shrink(DataSource.Info.LogFileRestrictedGrowthMB, ShrinkMethod.TruncateOnly);
                     }
                     else
-                        DynamicsDatabase.LogFiles[0].MaxSize = 0;
+                        DynamicsDatabase.LogFiles[0].MaxSize = -1;
 
                     FileGrowthType type;
                     double growthValue = DataSource.Info.LogFileAutogrowth;

@@ -118,7 +118,7 @@ namespace RenveRex.SqlConnector
             {
                 databaseName = DataSource.IsTenantMode ? DataSource.DatabaseNameApp : DataSource.DatabaseName;
             }
-            else
+            else if (databaseName == string.Empty)
             {
                 throw new ConnectorException("","Database name is not specified!", null, "DatabaseConnector.ConnectToDatabase");
             }
@@ -695,7 +695,7 @@ namespace RenveRex.SqlConnector
 
                 ip = getHostName(dwhServerName);
 
-                System.Net.IPAddress[] ipAddress = ip.AddressList.Where(l => l.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).ToArray();
+                System.Net.IPAddress[] ipAddress = (ip.AddressList != null ? ip.AddressList : new System.Net.IPAddress[0]).Where(l => l.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).ToArray();
 
                 string dwhIp = string.Empty;
 

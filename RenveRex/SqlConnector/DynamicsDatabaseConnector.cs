@@ -488,11 +488,13 @@ namespace RenveRex.SqlConnector
 
                         if (!metaTables.Exists(l => l.ID == TableId & l.ParentTableID == parentTableID))
                         {
-                            // This overwrites the ID of the parent entry already in the list
-                            // before the extension is mapped from it. It throws when no parent
-                            // with parentTableID is present.
+                            // This sets the ID of the parent entry already in the list while the
+                            // extension is mapped from it, and restores it afterwards. It throws
+                            // when no parent with parentTableID is present.
+                            int parentMetaID = parentMeta.ID;
                             parentMeta.ID = TableId;
                             metaTables.Add(new RenveRex.Model.Dynamics.Nav.MetaTableMapper().getMetaTableDeltas(_DeltaMetaTable, TableGUID, NavAppObjMDObjectName, IDNavApp, NavAppTableName, parentTableID, parentMeta));
+                            parentMeta.ID = parentMetaID;
                         }
                     }
                     else
@@ -657,6 +659,7 @@ namespace RenveRex.SqlConnector
                         addEnumToCollection(MetaData, enums);
                     }
                 }
+                SQLsdrEnum.Close();
             }
             return enums;
         }
@@ -1170,7 +1173,7 @@ namespace RenveRex.SqlConnector
             }
         }
         /// <summary>
-        /// The reader rows are added to the shared list passed in by the caller. That list is how
+        /// The reader rows replace the contents of the shared list passed in by the caller. That list is how
         /// results are carried from one company to the next.
         /// </summary>
         private bool UpdateHasValue(List<BI4MetaData> bi4MetaData, string NAVSQLQuery, bool isLastCompany, string CompanyName, List<DSMetaDataHasValueResult> lNAVColumnHasValue)
@@ -1183,6 +1186,7 @@ namespace RenveRex.SqlConnector
                     try
                     {
                         sdr = SQLCommand.ExecuteReader();
+                        lNAVColumnHasValue.Clear();
                         while (sdr.Read())
                         {
                                 lNAVColumnHasValue.Add(new DSMetaDataHasValueResult()

@@ -35,8 +35,8 @@ namespace RenveRex.SqlConnector
             // entry are dropped by the inner joins. TABLETYPE is 2 when the table has a DATAAREAID
             // field and 3 otherwise, and each table gets exactly one.
             return string.Format(@"SELECT a.[TABLE_SCHEMA], a.[TABLE_NAME], b.[COLUMN_NAME],  [DATA_TYPE] = CASE 
- WHEN b.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + CAST(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')' 
- WHEN b.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + CAST(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')' 
+ WHEN b.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + (CASE WHEN b.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END)+')' 
+ WHEN b.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + (CASE WHEN b.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END)+')' 
  WHEN b.[DATA_TYPE] = 'decimal' THEN 'decimal(' + CAST(b.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(b.[NUMERIC_SCALE] AS nvarchar(4)) + ')' 
  WHEN b.[DATA_TYPE] = 'numeric' THEN 'numeric(' + CAST(b.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(b.[NUMERIC_SCALE] AS nvarchar(4)) + ')' 
  ELSE b.[DATA_TYPE] 
@@ -106,8 +106,8 @@ ORDER BY a.[TABLE_SCHEMA], a.[TABLE_NAME], b.[ORDINAL_POSITION] ", Identifier(da
  a.[TABLE_TYPE] = 'BASE TABLE'
  UNION ALL SELECT 4 AS Tag, 3 AS Parent, NULL, 1, a.[TABLE_NAME], NULL, a.[TABLE_SCHEMA], b.TABLEID, NULL, NULL, NULL, 1, 'false', c.[COLUMN_NAME], '', 
  [columnDataType] = CASE
- WHEN c.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')'  
- WHEN c.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')' 
+ WHEN c.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + (CASE WHEN c.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END)+')'  
+ WHEN c.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + (CASE WHEN c.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END)+')' 
  WHEN c.[DATA_TYPE] = 'decimal' THEN 'decimal(' + CAST(c.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(c.[NUMERIC_SCALE] AS nvarchar(4)) + ')'  
  WHEN c.[DATA_TYPE] = 'numeric' THEN 'numeric(' + CAST(c.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(c.[NUMERIC_SCALE] AS nvarchar(4)) + ')'  
  ELSE c.[DATA_TYPE] END, e.FIELDID, NULL, NULL, NULL, NULL
@@ -146,8 +146,8 @@ UNION ALL SELECT 5 AS Tag, 2 AS Parent, NULL, 1, a.[TABLE_NAME], NULL,
                 {
                     return string.Format(@" SELECT (SELECT( SELECT tableName = a.[TABLE_NAME], tableNameStage = '', tableSchema = a.[TABLE_SCHEMA], tableID = b.TABLEID, 
  (SELECT selected = 'false', columnName = c.[COLUMN_NAME], columnNameStage = '', [columnDataType] = CASE 
- WHEN c.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')'  
- WHEN c.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')' 
+ WHEN c.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + (CASE WHEN c.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END)+')'  
+ WHEN c.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + (CASE WHEN c.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END)+')' 
  WHEN c.[DATA_TYPE] = 'decimal' THEN 'decimal(' + CAST(c.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(c.[NUMERIC_SCALE] AS nvarchar(4)) + ')'  
  WHEN c.[DATA_TYPE] = 'numeric' THEN 'numeric(' + CAST(c.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(c.[NUMERIC_SCALE] AS nvarchar(4)) + ')'  
  ELSE c.[DATA_TYPE] END, columnID = 
@@ -194,8 +194,8 @@ WHERE
                     // complementary, so every dictionary table gets exactly one type.
                     return string.Format(@" SELECT (SELECT( SELECT tableName = a.[TABLE_NAME], tableNameStage = '', tableSchema = a.[TABLE_SCHEMA], tableID = b.TABLEID, 
  (SELECT selected = 'false', columnName = c.[COLUMN_NAME], columnNameStage = '', [columnDataType] = CASE 
- WHEN c.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')'  
- WHEN c.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')' 
+ WHEN c.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + (CASE WHEN c.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END)+')'  
+ WHEN c.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + (CASE WHEN c.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(c.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END)+')' 
  WHEN c.[DATA_TYPE] = 'decimal' THEN 'decimal(' + CAST(c.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(c.[NUMERIC_SCALE] AS nvarchar(4)) + ')'  
  WHEN c.[DATA_TYPE] = 'numeric' THEN 'numeric(' + CAST(c.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(c.[NUMERIC_SCALE] AS nvarchar(4)) + ')'  
  ELSE c.[DATA_TYPE] END, columnID = 

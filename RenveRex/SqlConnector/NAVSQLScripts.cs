@@ -23,8 +23,8 @@ namespace RenveRex.SqlConnector
                         // same type. PRIMARY_KEY is 1 only when the column matches a PRIMARY KEY
                         // constraint row on schema, table and column.
                         return sQLScriptTableCollection = "SELECT a.[TABLE_SCHEMA],a.[TABLE_NAME],b.[COLUMN_NAME], " +
-                                        "\n[DATA_TYPE] = CASE WHEN b.[DATA_TYPE] = 'varchar' THEN 'nvarchar('+CAST(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')' " +
-                                        "\nWHEN b.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar('+CAST(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4))+')' " +
+                                        "\n[DATA_TYPE] = CASE WHEN b.[DATA_TYPE] = 'varchar' THEN 'nvarchar(' + (CASE WHEN b.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END ) + ')' " +
+                                        "\nWHEN b.[DATA_TYPE] = 'nvarchar' THEN 'nvarchar(' + (CASE WHEN b.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE CAST(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END ) + ')' " +
                                         "\nWHEN b.[DATA_TYPE] = 'varbinary' THEN 'varbinary(' + (CASE WHEN b.[CHARACTER_MAXIMUM_LENGTH] = -1 THEN 'MAX' ELSE Cast(b.[CHARACTER_MAXIMUM_LENGTH] AS nvarchar(4)) END ) + ')' " +
                                         "\nWHEN b.[DATA_TYPE] = 'decimal' THEN 'decimal(' + CAST(b.[NUMERIC_PRECISION] AS nvarchar(4)) + ',' + CAST(b.[NUMERIC_SCALE] AS nvarchar(4)) + ')' " +
                                         "\nELSE b.[DATA_TYPE] END,   " +
@@ -326,7 +326,7 @@ SELECT aom.[Object ID] AS TableID, aomparent.[Name] AS[Object Name] ,
                                LIKE '" + tableName + @"'
                                AND a.ID = " + tableGUIDExt;
 
-                        script = String.Format(script, EscapeIdentifier(!string.IsNullOrEmpty(ds.DatabaseNameApp) ? ds.DatabaseNameApp : ds.DatabaseName));
+                        script = script.Replace("{0}", EscapeIdentifier(!string.IsNullOrEmpty(ds.DatabaseNameApp) ? ds.DatabaseNameApp : ds.DatabaseName));
                     }
                     break;
                 case "13.0":
@@ -377,7 +377,7 @@ SELECT aom.[Object ID] AS TableID, aomparent.[Name] AS[Object Name] ,
                            LIKE '" + tableName + @"'
                            AND a.ID = " + tableGUIDExt + @" ";
 
-                        script = String.Format(script, EscapeIdentifier(!string.IsNullOrEmpty(ds.DatabaseNameApp) ? ds.DatabaseNameApp : ds.DatabaseName));
+                        script = script.Replace("{0}", EscapeIdentifier(!string.IsNullOrEmpty(ds.DatabaseNameApp) ? ds.DatabaseNameApp : ds.DatabaseName));
                     }
                     break;
                 case "15.0":
@@ -406,7 +406,7 @@ WHERE aom.[Object Type] <> 15 AND aom.[Object Name] LIKE '" + tableName + @"' ";
                         if (!string.IsNullOrEmpty(tableGUIDExt))
                             script = script + @"AND a.ID = '" + tableGUIDExt + @"' ";
 
-                        script = String.Format(script, EscapeIdentifier(!string.IsNullOrEmpty(ds.DatabaseNameApp) ? ds.DatabaseNameApp : ds.DatabaseName));
+                        script = script.Replace("{0}", EscapeIdentifier(!string.IsNullOrEmpty(ds.DatabaseNameApp) ? ds.DatabaseNameApp : ds.DatabaseName));
                     }
                     break;
                 case "16.0":
@@ -438,7 +438,7 @@ WHERE aom.[Object Type] <> 15 AND aom.[Object Subtype] = 'Normal' AND aom.[Objec
                         if (!string.IsNullOrEmpty(tableGUIDExt))
                             script = script + @"AND a.ID = '" + tableGUIDExt + @"' ";
 
-                        script = String.Format(script, EscapeIdentifier(!string.IsNullOrEmpty(ds.DatabaseNameApp) ? ds.DatabaseNameApp : ds.DatabaseName));
+                        script = script.Replace("{0}", EscapeIdentifier(!string.IsNullOrEmpty(ds.DatabaseNameApp) ? ds.DatabaseNameApp : ds.DatabaseName));
                     }
                     break;
                 case "25.0":

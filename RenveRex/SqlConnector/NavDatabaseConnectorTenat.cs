@@ -236,6 +236,8 @@ namespace RenveRex.SqlConnector
                     var glentryTable = DataSource.TableList.Where(l => l.TableNameStage == "G_L Entry").FirstOrDefault();
                     var itemBudgetTabl = DataSource.TableList.Where(l => l.TableNameStage == "Item Budget Entry").FirstOrDefault();
 
+                    // The variables are crossed to match the call below: DateProperties takes
+                    // the G/L entry table first and the item budget table second.
                     itemBudgetTable = glentryTable.TableNameSql.ToString();
                     glEntryTable = itemBudgetTabl.TableNameSql.ToString();
                 }
@@ -745,9 +747,9 @@ namespace RenveRex.SqlConnector
                             tableName = NavisionDatabaseException.GetStageTableNameException(
                                 tableName, DataSource.DataSourceVersion, DataSource.InvalidIdentificators);
 
-                            // The lookup ignores dots and spaces in the stored stage name. A name
+                            // The lookup ignores dots and spaces in both stage names. A name
                             // that still does not match leaves that table's ID at 0.
-                            TableStructure table = DataSource.TableList.SingleOrDefault(s => s.TableNameStage.Replace(".", "").Replace(" ", "") == tableName);
+                            TableStructure table = DataSource.TableList.SingleOrDefault(s => s.TableNameStage.Replace(".", "").Replace(" ", "") == tableName.Replace(".", "").Replace(" ", ""));
                             if (table != null)
                             {
                                 // Convert.ToInt32 throws on a non-numeric ID. That ends the whole

@@ -61,9 +61,9 @@ namespace RenveRex.SqlConnector.Smo.Database.PBI
             {
                 if (ConnectToServer())
                 {
-                    // Takes the first database in the server's collection, not one named by the
-                    // data source.
-                    _sqlDatabase = _sqlServer.Databases[0];
+                    // The data source names only the server, so the datamart's database is the
+                    // first one that is not a system database.
+                    _sqlDatabase = _sqlServer.Databases.Cast<Microsoft.SqlServer.Management.Smo.Database>().FirstOrDefault(d => !d.IsSystemObject);
 
                     return _sqlDatabase != null;
                 }

@@ -716,9 +716,9 @@ namespace RenveRex.SSIS2017
                                 {
                                     string module_Name = newPack.Name;
                                     string module_Description = newPack.Description;
-                                    // Reading Connections[0] throws when the child package has no
-                                    // connections, which aborts the whole batch.
-                                    string module_ConnectionName = newPack.Connections[0].ID;
+                                    // The first connection's ID is read only when the child package
+                                    // has a connection.
+                                    string module_ConnectionName = newPack.Connections.Count > 0 ? newPack.Connections[0].ID : string.Empty;
 
                                     Connection = SSISPackage.Connections.Add("FILE");
                                     Connection.ConnectionString = component;
@@ -1038,7 +1038,7 @@ namespace RenveRex.SSIS2017
                         {
                             string module_Name = SSISPackage.Name;
                             string module_Description = SSISPackage.Description;
-                            string module_ConnectionName = SSISPackage.Connections[0].ID;
+                            string module_ConnectionName = SSISPackage.Connections.Count > 0 ? SSISPackage.Connections[0].ID : string.Empty;
 
                             Connection = newPack.Connections.Add("FILE");
                             Connection.ConnectionString = item;
@@ -1102,7 +1102,7 @@ namespace RenveRex.SSIS2017
                 {
                     string module_Name = SSISPackage.Name;
                     string module_Description = SSISPackage.Description;
-                    string module_ConnectionName = SSISPackage.Connections[0].ID;
+                    string module_ConnectionName = SSISPackage.Connections.Count > 0 ? SSISPackage.Connections[0].ID : string.Empty;
 
 
                     newPack.Name = packageType;

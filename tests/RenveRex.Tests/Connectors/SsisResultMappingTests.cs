@@ -1,5 +1,10 @@
+using System.IO;
 using Microsoft.SqlServer.Dts.Runtime;
+using RenveRex.Model;
+using RenveRex.Module.Classes.ProcessFlow;
 using RenveRex.SSIS2022;
+using RenveRex.Tests.Updates;
+using RenveRex.Utility.LoggerService;
 using Xunit;
 
 namespace RenveRex.Tests.Connectors
@@ -24,6 +29,27 @@ namespace RenveRex.Tests.Connectors
             var error = mapper.GetBI4DtsError(new DtsError("dbo_LoadSales", "timeout"), package.Name);
             Assert.Equal("RenveRex_SSIS_Analysis", error.PackageName);
             Assert.Equal("dbo_LoadSales", error.Source);
+        }
+
+        [Fact]
+        public void AStepPackageWithoutConnectionManagersIsRunFromItsFile()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                var child = new Package { Name = "LoadNotes" };
+                new Application().SaveToXml(Path.Combine(folder, "LoadNotes.dtsx"), child, null);
+                var step = new ProcessExecutionStep { Name = "LoadNotes.dtsx", SqlText = new ScriptType { ScriptName = "[dbo].[LoadNotes]" } };
+                var ssis = new RenveRex.SSIS2017.SSIS2017(new RalreTo { InstancePath = folder }, new Recorder<ILoggerService>().Instance);
+
+                var result = ssis.LoadPackageFromFileAndExecute(step, "localhost", "RenveRexDWH", folder);
+
+                Assert.Equal("LoadNotes", Assert.Single(result.SSISTaskHosts).Name);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

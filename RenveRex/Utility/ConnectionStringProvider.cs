@@ -89,8 +89,8 @@ namespace RenveRex.Utility
         }
 
         /// <summary>
-        /// The version selects a SQL Server client provider even for Analysis Services targets, via
-        /// SetProvider.
+        /// The version selects an Analysis Services (OLAP) provider, via
+        /// SetIntegrationServicesProvider.
         /// </summary>
         private static string AnalysisConnectionStringBuilder(string serverName, string databaseName, string serverVersion)
         {
@@ -102,7 +102,8 @@ namespace RenveRex.Utility
             sSB.IntegratedSecurity = true;
             // Tweak the string for AS
             string result = sSB.ConnectionString.Replace("True", "SSPI");
-            result = SetProvider(serverVersion) + result;
+            string provider = SetIntegrationServicesProvider(serverVersion, true);
+            result = (provider == "" ? "" : provider + ";") + result;
             return result;
         }
     }

@@ -344,6 +344,7 @@ namespace RenveRex.Common.HelpClasses
             }
             if (updateStatement != null)
             {
+                found = false;
                 foreach (var fromTable in updateStatement.JoinTables)
                 {
                     if (fromTable.JoinTable.TableFullname.Equals(joined))

@@ -8,7 +8,7 @@ namespace Microsoft.Office.Interop.Excel
 {
     public enum XlPlatform { xlMacintosh = 1, xlWindows = 2, xlMSDOS = 3 }
 
-    public enum XlPivotTableSourceType { xlDatabase = 1, xlExternal = 2 }
+    public enum XlPivotTableSourceType { xlExternal = 2 }
 
     public class Application
     {

@@ -7,8 +7,8 @@ using System.Windows.Threading;
 namespace RenveRex.Utility.Extensions
 {
     /// <summary>
-    /// Blocking collection with positional read, remove-by-value and swap; remove and swap rebuild
-    /// the contents by draining and re-adding every item.
+    /// Blocking collection with positional read and write, remove-by-value and swap; positional
+    /// write, remove and swap rebuild the contents by draining and re-adding every item.
     /// </summary>
     public class BI4BlockingCollection<T> : BlockingCollection<T>
     {
@@ -27,7 +27,21 @@ namespace RenveRex.Utility.Extensions
             get { return this.ToList()[index]; }
             set 
             {
-                this.ToList()[index] = value;
+                lock (syncLock)
+                {
+                    List<T> items = new List<T>();
+                    while (this.TryTake(out T taken))
+                        items.Add(taken);
+                    try
+                    {
+                        items[index] = value;
+                    }
+                    finally
+                    {
+                        foreach (T item in items)
+                            this.Add(item);
+                    }
+                }
             }
         }
 
@@ -37,8 +51,8 @@ namespace RenveRex.Utility.Extensions
         }
 
         /// <summary>
-        /// The lock is static, so Remove calls are serialized across every instance that has the
-        /// same T, not only per instance.
+        /// The lock is static, so Remove, Swap and positional writes are serialized across every
+        /// instance that has the same T, not only per instance.
         /// </summary>
         private static object syncLock = new Object();
 
@@ -71,11 +85,11 @@ namespace RenveRex.Utility.Extensions
                         return false;
                     }
 
-                    if (!key.Equals(itemToRemove))
+                    if (!EqualityComparer<T>.Default.Equals(key, itemToRemove))
                     {
                         temp.Add(key);
                     }
-                } while (!key.Equals(itemToRemove));
+                } while (!EqualityComparer<T>.Default.Equals(key, itemToRemove));
 
                 // The rest is drained behind the earlier items, so re-adding keeps take order
                 // minus the removed item.
@@ -98,40 +112,40 @@ namespace RenveRex.Utility.Extensions
         {
             if (this.Contains(obj1) && this.Contains(obj2))
             {
-                // Positions follow enumeration order, e.g. [a,b,c] gives 0→a, 1→b, 2→c.
-                ConcurrentDictionary<int, T> tempCollection = new ConcurrentDictionary<int, T>();
-
-                int counter = 0;
-                foreach (var item in this)
+                lock (syncLock)
                 {
-                    tempCollection.TryAdd(counter, item);
-                    counter++;
-                }
+                    // Positions follow take order, e.g. [a,b,c] gives 0→a, 1→b, 2→c.
+                    ConcurrentDictionary<int, T> tempCollection = new ConcurrentDictionary<int, T>();
 
-                // IndexOf finds the first occurrence, so with duplicates only the first copy of
-                // each value moves.
-                List<int> indexes = new List<int>() { this.ToList().IndexOf(obj1), this.ToList().IndexOf(obj2) };
+                    int counter = 0;
+                    while (this.TryTake(out T taken))
+                    {
+                        tempCollection.TryAdd(counter, taken);
+                        counter++;
+                    }
 
-                if (indexes[0] == indexes[1]) //indexes are equal, no need for swapping
-                    return;
+                    List<T> drained = tempCollection.OrderBy(p => p.Key).Select(p => p.Value).ToList();
 
+                    // IndexOf finds the first occurrence, so with duplicates only the first copy of
+                    // each value moves.
+                    List<int> indexes = new List<int>() { drained.IndexOf(obj1), drained.IndexOf(obj2) };
 
-                indexes.Sort();
+                    indexes.Sort();
 
-                // The Count guard keeps Take from blocking on an empty collection.
-                while (this.Count > 0)
-                    this.Take();
+                    //indexes are equal, no need for swapping
+                    if (indexes[0] != indexes[1]
+                        && tempCollection.TryGetValue(indexes[0], out T tempObj1)
+                        && tempCollection.TryGetValue(indexes[1], out T tempObj2))
+                    {
+                        // Swapping a and c in [a,b,c] sets 0→c and 2→a, which are re-added as c,b,a.
+                        tempCollection[indexes[1]] = tempObj1;
+                        tempCollection[indexes[0]] = tempObj2;
+                    }
 
-                if (!tempCollection.TryGetValue(indexes[0], out T tempObj1)) return;
-                if (!tempCollection.TryGetValue(indexes[1], out T tempObj2)) return; 
-
-                // Swapping a and c in [a,b,c] sets 0→c and 2→a, which are re-added as c,b,a.
-                tempCollection[indexes[1]] = tempObj1;
-                tempCollection[indexes[0]] = tempObj2;
-
-                foreach (var item in tempCollection)
-                {
-                    this.Add(item.Value);
+                    foreach (var item in tempCollection)
+                    {
+                        this.Add(item.Value);
+                    }
                 }
             }
         }

@@ -74,7 +74,7 @@ namespace RenveRex.Utility.HttpUtilities
                 request.UserAgent = ".NET";
                 request.Accept = "*/*";
 
-                if (!string.IsNullOrEmpty(PostData) && Method == HttpVerb.POST)
+                if (!string.IsNullOrEmpty(PostData) && (Method == HttpVerb.POST || Method == HttpVerb.PUT))
                 {
                     // The body is encoded as ISO-8859-1, so characters outside Latin-1 are not
                     // preserved.

@@ -319,10 +319,10 @@ namespace RenveRex.Utility
             string copySubstring = null;
             try
             {
-                // A missing startString gives j = -1, so removal starts just past
-                // (startString.Length - 1) characters; a missing endString makes Substring throw,
+                // A missing startString returns null; a missing endString makes Substring throw,
                 // and the method returns null.
                 int j = htmlString.IndexOf(startString);
+                if (j < 0) return null;
                 htmlString = htmlString.Remove(0, j + startString.Length);
                 j = htmlString.IndexOf(endString);
                 copySubstring = htmlString.Substring(0, j);

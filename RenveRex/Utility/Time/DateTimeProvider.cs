@@ -26,8 +26,15 @@ namespace RenveRex.Utility.Time
             {
                 foreach (IDateTimeService timeService in services)
                {
-                    timeNow = timeService.GetTime();
-                    if (timeNow != DateTime.MinValue) return timeNow;
+                    try
+                    {
+                        timeNow = timeService.GetTime();
+                        if (timeNow != DateTime.MinValue) return timeNow;
+                    }
+                    catch (Exception)
+                    {
+                        timeNow = DateTime.MinValue;
+                    }
                }
             }
             catch (Exception)

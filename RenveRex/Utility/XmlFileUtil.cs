@@ -306,7 +306,8 @@ namespace RenveRex.Utility
                 {
                     if (value != "")
                     {
-                        if (GetElementValue(child).ToUpper() == value.ToUpper())
+                        string childValue = GetElementValue(child);
+                        if (childValue != null && childValue.ToUpper() == value.ToUpper())
                             result = child;
                     }
                     else
@@ -352,8 +353,8 @@ namespace RenveRex.Utility
         }
 
         /// <summary>
-        /// With a value the XPath has no path before the predicate, e.g. "[findNode:ID='D1']",
-        /// which is not a valid location path, so only the no-value form selects a node.
+        /// With a value the predicate applies to the root element, e.g. "/*[findNode:ID='D1']",
+        /// which returns the root element when its child matches.
         /// </summary>
         public XmlNode GetXmlNode(string nodeName, string value = "")
         {
@@ -361,7 +362,7 @@ namespace RenveRex.Utility
             if (value == "" || value == null)
                 xPath = xPath + "/findNode:" + nodeName;
             else
-                xPath = xPath + "[findNode:" + nodeName + "='" + value + "']";
+                xPath = xPath + "/*[findNode:" + nodeName + "='" + value + "']";
 
             return _xmlDoc.SelectSingleNode(xPath, manager);
         }
@@ -602,7 +603,7 @@ namespace RenveRex.Utility
                             string elementFromValue = GetElementValue(nodeFromId);
 
                             //pronalazimo prijevod
-                            XmlNode translation = FindNodeByElement(childNode, "Language", langCode);
+                            XmlNode translation = FindNodeByElement(FindChild(childNode, "Translations"), "Language", langCode);
                             if (translation != null)
                             {
                                 //pronalazimo caption prijevoda
@@ -677,7 +678,7 @@ namespace RenveRex.Utility
                             string elementFromValue = GetElementValue(nodeFromId);
 
                             //pronalazim prijevod
-                            XmlNode translation = FindNodeByElement(childNode, "Language", langCode);
+                            XmlNode translation = FindNodeByElement(FindChild(childNode, "Translations"), "Language", langCode);
                             if (translation != null)
                             {
 
@@ -783,7 +784,7 @@ namespace RenveRex.Utility
                             string elementFromValue = GetElementValue(childNode);
 
                             //pronalazimo prijevod
-                            XmlNode translation = FindNodeByElement(childNode.ParentNode, "Language", langCode);
+                            XmlNode translation = FindNodeByElement(FindChild(childNode.ParentNode, "Translations"), "Language", langCode);
                             if (translation != null)
                             {
                                 //pronalazimo caption prijevoda
@@ -1103,9 +1104,8 @@ namespace RenveRex.Utility
                     int position = text.IndexOf("CREATE MEMBER CURRENTCUBE.", 0);
                     text = text.Remove(0, position);
                     text = text.Remove(0, "CREATE MEMBER CURRENTCUBE.".Length);
-                    // Takes the first "AS" anywhere, so a name containing "AS", such as
-                    // [Measures].[SALES], is cut short there.
-                    position = text.IndexOf("AS", 0);
+                    // Takes the first "AS" standing between whitespace as the end of the name.
+                    position = System.Text.RegularExpressions.Regex.Match(text, @"\s+AS\s+").Index;
                     text = text.Substring(0, position);
                     return text.Trim();
                 }

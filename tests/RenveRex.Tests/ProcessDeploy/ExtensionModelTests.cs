@@ -1,13 +1,17 @@
+using System.IO;
 using System.Linq;
+using System.Xml;
 using Microsoft.AnalysisServices.Tabular;
 using RenveRex.Model.CustomizationModuleRepository.Tabular;
+using RenveRex.Utility;
 using Xunit;
 
 namespace RenveRex.Tests.ProcessDeploy
 {
     /// <summary>
     /// The extension models (.bim) the tabular deployment appends to the instance's model
-    /// (DeployAnalysisWorker, TabularUtils.AppendModel).
+    /// (DeployAnalysisWorker, TabularUtils.AppendModel), and the multidimensional merge cubes it
+    /// merges into their cube (DeployAnalysisWorker.MergeCubeModules, XmlUtil.MergeXmls).
     /// </summary>
     public class ExtensionModelTests
     {
@@ -36,6 +40,27 @@ namespace RenveRex.Tests.ProcessDeploy
             var relationship = (SingleColumnRelationship)model.Relationships.Single();
             Assert.Same(model.Tables["Customer"].Columns["CustomerKey"], relationship.ToColumn);
             Assert.Same(model.Tables["Visits"], relationship.FromTable);
+        }
+
+        private static XmlDocument MergeCubes(string cubeFrom, string cubeTo)
+        {
+            string head = "<Cube xmlns=\"http://schemas.microsoft.com/analysisservices/2003/engine\"><ID>Sales</ID><Name>Sales</Name>";
+            Stream merged = new XmlUtil((head + cubeFrom + "</Cube>").ToMemoryStream(), (head + cubeTo + "</Cube>").ToMemoryStream()).MergeXmls();
+            merged.Position = 0;
+            var document = new XmlDocument();
+            document.Load(merged);
+            return document;
+        }
+
+        [Fact]
+        public void AMergedCalculatedMemberReplacesOnlyTheMemberOfItsOwnName()
+        {
+            string script = "<MdxScripts><MdxScript><ID>MdxScript</ID><Name>MdxScript</Name><Commands><Command><Text>CALCULATE;\nCREATE MEMBER CURRENTCUBE.[Measures].[{0}] AS {1};</Text></Command></Commands></MdxScript></MdxScripts>";
+            XmlDocument cube = MergeCubes(string.Format(script, "ASP LY", "2"), string.Format(script, "ASP", "1"));
+
+            string commands = cube.DocumentElement["MdxScripts"]["MdxScript"]["Commands"].InnerText;
+            Assert.Contains("CREATE MEMBER CURRENTCUBE.[Measures].[ASP] AS 1;", commands);
+            Assert.Contains("CREATE MEMBER CURRENTCUBE.[Measures].[ASP LY] AS 2;", commands);
         }
     }
 }

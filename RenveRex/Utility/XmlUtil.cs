@@ -93,13 +93,19 @@ namespace RenveRex.Utility
                         MergeNode(NodeType.MdxScript, childNode);
                         continue;
                     default:
-                        // Other elements are matched by their path; a missing one is appended to
-                        // the target root, whatever its depth in the source.
+                        // Other elements are matched by their path; a missing one is copied whole
+                        // under its parent in the target (or the target root if none is found).
                         XmlNode newNode = xmlfileTo.GetXmlNode(XmlNodeExtension.GetPathElement(childNode), "");
                         if (newNode != null)
                             xmlfileTo.SetElementValue(newNode, xmlfileFrom.GetElementValue(childNode));
                         else
-                            xmlfileTo.RootNode.AppendChild(xmlfileTo.ImportNodeFrom(childNode));
+                        {
+                            XmlNode parentTo = xmlfileTo.GetXmlNode(XmlNodeExtension.GetPathElement(childNode.ParentNode));
+                            if (parentTo == null)
+                                parentTo = xmlfileTo.RootNode;
+                            parentTo.AppendChild(xmlfileTo.ImportNodeFrom(childNode));
+                            continue;
+                        }
                         break;
                 }
 

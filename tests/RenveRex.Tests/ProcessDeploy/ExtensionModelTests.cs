@@ -53,6 +53,16 @@ namespace RenveRex.Tests.ProcessDeploy
         }
 
         [Fact]
+        public void AnElementTheCubeLacksIsMergedUnderItsParent()
+        {
+            XmlDocument cube = MergeCubes("<ProactiveCaching><SilenceInterval>-PT1S</SilenceInterval><Latency>-PT1S</Latency></ProactiveCaching>",
+                                          "<ProactiveCaching><SilenceInterval>-PT1S</SilenceInterval></ProactiveCaching>");
+
+            Assert.Equal(new[] { "ID", "Name", "ProactiveCaching" }, cube.DocumentElement.ChildNodes.Cast<XmlNode>().Select(n => n.Name));
+            Assert.Equal("-PT1S", cube.DocumentElement["ProactiveCaching"]["Latency"].InnerText);
+        }
+
+        [Fact]
         public void AMergedCalculatedMemberReplacesOnlyTheMemberOfItsOwnName()
         {
             string script = "<MdxScripts><MdxScript><ID>MdxScript</ID><Name>MdxScript</Name><Commands><Command><Text>CALCULATE;\nCREATE MEMBER CURRENTCUBE.[Measures].[{0}] AS {1};</Text></Command></Commands></MdxScript></MdxScripts>";

@@ -183,7 +183,7 @@ namespace RenveRex.Helpers
                 else
                 {
                     axDataSource.Element("Credentials").Element("authenticationType").Value = "Sql";
-                    axDataSource.Element("Credentials").Element("username").Value = o.UserName.Trim();
+                    axDataSource.Element("Credentials").Element("username").Value = o.UserName != null ? o.UserName.Trim() : axDataSource.Element("Credentials").Element("username").Value;
                     axDataSource.Element("Credentials").Element("password").Value = o.Password.Trim();
                 }
 

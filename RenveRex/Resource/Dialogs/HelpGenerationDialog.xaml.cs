@@ -172,6 +172,8 @@ namespace RenveRex.Resource.Dialogs
         /// </summary>
         private void process_Exited(object sender, EventArgs e)
         {
+            // Waits until the redirected output handlers have drained their streams.
+            ((System.Diagnostics.Process)sender).WaitForExit();
             if (!_errorOccured)
             {
                 try
@@ -185,6 +187,7 @@ namespace RenveRex.Resource.Dialogs
                     // The inner exception's message is preferred when present and non-empty.
                     LogError(ex.InnerException != null && !string.IsNullOrEmpty(ex.InnerException.Message) ?
                         ex.InnerException.Message : ex.Message);
+                    _errorOccured = true;
                 }
             }
 

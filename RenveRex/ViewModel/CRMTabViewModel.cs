@@ -354,7 +354,7 @@ namespace RenveRex.ViewModel
 
         private bool isCRMAddButtonEnabled()
         {
-            if (Instance.CRMDataSources.Count == 0) return true;
+            if (Instance != null && Instance.CRMDataSources.Count == 0) return true;
             return false;
         }
     }

@@ -1078,7 +1078,7 @@ namespace RenveRex.ViewModel
         /// </summary>
         private bool CanAddSSISProcessFlow()
         {
-            if (!String.IsNullOrEmpty(NewProcessPlanSSISName) && Instance.ProcessExecutionSSISPlans != null
+            if (!String.IsNullOrEmpty(NewProcessPlanSSISName) && Instance != null && Instance.ProcessExecutionSSISPlans != null
                 && Instance.ProcessExecutionSSISPlans.Where(l => l.PlanId == NewProcessPlanSSISName).FirstOrDefault() == null)
             {
                 return true;

@@ -785,7 +785,7 @@ namespace RenveRex.ViewModel
         {
             EnableDisableRibbon(true);
             if (param.IsException())
-                Logger.LogError((param as Exception).Code(), (param as BI4Exception).Message4BI(), (param as BI4Exception).StackTrace);
+                Logger.LogError((param as Exception).Code(), param is BI4Exception ? (param as BI4Exception).Message4BI() : (param as Exception).Message, (param as Exception).StackTrace);
             else
                 Logger.LogErrorWithParams("ERROR_167");
         }

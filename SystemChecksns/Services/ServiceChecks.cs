@@ -355,12 +355,12 @@ namespace SystemChecksns.Services
             if (serverInstances.GroupStatus == InstancesStatus.Express || serverInstances.GroupStatus == InstancesStatus.NotInstalled)
             {
                 message.Append(getMessage(((int)instance.GroupStatus)) + "\n");
-            } else if (serverInstances.GroupStatus == InstancesStatus.OneInstalledNotRunning && analysisInstances.GroupStatus == InstancesStatus.NotInstalled && agentInstances.GroupStatus == InstancesStatus.NotInstalled)
+            } else if (serverInstances.GroupStatus == InstancesStatus.OneInstalledNotRunning && analysisInstances.GroupStatus == InstancesStatus.NotInstalled && agentInstances != null && agentInstances.GroupStatus == InstancesStatus.NotInstalled)
             {
                 // 4 and 6 are fixed message keys for the delegate. They do not come from the
                 // status of the instance passed in.
                 message.Append(getMessage(4) + "\n");
-            } else if ((serverInstances.GroupStatus == InstancesStatus.MultipleInstalledRunning || serverInstances.GroupStatus == InstancesStatus.MutlipleInstalledNotRunning) && analysisInstances.GroupStatus == InstancesStatus.NotInstalled && agentInstances.GroupStatus == InstancesStatus.NotInstalled)
+            } else if ((serverInstances.GroupStatus == InstancesStatus.MultipleInstalledRunning || serverInstances.GroupStatus == InstancesStatus.MutlipleInstalledNotRunning) && analysisInstances.GroupStatus == InstancesStatus.NotInstalled && agentInstances != null && agentInstances.GroupStatus == InstancesStatus.NotInstalled)
             {
                 message.Append(getMessage(6) + "\n");
             } else {

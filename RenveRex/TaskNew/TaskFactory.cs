@@ -52,7 +52,7 @@ namespace RenveRex.TaskNew
                                       onUnHandledActionException(ex);
                               }
                           }
-                          else
+                          else if (onUnHandledActionException != null)
                               onUnHandledActionException(x.Exception.Flatten());
                       }
                       if (x.Status == TaskStatus.RanToCompletion)
@@ -97,7 +97,7 @@ namespace RenveRex.TaskNew
                                     onUnHandledActionException(ex);
                             }
                         }
-                        else
+                        else if (onUnHandledActionException != null)
                             onUnHandledActionException(x.Exception.Flatten());
                     }
                     if (x.Status == TaskStatus.RanToCompletion)
@@ -146,7 +146,7 @@ namespace RenveRex.TaskNew
                             }                       
                             
                         }
-                        else
+                        else if (onUnHandledActionException != null)
                             onUnHandledActionException(x.Exception);
                     }
                     if (x.Status == TaskStatus.RanToCompletion)
@@ -193,7 +193,7 @@ namespace RenveRex.TaskNew
                                       onUnHandledActionException(ex);
                               }
                           }
-                          else
+                          else if (onUnHandledActionException != null)
                               onUnHandledActionException(x.Exception);
                       }
                       if (x.Status ==TaskStatus.RanToCompletion)
@@ -229,10 +229,10 @@ namespace RenveRex.TaskNew
              foreach (Task task in tasks)
              {
                  task.Start(TaskScheduler.Default);
-                 // Only the last task's outcome is watched, so a fault in an earlier task is not
-                 // reported and that task may still be running when the continuation fires.
+                 // Once the last task is started, a single continuation watches all of them, so it
+                 // fires only after every task has ended and reports the faults of any of them.
                  if (task == tasks.Last())
-                    task.ContinueWith(x =>
+                    Task.WhenAll(tasks).ContinueWith(x =>
                      {
                          FireCompletedEvent();
                          if (x.Status == TaskStatus.Faulted)
@@ -255,8 +255,8 @@ namespace RenveRex.TaskNew
                          {
                              if (onCompletedAction != null)
                              {
-                                 // Reading Result blocks until each earlier task ends and rethrows
-                                 // its fault as an AggregateException, which is not caught here.
+                                 // Every task has run to completion here, so reading Result neither
+                                 // blocks nor rethrows.
                                  foreach (Task<TResult> item in tasks)
                                  {
                                      // Null results are dropped, so the list can be shorter than

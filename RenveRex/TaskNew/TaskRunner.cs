@@ -181,15 +181,14 @@ namespace RenveRex.TaskNew
         {
             if (mainTask == null)
             {
-                // The first step gets the BI4CancellationToken wrapper, while chained steps get
-                // the antecedent Task instead.
+                // Every step, first or chained, gets the BI4CancellationToken wrapper.
                 Action action = () => task(cancelationSource, param2);
                 mainTask = new Task(action, cancelationSource.Token);
                 tasks.Add(mainTask);
             }
             else
             {
-                Action<Task> action = (Task x) => { task(x, param2); };
+                Action<Task> action = (Task x) => { task(cancelationSource, param2); };
                 Task contin = tasks.Last().ContinueWith(action, cancelationSource.Token,
                     TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
                 if (onExceptionAction != null)
@@ -209,7 +208,7 @@ namespace RenveRex.TaskNew
             }
             else
             {
-                Action<Task> action = (Task x) => { task(x); };
+                Action<Task> action = (Task x) => { task(cancelationSource); };
                 Task contin = tasks.Last().ContinueWith(action, cancelationSource.Token, 
                     TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
                 if(onExceptionAction!=null)
@@ -305,15 +304,13 @@ namespace RenveRex.TaskNew
             FireStartedEvent();
             IsExecuting = true;
             ShowProgress();
-            Task lastTask = null;
-            // Whichever thread assigns last wins, so lastTask is not reliably the final list item,
-            // and an empty list leaves it null, which makes ContinueWith throw.
+            // The tasks start in no fixed order and end in any order, so the completion handling
+            // waits on all collected tasks.
             Parallel.ForEach(tasks, current => {
-                lastTask = current;
                 current.Start();
             });
 
-            GetLastContinuation(lastTask);
+            GetLastContinuation(Task.WhenAll(tasks));
 
         }
 

@@ -57,8 +57,8 @@ namespace RenveRex.Tasking
                     TasksPausedEvent();
                 
                 // Blocks until Resume sets the shared event; a cancelled token ends the wait by
-                // throwing OperationCanceledException. Token throws if no source was supplied.
-                mres.Wait(Token);
+                // throwing OperationCanceledException. Without a source the wait is not cancellable.
+                mres.Wait(cancellationTokenSource != null ? cancellationTokenSource.Token : CancellationToken.None);
             }
         }
         public void Pause()

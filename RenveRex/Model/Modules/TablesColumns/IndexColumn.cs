@@ -78,14 +78,15 @@ namespace RenveRex.Model.Modules.TablesColumns
             get { _indexColumn = SetIndexColumn(Columns); return _indexColumn; }
             // Parses a comma list such as "[A], [B]": each part is trimmed, its first and last
             // characters are removed, and the matching column is marked as index or added as a new
-            // index column. Flags are only set here, never cleared, so a column left out of the
-            // new text keeps IsIndex. Empty or whitespace input clears every index flag.
+            // index column. Index flags are cleared first, so a column left out of the new text
+            // loses IsIndex. Empty or whitespace input clears every index flag.
             set
             {
                 _indexColumn = value;
 
                 if (!string.IsNullOrWhiteSpace(value))
                 {
+                    ClearIndexColumns();
                     var splitedColumnsString = value.GetSplitStrings(",");
 
                     foreach (var splitedColumn in splitedColumnsString)
@@ -137,6 +138,7 @@ namespace RenveRex.Model.Modules.TablesColumns
                 _includeColumn = value;
                 if (!string.IsNullOrWhiteSpace(value))
                 {
+                    ClearIncludeColumns();
                     var splitedColumnsString = value.GetSplitStrings(",");
                     foreach (var splitedColumn in splitedColumnsString)
                     {
@@ -257,7 +259,7 @@ namespace RenveRex.Model.Modules.TablesColumns
 
         /// <summary>
         /// Copies the column flags first, then assigns IncludeColumn and IndexColumn. Those setters
-        /// only mark names that are already in the new list, so this order keeps the flags intact.
+        /// clear and mark again the flags the same text was built from, so the flags stay intact.
         /// </summary>
         public TableIndex Clone()
         {

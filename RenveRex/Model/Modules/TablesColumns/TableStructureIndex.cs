@@ -44,12 +44,12 @@ namespace RenveRex.Model.Modules.TablesColumns
                     // Each entry is trimmed and then loses its first and last character, which
                     // takes bracket delimiters off before matching by name. Text that is not
                     // bracketed loses real characters.
+                    ClearIndexColumns();
                     var columnNames = value.GetSplitStrings(",");
 
                     foreach (var s in columnNames)
                     {
-                        // Writing only adds flags. Names missing from the new text keep IsIndex,
-                        // so clearing needs an empty or whitespace value.
+                        // Flags are cleared first, so names missing from the new text lose IsIndex.
                         if (Columns != null)
                         {
                             var col = Columns.FirstOrDefault(x => x.Name == s.Trim().RemoveFirstLastCharacter());
@@ -85,6 +85,7 @@ namespace RenveRex.Model.Modules.TablesColumns
                 // columns.
                 if (!string.IsNullOrWhiteSpace(value))
                 {
+                    ClearIncludeColumns();
                     var columnNames = value.GetSplitStrings(",");
 
                     foreach (var s in columnNames)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Xml.Serialization;
@@ -136,6 +137,7 @@ namespace RenveRex.Utility.Serialization
             try
             {
                 format = new BinaryFormatter();
+                format.Binder = new ExpectedTypeBinder(typeof(T));
                 using (StreamReader streamFlow = new StreamReader(fileName))
                 {
                     using (DeflateStream decompTool = new DeflateStream(streamFlow.BaseStream, CompressionMode.Decompress, true))
@@ -151,5 +153,28 @@ namespace RenveRex.Utility.Serialization
             catch (Exception) { return default(T); }
         }
 
+    }
+
+    /// <summary>
+    /// Binds only the type a file is read as and the types it is made of (its generic arguments,
+    /// and arrays of these); a file naming any other type is refused before it is built.
+    /// </summary>
+    internal class ExpectedTypeBinder : SerializationBinder
+    {
+        private Type expectedType;
+
+        public ExpectedTypeBinder(Type expectedType)
+        {
+            this.expectedType = expectedType;
+        }
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            Type named = (type != null && type.IsArray) ? type.GetElementType() : type;
+            if (named == null || (named != expectedType && Array.IndexOf(expectedType.GetGenericArguments(), named) < 0))
+                throw new SerializationException("The type " + typeName + " is not expected in a file of " + expectedType.Name + ".");
+            return type;
+        }
     }
 }

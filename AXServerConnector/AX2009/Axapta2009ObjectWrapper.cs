@@ -92,12 +92,10 @@ namespace AXServerConnector.AX2009
         {
             if (IsAxaptaObject)
             {
-                // The propertyName argument is not used; the label id always comes from the
-                // object's own Label method.
-                object retValue = AxObject.Call("Label");
-                // Because of the "as AxaptaObject" cast, a string result from labelId2String
-                // arrives as a null wrapper rather than as text.
-                return new Axapta2009ObjectWrapper(AxObject.Call("syslabel", "labelId2String", retValue) as AxaptaObject);
+                // The label id is the node's propertyName property.
+                object retValue = AxObject.Call("AOTgetProperty", propertyName);
+                // The raw return is kept, so the label text stays readable through ObjectValue.
+                return new Axapta2009ObjectWrapper(AxObject.Call("syslabel", "labelId2String", retValue));
             }
             else
             {

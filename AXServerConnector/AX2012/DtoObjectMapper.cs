@@ -249,34 +249,33 @@ namespace AXServerConnector.AX2012
                             }
                          );
                     }
+                }
 
-                    if (SrvMetaData.PrimaryIndex != null)
+                if (SrvMetaData.PrimaryIndex != null)
+                {
+
+                    tableMetadata.PrimaryIndex = new Model.Metadata.SPrimaryIndex()
                     {
+                        Enabled = SrvMetaData.PrimaryIndex.Enabled,
+                        Id = SrvMetaData.PrimaryIndex.Id,
+                        Name = SrvMetaData.PrimaryIndex.Name
+                    };
 
-                        tableMetadata.PrimaryIndex = new Model.Metadata.SPrimaryIndex()
+                    // Created before the loop, which adds one entry per primary-index field,
+                    // keeping server order.
+                    tableMetadata.PrimaryIndex.DataFieldsMetadata = new List<AXServerConnector.Model.Metadata.SDataFieldMetadata>();
+
+                    foreach (var item in SrvMetaData.PrimaryIndex.Fields)
+                    {
+                        Model.Metadata.SDataFieldMetadata srvPrimaryIndexFields = new Model.Metadata.SDataFieldMetadata()
                         {
-                            Enabled = SrvMetaData.PrimaryIndex.Enabled,
-                            Id = SrvMetaData.PrimaryIndex.Id,
-                            Name = SrvMetaData.PrimaryIndex.Name
+                            Enabled = item.Enabled,
+                            FieldId = item.FieldId,
+                            Name = item.Name
                         };
-
-                        // Created before the loop, which adds one entry per primary-index field,
-                        // keeping server order.
-                        tableMetadata.PrimaryIndex.DataFieldsMetadata = new List<AXServerConnector.Model.Metadata.SDataFieldMetadata>();
-
-                        foreach (var item in SrvMetaData.PrimaryIndex.Fields)
-                        {
-                            Model.Metadata.SDataFieldMetadata srvPrimaryIndexFields = new Model.Metadata.SDataFieldMetadata()
-                            {
-                                Enabled = item.Enabled,
-                                FieldId = item.FieldId,
-                                Name = item.Name
-                            };
-                            tableMetadata.PrimaryIndex.DataFieldsMetadata.Add(srvPrimaryIndexFields);
-                        }
-                        
+                        tableMetadata.PrimaryIndex.DataFieldsMetadata.Add(srvPrimaryIndexFields);
                     }
-
+                    
                 }
                 
                 return tableMetadata;

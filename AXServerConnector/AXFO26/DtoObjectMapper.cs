@@ -253,8 +253,7 @@ namespace AXServerConnector.AXFO26
                 sTableMetadata.HasCompanySpecificData = SrvMetaData.HasCompanySpecificData;
                 sTableMetadata.Visible = SrvMetaData.Visible;
 
-                // A table without a cluster index leaves both ClusterIndex and PrimaryIndex at
-                // their defaults.
+                // A table without a cluster index leaves ClusterIndex at its default.
                 if (SrvMetaData.ClusterIndex != null)
                 {
                     sTableMetadata.ClusterIndex = new SClusterIndex
@@ -286,31 +285,29 @@ namespace AXServerConnector.AXFO26
                         dataField.FiledName = field.Name;
                         fields.Add(dataField);
                     }
+                }
 
-                    // The primary index is read only inside the cluster-index block. When
-                    // ClusterIndex is null, PrimaryIndex stays unset even if the service sent one.
-                    if (SrvMetaData.PrimaryIndex != null)
+                if (SrvMetaData.PrimaryIndex != null)
+                {
+                    sTableMetadata.PrimaryIndex = new SPrimaryIndex
                     {
-                        sTableMetadata.PrimaryIndex = new SPrimaryIndex
-                        {
-                            Enabled = SrvMetaData.PrimaryIndex.Enabled,
-                            Id = SrvMetaData.PrimaryIndex.Id,
-                            Name = SrvMetaData.PrimaryIndex.Name
-                        };
-                        // Only Enabled, FieldId and Name are kept for primary-index fields. Type,
-                        // label and table data are dropped.
-                        sTableMetadata.PrimaryIndex.DataFieldsMetadata = new List<SDataFieldMetadata>();
+                        Enabled = SrvMetaData.PrimaryIndex.Enabled,
+                        Id = SrvMetaData.PrimaryIndex.Id,
+                        Name = SrvMetaData.PrimaryIndex.Name
+                    };
+                    // Only Enabled, FieldId and Name are kept for primary-index fields. Type,
+                    // label and table data are dropped.
+                    sTableMetadata.PrimaryIndex.DataFieldsMetadata = new List<SDataFieldMetadata>();
 
-                        foreach (DataFieldMetadata primaryIndexField in SrvMetaData.PrimaryIndex.Fields)
+                    foreach (DataFieldMetadata primaryIndexField in SrvMetaData.PrimaryIndex.Fields)
+                    {
+                        SDataFieldMetadata item = new SDataFieldMetadata
                         {
-                            SDataFieldMetadata item = new SDataFieldMetadata
-                            {
-                                Enabled = primaryIndexField.Enabled,
-                                FieldId = primaryIndexField.FieldId,
-                                Name = primaryIndexField.Name
-                            };
-                            sTableMetadata.PrimaryIndex.DataFieldsMetadata.Add(item);
-                        }
+                            Enabled = primaryIndexField.Enabled,
+                            FieldId = primaryIndexField.FieldId,
+                            Name = primaryIndexField.Name
+                        };
+                        sTableMetadata.PrimaryIndex.DataFieldsMetadata.Add(item);
                     }
                 }
 

@@ -73,6 +73,25 @@ namespace RenveRex.Tests.AX
             Assert.Equal(65534, Assert.Single(table.PrimaryIndex.DataFieldsMetadata).FieldId);
         }
 
+        // A table without a cluster index keeps the primary index the service sends, in both mappers.
+        [Fact]
+        public void MappersKeepThePrimaryIndexOfATableWithoutClusterIndex()
+        {
+            var table2012 = new AXServerConnector.AX2012.DtoObjectMapper().GetTableMetaData(new Srv2012.TableMetadata
+            {
+                Name = "SysHeap", Id = 78,
+                PrimaryIndex = new Srv2012.IndexMetadata { Name = "RecId", Id = 2, Fields = new List<Srv2012.DataFieldMetadata> { new Srv2012.DataFieldMetadata { Name = "RecId", FieldId = 65534 } } }
+            });
+            var table26 = new AXServerConnector.AXFO26.DtoObjectMapper().GetTableMetaData(new Srv26.TableMetadata
+            {
+                Name = "SysHeap", Id = 78,
+                PrimaryIndex = new Srv26.IndexMetadata { Name = "RecId", Id = 2, Fields = new[] { new Srv26.DataFieldMetadata { Name = "RecId", FieldId = 65534 } } }
+            });
+
+            Assert.Equal(65534, Assert.Single(table2012.PrimaryIndex.DataFieldsMetadata).FieldId);
+            Assert.Equal(65534, Assert.Single(table26.PrimaryIndex.DataFieldsMetadata).FieldId);
+        }
+
         [Fact]
         public void MapperTypesEnumFieldsByTheirExtensionAndOthersByFieldType()
         {

@@ -375,7 +375,7 @@ namespace RenveRex.ViewModel
 
             myWebClient.Headers.Add("Accept: text/html, application/xhtml+xml, */*");
             myWebClient.Headers.Add("User-Agent: Mozilla/5.0 (compatible; MSIE 9.0; Windows NT 6.1; WOW64; Trident/5.0)");
-            myWebClient.DownloadFile(new Uri(@"http://downloads.example/ApplicationScripts/BC_Reports.zip"), "reports.zip");
+            myWebClient.DownloadFile(new Uri(@"https://downloads.example/ApplicationScripts/BC_Reports.zip"), "reports.zip");
 
             using (ZipArchive zipArchive = ZipFile.Open("reports.zip", ZipArchiveMode.Read))
             {

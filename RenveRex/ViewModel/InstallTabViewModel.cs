@@ -463,7 +463,7 @@ namespace RenveRex.ViewModel
             WebClient webClient = new WebClient();
             webClient.Headers.Add("Accept: text/html, application/xhtml+xml, */*");
             webClient.Headers.Add("User-Agent: Mozilla/5.0 (compatible; MSIE 9.0; Windows NT 6.1; WOW64; Trident/5.0)");
-            webClient.DownloadFile(new Uri("http://downloads.example/ApplicationScripts/AX_Reports.zip"), "reports.zip");
+            webClient.DownloadFile(new Uri("https://downloads.example/ApplicationScripts/AX_Reports.zip"), "reports.zip");
             using (var archive = System.IO.Compression.ZipFile.Open("reports.zip", System.IO.Compression.ZipArchiveMode.Read))
             {
                 (archive).ExtractToDirectory(Path.Combine(selectedPath, "RenveRex_AX_Reports"), true);

@@ -30,8 +30,8 @@ namespace RenveRex.Common.Converters
                         img.DecodePixelWidth = 10;
                         img.CacheOption = BitmapCacheOption.Default;
                         img.UriSource = new Uri("pack://application:,,,/RenveRexNAV;component/Assets/yes.png", UriKind.RelativeOrAbsolute);
-                        img.Freeze();
                         img.EndInit();
+                        img.Freeze();
                         return img;
                     }
 

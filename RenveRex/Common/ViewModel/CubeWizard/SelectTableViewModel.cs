@@ -82,9 +82,8 @@ namespace RenveRex.Common.ViewModel.CubeWizard
         /// <returns>Returns true if it is possible to go to next screen, otherwise false.</returns>
         protected override bool CanGoToNextStep()
         {
-            // Advancing needs at least one stage table and a name in the OK state. FactObject and
-            // Stage are not null-checked here.
-            if (SelectedMeasureGroup != null && SelectedMeasureGroup.FactObject.Stage.Tables.Count > 0 && SelectedMeasureGroup.NameState == Model.Enums.CustomizationObjectState.OK)
+            // Advancing needs at least one stage table and a name in the OK state.
+            if (SelectedMeasureGroup != null && SelectedMeasureGroup.FactObject != null && SelectedMeasureGroup.FactObject.Stage != null && SelectedMeasureGroup.FactObject.Stage.Tables != null && SelectedMeasureGroup.FactObject.Stage.Tables.Count > 0 && SelectedMeasureGroup.NameState == Model.Enums.CustomizationObjectState.OK)
                 return true;
             else
                 return false;

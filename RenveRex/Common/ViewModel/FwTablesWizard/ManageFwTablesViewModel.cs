@@ -196,7 +196,7 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 				Parent.InfoPanel.Visibility = Visibility.Visible;
 				Parent.App.GetViewModel<LoggerViewModel>().CloseInfoCommand.Execute();
 				OnShowInfo(true, "Deleting ...", $"Deleting '{fwTable.DWHTableName}' table.");
-				TaskNew.TaskRunner runner = new TaskNew.TaskRunner(null, DeleteFwTableFinished, null, DeleteFwTableException);
+				TaskNew.TaskRunner runner = new TaskNew.TaskRunner(null, t => DeleteFwTableFinished(fwTable), null, DeleteFwTableException);
 				runner.AddQueue<FrameworkTableObject>(DeleteFwTable, fwTable);
 				runner.Run();
 			}
@@ -223,14 +223,12 @@ namespace RenveRex.Common.ViewModel.FwTablesWizard {
 			}
 		}
 		/// <summary>
-		/// Removes whichever table is selected at the time this runs, not the fwTable passed to the
-		/// command. The selection must still point at the deleted table when the runner finishes.
-		/// The selection then moves to the last remaining table, or null if the list is empty.
+		/// Removes the fwTable passed to the command from the list. The selection then moves to
+		/// the last remaining table, or null if the list is empty.
 		/// </summary>
-		private void DeleteFwTableFinished(object t) {
-			// The name is read before removal, because the selection changes below.
-			string tName = SelectedFrameworkTable.DWHTableName;
-			AvailableFrameworkTables.Remove(SelectedFrameworkTable);
+		private void DeleteFwTableFinished(FrameworkTableObject fwTable) {
+			string tName = fwTable.DWHTableName;
+			AvailableFrameworkTables.Remove(fwTable);
 			SelectedFrameworkTable = AvailableFrameworkTables.LastOrDefault();
 			OnTaskExecuted(goNext: false);
 			OnShowInfo(true, "Framework table deleted", $" '{tName}' has been successfully deleted!");

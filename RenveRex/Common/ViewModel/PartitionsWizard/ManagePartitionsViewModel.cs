@@ -459,10 +459,9 @@ namespace RenveRex.Common.ViewModel.PartitionsWizard
                 else
                 {
                     // Fact partitions whose ids no longer match a measure group of type BI4 in
-                    // this cube are stale and get dropped. The query is deferred, so it is
-                    // re-evaluated while entries are removed from FactPartitions; iterating it
-                    // while removing can throw if FactPartitions is a standard collection.
-                    var partsIdToRemove = cube.FactPartitions.Select(x => x.Id).Except(tabCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustObjType.BI4Fact).Select(x => x.GenerateNamedObjectId()));
+                    // this cube are stale and get dropped. The ids are listed before any entry is
+                    // removed from FactPartitions.
+                    var partsIdToRemove = cube.FactPartitions.Select(x => x.Id).Except(tabCube.MeasureGroupObjects.Where(x => x.CustomizationType == CustObjType.BI4Fact).Select(x => x.GenerateNamedObjectId())).ToList();
                     if (partsIdToRemove != null && partsIdToRemove.Any())
                     {
                         foreach (var partToRemoveId in partsIdToRemove)

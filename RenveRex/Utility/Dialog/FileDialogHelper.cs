@@ -58,8 +58,9 @@ namespace RenveRex.Utility.Dialog
         }
 
         /// <summary>
-        /// Builds the target path from the dialog settings, e.g. InstanceName Sales with no
-        /// TableName gives &lt;current dir&gt;\Sales\1 Stage (DW)\TablesColumns.tac.
+        /// Shows the save dialog, e.g. for InstanceName Sales with no TableName it offers
+        /// &lt;current dir&gt;\Sales\1 Stage (DW)\TablesColumns.tac. Returns the chosen path, or an
+        /// empty string when the dialog is cancelled or closed.
         /// </summary>
         public static string SaveTacFileAs (string InstanceName, string TableName = "")
         {
@@ -69,9 +70,9 @@ namespace RenveRex.Utility.Dialog
             saveFileDialog.FileName = string.IsNullOrEmpty(TableName) ? "TablesColumns" : TableName;
             saveFileDialog.InitialDirectory = System.IO.Path.Combine(Directory.GetCurrentDirectory(), InstanceName, "1 Stage (DW)");
             saveFileDialog.Title = "Export tables and columns..";
-            
-            // FileName has no extension yet, so DefaultExt is appended by plain concatenation.
-            return string.Format("{0}{1}", System.IO.Path.Combine(saveFileDialog.InitialDirectory, saveFileDialog.FileName), saveFileDialog.DefaultExt);
+
+            var showDialogResult = saveFileDialog.ShowDialog();
+            if (showDialogResult == true) { return saveFileDialog.FileName; } else { return string.Empty; }
         }
     }
 }

@@ -56,8 +56,8 @@ namespace RenveRex.Localization.LegacyModuleImpl.ItemTranslators
         #region Helpers
 
         /// <summary>
-        /// Each calculation property that has a caption sets the whole script's Name, so the last
-        /// matching property decides the script name.
+        /// Each calculation property that has a caption in the language gets that caption; the
+        /// properties are found by their calculation reference.
         /// </summary>
         private void TranslateMdxScripts(BI4CubeTranslation translationFile, string language, Cube translatedCube)
         {
@@ -70,8 +70,9 @@ namespace RenveRex.Localization.LegacyModuleImpl.ItemTranslators
                     foreach (RenveRex.Module.Classes.Translations.CalculationProperty calculatedMemberPropT in mdxScriptTranslation.CalculationProperties)
                     {
                         BI4Translation cTranslation = calculatedMemberPropT.Translations.FirstOrDefault((x) => x.Language == language);
-                        if (cTranslation != null)
-                            translatedMdxScript.Name = cTranslation.Caption;
+                        Microsoft.AnalysisServices.CalculationProperty translatedCalcProperty = translatedMdxScript.CalculationProperties.Find(calculatedMemberPropT.CalculationReference);
+                        if (cTranslation != null && translatedCalcProperty != null)
+                            translatedCalcProperty.Caption = cTranslation.Caption;
                     }
                 }
             }

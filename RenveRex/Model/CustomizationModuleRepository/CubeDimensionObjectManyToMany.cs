@@ -57,15 +57,15 @@ namespace RenveRex.Model.CustomizationModuleRepository
         public override void SetPropertiesAfterJsonDeserialization()
         {
             base.SetPropertiesAfterJsonDeserialization();
-            // The intermediate measure group must already be restored and in its collection before
-            // the dimension is resolved. Otherwise this throws, and loading stops.
-            this.CheckIntermediateMeasureGroupObjectAfterDeserialization();
 
             // A saved item whose dimension no longer exists in the database is deselected, and its
             // dimension and intermediate group are cleared, instead of failing.
             var dim = Parent.ParentCubeObject.Parent.DimensionObjects.FirstOrDefault(d => d.AnalyticalObjectId == this.DimensionObjectAnalyticalID);
             if (dim != null)
             {
+                // The intermediate measure group must already be restored and in its collection
+                // before the dimension is resolved. Otherwise this throws, and loading stops.
+                this.CheckIntermediateMeasureGroupObjectAfterDeserialization();
                 SetDimensionObjectAfterJsonDeserialization(dim);
             }
             else

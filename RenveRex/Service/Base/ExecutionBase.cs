@@ -183,11 +183,8 @@ namespace RenveRex.Service.Base
         {
             get
             {
-                // Equality is checked against SystemAnalysisDataSource, but the connector is built
-                // from the instance. If the result does not implement IAnalysisDatabaseConnector
-                // the cast gives null and a new one is requested on every read.
                 if (_systemAnalysisConnector == null || !_systemAnalysisConnector.IsDataSourceEqual(global.Instance.SystemAnalysisDataSource))
-                    _systemAnalysisConnector = Connector.GetAnalysisDatabaseConnector(global.Instance) as IAnalysisDatabaseConnector;
+                    _systemAnalysisConnector = Connector.GetProfilerAnalysisDatabaseConnector(global.Instance.SystemAnalysisDataSource);
 
                 return _systemAnalysisConnector;
             }

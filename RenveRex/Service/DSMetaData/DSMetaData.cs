@@ -2376,10 +2376,7 @@ namespace RenveRex.Service.DSMetaData
                     int l = 0;
                     for (; l < _AXTables.Count; l++)
                     {
-                        // This tests the language index i, not l. When i is a multiple of
-                        // batchSize, batches are cut as in getMetaData; otherwise every label id
-                        // goes into one batch. With batchSize 1 the test is always true.
-                        if (i % batchSize == 0)
+                        if (l % batchSize == 0)
                         {
                             if (l != 0)
                             {

@@ -423,9 +423,9 @@ namespace RenveRex.Service.Process
                 if (etlSteps != null && etlSteps.Count > 0 && Instance?.PbiDatamartDataSources?.FirstOrDefault() != null)
                 {
                     // The name between the first and the last underscore is passed on. For
-                    // example, "ETL_Sales_01" becomes "Sales". Every ETL_ script name holds at
-                    // least one underscore, so the last-underscore cut is always valid.
-                    var scriptNames = etlSteps.Select(t => t.SqlText.ScriptName.Substring(0, t.SqlText.ScriptName.LastIndexOf("_")).Substring(t.SqlText.ScriptName.IndexOf("_") + 1)).ToList();
+                    // example, "ETL_Sales_01" becomes "Sales". A name with one underscore passes
+                    // on what follows it, so "ETL_Sales" becomes "Sales".
+                    var scriptNames = etlSteps.Select(t => t.SqlText.ScriptName.Substring(t.SqlText.ScriptName.IndexOf("_") + 1)).Select(n => n.Contains("_") ? n.Substring(0, n.LastIndexOf("_")) : n).ToList();
                     IActionResult result = CustomizationService.ProcessPbiDatamartSourceTable(Instance.PbiDatamartDataSources.FirstOrDefault(), scriptNames);
 
                     if (result.Exception != null)

@@ -464,15 +464,19 @@ namespace RenveRex.Service.Process
                     }
 
                     var selectedTables = new List<MergedTable>();
-                    // selectedTables is filled only when TableIDs was not set beforehand. If
-                    // TableIDs is supplied from outside, selectedTables stays empty, and indexing
-                    // it in the loop would throw.
+                    // Without TableIDs every selected table is processed. If TableIDs is supplied
+                    // from outside, the selected tables among them are processed.
                     if (TableIDs == null)
                     {
                         TableIDs = (from mt in this.GetSelectedTables() select mt.TableNameStage.ToString()).ToList();
                         // GetSelectedTables runs twice. Both calls must return the same order so
                         // that TableIDs[i] and selectedTables[i] refer to the same table.
                         selectedTables = this.GetSelectedTables().ToList();
+                    }
+                    else
+                    {
+                        selectedTables = this.GetSelectedTables().Where(mt => TableIDs.Contains(mt.TableNameStage)).ToList();
+                        TableIDs = (from mt in selectedTables select mt.TableNameStage.ToString()).ToList();
                     }
 
                     //  process selected tables

@@ -66,7 +66,8 @@ namespace RenveRex.SqlConnector
         /// <summary>
         /// The version string picks the table names. "3.1" uses the "$G/L" names and "3.6"/"3.7"
         /// use the "$G_L" names. "15.0" works only when both table names are given. "16.0" to
-        /// "26.0" always use the given names, even when they are empty. Any other non-empty version
+        /// "26.0" always use the given names, even when they are empty. From "15.0" on, the G/L
+        /// Budget Entry name is the given G/L Entry name with "G_L Entry" replaced. Any other non-empty version
         /// falls back to the G/L Budget and Item Budget tables, and an empty version returns "".
         /// </summary>
         public static string DateProperties(string datasourceVersion, string databaseName, string companyName, string tableNameGLE = "", string tableNameIBE = "")
@@ -100,12 +101,12 @@ namespace RenveRex.SqlConnector
                                        " FROM [{0}].[dbo].[{1}${2}]) as StartYear, " +
                                        " (select MAX(MaxDate) as NumberOfYears from (" +
                                        "	SELECT MAX(Date) as MaxDate " +
-                                       " FROM [{0}].[dbo].[{1}${3}] " +
+                                       " FROM [{0}].[dbo].[{1}${4}] " +
                                        " UNION " +
                                        " SELECT MAX(Date) as MaxDate " +
                                        "FROM [{0}].[dbo].[{1}${3}] " +
                                        " ) as t " +
-                                       " ) as NumberOfYears ",databaseName, companyName, tableNameGLE, tableNameIBE );
+                                       " ) as NumberOfYears ",databaseName, companyName, tableNameGLE, tableNameIBE, tableNameGLE.Replace("G_L Entry", "G_L Budget Entry"));
             else if (datasourceVersion == "16.0" || datasourceVersion == "17.0" || datasourceVersion == "18.0"
                 || datasourceVersion == "19.0" || datasourceVersion == "20.0" || datasourceVersion == "21.0"
                 || datasourceVersion == "22.0" || datasourceVersion == "23.0" || datasourceVersion == "24.0"
@@ -114,12 +115,12 @@ namespace RenveRex.SqlConnector
                                        " FROM [{0}].[dbo].[{1}${2}]) as StartYear, " +
                                        " (select MAX(MaxDate) as NumberOfYears from (" +
                                        "	SELECT MAX(Date) as MaxDate " +
-                                       " FROM [{0}].[dbo].[{1}${3}] " +
+                                       " FROM [{0}].[dbo].[{1}${4}] " +
                                        " UNION " +
                                        " SELECT MAX(Date) as MaxDate " +
                                        "FROM [{0}].[dbo].[{1}${3}] " +
                                        " ) as t " +
-                                       " ) as NumberOfYears ", databaseName, companyName, tableNameGLE, tableNameIBE);
+                                       " ) as NumberOfYears ", databaseName, companyName, tableNameGLE, tableNameIBE, tableNameGLE.Replace("G_L Entry", "G_L Budget Entry"));
             else if(datasourceVersion != "")
                 return String.Format(" select (SELECT MIN([Posting Date]) as StartYear "+
                                         " FROM [{0}].[dbo].[{1}$G_L Entry]) as StartYear, " +

@@ -153,6 +153,19 @@ namespace RenveRex.Tests.Connectors
         }
 
         /// <summary>
+        /// The NAV connector reads a company's date range (BC 15) with the SQL names of G/L Entry and Item
+        /// Budget Entry from the table list; the latest budget date comes from both budget tables.
+        /// </summary>
+        [Fact]
+        public void NavDateRangeReadsTheGLBudgetAndTheItemBudgetEntries()
+        {
+            string query = NavSqlScripts.DateProperties("15.0", "NAV", "CRONUS", "G_L Entry$437dbf0e-84ff-417a-965d-ed2bb9650972", "Item Budget Entry$437dbf0e-84ff-417a-965d-ed2bb9650972");
+
+            Assert.Contains("[CRONUS$G_L Budget Entry$437dbf0e-84ff-417a-965d-ed2bb9650972]", query);
+            Assert.Contains("[CRONUS$Item Budget Entry$437dbf0e-84ff-417a-965d-ed2bb9650972]", query);
+        }
+
+        /// <summary>
         /// The warehouse create scripts the files with the source's DatabaseInfo, which the instance window
         /// makes new (sizes unset); run on an SMO server in offline mode, so the script is kept, not sent.
         /// </summary>

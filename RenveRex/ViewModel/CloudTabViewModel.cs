@@ -488,10 +488,21 @@ namespace RenveRex.ViewModel
 
                         // Failures in these calls land in the catches below. Those catches show a
                         // message only outside robotic mode, and they leave isGetPermSuccessful
-                        // false.
+                        // false. A failed web call is reported from the errors of its result.
                         List<DbScripts.BI4ADUser> usersList = DbScripts.GetWindowsLogin(ds);
 
                         var bcPermissions = DbScripts.GetPermissionsFromBC(ds.ADF);
+
+                        if (bcPermissions.errors != null) {
+                            string errorMsg = string.Empty;
+                            foreach (var error in bcPermissions.errors.InnerExceptions) {
+                                errorMsg += error.Message + Environment.NewLine;
+                            }
+                            if (!RoboticTestsHandler.IsRoboticMode)
+                                MessageBox.Show("Error while calling web services!\n\n" + errorMsg, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                            EnableDisableRibbon(true);
+                            return;
+                        }
                         
                         // This is set but never read in the shown code.
                         isPermissionReadFromBC = true;

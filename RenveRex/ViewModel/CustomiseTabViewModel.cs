@@ -649,10 +649,11 @@ namespace RenveRex.ViewModel
 
             SelectedMergeTable = this.App.GetViewModel<TableColumnsViewViewModel>().CurrentSelectedTable;
 
-            // Throws if no table is selected, because SelectedMergeTable is dereferenced without a
-            // check. An unselected table is only logged as a warning and nothing is queued.
-            // Returning here leaves the ribbon enabled, since it is not disabled until the table
-            // is queued.
+            // With no table selected in the view, nothing is queued. An unselected table is only
+            // logged as a warning and nothing is queued. Returning here leaves the ribbon enabled,
+            // since it is not disabled until the table is queued.
+            if (SelectedMergeTable == null)
+                return;
             if (!SelectedMergeTable.IsSelected)
             {
                 Logger.LogWarning("WARNING_57", "Table '" + SelectedMergeTable.TableNameStage + "' is not selected! \nPlease select the table in order to process it.");

@@ -1,4 +1,5 @@
 using RenveRex.Model.Dynamics.AX;
+using RenveRex.Model.General.External;
 using RenveRex.Model.General.PBI;
 using System.Windows;
 using System.Windows.Controls;
@@ -29,6 +30,8 @@ namespace RenveRex.Helpers
                     result = PbiDatamartTemplate;
                 else if (t == typeof(CRMDataSource))
                     result = CrmDatamartTemplate;
+                else if (t == typeof(ExternalDataSource))
+                    result = SqlDatamartTemplate;
             }
 
             return result;

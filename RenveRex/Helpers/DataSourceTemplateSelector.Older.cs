@@ -1,3 +1,4 @@
+using RenveRex.Model.Dynamics.AX;
 using RenveRex.Model.General.PBI;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,16 +13,18 @@ public class DataSourceTemplateSelector : System.Windows.Controls.DataTemplateSe
 
     public override DataTemplate SelectTemplate(object item, DependencyObject container)
     {
-        // Null items and every type other than PbiDatamartDataSource get AxDataSourceTemplate,
-        // which may itself be null if never set.
+        // Null items and every type other than PbiDatamartDataSource and CRMDataSource get
+        // AxDataSourceTemplate, which may itself be null if never set.
         DataTemplate template = this.AxDataSourceTemplate;
         if (item != null)
         {
             System.Type type = item.GetType();
-            // Exact type match, so a subclass of PbiDatamartDataSource still falls back to
-            // AxDataSourceTemplate.
+            // Exact type match, so a subclass of PbiDatamartDataSource or CRMDataSource still
+            // falls back to AxDataSourceTemplate.
             if (type == typeof(PbiDatamartDataSource))
                 template = PbiDatamartTemplate;
+            else if (type == typeof(CRMDataSource))
+                template = CrmDatamartTemplate;
         }
         return template;
     }

@@ -106,6 +106,7 @@ namespace RenveRex.Model.CustomizationModuleRepository
 
             DimensionAttributes = new ObservableCollection<DimensionAttributeObject>();
             CustomDimensionAttributes = new ObservableCollection<DimensionAttributeObject>();
+            DimensionHierarchies = new ObservableCollection<DimensionHierarchyObject>();
             CreateDefaultAnalyticalObject("Dimension");
             BI4Name = id;
 

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using RenveRex.Model;
 using RenveRex.Model.CustomizationModuleRepository;
 using RenveRex.Model.Enums;
 using Xunit;
@@ -58,6 +60,20 @@ namespace RenveRex.Tests.CustRepo
             var stageTable = new Stage().AddTableToStage(table, DwhObjectType.Fact, "32,16");
 
             Assert.Equal(new[] { "Amount", "Code", "No" }, stageTable.Columns.Select(x => x.Name));
+        }
+
+        [Fact]
+        public void DimensionFromAFieldTakesANewHierarchy()
+        {
+            var customer = new SourceTable(18, "Customer");
+            customer.AddSourceColumn(21, "Customer Posting Group", "Code", 20);
+            var postingGroup = new Stage().AddTableToStage(customer, DwhObjectType.Dim, "32,16").GetColumnByName("Customer Posting Group");
+            var database = new CustomizationAnalysisDatabase(new DataSource4Customization(new RalreTo(), null, null));
+            var dimension = new DimensionObject(database, CustomizationType.CustomDimFromField, new List<int> { 1033 }, "CustomerPostingGroup", postingGroup);
+
+            dimension.AddDimensionHierarchyObject(new DimensionHierarchyObject(dimension));
+
+            Assert.Single(dimension.DimensionHierarchies);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 namespace RenveRex.Common.ViewModel.DevelopmentWizard
 {
+	using System;
 	using System.Collections.Generic;
 	using System.Windows.Data;
 	using RenveRex.Model.UI;
@@ -25,6 +26,7 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 		private List<ListItem> modulesSource = null;
 		private CollectionViewSource modules = null;
 		private List<ListItem> attributes = null;
+		private int loadNumber = 0;
 
 		
 
@@ -158,15 +160,23 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
 		private void LoadModule()
 		{
 			// The same callback handles both finishing and failing, so a failed load still
-			// replaces the placeholder.
-			TaskRunner runner = new TaskRunner(null, OnLoadModuleFinished, null, OnLoadModuleFinished);
-			runner.AddQueue(LoadModuleTask);
+			// replaces the placeholder. Only the load of the latest selection reports back.
+			int number = ++loadNumber;
+			Action<object> finished = o => { if (number == loadNumber) OnLoadModuleFinished(o); };
+			TaskRunner runner = new TaskRunner(null, finished, null, finished);
+			runner.AddQueue(LoadModuleTask, number);
 			runner.Run(true);
 		}
 
-		private void LoadModuleTask()
+		private void LoadModuleTask(int number)
 		{
-			DevelopmentModule.LoadModule(SelectedModule);
+			// Loads run one at a time on the shared module, and a load overtaken by a later
+			// selection is skipped.
+			lock (DevelopmentModule)
+			{
+				if (number != loadNumber) return;
+				DevelopmentModule.LoadModule(SelectedModule);
+			}
 			OnPropertyChanged("CustomDimension");
 		}
 

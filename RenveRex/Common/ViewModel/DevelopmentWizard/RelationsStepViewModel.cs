@@ -356,8 +356,21 @@ namespace RenveRex.Common.ViewModel.DevelopmentWizard
         /// <param name="v">The v <see cref="SqlTable"/></param>
         private void OnRemoveRowCommand(SqlTable v)
         {
-            // Only the grid row is removed. The grid item, the used-table registration and the
-            // statement table that OnAddRowCommand created all stay in place.
+            // A table that is only a row also leaves the grid items, and a statement table that
+            // OnAddRowCommand created leaves the query and its used-table registration, so the row
+            // menu offers it again. A table that is also a column keeps them.
+            var item = tables.FirstOrDefault(x => x.Table == v);
+            if (item.GridPosition == SqlTableGridPosition.Row)
+            {
+                tables.Remove(item);
+                var statementTables = (DevelopmentModule.CustomDimension.MainView.SubQuery.ActualStatement as gudusoft.gsqlparser.TSelectSqlStatement).Tables;
+                for (var i = statementTables.Count() - 1; i >= 0; i--)
+                    if (statementTables[i] == v.ActualStatement)
+                    {
+                        statementTables.Remove(i);
+                        DevelopmentModule.CustomDimension.SqlTable(v).Used = false;
+                    }
+            }
             TablesRows.Remove(v);
             Relations.Source = BuildMetricsView();
             Relations.View.Refresh();

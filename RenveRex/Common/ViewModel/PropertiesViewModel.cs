@@ -566,6 +566,9 @@ namespace RenveRex.Common.ViewModel
 
             #region Cubes
 
+            // The module groups hang under the new root after the fixed menu entries.
+            this.CubesNode = new TreeListViewNode() { Name = "Cubes", ID = -1, FontWeight = FontWeights.Bold };
+            _nodes.Root.Children.Add(this.CubesNode);
             this.CubesNode.Children.Clear();
 
             // Only modules marked IsSelected are listed. Every module node gets ID 4, so all cubes
@@ -581,6 +584,8 @@ namespace RenveRex.Common.ViewModel
 
             #region Dimensions
 
+            this.DimensionsNode = new TreeListViewNode() { Name = "Dimensions", ID = -1, FontWeight = FontWeights.Bold };
+            _nodes.Root.Children.Add(this.DimensionsNode);
             this.DimensionsNode.Children.Clear();
 
             foreach (DimensionModule d in this.ModuleRepository.AllDimensions.Where(d => d.IsSelected))

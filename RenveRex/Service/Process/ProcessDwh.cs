@@ -420,6 +420,7 @@ namespace RenveRex.Service.Process
                 List<ProcessExecutionStep> processExecutionSteps = GetAllProcessSteps(Instance.IsSSISEditPFEnabled)?.ToList().OrderBy(l => l.SequenceNumber).ToList();
                 List<ProcessExecutionStep> etlSteps = processExecutionSteps?.Where(t => t.IsIncluded && !t.IsExecuted && t.SqlText.ScriptName.Contains("ETL_")).ToList();
 
+                bool stepsExecuted = true;
                 if (etlSteps != null && etlSteps.Count > 0 && Instance?.PbiDatamartDataSources?.FirstOrDefault() != null)
                 {
                     // The name between the first and the last underscore is passed on. For
@@ -428,12 +429,14 @@ namespace RenveRex.Service.Process
                     var scriptNames = etlSteps.Select(t => t.SqlText.ScriptName.Substring(t.SqlText.ScriptName.IndexOf("_") + 1)).Select(n => n.Contains("_") ? n.Substring(0, n.LastIndexOf("_")) : n).ToList();
                     IActionResult result = CustomizationService.ProcessPbiDatamartSourceTable(Instance.PbiDatamartDataSources.FirstOrDefault(), scriptNames);
 
-                    if (result.Exception != null)
+                    if (!result.Success)
                     {
                         logger.LogErrorWithParams("ERROR_180", $"Processing ETL SSIS failed:\n\n{result.Exception}");
+                        stepsExecuted = false;
                     }
-                    // The ETL steps are marked executed even when the datamart refresh reported an
-                    // exception, so the normal step execution below never runs them again.
+                    // The ETL steps are marked executed even when the datamart refresh failed, so
+                    // the normal step execution below never runs them again; the run then returns
+                    // false.
                     foreach (var step in etlSteps)
                         step.IsExecuted = true;
                 }
@@ -442,7 +445,7 @@ namespace RenveRex.Service.Process
                 // result. The connectors below are then never opened.
                 if (Instance.IsSSISEditPFEnabled && Instance.SelectedProcessExecutionSSISPlan != null && Instance.SelectedProcessExecutionSSISPlan.IsSelected)
                 {
-                    return new SSISExecution(Instance, logger).ExecutionDWHEditProcessFlow(processExecutionSteps, token);
+                    return new SSISExecution(Instance, logger).ExecutionDWHEditProcessFlow(processExecutionSteps, token) && stepsExecuted;
                 }
 
                 using (DataWarehouseConnector)
@@ -491,11 +494,12 @@ namespace RenveRex.Service.Process
 
                         token.ThrowIfCancellationRequestedOrPause();
 
-                        // A failed step is only logged, and the run still goes on to restore
-                        // read-only, truncate and shrink, then returns true.
+                        // A failed step is logged, and the run still goes on to restore
+                        // read-only, truncate and shrink, then returns false.
                         if (!ExecuteProcessSteps(processExecutionSteps.Where(x => !x.IsExecuted && x.IsIncluded).ToList()))
                         {
                             logger.LogFullError("ERROR_117");
+                            stepsExecuted = false;
                         }
 
                         #endregion
@@ -511,7 +515,7 @@ namespace RenveRex.Service.Process
                     DataWarehouseConnector.TruncateData();
                     DataWarehouseConnector.ShrinkLog();
                     token.ThrowIfCancellationRequestedOrPause();
-                    return true;
+                    return stepsExecuted;
                 }
             }
             catch (ObjectDisposedException od)

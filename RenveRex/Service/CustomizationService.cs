@@ -208,9 +208,12 @@ namespace RenveRex.Service
         {
             ProcessStage psExec = new ProcessStage(Connector, App, Logger, LicenseProvider);
             // Tables are reloaded first so that the list passed on reflects the current source.
-            // The tableNames argument is not used; the result carries whether the tables were copied.
+            // Only the named tables of this source are passed on; the result carries whether the
+            // tables were copied.
             WizardDataSources.ReloadPbiDatamartSourceTables(pbiDatamartDataSource);
-            return new ActionResult(psExec.ExecProcessPbiDatamartSourceTables(pbiDatamartDataSource, WizardDataSources.DataSource.PbiDatamartTables));
+            var tables = WizardDataSources.DataSource.PbiDatamartTables.Where(x => x.DatamartId == pbiDatamartDataSource.DatamartId && x.SourceSchema == (!string.IsNullOrEmpty(pbiDatamartDataSource.MetadataSchema)
+            ? pbiDatamartDataSource.MetadataSchema : pbiDatamartDataSource.StagingSchemaName) && tableNames.Contains(x.Name));
+            return new ActionResult(psExec.ExecProcessPbiDatamartSourceTables(pbiDatamartDataSource, tables));
         }
 
         public void ProcessCRM()

@@ -22,6 +22,7 @@ namespace RenveRex.TaskNew
         private Action<object> onExceptionAction = null;
         private RenveRex.Model.Interface.IProgressView  progress = null;
         private Action<object> onCanceledAction=null;
+        private int canceledReported = 0;
         private Task mainTask=null;
         /// <summary>
         /// True when the cached scheduler came from TaskScheduler.Current, so the next read tries
@@ -145,11 +146,12 @@ namespace RenveRex.TaskNew
                 Task contin = tasks.Last().ContinueWith(action, cancelationSource.Token,
                     TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
                 // The fault and cancel handlers hang on the previous step, so they see every
-                // failure except in the last step, which GetLastContinuation handles.
+                // failure except in the last step, which GetLastContinuation handles. The steps
+                // after a failure end cancelled too, so OnCanceled reports a cancel only once.
                 if (onExceptionAction != null)
                     tasks.Last().ContinueWith(x => onExceptionAction(x.Exception.Flatten()), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler);
                 if (onCanceledAction != null)
-                    tasks.Last().ContinueWith(onCanceledAction, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler);
+                    tasks.Last().ContinueWith(OnCanceled, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler);
                 tasks.Add(contin);
             }
         }
@@ -172,7 +174,7 @@ namespace RenveRex.TaskNew
                     if (onExceptionAction != null)
                         tasks.Last().ContinueWith(x => onExceptionAction(x.Exception.Flatten()), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler);
                     if (onCanceledAction != null)
-                        tasks.Last().ContinueWith(onCanceledAction, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler);
+                        tasks.Last().ContinueWith(OnCanceled, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler);
                     tasks.Add(contin);
                 }
             }
@@ -194,7 +196,7 @@ namespace RenveRex.TaskNew
                 if (onExceptionAction != null)
                     tasks.Last().ContinueWith(x => onExceptionAction(x.Exception.Flatten()), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler);
                 if (onCanceledAction != null)
-                    tasks.Last().ContinueWith(onCanceledAction, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler);
+                    tasks.Last().ContinueWith(OnCanceled, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler);
                 tasks.Add(contin);
             }
         }
@@ -214,7 +216,7 @@ namespace RenveRex.TaskNew
                 if(onExceptionAction!=null)
                     tasks.Last().ContinueWith(x =>onExceptionAction(x.Exception.Flatten()), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler);
                 if (onCanceledAction != null)
-                    tasks.Last().ContinueWith(onCanceledAction, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler);
+                    tasks.Last().ContinueWith(OnCanceled, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler);
                 tasks.Add(contin);
             }
         }
@@ -263,6 +265,16 @@ namespace RenveRex.TaskNew
                 progress.CloseProgress();
         }
                
+        /// <summary>
+        /// A step skipped after a fault or a cancel ends cancelled as well, so the cancel callback
+        /// runs only when the run itself was cancelled, and only for the first such step.
+        /// </summary>
+        private void OnCanceled(Task x)
+        {
+            if (cancelationSource.IsCancellationRequested && Interlocked.Exchange(ref canceledReported, 1) == 0)
+                onCanceledAction(x);
+        }
+
         private Task GetLastContinuation(Task task, bool fireEvents = true)
         {
            // Runs after every outcome, so IsExecuting is cleared and the progress view closed
@@ -280,7 +292,7 @@ namespace RenveRex.TaskNew
                 {
                     if (onCanceledAction != null)
                     {
-                        onCanceledAction(x);
+                        OnCanceled(x);
                     }
                 }
                 if (x.Status == TaskStatus.RanToCompletion)

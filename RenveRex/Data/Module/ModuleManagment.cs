@@ -843,8 +843,8 @@ namespace RenveRex.Data.Module
 
                     cubesAdded++;
                     // Example: with 3 cubes, the create step follows the third cube once its
-                    // procsAdded equals its DWH procedure count.
-                    if (procsAdded == processFlow.ProcessFlowObject.ProcessDwhObjects.Count && cubesAdded == availableCubes.Count)
+                    // procsAdded equals its DWH procedure count (0 without a process flow).
+                    if (procsAdded == (processFlow == null ? 0 : processFlow.ProcessFlowObject.ProcessDwhObjects.Count) && cubesAdded == availableCubes.Count)
                     {
                         selectedPlan.AddNewStep("CreateFactIndexes", new ScriptType() { ScriptName = "[setup].[CreateFactIndexes]", ModuleType = "FactCreateConstraintIndex" }, "FactCreateConstraintIndex", SqlType.Standard, DBType.Dwh, EModuleType.Fact.ToString(), false);
                     }

@@ -130,9 +130,9 @@ namespace RenveRex.Data.AX.Dimensions
             _PROJTABLE.AddLockedColumn(_TYPE);
 
             WizardLockedStageTable _DIRPARTYTABLE_CUST = new WizardLockedStageTable(77);
-            // Inner join back to table 624. Projects with no matching row in table 77 drop out of
-            // the dimension, and so do the customer-name tables joined after it.
-            WizardLockedRelation _DIRPARTYTABLE_CUST_REL = new WizardLockedRelation(624, Model.Enums.JoinType.Inner);
+            // Left outer join back to table 624. Projects with no matching row in table 77, such
+            // as internal projects, stay in the dimension without a customer name.
+            WizardLockedRelation _DIRPARTYTABLE_CUST_REL = new WizardLockedRelation(624, Model.Enums.JoinType.LeftOuter);
             _DIRPARTYTABLE_CUST_REL.AddLockedRelatedFieldCondition(1, 8);
             _DIRPARTYTABLE_CUST_REL.SetUnlocked();
             _DIRPARTYTABLE_CUST.AddLockedTableRelation(_DIRPARTYTABLE_CUST_REL);
@@ -146,11 +146,11 @@ namespace RenveRex.Data.AX.Dimensions
             _LOGINPROPERTY_NAME.DeselectOnAnalysis();
             _LOGINPROPERTY.AddLockedColumn(_LOGINPROPERTY_NAME);
 
-            WizardLockedRelation _DIRPARTYTABLE_CUST_REL2 = new WizardLockedRelation(77, Model.Enums.JoinType.Inner);
+            WizardLockedRelation _DIRPARTYTABLE_CUST_REL2 = new WizardLockedRelation(77, Model.Enums.JoinType.LeftOuter);
             _DIRPARTYTABLE_CUST_REL2.AddLockedRelatedFieldCondition(65534, 121);
             // Filters on the instance language code from setup.Instance, so at most the row in
-            // that one language is joined. If the language has no row, the inner join removes the
-            // project.
+            // that one language is joined. If the language has no row, the project stays without
+            // a customer name.
             _DIRPARTYTABLE_CUST_REL2.AddLockedFixedStringFieldCondition(8, "(SELECT LanguageCode FROM setup.Instance)");
             _DIRPARTYTABLE_CUST_REL2.SetUnlocked();
             _LOGINPROPERTY.AddLockedTableRelation(_DIRPARTYTABLE_CUST_REL2);

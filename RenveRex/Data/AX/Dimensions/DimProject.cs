@@ -157,9 +157,9 @@ namespace RenveRex.Data.AX.Dimensions
 
             WizardLockedStageTable _VENDTABLE_CUST = new WizardLockedStageTable(5116);
             _VENDTABLE_CUST.SetUnlocked();
-            // Inner join from table 624. A project with no match in table 5116 loses its
-            // responsible name and is removed entirely.
-            WizardLockedRelation _VENDTABLE_CUST_REL = new WizardLockedRelation(624, Model.Enums.JoinType.Inner);
+            // Left outer join from table 624. A project with no match in table 5116 stays in the
+            // dimension without a responsible name.
+            WizardLockedRelation _VENDTABLE_CUST_REL = new WizardLockedRelation(624, Model.Enums.JoinType.LeftOuter);
             _VENDTABLE_CUST_REL.AddLockedRelatedFieldCondition(65534, 140);
             _VENDTABLE_CUST_REL.SetUnlocked();
             _VENDTABLE_CUST.AddLockedTableRelation(_VENDTABLE_CUST_REL);
@@ -171,7 +171,7 @@ namespace RenveRex.Data.AX.Dimensions
             _LOGINPROPERTY_2.AddLockedColumn(_LOGINPROPERTY_NAME_2);
             // Joins to table 5116, not to the project table. That is why table 5116 must come
             // first in the table list.
-            WizardLockedRelation _LOGINPROPERTY_REL_2 = new WizardLockedRelation(5116, Model.Enums.JoinType.Inner);
+            WizardLockedRelation _LOGINPROPERTY_REL_2 = new WizardLockedRelation(5116, Model.Enums.JoinType.LeftOuter);
             _LOGINPROPERTY_REL_2.AddLockedRelatedFieldCondition(65534, 1);
             _LOGINPROPERTY_REL_2.SetUnlocked();
             _LOGINPROPERTY_2.AddLockedTableRelation(_LOGINPROPERTY_REL_2);
@@ -194,7 +194,7 @@ namespace RenveRex.Data.AX.Dimensions
             _PROJSORTING_NAME.SetUnlocked();
             _PROJSORTING_NAME.DeselectOnAnalysis();
             _PROJSORTING.AddLockedColumn(_PROJSORTING_NAME);
-            WizardLockedRelation _PROJSORTING_REL = new WizardLockedRelation(624, Model.Enums.JoinType.Inner);
+            WizardLockedRelation _PROJSORTING_REL = new WizardLockedRelation(624, Model.Enums.JoinType.LeftOuter);
             _PROJSORTING_REL.AddLockedRelatedFieldCondition(1, 26);
             // Adds a fixed condition that field 3 equals 0 on top of the sorting id match. Without
             // it, several sorting rows could match one project and duplicate the project rows.

@@ -2364,6 +2364,9 @@ namespace RenveRex.Service.DSMetaData
 
                 for (int i = 0; i < _LangInf.Count; i++)
                 {
+                    // Each language reads only its own table labels.
+                    _TranslatedTables.Clear();
+
                     //get unique values using linq ...
                     List<string> _AXTables = DSMetaTables.Where(o =>
                         (o.LabelId != string.Empty)
@@ -2521,7 +2524,7 @@ namespace RenveRex.Service.DSMetaData
                     }
 
                     //assign translations to tables ...
-                    foreach (TranslationsTablesFields tableField in _tablesTransl)
+                    foreach (TranslationsTablesFields tableField in _tablesTransl.Where(l => l.Language == _LangInf[i].ISOCode))
                     {
                         foreach (SLabelMetadata itemLabels in _TranslatedTables)
                         {
@@ -2533,7 +2536,7 @@ namespace RenveRex.Service.DSMetaData
                         }
                     }
 
-                    foreach (TranslationsTablesFields tableField in _tablesTransl)
+                    foreach (TranslationsTablesFields tableField in _tablesTransl.Where(l => l.Language == _LangInf[i].ISOCode))
                     {
                         foreach (SLabelMetadata itemLabels in _TranslatedTables)
                         {

@@ -1262,12 +1262,12 @@ namespace RenveRex.Data.Module
             try
             {
                 // Only standard cubes and dimensions are merged. A module without tables or a
-                // table list ends the whole loop, and RestoreSelectedTableModules is skipped.
+                // table list is skipped.
                 foreach (var currModule in this.ModuleRepository.GetStandardCubesAndDimensions())
                 {
                     TablesColumns packageTableColumns = currModule.GetModuleTables();
-                    if (packageTableColumns == null) return;
-                    if (packageTableColumns.Tables == null) return;
+                    if (packageTableColumns == null) continue;
+                    if (packageTableColumns.Tables == null) continue;
 
                     packageTableColumns.Tables.ForEach(table =>
                     {

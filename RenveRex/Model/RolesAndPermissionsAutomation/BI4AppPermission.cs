@@ -79,7 +79,7 @@ namespace RenveRex.Model.RolesAndPermissionsAutomation
         /// <summary>
         /// Takes the earliest start and the latest end across all details, so several ranges merge
         /// into one span. For example, starts 2020-01-01 and 2021-06-01 with end 2022-12-31 give
-        /// DATE(2020, 1, 1) &lt;= 'T'[Date] &amp;&amp; 'T'[Date] &lt;= DATE(2022, 12, 31) inside FILTER('T', ...).
+        /// DATE(2020, 1, 1) &lt;= 'T'[Date] &amp;&amp; 'T'[Date] &lt;= DATE(2022, 12, 31).
         /// </summary>
         protected internal string GenerateDateDax(string tableName)
         {
@@ -101,7 +101,7 @@ namespace RenveRex.Model.RolesAndPermissionsAutomation
                 }
             }
 
-            return string.IsNullOrEmpty(dax) ? string.Empty : $"FILTER('{tableName}', {dax})";
+            return string.IsNullOrEmpty(dax) ? string.Empty : dax;
         }
         /// <summary>
         /// Each detail's text is used as raw DAX and joined with ||, with no quoting or escaping.

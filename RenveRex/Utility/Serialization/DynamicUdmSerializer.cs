@@ -73,10 +73,8 @@ namespace RenveRex.Utility.Serialization
                 using (XmlWriter writer = XmlWriter.Create(result,settings))
                 {
                     Utils.Serialize(writer, analysisObject, false);
-
-                    result.Position = 0;
-                   
                 }
+                result.Position = 0;
             }
             catch (AssemblyLoadException ex)
             {

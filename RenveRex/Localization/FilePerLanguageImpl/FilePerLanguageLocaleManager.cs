@@ -255,6 +255,7 @@ namespace RenveRex.Localization.FilePerLanguageImpl
 
                     if (t1033M != null)
                     {
+                        el3.CaptionEnglish = t1033M.Caption;
                         el3.DisplayFolderEnglish = t1033M.DisplayFolder;
                     }
                     else

@@ -84,5 +84,17 @@ namespace RenveRex.Tests.Localization
             Assert.Contains(renames, r => r.Type == ScriptTranslationType.Measure && r.Translation == "[Amount]=[Betrag]");
             Assert.Contains(renames, r => r.Type == ScriptTranslationType.Dimension && r.Translation == "[Date]=[Datum]");
         }
+
+        [Fact]
+        public void ExportedMeasureCarriesItsEnglishCaption()
+        {
+            var cube = SalesCube();
+            cube.MeasureGroups["Orders"].Measures["Amount"].Translations.Add(1033, "Sales Amount");
+            var manager = (FilePerLanguageLocaleManager)LocalizationManagerFactory.GetFilePerLanguageLocaleManager(null);
+
+            var exported = manager.ExportAnalyticalObjectTranslations(new GeneralProcessableObjectHolder { AnalyticalObject = cube }, 1031);
+
+            Assert.Equal("Sales Amount", exported.Single(s => s.TransKey == "[Sales].[Orders].[Amount]").CaptionEnglish);
+        }
     }
 }

@@ -464,8 +464,8 @@ namespace RenveRex.Service
             }
             catch(Exception ex)
             {
-                // An exception is stored on the result instead of rethrown, and Success keeps
-                // whatever value it had when the exception happened.
+                // An exception is stored on the result instead of rethrown; storing it sets
+                // Success to false.
                 a.Exception = ex;
             }
             return a;

@@ -2199,11 +2199,13 @@ namespace RenveRex.Service.DSMetaData
                     }));
                 }
 
+                batchException = null;
                 tasking.Run(false);
-                // Blocks until a finished callback calls Set on the static AutoResetEvent; the
-                // event is shared by every instance, so two loads running at once can release each
-                // other's wait.
+                // Blocks until a finished or exception callback calls Set on the static
+                // AutoResetEvent; the event is shared by every instance, so two loads running at
+                // once can release each other's wait. A failed batch is thrown here.
                 _wait.WaitOne();
+                if (batchException != null) throw batchException;
 
                 // Name is required to be both empty and equal to "NumberSeqModule" at once, so
                 // this filter matches nothing and the exclusion file write below never runs.
@@ -2246,8 +2248,11 @@ namespace RenveRex.Service.DSMetaData
             return true;
         }
 
+        Exception batchException = null;
         private void GetTablesMetaDataException(object obj)
         {
+            batchException = ((AggregateException)obj).InnerException;
+            _wait.Set();
         }
 
         private void GetTablesMetaDataCanceled(object obj)
@@ -2422,10 +2427,12 @@ namespace RenveRex.Service.DSMetaData
                         }));
                     }
 
+                    batchException = null;
                     tasking.Run(false);
                     // The finished callback for labels also calls Set and moves progress back to
-                    // 42.
+                    // 42; the exception callback calls Set and a failed batch is thrown here.
                     _wait.WaitOne();
+                    if (batchException != null) throw batchException;
 
                     //NEW LOGIC, using translation list ... 
                     foreach (STableMetadata tableMeta in DSMetaTables)
@@ -2576,6 +2583,8 @@ namespace RenveRex.Service.DSMetaData
 
         private void GetLabelMetadataForLanguageByIDListActionException(object obj)
         {
+            batchException = ((AggregateException)obj).InnerException;
+            _wait.Set();
         }
 
         private void GetLabelMetadataForLanguageByIDListActionCanceled(object obj)

@@ -94,9 +94,9 @@ namespace RenveRex.Azure
                         var operation = container.Value.Start(WaitUntil.Completed);
 
                         Response<ContainerGroupResource> instanceResult = containers.Get(container.Value.Data.Name);
-                        // Polls with no timeout or attempt limit; it only leaves on "Finished" or
-                        // "Terminated", so a container that stays in any other state keeps the
-                        // caller blocked here.
+                        // Polls with no timeout or attempt limit; it only leaves on "Finished",
+                        // "Terminated" or a group whose provisioning "Failed", so a container that
+                        // stays in any other state keeps the caller blocked here.
                         while (true)
                         {
                             var newinstanceView = instanceResult.Value.Get();
@@ -113,10 +113,11 @@ namespace RenveRex.Azure
                             {
                                 break;
                             }
-                            else if (state == "Terminated")
+                            else if (state == "Terminated" || state == "Failed")
                             {
                                 // A terminated container counts as success only when the group
-                                // provisioned successfully; otherwise the user is shown a dialog
+                                // provisioned successfully, and a failed group ends here as an
+                                // error. Otherwise the user is shown a dialog
                                 // and the exception still propagates to the caller.
                                 if (newinstanceView.Value.Data.ProvisioningState != "Succeeded")
                                 {

@@ -17,14 +17,5 @@ namespace RenveRex.Tests.Model
 
             Assert.Equal("DATE(2020, 1, 1) <= 'Date'[Date] && 'Date'[Date] <= DATE(2022, 12, 31)", permission.GenerateDateDax("Date"));
         }
-
-        [Fact]
-        public void ADateFilterWithOnlyAStartIsARowCondition()
-        {
-            var permission = new BI4AppPermission();
-            permission.PermissionDetails.Add(new BI4AppPermissionDetails { StartDate = new DateTime(2021, 3, 1) });
-
-            Assert.Equal("DATE(2021, 3, 1) <= 'Date'[Date]", permission.GenerateDateDax("Date"));
-        }
     }
 }

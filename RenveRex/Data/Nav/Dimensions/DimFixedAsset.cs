@@ -144,16 +144,16 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedStageTable tableFAClass = new WizardLockedStageTable(5607);
             WizardLockedColumn FAClassDesc = new WizardLockedColumn(2, "FAClassDesc", false, true, true);
             tableFAClass.AddLockedColumn(FAClassDesc);
-            // Inner joins drop any fixed asset with no matching class row, so an asset with a
-            // blank or unknown class code will not reach the dimension through this relation.
-            WizardLockedRelation FAClass = new WizardLockedRelation(5600, JoinType.Inner);
+            // Left outer joins keep a fixed asset with no matching class row, so an asset with a
+            // blank or unknown class code still reaches the dimension through this relation.
+            WizardLockedRelation FAClass = new WizardLockedRelation(5600, JoinType.LeftOuter);
             FAClass.AddLockedRelatedFieldCondition(1, 5);
             tableFAClass.AddLockedTableRelation(FAClass);
 
             WizardLockedStageTable tableFASubclass = new WizardLockedStageTable(5608);
             WizardLockedColumn FASubclassDesc = new WizardLockedColumn(2, "FASubclassDesc", false, true, true);
             tableFASubclass.AddLockedColumn(FASubclassDesc);
-            WizardLockedRelation FASubclass = new WizardLockedRelation(5600, JoinType.Inner);
+            WizardLockedRelation FASubclass = new WizardLockedRelation(5600, JoinType.LeftOuter);
             FASubclass.AddLockedRelatedFieldCondition(1, 6);
             tableFASubclass.AddLockedTableRelation(FASubclass);
 
@@ -163,7 +163,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedStageTable tableVendor = new WizardLockedStageTable(23);
             WizardLockedColumn VendorName = new WizardLockedColumn(2, "VendorName", false, true, true);
             tableVendor.AddLockedColumn(VendorName);
-            WizardLockedRelation Vendor = new WizardLockedRelation(5600, JoinType.Inner);
+            WizardLockedRelation Vendor = new WizardLockedRelation(5600, JoinType.LeftOuter);
             Vendor.AddLockedRelatedFieldCondition(1, 11);
             tableVendor.AddLockedTableRelation(Vendor);
 
@@ -184,14 +184,14 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedStageTable tableLocation = new WizardLockedStageTable(14);
             WizardLockedColumn LocationName = new WizardLockedColumn(2, "LocationName", false, true, true);
             tableLocation.AddLockedColumn(LocationName);
-            WizardLockedRelation Location = new WizardLockedRelation(5600, JoinType.Inner);
+            WizardLockedRelation Location = new WizardLockedRelation(5600, JoinType.LeftOuter);
             Location.AddLockedRelatedFieldCondition(1, 9);
             tableLocation.AddLockedTableRelation(Location);
 
             WizardLockedStageTable tableFALocation = new WizardLockedStageTable(5609);
             WizardLockedColumn FALocationName = new WizardLockedColumn(2, "FALocationName", false, true, true);
             tableFALocation.AddLockedColumn(FALocationName);
-            WizardLockedRelation FALocation = new WizardLockedRelation(5600, JoinType.Inner);
+            WizardLockedRelation FALocation = new WizardLockedRelation(5600, JoinType.LeftOuter);
             FALocation.AddLockedRelatedFieldCondition(1, 10);
             tableFALocation.AddLockedTableRelation(FALocation);
             #endregion

@@ -170,7 +170,7 @@ namespace RenveRex.Data.Nav.Dimensions
             // No columns are taken from the employee table; it is staged only so the responsible
             // employee name can be built in the attribute SQL.
             WizardLockedStageTable tableEmployee = new WizardLockedStageTable(5200);
-            WizardLockedRelation Employee = new WizardLockedRelation(5600, JoinType.Inner);
+            WizardLockedRelation Employee = new WizardLockedRelation(5600, JoinType.LeftOuter);
             Employee.AddLockedRelatedFieldCondition(1, 16);
             tableEmployee.AddLockedTableRelation(Employee);
 

@@ -177,7 +177,7 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedStageTable tableVendor1 = new WizardLockedStageTable(23);
             WizardLockedColumn MaintVendorName = new WizardLockedColumn(2, "MaintVendorName", false, true, true);
             tableVendor1.AddLockedColumn(MaintVendorName);
-            WizardLockedRelation Vendor1 = new WizardLockedRelation(5600, JoinType.Inner);
+            WizardLockedRelation Vendor1 = new WizardLockedRelation(5600, JoinType.LeftOuter);
             Vendor1.AddLockedRelatedFieldCondition(1, 23);
             tableVendor1.AddLockedTableRelation(Vendor1);
 

@@ -167,9 +167,13 @@ namespace RenveRex.Data.Nav.Dimensions
             Vendor.AddLockedRelatedFieldCondition(1, 11);
             tableVendor.AddLockedTableRelation(Vendor);
 
-            // No columns are taken from the employee table; it is staged only so the responsible
-            // employee name can be built in the attribute SQL.
+            // The employee's first (2) and last (4) names are staged so the responsible employee
+            // name can be built in the attribute SQL.
             WizardLockedStageTable tableEmployee = new WizardLockedStageTable(5200);
+            WizardLockedColumn RespEmplFirstName = new WizardLockedColumn(2, "RespEmplFirstName", false, true, true);
+            tableEmployee.AddLockedColumn(RespEmplFirstName);
+            WizardLockedColumn RespEmplLastName = new WizardLockedColumn(4, "RespEmplLastName", false, true, true);
+            tableEmployee.AddLockedColumn(RespEmplLastName);
             WizardLockedRelation Employee = new WizardLockedRelation(5600, JoinType.LeftOuter);
             Employee.AddLockedRelatedFieldCondition(1, 16);
             tableEmployee.AddLockedTableRelation(Employee);

@@ -115,7 +115,7 @@ namespace RenveRex.Data.Nav.Dimensions
             ResourceGroup.AddLockedColumn(ResourceGroupNoDesc);
             // Joins field 1 of table 152 to field 14 of table 156 (ResourceGroupNo); the other
             // lookups follow the same pattern with fields 18, 25 and 51.
-            WizardLockedRelation relationResourceGroupNo = new WizardLockedRelation(156, JoinType.Inner);
+            WizardLockedRelation relationResourceGroupNo = new WizardLockedRelation(156, JoinType.LeftOuter);
             relationResourceGroupNo.AddLockedRelatedFieldCondition(1, 14);
             ResourceGroup.AddLockedTableRelation(relationResourceGroupNo);
 
@@ -123,21 +123,21 @@ namespace RenveRex.Data.Nav.Dimensions
             WizardLockedStageTable UnitOfMeasure = new WizardLockedStageTable(204);
             WizardLockedColumn BaseUnitOfMeasureDesc = new WizardLockedColumn(2, "BaseUnitOfMeasureDesc", false, true, true);
             UnitOfMeasure.AddLockedColumn(BaseUnitOfMeasureDesc);
-            WizardLockedRelation relationBaseUnitOfMeasureDesc = new WizardLockedRelation(156, JoinType.Inner);
+            WizardLockedRelation relationBaseUnitOfMeasureDesc = new WizardLockedRelation(156, JoinType.LeftOuter);
             relationBaseUnitOfMeasureDesc.AddLockedRelatedFieldCondition(1, 18);
             UnitOfMeasure.AddLockedTableRelation(relationBaseUnitOfMeasureDesc);
 
             WizardLockedStageTable Vendor = new WizardLockedStageTable(23);
             WizardLockedColumn Vendorname = new WizardLockedColumn(2, "VendorName", false, true, true);
             Vendor.AddLockedColumn(Vendorname);
-            WizardLockedRelation relationVendorNorelationship = new WizardLockedRelation(156, JoinType.Inner);
+            WizardLockedRelation relationVendorNorelationship = new WizardLockedRelation(156, JoinType.LeftOuter);
             relationVendorNorelationship.AddLockedRelatedFieldCondition(1, 25);
             Vendor.AddLockedTableRelation(relationVendorNorelationship);
 
             WizardLockedStageTable GenProductPostingGroup = new WizardLockedStageTable(251);
             WizardLockedColumn GenProductPostingGroupDesc = new WizardLockedColumn(2, "GenProdPostingGroupDesc", false, true, true);
             GenProductPostingGroup.AddLockedColumn(GenProductPostingGroupDesc);
-            WizardLockedRelation relationGenProductPostingGroup = new WizardLockedRelation(156, JoinType.Inner);
+            WizardLockedRelation relationGenProductPostingGroup = new WizardLockedRelation(156, JoinType.LeftOuter);
             relationGenProductPostingGroup.AddLockedRelatedFieldCondition(1, 51);
             GenProductPostingGroup.AddLockedTableRelation(relationGenProductPostingGroup);
 

@@ -182,7 +182,7 @@ namespace RenveRex.Data.AX.Dimensions
             _PROJGROUP_NAME.SetUnlocked();
             _PROJGROUP_NAME.DeselectOnAnalysis();
             _PROJGROUP.AddLockedColumn(_PROJGROUP_NAME);
-            WizardLockedRelation _PROJGROUP_REL = new WizardLockedRelation(624, Model.Enums.JoinType.Inner);
+            WizardLockedRelation _PROJGROUP_REL = new WizardLockedRelation(624, Model.Enums.JoinType.LeftOuter);
             _PROJGROUP_REL.AddLockedRelatedFieldCondition(1, 1);
             _PROJGROUP_REL.SetUnlocked();
             _PROJGROUP.AddLockedTableRelation(_PROJGROUP_REL);

@@ -487,7 +487,7 @@ namespace RenveRex.Service.Process
 
                     var maxProgress = TableIDs.Count();
                     // These flags mark which steps have finished for the current table: delete,
-                    // load and index. They are all reset at the end of each iteration.
+                    // load and index. They are all reset once the table has finished.
                     bool spstart = false;
                     bool rows = false;
                     bool index = false;
@@ -530,11 +530,11 @@ namespace RenveRex.Service.Process
                             }
                             catch (SqlProcedureCancalledException)
                             {
-                                // If the pause cancelled the database command, "continue" moves on
-                                // to the next table. Because i is not decremented, the interrupted
-                                // table is not retried.
+                                // If the pause cancelled the database command, i steps back and
+                                // "continue" runs the interrupted table again after the resume; the
+                                // flags keep the steps it had already finished.
                                 var resumeIndex = StagePauseCatch(token, i);
-                                if (resumeIndex != i) continue;
+                                if (resumeIndex != i) { i = resumeIndex; continue; }
                             }
                         }
 
@@ -575,7 +575,7 @@ namespace RenveRex.Service.Process
                             System.ForceStopExecuting();
 
                             var resumeIndex = StagePauseCatch(token, i);
-                            if (resumeIndex != i) continue;
+                            if (resumeIndex != i) { i = resumeIndex; continue; }
                         }
 
                         token.ThrowIfCancellationRequestedOrPause();
@@ -619,7 +619,7 @@ namespace RenveRex.Service.Process
                             System.ForceStopExecuting();
 
                             var resumeIndex = StagePauseCatch(token, i);
-                            if (resumeIndex != i) continue;
+                            if (resumeIndex != i) { i = resumeIndex; continue; }
                         }
                         token.ThrowIfCancellationRequestedOrPause();
 
@@ -1255,8 +1255,8 @@ namespace RenveRex.Service.Process
 
         /// <summary>
         /// Returns i - 1 only when a pause ended with the connector reporting a cancelled
-        /// execution. Callers compare the result with i and skip the rest of the iteration when it
-        /// differs.
+        /// execution. When it differs from i, callers set i to it and continue, so the loop runs
+        /// table i again from the step that was cancelled.
         /// </summary>
         private int StagePauseCatch(BI4CancellationToken token, int i)
         {

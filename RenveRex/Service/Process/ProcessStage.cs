@@ -799,8 +799,6 @@ namespace RenveRex.Service.Process
             {
                 if (!DataWarehouseConnector.OpenConnection()) return false;
 
-                var cmd = new SqlCommand();
-
                 // The queries run in parallel, each on its own connection. A failing query is
                 // reported and the others carry on, so this method returns true even when queries
                 // fail.
@@ -812,9 +810,8 @@ namespace RenveRex.Service.Process
                         {
                             conn.Open();
                             logger.LogInfo("INFO_CRM_9", script.Value);
-                            // cmd is shared by every parallel iteration. Each iteration assigns
-                            // its own command before using it.
-                            cmd = new SqlCommand(script.Key, conn);
+                            // Each parallel iteration has a command of its own.
+                            var cmd = new SqlCommand(script.Key, conn);
                             // The timeout is one hour for each query.
                             cmd.CommandTimeout = 3600;
                             cmd.ExecuteNonQuery();

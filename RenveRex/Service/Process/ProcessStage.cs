@@ -1368,7 +1368,7 @@ namespace RenveRex.Service.Process
         /// warehouse. Every exception, including a fault from the task, is caught here and logged
         /// as a warning, so it never reaches the caller.
         /// </summary>
-        private async void InitDBFinancialDimensionsFromTaskResult(Task<List<DatasourceFinancialDimensionData>> fetchFinacialDimensionDataTask)
+        private void InitDBFinancialDimensionsFromTaskResult(Task<List<DatasourceFinancialDimensionData>> fetchFinacialDimensionDataTask)
         {
             List<DatasourceFinancialDimensionData> dsFinancialDimDataList;
             try
@@ -1376,10 +1376,9 @@ namespace RenveRex.Service.Process
                 if (!fetchFinacialDimensionDataTask.IsCompleted)
                 {
                     logger.LogInfo("INFO_52", $"Waiting for the AX financial dimension service call to complete ... (Currently elapsed time: {FetchFinancialDimensionDataTaskStopwatch.Elapsed:mm\\:ss})");
-                    // This method is async void, so callers carry on as soon as it reaches this
-                    // await. The database inserts then run after Execute has already returned, and
-                    // after the using block that disposed DataWarehouseConnector.
-                    await fetchFinacialDimensionDataTask;
+                    // The wait blocks the caller, so the inserts below run before Execute returns.
+                    // GetResult throws the task's own exception, as an await would.
+                    fetchFinacialDimensionDataTask.GetAwaiter().GetResult();
                 }
                 // Result does not block at this point, because the task is already complete. A
                 // faulted task throws an AggregateException, which the catch below logs as a
@@ -1477,7 +1476,7 @@ namespace RenveRex.Service.Process
                         errText = (ex.InnerException != null && !String.IsNullOrEmpty(ex.InnerException.Message)) ? ex.InnerException.Message : ex.Message;
                         logger.LogError("ERROR_200", errText, "");
                         // The first failed insert is logged and stops the remaining values. The
-                        // async caller then turns the error into a warning.
+                        // caller then turns the error into a warning.
                         throw;
                     }
                 }

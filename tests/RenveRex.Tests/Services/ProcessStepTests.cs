@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using RenveRex.Model;
 using RenveRex.Model.Interface;
 using RenveRex.Module.Classes.ProcessFlow;
@@ -40,6 +43,22 @@ namespace RenveRex.Tests.Services
 
             Assert.False(Processing().ProcesStep(step, new Recorder<IDataWarehouseConnector>(false).Instance, new Recorder<ISnapshotDatabaseConnector>(true).Instance));
             Assert.False(step.IsExecuted);
+        }
+
+        [Fact]
+        public void TheStageLoadWaitsForTheFinancialDimensionFetchBeforeItGoesOn()
+        {
+            // The fetch ends after the stage load has come to wait for it; its (empty) answer is
+            // handled before the call returns, while the stage's connector is still open.
+            var logger = new Recorder<ILoggerService>(true);
+            var listType = typeof(List<>).MakeGenericType(typeof(ProcessStage).GetNestedType("DatasourceFinancialDimensionData", BindingFlags.NonPublic));
+            var fetch = Activator.CreateInstance(typeof(TaskCompletionSource<>).MakeGenericType(listType));
+            Task.Delay(300).ContinueWith(t => fetch.GetType().GetMethod("SetResult").Invoke(fetch, new object[] { null }));
+
+            typeof(ProcessStage).GetMethod("InitDBFinancialDimensionsFromTaskResult", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new ProcessStage(null, null, logger.Instance, null), new[] { fetch.GetType().GetProperty("Task").GetValue(fetch) });
+
+            Assert.Contains(logger.Calls.ToList(), c => c.MethodName == nameof(ILoggerService.LogWarning) && (string)c.Args[0] == "WARNING_100");
         }
 
         private static ProcessSingleStep Processing()

@@ -677,9 +677,9 @@ namespace RenveRex.Service.Process
                 {
                     IRelationalConnector currentConnector = (executionStep.DBType == DBType.Dwh) ? DataWarehouseConnector : SnapshotConnector;
                     string DatabaseName = currentConnector.DataSource.DatabaseName;
-                    // Statistics are always filed under the normal plan's id, even for steps taken
-                    // from the SSIS plan, so that plan must not be null here.
-                    System.StartStatistics(DatabaseName, global.Instance.SelectedProcessExecutionPlan.PlanId, executionStep.SqlText.ScriptName, "");
+                    // Statistics are filed under the normal plan's id, even for steps taken from
+                    // the SSIS plan; with no normal plan selected the id is null.
+                    System.StartStatistics(DatabaseName, global.Instance.SelectedProcessExecutionPlan?.PlanId, executionStep.SqlText.ScriptName, "");
                     if (!stepProcessing.ProcesStep(executionStep, DataWarehouseConnector, SnapshotConnector, pre, post, showProgress))
                     {
                         TotalUpdatedOrInsertedLast = 0;

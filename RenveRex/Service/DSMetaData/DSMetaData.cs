@@ -384,11 +384,12 @@ namespace RenveRex.Service.DSMetaData
                 }
             }
 
-            // If no source was picked, the highest version string is used. Max works on the
-            // strings, so "10.0" sorts below "6.3".
+            // If no source was picked, the highest version is used, compared as a number, so
+            // "10.0" sorts above "6.3". With no connector "-1" stays, and the version check below
+            // returns false.
             if (_maxDS == "-1")
             {
-                _maxDS = _distSources.Max().ToString(CultureInfo.InvariantCulture);
+                _maxDS = _distSources.DefaultIfEmpty(_maxDS).OrderBy(l => double.Parse(l, CultureInfo.InvariantCulture)).Last();
             }
 
             // Takes the first connector whose version equals the chosen string. A null here throws

@@ -621,7 +621,7 @@ namespace RenveRex.Service.DSMetaData
 
             } catch (Exception ex)
             {
-
+                throw;
             }
 
             return collectPbiMetaData;

@@ -1,8 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.Serialization;
 using AXServerConnector.Model.Metadata;
+using Microsoft.Data.SqlClient;
+using RenveRex.Model;
 using RenveRex.Model.Dynamics.AX;
+using RenveRex.Model.General.PBI;
+using RenveRex.Model.Interface.PBI;
+using RenveRex.Tests.Updates;
 using Xunit;
 
 namespace RenveRex.Tests.Services
@@ -38,6 +44,23 @@ namespace RenveRex.Tests.Services
 
             Assert.True(account.IsIndxColIncl);
             Assert.True(datePhysical.IsIndxColIncl);
+        }
+
+        // Get metadata of a Power BI datamart: a query that fails (here a command without a connection)
+        // is thrown to the caller, not returned as no rows that the caller would store over the old ones.
+        [Fact]
+        public void AFailedMetadataQueryOfADatamartIsThrown()
+        {
+            var type = typeof(RenveRex.Service.DSMetaData.DSMetaData);
+            object reader = FormatterServices.GetUninitializedObject(type);
+            var datamart = new Recorder<IPbiDatamartDatabaseConnector>(true);
+            datamart.Answers["GetCommand"] = new SqlCommand("SELECT 1");
+            var connector = new Recorder<IConnector>();
+            connector.Answers["GetPbiDatamartDatabaseConnector"] = datamart.Instance;
+            type.GetProperty("Connector", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reader, connector.Instance);
+
+            var error = Assert.Throws<TargetInvocationException>(() => type.GetMethod("CollectRecords", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reader, new object[] { new PbiDatamartDataSource() }));
+            Assert.IsType<InvalidOperationException>(error.InnerException);
         }
     }
 }

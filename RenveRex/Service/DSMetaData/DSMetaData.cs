@@ -946,7 +946,7 @@ namespace RenveRex.Service.DSMetaData
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
             return collectMetaData;

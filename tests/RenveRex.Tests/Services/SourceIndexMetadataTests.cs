@@ -6,6 +6,8 @@ using AXServerConnector.Model.Metadata;
 using Microsoft.Data.SqlClient;
 using RenveRex.Model;
 using RenveRex.Model.Dynamics.AX;
+using RenveRex.Model.General.External;
+using RenveRex.Model.Interface;
 using RenveRex.Model.General.PBI;
 using RenveRex.Model.Interface.PBI;
 using RenveRex.Tests.Updates;
@@ -46,10 +48,11 @@ namespace RenveRex.Tests.Services
             Assert.True(datePhysical.IsIndxColIncl);
         }
 
-        // Get metadata of a Power BI datamart: a query that fails (here a command without a connection)
-        // is thrown to the caller, not returned as no rows that the caller would store over the old ones.
+        // Get metadata of a Power BI datamart or an external source: a query that fails (here a command
+        // without a connection) is thrown to the caller, not returned as no rows that the caller would
+        // store over the old ones.
         [Fact]
-        public void AFailedMetadataQueryOfADatamartIsThrown()
+        public void AFailedMetadataQueryOfADatamartOrAnExternalSourceIsThrown()
         {
             var type = typeof(RenveRex.Service.DSMetaData.DSMetaData);
             object reader = FormatterServices.GetUninitializedObject(type);
@@ -57,9 +60,14 @@ namespace RenveRex.Tests.Services
             datamart.Answers["GetCommand"] = new SqlCommand("SELECT 1");
             var connector = new Recorder<IConnector>();
             connector.Answers["GetPbiDatamartDatabaseConnector"] = datamart.Instance;
+            var external = new Recorder<IDatabaseConnector>(true);
+            external.Answers["GetCommand"] = new SqlCommand("SELECT 1");
+            connector.Answers["GetDatabaseConnector"] = external.Instance;
             type.GetProperty("Connector", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reader, connector.Instance);
 
             var error = Assert.Throws<TargetInvocationException>(() => type.GetMethod("CollectRecords", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reader, new object[] { new PbiDatamartDataSource() }));
+            Assert.IsType<InvalidOperationException>(error.InnerException);
+            error = Assert.Throws<TargetInvocationException>(() => type.GetMethod("CollectExternalRecords", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(reader, new object[] { new ExternalDataSource() }));
             Assert.IsType<InvalidOperationException>(error.InnerException);
         }
     }

@@ -442,6 +442,9 @@ namespace RenveRex.Service.Deployment
                      //Set ready only === False
                     SnapshotConnector.SetSnapshotReadOnly(false);
 
+                    // The custom snapshot scripts are loaded before GetModuleExecutionScripts runs,
+                    // because snapshot modules receive this list.
+                    cstmScrptsSnapshot = FileHelper.LoadCustomModuleScriptsOld(InstanceFolderType.Snapshot, Instance.InstancePath);
                     // Priority 0 modules are deployed before priority 1 ones. Within each
                     // priority, dimensions come before cubes.
                     for (int currentPriority = 0; currentPriority <= 1; currentPriority++) {

@@ -331,7 +331,7 @@ namespace RenveRex.ViewModel
 
                     Parallel.ForEach(dataListOld, items =>
                     {
-                        string sqlString = DbScripts.CreateExternalIncrementalTable(items.Value, items.Key.TableName, items.Key.CompanyName.Replace("\"", ""), items.Key.CompanyName.Replace("\"", ""), items.Key.TableNameStage, ds.CloudDataSourceID, Instance.WarehouseDataSource.ServerVersion);
+                        string sqlString = DbScripts.CreateExternalIncrementalTable(items.Value, items.Key.TableName, items.Key.CompanyName.Replace("\"", ""), items.Key.CompanyName.Replace("\"", ""), items.Key.TableNameStage, Instance.DecimalPrecisionStage, ds.CloudDataSourceID, Instance.WarehouseDataSource.ServerVersion);
                         DbScripts.ExecuteSqlString(sqlString, sqlConnectionString);
                     });
 

@@ -32,6 +32,17 @@ namespace RenveRex.Tests.Services
             Assert.Contains("[Amount][Decimal](32,16)", sql);
         }
 
+        // The incremental table over the modified records types a decimal as the full table does.
+        [Fact]
+        public void TheIncrementalTableTypesDecimalsWithTheStagePrecisionAsTheFullTable()
+        {
+            var fields = new List<DbScripts.FieldData> { new DbScripts.FieldData(2, "Amount", "Decimal", 12, true, "", "") };
+
+            string sql = DbScripts.CreateExternalIncrementalTable(fields, "Customer", "CRONUS", "CRONUS", "Customer", "32,16", 3, "15.0");
+
+            Assert.Contains("[Amount][Decimal](32,16)", sql);
+        }
+
         /// <summary>
         /// The cloud tab's "Init data lake" (InitializeDataLake) fetches a fresh Business Central token
         /// before the install, as "Get permissions" does, instead of sending the token saved in the

@@ -2051,7 +2051,7 @@ RECONFIGURE;
             }
         }
 
-        public static string CreateExternalIncrementalTable(List<FieldData> fields, string tableName, string CompanyName, string orgCompanyName, string tablenamestage, int dsID, string dwhServerVer)
+        public static string CreateExternalIncrementalTable(List<FieldData> fields, string tableName, string CompanyName, string orgCompanyName, string tablenamestage, string decimalPlacess, int dsID, string dwhServerVer)
         {
             try
             {
@@ -2093,7 +2093,7 @@ RECONFIGURE;
                     if (fieldType == "nvarchar")
                         columns.AppendLine("[" + EscapeSqlIdentifier(field.FieldName) + "] [" + EscapeSqlIdentifier(fieldType) + "](" + fieldLen.ToString() + ") NULL,");
                     else if (fieldType == "Decimal")
-                        columns.AppendLine("[" + EscapeSqlIdentifier(field.FieldName) + "][" + EscapeSqlIdentifier(fieldType) + "](" + fieldLen.ToString() + ",2) NULL,");
+                        columns.AppendLine("[" + EscapeSqlIdentifier(field.FieldName) + "][" + EscapeSqlIdentifier(fieldType) + "](" + decimalPlacess + ") NULL,");
                     else
                         columns.AppendLine("[" + EscapeSqlIdentifier(field.FieldName) + "] [" + EscapeSqlIdentifier(fieldType) + "] NULL,");
 
@@ -2304,7 +2304,7 @@ WITH
                 // blocks until all items finish.
                 Parallel.ForEach(tac, items =>
                 {
-                    string query = CreateExternalIncrementalTable(items.Value, items.Key.TableName, items.Key.CompanyName.Replace("\"", ""), items.Key.CompanyName.Replace("\"", ""), items.Key.TableNameStage, ds.CloudDataSourceID, Instance.WarehouseDataSource.ServerVersion);
+                    string query = CreateExternalIncrementalTable(items.Value, items.Key.TableName, items.Key.CompanyName.Replace("\"", ""), items.Key.CompanyName.Replace("\"", ""), items.Key.TableNameStage, Instance.DecimalPrecisionStage, ds.CloudDataSourceID, Instance.WarehouseDataSource.ServerVersion);
                     ExecuteSqlString(query, connectionString);
                 });
 

@@ -996,9 +996,8 @@ namespace RenveRex.Model.CustomizationModuleRepository
                 {
                     var dwhDimSingle = (DwhDimensionSingleTableObject)DwhDimensionObject;
 
-                    // This line dereferences dimAttObject.DwhColumn before the null check further
-                    // down.
-                    if (dwhDimSingle.HasCustomIndexColumns && dwhDimSingle.CustomIndexColumns.Contains(dimAttObject.DwhColumn.StageColumn))
+                    // A standard attribute has no warehouse column, so there is nothing to clean up.
+                    if (dwhDimSingle.HasCustomIndexColumns && dimAttObject.DwhColumn != null && dwhDimSingle.CustomIndexColumns.Contains(dimAttObject.DwhColumn.StageColumn))
                         dwhDimSingle.CustomIndexColumns.Remove(dimAttObject.DwhColumn.StageColumn);
                 }
 

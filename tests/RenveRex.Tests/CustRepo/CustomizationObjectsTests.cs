@@ -77,6 +77,20 @@ namespace RenveRex.Tests.CustRepo
         }
 
         [Fact]
+        public void RemovingAStandardAttributeKeepsTheCustomIndexColumns()
+        {
+            var customer = new SourceTable(18, "Customer");
+            customer.AddSourceColumn(1, "No.", "Code", 20);
+            var no = new Stage().AddTableToStage(customer, DwhObjectType.Dim, "32,16").GetColumnByName("No.");
+            var dimension = new DimensionObject(new CustomizationAnalysisDatabase(new DataSource4Customization(new RalreTo(), null, null)), CustomizationType.CustomDimFromTable, new List<int> { 1033 });
+            ((DwhDimensionSingleTableObject)dimension.DwhDimensionObject).CustomIndexColumns.Add(no);
+
+            dimension.RemoveDimensionAttributeObject(new DimensionAttributeObject(dimension, new Microsoft.AnalysisServices.DimensionAttribute("City")));
+
+            Assert.Single(((DwhDimensionSingleTableObject)dimension.DwhDimensionObject).CustomIndexColumns);
+        }
+
+        [Fact]
         public void VirtualCubeSavedWithoutLinkedCubesReadsBackEmpty()
         {
             var saved = new VirtualCubeObject(null, "All Sales");

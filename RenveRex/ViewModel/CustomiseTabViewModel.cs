@@ -1294,6 +1294,7 @@ namespace RenveRex.ViewModel
         /// </summary>
         void OnUpdateStageTablesCommand()
         {
+            SelectedMergeTable = null;
             tasking = new TaskRunner(ProgressHelper.GetMainProgress(CancelStageTablesCommand, null), UpdateStageFinished,
                                                                         UpdateStageCanceled, UpdateStageException);
             tasking.AddQueue(ct =>

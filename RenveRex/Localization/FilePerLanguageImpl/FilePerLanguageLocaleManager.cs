@@ -429,10 +429,10 @@ namespace RenveRex.Localization.FilePerLanguageImpl
             result.TransKeyByName = arg_keybyname;
             result.ElementName = calcProp.CalculationReference;
             result.DisplayFolderEnglish = calcProp.DisplayFolder;
-            // Strips the first 12 characters and the last one from the reference. For a reference
-            // of length 20 this keeps the 7 characters at positions 12 to 18. A reference shorter
-            // than 13 characters throws ArgumentOutOfRangeException.
-            result.CaptionEnglish = calcProp.CalculationReference.Substring(12, calcProp.CalculationReference.Length - 13);
+            // Keeps the last bracketed name of the reference: "[Measures].[Margin]" gives "Margin"
+            // and a named set "[Top 10]" gives "Top 10".
+            int nameStart = calcProp.CalculationReference.LastIndexOf(".[") + 2;
+            result.CaptionEnglish = calcProp.CalculationReference.Substring(nameStart, calcProp.CalculationReference.Length - nameStart - 1);
 
             if (t != null)
                 result.Caption = t.Caption;

@@ -96,5 +96,19 @@ namespace RenveRex.Tests.Localization
 
             Assert.Equal("Sales Amount", exported.Single(s => s.TransKey == "[Sales].[Orders].[Amount]").CaptionEnglish);
         }
+
+        [Fact]
+        public void ExportedCalculationsOfAScriptCarryTheirNamesAsEnglishCaptions()
+        {
+            var cube = SalesCube();
+            var script = cube.MdxScripts.Add("MdxScript");
+            script.CalculationProperties.Add("[Measures].[Margin]");
+            script.CalculationProperties.Add("[Top 10]");
+            var manager = (FilePerLanguageLocaleManager)LocalizationManagerFactory.GetFilePerLanguageLocaleManager(null);
+
+            var exported = manager.ExportAnalyticalObjectTranslations(new GeneralProcessableObjectHolder { AnalyticalObject = cube }, 1031);
+
+            Assert.Equal(new[] { "Margin", "Top 10" }, exported.Where(s => s.TransPath == "Cube.MdxScript.CalculationProperty").Select(s => s.CaptionEnglish));
+        }
     }
 }

@@ -128,7 +128,8 @@ namespace RenveRex.SqlConnector
                   DataSource.InvalidIdentificators = GetInvalidIdentificators();
                 
                 string query = "";
-                string _companyString = CreateWhereCondition(out query, DataSource, instance);
+                List<string> companies;
+                string _companyString = CreateWhereCondition(out query, out companies, DataSource, instance);
 
                 // The read ends quietly when no company prefix was found, or, on-premises only,
                 // when no table query was built.
@@ -140,7 +141,7 @@ namespace RenveRex.SqlConnector
 
                 // The table structure has to be read before the company data, because
                 // GetNavTableNameBYID looks names up in TableList.
-                ReadTableStructure(query, _companyString, DataSource, instance);
+                ReadTableStructure(query, _companyString, companies, DataSource, instance);
 
                 GetCompaniesData(instance, DataSource);
             }   
@@ -686,14 +687,14 @@ namespace RenveRex.SqlConnector
         /// Wizard Part 2 - Step 1
         /// get tables collection and columns from source database
         /// </summary>
-        private string CreateWhereCondition(out string query, NavDatabaseDataSource ds, RalreTo Instance)
+        private string CreateWhereCondition(out string query, out List<string> companies, NavDatabaseDataSource ds, RalreTo Instance)
         {
             string queryAzureStaticCompanyText = string.Empty;
             if(ds.IsCloudSource)
                 query = NavSqlScripts.AzureTableCollection();
             else
                 query = NavSqlScripts.TableCollection("");
-            List<string> companies = new List<string>();
+            companies = new List<string>();
             string condition = string.Empty;
 
             if(ds.IsCloudSource)
@@ -742,14 +743,15 @@ namespace RenveRex.SqlConnector
                 // The company names were sorted by length, so companies[0] is the shortest name
                 // and is the only one used in the first clause. Every other company adds its own
                 // NOT LIKE clause. The result is put into the {0} placeholder of the
-                // table-collection query. For example, with "ACME" and "ACME Ltd" the first clause
-                // uses "ACME" and "ACME Ltd" gets a NOT LIKE clause.
-                condition = " (a.[TABLE_NAME] LIKE '" + companies[0] + "%' " +
-                            "OR a.[TABLE_NAME] NOT LIKE '" + companies[0] + "%') ";
+                // table-collection query; each name is the parameter @company<index>, which
+                // ReadTableStructure adds to the command. For example, with "ACME" and "ACME Ltd"
+                // the first clause uses "ACME" and "ACME Ltd" gets a NOT LIKE clause.
+                condition = " (a.[TABLE_NAME] LIKE @company0 + '%' " +
+                            "OR a.[TABLE_NAME] NOT LIKE @company0 + '%') ";
                 for (int i = 1; i < companies.Count; i++)
                 {
                     condition = condition +
-                                " AND (a.[TABLE_NAME] NOT LIKE '" + companies[i] + "%')";
+                                " AND (a.[TABLE_NAME] NOT LIKE @company" + i + " + '%')";
                 }
 
                 query = string.Format(query, condition);
@@ -775,7 +777,7 @@ namespace RenveRex.SqlConnector
         ///Method for reading TableEntity and ColumnEntity 
         ///returns tableName - will be used for stage naming
         /// </summary>  
-        private void ReadTableStructure(string sqlQuery, string company, NavDatabaseDataSource ds, RalreTo Instance)
+        private void ReadTableStructure(string sqlQuery, string company, List<string> companies, NavDatabaseDataSource ds, RalreTo Instance)
         {
             try
             {  
@@ -811,6 +813,10 @@ namespace RenveRex.SqlConnector
                                                        ? GetDwhSqlCommand(Instance, sqlQuery)
                                                        : CreateSqlCommand(sqlQuery))
                     {
+                        // The company names of the query's condition, as CreateWhereCondition
+                        // numbered them.
+                        for (int i = 0; i < companies.Count; i++)
+                            sqlCommand.Parameters.AddWithValue("@company" + i, companies[i]);
                         using (SqlDataReader sqlDataReader = sqlCommand.ExecuteReader())
                         {
                             // Renamed-column bookkeeping is reset before a new read, so names from

@@ -135,7 +135,7 @@ namespace RenveRex.Tests.Connectors
 
             // No cache file exists for the source: the read sends the table query to the source, whose connection is not open.
             var error = Assert.Throws<TargetInvocationException>(() => typeof(NavDatabaseConnector).GetMethod("ReadTableStructure", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(nav, new object[] { NavSqlScripts.TableCollection(""), "CRONUS$", source, instance }));
+                .Invoke(nav, new object[] { NavSqlScripts.TableCollection(""), "CRONUS$", new List<string> { "CRONUS" }, source, instance }));
             Assert.Equal("ERROR_121", ((ConnectorException)error.InnerException).Code);
             Assert.IsType<System.InvalidOperationException>(error.InnerException.InnerException);
         }

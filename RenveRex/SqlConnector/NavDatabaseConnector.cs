@@ -1691,7 +1691,7 @@ namespace RenveRex.SqlConnector
                                                     s.TableNameSql.ToLower() == matchedTableName.ToLower());
 
                                             }
-                                            if (_dataSourceVersionDouble == 16)
+                                            else if (_dataSourceVersionDouble == 16)
                                             {
                                                 query2 = string.Format("SELECT [Object ID] AS ID,[Object Name] AS [Name] FROM [{0}].[dbo].[Application Object Metadata] napm WHERE [Object ID]={1} AND [Object Type]=1", DataSource.DatabaseName, sqlReader["Object Subtype"].ToString());
                                                 ExecuteColumns(ref stdID, ref matchedTableName, ref existsInSTD, query2, "ID", "Name");

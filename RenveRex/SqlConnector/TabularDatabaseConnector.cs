@@ -745,9 +745,10 @@ namespace RenveRex.SqlConnector
         {
             foreach (var mgObject in mgObjects)
             {
+                // Measure groups without an existing fact table are skipped.
                 var factTable = TabularUtils.GetExistingFactTable(AnalysisDatabase.Model, mgObject);
-
-                ProcessTable(factTable.Name);
+                if (factTable != null)
+                    ProcessTable(factTable.Name);
             }
         }
 

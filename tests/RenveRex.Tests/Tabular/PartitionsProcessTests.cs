@@ -69,5 +69,17 @@ namespace RenveRex.Tests.Tabular
             var m = ((MPartitionSource)sales.Partitions.Single().Source).Expression;
             Assert.Contains("[Data]" + Environment.NewLine + "in" + Environment.NewLine, m);
         }
+
+        // A measure group whose fact table is not in the deployed model is skipped, not an error.
+        [Fact]
+        public void MeasureGroupWithoutAFactTableInTheModelIsNotProcessed()
+        {
+            var database = TabularRepositoryTests.Database();
+            var fact = new TabularMeasureGroupObject(new TabularCubeObject(database, database.CustomizationDataSource.AvailableLanguages)) { BI4Name = "Sales Line" };
+            var connector = new TabularRolesArchiveTests.DeployedDatabase(new RenveRex.Model.Nav.BI4NavInstance(), new Database("Demo") { Model = new Microsoft.AnalysisServices.Tabular.Model() });
+            connector.ConnectToDatabase();
+
+            Assert.Null(Record.Exception(() => connector.ProcessMeasureGroups(new[] { fact })));
+        }
     }
 }

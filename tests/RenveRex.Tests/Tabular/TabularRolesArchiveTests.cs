@@ -48,7 +48,7 @@ namespace RenveRex.Tests.Tabular
         }
 
         /// <summary>The program's connector on a server that holds the instance's deployed database.</summary>
-        private class DeployedDatabase : TabularDatabaseConnector
+        internal class DeployedDatabase : TabularDatabaseConnector
         {
             private readonly Database database;
 

@@ -76,9 +76,7 @@ namespace AXServerConnector.AX4
                 axClient = new Axapta();
                 if (string.IsNullOrWhiteSpace(configuration.UserName) || configuration.Password.Length == 0)
                 {
-                    // The first Logon passes only nulls; the second logs on to the given company,
-                    // server address and local configuration. The order is kept as written.
-                    axClient.Logon(null, null, null, null);
+                    // One logon, to the given company, server address and local configuration.
                     axClient.Logon(company, null, configuration.Address, configuration.AXBCLocalConfiguration);
                 }
                 else

@@ -155,5 +155,15 @@ namespace RenveRex.Tests.AX
                 Assert.IsType<Microsoft.Dynamics.BusinessConnectorNet.AxaptaException>(result.Exception);
             }
         }
+
+        // The AX 4 integrated logon (no user name) goes to the configured object server only.
+        [Fact]
+        public void AX4IntegratedLogonGoesToTheConfiguredServer()
+        {
+            var connector = new AX4BusinessConnector(new AXBusinessConnectorConfig { Address = "aos01@2712" });
+
+            var error = Assert.Throws<Microsoft.Dynamics.BusinessConnectorNet.AxaptaException>(() => connector.GetAxDimensions("DAT", null));
+            Assert.Contains("aos01@2712", error.Message);
+        }
     }
 }
